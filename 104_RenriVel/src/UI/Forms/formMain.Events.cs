@@ -65,6 +65,15 @@ namespace RenriVel.UI.Forms
 		}
 
 		/// <summary>
+		/// Rebuilds the mail folder trees, favourites included, after the folder settings changed.
+		/// </summary>
+		internal void RefreshFavoriteFolders()
+		{
+			foreach (var folders in GetAllControlFolders().OfType<Controls.Folders.controlMailUserFolders>())
+				folders.ReloadNodes();
+		}
+
+		/// <summary>
 		/// Shows the special folder (e.g. the reply notifications) in the mail folder trees.
 		/// </summary>
 		internal void ShowSpecialFolder(Storage.Application.SpecialFolderType specialFolderType)

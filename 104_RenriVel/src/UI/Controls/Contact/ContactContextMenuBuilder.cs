@@ -111,8 +111,7 @@ namespace RenriVel.UI.Controls.Contact
             // offered instead, only when the focused contact lives in an account folder of a
             // Jabber account. This reads FocusedContact, so it must be set before the call, even
             // though the contact passed in may be a different object.
-            bool suppressContactEntryItems = (focusedContact.Folder.Type & StandardFolders.AccountMask) != 0
-                && focusedContact.Folder.Account is Protocols.Jabber.JabberAccount;
+            bool suppressContactEntryItems = focusedContact.Folder.Account is Protocols.Jabber.JabberAccount;
 
             foreach (var item in items)
             {

@@ -137,17 +137,16 @@ public partial class ControlSettingsRead : ControlSettingsBase
         combo_Read_MessageHeaderStyleSeparateWindow.SelectedIndex = getMessageHeaderStyleIndex(Program.Settings.MessageHeaderStyleSeparateWindow, 0);
         combo_Read_MessageHeaderStylePreviewPopup.SelectedIndex = getMessageHeaderStyleIndex(Program.Settings.MessageHeaderStylePreviewPopup, 1);
 
-        // Any stored value other than OnEmptyPreview shows as index 1, and saving index 1 writes
-        // Always.
-        combo_Read_TagsCompact.SelectedIndex = (Program.Settings.InlinedTagsInCompactOptions == ShowTagsOptionsCompact.OnEmptyPreview) ? 0 : 1;
+        // Any stored value other than Full shows as index 1, and saving index 1 writes Icons.
+        combo_Read_TagsCompact.SelectedIndex = (Program.Settings.InlinedTagsInCompactOptions == ShowTagsOptionsCompact.Full) ? 0 : 1;
         combo_Read_TagsCompact.Enabled = ServerSettings.Instance.IsSettingAllowedToEdit("InlinedTagsInCompact");
 
         // Index 2 doubles as the fallback, so any other stored value loads as index 2 and is saved
-        // back as OnPreviewAndEmptyPreview.
+        // back as Disabled.
         combo_Read_TagsSingleline.SelectedIndex = Program.Settings.InlinedTagsInSinglelineOptions switch
         {
-            ShowTagsOptionsSingleline.OnlyOnEmptyPreview => 0,
-            ShowTagsOptionsSingleline.OnlyOnPreview => 1,
+            ShowTagsOptionsSingleline.Full => 0,
+            ShowTagsOptionsSingleline.Icons => 1,
             _ => 2,
         };
         combo_Read_TagsSingleline.Enabled = ServerSettings.Instance.IsSettingAllowedToEdit("InlinedTagsInSingleline");
@@ -218,12 +217,12 @@ public partial class ControlSettingsRead : ControlSettingsBase
         Program.Settings.MessageHeaderStyleSeparateWindow = getMessageHeaderStyle(combo_Read_MessageHeaderStyleSeparateWindow);
         Program.Settings.MessageHeaderStylePreviewPopup = getMessageHeaderStyle(combo_Read_MessageHeaderStylePreviewPopup);
 
-        Program.Settings.InlinedTagsInCompactOptions = (combo_Read_TagsCompact.SelectedIndex == 0) ? ShowTagsOptionsCompact.OnEmptyPreview : ShowTagsOptionsCompact.Always;
+        Program.Settings.InlinedTagsInCompactOptions = (combo_Read_TagsCompact.SelectedIndex == 0) ? ShowTagsOptionsCompact.Full : ShowTagsOptionsCompact.Icons;
         Program.Settings.InlinedTagsInSinglelineOptions = combo_Read_TagsSingleline.SelectedIndex switch
         {
-            0 => ShowTagsOptionsSingleline.OnlyOnEmptyPreview,
-            1 => ShowTagsOptionsSingleline.OnlyOnPreview,
-            _ => ShowTagsOptionsSingleline.OnPreviewAndEmptyPreview,
+            0 => ShowTagsOptionsSingleline.Full,
+            1 => ShowTagsOptionsSingleline.Icons,
+            _ => ShowTagsOptionsSingleline.Disabled,
         };
 
         Program.Settings.AfterDeletingMessageSelectPrevious = combo_Read_AfterDeleteMessageSelect.SelectedIndex == 0;
