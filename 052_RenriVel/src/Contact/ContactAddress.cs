@@ -214,6 +214,14 @@ public sealed class ContactAddress
         Preference);
   }
 
+  /// <summary>
+  ///   A copy with the given parts changed; parts left null are kept.
+  /// </summary>
+  public ContactAddress With(string mailingName = null, string street = null, string city = null, string county = null, string country = null, string zip = null)
+  {
+    return new ContactAddress(mailingName ?? MailingName, street ?? Street, city ?? City, county ?? County, country ?? Country, zip ?? Zip, Purpose, Description, GEO, Preference);
+  }
+
   public ContactAddress WithPreference(int preference)
   {
     // An out-of-range preference throws from the constructor, unless it equals the current value,

@@ -604,10 +604,8 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                // Address parts are set directly on the address object returned by
-                                // WorkAddress, unlike the Name parts, which are replaced as a
-                                // whole.
-                                item.WorkAddress.MailingName = GetContactStringValue(value);
+                                // The address is immutable: a changed copy replaces it.
+                                item.WorkAddress = item.WorkAddress.With(mailingName: GetContactStringValue(value));
                             });
                         break;
 
@@ -625,7 +623,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.WorkAddress.Street = GetContactStringValue(value);
+                                item.WorkAddress = item.WorkAddress.With(street: GetContactStringValue(value));
                             });
                         break;
 
@@ -643,7 +641,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.WorkAddress.City = GetContactStringValue(value);
+                                item.WorkAddress = item.WorkAddress.With(city: GetContactStringValue(value));
                             });
                         break;
 
@@ -661,7 +659,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.WorkAddress.Zip = GetContactStringValue(value);
+                                item.WorkAddress = item.WorkAddress.With(zip: GetContactStringValue(value));
                             });
                         break;
 
@@ -679,7 +677,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.WorkAddress.County = GetContactStringValue(value);
+                                item.WorkAddress = item.WorkAddress.With(county: GetContactStringValue(value));
                             });
                         break;
 
@@ -697,7 +695,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.WorkAddress.Country = GetContactStringValue(value);
+                                item.WorkAddress = item.WorkAddress.With(country: GetContactStringValue(value));
                             });
                         break;
 
@@ -717,7 +715,7 @@ namespace RenriVel.UI.Controls.Contact
                             {
                                 // Assigned in place on the object returned by HomeAddress, as for
                                 // the work address.
-                                item.HomeAddress.MailingName = GetContactStringValue(value);
+                                item.HomeAddress = item.HomeAddress.With(mailingName: GetContactStringValue(value));
                             });
                         break;
 
@@ -735,7 +733,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.HomeAddress.Street = GetContactStringValue(value);
+                                item.HomeAddress = item.HomeAddress.With(street: GetContactStringValue(value));
                             });
                         break;
 
@@ -753,7 +751,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.HomeAddress.City = GetContactStringValue(value);
+                                item.HomeAddress = item.HomeAddress.With(city: GetContactStringValue(value));
                             });
                         break;
 
@@ -771,7 +769,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.HomeAddress.Zip = GetContactStringValue(value);
+                                item.HomeAddress = item.HomeAddress.With(zip: GetContactStringValue(value));
                             });
                         break;
 
@@ -789,7 +787,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.HomeAddress.County = GetContactStringValue(value);
+                                item.HomeAddress = item.HomeAddress.With(county: GetContactStringValue(value));
                             });
                         break;
 
@@ -807,7 +805,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.HomeAddress.Country = GetContactStringValue(value);
+                                item.HomeAddress = item.HomeAddress.With(country: GetContactStringValue(value));
                             });
                         break;
 
@@ -827,7 +825,7 @@ namespace RenriVel.UI.Controls.Contact
                             {
                                 // Assigned in place on the object returned by OtherAddress, as for
                                 // the work address.
-                                item.OtherAddress.MailingName = GetContactStringValue(value);
+                                item.OtherAddress = item.OtherAddress.With(mailingName: GetContactStringValue(value));
                             });
                         break;
 
@@ -845,7 +843,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.OtherAddress.Street = GetContactStringValue(value);
+                                item.OtherAddress = item.OtherAddress.With(street: GetContactStringValue(value));
                             });
                         break;
 
@@ -863,7 +861,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.OtherAddress.City = GetContactStringValue(value);
+                                item.OtherAddress = item.OtherAddress.With(city: GetContactStringValue(value));
                             });
                         break;
 
@@ -881,7 +879,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.OtherAddress.Zip = GetContactStringValue(value);
+                                item.OtherAddress = item.OtherAddress.With(zip: GetContactStringValue(value));
                             });
                         break;
 
@@ -899,7 +897,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.OtherAddress.County = GetContactStringValue(value);
+                                item.OtherAddress = item.OtherAddress.With(county: GetContactStringValue(value));
                             });
                         break;
 
@@ -917,7 +915,7 @@ namespace RenriVel.UI.Controls.Contact
                             },
                             delegate(ContactItem item, object value)
                             {
-                                item.OtherAddress.Country = GetContactStringValue(value);
+                                item.OtherAddress = item.OtherAddress.With(country: GetContactStringValue(value));
                             });
                         break;
 

@@ -175,11 +175,13 @@ namespace RenriVel.Storage.Application.Contact
 
 		public string MobilePhone { get => GetTelephone("CELL_1"); set => SetTelephone("CELL_1", value); }
 
-		public string HomePhone2 => GetTelephone("HOME_2");
+		public string HomePhone2 { get => GetTelephone("HOME_2"); set => SetTelephone("HOME_2", value); }
 
-		public string WorkPhone2 => GetTelephone("WORK_2");
+		public string WorkPhone2 { get => GetTelephone("WORK_2"); set => SetTelephone("WORK_2", value); }
 
-		public string CarPhone => GetTelephone("CAR_1");
+		public string CarPhone { get => GetTelephone("CAR_1"); set => SetTelephone("CAR_1", value); }
+
+		public string OtherPhone { get => GetTelephone("OTHER_1"); set => SetTelephone("OTHER_1", value); }
 
 		public string FaxWork { get => GetTelephone("FAXWORK_1"); set => SetTelephone("FAXWORK_1", value); }
 
@@ -189,27 +191,71 @@ namespace RenriVel.Storage.Application.Contact
 
 		public string FreeBusyURL { get => GetHomepage("FBURL_1"); set => SetHomepage("FBURL_1", value); }
 
-		public string WebPage2 => GetHomepage("URL_2");
+		public string WebPage2 { get => GetHomepage("URL_2"); set => SetHomepage("URL_2", value); }
 
-		public string CalendarURI => GetHomepage("CALURI_1");
+		public string WebPage3 { get => GetHomepage("URL_3"); set => SetHomepage("URL_3", value); }
 
-		public string CalendarRequestURI => GetHomepage("CALADRURI_1");
+		public string CalendarURI { get => GetHomepage("CALURI_1"); set => SetHomepage("CALURI_1", value); }
 
-		public string CompanyPhone => GetTelephone("COMPANY_1");
+		public string CalendarRequestURI { get => GetHomepage("CALADRURI_1"); set => SetHomepage("CALADRURI_1", value); }
+
+		public string CompanyPhone { get => GetTelephone("COMPANY_1"); set => SetTelephone("COMPANY_1", value); }
 
 		public string WorkEmailAddress => dataObject.Emails.FirstOrDefault(e => e.Purpose == "WORK_1")?.Email?.Address ?? string.Empty;
 
 		public string HomeEmailAddress => dataObject.Emails.FirstOrDefault(e => e.Purpose == "HOME_1")?.Email?.Address ?? string.Empty;
 
 		/// <summary>The "display as" text (description) of the primary, that is the first, e-mail address.</summary>
-		public string PrimaryEmailDisplayAs => dataObject.Emails.FirstOrDefault()?.Description ?? string.Empty;
+		public string PrimaryEmailDisplayAs { get => GetEmailByRank(0)?.Description ?? string.Empty; set => SetEmailByRank(0, null, value); }
+
+		/// <summary>The second and third addresses in preference order (as the primary one is first);
+		/// setting one with no such address adds it under the first free EMAIL_n purpose.</summary>
+		public string SecondaryEmailAddress { get => GetEmailByRank(1)?.Email?.Address ?? string.Empty; set => SetEmailByRank(1, value, null); }
+
+		public string SecondaryEmailDisplayAs { get => GetEmailByRank(1)?.Description ?? string.Empty; set => SetEmailByRank(1, null, value); }
+
+		public string TertiaryEmailAddress { get => GetEmailByRank(2)?.Email?.Address ?? string.Empty; set => SetEmailByRank(2, value, null); }
+
+		public string TertiaryEmailDisplayAs { get => GetEmailByRank(2)?.Description ?? string.Empty; set => SetEmailByRank(2, null, value); }
+
+		// The user id of the contact's messenger of each network; OtherIM is the one of unknown network.
+		public string AIM { get => GetIMUin(IMType.AIM); set => SetIMUin(IMType.AIM, value); }
+
+		public string GaduGadu { get => GetIMUin(IMType.GaduGadu); set => SetIMUin(IMType.GaduGadu, value); }
+
+		public string GoogleTalk { get => GetIMUin(IMType.GoogleTalk); set => SetIMUin(IMType.GoogleTalk, value); }
+
+		public string IRC { get => GetIMUin(IMType.IRC); set => SetIMUin(IMType.IRC, value); }
+
+		public string Jabber { get => GetIMUin(IMType.Jabber); set => SetIMUin(IMType.Jabber, value); }
+
+		public string MSN { get => GetIMUin(IMType.MSN); set => SetIMUin(IMType.MSN, value); }
+
+		public string Skype { get => GetIMUin(IMType.Skype); set => SetIMUin(IMType.Skype, value); }
+
+		public string Yahoo { get => GetIMUin(IMType.Yahoo); set => SetIMUin(IMType.Yahoo, value); }
+
+		public string OtherIM { get => GetIMUin(IMType.Unknown); set => SetIMUin(IMType.Unknown, value); }
+
+		/// <summary>The languages joined with ", "; setting splits the text at commas.</summary>
+		public string Languages
+		{
+			get => string.Join(", ", dataObject.LanguageList);
+			set
+			{
+				var list = LanguageList;
+				list.Clear();
+				foreach (var language in (value ?? string.Empty).Split(',').Select(l => l.Trim()).Where(l => l.Length > 0))
+					list.Add(language);
+			}
+		}
 
 		/// <summary>The address of the purpose, or an empty one of that purpose when the contact has none.</summary>
-		public ContactAddress WorkAddress => GetAddress("WORK_1");
+		public ContactAddress WorkAddress { get => GetAddress("WORK_1"); set => SetAddress("WORK_1", value); }
 
-		public ContactAddress HomeAddress => GetAddress("HOME_1");
+		public ContactAddress HomeAddress { get => GetAddress("HOME_1"); set => SetAddress("HOME_1", value); }
 
-		public ContactAddress OtherAddress => GetAddress("OTHER_1");
+		public ContactAddress OtherAddress { get => GetAddress("OTHER_1"); set => SetAddress("OTHER_1", value); }
 
 		public string Email1Address
 		{
@@ -268,6 +314,49 @@ namespace RenriVel.Storage.Application.Contact
 		private ContactAddress GetAddress(string purpose)
 			=> dataObject.Addresses.FirstOrDefault(a => a.Purpose == purpose)
 				?? new ContactAddress(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, purpose, string.Empty, string.Empty);
+
+		/// <summary>An empty address removes the entry of that purpose; any other replaces it.</summary>
+		private void SetAddress(string purpose, ContactAddress address)
+		{
+			var addresses = Addresses;
+			var existing = addresses.FirstOrDefault(a => a.Purpose == purpose);
+			if (existing != null)
+				addresses.Remove(existing);
+			if (!address.IsEmpty())
+				addresses.Add(address.WithPurpose(purpose));
+		}
+
+		private ContactEmail? GetEmailByRank(int rank) => dataObject.Emails.OrderBy(e => e, ContactEmailComparer.Descending).Skip(rank).FirstOrDefault();
+
+		/// <summary>Changes the address or the description of the e-mail of that rank, keeping the other part;
+		/// an empty address removes the entry.</summary>
+		private void SetEmailByRank(int rank, string? address, string? description)
+		{
+			var existing = GetEmailByRank(rank);
+			var emails = Emails;
+			string purpose = existing?.Purpose ?? Enumerable.Range(1, int.MaxValue - 1).Select(n => "EMAIL_" + n).First(p => !dataObject.Emails.Any(e => e.Purpose == p));
+			address ??= existing?.Email?.Address ?? string.Empty;
+			description ??= existing?.Description ?? string.Empty;
+			if (existing != null)
+				emails.Remove(existing);
+			if (!string.IsNullOrEmpty(address))
+				emails.Add(existing != null
+					? new ContactEmail(new RenriVel.Mail.MailAddress(existing.Email.Name, address), purpose, description, existing.Preference)
+					: new ContactEmail(new RenriVel.Mail.MailAddress(address), purpose, description));
+		}
+
+		private string GetIMUin(IMType imType) => dataObject.InstantMessengers.FirstOrDefault(i => i.IMType == imType)?.Uin ?? string.Empty;
+
+		/// <summary>A non-empty id replaces the messenger of that network (a new one is named by its id); an empty one removes it.</summary>
+		private void SetIMUin(IMType imType, string uin)
+		{
+			var messengers = InstantMessengers;
+			var existing = messengers.FirstOrDefault(i => i.IMType == imType);
+			if (existing != null)
+				messengers.Remove(existing);
+			if (!string.IsNullOrEmpty(uin))
+				messengers.Add(new ContactIM(existing?.DisplayName ?? uin, imType, uin));
+		}
 
 		public ICollection<ContactAddress> Addresses => new DependentImmutableValueCollection<ContactAddress>(this, "addresses", dataObject.Addresses);
 
