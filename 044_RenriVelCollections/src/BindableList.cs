@@ -32,7 +32,7 @@ namespace RenriVel.Collections
         }
 
         /// <summary>Searches a list kept in the comparer's order, as List&lt;T&gt;.BinarySearch: the index, or the bitwise complement of the insertion point.</summary>
-        public int BinarySearch(T item, IComparer<T>? comparer) => (Items as List<T> ?? new List<T>(Items)).BinarySearch(item, comparer);
+        public int BinarySearch(T item, IComparer<T>? comparer = null) => (Items as List<T> ?? new List<T>(Items)).BinarySearch(item, comparer);
 
         /// <summary>Puts the items in their natural order, told as one reset.</summary>
         public void Sort() => Sort(null);

@@ -32,6 +32,16 @@ namespace RenriVel.UI.Controls.Contact
         ICategoryGroupEditable, IControlWithPopup
     {
 
+        public void RunAnimation(string text, bool undo = false)
+        {
+            contactSavedPopup.RunAnimation(text, undo);
+        }
+
+        public void RunAnimation(ControlAnimatedPopUp.AnimationSetup setup)
+        {
+            contactSavedPopup.RunAnimation(setup);
+        }
+
         #region ContactItemBehaviour
 
         protected partial class ContactItemBehaviour : ItemBehaviour
@@ -288,7 +298,6 @@ namespace RenriVel.UI.Controls.Contact
                             name, UI_base.Tag, 60)
                         {
                             EditMode = EditModeType.TextBoxSync,
-                            EditStyle = EditStyleType.ComboBox,
                             GroupTextType = DataGridGroupTextType.FromToString,
                             SortFieldCallback = CommonOperations.LocalizeCategories,
                             UseGroups = true,
@@ -1455,30 +1464,10 @@ namespace RenriVel.UI.Controls.Contact
                         // The edit mode is set again after the initializer. Both settings are
                         // TextBoxSync.
                         result.EditMode = EditModeType.TextBoxSync;
-                        // The second delegate picks the value taken from a chosen UIGender (its
-                        // Gender). The third delegate gives the text shown for a contact.
-                        result.SetMasterDetailMode(
-                            masterDetailColumnsInfo,
-                            delegate(UIGender item)
-                            {
-                                return item.Gender;
-                            },
-                            delegate(ContactItem item)
-                            {
-                                // Male and Female get their own captions. Any other Gender value,
-                                // including one added later, is shown as Unspecified.
-                                switch (item.Gender)
-                                {
-                                    case Gender.Male:
-                                        return Controls_base.Male;
-
-                                    case Gender.Female:
-                                        return Controls_base.Female;
-
-                                    default:
-                                        return Controls_base.Unspecified;
-                                }
-                            });
+                        // Both strings are property names on UIGender: a chosen row gives its
+                        // Gender, and a contact shows the Caption of its Gender (Male and Female
+                        // have their own captions; any other value is Unspecified).
+                        result.SetMasterDetailMode(masterDetailColumnsInfo, "Gender", "Caption");
                         result.SetBinding<ContactItem>(
                             delegate(ContactItem item)
                             {
@@ -1701,6 +1690,165 @@ namespace RenriVel.UI.Controls.Contact
                 SetColumnImages(result);
 
                 return result;
+            }
+
+            /// <summary>
+            /// The sort of each column; a column without one (Detail, the account columns) gives
+            /// null, which leaves the order to the default.
+            /// </summary>
+            public override Storage.Query.SortField GetSortField(string columnName)
+            {
+                switch (columnName)
+                {
+                    case "Icon": return ContactSort.Type;
+                    case AttachmentColumnName: return ContactSort.HasAttachments;
+                    case FullNameColumnName: return ContactSort.DisplayName;
+                    case PrefixColumnName: return ContactSort.Prefix;
+                    case GivenNameColumn: return ContactSort.FirstName;
+                    case MiddleNameColumn: return ContactSort.MiddleName;
+                    case SurnameColumnName: return ContactSort.LastName;
+                    case SuffixColumnName: return ContactSort.Suffix;
+                    case FileAsColumnName: return ContactSort.FileAs;
+                    case JobTitleColumnName: return ContactSort.Title;
+                    case CompanyColumnName: return ContactSort.Organization;
+                    case NicknameColumnName: return ContactSort.NickName;
+                    case MobilePhoneColumnName: return ContactSort.MobilePhone;
+                    case WorkPhoneColumnName: return ContactSort.WorkPhone;
+                    case WorkPhone2ColumnName: return ContactSort.WorkPhone2;
+                    case FaxColumnName: return ContactSort.Fax;
+                    case CarPhoneColumnName: return ContactSort.CarPhone;
+                    case CompanyPhoneColumnName: return ContactSort.CompanyPhone;
+                    case HomePhoneColumnName: return ContactSort.HomePhone;
+                    case HomePhone2ColumnName: return ContactSort.HomePhone2;
+                    case HomeFaxColumnName: return ContactSort.HomeFax;
+                    case OtherPhoneColumnName: return ContactSort.OtherPhone;
+                    case EmailColumnName: return ContactSort.Email1Address;
+                    case EmailDisplayAsColumnName: return ContactSort.Email1DisplayAs;
+                    case Email2ColumnName: return ContactSort.Email2Address;
+                    case Email2DisplayAsColumnName: return ContactSort.Email2DisplayAs;
+                    case Email3ColumnName: return ContactSort.Email3Address;
+                    case Email3DisplayAsColumnName: return ContactSort.Email3DisplayAs;
+                    case "Work Address Mailing Name": return ContactSort.WorkAddressMailingName;
+                    case WorkAddressStreetColumnName: return ContactSort.WorkAddressStreet;
+                    case WorkAddressCityColumnName: return ContactSort.WorkAddressCity;
+                    case WorkAddressZipColumnName: return ContactSort.WorkAddressZip;
+                    case WorkAddressCountyColumnName: return ContactSort.WorkAddressCounty;
+                    case WorkAddressCountryColumnName: return ContactSort.WorkAddressCountry;
+                    case "Home Address Mailing Name": return ContactSort.HomeAddressMailingName;
+                    case HomeAddressStreetColumnName: return ContactSort.HomeAddressStreet;
+                    case HomeAddressCityColumnName: return ContactSort.HomeAddressCity;
+                    case HomeAddressZipColumnName: return ContactSort.HomeAddressZip;
+                    case HomeAddressCountyColumnName: return ContactSort.HomeAddressCounty;
+                    case HomeAddressCountryColumnName: return ContactSort.HomeAddressCountry;
+                    case "Other Address Mailing Name": return ContactSort.OtherAddressMailingName;
+                    case OtherAddressStreetColumnName: return ContactSort.OtherAddressStreet;
+                    case OtherAddressCityColumnName: return ContactSort.OtherAddressCity;
+                    case OtherAddressZipColumnName: return ContactSort.OtherAddressZip;
+                    case OtherAddressCountyColumnName: return ContactSort.OtherAddressCounty;
+                    case OtherAddressCountryColumnName: return ContactSort.OtherAddressCountry;
+                    case IMAIMColumnName: return ContactSort.AIM;
+                    case IMGaduGaduColumnName: return ContactSort.GaduGadu;
+                    case IMGoogleTalkColumnName: return ContactSort.GoogleTalk;
+                    case "ICQ": return ContactSort.ICQ;
+                    case IMIRCColumnName: return ContactSort.IRC;
+                    case IMJabberColumnName: return ContactSort.Jabber;
+                    case IMMSNColumnName: return ContactSort.MSN;
+                    case IMSkypeColumnName: return ContactSort.Skype;
+                    case IMYahooColumnName: return ContactSort.Yahoo;
+                    case IMOtherIMColumnName: return ContactSort.OtherIM;
+                    case CommentColumnName: return ContactSort.Comment;
+                    case "Languages": return ContactSort.Languages;
+                    case "Assistant's Name": return ContactSort.AssistantsName;
+                    case "Assistant's Phone": return ContactSort.AssistantsPhone;
+                    case "Manager's Name": return ContactSort.ManagersName;
+                    case "Manager's Phone": return ContactSort.ManagersPhone;
+                    case "Referred By": return ContactSort.ReferredBy;
+                    case "Spouse": return ContactSort.Spouse;
+                    case "Children": return ContactSort.Children;
+                    case "Birthday": return ContactSort.GetBirthdaySortfield(DateTime.Today);
+                    case "Anniversary": return ContactSort.Anniversary;
+                    case HobbiesColumnName: return ContactSort.Hobbies;
+                    case DepartmentColumnName: return ContactSort.Department;
+                    case ProfessionColumnName: return ContactSort.Profession;
+                    case OfficeColumnName: return ContactSort.Office;
+                    case "Bank Account": return ContactSort.BankAccount;
+                    case "Salutation": return ContactSort.Salutation;
+                    case "Gender": return ContactSort.Gender;
+                    case "Web page": return ContactSort.WebPage;
+                    case "Web page 2": return ContactSort.WebPage2;
+                    case "Web page 3": return ContactSort.WebPage3;
+                    case "Freebusy URL": return ContactSort.FreeBusyURL;
+                    case "Calendar URI": return ContactSort.CalendarURI;
+                    case "Calendar Request URI": return ContactSort.CalendarRequestURI;
+                    case "Created": return ContactSort.Created;
+                    case "Updated": return ContactSort.Updated;
+                    case "Folder": return ContactSort.Folder;
+                    case CATEGORY_COLUMN_NAME: return ContactSort.Category;
+                    default: return null!;
+                }
+            }
+
+            /// <summary>The account column shows the avatar of the contact's account; no other column has a cell image.</summary>
+            public override Image GetCellImage(int rowIndex, DataGridColumn column, ContactItem contact)
+            {
+                if (column.Name == AccountColumnName)
+                    return DesktopAccountUtils.GetAccountAvatar(contact, RenriVel.Common.UI.ScaleUtils.Scale(parentControl, new Size(16, 16)))!;
+                return null!;
+            }
+
+            /// <summary>Contacts use one font for every row.</summary>
+            public override string GetFontSelectionBindingProperty()
+            {
+                return string.Empty;
+            }
+
+            public override RenriVel.UI.DataObjects.BaseDataObject GetDataObject(IEnumerable<ContactItem> items)
+            {
+                return RenriVel.UI.DataObjects.ContactDataObject.Create(items, parentControl.Folder as Folder ?? parentControl.FolderNew);
+            }
+
+            /// <summary>A blank contact for the add-item row.</summary>
+            public override object OnNeedItemToAdd()
+            {
+                return new ContactItem();
+            }
+
+            /// <summary>
+            /// Without FolderNew the new item is returned but stored in no folder (the add-item row
+            /// shows only when FolderNew is set).
+            /// </summary>
+            public override object OnAddingNewItem(object itemToAdd)
+            {
+                if (parentControl.FolderNew != null)
+                {
+                    parentControl.FolderNew.ContactItems.Add((ContactItem)itemToAdd);
+                }
+
+                return itemToAdd;
+            }
+
+            /// <summary>
+            /// The edited gender arrives from the master-detail editor as the chosen UIGender or as
+            /// the Gender itself; anything else is Unspecified.
+            /// </summary>
+            private static Gender GetGenderValue(object value) => value switch
+            {
+                UIGender uiGender => uiGender.Gender,
+                Gender gender => gender,
+                _ => Gender.Unknown,
+            };
+
+            /// <summary>
+            /// Only the Attachment column has images: the header image and the image of the rows
+            /// bound to HasAttachments, both 16×16 scaled to the control.
+            /// </summary>
+            private void SetColumnImages(DataGridColumn column)
+            {
+                if (column.Name == AttachmentColumnName)
+                {
+                    column.Image = (Bitmap)MultiResImageResources.AttachmentGray.GetSuitableImageForSize(RenriVel.Common.UI.ScaleUtils.Scale(parentControl, new Size(16, 16)));
+                    column.SetBindingImage("HasAttachments", (Bitmap)MultiResImageResources.AttachmentGray.GetSuitableImageForSize(RenriVel.Common.UI.ScaleUtils.Scale(parentControl, new Size(16, 16))));
+                }
             }
 
         }

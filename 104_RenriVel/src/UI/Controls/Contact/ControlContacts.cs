@@ -273,7 +273,7 @@ public partial class ControlContacts : ControlContactsNonGenericParent, RenriVel
                 // cell's client bounds.
                 int imageSize = Math.Min(e.Bounds.Height * 2, RenriVel.Common.UI.ScaleUtils.Scale(factor, AVATAR_SIZE));
 
-                Image? currentImg = avatarCache?.GetAvatar(contact, size: new Size(imageSize, imageSize));
+                Image? currentImg = avatarCache?.GetAvatar(contact, null, new Size(imageSize, imageSize));
 
                 Rectangle rect = new Rectangle(
                     e.ClientBounds.X + (e.ClientBounds.Width - imageSize) / 2,
@@ -298,7 +298,7 @@ public partial class ControlContacts : ControlContactsNonGenericParent, RenriVel
             {
                 foreach (ContactItem item in e.OldItems)
                 {
-                    avatarCache?.RemoveFromCache(item);
+                    avatarCache?.RemoveFromCache(item, null);
                 }
             }
         }
@@ -329,11 +329,11 @@ public partial class ControlContacts : ControlContactsNonGenericParent, RenriVel
             {
                 if (e.Column == firstTextColumn)
                 {
-                    e.Color = Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(this).MessagesMultilineFirstLineColor;
+                    e.Color = Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(parentControl).MessagesMultilineFirstLineColor;
                 }
                 else
                 {
-                    e.Color = Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(this).MessagesMultilineSecondLineColor;
+                    e.Color = Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(parentControl).MessagesMultilineSecondLineColor;
                 }
             }
         }
