@@ -189,7 +189,7 @@ namespace RenriVel.UI.Controls.Contact
 			// menuItem_Context_Tag
 			// 
 			this.menuItem_Context_Tag.Name = "menuItem_Context_Tag";
-			this.menuItem_Context_Tag.ParentItemType = RenriVel.Storage.Application.ItemType.Unknown;
+			this.menuItem_Context_Tag.ParentItemType = RenriVel.Storage.Application.ItemType.None;
 			this.menuItem_Context_Tag.ShowCategoryTreeOnFirstUse = true;
 			resources.ApplyResources(this.menuItem_Context_Tag, "menuItem_Context_Tag");
 			this.menuItem_Context_Tag.UseActiveItems = false;
@@ -365,7 +365,7 @@ namespace RenriVel.UI.Controls.Contact
 			// menuItem_GroupHeader_Tag
 			// 
 			this.menuItem_GroupHeader_Tag.Name = "menuItem_GroupHeader_Tag";
-			this.menuItem_GroupHeader_Tag.ParentItemType = RenriVel.Storage.Application.ItemType.Unknown;
+			this.menuItem_GroupHeader_Tag.ParentItemType = RenriVel.Storage.Application.ItemType.None;
 			this.menuItem_GroupHeader_Tag.ShowCategoryTreeOnFirstUse = true;
 			resources.ApplyResources(this.menuItem_GroupHeader_Tag, "menuItem_GroupHeader_Tag");
 			this.menuItem_GroupHeader_Tag.UseActiveItems = false;
