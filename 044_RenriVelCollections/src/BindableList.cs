@@ -34,6 +34,20 @@ namespace RenriVel.Collections
         /// <summary>Searches a list kept in the comparer's order, as List&lt;T&gt;.BinarySearch: the index, or the bitwise complement of the insertion point.</summary>
         public int BinarySearch(T item, IComparer<T>? comparer = null) => (Items as List<T> ?? new List<T>(Items)).BinarySearch(item, comparer);
 
+        /// <summary>Removes the first item that matches; false when none does.</summary>
+        public bool RemoveFirst(System.Predicate<T> match)
+        {
+            for (int i = 0; i < Count; i++)
+            {
+                if (match(this[i]))
+                {
+                    RemoveAt(i);
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>Puts the items in their natural order, told as one reset.</summary>
         public void Sort() => Sort(null);
 

@@ -22,12 +22,13 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Storage.Data;
 using GroupInterval = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupInterval;
+using BaseCommonOperations = RenriVel.UI.Mail.BaseCommonOperations;
 
 namespace RenriVel.UI.Controls.SettingsControls
 {
     public class ControlSettingsClassification : ControlSettingsBase
     {
-        private MailClassification currentClassification = MailClassification.Primary;
+        private MailClassification currentClassification = MailClassification.Personal;
         private readonly BindableList<UIRule> rulesList = new BindableList<UIRule>();
         private IMailClassificationsRepository? currentRepository;
 
@@ -65,23 +66,23 @@ namespace RenriVel.UI.Controls.SettingsControls
                 FillCustomTabs(comboBoxCustomGmailTabs);
                 comboBoxCustomGmailTabs.SelectedItemsComparer = TabComparer.Instance;
                 comboBoxCustomGmailTabs.SelectedItems = CommonOperations.defaultTabs;
-                comboBoxCustomGmailPrimaryClassifications.DisabledItems = [MailClassification.Primary];
-                comboBoxCustomGmailPrimaryClassifications.SelectedItems = [MailClassification.Primary, MailClassification.Unspecified, MailClassification.Other];
-                comboBoxCustomGmailOtherClassifications.DisabledItems = [MailClassification.Primary, MailClassification.Unspecified];
+                comboBoxCustomGmailPrimaryClassifications.DisabledItems = [MailClassification.Personal];
+                comboBoxCustomGmailPrimaryClassifications.SelectedItems = [MailClassification.Personal, MailClassification.None, MailClassification.Missing];
+                comboBoxCustomGmailOtherClassifications.DisabledItems = [MailClassification.Personal, MailClassification.None];
                 UpdateVisibilityOfRows(comboBoxDefaultNonGmailTabs);
                 FillCustomTabs(comboBoxCustomNonGmailTabs);
                 comboBoxCustomNonGmailTabs.SelectedItemsComparer = TabComparer.Instance;
                 comboBoxCustomNonGmailTabs.SelectedItems = CommonOperations.defaultOutlookTabs;
-                comboBoxCustomNonGmailPrimaryClassifications.DisabledItems = [MailClassification.Primary];
-                comboBoxCustomNonGmailPrimaryClassifications.SelectedItems = [MailClassification.Primary, MailClassification.Unspecified, MailClassification.Other];
-                comboBoxCustomNonGmailOtherClassifications.DisabledItems = [MailClassification.Primary, MailClassification.Unspecified];
+                comboBoxCustomNonGmailPrimaryClassifications.DisabledItems = [MailClassification.Personal];
+                comboBoxCustomNonGmailPrimaryClassifications.SelectedItems = [MailClassification.Personal, MailClassification.None, MailClassification.Missing];
+                comboBoxCustomNonGmailOtherClassifications.DisabledItems = [MailClassification.Personal, MailClassification.None];
                 UpdateVisibilityOfRows(comboBoxDefaultGlobalFoldersTabs);
                 FillCustomTabs(comboBoxCustomGlobalFoldersTabs);
                 comboBoxCustomGlobalFoldersTabs.SelectedItemsComparer = TabComparer.Instance;
                 comboBoxCustomGlobalFoldersTabs.SelectedItems = CommonOperations.defaultOutlookTabs;
-                comboBoxCustomGlobalFoldersPrimaryClassifications.DisabledItems = [MailClassification.Primary];
-                comboBoxCustomGlobalFoldersPrimaryClassifications.SelectedItems = [MailClassification.Primary, MailClassification.Unspecified, MailClassification.Other];
-                comboBoxCustomGlobalFoldersOtherClassifications.DisabledItems = [MailClassification.Primary, MailClassification.Unspecified];
+                comboBoxCustomGlobalFoldersPrimaryClassifications.DisabledItems = [MailClassification.Personal];
+                comboBoxCustomGlobalFoldersPrimaryClassifications.SelectedItems = [MailClassification.Personal, MailClassification.None, MailClassification.Missing];
+                comboBoxCustomGlobalFoldersOtherClassifications.DisabledItems = [MailClassification.Personal, MailClassification.None];
                 ReloadRulesButtons();
                 ReloadRulesColumns();
                 controlDataGridRules.UseGroups = true;
@@ -118,13 +119,13 @@ namespace RenriVel.UI.Controls.SettingsControls
         private void ReloadRulesButtons()
         {
             this.controlToolStripRulesClassification.Items.Clear();
-            // Unspecified has no tab button; Primary starts checked, matching the initial value of
+            // None has no tab button; Personal starts checked, matching the initial value of
             // currentClassification.
-            foreach (var item in Enum.GetValues<MailClassification>().Except([MailClassification.Unspecified]).OrderBy(c => c.GetNaturalOrder()))
+            foreach (var item in Enum.GetValues<MailClassification>().Except([MailClassification.None]).OrderBy(c => c.GetNaturalOrder()))
             {
                 ControlToolStripUnderlinedButton stripButton = new()
                 {
-                    Checked = item == MailClassification.Primary,
+                    Checked = item == MailClassification.Personal,
                     AllowRoundedCorners = false,
                     FocusRingPadding = new Padding(0, 0, 0, 8),
                     Name = $"stripButton_Rules_{item}",
@@ -286,7 +287,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             checkShowCategories.Enabled = ServerSettings.Instance.IsSettingAllowedToEdit(nameof(Program.Settings.ShowMailClassificationTabs));
             comboBoxDefaultTab.Items.Clear();
             // A null setting means the primary tab.
-            var selectedTab = Program.Settings.DefaultMailClassificationTab ?? "primary";
+            var selectedTab = Program.Settings.DefaultMailClassificationTab ?? "personal";
             foreach (var tab in CommonOperations.tabs)
             {
                 comboBoxDefaultTab.Items.Add(CommonOperations.GetTabName(tab));
@@ -325,16 +326,17 @@ namespace RenriVel.UI.Controls.SettingsControls
             string newDefaultTab = CommonOperations.tabs[comboBoxDefaultTab.SelectedIndex];
             // Keeps the setting null while the user leaves it at primary, so an untouched default
             // is not written out as an explicit value.
-            if (Program.Settings.DefaultMailClassificationTab is not null || newDefaultTab != "primary")
+            if (Program.Settings.DefaultMailClassificationTab is not null || newDefaultTab != "personal")
             {
                 Program.Settings.DefaultMailClassificationTab = newDefaultTab;
             }
             Program.Settings.DefaultMailClassificationTabsGmailOptions = (MailClassificationTabsDefaultOptions)comboBoxDefaultGmailTabs.SelectedIndex;
-            if (Program.Settings.DefaultMailClassificationTabsGmailOptions is MailClassificationTabsDefaultOptions.UseCustomConfiguration)
+            if (Program.Settings.DefaultMailClassificationTabsGmailOptions is MailClassificationTabsDefaultOptions.Custom)
             {
                 var config = new MailClassificationConfiguration()
                 {
                     VisibleTabs = [.. comboBoxCustomGmailTabs.SelectedItems],
+                    OtherTabs = [],
                 };
                 // Other-tab classifications are saved only when the "others" tab is visible;
                 // otherwise OtherTabs keeps its default.
@@ -349,11 +351,12 @@ namespace RenriVel.UI.Controls.SettingsControls
                 BaseCommonOperations.SetDefaultCustomMailClassificationConfigurationGmail(Program.Settings, null);
             }
             Program.Settings.DefaultMailClassificationTabsNonGmailOptions = (MailClassificationTabsDefaultOptions)comboBoxDefaultNonGmailTabs.SelectedIndex;
-            if (Program.Settings.DefaultMailClassificationTabsNonGmailOptions is MailClassificationTabsDefaultOptions.UseCustomConfiguration)
+            if (Program.Settings.DefaultMailClassificationTabsNonGmailOptions is MailClassificationTabsDefaultOptions.Custom)
             {
                 var config = new MailClassificationConfiguration()
                 {
                     VisibleTabs = [.. comboBoxCustomNonGmailTabs.SelectedItems],
+                    OtherTabs = [],
                 };
                 if (config.VisibleTabs.Contains("others"))
                 {
@@ -366,11 +369,12 @@ namespace RenriVel.UI.Controls.SettingsControls
                 BaseCommonOperations.SetDefaultCustomMailClassificationConfigurationNonGmail(Program.Settings, null);
             }
             Program.Settings.DefaultMailClassificationTabsGlobalFoldersOptions = (MailClassificationTabsDefaultOptions)comboBoxDefaultGlobalFoldersTabs.SelectedIndex;
-            if (Program.Settings.DefaultMailClassificationTabsGlobalFoldersOptions is MailClassificationTabsDefaultOptions.UseCustomConfiguration)
+            if (Program.Settings.DefaultMailClassificationTabsGlobalFoldersOptions is MailClassificationTabsDefaultOptions.Custom)
             {
                 var config = new MailClassificationConfiguration()
                 {
                     VisibleTabs = [.. comboBoxCustomGlobalFoldersTabs.SelectedItems],
+                    OtherTabs = [],
                 };
                 if (config.VisibleTabs.Contains("others"))
                 {
@@ -396,7 +400,7 @@ namespace RenriVel.UI.Controls.SettingsControls
         {
             tableLayoutPanelGeneral.SuspendLayout();
             var position = tableLayoutPanelGeneral.GetCellPosition(comboBox);
-            if (comboBox.SelectedIndex != (int)MailClassificationTabsDefaultOptions.UseCustomConfiguration)
+            if (comboBox.SelectedIndex != (int)MailClassificationTabsDefaultOptions.Custom)
             {
                 tableLayoutPanelGeneral.GetControlFromPosition(0, position.Row + 1)?.Hide();
                 tableLayoutPanelGeneral.GetControlFromPosition(1, position.Row + 1)?.Hide();
@@ -420,20 +424,20 @@ namespace RenriVel.UI.Controls.SettingsControls
             var position = tableLayoutPanelGeneral.GetCellPosition(comboBox);
             // Relies on the options combo box being exactly one row above the tab picker.
             var parentComboBox = (ComboBoxWithDataGrid)tableLayoutPanelGeneral.GetControlFromPosition(1, position.Row - 1)!;
-            if (parentComboBox.SelectedIndex != (int)MailClassificationTabsDefaultOptions.UseCustomConfiguration)
+            if (parentComboBox.SelectedIndex != (int)MailClassificationTabsDefaultOptions.Custom)
             {
                 return;
             }
             tableLayoutPanelGeneral.SuspendLayout();
             tableLayoutPanelGeneral.GetControlFromPosition(0, position.Row)?.Show();
             comboBox.Show();
-            // When "others" is visible, "primary" is forced on too, and the two classification
+            // When "others" is visible, "personal" is forced on too, and the two classification
             // rows become relevant.
             if (comboBox.SelectedItems.Contains("others"))
             {
-                if (!comboBox.SelectedItems.Contains("primary"))
+                if (!comboBox.SelectedItems.Contains("personal"))
                 {
-                    comboBox.SelectedItems = comboBox.SelectedItems.Append("primary");
+                    comboBox.SelectedItems = comboBox.SelectedItems.Append("personal");
                 }
                 tableLayoutPanelGeneral.GetControlFromPosition(0, position.Row + 1)?.Show();
                 tableLayoutPanelGeneral.GetControlFromPosition(1, position.Row + 1)?.Show();
@@ -535,9 +539,9 @@ namespace RenriVel.UI.Controls.SettingsControls
             if (config.VisibleTabs.Contains("others"))
             {
                 var primaryClassifications = CommonOperations.ConvertClassifications(customTabsComboBox.SelectedItems);
-                // Unspecified and Primary can never be sent to "others", matching the disabled
+                // None and Personal can never be sent to "others", matching the disabled
                 // items set in the constructor.
-                var otherClassifications = CommonOperations.ConvertClassifications(config.OtherTabs).Where(c => c is not MailClassification.Unspecified and not MailClassification.Primary).Except(primaryClassifications);
+                var otherClassifications = CommonOperations.ConvertClassifications(config.OtherTabs).Where(c => c is not MailClassification.None and not MailClassification.Personal).Except(primaryClassifications);
                 otherClassificationsComboBox.SelectedItems = otherClassifications;
                 var customClassifications = Enum.GetValues<MailClassification>().Except(primaryClassifications).Except(otherClassifications);
                 primaryClassificationsComboBox.SelectedItems = customClassifications;
@@ -546,28 +550,28 @@ namespace RenriVel.UI.Controls.SettingsControls
 
         /// <summary>
         /// After the visible tabs change, classifications that now have their own tab leave the
-        /// primary picker, and Unspecified is always kept in primary.
+        /// primary picker, and None is always kept in primary.
         /// </summary>
         private static void CustomTabsChanged(ComboBoxCheckBoxMultiselect customTabsComboBox, ComboBoxMailClassification primaryClassificationsComboBox, ComboBoxMailClassification otherClassifactionsComboBox)
         {
             var primaryClassifications = CommonOperations.ConvertClassifications(customTabsComboBox.SelectedItems);
             primaryClassificationsComboBox.SelectedItems = primaryClassificationsComboBox.SelectedItems.Except(primaryClassifications);
-            if (!primaryClassificationsComboBox.SelectedItems.Contains(MailClassification.Unspecified))
+            if (!primaryClassificationsComboBox.SelectedItems.Contains(MailClassification.None))
             {
-                primaryClassificationsComboBox.SelectedItems = primaryClassificationsComboBox.SelectedItems.Append(MailClassification.Unspecified);
+                primaryClassificationsComboBox.SelectedItems = primaryClassificationsComboBox.SelectedItems.Append(MailClassification.None);
             }
-            // Other goes to primary when no tab and neither picker holds it, so it never ends up
+            // Missing goes to primary when no tab and neither picker holds it, so it never ends up
             // with no place.
-            if (!primaryClassifications.Contains(MailClassification.Other)
-                && !primaryClassificationsComboBox.SelectedItems.Contains(MailClassification.Other)
-                && !otherClassifactionsComboBox.SelectedItems.Contains(MailClassification.Other))
+            if (!primaryClassifications.Contains(MailClassification.Missing)
+                && !primaryClassificationsComboBox.SelectedItems.Contains(MailClassification.Missing)
+                && !otherClassifactionsComboBox.SelectedItems.Contains(MailClassification.Missing))
             {
-                primaryClassificationsComboBox.SelectedItems = primaryClassificationsComboBox.SelectedItems.Append(MailClassification.Other);
+                primaryClassificationsComboBox.SelectedItems = primaryClassificationsComboBox.SelectedItems.Append(MailClassification.Missing);
             }
 
             // Every remaining classification not in primary goes to "others", so each
             // classification lands in exactly one place.
-            var remainingClassifications = Enum.GetValues<MailClassification>().Except(primaryClassifications).Where(c => c is not MailClassification.Unspecified and not MailClassification.Primary).Except(primaryClassificationsComboBox.SelectedItems);
+            var remainingClassifications = Enum.GetValues<MailClassification>().Except(primaryClassifications).Where(c => c is not MailClassification.None and not MailClassification.Personal).Except(primaryClassificationsComboBox.SelectedItems);
             otherClassifactionsComboBox.SelectedItems = remainingClassifications;
         }
 
@@ -595,9 +599,9 @@ namespace RenriVel.UI.Controls.SettingsControls
                 string? tab = classification switch
                 {
                     MailClassification.Social => "social",
-                    MailClassification.BigEmail => "promotions",
-                    MailClassification.Informative => "updates",
-                    MailClassification.Group => "forums",
+                    MailClassification.Promotions => "promotions",
+                    MailClassification.Updates => "updates",
+                    MailClassification.Forums => "forums",
                     _ => null,
                 };
                 if (tab is not null)
@@ -816,10 +820,10 @@ namespace RenriVel.UI.Controls.SettingsControls
             public string DisplayName => CommonOperations.GetTabName(tab);
 
             /// <summary>
-            /// "primary" cannot be unchecked while "others" is selected, matching the rule enforced
+            /// "personal" cannot be unchecked while "others" is selected, matching the rule enforced
             /// in UpdateVisibilityOfRows.
             /// </summary>
-            public bool Enabled => Id is not "primary" || !comboBox.SelectedItems.Contains("others");
+            public bool Enabled => Id is not "personal" || !comboBox.SelectedItems.Contains("others");
         }
 
         private class TabComparer : Comparer<string>

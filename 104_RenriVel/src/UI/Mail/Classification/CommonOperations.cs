@@ -31,6 +31,23 @@ namespace RenriVel.UI.Mail.Classification
 		private static readonly MailClassification[] CategoryClassifications =
 			[MailClassification.Promotions, MailClassification.Social, MailClassification.Updates, MailClassification.Forums];
 
+		/// <summary>Every tab id in display order: "all", the personal (primary) tab, the category tabs and "others".</summary>
+		public static readonly IReadOnlyList<string> tabs = [AllTab, TabOf(MailClassification.Personal), .. CategoryClassifications.Select(TabOf), OthersTab];
+
+		/// <summary>The visible tabs of the Gmail style: the personal tab and a tab per category.</summary>
+		public static readonly IReadOnlyList<string> defaultTabs = [TabOf(MailClassification.Personal), .. CategoryClassifications.Select(TabOf)];
+
+		/// <summary>The visible tabs of the Outlook style: the personal tab and "others".</summary>
+		public static readonly IReadOnlyList<string> defaultOutlookTabs = [TabOf(MailClassification.Personal), OthersTab];
+
+		/// <summary>The classifications of the tabs; "all", "others" and unknown ids give none.</summary>
+		public static IEnumerable<MailClassification> ConvertClassifications(IEnumerable<string> tabIds)
+			=> tabIds.Select(ParseTab).OfType<MailClassification>();
+
+		/// <summary>Whether any of the accounts holds classification rules of its own.</summary>
+		public static bool AnyAccountWithCustomRules(IEnumerable<RenriVel.Accounts.IAccount> accounts)
+			=> accounts.OfType<RenriVel.Accounts.IAccountWithFolder>().Any(a => a.ItemRepositories?.MailClassificationsRepository?.Find(null, null, 1).Any() == true);
+
 		public static bool TabsEnabled => Program.MailClassificationFeature.Enabled;
 
 		public static bool AreMailClassificationsEnabled(IViewProvider? provider)
