@@ -1,16 +1,3 @@
-/// <summary>
-/// Unknown is the default value of a NotificationSettingValue, so unset means unchosen.
-/// </summary>
-public enum NotificationSettingValue
-{
-    Unknown,
-
-    Force,
-
-    Never
-}
-
-
 namespace RenriVel.Importers.Outlook
 {
     public enum OutlookConnectingResult

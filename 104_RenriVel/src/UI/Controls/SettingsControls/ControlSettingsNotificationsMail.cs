@@ -12,17 +12,18 @@ using RenriVel.UI.Forms;
 using RenriVel.UI.Mail.Notifications;
 using RenriVel.UI.Notifications;
 using Notifier = RenriVel.UI.Notifications.Notifier;
+using BaseCommonOperations = RenriVel.UI.Mail.BaseCommonOperations;
 
 namespace RenriVel.UI.Controls.SettingsControls
 {
 	public partial class ControlSettingsNotificationsMail : ControlSettingsBase
 	{
 		/// <summary>
-		/// The built-in blacklist is used when neither the defaults nor the account stores a
+		/// The built-in blacklist (the category classifications, so only personal mail notifies) is used when neither the defaults nor the account stores a
 		/// non-empty set.
 		/// </summary>
 		private static readonly ImmutableHashSet<MailClassification> defaultNewMailClassificationBlacklist = [
-			MailClassification.Transactions, MailClassification.PrimaryPromotional, MailClassification.SecondaryPromotional, MailClassification.Invitations, MailClassification.OneToFewRecipients, MailClassification.OneToManyRecipients
+			MailClassification.Social, MailClassification.Promotions, MailClassification.Updates, MailClassification.Forums
 		];
 
 		private readonly MailNotificationActionsManager mailNotificationActionsManager;
