@@ -307,11 +307,10 @@ namespace RenriVel.UI.Controls.Contact
 		{
 			if (!CanPrintAll)
 				return;
-			RenriVel.Printing.PrintUtils.PrintSelectPrinter(new RenriVel.Printing.Contact.ContactPhoneListView()
+			RenriVel.Printing.Contact.ContactPrinter.PrintMultiple(this, AllItems.Cast<IContact>().ToList(), new RenriVel.Printing.Contact.ContactPhoneListView()
 			{
-				Values = AllItems.Cast<IContact>().ToList(),
 				SortBy = RenriVel.Printing.SortParameter.FiledAs,
-			}, this);
+			}, false);
 		}
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)

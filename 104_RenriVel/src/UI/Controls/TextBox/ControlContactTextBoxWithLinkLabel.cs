@@ -41,7 +41,7 @@ namespace RenriVel.UI.Controls.TextBox
         {
             controlLinkLabel = new ControlLinkLabel
             {
-                LinkSelectionBehavior = LinkSelectionBehavior.NoFocusLinkOnly,
+                LinkSelectionBehavior = LinkSelectionBehavior.ClickWithLeftLink,
                 AutoSize = true,
                 AutoSizeMode = AutoSizeMode.GrowOnly,
                 TabStop = false
