@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Storage.Snippet.Data;
+using RenriVel.UI.Mail;
 using RenriVel.UI.Controls.SettingsControls;
 
 namespace RenriVel.UI.Forms;
@@ -37,6 +40,29 @@ public class FormSnippets : BorderlessBaseForm
 		Controls.Add(buttons);
 		AcceptButton = buttonOk;
 		CancelButton = buttonCancel;
+	}
+
+	/// <summary>The quick text selected in the list; signatures have none.</summary>
+	public UISnippet? SelectedSnippet
+	{
+		get => (settingsControl as ControlSettingsQuickText)?.SelectedSnippet;
+		set
+		{
+			if (settingsControl is ControlSettingsQuickText quickTexts)
+				quickTexts.SelectedSnippet = value;
+		}
+	}
+
+	/// <summary>
+	/// Asks whether the snippets, each named in the question, are to be deleted; signatures tells
+	/// signatures from quick texts.
+	/// </summary>
+	public static bool ConfirmSnippetRemoval(IWin32Window owner, IEnumerable<UISnippet> snippets, bool signatures)
+	{
+		string question = signatures ? Resources.UI.Forms.AreYouSureYouWantToDeleteSelectedSignatures : Resources.UI.Forms.AreYouSureYouWantToDeleteSelectedQuickTexts;
+		string caption = signatures ? Resources.UI.Controls_base.Signature : Resources.UI.Forms.QuickTexts;
+		return Common.UI.MessageBox.Show(owner, question + Environment.NewLine + Environment.NewLine + string.Join(Environment.NewLine, snippets.Select(s => s.Name)),
+			caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
 	}
 
 	/// <summary>True when OK saved changed signatures or quick texts.</summary>

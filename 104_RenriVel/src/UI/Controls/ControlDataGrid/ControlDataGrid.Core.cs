@@ -3280,6 +3280,12 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         [DefaultValue(null)]
         public string BindingFontSelectionProperty { get; set; }
 
+        /// <summary>
+        /// Whether rows take their font by <see cref="BindingFontSelectionProperty"/>.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool UseBindingFontSelection { get; set; }
+
         [DefaultValue(false)]
         public bool PinnedGroupAtEnd { get; set; }
 

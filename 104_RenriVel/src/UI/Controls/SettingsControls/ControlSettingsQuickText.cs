@@ -160,6 +160,16 @@ namespace RenriVel.UI.Controls.SettingsControls
         /// <summary>
         /// Refreshes the quick text list.
         /// </summary>
+        /// <summary>
+        /// The first selected quick text; setting one selects the row of the same snippet (none
+        /// when it is not listed).
+        /// </summary>
+        internal UISnippet? SelectedSnippet
+        {
+            get => controlDataGridQuickTexts.SelectedItems.OfType<UISnippet>().FirstOrDefault();
+            set => controlDataGridQuickTexts.SelectedItems = quickTexts.Where(s => value != null && s.Snippet == value.Snippet).ToArray();
+        }
+
         private void refreshQuickTextList()
         {
             // The grid is held in update mode while the list is cleared and refilled, so it does
@@ -597,7 +607,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             this.controlDataGridQuickTexts.AllowRoundedCorners = true;
             this.controlDataGridQuickTexts.AutomaticallyResizeColumnsToFit = true;
             this.controlDataGridQuickTexts.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.controlDataGridQuickTexts.ContentTooltipMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.Column;
+            this.controlDataGridQuickTexts.ContentTooltipMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.ForLongTextsOnly;
             resources.ApplyResources(this.controlDataGridQuickTexts, "controlDataGridQuickTexts");
             this.controlDataGridQuickTexts.GroupHeaderSpacing = new System.Windows.Forms.Padding(0);
             this.controlDataGridQuickTexts.Name = "controlDataGridQuickTexts";
