@@ -52,7 +52,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			InitializeComponent();
 
 			this.mailNotificationActionsManager = new MailNotificationActionsManager(Program.Settings, (AccountManager)Program.AccountManager);
-			this.defaultActions = this.mailNotificationActionsManager.LoadActions();
+			this.defaultActions = this.mailNotificationActionsManager.LoadActions(Program.Settings.DefaultMailNotificationActions);
 
 			this.mailNotificationActionButtons = [buttonNewMailAction1, buttonNewMailAction2, buttonNewMailAction3, buttonNewMailAction4, buttonNewMailAction5];
 		}
@@ -925,7 +925,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			if (this.mailNotificationActionButtons.Except(new[] {button}).Select(b => b.Tag).OfType<MoveToSpamMailNotificationAction>().Any())
 			{
 				// move to spam
-				selectMailNotificationActionTypes = selectMailNotificationActionTypes.Append(ActionType.MoveToSpam);
+				selectMailNotificationActionTypes = selectMailNotificationActionTypes.Append(ActionType.MoveToJunk);
 			}
 
 			bool withSnooze = true;
@@ -1001,7 +1001,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			if (this.mailNotificationActionButtons.Select(b => b.Tag).OfType<MoveToSpamMailNotificationAction>().Any())
 			{
 				// move to spam
-				selectMailNotificationActionTypes = selectMailNotificationActionTypes.Append(ActionType.MoveToSpam);
+				selectMailNotificationActionTypes = selectMailNotificationActionTypes.Append(ActionType.MoveToJunk);
 			}
 
 			// Snooze is offered only when editing an existing action, not when adding one.
@@ -1035,7 +1035,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 
 			button.Tag = action;
 			button.Text = action.FullTitle;
-			button.Style = ButtonDisplayStyle.TextImageRelation;
+			button.Style = ButtonDisplayStyle.ImageAndText;
 			button.ImageList = MailNotificationHandler.GetNotificationButtonImageListForAction(action);
 			button.Visible = true;
 		}

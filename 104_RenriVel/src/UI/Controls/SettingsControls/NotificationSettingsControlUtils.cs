@@ -103,7 +103,7 @@ internal static class NotificationSettingsControlUtils
     public static void FillNotificationSettingsControl(
         ControlNotificationSettingsBasics settingsBasics,
         NotificationSetting settings,
-        NotificationSetting? defaultSettings)
+        NotificationSetting? defaultSettings = null)
     {
         if (defaultSettings is not null)
         {
@@ -164,7 +164,7 @@ internal static class NotificationSettingsControlUtils
     /// <summary>
     /// Maps setting value to control checkbox state.
     /// </summary>
-    public static CheckState ToCheckState(NotificationSettingValue value)
+    public static CheckState ToCheckState(this NotificationSettingValue value)
         => value switch
         {
             NotificationSettingValue.Force => CheckState.Checked,
@@ -175,7 +175,7 @@ internal static class NotificationSettingsControlUtils
     /// <summary>
     /// Maps checkbox state to setting value.
     /// </summary>
-    public static NotificationSettingValue ToNotificationSettingValue(CheckState checkState)
+    public static NotificationSettingValue ToNotificationSettingValue(this CheckState checkState)
         => checkState switch
         {
             CheckState.Checked => NotificationSettingValue.Force,
