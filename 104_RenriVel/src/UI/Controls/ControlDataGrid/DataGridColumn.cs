@@ -314,6 +314,16 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
+        /// Shows the image for items for which the getter returns true; a click on it writes
+        /// through the setter.
+        /// </summary>
+        public void SetBindingImage<T>(Func<T, object> getter, Action<T, object> setter, Image image)
+        {
+            SetBindingImage(null, (Bitmap)image);
+            SetBinding(getter, setter);
+        }
+
+        /// <summary>
         /// Shows one image for items for which the getter returns true and another for false.
         /// </summary>
         public void SetBindingImage<T>(Func<T, object> getter, Image imageWhenTrue, Image imageWhenFalse)

@@ -372,7 +372,7 @@ namespace RenriVel.UI.Controls.TextBox
             {
                 DataGridColumn column = new DataGridColumn(CaptionColumnName, string.Empty, 50);
                 column.UseFixedWidth = true;
-                column.SetBinding(item => item.Caption);
+                column.SetBinding<ContactSuggestion>(item => item.Caption);
                 column.EditMode = EditModeType.ReadOnly;
                 dataGrid.Columns.Add(column);
 
@@ -385,7 +385,7 @@ namespace RenriVel.UI.Controls.TextBox
 
             {
                 var column = new DataGridColumn("Detail", string.Empty, 50);
-                column.SetBinding(item => item.Detail);
+                column.SetBinding<ContactSuggestion>(item => item.Detail);
                 column.EditMode = EditModeType.ReadOnly;
                 dataGrid.Columns.Add(column);
             }
@@ -431,7 +431,7 @@ namespace RenriVel.UI.Controls.TextBox
                         var crossIcon = ImageResources.CrossGray.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16)), false);
                         // Clicking the cross writes false, which removes the history entry through
                         // IsHistoryItem.
-                        column.SetBindingImage(item => item.IsHistoryItem, (item, value) => item.IsHistoryItem = Equals(value, true), crossIcon);
+                        column.SetBindingImage<ContactSuggestion>(item => item.IsHistoryItem, (item, value) => item.IsHistoryItem = Equals(value, true), crossIcon);
                     }
                 }
             }
@@ -936,7 +936,7 @@ namespace RenriVel.UI.Controls.TextBox
                 // From address.
                 if (LookupAddressType != AddressType.From)
                 {
-                    foreach (var suggestion in SuggestionProvider.GetSuggestions(text, MaxEntries, ShowRecipientsHistory, ShowContactNameInSuggestions, ShowSentSuggestions && Program.Settings.ShowSuggestionsFromSentFolder, true, cancellationToken: token))
+                    foreach (var suggestion in SuggestionProvider.GetSuggestions(text, MaxEntries, ShowRecipientsHistory, ShowContactNameInSuggestions, ShowSentSuggestions && Program.Settings.ShowSuggestionsFromSentFolder, true, token: token))
                     {
                         // Chat contacts without a mail address are kept with MailAddress.Invalid
                         // so they can still be offered; other entries without an address are
@@ -1164,7 +1164,7 @@ namespace RenriVel.UI.Controls.TextBox
                             MailAddress addr = MailAddress.Create(lookup.DisplayName, address.OriginalString.Substring(7));
                             // Skips the address when an existing row's Detail already equals it,
                             // so a contact found both locally and in the directory appears once.
-                            if (existingSuggestions.Where(c => addr.EqualAddress(c.Detail)).Count() == 0)
+                            if (existingSuggestions.Where(c => addr.EqualAddress(MailAddress.Create(c.Detail))).Count() == 0)
                             {
                                 newSuggestions.Add(new ContactSuggestion(this, lookup.DisplayName, addr.Address, addr, lookup, 0));
                             }
@@ -1197,7 +1197,7 @@ namespace RenriVel.UI.Controls.TextBox
                                             ContactItem contact = contactsFolder.ContactItems.FindItemByComponentUid(address.AbsoluteUri);
                                             if (contact != null)
                                             {
-                                                ContactSuggestion suggestion = new ContactSuggestion(this, contact.FileAs, contact.PrimaryEmailAddress, new ContactWithAddress(contact, contact.PrimaryEmail?.Email ?? MailAddress.Invalid), null, 0);
+                                                ContactSuggestion suggestion = new ContactSuggestion(this, contact.FileAs, contact.PrimaryEmailAddress, new ContactWithAddress(contact, contact.PrimaryEmail?.Email ?? MailAddress.Invalid), (ContactItem)null, 0);
                                                 newSuggestions.Add(suggestion);
                                                 // Goes on to the next address of the same lookup, so
                                                 // the raw urn row is not added as well.
