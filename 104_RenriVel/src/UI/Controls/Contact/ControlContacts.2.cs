@@ -1807,6 +1807,28 @@ namespace RenriVel.UI.Controls.Contact
                 return RenriVel.UI.DataObjects.ContactDataObject.Create(items, parentControl.Folder as Folder ?? parentControl.FolderNew);
             }
 
+            /// <summary>
+            /// Selection changes push the current contact into the bound detail pane; nothing is
+            /// done while no pane is bound.
+            /// </summary>
+            protected override void UpdateSelectedItem()
+            {
+                if (parentControl.BoundContactDetail != null)
+                {
+                    parentControl.BoundContactDetail.Contact = parentControl.CurrentItem;
+                }
+            }
+
+            /// <summary>Drops the cached avatars of the contact.</summary>
+            public void RemoveCachedAvatar(ContactItem contact)
+            {
+                avatarCache?.RemoveFromCache(contact, null);
+                foreach (var email in contact.Emails)
+                {
+                    avatarCache?.RemoveFromCache(contact, email.Email.Address);
+                }
+            }
+
             /// <summary>A blank contact for the add-item row.</summary>
             public override object OnNeedItemToAdd()
             {

@@ -98,6 +98,42 @@ public partial class ControlContacts
 
     public ContactItem? FocusedContact => DataGrid.FocusedItem as ContactItem;
 
+    /// <summary>Raised when the selected contacts change.</summary>
+    public event EventHandler? SelectedContactChanged;
+
+    protected override void OnSelectedItemsChanged(EventArgs e)
+    {
+        base.OnSelectedItemsChanged(e);
+        SelectedContactChanged?.Invoke(this, e);
+    }
+
+    /// <summary>The detail pane that shows the current contact; selection changes push it there.</summary>
+    [DefaultValue(null)]
+    public ControlContactDetail? BoundContactDetail { get; set; }
+
+    [DefaultValue(true)]
+    public bool AllowContactsMultiSelect
+    {
+        get => DataGrid.MultiSelect;
+        set => DataGrid.MultiSelect = value;
+    }
+
+    [DefaultValue(false)]
+    public bool ShowAddItemRow
+    {
+        get => DataGrid.ShowAddItemRow;
+        set => DataGrid.ShowAddItemRow = value;
+    }
+
+    /// <summary>
+    /// Drops the contact's cached avatar and redraws the list, after its picture or name changed.
+    /// </summary>
+    public void UpdateContactAvatar(ContactItem contact)
+    {
+        (BehaviourHandler as ContactItemBehaviour)?.RemoveCachedAvatar(contact);
+        DataGrid.Invalidate();
+    }
+
     public bool CanPrintAll => DataGrid.DataSource != null && DataGrid.DataSource.Count > 0;
 
     /// <summary>
@@ -115,7 +151,7 @@ public partial class ControlContacts
         return CurrentItem != null ? new List<ContactItem> { CurrentItem } : new List<ContactItem>();
     }
 
-    public void Open(bool fromContextMenu)
+    public void Open(bool fromContextMenu = false)
     {
         foreach (var contact in GetSelectedContacts(fromContextMenu))
         {
@@ -123,7 +159,7 @@ public partial class ControlContacts
         }
     }
 
-    public void SaveAs(bool fromContextMenu)
+    public void SaveAs(bool fromContextMenu = false)
     {
         var contacts = GetSelectedContacts(fromContextMenu);
         if (contacts.Count > 0)
@@ -137,7 +173,7 @@ public partial class ControlContacts
         Print(GetSelectedContacts(fromContextMenu).Cast<IContact>().ToList(), printPreview);
     }
 
-    public void PrintAll(bool printPreview)
+    public void PrintAll(bool printPreview = false)
     {
         Print(DataGrid.DataSource.Cast<IContact>().ToList(), printPreview);
     }
@@ -157,9 +193,9 @@ public partial class ControlContacts
         }
     }
 
-    public void MoveToFolder(Folder? targetFolder, bool fromContextMenu) => MoveOrCopyToFolder(targetFolder, true, fromContextMenu);
+    public void MoveToFolder(Folder? targetFolder, bool fromContextMenu = false) => MoveOrCopyToFolder(targetFolder, true, fromContextMenu);
 
-    public void CopyToFolder(Folder? targetFolder, bool fromContextMenu) => MoveOrCopyToFolder(targetFolder, false, fromContextMenu);
+    public void CopyToFolder(Folder? targetFolder, bool fromContextMenu = false) => MoveOrCopyToFolder(targetFolder, false, fromContextMenu);
 
     /// <summary>
     /// With no target folder the user is asked for one.

@@ -1114,7 +1114,7 @@ namespace RenriVel.UI.Controls.TextBox
         {
             // Uses the contact's email that matches memberEmail, falling back to the primary
             // email.
-            var email = contact.Emails.FirstOrDefault(e => e.Email.EqualAddress(memberEmail));
+            var email = contact.Emails.FirstOrDefault(e => e.Email.EqualAddress(MailAddress.Create(memberEmail)));
             if (email == null)
             {
                 email = contact.PrimaryEmail;
