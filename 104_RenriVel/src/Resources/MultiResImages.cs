@@ -1290,6 +1290,13 @@ namespace RenriVel.Resources
         internal static Bitmap HidePast_32 => Blank(32);
         internal static Bitmap HidePast_48 => Blank(48);
         internal static Bitmap HidePast_64 => Blank(64);
+        internal static Bitmap IceWarpOnlineMeeting_128 => Blank(128);
+        internal static Bitmap IceWarpOnlineMeeting_16 => Blank(16);
+        internal static Bitmap IceWarpOnlineMeeting_20 => Blank(20);
+        internal static Bitmap IceWarpOnlineMeeting_24 => Blank(24);
+        internal static Bitmap IceWarpOnlineMeeting_32 => Blank(32);
+        internal static Bitmap IceWarpOnlineMeeting_48 => Blank(48);
+        internal static Bitmap IceWarpOnlineMeeting_64 => Blank(64);
         internal static Bitmap Import_128 => Blank(128);
         internal static Bitmap Import_16 => Blank(16);
         internal static Bitmap Import_20 => Blank(20);

@@ -41,6 +41,7 @@ namespace RenriVel.UI
 		private static ImageList paste;
 
 		private static ImageList zoomOnlineMeetingProviderIcon;
+		private static ImageList iceWarpOnlineMeeting;
 
 		private static ImageList onlineMeeting;
 
@@ -353,6 +354,25 @@ namespace RenriVel.UI
 					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_128, ImageListSize.Size128x128);
 				}
 				return zoomOnlineMeetingProviderIcon;
+			}
+		}
+
+		/// <summary>
+		/// The icon set of the online meetings of the IceWarp chat (CalDAV accounts).
+		/// </summary>
+		public static ImageList IceWarpOnlineMeeting {
+			get {
+				if (iceWarpOnlineMeeting is null) {
+					iceWarpOnlineMeeting = new ImageList();
+					iceWarpOnlineMeeting.AddImage(() => Resources_MultiResImages.IceWarpOnlineMeeting_16, ImageListSize.Size16x16);
+					iceWarpOnlineMeeting.AddImage(() => Resources_MultiResImages.IceWarpOnlineMeeting_20, ImageListSize.Size20x20);
+					iceWarpOnlineMeeting.AddImage(() => Resources_MultiResImages.IceWarpOnlineMeeting_24, ImageListSize.Size24x24);
+					iceWarpOnlineMeeting.AddImage(() => Resources_MultiResImages.IceWarpOnlineMeeting_32, ImageListSize.Size32x32);
+					iceWarpOnlineMeeting.AddImage(() => Resources_MultiResImages.IceWarpOnlineMeeting_48, ImageListSize.Size48x48);
+					iceWarpOnlineMeeting.AddImage(() => Resources_MultiResImages.IceWarpOnlineMeeting_64, ImageListSize.Size64x64);
+					iceWarpOnlineMeeting.AddImage(() => Resources_MultiResImages.IceWarpOnlineMeeting_128, ImageListSize.Size128x128);
+				}
+				return iceWarpOnlineMeeting;
 			}
 		}
 

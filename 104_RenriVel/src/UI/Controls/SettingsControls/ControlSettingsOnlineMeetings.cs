@@ -513,9 +513,9 @@ public class ControlSettingsOnlineMeetings : ControlSettingsBase
 					break;
 				}
 				ImageList? imageList = image;
-				// A CalDAV account set to IceWarp chat gets the IceWarp icon whatever the type
+				// A CalDAV account whose meetings are ZaltaVex (IceWarp chat) ones gets the IceWarp icon whatever the type
 				// switch chose.
-				if (Configuration is CalDavAccountConfiguration && (Program.AccountManager.GetAccountById(Configuration.ConfigurationUID) as CalDavAccount).OnlineMeetingProvider == CalDavAccount.OnlineMeetingProviderType.IceWarpChat)
+				if (Configuration is CalDavAccountConfiguration && (Program.AccountManager.GetAccountById(Configuration.ConfigurationUID) as CalDavAccount).OnlineMeetingProvider == CalDavAccount.OnlineMeetingProviderType.ZaltaVex)
 				{
 					imageList = MultiResImageResources.IceWarpOnlineMeeting;
 				}
