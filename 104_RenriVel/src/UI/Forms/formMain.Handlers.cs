@@ -1049,7 +1049,7 @@ public partial class formMain
 	/// </summary>
 	private void rightSpine_BoxCreated(object sender, EventArgs e)
 	{
-		if (sender is ControlSidebarBoxInvitations box && invitations != null)
+		if (sender is Controls.RightSpine.ControlSidebarBoxInvitations box && invitations != null)
 			box.InvitationCount = invitations.InvitationCount;
 	}
 
