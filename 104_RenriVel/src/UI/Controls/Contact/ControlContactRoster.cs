@@ -1145,7 +1145,7 @@ namespace RenriVel.UI.Controls.Contact
 					int row = controlDataGrid.GetRowFromDataSourceIndex(index, true);
 					if (row > -1)
 					{
-						controlDataGrid.InvalidateWithCheck(row);
+						controlDataGrid.InvalidateWithCheck(controlDataGrid.GetRowBoundaries(row));
 					}
 				}
 			}
@@ -1208,7 +1208,7 @@ namespace RenriVel.UI.Controls.Contact
 				IIMAccount account = GetIMAccountForAddition();
 				if (account != null)
 				{
-					using (var form = new FormAddContactToRoster(account))
+					using (var form = new FormAddContactToRoster(account, null))
 					{
 						form.ShowDialog();
 					}
