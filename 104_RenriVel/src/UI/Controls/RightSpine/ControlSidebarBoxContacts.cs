@@ -771,7 +771,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
 				// The warning is only for a failed login; an account that is offline for any other
 				// reason shows the plain status.
-				if (!account.GetOnlineState(out var reason) && (reason == OfflineReason.LoginFailed))
+				if (!account.GetOnlineState(out var reason) && (reason == OfflineReason.AuthenticationError))
 				{
 					showWarning = true;
 				}
@@ -788,7 +788,7 @@ namespace RenriVel.UI.Controls.RightSpine
 						status = sts;
 					}
 
-					if (!acc.GetOnlineState(out var reason) && (reason == OfflineReason.LoginFailed))
+					if (!acc.GetOnlineState(out var reason) && (reason == OfflineReason.AuthenticationError))
 					{
 						showWarning = true;
 					}
@@ -1062,7 +1062,7 @@ namespace RenriVel.UI.Controls.RightSpine
 		{
 			// A failed login shows the warning icon in place of the status icon, matching the
 			// avatar overlay.
-			if (!account.GetOnlineState(out var reason) && reason == OfflineReason.LoginFailed)
+			if (!account.GetOnlineState(out var reason) && reason == OfflineReason.AuthenticationError)
 			{
 				accountStatusItem.Image = getWarningImage();
 			}
@@ -1104,7 +1104,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
 		private void fileTransfersToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			FormIMFileTransfers.ShowFileTransfersForm();
+			FormIMFileTransfers.ShowFileTransfersForm(FindForm());
 		}
 
 		private void contactPairingAssistantToolStripMenuItem_Click(object sender, EventArgs e)
