@@ -29,6 +29,15 @@ namespace RenriVel.UI.Notifications
 
 		public event NotificationEventHandler NotificationHandled;
 
+		/// <summary>
+		/// The icon of a notification action's button: the icon of the action's quick-action type
+		/// (none for a type without one).
+		/// </summary>
+		public static RenriVel.Common.UI.ImageList.ImageList? GetNotificationButtonImageListForAction(RenriVel.UI.Mail.Notifications.MailNotificationAction action)
+		{
+			return action.ActionType is { } type ? formQuickActionSelectAction.GetActionIcon(type) : null;
+		}
+
 		public virtual Type NotificationFormType => typeof(FormMailNotification);
 
 		public abstract string DisplayName { get; }
