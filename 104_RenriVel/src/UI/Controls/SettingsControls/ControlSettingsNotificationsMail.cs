@@ -12,17 +12,18 @@ using RenriVel.UI.Forms;
 using RenriVel.UI.Mail.Notifications;
 using RenriVel.UI.Notifications;
 using Notifier = RenriVel.UI.Notifications.Notifier;
+using BaseCommonOperations = RenriVel.UI.Mail.BaseCommonOperations;
 
 namespace RenriVel.UI.Controls.SettingsControls
 {
 	public partial class ControlSettingsNotificationsMail : ControlSettingsBase
 	{
 		/// <summary>
-		/// The built-in blacklist is used when neither the defaults nor the account stores a
+		/// The built-in blacklist (the category classifications, so only personal mail notifies) is used when neither the defaults nor the account stores a
 		/// non-empty set.
 		/// </summary>
 		private static readonly ImmutableHashSet<MailClassification> defaultNewMailClassificationBlacklist = [
-			MailClassification.Transactions, MailClassification.PrimaryPromotional, MailClassification.SecondaryPromotional, MailClassification.Invitations, MailClassification.OneToFewRecipients, MailClassification.OneToManyRecipients
+			MailClassification.Social, MailClassification.Promotions, MailClassification.Updates, MailClassification.Forums
 		];
 
 		private readonly MailNotificationActionsManager mailNotificationActionsManager;
@@ -51,7 +52,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			InitializeComponent();
 
 			this.mailNotificationActionsManager = new MailNotificationActionsManager(Program.Settings, (AccountManager)Program.AccountManager);
-			this.defaultActions = this.mailNotificationActionsManager.LoadActions();
+			this.defaultActions = this.mailNotificationActionsManager.LoadActions(Program.Settings.DefaultMailNotificationActions);
 
 			this.mailNotificationActionButtons = [buttonNewMailAction1, buttonNewMailAction2, buttonNewMailAction3, buttonNewMailAction4, buttonNewMailAction5];
 		}
@@ -924,7 +925,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			if (this.mailNotificationActionButtons.Except(new[] {button}).Select(b => b.Tag).OfType<MoveToSpamMailNotificationAction>().Any())
 			{
 				// move to spam
-				selectMailNotificationActionTypes = selectMailNotificationActionTypes.Append(ActionType.MoveToSpam);
+				selectMailNotificationActionTypes = selectMailNotificationActionTypes.Append(ActionType.MoveToJunk);
 			}
 
 			bool withSnooze = true;
@@ -1000,7 +1001,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			if (this.mailNotificationActionButtons.Select(b => b.Tag).OfType<MoveToSpamMailNotificationAction>().Any())
 			{
 				// move to spam
-				selectMailNotificationActionTypes = selectMailNotificationActionTypes.Append(ActionType.MoveToSpam);
+				selectMailNotificationActionTypes = selectMailNotificationActionTypes.Append(ActionType.MoveToJunk);
 			}
 
 			// Snooze is offered only when editing an existing action, not when adding one.
@@ -1034,7 +1035,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 
 			button.Tag = action;
 			button.Text = action.FullTitle;
-			button.Style = ButtonDisplayStyle.TextImageRelation;
+			button.Style = ButtonDisplayStyle.ImageAndText;
 			button.ImageList = MailNotificationHandler.GetNotificationButtonImageListForAction(action);
 			button.Visible = true;
 		}
