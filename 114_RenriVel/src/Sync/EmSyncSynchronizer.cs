@@ -87,8 +87,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     EntityType.Account,
                     out var payload,
                     out var invalidItem,
-                    out var unsupportedItem,
-                    preferPayloadVersion: true))
+                    out var unsupportedItem))
             {
                 if (unsupportedItem != null)
                     unsupportedItems.Add(unsupportedItem);
@@ -106,7 +105,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 {
                     var importData = SettingsImporter.Import(
                         payload.DocumentElement,
-                        source: DataSource.EmSync);
+                        dataSource: DataSource.EmSync);
                     var importedAccounts = importData.Accounts?.ToList()
                         ?? [];
                     // An account record must describe exactly one account, and never the sync
@@ -300,9 +299,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 QueueImportAccountFromServerDecision(
                     change.Account!,
                     change.Version,
-                    CreateCatchUpConflict(
-                        change.ServerItem,
-                        Sync.Client.Generated.Models.Operation.Create)));
+                    change.PayloadXml));
         }
         else if (syncAccount.ImportAccountsFromServer == DravaNorAutomaticallyImportAccountsFromServer.Always)
         {
@@ -385,9 +382,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                         change.ServerItem,
                         Sync.Client.Generated.Models.Operation.Create),
                     modifiedOperation,
-                    existingAccount.Configuration.AccountName,
-                    recordCurrency: true,
-                    newerServerVersionKnown: true);
+                    existingAccount.Configuration.AccountName);
                 disposition = EmSyncIncomingChangeDisposition.AwaitingConflictResolution;
                 continue;
             }
@@ -397,12 +392,11 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 continue;
             }
 
-            // saveAccount is false, so this step does not persist the account.
+            // This step does not persist the account.
             UpdateAccountConfiguration(
                 existingAccount,
                 change.Account!,
-                change.Version,
-                saveAccount: false);
+                change.Version);
             AddAccountToSyncList(existingAccount.Configuration);
 
             updatedCount++;
@@ -435,57 +429,35 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             .ToList() ?? [];
 
     /// <summary>
-    /// Fetches every account from the server for the user to choose from. If no sync account is
-    /// configured, a temporary one is built using the interaction controller's callbacks.
+    /// Fetches every account from the server for the user to choose from, through the configured
+    /// sync account.
     /// </summary>
-    public async Task<IReadOnlyList<IEmSyncSynchronizer.CollectedAccountImport>> GetServerAccountsAsync(
+    public Task<IReadOnlyList<IEmSyncSynchronizer.CollectedAccountImport>> GetServerAccountsAsync(
         CancellationToken cancellationToken = default)
     {
-        var syncAccount = SyncAccountConfiguration;
-        if (syncAccount == null)
-        {
-            var externalCallbacks = interactionController.Value == null
-                ? EmSyncServiceCallbacks.Empty
-                : new EmSyncServiceCallbacks(
-                    interactionController.Value.RequestPairingAuthorizationAsync,
-                    interactionController.Value.ConfirmServerAsync);
-            syncAccount = new DravaNorAccountConfiguration(
-                interactionController.Value?.ClientPlatform,
-                callbacks: externalCallbacks);
-        }
+        var syncAccount = SyncAccount
+            ?? throw new InvalidOperationException("No eM Sync account is configured.");
+        return GetServerAccountsAsync(syncAccount, cancellationToken);
+    }
 
-        // The positional arguments ask for all items starting from version 0, so the full account
-        // set is returned rather than only changes since the last pull.
-        var envelopes = await syncAccount.GetItemsAsync(
-            cancellationToken,
-            false,
-            0,
-            false);
-        syncAccount.ObserveServerTime(
-            envelopes.Select(envelope => envelope.ServerTimestamp),
-            nameof(GetServerAccountsAsync));
-        var items = envelopes.Select(envelope => envelope.Item!)
-            .ToList();
-        var changedItems = items
-            .Where(item =>
-            {
-                LogRecoveredEntityState(EntityType.Account, item.Id);
-                return ShouldApplyRecoveredEntityChange(
-                    EntityType.Account,
-                    item.Id,
-                    item.Version ?? 0);
-            })
-            .ToList();
-        var decryptedItems = await DecryptAsync(
+    /// <summary>
+    /// This overload works the same way but uses a given sync account instead of the configured
+    /// one. It throws if that account is not a sync account.
+    /// </summary>
+    public async Task<IReadOnlyList<IEmSyncSynchronizer.CollectedAccountImport>> GetServerAccountsAsync(
+        IEmSyncAccount account,
+        CancellationToken cancellationToken = default)
+    {
+        ArgumentNullException.ThrowIfNull(account);
+        if (account.Configuration is not DravaNorAccountConfiguration)
+            throw new InvalidOperationException("Account is not an eM Sync account.");
+        // Version 0 asks for all account items, so the full account set is returned rather than
+        // only changes since the last pull; the catch-up returns them decrypted.
+        var items = await account.DownloadEntityChangesAsync(
             EntityType.Account,
-            changedItems,
+            0,
             cancellationToken);
-        var newestItems = SelectNewerIncomingItems(EntityType.Account, decryptedItems);
-        var account = SyncAccountConfiguration;
-        // When nothing decrypted, the envelopes are acknowledged here, because no collected import
-        // will be tracked for them later.
-        if (account != null && decryptedItems.Count == 0)
-            account.AcknowledgeCollectedIncomingItems(envelopes);
+        var newestItems = SelectNewerIncomingItems(EntityType.Account, items);
         // Collect mode is switched on under the lock before UpdateAccountsCore runs, so that new
         // accounts land in collectedAccountImports instead of being imported. Clearing first
         // discards anything left from an earlier call.
@@ -500,112 +472,15 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             // allowDisabled is true, so accounts are collected even when account sync is turned
             // off.
             UpdateAccountsCore(newestItems, true);
-            IReadOnlyList<IEmSyncSynchronizer.CollectedAccountImport> collectedAccounts;
             using (accountImportsLock.EnterScope())
             {
                 // The snapshot is taken and the mode is reset under the same lock, so a concurrent
                 // pull cannot add to the list that is being returned.
-                collectedAccounts = [.. collectedAccountImports];
+                IReadOnlyList<IEmSyncSynchronizer.CollectedAccountImport> collectedAccounts = [.. collectedAccountImports];
                 collectedAccountImports.Clear();
                 currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
+                return collectedAccounts;
             }
-
-            // Collected accounts are tracked by ID and version. An unparsable UID gives a null ID
-            // rather than throwing.
-            var collectedAccountItems = collectedAccounts
-                .Select(collectedAccount => new ChangedItem
-                {
-                    Id = collectedAccount.Account.ConfigurationUID == null
-                        ? null
-                        : Guid.TryParse(collectedAccount.Account.ConfigurationUID, out var accountId)
-                            ? accountId
-                            : (Guid?)null,
-                    Version = collectedAccount.Version
-                })
-                .ToList();
-            Track(collectedAccountItems);
-            return collectedAccounts;
-        }
-        finally
-        {
-            using (accountImportsLock.EnterScope())
-            {
-                currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
-                collectedAccountImports.Clear();
-            }
-        }
-    }
-
-    /// <summary>
-    /// This overload works the same way but uses a given sync account instead of the configured
-    /// one. It throws if that account is not a sync account.
-    /// </summary>
-    public async Task<IReadOnlyList<IEmSyncSynchronizer.CollectedAccountImport>> GetServerAccountsAsync(
-        IEmSyncAccount account,
-        CancellationToken cancellationToken = default)
-    {
-        ArgumentNullException.ThrowIfNull(account);
-        var syncAccount = account.Configuration as DravaNorAccountConfiguration
-            ?? throw new InvalidOperationException("Account is not an eM Sync account.");
-        var envelopes = await syncAccount.GetItemsAsync(
-            cancellationToken,
-            false,
-            0,
-            false);
-        syncAccount.ObserveServerTime(
-            envelopes.Select(envelope => envelope.ServerTimestamp),
-            nameof(GetServerAccountsAsync));
-        var changedItems = envelopes
-            .Select(envelope => envelope.Item!)
-            .Where(item =>
-            {
-                LogRecoveredEntityState(EntityType.Account, item.Id);
-                return ShouldApplyRecoveredEntityChange(
-                    EntityType.Account,
-                    item.Id,
-                    item.Version ?? 0);
-            })
-            .ToList();
-        var decryptedItems = await DecryptAsync(
-            EntityType.Account,
-            changedItems,
-            cancellationToken,
-            syncAccount);
-        var newestItems = SelectNewerIncomingItems(EntityType.Account, decryptedItems);
-        if (decryptedItems.Count == 0)
-            syncAccount.AcknowledgeCollectedIncomingItems(envelopes);
-        using (accountImportsLock.EnterScope())
-        {
-            currentImportMode = IEmSyncSynchronizer.AccountImportMode.CollectForSelection;
-            collectedAccountImports.Clear();
-        }
-
-        try
-        {
-            UpdateAccountsCore(newestItems, true);
-            IReadOnlyList<IEmSyncSynchronizer.CollectedAccountImport> collectedAccounts;
-            using (accountImportsLock.EnterScope())
-            {
-                collectedAccounts = [.. collectedAccountImports];
-                collectedAccountImports.Clear();
-                currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
-            }
-
-            var collectedAccountItems = collectedAccounts
-                .Select(collectedAccount => new ChangedItem
-                {
-                    Id = collectedAccount.Account.ConfigurationUID == null
-                        ? null
-                        : Guid.TryParse(
-                            collectedAccount.Account.ConfigurationUID,
-                            out var accountId)
-                            ? accountId
-                            : (Guid?)null,
-                    Version = collectedAccount.Version
-                })
-                .ToList();
-            Track(collectedAccountItems, syncAccount);
-            return collectedAccounts;
         }
         finally
         {
