@@ -75,6 +75,8 @@ namespace RenriVel.Settings
 
         public PasswordExport IncludePassword { get; set; }
         public bool IncludeOAuthRefreshToken { get; set; }
+        /// <summary>False leaves out the allow-edit restrictions of the general settings.</summary>
+        public bool IncludeAllowEditRestrictions { get; set; } = true;
         public string Password { get; set; }
 
         #endregion
@@ -136,7 +138,7 @@ namespace RenriVel.Settings
         /// stored only when it differs from the address, compared case-insensitively. For example,
         /// alias "a@x" under primary "b@x" stores "b@x", while "b@x" itself stores null.
         /// </summary>
-        private void AddAssignmentToMappingDictionary(Dictionary<Guid, List<SignatureTemplateAssignment>> mapping, Guid id, string emailAddress, string primaryAddress, SignatureTemplateType signatureTemplateType)
+        private static void AddAssignmentToMappingDictionary(Dictionary<Guid, List<SignatureTemplateAssignment>> mapping, Guid id, string emailAddress, string primaryAddress, SignatureTemplateType signatureTemplateType)
         {
             // Signature or template is not assigned
             if (id == Guid.Empty)
@@ -175,29 +177,7 @@ namespace RenriVel.Settings
 
             if (ExportSettings)
             {
-                xml.WriteStartElement("general-settings");
-                var index = 0;
-                var wds = serverSettings.GetAllChangedSettings();
-                foreach (var point in wds)
-                {
-                    // Both wizard flags are left out of the export.
-                    if (point.SettingName == nameof(settings.ShowInitialWizard) ||
-                        point.SettingName == nameof(settings.ShowInitialWizardThemeSelect))
-                        continue;
-
-                    xml.WriteStartElement(point.SettingName);
-                    // A null edit flag means no restriction, so the allow-edit attribute appears
-                    // only when editing is explicitly forbidden.
-                    if(point.SettingIsAllowedToEdit != null && !point.SettingIsAllowedToEdit.Value)
-                    {
-                        xml.WriteAttributeString("allow-edit", "false");
-                    }
-                    xml.WriteValue(point.SettingValue);
-                    xml.WriteEndElement();
-                    index++;
-                    this.ReportProgress(index, wds.Count, Stage.Settings);
-                }
-                xml.WriteEndElement();
+                WriteGeneralSettings(xml);
 
                 // Restrictions are written only inside the ExportSettings branch, so
                 // ExportRestrictions alone produces no restrictions element.
@@ -269,6 +249,33 @@ namespace RenriVel.Settings
                     WriteCertificates(xml, referencedCertificates);
             }
 
+            xml.WriteEndElement();
+        }
+
+        private void WriteGeneralSettings(XmlWriter xml)
+        {
+            xml.WriteStartElement("general-settings");
+            var index = 0;
+            var wds = serverSettings.GetAllChangedSettings();
+            foreach (var point in wds)
+            {
+                // Both wizard flags are left out of the export.
+                if (point.SettingName == nameof(settings.ShowInitialWizard) ||
+                    point.SettingName == nameof(settings.ShowInitialWizardThemeSelect))
+                    continue;
+
+                xml.WriteStartElement(point.SettingName);
+                // A null edit flag means no restriction, so the allow-edit attribute appears
+                // only when editing is explicitly forbidden.
+                if(IncludeAllowEditRestrictions && point.SettingIsAllowedToEdit != null && !point.SettingIsAllowedToEdit.Value)
+                {
+                    xml.WriteAttributeString("allow-edit", "false");
+                }
+                xml.WriteValue(point.SettingValue);
+                xml.WriteEndElement();
+                index++;
+                this.ReportProgress(index, wds.Count, Stage.Settings);
+            }
             xml.WriteEndElement();
         }
 
@@ -574,10 +581,12 @@ namespace RenriVel.Settings
             xml.WriteEndElement();
         }
 
-        private void WriteSignatures(XmlWriter xml)
+        /// <summary>
+        /// The signature assignments of the given accounts' addresses, by signature id.
+        /// </summary>
+        public static Dictionary<Guid, List<SignatureTemplateAssignment>> GetSignatureAssignment(List<MailAccount> accounts)
         {
             var mapping = new Dictionary<Guid, List<SignatureTemplateAssignment>>();
-            var accounts = (ExplicitAccounts?.OfType<MailAccount>().ToList() ?? accountManager.Accounts.OfType<MailAccount>().ToList());
             foreach (var account in accounts)
             {
                 // First() throws if an account has no identities.
@@ -590,6 +599,13 @@ namespace RenriVel.Settings
                     AddAssignmentToMappingDictionary(mapping, signaturePreset.Forward, mailAddress, primaryAddress, SignatureTemplateType.Forward);
                 }
             }
+            return mapping;
+        }
+
+        private void WriteSignatures(XmlWriter xml)
+        {
+            var accounts = (ExplicitAccounts?.OfType<MailAccount>().ToList() ?? accountManager.Accounts.OfType<MailAccount>().ToList());
+            var mapping = GetSignatureAssignment(accounts);
             bool headerSigWritten = false;
 
             IEnumerable<Snippet> explicitSnippets = ExplicitSnippets;
@@ -615,33 +631,129 @@ namespace RenriVel.Settings
                     xml.WriteStartElement("signatures");
                 }
 
-                xml.WriteStartElement("signature");
-                xml.WriteAttributeString("name", signature.Name);
-                xml.WriteAttributeString("allow-edit", signature.AllowEdit ? "true" : "false");
-                // Imported signatures are always marked not to overwrite existing ones.
-                xml.WriteAttributeString("overwrite", "false");
-
-                if (IncludeSignatureUses && used)
-                {
-                    foreach (var u in uses)
-                    {
-                        xml.WriteStartElement("UseFor");
-                        xml.WriteAttributeString("type", u.SignatureTemplateType.ToString());
-                        if (u.PrimaryEmailAddress != null)
-                            xml.WriteAttributeString("primaryEmailAddress", u.PrimaryEmailAddress);
-                        xml.WriteString(u.EmailAddress);
-                        xml.WriteEndElement();
-                    }
-                }
-
-                if (!string.IsNullOrWhiteSpace(signature.Styles))
-                    xml.WriteElementString("styles", signature.Styles);
-                xml.WriteElementString("content", signature.Body);
-                xml.WriteEndElement();
+                WriteSignature(xml, signature, IncludeSignatureUses && used ? uses : null, null);
             }
 
             if (headerSigWritten)
                 xml.WriteEndElement();
+        }
+
+        /// <summary>
+        /// uses null writes no UseFor entries; payloadFormatVersion, set for a sync payload, also
+        /// writes the id, priority and format version.
+        /// </summary>
+        private static void WriteSignature(XmlWriter xml, Snippet signature, List<SignatureTemplateAssignment> uses, int? payloadFormatVersion)
+        {
+            xml.WriteStartElement("signature");
+            WriteSyncAttributes(xml, signature.UniqueId, signature.Priority, payloadFormatVersion);
+            xml.WriteAttributeString("name", signature.Name);
+            xml.WriteAttributeString("allow-edit", signature.AllowEdit ? "true" : "false");
+            // Imported signatures are always marked not to overwrite existing ones.
+            xml.WriteAttributeString("overwrite", "false");
+
+            if (uses != null)
+            {
+                foreach (var u in uses)
+                {
+                    xml.WriteStartElement("UseFor");
+                    xml.WriteAttributeString("type", u.SignatureTemplateType.ToString());
+                    if (u.PrimaryEmailAddress != null)
+                        xml.WriteAttributeString("primaryEmailAddress", u.PrimaryEmailAddress);
+                    xml.WriteString(u.EmailAddress);
+                    xml.WriteEndElement();
+                }
+            }
+
+            if (!string.IsNullOrWhiteSpace(signature.Styles))
+                xml.WriteElementString("styles", signature.Styles);
+            xml.WriteElementString("content", signature.Body);
+            xml.WriteEndElement();
+        }
+
+        /// <summary>
+        /// A sync payload item carries its id, priority and payload format version, so that the
+        /// receiving client keeps the same item.
+        /// </summary>
+        private static void WriteSyncAttributes(XmlWriter xml, Guid uniqueId, int priority, int? payloadFormatVersion)
+        {
+            if (payloadFormatVersion == null)
+                return;
+            xml.WriteAttributeString("format-version", payloadFormatVersion.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            xml.WriteAttributeString("uid", uniqueId.ToString());
+            xml.WriteAttributeString("priority", priority.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        private static string WriteToString(Action<XmlWriter> write)
+        {
+            var text = new System.Text.StringBuilder();
+            using (var xml = XmlWriter.Create(text, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                write(xml);
+            return text.ToString();
+        }
+
+        /// <summary>One signature as a sync payload, with the uses found in the assignment.</summary>
+        public static string GetSignatureXml(Snippet signature, Dictionary<Guid, List<SignatureTemplateAssignment>> assignment, bool includeSignatureUses, int payloadFormatVersion)
+        {
+            var uses = includeSignatureUses && assignment.TryGetValue(signature.UniqueId, out var found) ? found : null;
+            return WriteToString(xml => WriteSignature(xml, signature, uses, payloadFormatVersion));
+        }
+
+        /// <summary>One quick text as a sync payload.</summary>
+        public static string GetQuickTextXml(Snippet quickText, int payloadFormatVersion)
+        {
+            return WriteToString(xml => WriteQuickText(xml, quickText, payloadFormatVersion));
+        }
+
+        /// <summary>One template as a sync payload, with the uses found in the assignment.</summary>
+        public static string GetTemplateXml(Template template, Dictionary<Guid, List<SignatureTemplateAssignment>> assignment, bool includeTemplateUses, int payloadFormatVersion)
+        {
+            var uses = includeTemplateUses && assignment.TryGetValue(template.UniqueId, out var found) ? found : null;
+            return WriteToString(xml => WriteTemplate(xml, template, uses, payloadFormatVersion));
+        }
+
+        /// <summary>
+        /// The general settings as a sync payload; the allow-edit restrictions go along only while
+        /// IncludeAllowEditRestrictions is set.
+        /// </summary>
+        public string GetSettingsXml(int payloadFormatVersion)
+        {
+            return WriteToString(xml =>
+            {
+                xml.WriteStartElement("settings");
+                xml.WriteElementString("format-version", payloadFormatVersion.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                WriteGeneralSettings(xml);
+                if (IncludeAllowEditRestrictions)
+                    WriteRestrictions(xml);
+                xml.WriteEndElement();
+            });
+        }
+
+        /// <summary>
+        /// One account as a sync payload: a settings document holding just that account, with its
+        /// secrets as IncludePassword says.
+        /// </summary>
+        public string GetSingleAccountXml(IAccountConfiguration account, int payloadFormatVersion)
+        {
+            lock (this)
+            {
+                var explicitAccounts = ExplicitAccounts;
+                ExplicitAccounts = [account];
+                try
+                {
+                    return WriteToString(xml =>
+                    {
+                        xml.WriteStartElement("settings");
+                        xml.WriteAttributeString("format-version", payloadFormatVersion.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                        xml.WriteElementString("crypted", GetEncryption());
+                        WriteAccounts(xml, out _);
+                        xml.WriteEndElement();
+                    });
+                }
+                finally
+                {
+                    ExplicitAccounts = explicitAccounts;
+                }
+            }
         }
 
         private void WriteQuickTexts(XmlWriter xml)
@@ -661,18 +773,24 @@ namespace RenriVel.Settings
                     xml.WriteStartElement("quicktexts");
                 }
 
-                xml.WriteStartElement("quicktext");
-                xml.WriteAttributeString("name", quicktext.Name);
-                xml.WriteAttributeString("allow-edit", quicktext.AllowEdit ? "true" : "false");
-                xml.WriteAttributeString("overwrite", "false");
-                if (!string.IsNullOrWhiteSpace(quicktext.Styles))
-                    xml.WriteElementString("styles", quicktext.Styles);
-                xml.WriteString(quicktext.Body);
-                xml.WriteEndElement();
+                WriteQuickText(xml, quicktext, null);
             }
 
             if (headerQWritten)
                 xml.WriteEndElement();
+        }
+
+        private static void WriteQuickText(XmlWriter xml, Snippet quicktext, int? payloadFormatVersion)
+        {
+            xml.WriteStartElement("quicktext");
+            WriteSyncAttributes(xml, quicktext.UniqueId, quicktext.Priority, payloadFormatVersion);
+            xml.WriteAttributeString("name", quicktext.Name);
+            xml.WriteAttributeString("allow-edit", quicktext.AllowEdit ? "true" : "false");
+            xml.WriteAttributeString("overwrite", "false");
+            if (!string.IsNullOrWhiteSpace(quicktext.Styles))
+                xml.WriteElementString("styles", quicktext.Styles);
+            xml.WriteString(quicktext.Body);
+            xml.WriteEndElement();
         }
 
         private void WriteTemplates(XmlWriter xml)
@@ -705,80 +823,86 @@ namespace RenriVel.Settings
                     continue;
                 }
 
-                xml.WriteStartElement("template");
-                xml.WriteAttributeString("name", template.Name);
-                xml.WriteAttributeString("allow-edit", template.AllowEdit ? "true" : "false");
-                xml.WriteAttributeString("overwrite", "false");
-                if (!string.IsNullOrEmpty(template.To))
-                    xml.WriteElementString("to", template.To);
-                if (!string.IsNullOrEmpty(template.Cc))
-                    xml.WriteElementString("cc", template.Cc);
-                if (!string.IsNullOrEmpty(template.Bcc))
-                    xml.WriteElementString("bcc", template.Bcc);
-                if (!string.IsNullOrEmpty(template.Subject))
-                    xml.WriteElementString("subject", template.Subject);
-                if (!string.IsNullOrEmpty(template.Body))
-                    xml.WriteElementString("content", template.Body);
+                WriteTemplate(xml, template, IncludeTemplateUses && used ? uses : null, null);
+            }
 
-                if (!string.IsNullOrEmpty(template.Styles))
-                    xml.WriteElementString("styles", template.Styles);
+            xml.WriteEndElement();
+        }
 
-                xml.WriteElementString("fontFamily", template.FontFamily);
-                xml.WriteElementString("fontIsBold", template.FontIsBold ? "true" : "false");
-                xml.WriteElementString("fontIsItalic", template.FontIsItalic ? "true" : "false");
-                xml.WriteElementString("fontSize", template.FontSize.ToString());
-                if (template.TextColor != null)
-                    xml.WriteElementString("textColor", template.TextColor.Value.ColorToHexCode());
-                if (template.BackgroundColor != null)
-                    xml.WriteElementString("backgroundColor", template.BackgroundColor.Value.ColorToHexCode());
-                if (!string.IsNullOrWhiteSpace(template.BackgroundImage))
+        private static void WriteTemplate(XmlWriter xml, Template template, List<SignatureTemplateAssignment> uses, int? payloadFormatVersion)
+        {
+            xml.WriteStartElement("template");
+            WriteSyncAttributes(xml, template.UniqueId, template.Priority, payloadFormatVersion);
+            xml.WriteAttributeString("name", template.Name);
+            xml.WriteAttributeString("allow-edit", template.AllowEdit ? "true" : "false");
+            xml.WriteAttributeString("overwrite", "false");
+            if (!string.IsNullOrEmpty(template.To))
+                xml.WriteElementString("to", template.To);
+            if (!string.IsNullOrEmpty(template.Cc))
+                xml.WriteElementString("cc", template.Cc);
+            if (!string.IsNullOrEmpty(template.Bcc))
+                xml.WriteElementString("bcc", template.Bcc);
+            if (!string.IsNullOrEmpty(template.Subject))
+                xml.WriteElementString("subject", template.Subject);
+            if (!string.IsNullOrEmpty(template.Body))
+                xml.WriteElementString("content", template.Body);
+
+            if (!string.IsNullOrEmpty(template.Styles))
+                xml.WriteElementString("styles", template.Styles);
+
+            xml.WriteElementString("fontFamily", template.FontFamily);
+            xml.WriteElementString("fontIsBold", template.FontIsBold ? "true" : "false");
+            xml.WriteElementString("fontIsItalic", template.FontIsItalic ? "true" : "false");
+            xml.WriteElementString("fontSize", template.FontSize.ToString());
+            if (template.TextColor != null)
+                xml.WriteElementString("textColor", template.TextColor.Value.ColorToHexCode());
+            if (template.BackgroundColor != null)
+                xml.WriteElementString("backgroundColor", template.BackgroundColor.Value.ColorToHexCode());
+            if (!string.IsNullOrWhiteSpace(template.BackgroundImage))
+            {
+                // The image reference is normalized to an absolute URI. The constructor throws
+                // if the string is a relative path.
+                var backgroundImageUri = new Uri(template.BackgroundImage);
+                xml.WriteElementString("backgroundImage", backgroundImageUri.AbsoluteUri);
+            }
+
+            if (uses != null)
+            {
+                xml.WriteStartElement("addresses");
+                foreach (var u in uses)
                 {
-                    // The image reference is normalized to an absolute URI. The constructor throws
-                    // if the string is a relative path.
-                    var backgroundImageUri = new Uri(template.BackgroundImage);
-                    xml.WriteElementString("backgroundImage", backgroundImageUri.AbsoluteUri);
-                }
-
-                if (IncludeTemplateUses && used)
-                {
-                    xml.WriteStartElement("addresses");
-                    foreach (var u in uses)
-                    {
-                        xml.WriteStartElement("UseFor");
-                        xml.WriteAttributeString("type", u.SignatureTemplateType.ToString());
-                        if (u.PrimaryEmailAddress != null)
-                            xml.WriteAttributeString("primaryEmailAddress", u.PrimaryEmailAddress);
-                        xml.WriteString(u.EmailAddress);
-                        xml.WriteEndElement();
-                    }
+                    xml.WriteStartElement("UseFor");
+                    xml.WriteAttributeString("type", u.SignatureTemplateType.ToString());
+                    if (u.PrimaryEmailAddress != null)
+                        xml.WriteAttributeString("primaryEmailAddress", u.PrimaryEmailAddress);
+                    xml.WriteString(u.EmailAddress);
                     xml.WriteEndElement();
                 }
+                xml.WriteEndElement();
+            }
 
-                var attachments = template.AllAttachments.ToList();
-                if (attachments.Any())
+            var attachments = template.AllAttachments.ToList();
+            if (attachments.Any())
+            {
+                xml.WriteStartElement("attachments");
+                foreach (var a in attachments)
                 {
-                    xml.WriteStartElement("attachments");
-                    foreach (var a in attachments)
-                    {
-                        // Each attachment is copied into memory in full before it is
-                        // base64-encoded.
-                        using var stream = new ScatteredMemoryStream();
-                        a.ContentStream.CopyTo(stream);
-                        stream.Position = 0;
+                    // Each attachment is copied into memory in full before it is
+                    // base64-encoded.
+                    using var stream = new ScatteredMemoryStream();
+                    a.ContentStream.CopyTo(stream);
+                    stream.Position = 0;
 
-                        xml.WriteStartElement("attachment");
-                        xml.WriteElementString("filename", a.Filename);
-                        if (!string.IsNullOrWhiteSpace(a.ContentType))
-                            xml.WriteElementString("contentType", a.ContentType);
-                        if (a?.ContentId is var ns && ns != null) xml.WriteElementString("contentId", ns);
-                        xml.WriteStartElement("attachmentData");
-                        xml.WriteBase64(stream.ToArray(), 0, (int)stream.Length);
-                        xml.WriteEndElement();
-                        xml.WriteEndElement();
-                    }
+                    xml.WriteStartElement("attachment");
+                    xml.WriteElementString("filename", a.Filename);
+                    if (!string.IsNullOrWhiteSpace(a.ContentType))
+                        xml.WriteElementString("contentType", a.ContentType);
+                    if (a?.ContentId is var ns && ns != null) xml.WriteElementString("contentId", ns);
+                    xml.WriteStartElement("attachmentData");
+                    xml.WriteBase64(stream.ToArray(), 0, (int)stream.Length);
+                    xml.WriteEndElement();
                     xml.WriteEndElement();
                 }
-
                 xml.WriteEndElement();
             }
 

@@ -154,7 +154,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     private SettingsExporter GetSettingsExporter()
     {
         var exporter = settingsExporter.Value;
-        exporter.IncludeAccountPassword = true;
+        exporter.IncludePassword = PasswordExport.Plain;
         exporter.IncludeOAuthRefreshToken = true;
         exporter.IncludeAllowEditRestrictions = false;
         return exporter;
