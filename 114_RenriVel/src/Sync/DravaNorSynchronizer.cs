@@ -133,12 +133,13 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     return PrepareSyncOperationUpdate(account.Configuration) with { Version = serverVersion };
                 break;
             case EntityType.Snippet:
-            case EntityType.secureSnippet:
+            case EntityType.QuickText:
+            case EntityType.Signature:
                 var snippet = Snippets.GetByUniqueId(id);
                 // A snippet must exist, must not be ignored, and must match the requested snippet
                 // kind. A mismatch is turned into a delete.
                 if (snippet != null && !IsIgnoredForEmSync(snippet) &&
-                    (entityType == EntityType.secureSnippet ? snippet.Type == SnippetType.SecureSnippet : snippet.Type == SnippetType.QuickText))
+                    (entityType == EntityType.Signature ? snippet.Type == SnippetType.Signature : snippet.Type == SnippetType.QuickText))
                     return PrepareSyncOperationUpdate(snippet) with { Version = serverVersion };
                 break;
             case EntityType.Template:
@@ -206,13 +207,14 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     .Select(account => ((IEmSyncEntity)account.Configuration).SyncServerVersion)
                     .DefaultIfEmpty()
                     .Max();
-            case EntityType.secureSnippet:
+            case EntityType.Signature:
                 return Snippets
-                    .Where(snippet => snippet.Type == SnippetType.SecureSnippet)
+                    .Where(snippet => snippet.Type == SnippetType.Signature)
                     .Select(snippet => snippet.SyncServerVersion)
                     .DefaultIfEmpty()
                     .Max();
             case EntityType.Snippet:
+            case EntityType.QuickText:
                 return Snippets
                     .Where(snippet => snippet.Type == SnippetType.QuickText)
                     .Select(snippet => snippet.SyncServerVersion)

@@ -258,12 +258,35 @@ namespace RenriVel.Sync
 
             return entityType switch
             {
-                EntityType.Snippet or EntityType.Fastblock => ProcessSnippetConflict(Snippets, conflict, localOperation),
+                EntityType.Snippet or EntityType.Signature or EntityType.QuickText => ProcessSnippetConflict(Snippets, conflict, localOperation),
                 EntityType.Template => ProcessTemplateConflict(Templates, conflict, localOperation),
                 EntityType.Account => ProcessAccountConflict(conflict, localOperation),
                 EntityType.Settings => ProcessSettingsConflict(conflict, localOperation),
                 _ => EmSyncConflictProcessingResult.Retain
             };
+        }
+
+        /// <summary>
+        /// A conflict whose server item carries a payload that fails validation is not shown to
+        /// the user: an invalid payload is quarantined and an unsupported one recorded, and true
+        /// is returned. Settings check their own payload in ProcessSettingsConflict.
+        /// </summary>
+        private bool TryHandleInvalidConflict(EntityType entityType, ConflictRecord conflict)
+        {
+            if (entityType == EntityType.Settings
+                || conflict.ServerItem is not DravaNorDecryptedChangedItem serverItem
+                || serverItem.IsDeleted == true
+                || conflict.Reason is ConflictReason.ServerDeleted or ConflictReason.NotFound
+                || TryValidatePayload(serverItem, entityType, out _, out var invalidItem, out var unsupportedItem, false))
+            {
+                return false;
+            }
+
+            if (unsupportedItem != null)
+                HandleUnsupportedEntityItems([unsupportedItem]);
+            else
+                HandleInvalidEntityIncident(CreateInvalidEntityIncident(entityType, [invalidItem!]), true);
+            return true;
         }
 
         private EmSyncConflictProcessingResult ProcessSettingsConflict(ConflictRecord conflict, SyncOperation? localOperation)

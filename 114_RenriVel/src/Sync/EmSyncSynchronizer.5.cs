@@ -201,7 +201,13 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     /// </summary>
     public void ResetEmSyncEntityBindings(IEnumerable<Guid> synchronizedAccountIds)
     {
-        AccountManager.ResetAccountSyncBindings(synchronizedAccountIds);
+        var accountIds = synchronizedAccountIds.ToHashSet();
+        foreach (var account in AccountManager.AccountConfigurations.Where(item => Guid.TryParse(item.ConfigurationUID, out var id) && accountIds.Contains(id)))
+        {
+            account.SyncServerVersion = 0L;
+            account.EmSyncPayloadFormatVersion = null;
+        }
+
         foreach (var snippet in Snippets.Where(item => !IsIgnoredForEmSync(item)))
         {
             snippet.SyncServerVersion = 0L;
@@ -628,11 +634,11 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     {
         lock (confirmationMailStateLock)
         {
-            var syncAccount = AccountManager.SyncAccount as EmSyncAccount;
+            var syncAccount = AccountManager.SyncAccount as DravaNorAccount;
             // Incoming mail is watched only while a sync account exists whose activation is still
             // pending; the flag keeps the handler from being attached twice or detached when it
             // was never attached.
-            bool shouldMonitor = syncAccount != null && !syncAccount.EmSyncConfiguration.IsAccountEnabled;
+            bool shouldMonitor = syncAccount != null && !syncAccount.DravaNorConfiguration.IsAccountEnabled;
             if (shouldMonitor && !monitoringReceivedMessages)
             {
                 AccountManager.ReceivedMessages += CheckOnReceivedMessage;
@@ -697,7 +703,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         entityFromDb.IsModifiedOnClient = true;
         entityFromDb.EndUpdate();
 
-        QueueSyncOperation(PrepareSyncOperationUpdate(entityFromDb) with { Operation = Operation.SyncEntityDelete });
+        QueueSyncOperation(PrepareSyncOperationUpdate(entityFromDb) with { Operation = Operation.Restore });
         logger.LogInformation(
             "eM Sync: Conflict resolved by restoring local item. Id={Id} ServerVersion={ServerVersion}",
             conflict.Id,

@@ -226,6 +226,35 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         }
     }
 
+    /// <summary>
+    /// Applies the items of one entity type downloaded again by a catch-up, as a pull would, with
+    /// held-back retries let through; local edits the server would overwrite become conflicts.
+    /// </summary>
+    private void ApplyEntityCatchUp(EntityType entityType, IReadOnlyList<ChangedItem> items)
+    {
+        var selectedItems = SelectIncomingItems(entityType, items, true).ItemsToApply;
+        switch (entityType)
+        {
+            case EntityType.Settings:
+                var settingsResult = ApplySettingsCatchUp(selectedItems);
+                if (settingsResult.InvalidSettings != null)
+                    HandleInvalidSettingsIncident(settingsResult.InvalidSettings, true);
+                break;
+            case EntityType.Account:
+                ApplyAccountCatchUp(selectedItems);
+                break;
+            case EntityType.Template:
+                ApplyContentCatchUp(selectedItems, id => Templates.GetByUniqueId(id), UpdateTemplatesCore);
+                break;
+            case EntityType.QuickText:
+                ApplyContentCatchUp(selectedItems, id => Snippets.GetByUniqueId(id), UpdateQuickTextsCore);
+                break;
+            case EntityType.Signature:
+                ApplyContentCatchUp(selectedItems, id => Snippets.GetByUniqueId(id), UpdateSignaturesCore);
+                break;
+        }
+    }
+
     private void BackfillPayloadFormatMetadata(EntityType entityType, IReadOnlyList<ChangedItem> items)
     {
         // The cast assumes the account returns decrypted items. Deleted items have no payload and

@@ -32,7 +32,7 @@ namespace RenriVel.Sync
       {
         return settingsUpdateResult.InvalidSettings != null
           ? settingsUpdateResult
-          : UpdateSettingsCore(items, performCatchUp: false);
+          : UpdateSettingsCore(items, false);
       }
 
       // When there are several server items, only the one with the highest version is compared. A
@@ -58,7 +58,7 @@ namespace RenriVel.Sync
             ParseGeneralSettingsPayload(serverSettingsItem.DecryptedValue, $"eM Sync settings catch-up item {serverSettingsItem.Id}"));
         }
 
-        QueueConflictDecision(EntityType.Settings, CreateCatchUpConflict(serverSettingsItem, Operation.Create));
+        QueueConflictDecision(EntityType.Settings, CreateCatchUpConflict(serverSettingsItem, Operation.Create), null, null);
       }
 
       return EmSyncSettingsUpdateResult.Applied;
@@ -82,8 +82,7 @@ namespace RenriVel.Sync
           // has an id to show.
           Guid invalidSettingsId = item.Id ?? this.Settings.SyncServerId ?? Guid.Empty;
           return new EmSyncSettingsUpdateResult(
-            new EmSyncInvalidSettingsIncident(invalidSettingsId, item.Version.GetValueOrDefault()),
-            EmSyncIncomingChangeDisposition.VersionRejected);
+            new EmSyncInvalidSettingsIncident(invalidSettingsId, item.Version.GetValueOrDefault()));
         }
       }
 
@@ -107,16 +106,17 @@ namespace RenriVel.Sync
         if (existingAccount != null && existingAccount.Configuration.IsModifiedOnClient)
         {
           QueueConflictDecision(
-            EntityType.Email,
+            EntityType.Account,
             CreateCatchUpConflict(item, Operation.Create),
-            accountName: existingAccount.Configuration.AccountName);
+            null,
+            existingAccount.Configuration.AccountName);
           continue;
         }
 
         safeItems.Add(item);
       }
 
-      UpdateAccountsCore(safeItems, performCatchUp: true);
+      UpdateAccountsCore(safeItems, false);
     }
 
     /// <summary>
@@ -229,7 +229,7 @@ namespace RenriVel.Sync
           templateFromDb.BeginUpdate();
           templateFromDb.Priority = template!.Priority;
           templateFromDb.Version = newVersion;
-          templateFromDb.UpdateFrom(template!, updateVersion: true);
+          templateFromDb.UpdateFrom(template!, isUpdatedFromSyncServer: true);
           templateFromDb.EndUpdate();
         }
       );
@@ -270,6 +270,22 @@ namespace RenriVel.Sync
     }
 
     /// <summary>
+    /// Reads a quick text payload; a payload without a name yields null, which UpdateEntities
+    /// records as invalid.
+    /// </summary>
+    private Storage.Application.Snippet.Snippet? ImportQuickText(XmlDocument xml, VersionId? version)
+    {
+      var node = xml.DocumentElement;
+      return node?.Attributes["name"] != null ? SettingsImporter.ImportSingleQuickText(node, version, DataSource.EmSync)?.Snippet : null;
+    }
+
+    private Storage.Application.Snippet.Snippet? ImportSignature(XmlDocument xml, VersionId? version)
+    {
+      var node = xml.DocumentElement;
+      return node != null ? SettingsImporter.ImportSingleSignature(node, version, DataSource.EmSync)?.Snippet : null;
+    }
+
+    /// <summary>
     /// Shared by quick texts and signatures, which are kept in the same Snippets repository.
     /// </summary>
     private void UpdateSnippet(Storage.Application.Snippet.Snippet? snippet, Storage.Application.Snippet.Snippet snippetFromDb, VersionId? newVersion)
@@ -286,7 +302,7 @@ namespace RenriVel.Sync
       snippetFromDb.BeginUpdate();
       snippetFromDb.Priority = snippet!.Priority;
       snippetFromDb.Version = newVersion;
-      snippetFromDb.UpdateFrom(snippet, updateVersion: true);
+      snippetFromDb.UpdateFrom(snippet, isUpdatedFromSyncServer: true);
       snippetFromDb.EndUpdate();
     }
 
@@ -398,7 +414,7 @@ namespace RenriVel.Sync
             // The modified flag is cleared before removal. The removal is still sent to the server
             // as a delete.
             existingEntity.IsModifiedOnClient = false;
-            localRepository.Remove(existingEntity, sendDeleteToServer: true);
+            localRepository.Remove(existingEntity, isDeletedFromSyncServer: false);
             deleted++;
           }
 

@@ -689,12 +689,12 @@ namespace RenriVel.Sync
         }
 
         /// <summary>
-        /// Section re-enable forces a pull of the entity type even when nothing changed locally, so
-        /// the local state can pick up server content it missed while the section was off.
+        /// Section re-enable collects every item of the entity type, not only those changed locally,
+        /// so the server gets what it missed while the section was off.
         /// </summary>
         public IReadOnlyList<SyncOperation> CollectOperationsForSectionReenable(EntityType entityType)
         {
-            return CollectOperations(entityType, forcePullWhenNoLocalChanges: true);
+            return CollectOperations(entityType, true);
         }
 
         #endregion

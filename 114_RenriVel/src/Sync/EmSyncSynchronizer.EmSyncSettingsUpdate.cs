@@ -107,7 +107,10 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 			// This event handler is synchronous, so the async confirmation is run on the thread
 			// pool and blocked on; awaiting directly here is not possible without changing the
 			// handler signature.
-			var isValid = Task.Run(() => syncAccount.ConfirmRegistrationAsync(confirmationCode)).ConfigureAwait(false).GetAwaiter().GetResult();
+			// The server takes the code from the mail; the account counts as confirmed once a login
+			// with its credentials succeeds, as in the startup check.
+			var isValid = Task.Run(() => new EmSyncAccountRegistrationService(interactionController.Value, emSyncConfiguration.ServerUrl, logger)
+				.LoginAsync(emSyncConfiguration.Credentials.Username, emSyncConfiguration.Credentials.Secret, CancellationToken.None)).ConfigureAwait(false).GetAwaiter().GetResult().Succeeded;
 			if (isValid)
 			{
 				// Same guard as the startup path: the confirmation call blocked for a while, so
@@ -178,7 +181,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
 				return new EmSyncSettingsUpdateResult(new EmSyncInvalidSettingsIncident(
 					item.Id ?? Settings.SyncServerId ?? Guid.Empty,
-					item.Version ?? 0L), EmSyncIncomingChangeDisposition.FatalError);
+					item.Version ?? 0L));
 			}
 
 			var payload = ParseGeneralSettingsPayload(document, "eM Sync settings item " + item.Id);
@@ -242,7 +245,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 				var operation = PrepareSyncOperationUpdate(Settings);
 				SyncAccount?.StageIncomingConflictOperation(operation, currentSettingsId);
 				QueueConflictDecision(EntityType.Settings, CreateCatchUpConflict(conflictItem, Operation.Update), operation, null, true, true);
-				return new EmSyncSettingsUpdateResult(null, EmSyncIncomingChangeDisposition.SyncAccountConflict);
+				return new EmSyncSettingsUpdateResult(null, EmSyncIncomingChangeDisposition.AwaitingConflictResolution);
 			}
 
 			// No newer server change exists, so the local edits are kept untouched and the items
