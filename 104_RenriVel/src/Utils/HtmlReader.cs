@@ -19,6 +19,9 @@ namespace RenriVel.Utils
         EndElement,
         HtmlStart,
         HtmlEnd,
+        // Handled by the response composer; this reader does not report them.
+        AdditionalInfo,
+        Comment,
     }
 
     /// <summary>

@@ -190,15 +190,6 @@ public abstract class BaseCommonOperations
         return string.Join(", ", GetDisplayCategories(item, viewProvider).Select(c => c.DisplayName));
     }
 
-    /// <summary>
-    /// Whether <paramref name="name"/> can name a category: commas and semicolons separate
-    /// category names in lists, so they cannot be part of one.
-    /// </summary>
-    public static bool IsValidCategoryName(string name)
-    {
-        return name == null || name.IndexOfAny(new[] { ',', ';' }) < 0;
-    }
-
     public string LocalizeCategoryName(string categoryName)
     {
         return categoryManager.TryGetCategory(categoryName, out CategoryItem category) ? category.DisplayName : categoryName;
