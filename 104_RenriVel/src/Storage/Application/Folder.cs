@@ -731,6 +731,9 @@ namespace RenriVel.Storage.Application
 
 		private SpecialFolderType? specialType;
 
+		/// <summary>Whether an ancestor of this folder is the account's archive folder.</summary>
+		public bool IsArchiveSubfolder => ParentFolder is { } parent && (parent.SpecialType == SpecialFolderType.Archive || parent.IsArchiveSubfolder);
+
 		/// <summary>
 		/// The nearest folder, this or an ancestor, whose offline synchronization mode applies
 		/// to this one (the first one that has the mode set).

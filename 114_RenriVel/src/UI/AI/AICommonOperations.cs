@@ -62,9 +62,9 @@ public static class AICommonOperations
 		if (mailItem == null)
 			return false;
 
-		// Only messages whose classification is Uncertain, Filtered or Manual pass; every other
-		// classification returns false.
-		if (mailItem.Classification is not (MailClassification.Uncertain or MailClassification.Filtered or MailClassification.Manual)) //Don't analyze classified messages
+		// Only messages without a classification (None or Missing) pass; every
+		// other classification returns false.
+		if (mailItem.Classification is not (MailClassification.None or MailClassification.Missing)) //Don't analyze classified messages
 			return false;
 
 		//Unsupported items

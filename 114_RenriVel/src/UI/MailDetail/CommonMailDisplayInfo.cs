@@ -70,6 +70,24 @@ public abstract class CommonMailDisplayInfo : CommonMessageDisplayInfo
     }
 
     /// <summary>
+    /// Whether the shown body holds an inline (ASCII-armored) PGP message or signed message.
+    /// </summary>
+    public bool ContainsInlinePgp
+    {
+        get
+        {
+            if (!TryGetDisplayInformation(out var displayInformation) || displayInformation == null)
+            {
+                return false;
+            }
+
+            using var reader = new StreamReader(displayInformation.ContentStream);
+            var text = reader.ReadToEnd();
+            return text.Contains(RenriVel.Security.ArmoredPGPMarker.MessageBegin) || text.Contains(RenriVel.Security.ArmoredPGPMarker.SignedMessageBegin);
+        }
+    }
+
+    /// <summary>
     /// Decodes the mail if needed and runs BaseInit once; the front end supplies its settings.
     /// </summary>
     public abstract void CheckIfInitialized();
