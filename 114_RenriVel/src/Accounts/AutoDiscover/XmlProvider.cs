@@ -270,7 +270,7 @@ namespace RenriVel.Accounts.AutoDiscover
 
 						// A null interactionController leaves the configuration null, so no
 						// licensing entry is added.
-						configuration = interactionController?.CreateLicensingAccountConfiguration(email.Address, protocol.Server, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, true), true, 0);
+						configuration = interactionController == null ? null : new RenriVel.Protocols.ZaltaVex.Settings.ZaltaVexSettingsAccountConfiguration(email.Address, protocol.Server, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, true), true, 0);
 						break;
 				}
 
