@@ -198,12 +198,11 @@ namespace RenriVel.UI.Mail
 				}
 
 				SetSignature(signatureInfo);
-				return cms.ContentInfo?.Content is { Length: > 0 } signedContent ? new MimePart(signedContent) : MimePart.Empty;
+				return cms.ContentInfo?.Content is { Length: > 0 } signedContent ? new MailParser(signedContent).MimeStructure : MimePart.Empty;
 			}
 
 			var encryptionInfo = new SMimeInfoEncryption(OriginalMail.Envelope.OriginationDate);
 			info.Encryption = encryptionInfo;
-			SMimeInfo.SetEncryption(encryptionInfo);
 			try
 			{
 				var envelopedCms = new EnvelopedCms();
@@ -226,12 +225,17 @@ namespace RenriVel.UI.Mail
 				encryptionInfo.EncryptionCertificateIssuer = recipient.Certificate.X509Certificate.Issuer;
 				encryptionInfo.SetEncryptionCertificates(new[] { recipient.Certificate }, securityManager);
 				encryptionInfo.EncryptionDecoded = true;
-				return new MimePart(envelopedCms.ContentInfo.Content);
+				return new MailParser(envelopedCms.ContentInfo.Content).MimeStructure;
 			}
 			catch (Exception e)
 			{
 				encryptionInfo.EncryptionError = e.Message;
 				return MimePart.Empty;
+			}
+			finally
+			{
+				// The view hears of the encryption once its outcome is known.
+				SMimeInfo.SetEncryption(encryptionInfo);
 			}
 		}
 
