@@ -348,5 +348,95 @@ namespace RenriVel.Resources {
                 return ResourceManager.GetString("XmlValidationErrorLine", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up the text of the bundled XML schema Schema_Core_XSD.
+        /// </summary>
+        internal static string Schema_Core_XSD {
+            get {
+                return ResourceManager.GetString("Schema_Core_XSD", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the text of the bundled XML schema Schema_SettingsDocument_XSD.
+        /// </summary>
+        internal static string Schema_SettingsDocument_XSD {
+            get {
+                return ResourceManager.GetString("Schema_SettingsDocument_XSD", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the text of the bundled XML schema Schema_Settings_XSD.
+        /// </summary>
+        internal static string Schema_Settings_XSD {
+            get {
+                return ResourceManager.GetString("Schema_Settings_XSD", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the text of the bundled XML schema Schema_Rules_XSD.
+        /// </summary>
+        internal static string Schema_Rules_XSD {
+            get {
+                return ResourceManager.GetString("Schema_Rules_XSD", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the text of the bundled XML schema Schema_Accounts_XSD.
+        /// </summary>
+        internal static string Schema_Accounts_XSD {
+            get {
+                return ResourceManager.GetString("Schema_Accounts_XSD", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the text of the bundled XML schema Schema_Protocol_XSD.
+        /// </summary>
+        internal static string Schema_Protocol_XSD {
+            get {
+                return ResourceManager.GetString("Schema_Protocol_XSD", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the text of the bundled XML schema Schema_Signatures_XSD.
+        /// </summary>
+        internal static string Schema_Signatures_XSD {
+            get {
+                return ResourceManager.GetString("Schema_Signatures_XSD", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the text of the bundled XML schema Schema_QuickTexts_XSD.
+        /// </summary>
+        internal static string Schema_QuickTexts_XSD {
+            get {
+                return ResourceManager.GetString("Schema_QuickTexts_XSD", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the text of the bundled XML schema Schema_Templates_XSD.
+        /// </summary>
+        internal static string Schema_Templates_XSD {
+            get {
+                return ResourceManager.GetString("Schema_Templates_XSD", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up the text of the bundled XML schema Schema_Restrictions_XSD.
+        /// </summary>
+        internal static string Schema_Restrictions_XSD {
+            get {
+                return ResourceManager.GetString("Schema_Restrictions_XSD", resourceCulture);
+            }
+        }
     }
 }

@@ -72,7 +72,7 @@ namespace RenriVel.Import.Version6.Storage
           {
             // Parameters are cleared even on failure, so the next call starts from a clean
             // command.
-            ClearParameters(loadPrivacyItemsCommand);
+            RenriVel.Db.Database.ClearParameters(loadPrivacyItemsCommand);
           }
         }
       }
@@ -81,20 +81,20 @@ namespace RenriVel.Import.Version6.Storage
     }
 
     /// <summary>
-    /// Any type other than "uin" or "group", including null, maps to Other.
+    /// Any type other than "uin" or "group", including null, maps to Subscription.
     /// </summary>
     static PrivacyItemType ParsePrivacyItemType(string type)
     {
       switch (type)
       {
         case "uin":
-          return PrivacyItemType.User;
+          return PrivacyItemType.UIN;
 
         case "group":
           return PrivacyItemType.Group;
 
         default:
-          return PrivacyItemType.Other;
+          return PrivacyItemType.Subscription;
       }
     }
   }

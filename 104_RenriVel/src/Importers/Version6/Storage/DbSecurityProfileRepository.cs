@@ -58,7 +58,7 @@ namespace RenriVel.Import.Version6.Storage
 
             // Flags must not be NULL. Text columns that are NULL become empty strings and the key
             // length becomes 0, but certificate hashes may stay null.
-            return new SecurityProfileRepositoryItem(id, new Guid(idToGuidMap.GetGuid(id)), (SecurityProfileObjectFlags)(long)reader["flags"],
+            return new SecurityProfileRepositoryItem(id, new Guid(idToGuidMap.GetGuid(id)), (RenriVel.Storage.Security.SecurityProfileObjectFlags)(long)reader["flags"],
                 reader["name"] is DBNull ? string.Empty : (string)reader["name"],
                 reader["encryptionAlgorithm"] is DBNull ? string.Empty : (string)reader["encryptionAlgorithm"],
                 reader["encryptionAlgorithmKeyLength"] is DBNull ? 0 : (int)(long)reader["encryptionAlgorithmKeyLength"],
