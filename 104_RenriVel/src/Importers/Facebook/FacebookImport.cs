@@ -133,11 +133,7 @@ namespace RenriVel.Importers.Facebook
                             // Joins the present name parts: "Ann" and "Lee" give "Ann Lee"; only a
                             // first name leaves a trailing space.
                             string displayName = (string.IsNullOrEmpty(user.First_name) ? string.Empty : (user.First_name + " ")) + (string.IsNullOrEmpty(user.Last_name) ? string.Empty : (user.Last_name));
-                            ContactComposer contactItem = new ContactComposer(
-                                        ContactType.Contact,
-                                        gender,
-                                        user.Birthday,
-                                        new ContactName(
+                            ContactName contactName = new ContactName(
                                                 string.Empty, // Name prefix
                                                 user.First_name ?? string.Empty, // First name
                                                 string.Empty, // Middle name
@@ -146,8 +142,13 @@ namespace RenriVel.Importers.Facebook
                                                 displayName, // Display name
                                                 string.Empty, // Nickname
                                                 string.Empty, // Yomi
-                                                string.Empty),
-                                        CommonOperations.ComposeAlias(user.First_name, user.Middle_name, user.Last_name, string.Empty), // Alias
+                                                string.Empty);
+                            ContactComposer contactItem = new ContactComposer(
+                                        ContactType.Contact,
+                                        gender,
+                                        user.Birthday,
+                                        contactName,
+                                        CommonOperations.ComposeAlias(contactName, string.Empty), // Alias
                                         string.Empty, // Position
                                         string.Empty, // Department
                                         string.Empty, // Company
@@ -171,7 +172,6 @@ namespace RenriVel.Importers.Facebook
                                         string.Empty, // Primary telephone number
                                         string.Empty, // Primary mobile number
                                         string.Empty, // Primary email address
-                                        string.Empty, // Primary homepage address
                                         DateTime.MinValue, // LastUpdated
                                         string.Empty, // ExternalID
                                         string.Empty, // GroupwareWebsite
@@ -180,11 +180,12 @@ namespace RenriVel.Importers.Facebook
                                         string.Empty, // SyncObjectDownloaded
                                         string.Empty, // SyncObjectUploaded
                                         string.Empty,
-                                        RenriVel.Schedule.ScheduleClass.None);
+                                        string.Empty, string.Empty, string.Empty, string.Empty, // User preferences
+                                        ContactClass.None);
 
                             // One extra image request per contact; a failure here lands in the
                             // catch and cancels the rest.
-                            contactItem.Avatar = new Bitmap(this.facebookAPI.GetImage(string.Format("/{0}/picture", user.ID)));
+                            contactItem.Avatar = AvatarHelper.ToData(new Bitmap(this.facebookAPI.GetImage(string.Format("/{0}/picture", user.ID))));
                             // For the moment, parse name and try find in key-value pairs (key representing email
                             // address, value display name)
                             IList<MailAddress> addresses = Folder.AllNonJunkItems.MailItems.FindMailAddressesByDisplayName(user.Name);

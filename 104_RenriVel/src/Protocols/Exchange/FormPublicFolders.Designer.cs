@@ -79,7 +79,6 @@ partial class FormPublicFolders
         controlTreeView1.ContextMenuStrip = nodeTreeAdditionalMenu;
         resources.ApplyResources(controlTreeView1, "controlTreeView1");
         controlTreeView1.Name = "controlTreeView1";
-        controlTreeView1.NodeAdditionalMenu = nodeTreeAdditionalMenu;
         controlTreeView1.SelectedInactiveNodeForeColor = System.Drawing.Color.Empty;
         controlTreeView1.SelectedNodeForeColor = System.Drawing.Color.Empty;
         controlTreeView1.ShowCheckboxes = true;

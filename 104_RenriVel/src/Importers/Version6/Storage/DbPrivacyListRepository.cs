@@ -72,7 +72,7 @@ namespace RenriVel.Import.Version6.Storage
           {
             // Parameters are cleared even on failure, so the next call starts from a clean
             // command.
-            RenriVel.Db.Database.ClearParameters(loadPrivacyItemsCommand);
+            loadPrivacyItemsCommand.ClearParams();
           }
         }
       }

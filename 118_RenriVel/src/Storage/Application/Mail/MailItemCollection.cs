@@ -315,6 +315,11 @@ namespace RenriVel.Storage.Application.Mail
 			account.GetBindingAccount<MailAccount>()?.OnArchivedMessages(folder.Account, archivedItems);
 		}
 
+		/// <summary>The distinct senders and recipients of the mails whose display name is displayName (case-insensitive).</summary>
+		public IList<MailAddress> FindMailAddressesByDisplayName(string displayName) =>
+			this.Where(m => m.Envelope != null).SelectMany(m => new[] { m.Envelope.From }.Concat(m.Envelope.To ?? Enumerable.Empty<MailAddress>()))
+				.Where(a => a != null && string.Equals(a.Name, displayName, StringComparison.OrdinalIgnoreCase)).Distinct().ToList();
+
 		public int CountUnseen => GetCount(UnreadAndNotSnoozedQuery.Query);
 
 		public int CountRecent => GetCount(RecentAndNotSnoozedQuery.Query);
