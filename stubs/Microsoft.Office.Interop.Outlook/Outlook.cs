@@ -107,6 +107,7 @@ namespace Microsoft.Office.Interop.Outlook
 
 	public interface Attachment
 	{
+		PropertyAccessor PropertyAccessor { get; }
 		OlObjectClass Class { get; }
 		void Delete();
 		string DisplayName { get; set; }
@@ -330,6 +331,7 @@ namespace Microsoft.Office.Interop.Outlook
 
 	public interface MailItem
 	{
+		PropertyAccessor PropertyAccessor { get; }
 		Attachments Attachments { get; }
 		string Body { get; set; }
 		OlBodyFormat BodyFormat { get; set; }
@@ -376,6 +378,7 @@ namespace Microsoft.Office.Interop.Outlook
 
 	public interface Store
 	{
+		Categories Categories { get; }
 		string FilePath { get; }
 		MAPIFolder GetDefaultFolder(OlDefaultFolders folderType);
 	}

@@ -1863,14 +1863,14 @@ namespace RenriVel.Importers.Outlook
                                                 {
                                                     // Falls back to an empty address when no sender can
                                                     // be found.
-                                                    subj = (MailAddress)string.Empty;
+                                                    subj = new MailAddress(string.Empty);
                                                 }
                                             }
                                             else if (string.IsNullOrEmpty(outlookMailItem.SenderEmailAddress))
                                             {
                                                 if (string.IsNullOrEmpty(outlookMailItem.SenderName))
                                                 {
-                                                    subj = (MailAddress)string.Empty;
+                                                    subj = new MailAddress(string.Empty);
                                                 }
                                                 else
                                                 {
@@ -1916,7 +1916,7 @@ namespace RenriVel.Importers.Outlook
                                                                       to, 
                                                                       cc, 
                                                                       bcc,
-                                                                      new MessageIdCollection(), new MessageIdCollection(), new MessageId());//Sender, ReplyTo, To, CC, BCC
+                                                                      new MessageIdCollection(), new MessageIdCollection(), new MessageId(null as string));//Sender, ReplyTo, To, CC, BCC
                                     }
 
                                     List<ICategory> categories = new List<ICategory>();
@@ -2055,21 +2055,21 @@ namespace RenriVel.Importers.Outlook
                             {
                                 using (citem)
                                 {
-                                    ScheduleClass schedule;
+                                    ContactClass schedule;
                                     switch (citem.Sensitivity)
                                     {
                                         case OlSensitivity.olNormal:
-                                            schedule = new ScheduleClass(StandardScheduleClass.Public);
+                                            schedule = new ContactClass(StandardContactClass.Public);
                                             break;
                                         case OlSensitivity.olPersonal:
                                         case OlSensitivity.olPrivate:
-                                            schedule = new ScheduleClass(StandardScheduleClass.Private);
+                                            schedule = new ContactClass(StandardContactClass.Private);
                                             break;
                                         case OlSensitivity.olConfidential:
-                                            schedule = new ScheduleClass(StandardScheduleClass.Confidential);
+                                            schedule = new ContactClass(StandardContactClass.Confidential);
                                             break;
                                         default:
-                                            schedule = new ScheduleClass(citem.Sensitivity.ToString());
+                                            schedule = new ContactClass(citem.Sensitivity.ToString());
                                             break;
                                     }
 
@@ -2125,10 +2125,11 @@ namespace RenriVel.Importers.Outlook
                                     // The display name is built from first, middle and last names
                                     // only, with separating spaces. An empty name yields an empty
                                     // string.
-                                    cn.DisplayName =
+                                    cn = new ContactName(cn.Prefix, cn.FirstName, cn.MiddleName, cn.LastName, cn.Suffix,
                                                      (string.IsNullOrEmpty(cn.FirstName) ? string.Empty : cn.FirstName + " ") +
                                                      (string.IsNullOrEmpty(cn.MiddleName) ? string.Empty : cn.MiddleName + " ") +
-                                                     (string.IsNullOrEmpty(cn.LastName) ? string.Empty : cn.LastName);                                        
+                                                     (string.IsNullOrEmpty(cn.LastName) ? string.Empty : cn.LastName),
+                                                     cn.NickName, cn.Initials, cn.Salutation);                                        
 
                                     List<ICategory> categories = new List<ICategory>();
                                     foreach (string category in citem.Categories)
@@ -2141,7 +2142,7 @@ namespace RenriVel.Importers.Outlook
                                                                   Contact.Gender.Unknown,
                                                                   citem.Birthday == OutlookNoValueDateTime ? DateTime.MinValue : citem.Birthday,
                                                                   cn,
-                                                                  citem.FileAs ?? RenriVel.UI.Contacts.CommonOperations.ComposeAlias(cn.FirstName, cn.MiddleName, cn.LastName, string.Empty),
+                                                                  citem.FileAs ?? RenriVel.UI.Contacts.CommonOperations.ComposeAlias(cn, string.Empty),
                                                                   string.Empty,
                                                                   string.Empty,
                                                                   string.Empty,
@@ -2157,7 +2158,7 @@ namespace RenriVel.Importers.Outlook
                                                                   null,
                                                                   null,
                                                                   categories,
-                                                                  contactImage,
+                                                                  AvatarHelper.ToData(contactImage),
                                                                   citem.AssistantName ?? string.Empty,
                                                                   citem.AssistantTelephoneNumber ?? string.Empty,
                                                                   citem.ManagerName ?? string.Empty,
@@ -2173,6 +2174,7 @@ namespace RenriVel.Importers.Outlook
                                                                   citem.Profession ?? string.Empty,
                                                                   citem.OfficeLocation ?? string.Empty,
                                                                   citem.Account ?? string.Empty,
+                                                                  string.Empty, string.Empty, string.Empty, string.Empty, // User preferences
                                                                   schedule);
 
 
@@ -2317,7 +2319,7 @@ namespace RenriVel.Importers.Outlook
                                                            "HOME_1",
                                                            string.Empty,
                                                            string.Empty,
-                                                           citem.HomeAddress == citem.MailingAddress));
+                                                           citem.HomeAddress == citem.MailingAddress ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.BusinessAddress) == false)
@@ -2332,7 +2334,7 @@ namespace RenriVel.Importers.Outlook
                                                        "WORK_1",
                                                        string.Empty,
                                                        string.Empty,
-                                                       citem.BusinessAddress == citem.MailingAddress));
+                                                       citem.BusinessAddress == citem.MailingAddress ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.OtherAddress) == false)
@@ -2347,7 +2349,7 @@ namespace RenriVel.Importers.Outlook
                                                        "OTHER_1",
                                                        string.Empty,
                                                        string.Empty,
-                                                       citem.OtherAddress == citem.MailingAddress));
+                                                       citem.OtherAddress == citem.MailingAddress ? 1 : 100));
                                     }                                    
 
                                     if (string.IsNullOrEmpty(citem.WebPage) == false)
@@ -2364,11 +2366,8 @@ namespace RenriVel.Importers.Outlook
                                                           citem.IMAddress,
                                                           string.Empty,
                                                           string.Empty,
-                                                          null,
-                                                          OnlineStatus.Unknown,
                                                           string.Empty,
                                                           string.Empty,
-                                                          null,
                                                           string.Empty));
                                     }
 
@@ -2385,21 +2384,21 @@ namespace RenriVel.Importers.Outlook
 
                                 using (ditem)
                                 {
-                                    ScheduleClass schedule;
+                                    ContactClass schedule;
                                     switch (ditem.Sensitivity)
                                     {
                                         case OlSensitivity.olNormal:
-                                            schedule = new ScheduleClass(StandardScheduleClass.Public);
+                                            schedule = new ContactClass(StandardContactClass.Public);
                                             break;
                                         case OlSensitivity.olPersonal:
                                         case OlSensitivity.olPrivate:
-                                            schedule = new ScheduleClass(StandardScheduleClass.Private);
+                                            schedule = new ContactClass(StandardContactClass.Private);
                                             break;
                                         case OlSensitivity.olConfidential:
-                                            schedule = new ScheduleClass(StandardScheduleClass.Confidential);
+                                            schedule = new ContactClass(StandardContactClass.Confidential);
                                             break;
                                         default:
-                                            schedule = new ScheduleClass(ditem.Sensitivity.ToString());
+                                            schedule = new ContactClass(ditem.Sensitivity.ToString());
                                             break;
                                     }
 
@@ -2451,6 +2450,7 @@ namespace RenriVel.Importers.Outlook
                                                                                   string.Empty,
                                                                                   string.Empty,
                                                                                   string.Empty,
+                                                                                  string.Empty, string.Empty, string.Empty, string.Empty, // User preferences
                                                                                   schedule);
 
 
@@ -2910,8 +2910,7 @@ namespace RenriVel.Importers.Outlook
         private static void reportStaticErrorAsync(System.Exception ex, string outlookVersion)
         {
             ex.Data["Outlook Version"] = outlookVersion ?? "unknown";
-            ErrorReporter er = new ErrorReporter(ex, false, true);
-            er.Report();
+            Program.ErrorReporterFactory.Create().ReportException(ex, RenriVel.ErrorReporter.ReporterMode.Silent);
         }
 
         private void reportProgress(BackgroundWorker worker, String foldername)
