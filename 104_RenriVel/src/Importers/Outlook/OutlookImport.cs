@@ -915,17 +915,18 @@ namespace RenriVel.Importers.Outlook
             return colors;
         }
 
-        private ICategory GetCategory(string name, CategoryParentTypes itemType)
+        private string GetCategory(string name, ItemType itemType)
         {
             ColorPreset colorPreset;
-            // A missing cache or unknown name passes a null preset, leaving the colour choice to
-            // CategoriesManager.
+            // A missing cache or unknown name gives the colour derived from the name.
             if (categoryColor == null || !categoryColor.TryGetValue(name, out colorPreset))
                 colorPreset = null;
 
-            ICategory category = CategoriesManager.Instance.GetCategory(name, itemType, true, colorPreset);
-            category.ParentType[itemType] = true;
-            return category;
+            if (Program.CategoryManager.TryGetCategory(name, out var category))
+                Program.CategoryManager.ModifyCategory(name, name, null, category.Shortcut, category.Priority, category.ParentTypes | itemType);
+            else
+                Program.CategoryManager.AddCategory(name, colorPreset?.BaseColor.ToArgb() ?? CategoryManager.GetPseudoRandomColor(name), 0, itemType);
+            return name;
         }
 
         //Find the OutlookImportAccount which contains the folder of folderPath.
@@ -1003,19 +1004,19 @@ namespace RenriVel.Importers.Outlook
                 if (srcFolder.FolderPath == contactsFolderPath)
                 {
                     if (cda != null)
-                        return UIUtils.GetDefaultFolderWithFallback(cda, SpecialFolderType.DefaultContacts);
+                        return cda.GetSpecialFolder(SpecialFolderType.DefaultContacts, false) ?? UIUtils.GetDefaultFolderWithFallback(null, SpecialFolderType.DefaultContacts);
                     return account.GetSpecialFolder(SpecialFolderType.DefaultContacts, true);
                 }
                 else if (srcFolder.FolderPath == calendarFolderPath)
                 {
                     if (cda != null)
-                        return UIUtils.GetDefaultFolderWithFallback(cda, SpecialFolderType.DefaultCalendar);
+                        return cda.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false) ?? UIUtils.GetDefaultFolderWithFallback(null, SpecialFolderType.DefaultCalendar);
                     return account.GetSpecialFolder(SpecialFolderType.DefaultCalendar, true);
                 }
                 else if (srcFolder.FolderPath == tasksFolderPath)
                 {
                     if (cda != null)
-                        return UIUtils.GetDefaultFolderWithFallback(cda, SpecialFolderType.DefaultTasks);
+                        return cda.GetSpecialFolder(SpecialFolderType.DefaultTasks, false) ?? UIUtils.GetDefaultFolderWithFallback(null, SpecialFolderType.DefaultTasks);
                     return account.GetSpecialFolder(SpecialFolderType.DefaultTasks, true);
                 }
                 else if (srcFolder.FolderPath == inboxFolderPath)
@@ -1285,8 +1286,8 @@ namespace RenriVel.Importers.Outlook
             {
                 using (category)
                 {
-                    ColorPreset colorPreset = new ColorPreset(category.GradientBottomColor);
-                    CategoriesManager.Instance.GetCategory(category.Name, CategoryParentTypes.None, true, colorPreset);
+                    if (!Program.CategoryManager.TryGetCategory(category.Name, out _))
+                        Program.CategoryManager.AddCategory(category.Name, category.GradientBottomColor.ToArgb(), 0, ItemType.None);
                 }
                 worker.ReportProgress(0, string.Format(Resources.Importers.Outlook.ImportingAccountCategories, remainCount++, totalRemainCount));
             }
@@ -1919,17 +1920,16 @@ namespace RenriVel.Importers.Outlook
                                                                       new MessageIdCollection(), new MessageIdCollection(), new MessageId(null as string));//Sender, ReplyTo, To, CC, BCC
                                     }
 
-                                    List<ICategory> categories = new List<ICategory>();
+                                    List<string> categories = new List<string>();
                                     foreach (string category in outlookMailItem.Categories)
                                     {
-                                        categories.Add(GetCategory(category, CategoryParentTypes.Email));
+                                        categories.Add(GetCategory(category, ItemType.Mail));
                                     }
 
                                     // Mails are stored under the fallback account at first,
                                     // whatever folder they are added to.
                                     RenriVel.Storage.Application.Mail.MailItem storageMail = new RenriVel.Storage.Application.Mail.MailItem(new MailComposer(envelope, bodyComposser.GenerateStructure()),
-                                                                                         Program.AccountManager.FallbackMailAccount, //We create the email as local mail first
-                                                                                         RenriVel.Storage.MailType.Received,
+                                                                                         Program.AccountManager.FallbackMailAccount.Configuration.ConfigurationUID, //We create the email as local mail first
                                                                                          outlookMailItem.ReceivedTime.ToUniversalTime(),
                                                                                          null,
                                                                                          null,
@@ -2131,10 +2131,10 @@ namespace RenriVel.Importers.Outlook
                                                      (string.IsNullOrEmpty(cn.LastName) ? string.Empty : cn.LastName),
                                                      cn.NickName, cn.Initials, cn.Salutation);                                        
 
-                                    List<ICategory> categories = new List<ICategory>();
+                                    List<string> categories = new List<string>();
                                     foreach (string category in citem.Categories)
                                     {
-                                        categories.Add(GetCategory(category, CategoryParentTypes.Contact));
+                                        categories.Add(GetCategory(category, ItemType.Contact));
                                     }
 
                                     ContactComposer contact = null;
@@ -2940,10 +2940,10 @@ namespace RenriVel.Importers.Outlook
 
             ScheduleTransparency scheduleType;
 
-            List<ICategory> categories = new List<ICategory>();
+            List<string> categories = new List<string>();
             foreach (string category in outlookappointment.Categories)
             {
-                categories.Add(GetCategory(category, CategoryParentTypes.Calendar));
+                categories.Add(GetCategory(category, ItemType.Event));
             }
 
             // Cast to int so that busy-status values not listed fall through to Opaque without an
@@ -3074,10 +3074,10 @@ namespace RenriVel.Importers.Outlook
                     break;                    
             }
 
-            List<ICategory> categories= new List<ICategory>();
+            List<string> categories= new List<string>();
             foreach (string category2 in outlooktask.Categories)
             {
-                categories.Add(GetCategory(category2, CategoryParentTypes.Task));
+                categories.Add(GetCategory(category2, ItemType.Task));
             }
 
             TaskComposer tc = new TaskComposer(parent,
