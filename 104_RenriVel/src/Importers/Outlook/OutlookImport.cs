@@ -1115,11 +1115,11 @@ namespace RenriVel.Importers.Outlook
                         // the domain.
                         string domain2 = email.Substring(index + 1);
 
-                        MailAccount mailAccount = new MailAccountConfiguration(account.AccountData.AccountName,
+                        MailAccountConfiguration mailAccountConfiguration = new MailAccountConfiguration(account.AccountData.AccountName,
                                                                                account.AccountData.UserDisplayName,
                                                                                email,
-                                                                               account.AccountData.IncomingLoginName,
-                                                                               "", false, true, true, 0).Account as MailAccount;
+                                                                               AuthenticationSource.Stored,
+                                                                               new CredentialsConfiguration(SecretType.None, account.AccountData.IncomingLoginName, Sensitive.None, false), true, true, 0);
 
                         //The credentials model settings for smtp
                         string smtpLoginName = string.Empty;
@@ -1128,7 +1128,7 @@ namespace RenriVel.Importers.Outlook
                         {
                             smtpCredentialsModelType = CredentialsModelTypes.Anonymous;
                         }
-                        else if (account.AccountData.OutgoingServerAuthenticationType == OutgoingServerAuthenticationType.UseIncomingAuth)
+                        else if (account.AccountData.OutgoingServerAuthenticationType == OutgoingServerAuthenticationType.UseIncoming)
                         {
                             smtpCredentialsModelType = CredentialsModelTypes.UseAccountDefaults;
                             //Use login for pop3/imap account as the login name of smtp account
@@ -1140,25 +1140,21 @@ namespace RenriVel.Importers.Outlook
                             smtpLoginName = account.AccountData.OutgoingLoginName;
                         }
 
-                        SmtpAccount smtp = new SmtpAccountConfiguration(account.AccountData.AccountName,
-                                                                        smtpLoginName, 
-                                                                        "",
-                                                                        false, 
+                        SmtpAccountConfiguration smtp = new SmtpAccountConfiguration(account.AccountData.AccountName,
+                                                                        new CredentialsConfiguration(SecretType.None, smtpLoginName, Sensitive.None, false),
                                                                         true, 
                                                                         0, 
                                                                         account.AccountData.OutgoingServer, 
                                                                         account.AccountData.OutgoingPort ?? 25, 
                                                                         account.AccountData.OutgoingSSL.Value ? TlsType.UseTlsOnSpecialPort : TlsType.UseTlsAlways,
-                                                                        smtpCredentialsModelType).Account as SmtpAccount;
+                                                                        smtpCredentialsModelType);
 
-                        mailAccount.Accounts.Add(smtp);
+                        mailAccountConfiguration.AccountConfigurations.Add(smtp);
 
                         if (account.AccountData.AccountType == AccountType.POP3)
                         {
-                            IBindableAccount pop3 = new Pop3AccountConfiguration(account.AccountData.AccountName,
-                                                                                 account.AccountData.IncomingLoginName,
-                                                                                 string.Empty,
-                                                                                 false,
+                            IBindableAccountConfiguration pop3 = new Pop3AccountConfiguration(account.AccountData.AccountName,
+                                                                                 new CredentialsConfiguration(SecretType.None, account.AccountData.IncomingLoginName, Sensitive.None, false),
                                                                                  true,
                                                                                  0,
                                                                                  account.AccountData.IncomingServer,
@@ -1168,41 +1164,31 @@ namespace RenriVel.Importers.Outlook
                                                                                  true,
                                                                                  7,
                                                                                  true,
-                                                                                 new NotificationSettingCollection()).Account as IBindableAccount;
-                            mailAccount.Accounts.Add(pop3);
+                                                                                 new NotificationSettingCollection());
+                            mailAccountConfiguration.AccountConfigurations.Add(pop3);
                         }
                         else
                         {
-                            IBindableAccount imap = new ImapAccountConfiguration(account.AccountData.AccountName,
-                                                                                 account.AccountData.IncomingLoginName,
-                                                                                 "",
-                                                                                 false,
+                            IBindableAccountConfiguration imap = new ImapAccountConfiguration(account.AccountData.AccountName,
+                                                                                 new CredentialsConfiguration(SecretType.None, account.AccountData.IncomingLoginName, Sensitive.None, false),
                                                                                  true,
                                                                                  0,
                                                                                  account.AccountData.IncomingServer,
                                                                                  account.AccountData.IncomingPort ?? 143,
                                                                                  account.AccountData.IncomingSSL.Value ? TlsType.UseTlsOnSpecialPort : TlsType.UseTlsAlways,
                                                                                  CredentialsModelTypes.UseBindingAccount,
-                                                                                 new NotificationSettingCollection()).Account as IBindableAccount;
-                            mailAccount.Accounts.Add(imap);
+                                                                                 new NotificationSettingCollection());
+                            mailAccountConfiguration.AccountConfigurations.Add(imap);
                         }
 
-                        // The bound protocol accounts are registered before the mail account
-                        // itself is saved and registered.
-                        foreach (IAccount bindableAccount in mailAccount.Accounts)
+                        // The bound protocol configurations are linked to the mail account; adding it
+                        // creates the accounts and, when online, starts receiving.
+                        foreach (IBindableAccountConfiguration bindableConfiguration in mailAccountConfiguration.AccountConfigurations)
                         {
-                            Program.AccountManager.LocalAccounts.Add(bindableAccount);
+                            bindableConfiguration.BindingConfigurationUID = mailAccountConfiguration.ConfigurationUID;
                         }
 
-                        mailAccount.Save();
-
-                        Program.AccountManager.LocalAccounts.Add(mailAccount);
-
-                        //Trigger login here                        
-                        if (Program.AccountManager.Online)
-                        {
-                            Program.AccountManager.TryGoOnline(mailAccount, true);
-                        }
+                        MailAccount mailAccount = Program.AccountManager.Add(mailAccountConfiguration, nameof(OutlookImport)) as MailAccount;
 
                         //Use the first account as the default local account
                         if (Program.AccountManager.DefaultLocalAccount == null ||
