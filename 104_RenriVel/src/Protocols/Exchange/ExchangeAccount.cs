@@ -428,7 +428,7 @@ namespace RenriVel.Protocols.Exchange
 			get { return AccountType.Mail | AccountType.Contact | AccountType.Calendar; }
 		}
 
-		public override OptionsControl CreateOptionsControl()
+		public override RenriVel.Common.UI.OptionsControl CreateOptionsControl()
 		{
 			return new ExchangeOptionsControl(this);
 		}
