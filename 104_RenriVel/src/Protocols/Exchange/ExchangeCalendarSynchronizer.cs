@@ -98,6 +98,109 @@ namespace RenriVel.Protocols.Exchange
             return ps;
         }
 
+        /// <summary>
+        /// Converts an Exchange appointment into event items: the event (or the series master)
+        /// first, then, for a series, each modified occurrence bound from the server as an
+        /// exception whose parent is the master.
+        /// </summary>
+        protected override IEnumerable<EventItem> ConvertApplicationData(ExchangeService service, Storage.Application.Folder folder, Item item, CancellationToken cancellationToken)
+        {
+            if (!(item is Appointment appointment))
+                yield break;
+
+            // All-day events are kept floating; other times come in UTC and are shown in the
+            // appointment's own zone (UTC when the server gives none).
+            var appointmentTimeZone = appointment.StartTimeZone ?? TimeZoneInfo.Utc;
+            var startTimeZone = appointment.IsAllDayEvent ? TimeZoneConvert.Floating : appointmentTimeZone;
+            var endTimeZone = appointment.IsAllDayEvent ? TimeZoneConvert.Floating : (appointment.EndTimeZone ?? appointmentTimeZone);
+
+            var recurrence = appointment.IsRecurring
+                ? ConvertRecurrence(service.RequestedServerVersion, appointment.Recurrence, appointment.DeletedOccurrences, appointment.ModifiedOccurrences, appointment.Start, appointment.End, startTimeZone, appointmentTimeZone)
+                : null;
+
+            var master = new EventItem(ConvertAppointment(null, appointment, recurrence, startTimeZone, endTimeZone, DateTime.MinValue, appointmentTimeZone), item.Id.UniqueId, item.Id.ChangeKey);
+            yield return master;
+
+            if (recurrence != null && appointment.ModifiedOccurrences != null)
+            {
+                foreach (OccurrenceInfo occurrence in appointment.ModifiedOccurrences)
+                {
+                    cancellationToken.ThrowIfCancellationRequested();
+                    var exception = Appointment.Bind(service, occurrence.ItemId, GetPropertySet(service, "IPM.Appointment"));
+                    yield return new EventItem(ConvertAppointment(master, exception, null, startTimeZone, endTimeZone, occurrence.OriginalStart, appointmentTimeZone), item.Id.UniqueId, item.Id.ChangeKey);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Composes one event from an appointment. An exception (parent set) carries the
+        /// original start of the occurrence it replaces as its recurrence id.
+        /// </summary>
+        private EventComposer ConvertAppointment(IEvent parent, Appointment appointment, IRecurrenceRule recurrence, TimeZoneInfo startTimeZone, TimeZoneInfo endTimeZone, DateTime recurrenceIdUtc, TimeZoneInfo appointmentTimeZone)
+        {
+            DateTime startUtc, startLocal, endUtc, endLocal;
+            if (appointment.IsAllDayEvent)
+            {
+                // All-day times are wall-clock dates, as the upload writes them.
+                startLocal = DateTime.SpecifyKind(appointment.Start, DateTimeKind.Unspecified);
+                endLocal = DateTime.SpecifyKind(appointment.End, DateTimeKind.Unspecified);
+                startUtc = TimeZoneConvert.ConvertTimeToUtc(startLocal, startTimeZone);
+                endUtc = TimeZoneConvert.ConvertTimeToUtc(endLocal, endTimeZone);
+            }
+            else
+            {
+                startUtc = DateTime.SpecifyKind(appointment.Start, DateTimeKind.Utc);
+                endUtc = DateTime.SpecifyKind(appointment.End, DateTimeKind.Utc);
+                startLocal = startTimeZone.ConvertTimeFromUtc(startUtc);
+                endLocal = endTimeZone.ConvertTimeFromUtc(endUtc);
+            }
+
+            // Attendees whose address forms no URI are left out.
+            var attendees = appointment.RequiredAttendees.Select(a => TryCreateAttendee(a, new AttendeeRole(StandardAttendeeRole.RequiredParticipant), StandardAttendeeType.Individual))
+                .Concat(appointment.OptionalAttendees.Select(a => TryCreateAttendee(a, new AttendeeRole(StandardAttendeeRole.OptionalParticipant), StandardAttendeeType.Individual)))
+                .Concat(appointment.Resources.Select(a => TryCreateAttendee(a, new AttendeeRole(StandardAttendeeRole.NonParticipant), StandardAttendeeType.Resource)))
+                .Where(a => a != null)
+                .ToList();
+
+            var composer = new EventComposer(
+                parent,
+                recurrence,
+                appointment.DateTimeCreated,
+                startLocal,
+                startUtc,
+                startTimeZone,
+                endLocal,
+                endUtc,
+                endTimeZone,
+                ConvertAppointmentState(appointment.AppointmentState),
+                appointment.Subject ?? string.Empty,
+                GetBody(appointment) ?? string.Empty,
+                appointment.Location ?? string.Empty,
+                null,
+                appointment.Categories?.ToList(),
+                attendees,
+                appointment.Organizer?.Name,
+                appointment.Organizer != null ? EmailAddressToUri(appointment.Organizer) : null,
+                SensitivityToScheduleClass(appointment.Sensitivity),
+                BusyStatusToScheduleTransparency(appointment.LegacyFreeBusyStatus),
+                appointment.IsReminderSet ? TimeSpan.FromMinutes(appointment.ReminderMinutesBeforeStart) : new TimeSpan(-1),
+                DateTime.MaxValue,
+                recurrenceIdUtc == DateTime.MinValue ? DateTime.MinValue : appointmentTimeZone.ConvertTimeFromUtc(recurrenceIdUtc),
+                recurrenceIdUtc,
+                appointmentTimeZone,
+                null,
+                appointment.ICalUid,
+                appointment.AppointmentSequenceNumber,
+                appointment.ICalDateTimeStamp ?? DateTime.MinValue,
+                appointment.LastModifiedTime);
+
+            // Rule boundaries are calculated only after the composer holds the start and duration.
+            if (composer.Recurrence != null)
+                composer.Recurrence.CalculateRuleBoundaries();
+
+            return composer;
+        }
+
         private ScheduleStatus ConvertAppointmentState(int appointmentState)
         {
             const int AppointmentStateCancelled = 4;
@@ -186,13 +289,13 @@ namespace RenriVel.Protocols.Exchange
             }
         }
 
-        private IAttendee TryCreateAttendee(Attendee a, AttendeeRole role, StandardAttendeeType type)
+        private RenriVel.Schedule.Attendee.Attendee TryCreateAttendee(Attendee a, AttendeeRole role, StandardAttendeeType type)
         {
             try
             {
                 // A missing name becomes an empty string and a missing response time becomes
-                // DateTime.MinValue, so the composer never receives null for either.
-                return new AttendeeComposer(null, a.Name ?? "", EmailAddressToUri(a), new AttendeeType(type), role,
+                // DateTime.MinValue, so the attendee never receives null for either.
+                return new RenriVel.Schedule.Attendee.Attendee(a.Name ?? "", EmailAddressToUri(a), new AttendeeType(type), role,
                     MeetingResponseTypeToAttendeePartStatus(a.ResponseType.GetValueOrDefault()), true, new Uri[0], new Uri[0], null, int.MinValue, a.LastResponseTime.GetValueOrDefault());
             }
             catch (UriFormatException)
