@@ -64,7 +64,7 @@ namespace RenriVel.Protocols.Exchange
 		public bool LimitedTimeSyncEnabled => ExchangeConfiguration.LimitedSyncEnabled;
 
 		/// <summary>A delegated mailbox may not change the owner's category list.</summary>
-		public bool ReadOnlyCategoryAccount => ExchangeConfiguration.Delegator != null;
+		public bool ReadOnlyCategoryAccount => ExchangeConfiguration.MailboxId != null;
 
 		/// <summary>The kind of Exchange server the account talks to.</summary>
 		public enum EwsAccountType { Default, Basic, AutoDiscover, Online, Office365, OutlookRPC }
@@ -581,7 +581,7 @@ namespace RenriVel.Protocols.Exchange
 		{
 			// A delegated account, or one that is offline, reports Aborted at once with a null
 			// result instead of querying the server.
-			if (ExchangeConfiguration.Delegator != null || !this.IsOnline)
+			if (ExchangeConfiguration.MailboxId != null || !this.IsOnline)
 			{
 				completed(new CompletionEventArgs(CompletionStatus.Aborted), null);
 				return;
@@ -779,14 +779,14 @@ namespace RenriVel.Protocols.Exchange
 		{
 			// Public folder subscriptions live in the first bound Exchange account without a
 			// delegator; one is created on the first subscription.
-			ExchangeAccount acc = Accounts.OfType<ExchangeAccount>().Where(a => a.ExchangeConfiguration.Delegator == null).FirstOrDefault();
+			ExchangeAccount acc = Accounts.OfType<ExchangeAccount>().Where(a => a.ExchangeConfiguration.MailboxId == null).FirstOrDefault();
 			if (acc == null)
 			{
 				acc = (ExchangeAccount)new ExchangeAccountConfiguration("Public Folders", "", "", false, true, ExchangeConfiguration.Server, 0)
 				{
 					// The new account uses the credentials of the account it is bound to.
 					AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount,
-					Delegator = null,
+					MailboxId = null,
 				}.Account;
 				Accounts.Add(acc);
 				AccountManager.Instance.LocalAccounts.Add(acc);
@@ -802,7 +802,7 @@ namespace RenriVel.Protocols.Exchange
 
 			// Union already removes duplicates, so subscribing to the same folder twice leaves a
 			// single entry.
-			acc.ExchangeConfiguration.PublicFolderIds = acc.ExchangeConfiguration.PublicFolderIds.Union(new[] { publicFolder.UniqueId }).Distinct().ToArray();
+			acc.ExchangeConfiguration.ListedFolderIds = acc.ExchangeConfiguration.ListedFolderIds.Union(new[] { publicFolder.UniqueId }).Distinct().ToArray();
 			acc.ReceiveAsync(null);
 
 			if (completed != null)
@@ -815,13 +815,13 @@ namespace RenriVel.Protocols.Exchange
 
 		public void UnsubscribeAsync(ExchangePublicFolder publicFolder, CancellationToken cancellationToken, Action<CompletionEventArgs> completed)
 		{
-			ExchangeAccount acc = Accounts.OfType<ExchangeAccount>().Where(a => a.ExchangeConfiguration.Delegator == null).FirstOrDefault();
+			ExchangeAccount acc = Accounts.OfType<ExchangeAccount>().Where(a => a.ExchangeConfiguration.MailboxId == null).FirstOrDefault();
 			if (acc != null)
 			{
-				acc.ExchangeConfiguration.PublicFolderIds = acc.ExchangeConfiguration.PublicFolderIds.Except(new[] { publicFolder.UniqueId }).ToArray();
+				acc.ExchangeConfiguration.ListedFolderIds = acc.ExchangeConfiguration.ListedFolderIds.Except(new[] { publicFolder.UniqueId }).ToArray();
 				// When the last subscription is removed, the helper account goes offline, is
 				// marked deleted, unloaded and dropped from both lists, and the ID list is saved.
-				if (acc.ExchangeConfiguration.PublicFolderIds.Length == 0)
+				if (acc.ExchangeConfiguration.ListedFolderIds.Length == 0)
 				{
 					acc.GoOffline(OfflineReason.ConfigurationChanged);
 					((AccountConfiguration)acc.Configuration).Deleted = true;
