@@ -181,7 +181,7 @@ namespace RenriVel.Exporters.Settings
 				// check in WriteOAuthToken.
 				if (IncludeOAuthRefreshToken)
 				{
-					xml.WriteElementString("Token", "http://licensing.example/XSD/accounts",
+					xml.WriteElementString("Token", "http://licensing.zaltavik.com/XSD/accounts",
 						EncryptText(slackAccountConfiguration.CookieToken.Reveal()));
 				}
 
@@ -228,7 +228,7 @@ namespace RenriVel.Exporters.Settings
 			// is supported and a secret is set.
 			if (IncludeOAuthRefreshToken && canCreate && accountConfiguration.HasOAuthSecretSet())
 			{
-				xml.WriteElementString("Password", "http://licensing.example/XSD/accounts",
+				xml.WriteElementString("Password", "http://licensing.zaltavik.com/XSD/accounts",
 					EncryptText(accountConfiguration.Credentials.RevealOAuthRefreshToken()));
 			}
 		}
