@@ -39,6 +39,7 @@ namespace RenriVel.Protocols.RocketChat
     public sealed class RocketChatAccount : SynchronizableAccount, IIMAccount
     {
         private readonly ConcurrentDictionary<string, string> roomTypes = new();
+        private readonly ConcurrentDictionary<string, string> userNames = new();
 
         private HttpClient? httpClient;
         private RocketChatClientRtm? rtmClient;
@@ -312,9 +313,22 @@ namespace RenriVel.Protocols.RocketChat
         {
             var name = string.IsNullOrEmpty(subscription.FullName) ? subscription.Name ?? subscription.RoomId : subscription.FullName!;
             var type = subscription.Type == "d" ? IMContactType.Chat : IMContactType.Room;
-            var now = subscription.Updated.Date;
-            var im = new ContactIM(name, IMType.RocketChat, subscription.RoomId, string.Empty, subscription.RoomId, string.Empty, string.Empty, string.Empty,
-                null, null, subscription.Unread, type, ChatNotificationsType.All, null, null, default, default, default);
+            return CreateContact(subscription.RoomId, name, type, subscription.Unread, subscription.Created.Date, subscription.Updated.Date, subscription.Updated.ToString());
+        }
+
+        /// <summary>A user of the server as a contact; its id is the Uin and the item's unique id.</summary>
+        private ContactItem ConvertUser(UserInfo user)
+        {
+            var name = string.IsNullOrEmpty(user.Name) ? user.UserName ?? user.Id : user.Name!;
+            var type = user.Type == "bot" ? IMContactType.Bot : IMContactType.Contact;
+            var now = DateTime.UtcNow;
+            return CreateContact(user.Id, name, type, 0, now, now, user.Id + user.UserName + user.Name);
+        }
+
+        private static ContactItem CreateContact(string id, string name, IMContactType type, int unread, DateTime created, DateTime modified, string versionId)
+        {
+            var im = new ContactIM(name, IMType.RocketChat, id, string.Empty, id, string.Empty, string.Empty, string.Empty,
+                null, null, unread, type, ChatNotificationsType.All, null, null, default, default, default);
             var cName = new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, name, name, string.Empty, string.Empty);
             return new ContactItem(new ContactComposer(
                 ContactType.Contact,
@@ -331,11 +345,29 @@ namespace RenriVel.Protocols.RocketChat
                 string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty,
                 default,
                 string.Empty, string.Empty,
-                subscription.Created.Date, now,
+                created, modified,
                 string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty,
                 new ContactClass(StandardContactClass.Public)),
-                subscription.RoomId,
-                subscription.Updated.ToString());
+                id,
+                versionId);
+        }
+
+        /// <summary>A stored user, or the user stored now from what the server told of it.</summary>
+        private ContactItem GetOrAddUser(UserInfo user)
+        {
+            if (!string.IsNullOrEmpty(user.UserName))
+            {
+                userNames[user.Id] = user.UserName!;
+            }
+
+            var contact = ContactsFolder.ContactItems.FindItemByUniqueId(user.Id);
+            if (contact == null)
+            {
+                contact = ConvertUser(user);
+                ContactsFolder.ContactItems.Add(contact);
+            }
+
+            return contact;
         }
 
         private Task OnRoomMessage(RtmCollectionEvent evt, CancellationToken cancellationToken)
@@ -403,8 +435,14 @@ namespace RenriVel.Protocols.RocketChat
                 return null;
             }
 
-            var senderId = item.Sender?.Id ?? string.Empty;
-            var author = ContactsFolder.ContactItems.FindItemByUniqueId(senderId);
+            // A message whose sender is not told is skipped.
+            if (string.IsNullOrEmpty(item.Sender?.Id))
+            {
+                return null;
+            }
+
+            var senderId = item.Sender!.Id!;
+            var author = GetOrAddUser(new UserInfo { Id = senderId, UserName = item.Sender.UserName, Name = item.Sender.Name });
             var flags = senderId == UserUin ? IMFlags.Outgoing : IMFlags.Incoming;
             return new IMMessageComposer(channel.DataObject.Oid, author, channel, IMType.RocketChat, senderId,
                 flags, item.CreatedAt.Date, item.ThreadId, string.Empty, item.MessageText ?? string.Empty,
@@ -499,15 +537,34 @@ namespace RenriVel.Protocols.RocketChat
             return new ChatPage<ChannelInfo>(channels, next);
         }
 
-        public Task<ChatPage<IContact>> GetChannelMembers(ContactIM channel, string? searchText, object? nextPage, CancellationToken cancellationToken)
-            => throw new NotSupportedException();
+        /// <summary>One page of a room's members ({channels|groups|im}.members); the members are stored as contacts.</summary>
+        public async Task<ChatPage<IContact>> GetChannelMembers(ContactIM channel, string? searchText, object? nextPage, CancellationToken cancellationToken)
+        {
+            var offset = nextPage as int? ?? 0;
+            var query = $"{RoomApi(channel.Uin)}.members?roomId={Uri.EscapeDataString(channel.Uin)}&offset={offset}&count=100";
+            if (!string.IsNullOrEmpty(searchText))
+            {
+                query += "&filter=" + Uri.EscapeDataString(searchText);
+            }
 
-        public Task<int> GetChannelMembersCount(IContact channel) => throw new NotSupportedException();
+            var response = await SendAsync(HttpMethod.Get, query, null, RocketChatJsonSourceGenerationContext.Default.RoomMembersResponse, cancellationToken).ConfigureAwait(false);
+            var members = response.Members.Select(GetOrAddUser).Cast<IContact>().ToList();
+            var next = response.Offset + response.Count < response.Total ? (object)(response.Offset + response.Count) : null;
+            return new ChatPage<IContact>(members, next);
+        }
+
+        public async Task<int> GetChannelMembersCount(IContact channel)
+        {
+            var id = channel.PrimaryIM.Uin;
+            var response = await SendAsync(HttpMethod.Get, $"{RoomApi(id)}.members?roomId={Uri.EscapeDataString(id)}&count=1", null,
+                RocketChatJsonSourceGenerationContext.Default.RoomMembersResponse, CancellationToken).ConfigureAwait(false);
+            return response.Total;
+        }
 
         public Task<ChatPage<IContact>> SearchUsers(string? searchText, object? nextPage, CancellationToken cancellationToken)
         {
             var users = ContactsFolder.ContactItems
-                .Where(c => c.PrimaryIM?.ContactType == IMContactType.Chat)
+                .Where(c => c.PrimaryIM?.ContactType == IMContactType.Contact)
                 .Where(c => string.IsNullOrEmpty(searchText) || c.FileAs.Contains(searchText, StringComparison.OrdinalIgnoreCase))
                 .Cast<IContact>()
                 .ToList();
@@ -556,7 +613,26 @@ namespace RenriVel.Protocols.RocketChat
 
         public void RemoveAuthorization(ContactIM user) => _ = LeaveChannel(user.Uin);
 
-        public Task<IContact?> OpenMultichat(ContactIM[] users) => throw new NotSupportedException();
+        /// <summary>
+        /// The direct room with the users (im.create by their user names) is opened on the server and
+        /// stored as a contact; a stored room is reused.
+        /// </summary>
+        public async Task<IContact?> OpenMultichat(ContactIM[] users)
+        {
+            return await RunAsync(async ct =>
+            {
+                var names = string.Join(",", users.Select(u => userNames.TryGetValue(u.Uin, out var name) ? name : u.DisplayName));
+                var response = await SendAsync(HttpMethod.Post, "im.create", new JsonObject { ["usernames"] = names },
+                    RocketChatJsonSourceGenerationContext.Default.RoomInfoResponse, ct).ConfigureAwait(false);
+                var roomId = response.Room?.Id ?? string.Empty;
+                if (ContactsFolder.ContactItems.FindItemByUniqueId(roomId) == null)
+                {
+                    await LoadRoomsAsync(ct).ConfigureAwait(false);
+                }
+
+                return (IContact?)ContactsFolder.ContactItems.FindItemByUniqueId(roomId);
+            }).ConfigureAwait(false);
+        }
 
         /// <summary>A public channel is created over channels.create and a private one over groups.create.</summary>
         public async Task<string?> CreateChannel(CreateChannelInfo channelInfo)
