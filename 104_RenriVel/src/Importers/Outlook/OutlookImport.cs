@@ -915,17 +915,18 @@ namespace RenriVel.Importers.Outlook
             return colors;
         }
 
-        private ICategory GetCategory(string name, CategoryParentTypes itemType)
+        private string GetCategory(string name, ItemType itemType)
         {
             ColorPreset colorPreset;
-            // A missing cache or unknown name passes a null preset, leaving the colour choice to
-            // CategoriesManager.
+            // A missing cache or unknown name gives the colour derived from the name.
             if (categoryColor == null || !categoryColor.TryGetValue(name, out colorPreset))
                 colorPreset = null;
 
-            ICategory category = CategoriesManager.Instance.GetCategory(name, itemType, true, colorPreset);
-            category.ParentType[itemType] = true;
-            return category;
+            if (Program.CategoryManager.TryGetCategory(name, out var category))
+                Program.CategoryManager.ModifyCategory(name, name, null, category.Shortcut, category.Priority, category.ParentTypes | itemType);
+            else
+                Program.CategoryManager.AddCategory(name, colorPreset?.BaseColor.ToArgb() ?? CategoryManager.GetPseudoRandomColor(name), 0, itemType);
+            return name;
         }
 
         //Find the OutlookImportAccount which contains the folder of folderPath.
@@ -1003,19 +1004,19 @@ namespace RenriVel.Importers.Outlook
                 if (srcFolder.FolderPath == contactsFolderPath)
                 {
                     if (cda != null)
-                        return UIUtils.GetDefaultFolderWithFallback(cda, SpecialFolderType.DefaultContacts);
+                        return cda.GetSpecialFolder(SpecialFolderType.DefaultContacts, false) ?? UIUtils.GetDefaultFolderWithFallback(null, SpecialFolderType.DefaultContacts);
                     return account.GetSpecialFolder(SpecialFolderType.DefaultContacts, true);
                 }
                 else if (srcFolder.FolderPath == calendarFolderPath)
                 {
                     if (cda != null)
-                        return UIUtils.GetDefaultFolderWithFallback(cda, SpecialFolderType.DefaultCalendar);
+                        return cda.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false) ?? UIUtils.GetDefaultFolderWithFallback(null, SpecialFolderType.DefaultCalendar);
                     return account.GetSpecialFolder(SpecialFolderType.DefaultCalendar, true);
                 }
                 else if (srcFolder.FolderPath == tasksFolderPath)
                 {
                     if (cda != null)
-                        return UIUtils.GetDefaultFolderWithFallback(cda, SpecialFolderType.DefaultTasks);
+                        return cda.GetSpecialFolder(SpecialFolderType.DefaultTasks, false) ?? UIUtils.GetDefaultFolderWithFallback(null, SpecialFolderType.DefaultTasks);
                     return account.GetSpecialFolder(SpecialFolderType.DefaultTasks, true);
                 }
                 else if (srcFolder.FolderPath == inboxFolderPath)
@@ -1114,11 +1115,11 @@ namespace RenriVel.Importers.Outlook
                         // the domain.
                         string domain2 = email.Substring(index + 1);
 
-                        MailAccount mailAccount = new MailAccountConfiguration(account.AccountData.AccountName,
+                        MailAccountConfiguration mailAccountConfiguration = new MailAccountConfiguration(account.AccountData.AccountName,
                                                                                account.AccountData.UserDisplayName,
                                                                                email,
-                                                                               account.AccountData.IncomingLoginName,
-                                                                               "", false, true, true, 0).Account as MailAccount;
+                                                                               AuthenticationSource.Stored,
+                                                                               new CredentialsConfiguration(SecretType.None, account.AccountData.IncomingLoginName, Sensitive.None, false), true, true, 0);
 
                         //The credentials model settings for smtp
                         string smtpLoginName = string.Empty;
@@ -1127,7 +1128,7 @@ namespace RenriVel.Importers.Outlook
                         {
                             smtpCredentialsModelType = CredentialsModelTypes.Anonymous;
                         }
-                        else if (account.AccountData.OutgoingServerAuthenticationType == OutgoingServerAuthenticationType.UseIncomingAuth)
+                        else if (account.AccountData.OutgoingServerAuthenticationType == OutgoingServerAuthenticationType.UseIncoming)
                         {
                             smtpCredentialsModelType = CredentialsModelTypes.UseAccountDefaults;
                             //Use login for pop3/imap account as the login name of smtp account
@@ -1139,25 +1140,21 @@ namespace RenriVel.Importers.Outlook
                             smtpLoginName = account.AccountData.OutgoingLoginName;
                         }
 
-                        SmtpAccount smtp = new SmtpAccountConfiguration(account.AccountData.AccountName,
-                                                                        smtpLoginName, 
-                                                                        "",
-                                                                        false, 
+                        SmtpAccountConfiguration smtp = new SmtpAccountConfiguration(account.AccountData.AccountName,
+                                                                        new CredentialsConfiguration(SecretType.None, smtpLoginName, Sensitive.None, false),
                                                                         true, 
                                                                         0, 
                                                                         account.AccountData.OutgoingServer, 
                                                                         account.AccountData.OutgoingPort ?? 25, 
                                                                         account.AccountData.OutgoingSSL.Value ? TlsType.UseTlsOnSpecialPort : TlsType.UseTlsAlways,
-                                                                        smtpCredentialsModelType).Account as SmtpAccount;
+                                                                        smtpCredentialsModelType);
 
-                        mailAccount.Accounts.Add(smtp);
+                        mailAccountConfiguration.AccountConfigurations.Add(smtp);
 
                         if (account.AccountData.AccountType == AccountType.POP3)
                         {
-                            IBindableAccount pop3 = new Pop3AccountConfiguration(account.AccountData.AccountName,
-                                                                                 account.AccountData.IncomingLoginName,
-                                                                                 string.Empty,
-                                                                                 false,
+                            IBindableAccountConfiguration pop3 = new Pop3AccountConfiguration(account.AccountData.AccountName,
+                                                                                 new CredentialsConfiguration(SecretType.None, account.AccountData.IncomingLoginName, Sensitive.None, false),
                                                                                  true,
                                                                                  0,
                                                                                  account.AccountData.IncomingServer,
@@ -1167,41 +1164,31 @@ namespace RenriVel.Importers.Outlook
                                                                                  true,
                                                                                  7,
                                                                                  true,
-                                                                                 new NotificationSettingCollection()).Account as IBindableAccount;
-                            mailAccount.Accounts.Add(pop3);
+                                                                                 new NotificationSettingCollection());
+                            mailAccountConfiguration.AccountConfigurations.Add(pop3);
                         }
                         else
                         {
-                            IBindableAccount imap = new ImapAccountConfiguration(account.AccountData.AccountName,
-                                                                                 account.AccountData.IncomingLoginName,
-                                                                                 "",
-                                                                                 false,
+                            IBindableAccountConfiguration imap = new ImapAccountConfiguration(account.AccountData.AccountName,
+                                                                                 new CredentialsConfiguration(SecretType.None, account.AccountData.IncomingLoginName, Sensitive.None, false),
                                                                                  true,
                                                                                  0,
                                                                                  account.AccountData.IncomingServer,
                                                                                  account.AccountData.IncomingPort ?? 143,
                                                                                  account.AccountData.IncomingSSL.Value ? TlsType.UseTlsOnSpecialPort : TlsType.UseTlsAlways,
                                                                                  CredentialsModelTypes.UseBindingAccount,
-                                                                                 new NotificationSettingCollection()).Account as IBindableAccount;
-                            mailAccount.Accounts.Add(imap);
+                                                                                 new NotificationSettingCollection());
+                            mailAccountConfiguration.AccountConfigurations.Add(imap);
                         }
 
-                        // The bound protocol accounts are registered before the mail account
-                        // itself is saved and registered.
-                        foreach (IAccount bindableAccount in mailAccount.Accounts)
+                        // The bound protocol configurations are linked to the mail account; adding it
+                        // creates the accounts and, when online, starts receiving.
+                        foreach (IBindableAccountConfiguration bindableConfiguration in mailAccountConfiguration.AccountConfigurations)
                         {
-                            Program.AccountManager.LocalAccounts.Add(bindableAccount);
+                            bindableConfiguration.BindingConfigurationUID = mailAccountConfiguration.ConfigurationUID;
                         }
 
-                        mailAccount.Save();
-
-                        Program.AccountManager.LocalAccounts.Add(mailAccount);
-
-                        //Trigger login here                        
-                        if (Program.AccountManager.Online)
-                        {
-                            Program.AccountManager.TryGoOnline(mailAccount, true);
-                        }
+                        MailAccount mailAccount = Program.AccountManager.Add(mailAccountConfiguration, nameof(OutlookImport)) as MailAccount;
 
                         //Use the first account as the default local account
                         if (Program.AccountManager.DefaultLocalAccount == null ||
@@ -1285,8 +1272,8 @@ namespace RenriVel.Importers.Outlook
             {
                 using (category)
                 {
-                    ColorPreset colorPreset = new ColorPreset(category.GradientBottomColor);
-                    CategoriesManager.Instance.GetCategory(category.Name, CategoryParentTypes.None, true, colorPreset);
+                    if (!Program.CategoryManager.TryGetCategory(category.Name, out _))
+                        Program.CategoryManager.AddCategory(category.Name, category.GradientBottomColor.ToArgb(), 0, ItemType.None);
                 }
                 worker.ReportProgress(0, string.Format(Resources.Importers.Outlook.ImportingAccountCategories, remainCount++, totalRemainCount));
             }
@@ -1863,14 +1850,14 @@ namespace RenriVel.Importers.Outlook
                                                 {
                                                     // Falls back to an empty address when no sender can
                                                     // be found.
-                                                    subj = (MailAddress)string.Empty;
+                                                    subj = new MailAddress(string.Empty);
                                                 }
                                             }
                                             else if (string.IsNullOrEmpty(outlookMailItem.SenderEmailAddress))
                                             {
                                                 if (string.IsNullOrEmpty(outlookMailItem.SenderName))
                                                 {
-                                                    subj = (MailAddress)string.Empty;
+                                                    subj = new MailAddress(string.Empty);
                                                 }
                                                 else
                                                 {
@@ -1916,20 +1903,19 @@ namespace RenriVel.Importers.Outlook
                                                                       to, 
                                                                       cc, 
                                                                       bcc,
-                                                                      new MessageIdCollection(), new MessageIdCollection(), new MessageId());//Sender, ReplyTo, To, CC, BCC
+                                                                      new MessageIdCollection(), new MessageIdCollection(), new MessageId(null as string));//Sender, ReplyTo, To, CC, BCC
                                     }
 
-                                    List<ICategory> categories = new List<ICategory>();
+                                    List<string> categories = new List<string>();
                                     foreach (string category in outlookMailItem.Categories)
                                     {
-                                        categories.Add(GetCategory(category, CategoryParentTypes.Email));
+                                        categories.Add(GetCategory(category, ItemType.Mail));
                                     }
 
                                     // Mails are stored under the fallback account at first,
                                     // whatever folder they are added to.
                                     RenriVel.Storage.Application.Mail.MailItem storageMail = new RenriVel.Storage.Application.Mail.MailItem(new MailComposer(envelope, bodyComposser.GenerateStructure()),
-                                                                                         Program.AccountManager.FallbackMailAccount, //We create the email as local mail first
-                                                                                         RenriVel.Storage.MailType.Received,
+                                                                                         Program.AccountManager.FallbackMailAccount.Configuration.ConfigurationUID, //We create the email as local mail first
                                                                                          outlookMailItem.ReceivedTime.ToUniversalTime(),
                                                                                          null,
                                                                                          null,
@@ -2055,21 +2041,21 @@ namespace RenriVel.Importers.Outlook
                             {
                                 using (citem)
                                 {
-                                    ScheduleClass schedule;
+                                    ContactClass schedule;
                                     switch (citem.Sensitivity)
                                     {
                                         case OlSensitivity.olNormal:
-                                            schedule = new ScheduleClass(StandardScheduleClass.Public);
+                                            schedule = new ContactClass(StandardContactClass.Public);
                                             break;
                                         case OlSensitivity.olPersonal:
                                         case OlSensitivity.olPrivate:
-                                            schedule = new ScheduleClass(StandardScheduleClass.Private);
+                                            schedule = new ContactClass(StandardContactClass.Private);
                                             break;
                                         case OlSensitivity.olConfidential:
-                                            schedule = new ScheduleClass(StandardScheduleClass.Confidential);
+                                            schedule = new ContactClass(StandardContactClass.Confidential);
                                             break;
                                         default:
-                                            schedule = new ScheduleClass(citem.Sensitivity.ToString());
+                                            schedule = new ContactClass(citem.Sensitivity.ToString());
                                             break;
                                     }
 
@@ -2125,15 +2111,16 @@ namespace RenriVel.Importers.Outlook
                                     // The display name is built from first, middle and last names
                                     // only, with separating spaces. An empty name yields an empty
                                     // string.
-                                    cn.DisplayName =
+                                    cn = new ContactName(cn.Prefix, cn.FirstName, cn.MiddleName, cn.LastName, cn.Suffix,
                                                      (string.IsNullOrEmpty(cn.FirstName) ? string.Empty : cn.FirstName + " ") +
                                                      (string.IsNullOrEmpty(cn.MiddleName) ? string.Empty : cn.MiddleName + " ") +
-                                                     (string.IsNullOrEmpty(cn.LastName) ? string.Empty : cn.LastName);                                        
+                                                     (string.IsNullOrEmpty(cn.LastName) ? string.Empty : cn.LastName),
+                                                     cn.NickName, cn.Initials, cn.Salutation);                                        
 
-                                    List<ICategory> categories = new List<ICategory>();
+                                    List<string> categories = new List<string>();
                                     foreach (string category in citem.Categories)
                                     {
-                                        categories.Add(GetCategory(category, CategoryParentTypes.Contact));
+                                        categories.Add(GetCategory(category, ItemType.Contact));
                                     }
 
                                     ContactComposer contact = null;
@@ -2141,7 +2128,7 @@ namespace RenriVel.Importers.Outlook
                                                                   Contact.Gender.Unknown,
                                                                   citem.Birthday == OutlookNoValueDateTime ? DateTime.MinValue : citem.Birthday,
                                                                   cn,
-                                                                  citem.FileAs ?? RenriVel.UI.Contacts.CommonOperations.ComposeAlias(cn.FirstName, cn.MiddleName, cn.LastName, string.Empty),
+                                                                  citem.FileAs ?? RenriVel.UI.Contacts.CommonOperations.ComposeAlias(cn, string.Empty),
                                                                   string.Empty,
                                                                   string.Empty,
                                                                   string.Empty,
@@ -2157,7 +2144,7 @@ namespace RenriVel.Importers.Outlook
                                                                   null,
                                                                   null,
                                                                   categories,
-                                                                  contactImage,
+                                                                  AvatarHelper.ToData(contactImage),
                                                                   citem.AssistantName ?? string.Empty,
                                                                   citem.AssistantTelephoneNumber ?? string.Empty,
                                                                   citem.ManagerName ?? string.Empty,
@@ -2173,6 +2160,7 @@ namespace RenriVel.Importers.Outlook
                                                                   citem.Profession ?? string.Empty,
                                                                   citem.OfficeLocation ?? string.Empty,
                                                                   citem.Account ?? string.Empty,
+                                                                  string.Empty, string.Empty, string.Empty, string.Empty, // User preferences
                                                                   schedule);
 
 
@@ -2317,7 +2305,7 @@ namespace RenriVel.Importers.Outlook
                                                            "HOME_1",
                                                            string.Empty,
                                                            string.Empty,
-                                                           citem.HomeAddress == citem.MailingAddress));
+                                                           citem.HomeAddress == citem.MailingAddress ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.BusinessAddress) == false)
@@ -2332,7 +2320,7 @@ namespace RenriVel.Importers.Outlook
                                                        "WORK_1",
                                                        string.Empty,
                                                        string.Empty,
-                                                       citem.BusinessAddress == citem.MailingAddress));
+                                                       citem.BusinessAddress == citem.MailingAddress ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.OtherAddress) == false)
@@ -2347,7 +2335,7 @@ namespace RenriVel.Importers.Outlook
                                                        "OTHER_1",
                                                        string.Empty,
                                                        string.Empty,
-                                                       citem.OtherAddress == citem.MailingAddress));
+                                                       citem.OtherAddress == citem.MailingAddress ? 1 : 100));
                                     }                                    
 
                                     if (string.IsNullOrEmpty(citem.WebPage) == false)
@@ -2364,11 +2352,8 @@ namespace RenriVel.Importers.Outlook
                                                           citem.IMAddress,
                                                           string.Empty,
                                                           string.Empty,
-                                                          null,
-                                                          OnlineStatus.Unknown,
                                                           string.Empty,
                                                           string.Empty,
-                                                          null,
                                                           string.Empty));
                                     }
 
@@ -2385,21 +2370,21 @@ namespace RenriVel.Importers.Outlook
 
                                 using (ditem)
                                 {
-                                    ScheduleClass schedule;
+                                    ContactClass schedule;
                                     switch (ditem.Sensitivity)
                                     {
                                         case OlSensitivity.olNormal:
-                                            schedule = new ScheduleClass(StandardScheduleClass.Public);
+                                            schedule = new ContactClass(StandardContactClass.Public);
                                             break;
                                         case OlSensitivity.olPersonal:
                                         case OlSensitivity.olPrivate:
-                                            schedule = new ScheduleClass(StandardScheduleClass.Private);
+                                            schedule = new ContactClass(StandardContactClass.Private);
                                             break;
                                         case OlSensitivity.olConfidential:
-                                            schedule = new ScheduleClass(StandardScheduleClass.Confidential);
+                                            schedule = new ContactClass(StandardContactClass.Confidential);
                                             break;
                                         default:
-                                            schedule = new ScheduleClass(ditem.Sensitivity.ToString());
+                                            schedule = new ContactClass(ditem.Sensitivity.ToString());
                                             break;
                                     }
 
@@ -2451,6 +2436,7 @@ namespace RenriVel.Importers.Outlook
                                                                                   string.Empty,
                                                                                   string.Empty,
                                                                                   string.Empty,
+                                                                                  string.Empty, string.Empty, string.Empty, string.Empty, // User preferences
                                                                                   schedule);
 
 
@@ -2910,8 +2896,7 @@ namespace RenriVel.Importers.Outlook
         private static void reportStaticErrorAsync(System.Exception ex, string outlookVersion)
         {
             ex.Data["Outlook Version"] = outlookVersion ?? "unknown";
-            ErrorReporter er = new ErrorReporter(ex, false, true);
-            er.Report();
+            Program.ErrorReporterFactory.Create().ReportException(ex, RenriVel.ErrorReporter.ReporterMode.Silent);
         }
 
         private void reportProgress(BackgroundWorker worker, String foldername)
@@ -2941,10 +2926,10 @@ namespace RenriVel.Importers.Outlook
 
             ScheduleTransparency scheduleType;
 
-            List<ICategory> categories = new List<ICategory>();
+            List<string> categories = new List<string>();
             foreach (string category in outlookappointment.Categories)
             {
-                categories.Add(GetCategory(category, CategoryParentTypes.Calendar));
+                categories.Add(GetCategory(category, ItemType.Event));
             }
 
             // Cast to int so that busy-status values not listed fall through to Opaque without an
@@ -3075,10 +3060,10 @@ namespace RenriVel.Importers.Outlook
                     break;                    
             }
 
-            List<ICategory> categories= new List<ICategory>();
+            List<string> categories= new List<string>();
             foreach (string category2 in outlooktask.Categories)
             {
-                categories.Add(GetCategory(category2, CategoryParentTypes.Task));
+                categories.Add(GetCategory(category2, ItemType.Task));
             }
 
             TaskComposer tc = new TaskComposer(parent,
