@@ -439,7 +439,7 @@ namespace RenriVel.UI.Controls
 
 				// Show is only called while the helper timer is off, so repeated moves do not
 				// restart it.
-				if (this.toolTipHelper.State == ToolTipHelper.TimerState.Off)
+				if (this.toolTipHelper.State == ToolTipHelper.TimerState.Hidden)
 				{
 					this.toolTipHelper.Show(this.mailAddress, this.textRect.Left, this.textRect.Bottom);
 				}
@@ -594,7 +594,7 @@ namespace RenriVel.UI.Controls
 					onlineStatus = this.contact.GetHighestIMOnlineStatus();
 				}
 
-				float scaleFactor = ScaleUtils.GetScaleFactor(this);
+				SizeF scaleFactor = ScaleUtils.GetScaleFactor(this);
 				AvatarPaintUtils.DrawOnlineStatusWithAvatar(e.Graphics, this.scaledAvatar, onlineStatus, avatarRect, this.BackColor, scaleFactor);
 			}
 

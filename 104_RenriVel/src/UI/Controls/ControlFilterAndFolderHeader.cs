@@ -342,7 +342,7 @@ namespace RenriVel.UI.Controls
                 {
                     // Leaving select mode goes through the grid, whose SelectModeChanged event
                     // then updates InSelectMode.
-                    DataGrid.CancelSelectMode(ControlDataGrid.DataGridOperation.Manual);
+                    DataGrid.CancelSelectMode();
                 }
                 else
                 {

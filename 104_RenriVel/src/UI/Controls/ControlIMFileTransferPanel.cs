@@ -71,7 +71,7 @@ namespace RenriVel.UI.Controls
                 case IMFileTransfer.FileTransferState.Canceled:
                 case IMFileTransfer.FileTransferState.Declined:
                 case IMFileTransfer.FileTransferState.Error:
-                case IMFileTransfer.FileTransferState.NotConnected:
+                case IMFileTransfer.FileTransferState.CouldNotConnect:
                     this.toolStripLookButtonStop.Visible = false;
                     this.toolStripLookButtonOpenFolder.Visible = false;
                     break;
@@ -241,7 +241,7 @@ namespace RenriVel.UI.Controls
                                             TextFormatFlags.Right | TextFormatFlags.NoPrefix);
 
                     break;
-                case IMFileTransfer.FileTransferState.Preparing:
+                case IMFileTransfer.FileTransferState.Starting:
                     text = Controls_base.Preparing;
                     break;
                 case IMFileTransfer.FileTransferState.Canceled:
@@ -253,7 +253,7 @@ namespace RenriVel.UI.Controls
                 case IMFileTransfer.FileTransferState.Declined:
                     text = Controls_base.TransferDeclined;
                     break;
-                case IMFileTransfer.FileTransferState.NotConnected:
+                case IMFileTransfer.FileTransferState.CouldNotConnect:
                     text = Controls_base.TransferCouldNotConnect;
                     break;
                 case IMFileTransfer.FileTransferState.Error:

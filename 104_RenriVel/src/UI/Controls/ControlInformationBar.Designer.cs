@@ -66,7 +66,7 @@ partial class ControlInformationBar
         this.controlLinkLabelQuestion.AutoSize = true;
         this.controlLinkLabelQuestion.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
         this.controlLinkLabelQuestion.Dock = System.Windows.Forms.DockStyle.Top;
-        this.controlLinkLabelQuestion.LinkSelectionBehavior = RenriVel.Common.UI.Controls.LinkSelectionBehavior.LinkOnly;
+        this.controlLinkLabelQuestion.LinkSelectionBehavior = RenriVel.Common.UI.Controls.LinkSelectionBehavior.ClickWithLeftLink;
         this.controlLinkLabelQuestion.Location = new System.Drawing.Point(21, 3);
         this.controlLinkLabelQuestion.Margin = new System.Windows.Forms.Padding(0, 3, 0, 3);
         this.controlLinkLabelQuestion.MultiLine = true;

@@ -261,12 +261,12 @@ public partial class ControlInformationBar : UserControl
 
             this.controlLinkLabelQuestion.Links.Clear();
             if (string.IsNullOrEmpty(actionText) == false)
-                this.controlLinkLabelQuestion.Links.Add(new Link(0, actionText.Length, "", "ACTION"));
+                this.controlLinkLabelQuestion.Links.Add(new Common.UI.Controls.ControlLinkLabel.Link(0, actionText.Length, "", "ACTION"));
 
             // The trailing action is always last in the format, so its link starts at Text.Length
             // minus its length. In the example that is 22 - 7 = 15.
             if (string.IsNullOrEmpty(actionBehind) == false)
-                this.controlLinkLabelQuestion.Links.Add(new Link(this.controlLinkLabelQuestion.Text.Length - actionBehind.Length, actionBehind.Length, "", "ACTION2"));
+                this.controlLinkLabelQuestion.Links.Add(new Common.UI.Controls.ControlLinkLabel.Link(this.controlLinkLabelQuestion.Text.Length - actionBehind.Length, actionBehind.Length, "", "ACTION2"));
 
             if (imageList != null)
             {
@@ -331,7 +331,7 @@ public partial class ControlInformationBar : UserControl
         e.Graphics.DrawLine(this.borderPen, 0, this.panelQuestion.Height - 1, this.Width, this.panelQuestion.Height - 1);
     }
 
-    private void controlLinkLabelQuestion_LinkClicked(object sender, ControlLinkClickedEventArgs e)
+    private void controlLinkLabelQuestion_LinkClicked(object sender, Common.UI.Controls.ControlLinkLabel.ControlLinkClickedEventArgs e)
     {
         // In read-only mode clicks are ignored, and no event is raised.
         if (ReadOnly)

@@ -663,6 +663,29 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             }
         }
         
+        private bool showEllipsis;
+
+        /// <summary>
+        /// Whether text too long for the box ends in an ellipsis while the box is not being edited.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool ShowEllipsis
+        {
+            get => showEllipsis;
+            set { showEllipsis = value; Invalidate(); }
+        }
+
+        private Color disabledBackColor = SystemColors.Control;
+
+        /// <summary>
+        /// The background of the box while it is disabled.
+        /// </summary>
+        public Color DisabledBackColor
+        {
+            get => disabledBackColor;
+            set { disabledBackColor = value; Invalidate(); }
+        }
+
         [DefaultValue(false)]
         public bool ReadOnly
         {
@@ -2179,7 +2202,8 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 }
                 else
                 {
-                    e.Graphics.FillRectangle(readOnly ? SystemBrushes.Control : SystemBrushes.Window, ClientRectangle);
+                    using (var backBrush = new SolidBrush(!Enabled ? disabledBackColor : readOnly ? SystemColors.Control : SystemColors.Window))
+                        e.Graphics.FillRectangle(backBrush, ClientRectangle);
                     if(BorderStyle == BorderStyle.FixedSingle)
                     {
                         e.Graphics.DrawRectangle(SystemPens.ControlDarkDark, new Rectangle(0, 0, ClientRectangle.Width - 1, ClientRectangle.Height - 1));

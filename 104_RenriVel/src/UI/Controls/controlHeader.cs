@@ -236,7 +236,7 @@ namespace RenriVel.UI.Controls
             else if (e.KeyCode == Keys.Enter)
             {
                 // Moving focus fires Leave, which commits the edit.
-                Parent.EnsureNotNull().GetContainerControl().EnsureNotNull().SelectNextControl(this, true, true, true, true);
+                ((Control)Parent.EnsureNotNull().GetContainerControl().EnsureNotNull()).SelectNextControl(this, true, true, true, true);
             }
         }
     }

@@ -156,6 +156,29 @@ namespace RenriVel.UI.Schedule
 		}
 
 		/// <summary>
+		/// Writes the items into one iCalendar file the user picks.
+		/// </summary>
+		public static void SaveAs(System.Collections.Generic.IEnumerable<RenriVel.Schedule.IScheduleObject> items)
+		{
+			var list = new System.Collections.Generic.List<RenriVel.Schedule.IScheduleObject>(items);
+			if (list.Count == 0)
+				return;
+
+			using var saveDialog = new SaveFileDialog
+			{
+				DefaultExt = ".ics",
+				Filter = string.Format("{0} (*.ics)|*.ics", RenriVel.Resources.UI.Schedule_base.ICalendarFile),
+				RestoreDirectory = true,
+				FileName = GenerateFilename(list[0])
+			};
+
+			if (saveDialog.ShowDialog() != DialogResult.OK)
+				return;
+
+			ExportToICalendar(list, saveDialog.FileName);
+		}
+
+		/// <summary>
 		/// Writes the items into an iCalendar file in a temporary folder and opens a new message
 		/// with the subject and body that has the file attached.
 		/// </summary>

@@ -3128,6 +3128,12 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
         public event EventHandler SelectModeChanged;
 
+        /// <summary>
+        /// Unscaled width of the column of select boxes shown in select mode.
+        /// </summary>
+        [Browsable(false)]
+        public int SelectColumnWidth { get; set; }
+
         public void EnterSelectMode()
         {
             if (currentOperation == DataGridOperation.CellEditing)
