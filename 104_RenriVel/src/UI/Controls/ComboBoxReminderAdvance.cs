@@ -259,7 +259,7 @@ public class ComboBoxReminderAdvance : ComboBoxWithDataGrid
 	}
 	private string CreateCustomItem(TimeSpan span)
 	{
-		return DateTimeUtils.TimeSpanToString(span);
+		return RenriVel.Utils.DateTimeUtils.TimeSpanToString(span);
 	}
 	/// <summary>
 	/// Parses "number unit" with a single space; on a bad number or unknown unit, -1 ticks (no

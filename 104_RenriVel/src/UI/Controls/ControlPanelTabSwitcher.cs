@@ -195,8 +195,8 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 			base.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
 			base.SetStyle(ControlStyles.UserPaint, true);
 			this.setPadding();
-			this.borderPen = new Pen(ThemeManager.Instance.ActiveTheme.Border);
-			this.borderBrush = new SolidBrush(ThemeManager.Instance.ActiveTheme.Border);
+			this.borderPen = new Pen(ThemeManager.Instance.ActiveTheme.DataGridColors.GroupsBorder);
+			this.borderBrush = new SolidBrush(ThemeManager.Instance.ActiveTheme.DataGridColors.GroupsBorder);
 			ThemeManager.Instance.ThemeChanged += new EventHandler(this.ThemeManager_ThemeChanged);
 		}
 
@@ -218,8 +218,8 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 		private void ThemeManager_ThemeChanged(object sender, EventArgs e)
 		{
 			// The previous pen and brush are replaced without being disposed.
-			this.borderPen = new Pen(ThemeManager.Instance.ActiveTheme.Border);
-			this.borderBrush = new SolidBrush(ThemeManager.Instance.ActiveTheme.Border);
+			this.borderPen = new Pen(ThemeManager.Instance.ActiveTheme.DataGridColors.GroupsBorder);
+			this.borderBrush = new SolidBrush(ThemeManager.Instance.ActiveTheme.DataGridColors.GroupsBorder);
 			base.Invalidate();
 		}
 
@@ -681,7 +681,7 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 					// Bottom tabs are filled only when active. Inactive bottom tabs get no drawn
 					// outline.
 					graphicsPath.AddLine(tabRect.Right, tabRect.Top - 1, tabRect.Left + 1, tabRect.Top - 1);
-					using (Brush brush = new SolidBrush(ThemeManager.Instance.ActiveTheme.SidebarBorderLight))
+					using (Brush brush = new SolidBrush(ThemeManager.Instance.ActiveTheme.MenuColors.MenuBorder))
 					{
 						gr.FillPath(brush, graphicsPath);
 					}

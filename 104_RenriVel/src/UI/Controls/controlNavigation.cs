@@ -164,7 +164,7 @@ namespace RenriVel.UI.Controls
 
                         calendar.SelectedDate = nextMonth;
 
-                        calendar.MonthView.UpdateMonthStartDateAsFullMonth(true);
+                        calendar.MonthView.UpdateMonthStartDateAsFullMonth(true, true);
                         
 						changingDate = false;
 
@@ -200,7 +200,7 @@ namespace RenriVel.UI.Controls
 
                         calendar.SelectedDate = currentMonth;
 
-						calendar.MonthView.UpdateMonthStartDateAsFullMonth(true);
+						calendar.MonthView.UpdateMonthStartDateAsFullMonth(true, false);
 						
 						changingDate = false;
 
