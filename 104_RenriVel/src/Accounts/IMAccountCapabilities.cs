@@ -19,12 +19,6 @@ namespace RenriVel.Accounts
         Authorization = 0x10,
         PrivacyLists = 0x20,
         FileTransfer = 0x40,
-        OwnVCardModification = 0x80,
-        /// <summary>A received file can be played or shown while it still downloads.</summary>
-        FileStreaming = 0x100000,
-        /// <summary>The account can snooze its presence for four hours.</summary>
-        Snooze4Hours = 0x200000,
-        /// <summary>The service hides presence and shows the contact's identifier (Uin) instead.</summary>
-        HideStatusDisplayUin = 0x400000
+        OwnVCardModification = 0x80
     }
 }

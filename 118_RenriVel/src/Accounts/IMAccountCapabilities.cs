@@ -49,4 +49,8 @@ public enum IMAccountCapabilities : long
     PrivacyLists = 1L << 31,
     ContactRenaming = 1L << 32,
     OwnVCardModification = 1L << 33,
+    // Presence can be snoozed for four hours (shown as the snooze status).
+    Snooze4Hours = 1L << 34,
+    // A received file can be played or shown while it still downloads.
+    FileStreaming = 1L << 35,
 }

@@ -55,11 +55,11 @@ namespace RenriVel.UI.Controls.DetailControls
 
                     bool isIMContact = contact.PrimaryIM != null && contact.PrimaryIM.ContactType == IMContactType.IM;
                     bool showStatus = isIMContact && onlineStatus != OnlineStatus.Offline;
-                    bool isTelegram = account.Capabilities.HasFlag(IMAccountCapabilities.HideStatusDisplayUin);
+                    bool isTelegram = account.Capabilities.HasFlag(IMAccountCapabilities.ShowUserIds);
 
                     labelContactName.Text = contact.Caption;
                     labelStatus.Visible = showStatus || isTelegram;
-                    // Accounts with HideStatusDisplayUin show the contact's Uin in place of the
+                    // Accounts with ShowUserIds show the contact's Uin in place of the
                     // status text, and the label stays visible even when the contact is offline.
                     labelStatus.Text = isTelegram ? contact.PrimaryIM?.Uin : OnlineStatusLocalizer.Instance.GetLocalizedOnlineStatus(onlineStatus);
                     labelStatus.ForeColor = OnlineStatusManager.GetOnlineStatusColor(onlineStatus);
