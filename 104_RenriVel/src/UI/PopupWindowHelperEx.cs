@@ -9,7 +9,7 @@ namespace RenriVel.UI
     /// <summary>
     /// Popup helper that paints the popup and the assigned control tree with the active theme.
     /// </summary>
-    public class PopupWindowHelperEx : PopupWindowHelper
+    public class PopupWindowHelperEx : RenriVel.Common.UI.PopupWindowHelper
     {
         public PopupWindowHelperEx(IContainer container)
             : base(container)
