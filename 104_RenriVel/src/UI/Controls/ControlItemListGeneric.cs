@@ -1802,6 +1802,26 @@ namespace RenriVel.UI.Controls
 			protected virtual void DataGrid_ColumnNeedHighlightWord(object sender, DataGridColumnNeedHighlightWordEventArgs e)
 			{ }
 
+			/// <summary>
+			/// The values of every <typeparamref name="TQuery"/> in the list's highlight query, looked up through
+			/// nested boolean queries; null when the query holds none.
+			/// </summary>
+			protected IEnumerable<string> GetValueFromSearchQuery<TQuery>() where TQuery : FieldQuery<string>
+			{
+				var values = new List<string>();
+				collectSearchQueryValues<TQuery>(parentItemList.HighlightQuery, values);
+				return values.Count > 0 ? values : null;
+			}
+
+			private static void collectSearchQueryValues<TQuery>(QueryCondition query, List<string> values) where TQuery : FieldQuery<string>
+			{
+				if (query is TQuery fieldQuery && !string.IsNullOrEmpty(fieldQuery.Value))
+					values.Add(fieldQuery.Value);
+				else if (query is BooleanQuery booleanQuery)
+					foreach (var condition in booleanQuery.Conditions)
+						collectSearchQueryValues<TQuery>(condition, values);
+			}
+
 			public virtual string GetCellText(int rowIndex, DataGridColumn column, TBaseItem boundObject)
 			{
 				if ((column?.Name) == CATEGORY_COLUMN_NAME)

@@ -303,7 +303,7 @@ namespace RenriVel.UI.Controls.Note
 
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs<Storage.Application.Note.NoteItem> e)
         {
-            if (e.Action == NotifyCollectionChangedAction.Replace || e.Action == NotifyCollectionChangedAction.ItemChanged)
+            if (e.Action == NotifyCollectionChangedAction.Replace || e.Action == NotifyCollectionChangedAction.Modified)
             {
                 // Only a single-item replace of the note currently shown in the detail pane is
                 // handled; batch changes and changes to other notes leave the pane alone.
@@ -317,7 +317,7 @@ namespace RenriVel.UI.Controls.Note
                     // A plain replace refreshes the pane only when a field the pane shows has
                     // changed, which avoids resetting the editor on unrelated updates; ItemChanged
                     // always refreshes. Categories are refreshed in both cases.
-                    if (e.Action == NotifyCollectionChangedAction.ItemChanged ||
+                    if (e.Action == NotifyCollectionChangedAction.Modified ||
                         oldItem.Title != newItem.Title ||
                         oldItem.Attachments.Count != newItem.Attachments.Count ||
                         oldItem.PrivacyClass != newItem.PrivacyClass ||
@@ -1146,13 +1146,13 @@ namespace RenriVel.UI.Controls.Note
             {
                 if (parentControl.DataGrid.MultiLine)
                 {
-                    e.Color = e.Column?.Name == ColumnNameTitle ? ThemeManager.Instance.GetActiveTheme(this).MessagesMultilineFirstLineColor : ThemeManager.Instance.GetActiveTheme(this).MessagesMultilineSecondLineColor;
+                    e.Color = e.Column?.Name == ColumnNameTitle ? ThemeManager.Instance.GetActiveTheme(parentControl).MessagesMultilineFirstLineColor : ThemeManager.Instance.GetActiveTheme(parentControl).MessagesMultilineSecondLineColor;
                 }
                 else
                 {
                     // In single-line mode the text color follows the note's categories; this
                     // assumes every bound row is categorizable.
-                    e.Color = PaintUtils.GetCategorizableItemColorForDataGrid((ICategorizableItem)e.BoundObject.EnsureNotNull(), parentItemList.Folder, parentControl.DataGrid.BackColor, ThemeManager.Instance.GetActiveTheme(this).MainFormDataGridColors.FontColor);
+                    e.Color = PaintUtils.GetCategorizableItemColorForDataGrid((ICategorizableItem)e.BoundObject.EnsureNotNull(), parentItemList.Folder, parentControl.DataGrid.BackColor, ThemeManager.Instance.GetActiveTheme(parentControl).MainFormDataGridColors.FontColor);
                 }
             }
 
@@ -1219,7 +1219,7 @@ namespace RenriVel.UI.Controls.Note
                         return new DataGridColumn(name, UIStrings.Tag, 60)
                         {
                             EditMode = EditModeType.Editable,
-                            EditStyle = EditStyleType.DropDownList,
+                            EditStyle = EditStyleType.Immediately,
                             UseGroups = true,
                             SortFieldCallback = CategoryOperations.LocalizeCategories,
                             UseCustomEditControl = true,

@@ -303,7 +303,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.Tag, 90)
                     {
                         EditMode = EditModeType.Editable,
-                        EditStyle = EditStyleType.DropDown,
+                        EditStyle = EditStyleType.Immediately,
                         GroupTextType = DataGridGroupTextType.FromToString,
                         SortFieldCallback = RenriVel.UI.Categories.CommonOperations.LocalizeCategories,
                         UseGroups = true,
