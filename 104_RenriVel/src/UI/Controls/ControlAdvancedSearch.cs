@@ -457,7 +457,7 @@ namespace RenriVel.UI.Controls
 				{
 					using (var formSelectFolder = new formSelectFolder(new formSelectFolder.FormSelectFolderOptions
 						                                                   {
-							                                                   FolderType = SearchItemType,
+							                                                   FolderType = (FolderType)SearchItemType,
 							                                                   Checkboxes = true,
 							                                                   CheckSubfolders = true,
 							                                                   DefaultTypeOnly = true

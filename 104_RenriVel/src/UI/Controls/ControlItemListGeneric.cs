@@ -2967,10 +2967,8 @@ namespace RenriVel.UI.Controls
 			var itemType = GetItemTypeFromColumnConfig();
 			using (var formSelectFolder = new RenriVel.UI.Forms.formSelectFolder(new RenriVel.UI.Forms.formSelectFolder.FormSelectFolderOptions()
 				{
-					FolderType = itemType,
-					SpecialFoldersType = itemType == ItemType.Event ? RenriVel.UI.Forms.formSelectFolder.SpecialFoldersType.Calendar
-						: (itemType == ItemType.Contact ? RenriVel.UI.Forms.formSelectFolder.SpecialFoldersType.Contacts
-							: RenriVel.UI.Forms.formSelectFolder.SpecialFoldersType.Mailbox),
+					FolderType = (FolderType)itemType,
+					SpecialFoldersType = RenriVel.UI.Forms.formSelectFolder.SpecialFoldersType.None,
 					Checkboxes = true,
 					CheckSubfolders = true,
 					DefaultTypeOnly = true,
@@ -2994,7 +2992,7 @@ namespace RenriVel.UI.Controls
 							// Only folders holding this list's item type are updated. When a
 							// folder's default layout differs, the user is asked once, and may
 							// choose to remember the answer for the rest.
-							if ((checkedFolder.Type & itemType) != 0)
+							if ((checkedFolder.Type & (FolderType)itemType) != 0)
 							{
 								bool apply = GetFolderColumnDefaultConfig(checkedFolder) == defaultConfig || applyDifferentType;
 								if (!apply && !dontAsk)
@@ -3096,10 +3094,10 @@ namespace RenriVel.UI.Controls
 					return ItemType.Event;
 				case ColumnConfigKind.Notifications:
 				case ColumnConfigKind.NotificationsMultiline:
-					return ItemType.Notification;
+					return ItemType.Mail;
 				case ColumnConfigKind.Conversation:
 				case ColumnConfigKind.ConversationMultiline:
-					return ItemType.Conversation;
+					return ItemType.Mail;
 			}
 			throw new NotSupportedException();
 		}
@@ -3146,7 +3144,7 @@ namespace RenriVel.UI.Controls
 				{
 					// The lowest type bit is masked off before matching the folder type with the
 					// dragged data's types.
-					ItemType folderType = FolderNew.Type & (ItemType)~1;
+					ItemType folderType = (ItemType)FolderNew.Type & (ItemType)~1;
 					ItemType dataType = MailDataObject.GetCompatibleItemTypes(e.Data) | ScheduleDataObject.GetCompatibleItemTypes(e.Data) | ContactDataObject.GetCompatibleItemTypes(e.Data);
 					if ((folderType & dataType) != 0)
 					{
@@ -3155,7 +3153,7 @@ namespace RenriVel.UI.Controls
 						e.Effect = ((e.KeyState & 8) != 0) ? DragDropEffects.Copy : DragDropEffects.Move;
 						return;
 					}
-					else if ((folderType & (ItemType.Mail | ItemType.Conversation)) != 0 && (dataType & ItemType.MailAttachment) != 0)
+					else if ((folderType & ItemType.Mail) != 0 && (dataType & ItemType.IndexedAttachment) != 0)
 					{
 						e.Effect = DragDropEffects.Copy;
 						return;

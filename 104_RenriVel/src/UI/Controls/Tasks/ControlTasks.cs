@@ -339,10 +339,10 @@ namespace RenriVel.UI.Controls.Tasks
 			// Status filter entries that match a state already implied by the active filter are
 			// hidden. For example, the Completed filter hides Not Started, In Progress, Deferred,
 			// Waiting and Completed.
-			menuItem_Filter_NotStarted.Available = menuItem_Filter_InProgress.Available = type != RenriVel.UI.Tasks.FilterType.Completed && type != RenriVel.UI.Tasks.FilterType.Deferred;
+			menuItem_Filter_NotStarted.Available = menuItem_Filter_InProgress.Available = type != RenriVel.UI.Tasks.FilterType.Completed && type != RenriVel.UI.Tasks.FilterType.OnHold;
 			menuItem_Filter_Deferred.Available = type != RenriVel.UI.Tasks.FilterType.Upcoming && type != RenriVel.UI.Tasks.FilterType.Completed;
 			menuItem_Filter_WaitingForSomeoneElse.Available = type != RenriVel.UI.Tasks.FilterType.Completed;
-			menuItem_Filter_Completed.Available = type != RenriVel.UI.Tasks.FilterType.Upcoming && type != RenriVel.UI.Tasks.FilterType.Completed && type != RenriVel.UI.Tasks.FilterType.Deferred;
+			menuItem_Filter_Completed.Available = type != RenriVel.UI.Tasks.FilterType.Upcoming && type != RenriVel.UI.Tasks.FilterType.Completed && type != RenriVel.UI.Tasks.FilterType.OnHold;
 			// The separator is shown only if at least one status entry above it is still
 			// available.
 			menuItem_Filter_Separator1.Available = menuItem_Filter_NotStarted.Available || menuItem_Filter_InProgress.Available || menuItem_Filter_Deferred.Available || menuItem_Filter_WaitingForSomeoneElse.Available || menuItem_Filter_Completed.Available;

@@ -138,11 +138,10 @@ public partial class controlTasks : controlTasksNonGenericParent,
                         ContextMenuOrder = 1,
                         GroupIntervals = parentControl.ActiveFilterType switch
                         {
-                            RenriVel.UI.Tasks.FilterType.Tasks => DateTimeGroupUtils.GetGroupIntervalsForAgenda(
-                                true),
-                            RenriVel.UI.Tasks.FilterType.ActiveTasks =>
+                            RenriVel.UI.Tasks.FilterType.All => DataGridGroup.GetGroupIntervalsForFutureUniversalDate(),
+                            RenriVel.UI.Tasks.FilterType.Upcoming =>
                                 DataGridGroup.GetGroupIntervalsForUniversalDate(),
-                            _ => DateTimeGroupUtils.GetGroupIntervalsForAgendaWithPast(),
+                            _ => DataGridGroup.GetGroupIntervalsForUniversalDate(),
                         },
                         GroupTextType = DataGridGroupTextType.Intervals,
                         UseCustomBinding = true
