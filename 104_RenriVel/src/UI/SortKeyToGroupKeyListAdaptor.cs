@@ -1,7 +1,7 @@
 #nullable enable
 using System;
 using System.Collections.Generic;
-using RenriVel.Storage;
+using RenriVel.Storage.Views;
 
 namespace RenriVel.UI;
 

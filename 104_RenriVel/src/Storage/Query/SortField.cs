@@ -105,6 +105,15 @@ namespace RenriVel.Storage.Query
         /// <summary>
         /// Reverses the sort direction.
         /// </summary>
+        /// <summary>
+        /// Compares two values of this field in its sort order; a null value sorts first.
+        /// </summary>
+        public int CompareValues(IComparable x, IComparable y)
+        {
+            int result = x == null ? (y == null ? 0 : -1) : y == null ? 1 : x.CompareTo(y);
+            return Sort == SortOrder.Descending ? -result : result;
+        }
+
         public SortField ReverseDirection()
         {
             // The new field shares the old one's field array, since the array is passed on and not

@@ -2554,9 +2554,9 @@ namespace RenriVel.UI.Controls
 			{
 				try
 				{
-					categorizableItem.BeginUpdate();
+					(categorizableItem as RenriVel.Objects.IUpdatableObject)?.BeginUpdate();
 					categorizableItem.CategoryNames.ReplaceWith(selectedCategories);
-					categorizableItem.EndUpdate();
+					(categorizableItem as RenriVel.Objects.IUpdatableObject)?.EndUpdate();
 					updated = true;
 				}
 				catch
@@ -2620,7 +2620,7 @@ namespace RenriVel.UI.Controls
 
 						// If we got an existing filter name, append the category that's given by that filter to
 						// the list of active categories displayed
-						if (appliedFilterName != null && appliedFilterName.Type == FilterType.Category)
+						if (appliedFilterName != null && appliedFilterName.Type == FilterType.Tag)
 						{
 							activeCategories.Add(appliedFilterName.Name);
 						}
@@ -2678,7 +2678,7 @@ namespace RenriVel.UI.Controls
 			// that was last checked in the submenu. In that case we need to add one more category
 			// to the selected ones
 			if (appliedFilterName != null
-				&& appliedFilterName.Type == FilterType.Category)
+				&& appliedFilterName.Type == FilterType.Tag)
 			{
 				// When the filter came from outside this menu and a category was clicked, the
 				// filter's own categories are taken out of the selection. This way a click toggles
@@ -2719,7 +2719,7 @@ namespace RenriVel.UI.Controls
 
 			ChangeFilter(new RenriVel.Storage.Filter.Filter(query, new FilterName(selectedCategories.Count > 0
 				? string.Join(", ", categories.Select(ci => ci.DisplayName))
-				: Resources.Storage.Application.Categories_base.NoTag, FilterType.Category)
+				: Resources.Storage.Application.Categories_base.NoTag, FilterType.Tag)
 			{
 				Tag = selectedCategories
 			}));
