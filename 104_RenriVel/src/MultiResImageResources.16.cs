@@ -218,6 +218,26 @@ public static partial class MultiResImageResources
             return _flagOutline;
         }
     }
+    private static ImageList? _flag2Cross;
+    public static ImageList Flag2Cross
+    {
+        get
+        {
+            if (_flag2Cross is null)
+            {
+                _flag2Cross = new ImageList();
+                // Same seven sizes and order as FlagOutline, using the Flag2Cross resources.
+                _flag2Cross.AddImage(() => Resources_MultiResImages.Flag2Cross_128, ImageListSize.Size128x128);
+                _flag2Cross.AddImage(() => Resources_MultiResImages.Flag2Cross_16, ImageListSize.Size16x16);
+                _flag2Cross.AddImage(() => Resources_MultiResImages.Flag2Cross_20, ImageListSize.Size20x20);
+                _flag2Cross.AddImage(() => Resources_MultiResImages.Flag2Cross_24, ImageListSize.Size24x24);
+                _flag2Cross.AddImage(() => Resources_MultiResImages.Flag2Cross_32, ImageListSize.Size32x32);
+                _flag2Cross.AddImage(() => Resources_MultiResImages.Flag2Cross_48, ImageListSize.Size48x48);
+                _flag2Cross.AddImage(() => Resources_MultiResImages.Flag2Cross_64, ImageListSize.Size64x64);
+            }
+            return _flag2Cross;
+        }
+    }
     public static ImageList Avatar
     {
         get

@@ -2704,7 +2704,7 @@ namespace RenriVel.UI.Controls
 			QueryCondition query;
 			// No categories means an "untagged items" filter; several categories must all match.
 			if (selectedCategories.Count == 0)
-				query = RenriVel.UI.Categories.BaseCommonOperations.CreateNoCategoryQuery(Folder);
+				query = new NoCategoryQuery();
 			else if (selectedCategories.Count == 1)
 				query = new CategoryNameQuery(selectedCategories);
 			else
