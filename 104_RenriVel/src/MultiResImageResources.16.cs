@@ -218,7 +218,6 @@ public static partial class MultiResImageResources
             return _flagOutline;
         }
     }
-    private static ImageList? _flag2Cross;
     public static ImageList Flag2Cross
     {
         get
