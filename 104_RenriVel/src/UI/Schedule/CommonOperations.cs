@@ -156,6 +156,70 @@ namespace RenriVel.UI.Schedule
 		}
 
 		/// <summary>
+		/// Sets the user's own part status on each item where the user is an attendee; the item
+		/// turns the changed status into a reply to the organizer when the update ends. Items the
+		/// user organizes or only holds are left alone.
+		/// </summary>
+		public static void AttendeeSetState<TItem>(System.Collections.Generic.IEnumerable<TItem> items, RenriVel.Schedule.Attendee.StandardAttendeePartStatus status)
+			where TItem : RenriVel.Storage.Application.Schedule.ScheduleItem<TItem>, RenriVel.Storage.Application.IItemCreation<TItem, RenriVel.Storage.Schedule.Data.IScheduleRepositoryItem>, new()
+		{
+			foreach (var item in new System.Collections.Generic.List<TItem>(items))
+			{
+				if (item.GetScheduleUserRole(out _, out var attendee) != RenriVel.Schedule.ScheduleUserRole.Attendee || attendee == null)
+					continue;
+
+				item.BeginUpdate();
+				item.Attendees.Remove(attendee);
+				item.Attendees.Add(attendee.WithPartStatusAndRsvp(new RenriVel.Schedule.Attendee.AttendeePartStatus(status), attendee.Rsvp));
+				item.EndUpdate();
+			}
+		}
+
+		/// <summary>
+		/// Shows the reply entries of a context menu only when the user is an attendee of every
+		/// item (the completed and in-process entries only for tasks), and checks the entry of the
+		/// own part status that all the items share.
+		/// </summary>
+		public static void ContextMenuAttendeeUpdateState<TItem>(System.Collections.Generic.IEnumerable<TItem> items,
+			ToolStripMenuItem accepted, ToolStripMenuItem declined, ToolStripMenuItem tentative, ToolStripMenuItem completed,
+			ToolStripMenuItem inProcess, ToolStripItem separator)
+			where TItem : RenriVel.Storage.Application.Schedule.ScheduleItem<TItem>, RenriVel.Storage.Application.IItemCreation<TItem, RenriVel.Storage.Schedule.Data.IScheduleRepositoryItem>, new()
+		{
+			bool allAttendee = true;
+			bool any = false;
+			RenriVel.Schedule.Attendee.StandardAttendeePartStatus? shared = null;
+			bool sameStatus = true;
+			foreach (var item in items)
+			{
+				any = true;
+				if (item.GetScheduleUserRole(out _, out var attendee) != RenriVel.Schedule.ScheduleUserRole.Attendee || attendee == null)
+				{
+					allAttendee = false;
+					break;
+				}
+
+				var own = attendee.PartStatus.PartStatus;
+				if (shared == null)
+					shared = own;
+				else if (shared != own)
+					sameStatus = false;
+			}
+
+			bool show = any && allAttendee;
+			bool isTask = typeof(TItem) == typeof(TaskItem);
+			accepted.Visible = declined.Visible = tentative.Visible = show;
+			completed.Visible = inProcess.Visible = show && isTask;
+			separator.Visible = show;
+
+			var checkedStatus = show && sameStatus ? shared : null;
+			accepted.CheckState = checkedStatus == RenriVel.Schedule.Attendee.StandardAttendeePartStatus.Accepted ? CheckState.Checked : CheckState.Unchecked;
+			declined.CheckState = checkedStatus == RenriVel.Schedule.Attendee.StandardAttendeePartStatus.Declined ? CheckState.Checked : CheckState.Unchecked;
+			tentative.CheckState = checkedStatus == RenriVel.Schedule.Attendee.StandardAttendeePartStatus.Tentative ? CheckState.Checked : CheckState.Unchecked;
+			completed.CheckState = checkedStatus == RenriVel.Schedule.Attendee.StandardAttendeePartStatus.Completed ? CheckState.Checked : CheckState.Unchecked;
+			inProcess.CheckState = checkedStatus == RenriVel.Schedule.Attendee.StandardAttendeePartStatus.InProcess ? CheckState.Checked : CheckState.Unchecked;
+		}
+
+		/// <summary>
 		/// Writes the items into one iCalendar file the user picks.
 		/// </summary>
 		public static void SaveAs(System.Collections.Generic.IEnumerable<RenriVel.Schedule.IScheduleObject> items)

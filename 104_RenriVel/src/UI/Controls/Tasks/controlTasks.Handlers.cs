@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
+using RenriVel.Accounts;
 using RenriVel.Schedule;
+using RenriVel.Schedule.Attendee;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Filter;
 using RenriVel.Storage.Schedule.Query;
@@ -175,6 +178,97 @@ namespace RenriVel.UI.Controls.Tasks
 
 			menuItem.Checked = true;
 			ChangeFilter(new Filter(new StatusQuery(status), sender.GetToolStripMenuItemExText()));
+		}
+
+		private void menuItem_Context_Accepted_Click(object sender, EventArgs e)
+		{
+			// Clicking the reply that is already checked does nothing, so the same state is not
+			// set again.
+			if (this.menuItem_Context_Accepted.CheckState != CheckState.Checked)
+				UI.Schedule.CommonOperations.AttendeeSetState(ActiveItems, StandardAttendeePartStatus.Accepted);
+		}
+
+		private void menuItem_Context_Declined_Click(object sender, EventArgs e)
+		{
+			if (this.menuItem_Context_Declined.CheckState != CheckState.Checked)
+				UI.Schedule.CommonOperations.AttendeeSetState(ActiveItems, StandardAttendeePartStatus.Declined);
+		}
+
+		private void menuItem_Context_Tentative_Click(object sender, EventArgs e)
+		{
+			if (this.menuItem_Context_Tentative.CheckState != CheckState.Checked)
+				UI.Schedule.CommonOperations.AttendeeSetState(ActiveItems, StandardAttendeePartStatus.Tentative);
+		}
+
+		private void menuItem_Context_Completed_Click(object sender, EventArgs e)
+		{
+			if (this.menuItem_Context_Completed.CheckState != CheckState.Checked)
+				UI.Schedule.CommonOperations.AttendeeSetState(ActiveItems, StandardAttendeePartStatus.Completed);
+		}
+
+		private void menuItem_Context_InProgress_Click(object sender, EventArgs e)
+		{
+			if (this.menuItem_Context_InProgress.CheckState != CheckState.Checked)
+				UI.Schedule.CommonOperations.AttendeeSetState(ActiveItems, StandardAttendeePartStatus.InProcess);
+		}
+
+		/// <summary>
+		/// Serves both the row menu and the group-header menu, so it refreshes both tag submenus.
+		/// </summary>
+		private void menuStripContext_Opening(object sender, CancelEventArgs e)
+		{
+			menuItem_Context_Tag.RefreshState();
+			menuItem_GroupHeader_Tag.RefreshState();
+
+			// Sets the check states that the attendee click handlers read to skip a reply already
+			// in place.
+			UI.Schedule.CommonOperations.ContextMenuAttendeeUpdateState(ActiveItems, menuItem_Context_Accepted, menuItem_Context_Declined, menuItem_Context_Tentative, menuItem_Context_Completed, menuItem_Context_InProgress, menuItem_Context_SeparatorStatus);
+
+			// The accounts behind the items the menu acts on: when any of them lacks reminders or
+			// categories, the matching submenu is hidden. Scanning stops after 1000 selected items,
+			// and the reminder and tag menus are hidden then.
+			var activeAccounts = new HashSet<Accounts.ISchedulingAccount>();
+			bool tooMany = false;
+			TaskItem item = null;
+			var current = this.CurrentItem;
+			if (current == null || this.IsFocusedItemSelected)
+			{
+				int count = 0;
+				foreach (var selected in this.SelectedItems)
+				{
+					count++;
+					if (selected.Folder.Account is Accounts.ISchedulingAccount account)
+						activeAccounts.Add(account);
+					if (count == 1000)
+					{
+						tooMany = true;
+						break;
+					}
+				}
+
+				// The current reminder is shown only for a single selected task.
+				if (count == 1)
+					item = this.SelectedItems.First();
+			}
+			else
+			{
+				item = current;
+				if (item.Folder.Account is Accounts.ISchedulingAccount account)
+					activeAccounts.Add(account);
+			}
+
+			bool showCurrentReminder = item != null && item.HasReminder;
+			this.menuItem_Context_Reminder_CurrentSetting.Visible = showCurrentReminder;
+			this.menuItem_Context_Reminder_CurrentSettingSeparator.Visible = showCurrentReminder;
+			if (showCurrentReminder)
+			{
+				// The first entry shows the task's next reminder in local time; it carries no
+				// TimeSpan tag, so clicking it changes nothing.
+				this.menuItem_Context_Reminder_CurrentSetting.Text = RenriVel.DateTimeUtils.DateTimeToString(item.NextReminder.ToLocalTime());
+			}
+
+			this.menuItem_Context_Reminder.Visible = !tooMany && !activeAccounts.Any(a => a.UnsupportedTaskFields.HasFlag(RenriVel.Schedule.Task.UnsupportedFields.Reminder));
+			this.menuItem_Context_Tag.Visible = !tooMany && !activeAccounts.Any(a => a.UnsupportedTaskFields.HasFlag(RenriVel.Schedule.Task.UnsupportedFields.Category));
 		}
 	}
 }
