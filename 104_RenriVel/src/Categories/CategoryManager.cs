@@ -410,7 +410,7 @@ namespace RenriVel.Categories
                             // preceding term.
                             if (!condition.IsDefault || sb.Length > 0)
                             {
-                                QueryTextConverter.appendConditionToStringBuilder(sb, condition);
+                                QueryTextConverter.AppendConditionKey(sb, condition);
                                 sb.Append(':');
                             }
 

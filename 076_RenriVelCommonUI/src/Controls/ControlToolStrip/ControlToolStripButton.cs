@@ -599,7 +599,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 						g.DrawImage(img, -imageRect.Width / 2f, -imageRect.Height / 2f, imageRect.Width, imageRect.Height);
 						g.Restore(saved);
 					}
-					else if (Enabled)
+					else if (Enabled || ImageInvertBehavior.HasFlag(ImageInvertBehavior.NoDisabledImage))
 					{
 						g.DrawImage(img, imageRect);
 					}

@@ -23,6 +23,10 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// <summary>
 		/// Always combines all five state bits (31); add any new state bit here as well.
 		/// </summary>
-		Always = InvertNormal | InvertOnMouseOver | InvertIfPressed | InvertIfChecked | InvertIfDisabled
+		Always = InvertNormal | InvertOnMouseOver | InvertIfPressed | InvertIfChecked | InvertIfDisabled,
+		/// <summary>
+		/// Not a state bit: a disabled button draws its image as it is instead of greyed out.
+		/// </summary>
+		NoDisabledImage = 32
 	}
 }

@@ -562,7 +562,7 @@ namespace RenriVel.UI.Controls
 					// does not join the earlier term.
 					if (!condition.IsDefault || sb.Length > 0)
 					{
-						QueryTextConverter.appendConditionToStringBuilder(sb, condition);
+						QueryTextConverter.AppendConditionKey(sb, condition);
 						sb.Append(':');
 					}
 					// Rows whose cache is null are empty and add nothing, so an all-empty form
@@ -1057,7 +1057,7 @@ namespace RenriVel.UI.Controls
 			cmdButton.AutoSize = true;
 			cmdButton.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			cmdButton.ToolTipText = Controls_base.RemoveCondition;
-			cmdButton.Style = ControlToolStrip.ButtonDisplayStyle.ButtonOnly;
+			cmdButton.Style = ControlToolStrip.ButtonDisplayStyle.Image;
 			cmdButton.Anchor = AnchorStyles.Left;
 			scalePaddingsAndMargins(cmdButton);
 			return cmdButton;

@@ -716,7 +716,7 @@ public class ControlLetterSelector : NonFlickeringUserControl
         stripButton_changeScript.AllowRoundedCorners = false;
         resources.ApplyResources(stripButton_changeScript, "stripButton_changeScript");
         stripButton_changeScript.Name = "stripButton_changeScript";
-        stripButton_changeScript.Style = ControlToolStrip.ButtonDisplayStyle.ImageOnlyCentered;
+        stripButton_changeScript.Style = ControlToolStrip.ButtonDisplayStyle.Image;
         stripButton_changeScript.Click += stripButton_changeScript_Click;
         contextMenuStrip_Scripts.Items.AddRange(new ToolStripItem[] { latinToolStripMenuItem, arabicToolStripMenuItem, cyrillicToolStripMenuItem, greekToolStripMenuItem, thaiToolStripMenuItem, vietnameseToolStripMenuItem });
         contextMenuStrip_Scripts.Name = "contextMenuStrip_Scripts";

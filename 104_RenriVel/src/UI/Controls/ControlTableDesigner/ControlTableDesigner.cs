@@ -138,7 +138,7 @@ namespace RenriVel.UI.Controls.ControlTableDesigner
             // 
             resources.ApplyResources(this.stripButton_InsertTable, "stripButton_InsertTable");
             this.stripButton_InsertTable.Name = "stripButton_InsertTable";
-            this.stripButton_InsertTable.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.HighlightInterior;
+            this.stripButton_InsertTable.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_InsertTable.Click += new System.EventHandler(this.stripButton_InsertTable_Click);
             // 
             // label_TableSize
