@@ -36,7 +36,7 @@ namespace RenriVel.UI.Controls
 				editable = value;
 
 				if (!controlDataGrid.MultiLine)
-					controlDataGrid.EditableMode = value ? ControlDataGrid.EditableModeType.SingleClick : ControlDataGrid.EditableModeType.Nothing;
+					controlDataGrid.EditableMode = value ? ControlDataGrid.EditableModeType.All : ControlDataGrid.EditableModeType.Nothing;
 			}
 		}
 
@@ -64,7 +64,7 @@ namespace RenriVel.UI.Controls
 				ItemType.Chat => Properties.Resources.empty_folder_chat,
 				ItemType.Event => Properties.Resources.empty_folder_calendar,
 				ItemType.Note => Properties.Resources.empty_folder_notes,
-				ItemType.File => Properties.Resources.empty_folder_attachments,
+				ItemType.IndexedAttachment => Properties.Resources.empty_folder_attachments,
 				ItemType.Task => Properties.Resources.empty_folder_tasks,
 				_ => Properties.Resources.empty_folder
 			};

@@ -109,8 +109,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch {
             // The button shows only when the current item type is one of these flags or None,
             // since HasFlag returns true for a zero value; combined types show it only if every
             // set flag is in this mask.
-            stripButton_CreateFilteredFolder.Visible = (ItemType.SystemFilteredFolder | ItemType.UserFilteredFolder
-                | ItemType.MailFilteredFolder | ItemType.Mail | ItemType.File).HasFlag(SearchItemType);
+            stripButton_CreateFilteredFolder.Visible = (ItemType.Mail | ItemType.IndexedAttachment).HasFlag(SearchItemType);
         }
 
         protected override void OnLoad(EventArgs e) {

@@ -296,7 +296,7 @@ public partial class ControlBalloonAttachmentDetail : ControlBalloonDetail
             {
                 // Small seekable images under 64 KiB are decoded straight from memory; anything
                 // else, or a decode failure, is written to the temp file.
-                if (BaseUtils.IsImage(Path.GetExtension(tempFile)) && sourceStream.CanSeek)
+                if (RenriVel.Utils.BaseUtils.IsImage(Path.GetExtension(tempFile)) && sourceStream.CanSeek)
                 {
                     var size = sourceStream.Length;
                     if (size > 0 && size < 64 * 1024)
@@ -444,7 +444,7 @@ public partial class ControlBalloonAttachmentDetail : ControlBalloonDetail
         }
 
         if (link is not null)
-            Common.UI.Controls.CefWebBrowserEx.ClipboardHelper.CopyToClipboard(link.AbsoluteUri, link.AbsoluteUri);
+            global::HtmlEditorControl.ClipboardHelper.CopyToClipboard(link.AbsoluteUri, link.AbsoluteUri);
     }
 
     private void toolStripButtonQuickLook_Click(object? sender, System.EventArgs e)
