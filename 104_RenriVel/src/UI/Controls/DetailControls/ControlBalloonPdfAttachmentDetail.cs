@@ -219,11 +219,11 @@ namespace RenriVel.UI.Controls.DetailControls
         {
             if (attachment != null)
             {
-                RenriVel.UI.Mail.CommonOperations.PreviewAttachments(FindDialogsOwner(), new EnumerableList<EmailAttachment>(attachment));
+                RenriVel.UI.Mail.CommonOperations.PreviewAttachments(FindDialogsOwner(), new[] { attachment });
             }
             else if (fileAttachment != null)
             {
-                RenriVel.UI.Attachments.CommonOperations.PreviewAttachments(FindDialogsOwner(), new EnumerableList<IAttachment>(fileAttachment));
+                RenriVel.UI.Attachments.CommonOperations.PreviewAttachments(FindDialogsOwner(), new[] { fileAttachment });
             }
         }
 
@@ -726,7 +726,7 @@ namespace RenriVel.UI.Controls.DetailControls
             this.stripButton_Zoom.DropDownSplit = false;
             resources.ApplyResources(this.stripButton_Zoom, "stripButton_Zoom");
             this.stripButton_Zoom.Name = "stripButton_Zoom";
-            this.stripButton_Zoom.DropDownItemClicked += new System.EventHandler<System.Windows.Forms.ToolStripItemClickedEventArgs>(this.stripButton_Zoom_DropDownItemClicked);
+            this.stripButton_Zoom.DropDownItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.stripButton_Zoom_DropDownItemClicked);
             // 
             // toolStripButtonQuickLook
             // 
@@ -871,7 +871,7 @@ namespace RenriVel.UI.Controls.DetailControls
                     return true;
                 }
             }
-            else if (value is IAttachment ia && ia.AttachmentType == AttachmentType.File)
+            else if (value is IAttachment ia && ia.AttachmentType == AttachmentType.Local)
             {
                 if (IsPdf(new MimeContentType(ia.ContentType)))
                 {
