@@ -51,8 +51,8 @@ namespace RenriVel.UI.Controls {
 		public bool KeybookUploadedOnly {
 			get {
 				if (this.Certificate.IsPgpCertificate) {
-					if (this.Certificate.Uploaded.HasValue) {
-						return !this.Certificate.Verified.HasValue;
+					if (this.Certificate.UploadedToKeybook.HasValue) {
+						return !this.Certificate.VerifiedInKeybook.HasValue;
 					}
 				}
 				return false;
@@ -62,13 +62,20 @@ namespace RenriVel.UI.Controls {
 		public bool KeybookUploadedVerified {
 			get {
 				if (this.Certificate.IsPgpCertificate) {
-					if (this.Certificate.Uploaded.HasValue) {
-						return this.Certificate.Verified.HasValue;
+					if (this.Certificate.UploadedToKeybook.HasValue) {
+						return this.Certificate.VerifiedInKeybook.HasValue;
 					}
 				}
 				return false;
 			}
 		}
+
+		/// <summary>
+		/// The same two states for the keys.openpgp.org server.
+		/// </summary>
+		public bool OpenPGPOrgUploadedOnly => this.Certificate.IsPgpCertificate && this.Certificate.UploadedToOpenPGPOrg.HasValue && !this.Certificate.VerifiedInOpenPGPOrg.HasValue;
+
+		public bool OpenPGPOrgUploadedVerified => this.Certificate.IsPgpCertificate && this.Certificate.UploadedToOpenPGPOrg.HasValue && this.Certificate.VerifiedInOpenPGPOrg.HasValue;
 
 		public string CertificateType => this.Certificate.IsPgpCertificate ? "PGP" : "S/MIME";
 
