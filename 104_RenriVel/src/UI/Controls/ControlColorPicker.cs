@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using System.ComponentModel;
+using RenriVel.Utils;
 
 namespace RenriVel.UI.Controls
 {
@@ -54,7 +55,7 @@ namespace RenriVel.UI.Controls
         {
             foreach (Color c in getAllColors())
             {
-                if (c.ARGBEquals(color))
+                if (CommonPaintUtils.ARGBEquals(c, color))
                 {
                     return true;
                 }
@@ -93,7 +94,7 @@ namespace RenriVel.UI.Controls
         {
             base.OnPaint(e);
 
-            ExtendedGraphics g = new ExtendedGraphics(e.Graphics);
+            Graphics g = e.Graphics;
 
             int top = Padding.Top;
             // This offset must stay identical to the one in OnMouseMove, or the hover and click
@@ -116,7 +117,7 @@ namespace RenriVel.UI.Controls
 
                 // An empty selection never marks a swatch, even if some palette colour compares
                 // equal to it.
-                bool selected = !selectedColor.IsEmpty && color.ARGBEquals(selectedColor);
+                bool selected = !selectedColor.IsEmpty && CommonPaintUtils.ARGBEquals(color, selectedColor);
                 // j / COLUMNS matches the visual row only because the grey and standard groups are
                 // exactly one row each. For example, j = 20 is row 2, column 4, which is pastel
                 // index 4.
@@ -132,7 +133,7 @@ namespace RenriVel.UI.Controls
                             tickColor = Color.Black;
                         }
 
-                        e.Graphics.DrawTick(rect, tickColor);
+                        CommonPaintUtils.DrawTick(e.Graphics, rect, tickColor);
                     }
 
 
