@@ -150,6 +150,24 @@ namespace RenriVel.Common.UI.ImageList
         }
 
         /// <summary>
+        /// The size <paramref name="size"/> covers on the device of <paramref name="graphics"/>,
+        /// whose transform may scale the drawing; the size itself without a graphics.
+        /// </summary>
+        public static Size GetSuitableImageSize(Graphics graphics, Size size)
+        {
+            if (graphics == null)
+                return size;
+
+            using (System.Drawing.Drawing2D.Matrix transform = graphics.Transform)
+            {
+                float[] m = transform.Elements;
+                float scaleX = (float)Math.Sqrt(m[0] * m[0] + m[1] * m[1]);
+                float scaleY = (float)Math.Sqrt(m[2] * m[2] + m[3] * m[3]);
+                return scaleX > 0 && scaleY > 0 ? new Size((int)Math.Round(size.Width * scaleX), (int)Math.Round(size.Height * scaleY)) : size;
+            }
+        }
+
+        /// <summary>
         /// As <see cref="GetSuitableImageForSize(Graphics, Size, bool)"/>, for a graphics that may be
         /// scaled by its transform: the image is picked for the size it will cover on the device, so
         /// a scaled drawing stays sharp.

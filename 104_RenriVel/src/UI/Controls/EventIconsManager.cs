@@ -35,13 +35,13 @@ namespace RenriVel.UI.Controls
 			// Array length is the largest IconType value plus one, so every enum value indexes a
 			// slot; adding an enum member without assigning its slot below leaves a null entry.
 			EventIconsManager.icons = new RenriVel.Common.UI.ImageList.ImageList[System.Linq.Enumerable.Max(System.Linq.Enumerable.Cast<int>(System.Enum.GetValues<EventIconsManager.IconType>())) + 1];
-			EventIconsManager.icons[0] = RenriVel.MultiResImageResources.RepeatSmall;
-			EventIconsManager.icons[1] = RenriVel.MultiResImageResources.RepeatOverriddenSmall;
+			EventIconsManager.icons[0] = RenriVel.UI.MultiResImageResources.RepeatSmall;
+			EventIconsManager.icons[1] = RenriVel.UI.MultiResImageResources.RepeatOverriddenSmall;
 			EventIconsManager.icons[2] = RenriVel.MultiResImageResources.ReminderSmall;
-			EventIconsManager.icons[4] = RenriVel.MultiResImageResources.AttachmentSmall;
+			EventIconsManager.icons[4] = RenriVel.UI.MultiResImageResources.AttachmentSmall;
 			EventIconsManager.icons[3] = RenriVel.MultiResImageResources.FlagOutline;
-			EventIconsManager.icons[5] = RenriVel.MultiResImageResources.EncryptSmall;
-			EventIconsManager.icons[6] = RenriVel.MultiResImageResources.LocationSmall;
+			EventIconsManager.icons[5] = RenriVel.UI.MultiResImageResources.EncryptSmall;
+			EventIconsManager.icons[6] = RenriVel.UI.MultiResImageResources.LocationSmall;
 			EventIconsManager.icons[7] = RenriVel.MultiResImageResources.ClockSmall;
 			EventIconsManager.icons[8] = RenriVel.MultiResImageResources.OnlineMeetingSmall;
 			EventIconsManager.icons[9] = RenriVel.MultiResImageResources.UserOutlineSmall;
@@ -55,11 +55,11 @@ namespace RenriVel.UI.Controls
 		{
 			List<EventIconsManager.IconType> iconTypes = [];
 			// Only one recurrence icon is shown: a series master beats an overridden instance.
-			if (item.Type == RenriVel.Schedule.Recurrence.RecurringItemType.RecurringSeriesMasterSpecifiedByDate)
+			if (item.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Recurring)
 			{
 				iconTypes.Add(EventIconsManager.IconType.Recurrence);
 			}
-			else if (item.Type == RenriVel.Schedule.Recurrence.RecurringItemType.RecurringSeriesInstanceOverridden)
+			else if (item.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Overridden)
 			{
 				iconTypes.Add(EventIconsManager.IconType.RecurrenceOverridden);
 			}
