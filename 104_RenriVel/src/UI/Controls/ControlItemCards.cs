@@ -290,7 +290,7 @@ namespace RenriVel.UI.Controls
         void IUIDispatcher.Dispatch(System.Delegate methodDelegate, params object[] parameters)
         {
             // The call is queued on the UI thread without waiting for it.
-            SafeBeginInvoke(this, () => {
+            this.SafeBeginInvoke(() => {
                 BeginUpdate();
                 methodDelegate.DynamicInvoke(parameters);
                 EndUpdate();
@@ -299,7 +299,7 @@ namespace RenriVel.UI.Controls
 
         bool IUIDispatcher.CheckAccess()
         {
-            return !SafeInvokeRequired(this);
+            return !this.SafeInvokeRequired();
         }
 
         public void BeginUpdate()
@@ -427,7 +427,7 @@ namespace RenriVel.UI.Controls
             Invalidate();
         }
 
-        protected void handleRemovedItems(IReadOnlyList<T> removedItems)
+        protected void handleRemovedItems(IList<T> removedItems)
         {
             if (removedItems != null)
             {
@@ -455,7 +455,7 @@ namespace RenriVel.UI.Controls
             }
         }
 
-        protected void handleReplacedItems(IReadOnlyList<T> oldItems, IReadOnlyList<T> newItems)
+        protected void handleReplacedItems(IList<T> oldItems, IList<T> newItems)
         {
             if (oldItems != null)
             {
@@ -479,7 +479,7 @@ namespace RenriVel.UI.Controls
             }
         }
 
-        protected void handleNewItems(IReadOnlyList<T> newItems)
+        protected void handleNewItems(IList<T> newItems)
         {
             if (selectedItems.Count == 0 && !AllowDeselect)
             {
@@ -1097,7 +1097,7 @@ namespace RenriVel.UI.Controls
 
         protected override void OnMouseWheel(MouseEventArgs e)
         {
-            var canScrollVertically = CanScrollInDirection(PanDirection.Vertical);
+            var canScrollVertically = CanScrollInDirection(Gestures.PanDirection.Vertical);
             if (VScrollBar.Visible)
             {
                 if (canScrollVertically)
@@ -1123,7 +1123,7 @@ namespace RenriVel.UI.Controls
             const uint WM_MOUSEHWHEEL = 0x020E;
             if (m.Msg == WM_MOUSEHWHEEL)
             {
-                var canScrollHorizontally = CanScrollInDirection(PanDirection.Horizontal);
+                var canScrollHorizontally = CanScrollInDirection(Gestures.PanDirection.Horizontal);
                 if (HScrollBar.Visible)
                 {
                     if (canScrollHorizontally)
@@ -1148,7 +1148,7 @@ namespace RenriVel.UI.Controls
             base.WndProc(ref m);
         }
 
-        private bool CanScrollInDirection(PanDirection direction)
+        private bool CanScrollInDirection(Gestures.PanDirection direction)
         {
             // The direction lock applies only while both bars are shown. With one bar or none,
             // either direction is allowed.
