@@ -126,6 +126,26 @@ namespace RenriVel.Common.UI.Controls.ControlScrollbar
             UpdateInnerVisibility(true);
         }
 
+        /// <summary>
+        /// Scrolls by a wheel event the owner forwards: each notch (120 units of delta) moves
+        /// <paramref name="linesPerNotch"/> lines of <paramref name="lineSize"/>, within the range a
+        /// full page still fits; the event is marked handled.
+        /// </summary>
+        public void OnForwardedMouseWheel(MouseEventArgs e, int lineSize, int linesPerNotch)
+        {
+            int change = -e.Delta * lineSize * linesPerNotch / 120;
+            int newValue = Math.Max(Minimum, Math.Min(Maximum - LargeChange + 1, Value + change));
+            if (newValue != Value)
+            {
+                int oldValue = Value;
+                Value = newValue;
+                OnScroll(new ScrollEventArgs(ScrollEventType.ThumbPosition, oldValue, newValue, IsVertical ? ScrollOrientation.VerticalScroll : ScrollOrientation.HorizontalScroll));
+            }
+
+            if (e is HandledMouseEventArgs handled)
+                handled.Handled = true;
+        }
+
         protected virtual void OnScroll(ScrollEventArgs e)
         {
             Scroll?.Invoke(this, e);
