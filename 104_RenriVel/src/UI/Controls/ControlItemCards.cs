@@ -1148,6 +1148,28 @@ namespace RenriVel.UI.Controls
             base.WndProc(ref m);
         }
 
+        /// <summary>
+        /// The state of the horizontal scroll bar; a value set is applied to the bar.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public ScrollInfo HScrollInfo
+        {
+            get => ScrollInfo.FromScrollBar(HScrollBar);
+            set => value.ApplyToScrollBar(HScrollBar);
+        }
+
+        /// <summary>
+        /// The state of the vertical scroll bar; a value set is applied to the bar.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public ScrollInfo VScrollInfo
+        {
+            get => ScrollInfo.FromScrollBar(VScrollBar);
+            set => value.ApplyToScrollBar(VScrollBar);
+        }
+
         private bool CanScrollInDirection(Gestures.PanDirection direction)
         {
             // The direction lock applies only while both bars are shown. With one bar or none,

@@ -51,8 +51,7 @@ namespace RenriVel.UI.Controls.Automation
 					{
 						setScrollPercent(false, verticalPercent);
 					}
-				},
-				supportsScrolling: true
+				}
 			);
 			
 			// Focus moves and item count changes are reported to UI Automation clients as they
@@ -64,7 +63,7 @@ namespace RenriVel.UI.Controls.Automation
 		
 		private void Owner_ItemsCountChanged(object sender, ItemsCountChangedEventArgs e)
 		{
-			Win32.UiaRaiseAutomationEvent(this, AutomationEvents.StructureChanged);
+			Win32.UiaRaiseAutomationEvent(this, UIAControlEventIds.UIA_StructureChangedEventId);
 		}
 		private void Owner_GotFocus(object sender, EventArgs e)
 		{
@@ -85,7 +84,7 @@ namespace RenriVel.UI.Controls.Automation
 				var provider = getProviderForItem(Owner.FocusedItem);
 				if (provider is not null && RenriVel.Common.UI.Automation.AutomationInteropProvider.ClientsAreListening)
 				{
-					Win32.UiaRaiseAutomationEvent(provider, AutomationEvents.AutomationFocusChanged);
+					Win32.UiaRaiseAutomationEvent(provider, UIAControlEventIds.UIA_AutomationFocusChangedEventId);
 				}
 			}
 		}
@@ -186,11 +185,11 @@ namespace RenriVel.UI.Controls.Automation
 			var currentPosition = Math.Clamp(info.Value - info.MinValue, 0, maximum);
 			var visibleAmount = Math.Max(0, info.MaxValue - info.MinValue + 1);
 			return new UiaScrollMetrics(
-				isEnabled: info.Visible && info.Enabled,
-				currentPosition: currentPosition,
-				maximumPosition: maximum,
-				largeStep: Math.Max(0, info.LargeChange),
-				visibleAmount: visibleAmount
+				isScrollable: info.Visible && info.Enabled,
+				position: currentPosition,
+				maximum: maximum,
+				viewportSize: Math.Max(0, info.LargeChange),
+				contentSize: visibleAmount
 			);
 		}
 		/// <summary>
