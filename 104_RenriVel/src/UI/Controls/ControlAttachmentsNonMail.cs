@@ -21,6 +21,16 @@ namespace RenriVel.UI.Controls
 
 		public event EventHandler ItemsChanged;
 
+		/// <summary>
+		/// Raised after files were added (by dialog, paste, drop or <see cref="AddFiles"/>).
+		/// </summary>
+		public event EventHandler<AttachmentEventArgs<IAttachment>> AttachmentsAdded;
+
+		/// <summary>
+		/// Raised after the user removed attachments from the list.
+		/// </summary>
+		public event EventHandler<AttachmentEventArgs<IAttachment>> AttachmentsRemoved;
+
 		public ControlAttachmentsNonMail()
 		{
 			listView = new ListView { Dock = DockStyle.Fill, View = View.List, BorderStyle = BorderStyle.None, HideSelection = false };
@@ -113,10 +123,17 @@ namespace RenriVel.UI.Controls
 
 		public void AddFiles(IEnumerable<string> paths)
 		{
+			var added = new List<IAttachment>();
 			foreach (var path in paths.Where(File.Exists))
-				entries.Add((new AttachmentComposer(AttachmentType.Local, Path.GetFileName(path), null, path, null, null), true));
+			{
+				var attachment = new AttachmentComposer(AttachmentType.Local, Path.GetFileName(path), null, path, null, null);
+				entries.Add((attachment, true));
+				added.Add(attachment);
+			}
 
 			refreshList();
+			if (added.Count > 0)
+				AttachmentsAdded?.Invoke(this, new AttachmentEventArgs<IAttachment>(added));
 		}
 
 		public void ClearAttachments()
@@ -163,7 +180,21 @@ namespace RenriVel.UI.Controls
 			var selected = listView.SelectedItems.Cast<ListViewItem>().Select(i => i.Tag).ToList();
 			entries.RemoveAll(entry => selected.Contains(entry.Attachment));
 			refreshList();
+			AttachmentsRemoved?.Invoke(this, new AttachmentEventArgs<IAttachment>(selected.Cast<IAttachment>().ToList()));
 			e.Handled = true;
 		}
+	}
+
+	/// <summary>
+	/// The attachments an add or remove in an attachments list concerned.
+	/// </summary>
+	public class AttachmentEventArgs<T> : EventArgs
+	{
+		public AttachmentEventArgs(IReadOnlyList<T> attachments)
+		{
+			Attachments = attachments;
+		}
+
+		public IReadOnlyList<T> Attachments { get; }
 	}
 }

@@ -407,7 +407,7 @@ namespace RenriVel.UI.Controls.Note
 
         private void controlBody_AttachmentsDialogSelected(object sender, ControlNoteEditor.AttachmentsDialogSelectedEventArgs e)
         {
-            controlAttachments.AddAttachments(e.Filenames);
+            controlAttachments.AddFiles(e.Filenames);
         }
 
         private void controlBody_WebBrowser_Modified(object sender, EventArgs e)
@@ -724,7 +724,7 @@ namespace RenriVel.UI.Controls.Note
 
                         if (attachmentFilenames.Count > 0)
                         {
-                            controlAttachments.AddAttachments(attachmentFilenames.ToArray());
+                            controlAttachments.AddFiles(attachmentFilenames);
                         }
                     }
                     // Absorbed even when the file list could not be read, so the browser never
