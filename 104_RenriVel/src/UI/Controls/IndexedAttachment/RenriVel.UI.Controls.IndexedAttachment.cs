@@ -929,7 +929,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 				if (e.BoundObject is RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroup group)
 				{
 					// Swiping a group header acts on every item in that group.
-					items = group.Cast<RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem>();
+					items = group.DataSource.Cast<RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem>();
 				}
 				else if (e.BoundObject is RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem item)
 				{

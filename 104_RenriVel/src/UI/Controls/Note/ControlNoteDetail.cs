@@ -212,7 +212,7 @@ namespace RenriVel.UI.Controls.Note
                 // The fallback account always gets attachments and privacy class; other accounts
                 // get them unless they flag the field as unsupported, and an account that is not
                 // an INoteAccount gets neither.
-                supportsAttachments = fallbackAccount || (noteAccount != null && !noteAccount.UnsupportedNoteFields.HasFlag(UnsupportedFields.LocalAttachments));
+                supportsAttachments = fallbackAccount || (noteAccount != null && !noteAccount.UnsupportedNoteFields.HasFlag(UnsupportedFields.Attachments));
                 supportsPrivacyClass = fallbackAccount || (noteAccount != null && !noteAccount.UnsupportedNoteFields.HasFlag(UnsupportedFields.PrivacyClass));
             }
             controlBody.SetToolstripButtonsVisibility(supportsAttachments, supportsPrivacyClass);
@@ -619,7 +619,7 @@ namespace RenriVel.UI.Controls.Note
                 {
                     // One dropped image file on the editor goes inline; several files, or a
                     // non-image, become attachments.
-                    if (sender == controlBody.WebBrowser && filenames.Length == 1 && BaseUtils.IsImage(Path.GetExtension(filenames[0])))
+                    if (sender == controlBody.WebBrowser && filenames.Length == 1 && RenriVel.Utils.BaseUtils.IsImage(Path.GetExtension(filenames[0])))
                         controlBody.WebBrowser.InsertImage(filenames[0]);
                     else
                         controlAttachments.PasteFromDataObject(e.Data);
@@ -716,7 +716,7 @@ namespace RenriVel.UI.Controls.Note
                         {
                             // Image files are inserted inline and all other files are collected
                             // into one attachment call.
-                            if (BaseUtils.IsImage(Path.GetExtension(filename)))
+                            if (RenriVel.Utils.BaseUtils.IsImage(Path.GetExtension(filename)))
                                 controlBody.WebBrowser.InsertImage(filename);
                             else
                                 attachmentFilenames.Add(filename);

@@ -1241,7 +1241,7 @@ namespace RenriVel.UI.Controls.Note
                             UseGroups = true,
                         };
 
-                        f.SetBinding<NoteItem>(item => item.PlainTextBody, null);
+                        f.SetBinding<NoteItem>(item => RenriVel.HtmlConversion.HtmlConversion.MakePlainTextFromHtml(item.Body ?? string.Empty, false, true), null);
                         return f;
                     case ColumnNameAccountName:
                         return new DataGridColumn(name, UIStrings.AccountName, 90)
@@ -1369,7 +1369,7 @@ namespace RenriVel.UI.Controls.Note
                 switch (e.Column.Name)
                 {
                     case CATEGORY_COLUMN_NAME:
-                        e.Text = CategoryOperations.GetCategoryDisplayNames((NoteItem)e.Group[0].EnsureNotNull());
+                        e.Text = CategoryOperations.GetCategoryDisplayNames((NoteItem)e.Group[0].EnsureNotNull(), parentItemList.Folder);
                         break;
                     case ColumnNameFolder:
                         e.Text = ((NoteItem)e.Group[0].EnsureNotNull()).Folder!.DisplayPath;
@@ -1564,7 +1564,7 @@ namespace RenriVel.UI.Controls.Note
                 // A swipe on a group header acts on every note in that group.
                 if (e.BoundObject is DataGridGroup group)
                 {
-                    items = group.Cast<NoteItem>();
+                    items = group.DataSource.Cast<NoteItem>();
                 }
                 else if (e.BoundObject is NoteItem item)
                 {
