@@ -675,6 +675,36 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             set { showEllipsis = value; Invalidate(); }
         }
 
+        private Color disabledForeColor = Color.Empty;
+
+        /// <summary>
+        /// The text colour while the box is disabled; empty keeps the normal text colour.
+        /// </summary>
+        public Color DisabledForeColor
+        {
+            get => disabledForeColor;
+            set { disabledForeColor = value; Invalidate(); }
+        }
+
+        private bool allowRoundedCorners;
+
+        /// <summary>
+        /// Whether a single-line border is drawn with rounded corners.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool AllowRoundedCorners
+        {
+            get => allowRoundedCorners;
+            set { allowRoundedCorners = value; Invalidate(); }
+        }
+
+        /// <summary>
+        /// Whether the box may take its colours from the active theme; the colours set on the box
+        /// are used either way.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool AllowThemeColors { get; set; }
+
         private Color disabledBackColor = SystemColors.Control;
 
         /// <summary>
@@ -2206,7 +2236,10 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                         e.Graphics.FillRectangle(backBrush, ClientRectangle);
                     if(BorderStyle == BorderStyle.FixedSingle)
                     {
-                        e.Graphics.DrawRectangle(SystemPens.ControlDarkDark, new Rectangle(0, 0, ClientRectangle.Width - 1, ClientRectangle.Height - 1));
+                        if (allowRoundedCorners)
+                            e.Graphics.DrawRoundRectangle(SystemPens.ControlDarkDark, new Rectangle(0, 0, ClientRectangle.Width - 1, ClientRectangle.Height - 1), ScaleUtils.Scale(this, 4));
+                        else
+                            e.Graphics.DrawRectangle(SystemPens.ControlDarkDark, new Rectangle(0, 0, ClientRectangle.Width - 1, ClientRectangle.Height - 1));
                     }
                     else if(BorderStyle == BorderStyle.Fixed3D)
                     {
@@ -4350,7 +4383,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     }
                 }
             }
-            return ForeColor;
+            return !Enabled && !disabledForeColor.IsEmpty ? disabledForeColor : ForeColor;
         }
 
         private Font getFont(TextBlock block)
