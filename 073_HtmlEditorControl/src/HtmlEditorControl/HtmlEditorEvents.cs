@@ -38,6 +38,11 @@ namespace HtmlEditorControl
     public class PasteNeededEventArgs : PasteEventArgs
     {
         public PasteMode Mode { get; set; }
+
+        /// <summary>
+        /// The format the user asked the paste in; None for a plain paste.
+        /// </summary>
+        public PasteFormat PreferredPasteFormat { get; set; }
     }
 
     /// <summary>

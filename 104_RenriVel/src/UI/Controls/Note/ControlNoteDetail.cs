@@ -346,7 +346,7 @@ namespace RenriVel.UI.Controls.Note
                 controlAttachments.AttachmentsAdded += AttachmentsAdded;
                 controlAttachments.AttachmentsRemoved += AttachmentsChanged;
 
-                controlCategoryClouds.CategorizableItem = note.ItemWithCategoryItems;
+                controlCategoryClouds.CategorizableItem = note;
                 controlBody.PrivacyClassChecked = note.PrivacyClass == NoteConstants.PrivacyClassPrivate;
 
                 controlAttachments.Visible = controlAttachments.ItemsCount > 0;
@@ -553,7 +553,7 @@ namespace RenriVel.UI.Controls.Note
 
                         // Tags picked in the tag bar are copied onto the data object before the
                         // note is added to the folder.
-                        noteToModify.ItemWithCategoryItems.CategoryNames.ForEach(category => noteToModify.DataObject.CategoryNames.Add(category));
+                        noteToModify.CategoryNames.ToList().ForEach(category => noteToModify.DataObject.CategoryNames.Add(category));
                         // The lock is released before adding, since the added note is handled
                         // through the folder from now on.
                         SingleNoteEditorManager.StopEditingNote(this, noteToModify);
@@ -590,7 +590,7 @@ namespace RenriVel.UI.Controls.Note
                     PostSaveActionEvent?.Invoke(this, new EventArgs());
 
                     onSaved?.Invoke();
-                }, CefWebBrowserEx.HtmlCleanType.DropInvisibleStyles);
+                });
             });
             
             // Cleared when the request is made, not when the save finishes; edits made while the
