@@ -1534,7 +1534,7 @@ public partial class ControlCalendarTasks
 
 	private bool isSharedAccoutFolder(Folder folder)
 	{
-		if (folder.SpecialType == SpecialFolderType.User)
+		if (folder.SpecialType == SpecialFolderType.SharedAccountRoot)
 			return true;
 		return folder.ParentFolder != null && isSharedAccoutFolder(folder.ParentFolder);
 	}
@@ -2095,7 +2095,7 @@ public partial class ControlCalendarTasks
 			var currentlySelected = new List<Folder>();
 			foreach (Folder folder in freshDialog.Folders)
 			{
-				if (!folder.ExcludeFromCalendarTasks && folder.Type != FolderType.None && folder.SpecialType != SpecialFolderType.Undefined && folder.SpecialType != SpecialFolderType.User)
+				if (!folder.ExcludeFromCalendarTasks && folder.Type != FolderType.None && folder.SpecialType != SpecialFolderType.Undefined && folder.SpecialType != SpecialFolderType.SharedAccountRoot)
 				{
 					currentlySelected.Add(folder);
 				}
@@ -2194,7 +2194,7 @@ public partial class ControlCalendarTasks
 				{
 					foreach (string fileName in files)
 					{
-						targetTask.Attachments.Add(new AttachmentComposer(AttachmentType.Normal, Path.GetFileName(fileName), string.Empty, fileName, targetTask));
+						targetTask.Attachments.Add(new AttachmentComposer(AttachmentType.Local, Path.GetFileName(fileName), string.Empty, fileName, targetTask, null));
 					}
 				}
 			}
