@@ -212,7 +212,15 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		public void ApplyColors(IButtonBaseColors colors)
 		{
 			this.colors = colors;
+			OnColorsApplied();
 			Invalidate();
+		}
+
+		/// <summary>
+		/// Runs after new colours were applied, for derived buttons that take more from them.
+		/// </summary>
+		protected virtual void OnColorsApplied()
+		{
 		}
 
 		public void ApplyColors(IToolStripColors colors)
