@@ -270,5 +270,33 @@ namespace RenriVel.UI.Controls.Tasks
 			this.menuItem_Context_Reminder.Visible = !tooMany && !activeAccounts.Any(a => a.UnsupportedTaskFields.HasFlag(RenriVel.Schedule.Task.UnsupportedFields.Reminder));
 			this.menuItem_Context_Tag.Visible = !tooMany && !activeAccounts.Any(a => a.UnsupportedTaskFields.HasFlag(RenriVel.Schedule.Task.UnsupportedFields.Category));
 		}
+
+		/// <summary>
+		/// Saves the tasks the command acts on into one iCalendar file; an occurrence is saved as its
+		/// series.
+		/// </summary>
+		public void SaveAs(bool fromContextMenu)
+		{
+			var items = fromContextMenu ? ActiveItems : SelectedItems;
+			UI.Schedule.CommonOperations.SaveAs(items.Select(item => item.ParentItem as IScheduleObject ?? item));
+		}
+
+		private void menuItem_Context_Properties_Click(object sender, EventArgs e)
+		{
+			if (CurrentItem != null)
+			{
+				using var properties = new FormItemProperties(CurrentItem);
+				properties.ShowDialog(this);
+			}
+		}
+
+		private void contextMenuCalendar_DateSelected(object sender, DateRangeEventArgs e)
+		{
+			// The picked day becomes the due date of the tasks the menu acts on, due at its end.
+			var due = e.Start.Date.AddDays(1).AddSeconds(-1);
+			foreach (TaskItem item in new List<TaskItem>(ActiveItems))
+				item.EndLocal = due;
+			menuStripContext.Close();
+		}
 	}
 }
