@@ -34,6 +34,31 @@ public class BooleanQuery : QueryCondition
     /// </summary>
     public static BooleanQuery MatchAny(params QueryCondition[] conditions) => new BooleanQuery(false, conditions);
 
+    /// <summary>
+    /// Every condition of type <typeparamref name="TQuery"/> in this query, nested boolean queries
+    /// included, in order.
+    /// </summary>
+    public IEnumerable<TQuery> GetValueFromSearchConditionQuery<TQuery>() where TQuery : QueryCondition
+    {
+        foreach (var condition in Conditions)
+        {
+            if (condition is TQuery query)
+                yield return query;
+            else if (condition is BooleanQuery nested)
+                foreach (var inner in nested.GetValueFromSearchConditionQuery<TQuery>())
+                    yield return inner;
+        }
+    }
+
+    /// <summary>
+    /// The value <paramref name="getValue"/> takes from every condition of type
+    /// <typeparamref name="TQuery"/> in this query, nested boolean queries included.
+    /// </summary>
+    public IEnumerable<TValue> GetValueFromSearchCondition<TQuery, TValue>(System.Func<TQuery, TValue> getValue) where TQuery : QueryCondition
+    {
+        return GetValueFromSearchConditionQuery<TQuery>().Select(getValue);
+    }
+
     /// <inheritdoc />
     public override int GetHashCode()
     {
