@@ -359,12 +359,8 @@ public partial class controlTasks : controlTasksNonGenericParent,
                         item => item.UserStatus, (item, value) => item.UserStatus = (ScheduleStatus)value.EnsureNotNull());
                     // The status editor is a master-detail drop-down. Its rows are
                     // UIScheduleStatus values, which show Caption, and a chosen row writes its
-                    // Status back to the task. The cell itself shows the task's UserStatus mapped
-                    // to the task-status wording.
-                    column.SetMasterDetailMode<UIScheduleStatus, RenriVel.Storage.Application.Task.TaskItem>(
-                        cols,
-                        status => status.Status,
-                        item => CommonOperations.MapScheduleStatusToTaskStatus(item.UserStatus));
+                    // Status back to the task.
+                    column.SetMasterDetailMode(cols, "Status");
                     break;
 
                 default:
