@@ -311,7 +311,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
 
         Rectangle r = GetScreenCoordinates(top, left, width, height);
         ContactItem? item = FindContact(uin);
-        if (item != null && item.PrimaryIM?.ContactType == IMContactType.Skype)
+        if (item != null && item.PrimaryIM?.ContactType == IMContactType.Contact)
         {
             tooltipManager.IgnoreThemeBackground = false;
             tooltipManager.DetailPadding = new Padding(14);
