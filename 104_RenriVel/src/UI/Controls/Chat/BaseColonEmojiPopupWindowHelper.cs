@@ -30,7 +30,7 @@ namespace RenriVel.UI.Controls.Chat
 
         protected abstract int GetEmojiPriority(TEmoji emoji);
 
-        public BaseColonEmojiPopupWindowHelper(IContainer container) : base(HtmlEditorControl.HtmlEditorBrowser.SuggestionType.Emoji, container)
+        public BaseColonEmojiPopupWindowHelper(IContainer container) : base(HtmlEditorControl.HtmlEditorBrowser.SuggestionType.ColonEmoji, container)
         {
         }
 
@@ -125,7 +125,7 @@ namespace RenriVel.UI.Controls.Chat
                 FakeFocused = true,
                 BorderStyle = System.Windows.Forms.BorderStyle.None,
                 ShowColumnHeader = false,
-                EditableMode = ControlDataGrid.EditableModeType.Normal,
+                EditableMode = ControlDataGrid.EditableModeType.Nothing,
                 FullRowSelect = true,
                 ShowFocusRectangle = false,
                 UseOddItemBackColor = false,

@@ -37,7 +37,7 @@ internal class ChatAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
 
     public event EventHandler<DefaultSuggestionsEventArgs> DefaultSuggestions;
 
-    public ChatAtMentionPopupWindowHelper(IContainer container) : base(HtmlEditorControl.HtmlEditorBrowser.SuggestionType.HTML, container)
+    public ChatAtMentionPopupWindowHelper(IContainer container) : base(HtmlEditorControl.HtmlEditorBrowser.SuggestionType.AtMention, container)
     {
     }
 
@@ -238,9 +238,9 @@ internal class ChatAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
             if (e.Color.GetYiqContrast(e.BackgroundColor) < 70)
             {
                 if (e.BackgroundColor.IsDarkColor())
-                    e.Color = ColorMixer.ChangeLightnessNonLinear(e.Color, 0.50f);
+                    e.Color = RenriVel.Common.UI.ColorMixer.ChangeLightnessNonLinear(e.Color, 0.50f);
                 else
-                    e.Color = ColorMixer.ChangeLightnessNonLinear(e.Color, -0.50f);
+                    e.Color = RenriVel.Common.UI.ColorMixer.ChangeLightnessNonLinear(e.Color, -0.50f);
             }
         }
     }

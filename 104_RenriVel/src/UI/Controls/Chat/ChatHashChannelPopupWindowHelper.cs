@@ -186,7 +186,7 @@ internal class ChatHashChannelPopupWindowHelper : BaseSuggestionPopupWindowHelpe
             FakeFocused = true,
             BorderStyle = BorderStyle.None,
             ShowColumnHeader = false,
-            EditableMode = UiDataGrid.EditableModeType.OnPermanently,
+            EditableMode = UiDataGrid.EditableModeType.Nothing,
             FullRowSelect = true,
             ShowFocusRectangle = false,
             UseOddItemBackColor = false,
