@@ -391,7 +391,7 @@ internal abstract class BaseSuggestionPopupWindowHelper<TSuggestion> : PopupWind
                 if(suggestion is IComparable<TSuggestion>)
                 {
                     // the item implements IComparable so use BinarySearch to efficiently check if the item is already present and if not then add it in the right position
-                    var index = currentSuggestions.BinarySearch(suggestion);
+                    var index = currentSuggestions.BinarySearch(suggestion, null);
                     if (index >= 0)
                     {
                         continue; // the item was found so no need to add it
@@ -1012,7 +1012,7 @@ internal abstract class BaseSuggestionPopupWindowHelper<TSuggestion> : PopupWind
     private void Show()
     {
         // FYI: just in case the call came from a browser window in the cef handler
-        Browser.InvokeIfRequired(() =>
+        Browser.SafeInvoke(() =>
         {
             if (lastDirection == PopupDirection.Down)
             {

@@ -3,7 +3,7 @@ using System.Windows.Forms.VisualStyles;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {
-  public class DropDownPanel : Panel, RenriVel.Common.UI.Controls.IDropDownParentControl
+  public class DropDownPanel : UserControl, RenriVel.Common.UI.Controls.IDropDownParentControl
   {
     protected readonly Control control;
 
