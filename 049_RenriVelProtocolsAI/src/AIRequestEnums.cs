@@ -14,6 +14,8 @@ public enum AIInstruction
     Rephrase,
     RewriteInMyVoice,
     Translate,
+    // Any other change the user describes to the text.
+    TransformedText,
 }
 
 /// <summary>How long the produced text should be.</summary>
@@ -22,6 +24,8 @@ public enum TextLength
     Short,
     Medium,
     Long,
+    // No length asked for: the service keeps its own.
+    Default,
 }
 
 /// <summary>The tone of the produced text.</summary>

@@ -720,7 +720,7 @@ namespace RenriVel.UI.Controls
 
 					sb.Append(getWritingAssistantConfigurationScript());
 
-					WebBrowser.ExecuteJavaScript(StringBuilderCache.GetStringAndRelease(sb), "htmleditor_ai", frame);
+					frame.ExecuteJavaScript(StringBuilderCache.GetStringAndRelease(sb), "htmleditor_ai", 0);
 				}
 			}
 		}
@@ -765,7 +765,7 @@ namespace RenriVel.UI.Controls
 		private string getWritingAssistantThemeCss()
 		{
 			IColorTheme theme = ThemeManager.Instance.GetActiveTheme(this);
-			ContextMenuStripColors.MenuColors menuColors = theme.MenuColors;
+			RenriVel.Common.UI.Themes.ContextMenuStripColors.MenuColors menuColors = theme.MenuColors;
 
 			string popupShadow = toCssColor(menuColors.MenuBorder, 0.5f);
 			string subtleBackground = toCssColor(theme.ButtonColors.ButtonHoverBackColor, 0.5f);
@@ -774,12 +774,12 @@ namespace RenriVel.UI.Controls
 			// on dark backgrounds.
 			string selectedBackground = toCssColor(theme.ChatSelectedMessageBackColor, theme.IsDarkTheme ? 0.32f : 0.22f);
 			string selectedForegroundOverlay = toCssColor(menuColors.MenuItemSelectedBackColor, theme.IsDarkTheme ? 0.45f : 0.32f);
-			// Corner radius follows the menu style: Top gives 2px, None gives 0px, and any other
-			// value gives 4px.
+			// Corner radius follows the menu style: Small gives 2px, Disabled gives 0px, and any
+			// other value gives 4px.
 			string itemCornerRadius = menuColors.RoundedCorners switch
 			{
-				RoundedCorners.Top => "2px",
-				RoundedCorners.None => "0px",
+				RoundedCorners.Small => "2px",
+				RoundedCorners.Disabled => "0px",
 				_ => "4px"
 			};
 
@@ -1150,7 +1150,7 @@ namespace RenriVel.UI.Controls
 				}
 				catch (Exception ex)
 				{
-					ExConsole.LogException(ex);
+					System.Diagnostics.Trace.TraceError(ex.ToString());
 					this.SafeBeginInvoke(() => notifyWritingAssistantFailed(requestId, ex.Message));
 				}
 				finally
