@@ -56,6 +56,15 @@ namespace RenriVel.Common.UI
         }
 
         /// <summary>
+        /// Whether the shortcut modifier is held without Alt (Control+Alt types characters on some
+        /// keyboards), with or without Shift.
+        /// </summary>
+        public static bool HasDisjointWithoutAltModifier(this Keys keys)
+        {
+            return keys.HasDisjointModifier() && (keys & Keys.Alt) != Keys.Alt;
+        }
+
+        /// <summary>
         /// Whether no modifier other than Shift is held, so the key types a character or moves in
         /// a text box rather than being a shortcut.
         /// </summary>

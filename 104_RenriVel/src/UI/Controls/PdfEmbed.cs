@@ -20,6 +20,17 @@ namespace RenriVel.UI.Controls
 	/// </summary>
 	public class PdfEmbed : CefWebBrowserEx, IPdfControl
 	{
+		/// <summary>
+		/// Style sheet of thin scroll bars on <paramref name="background"/>, sized by <paramref name="scale"/>.
+		/// </summary>
+		private static string GetScrollBarStyle(float scale, string background)
+		{
+			int size = (int)Math.Round(10 * scale);
+			return "::-webkit-scrollbar{width:" + size + "px;height:" + size + "px;background:" + background + ";}"
+				+ "::-webkit-scrollbar-thumb{background:rgba(128,128,128,0.5);border-radius:" + size / 2 + "px;}"
+				+ "::-webkit-scrollbar-corner{background:" + background + ";}";
+		}
+
 		public new event EventHandler PdfDidLoad;
 		public event EventHandler PdfFrameLoaded;
         public event EventHandler<Controls.IntEventArgs> PageCountDidChange;
@@ -571,7 +582,7 @@ namespace RenriVel.UI.Controls
 
 						try
 						{
-							global::RenriVel.UI.Forms.formSendMail.CreateNew(Mail.MailAddress.Create(mailString)).Show();
+							global::RenriVel.UI.Forms.formSendMail.CreateNew(global::RenriVel.Mail.MailAddress.Create(mailString)).Show();
 						}
 						catch (InvalidOperationException)
 						{
