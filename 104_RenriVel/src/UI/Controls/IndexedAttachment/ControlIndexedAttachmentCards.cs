@@ -380,7 +380,7 @@ public class ControlIndexedAttachmentCards : ControlIndexedAttachmentCardsNonGen
 					itemName = items[0].Name;
 				}
 
-				if (!noConfirmation && !UIUtils.AllowDelete(ParentForm, ItemType.IndexedAttachment, itemName))
+				if (!noConfirmation && !UIUtils.AllowDelete(ItemType.IndexedAttachment, itemName))
 				{
 					return;
 				}
@@ -478,7 +478,7 @@ public class ControlIndexedAttachmentCards : ControlIndexedAttachmentCardsNonGen
 
 				if (Folder != null)
 				{
-					_ = SetFolderAsync(Folder);
+					SetFolderAsync(Folder);
 				}
 			}
 		}

@@ -62,7 +62,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 			// direction, so neither sender-only nor receiver-only columns would fit.
 			if (folder.RestrictionQuery == null)
 				return RenriVel.UI.ColumnDefaultConfigPair.IndexedAttachmentsMixed;
-			if (folder.RestrictionQuery is RenriVel.Storage.IndexedAttachment.Query.ParentItemTypeQuery parentItemTypeQuery)
+			if (folder.RestrictionQuery.Condition is RenriVel.Storage.IndexedAttachment.Query.ParentItemTypeQuery parentItemTypeQuery)
 			{
 				// A restriction on parent type alone cannot tell incoming from outgoing, so mail
 				// gets the mixed From/To columns and any other single parent type gets the sender
@@ -74,7 +74,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 			// Only an all-conditions-must-match query is inspected; any other boolean query falls
 			// through to the base default. If a condition type appears more than once, the last
 			// one found wins.
-			if (folder.RestrictionQuery is RenriVel.Storage.Query.BooleanQuery boolQuery && boolQuery.IsMatchAll)
+			if (folder.RestrictionQuery.Condition is RenriVel.Storage.Query.BooleanQuery boolQuery && boolQuery.IsMatchAll)
 			{
 				RenriVel.Storage.IndexedAttachment.Query.ParentItemTypeQuery foundParentItemTypeQuery = null;
 				RenriVel.Storage.IndexedAttachment.Query.OutgoingQuery foundOutgoingQuery = null;
@@ -192,7 +192,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 						itemName = selectedAttachments[0].Name;
 					}
 					if (!noConfirmation &&
-						!RenriVel.UI.UIUtils.AllowDelete(ParentForm, RenriVel.Storage.Application.ItemType.IndexedAttachment, itemName))
+						!RenriVel.UI.UIUtils.AllowDelete(RenriVel.Storage.Application.ItemType.IndexedAttachment, itemName))
 					{
 						return;
 					}
