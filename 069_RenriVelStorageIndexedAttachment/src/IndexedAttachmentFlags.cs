@@ -13,6 +13,10 @@ namespace RenriVel.Storage.IndexedAttachment
         IndexingError = ContentNotDownloaded << 1,
         CrashedIndexer = IndexingError << 1,
         ForceDateUpdate = CrashedIndexer << 1,
+        // The parent mail still holds the attachment, so it can be downloaded from there.
+        HasAttachment = ForceDateUpdate << 1,
+        // The parent item is gone; only the indexed copy remains.
+        IsOrphan = HasAttachment << 1,
         /// <summary>
         /// Deleted is kept well above them, at 65536.
         /// </summary>

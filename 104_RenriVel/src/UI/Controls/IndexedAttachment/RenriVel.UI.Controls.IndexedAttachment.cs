@@ -489,7 +489,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
             public IndexedAttachmentItemBehaviour(ControlIndexedAttachmentList parentControl) : base(parentControl)
 			{
 				this.parentControl = parentControl;
-				iconListManager = new IconListManager(new RenriVel.IconReader.IconSize[] { RenriVel.IconReader.IconSize.Small });
+				iconListManager = new IconListManager(new RenriVel.UI.IconReader.IconSize[] { RenriVel.UI.IconReader.IconSize.Small });
 				// Tool tips are hooked on the grid here because only the account icon column needs
 				// a custom one.
 				parentControl.controlDataGrid.CellNeedToolTip += ControlDataGrid_CellNeedToolTip;
@@ -612,7 +612,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 							UseGroups = false
 						};
 						column.SetBinding<RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem>(
-							item => item.Subject);
+							item => item.ParentItemSubject);
 						break;
 					case ColumnNameDate:
 						column = new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn(name, RenriVel.Resources.UI_base.Date, 100)
@@ -673,7 +673,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 						System.Drawing.Image image = iconListManager.GetFileIcon(System.IO.Path.GetExtension(attachment.Name), scaled16);
 						return image as System.Drawing.Bitmap ?? new System.Drawing.Bitmap(image);
 					case ColumnNameAccountIcon:
-						return RenriVel.Accounts.AccountAvatarCache.GetAccountImage(boundObject.Account, RenriVel.Common.UI.ScaleUtils.Scale(parentControl,
+						return RenriVel.UI.AccountAvatarCache.GetAccountImage(boundObject.Account, RenriVel.Common.UI.ScaleUtils.Scale(parentControl,
 							new System.Drawing.Size(16, 16)));
 				}
 				return column.Image;
@@ -783,8 +783,8 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 				{
 					// A bound object that is not an attachment gives an empty tool tip, which
 					// still replaces the default one.
-					e.Text = (e.BoundObject as RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem)?.
-						Account.Configuration.GetLocalizedAccountName() ?? string.Empty;
+					e.Text = (e.BoundObject is RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem attachmentItem
+						? RenriVel.Accounts.AccountUtils.GetLocalizedAccountName(attachmentItem.Account.Configuration) : null) ?? string.Empty;
 					e.Action = RenriVel.Common.UI.Controls.ControlDataGrid.CustomToolTipAction.Show;
 				}
 			}

@@ -126,6 +126,10 @@ namespace RenriVel.Storage.Application.IndexedAttachment
 
 		public string ContentType => dataObject.ContentType;
 
+		/// <summary>Whether the attachment is an Outlook TNEF container (winmail.dat).</summary>
+		public bool IsTNEF => string.Equals(ContentType, "application/ms-tnef", System.StringComparison.OrdinalIgnoreCase)
+			|| string.Equals(ContentType, "application/vnd.ms-tnef", System.StringComparison.OrdinalIgnoreCase);
+
 		public string OriginalAttachmentId => dataObject.OriginalAttachmentId;
 
 		public string SenderReceiverDisplayName => dataObject.SenderReceiverDisplayName;
