@@ -56,7 +56,7 @@ public class ColorPresetSelector : System.Windows.Forms.Control
         int i = 0;
         foreach (var preset in colorPresets) {
             var rect = new System.Drawing.Rectangle(x, y, ColorBoxSize, ColorBoxSize);
-            CommonPaintUtils.DrawColorCheckBox(e.Graphics, rect, preset, (i == selectedIndex));
+            RenriVel.Common.UI.Controls.Renderer.CheckBoxRenderer.DrawColorCheckBox(e.Graphics, rect, i == selectedIndex ? System.Windows.Forms.VisualStyles.CheckBoxState.CheckedNormal : System.Windows.Forms.VisualStyles.CheckBoxState.UncheckedNormal, BackColor, preset.BaseColor, System.Drawing.Color.White);
 
             x += 3 + ColorBoxSize;
             i++;
