@@ -23,6 +23,11 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// </summary>
 		public Padding FocusRingPadding { get; set; } = Padding.Empty;
 
+		/// <summary>
+		/// Whether the line is drawn under the content (Bottom) or above it (Top).
+		/// </summary>
+		public System.Windows.Forms.VisualStyles.VerticalAlignment LineVerticalAlignment { get; set; } = System.Windows.Forms.VisualStyles.VerticalAlignment.Bottom;
+
 		public void ApplyColors(IButtonUnderlinedColors colors)
 		{
 			underlinedColors = colors;
@@ -46,8 +51,9 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 			}
 
 			int thickness = ScaleUtils.Scale(this, 2);
-			var rect = new Rectangle(FocusRingPadding.Left, ClientSize.Height - FocusRingPadding.Bottom - thickness,
-				ClientSize.Width - FocusRingPadding.Horizontal, thickness);
+			int top = LineVerticalAlignment == System.Windows.Forms.VisualStyles.VerticalAlignment.Top
+				? FocusRingPadding.Top : ClientSize.Height - FocusRingPadding.Bottom - thickness;
+			var rect = new Rectangle(FocusRingPadding.Left, top, ClientSize.Width - FocusRingPadding.Horizontal, thickness);
 			using var brush = new SolidBrush(line);
 			e.Graphics.FillRectangle(brush, rect);
 		}
