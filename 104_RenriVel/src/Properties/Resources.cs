@@ -18,6 +18,9 @@ namespace RenriVel.Properties
             return Icon.FromHandle(bitmap.GetHicon());
         }
 
+        // The frames round a theme preview in the first-run wizard (selected and not).
+        internal static Bitmap theme_selected => Blank(100, 80);
+        internal static Bitmap theme_unselected => Blank(100, 80);
         internal static Bitmap WhatsNewAIAssistant => Blank(480, 270);
         internal static Bitmap WhatsNewAIFeatures => Blank(480, 270);
         internal static Bitmap WhatsNewAIWriting => Blank(480, 270);

@@ -94,8 +94,8 @@ namespace RenriVel.UI.Controls.WizardControls
 
 			// The unselected frame's size sets the layout for both states, so the selected frame
 			// is drawn into the same rectangle.
-			var imageSize = new Size(ScaleUtils.Scale(factor, Resources.theme_unselected.Width),
-				ScaleUtils.Scale(factor, Resources.theme_unselected.Height));
+			var imageSize = new Size(ScaleUtils.Scale(factor, Properties.Resources.theme_unselected.Width),
+				ScaleUtils.Scale(factor, Properties.Resources.theme_unselected.Height));
 
 			shadowImageRect = new Rectangle((Width - imageSize.Width) / 2, textRect.Bottom + SHADOW_TOP_MARGIN, imageSize.Width, imageSize.Height);
 
@@ -109,7 +109,7 @@ namespace RenriVel.UI.Controls.WizardControls
 				TextFormatFlags.HorizontalCenter | TextFormatFlags.NoPrefix);
 
 			// The frame is painted before the preview so the preview sits on top of it.
-			e.Graphics.DrawImage(isSelected ? Resources.theme_selected : Resources.theme_unselected, shadowImageRect);
+			e.Graphics.DrawImage(isSelected ? Properties.Resources.theme_selected : Properties.Resources.theme_unselected, shadowImageRect);
 
 			if (image != null)
 			{
