@@ -19,7 +19,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
 
         protected override IEnumerable<ToolStripMenuItem> createAccountMenuItems(IAutomaticRepliesAccount account)
         {
-            if (account.SupportsAutomaticRepliesAccount)
+            if (account.SupportsAutomaticReplies)
             {
                 List<ToolStripMenuItem> items = new List<ToolStripMenuItem>();
                 RenriVel.Common.UI.ImageList.ImageList imageList = new RenriVel.Common.UI.ImageList.ImageList();
