@@ -92,11 +92,11 @@ namespace RenriVel.UI.Controls.ToolStripControls
 
 				// The handler is attached to a shared manager, so Dispose must detach it or the
 				// manager keeps this control alive.
-				AccountManager.Instance.LocalAccounts.AccountsAdded += new EventHandler<ItemEventArgs<IAccount>>(LocalAccounts_AccountsAdded);
+				Program.AccountManager.Accounts.CollectionChanged += LocalAccounts_AccountsAdded;
 
 				// Accounts already present are loaded now; later ones arrive through
 				// AccountsAdded.
-				AddAccounts(AccountManager.Instance.LocalAccounts);
+				AddAccounts(Program.AccountManager.Accounts);
 			}
 		}
 
@@ -109,7 +109,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
 			if (!UIUtils.DesignMode)
 			{
 				if (disposing)
-					AccountManager.Instance.LocalAccounts.AccountsAdded -= LocalAccounts_AccountsAdded;
+					Program.AccountManager.Accounts.CollectionChanged -= LocalAccounts_AccountsAdded;
 			}
 
 			base.Dispose(disposing);
@@ -149,9 +149,10 @@ namespace RenriVel.UI.Controls.ToolStripControls
 			}
 		}
 
-		void LocalAccounts_AccountsAdded(object sender, ItemEventArgs<IAccount> e)
+		void LocalAccounts_AccountsAdded(object sender, RenriVel.Collections.NotifyCollectionChangedEventArgs<IAccount> e)
 		{
-			AddAccounts(e.Items);
+			if (e.Action == RenriVel.Collections.NotifyCollectionChangedAction.Add && e.NewItems != null)
+				AddAccounts(e.NewItems);
 		}
 
 		/// <summary>
@@ -167,7 +168,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
 				if (mailAccount != null)
 				{
 					//Check if this account is enabled and can send
-					if (mailAccount.Enabled && mailAccount.CanSend)
+					if (mailAccount.Configuration.Enabled && mailAccount.CanSend)
 					{
 						//Create item for each mail address
 						foreach (MailAddress address in mailAccount.MailAddresses)
