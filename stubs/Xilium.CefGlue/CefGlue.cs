@@ -529,6 +529,10 @@ namespace Xilium.CefGlue
 
         public string Method { get; set; } = "GET";
 
+        public string FirstPartyForCookies { get; set; } = string.Empty;
+
+        public void SetUrl(string url) => Url = url;
+
         public string ReferrerURL => string.Empty;
 
         public CefResourceType ResourceType => CefResourceType.MainFrame;
