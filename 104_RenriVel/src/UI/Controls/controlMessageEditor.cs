@@ -598,7 +598,7 @@ namespace RenriVel.UI.Controls
         {
             var baseUrl = GetResourceLoadState().ResolveResourceBaseUrl(
                 e.Frame.Url,
-                e.Frame.Identifier,
+                e.Frame.Identifier.ToString(),
                 e.Request.FirstPartyForCookies,
                 e.Request.Url);
 
