@@ -370,6 +370,20 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
     }
 
     /// <summary>
+    /// Shows <paramref name="html"/> as the whole document with <paramref name="url"/> as its
+    /// address for relative links and resources (through a base element, as the document itself
+    /// is loaded from data).
+    /// </summary>
+    public void Load(string html, string url)
+    {
+        html ??= string.Empty;
+        string baseElement = "<base href=\"" + System.Net.WebUtility.HtmlEncode(url ?? string.Empty) + "\">";
+        int head = html.IndexOf("<head", StringComparison.OrdinalIgnoreCase);
+        int headEnd = head >= 0 ? html.IndexOf('>', head) : -1;
+        SetDocumentHtml(headEnd >= 0 ? html.Insert(headEnd + 1, baseElement) : baseElement + html);
+    }
+
+    /// <summary>
     /// Opens <paramref name="url"/> in the main frame.
     /// </summary>
     public void Load(string url)
