@@ -300,8 +300,8 @@ namespace RenriVel.UI.Controls.Note
 			// text also counts. It must be set before Load, because DocumentChange reads it.
 			this.appendCss = html.Contains("<style>", StringComparison.OrdinalIgnoreCase);
 			
-			// Each load shows the content as a new document.
-			this.WebBrowser.SetDocumentHtml(html);
+			// Each load gets a fresh unique URL, so the content is treated as a new document.
+			this.WebBrowser.Load(html, InternetProtocol.MsgProtocol.CreateUniqueDummyUrl());
 		}
 
 		/// <summary>
