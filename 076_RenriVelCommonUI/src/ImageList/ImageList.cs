@@ -284,6 +284,43 @@ namespace RenriVel.Common.UI.ImageList
         }
 
         /// <summary>
+        /// A new list holding every image of this one with the pixels of colour
+        /// <paramref name="from"/> painted in <paramref name="to"/>; alpha is kept.
+        /// </summary>
+        public ImageList Recolored(Color from, Color to)
+        {
+            ImageList result = new();
+
+            foreach (Size size in GetAvailableSizes(true))
+            {
+                Image source;
+
+                lock (sync)
+                {
+                    source = GetStoredImage(size);
+                }
+
+                if (source == null)
+                {
+                    continue;
+                }
+
+                Bitmap bitmap = source.RecolorImage(from, to);
+
+                if (customSizes.Contains(size))
+                {
+                    result.AddImageCustomSize(bitmap, size);
+                }
+                else
+                {
+                    result.AddImage(() => bitmap, (ImageListSize)size.Width);
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
         /// Takes the images (and the loaders not yet read) of <paramref name="source"/> in place of
         /// what this list held.
         /// </summary>
