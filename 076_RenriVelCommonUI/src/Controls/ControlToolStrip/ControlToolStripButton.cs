@@ -212,7 +212,15 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		public void ApplyColors(IButtonBaseColors colors)
 		{
 			this.colors = colors;
+			OnColorsApplied();
 			Invalidate();
+		}
+
+		/// <summary>
+		/// Runs after new colours were applied, for derived buttons that take more from them.
+		/// </summary>
+		protected virtual void OnColorsApplied()
+		{
 		}
 
 		public void ApplyColors(IToolStripColors colors)
@@ -599,7 +607,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 						g.DrawImage(img, -imageRect.Width / 2f, -imageRect.Height / 2f, imageRect.Width, imageRect.Height);
 						g.Restore(saved);
 					}
-					else if (Enabled)
+					else if (Enabled || ImageInvertBehavior.HasFlag(ImageInvertBehavior.NoDisabledImage))
 					{
 						g.DrawImage(img, imageRect);
 					}

@@ -1802,6 +1802,26 @@ namespace RenriVel.UI.Controls
 			protected virtual void DataGrid_ColumnNeedHighlightWord(object sender, DataGridColumnNeedHighlightWordEventArgs e)
 			{ }
 
+			/// <summary>
+			/// The values of every <typeparamref name="TQuery"/> in the list's highlight query, looked up through
+			/// nested boolean queries; null when the query holds none.
+			/// </summary>
+			protected IEnumerable<string> GetValueFromSearchQuery<TQuery>() where TQuery : FieldQuery<string>
+			{
+				var values = new List<string>();
+				collectSearchQueryValues<TQuery>(parentItemList.HighlightQuery, values);
+				return values.Count > 0 ? values : null;
+			}
+
+			private static void collectSearchQueryValues<TQuery>(QueryCondition query, List<string> values) where TQuery : FieldQuery<string>
+			{
+				if (query is TQuery fieldQuery && !string.IsNullOrEmpty(fieldQuery.Value))
+					values.Add(fieldQuery.Value);
+				else if (query is BooleanQuery booleanQuery)
+					foreach (var condition in booleanQuery.Conditions)
+						collectSearchQueryValues<TQuery>(condition, values);
+			}
+
 			public virtual string GetCellText(int rowIndex, DataGridColumn column, TBaseItem boundObject)
 			{
 				if ((column?.Name) == CATEGORY_COLUMN_NAME)
@@ -2534,9 +2554,9 @@ namespace RenriVel.UI.Controls
 			{
 				try
 				{
-					categorizableItem.BeginUpdate();
+					(categorizableItem as RenriVel.Objects.IUpdatableObject)?.BeginUpdate();
 					categorizableItem.CategoryNames.ReplaceWith(selectedCategories);
-					categorizableItem.EndUpdate();
+					(categorizableItem as RenriVel.Objects.IUpdatableObject)?.EndUpdate();
 					updated = true;
 				}
 				catch
@@ -2600,7 +2620,7 @@ namespace RenriVel.UI.Controls
 
 						// If we got an existing filter name, append the category that's given by that filter to
 						// the list of active categories displayed
-						if (appliedFilterName != null && appliedFilterName.Type == FilterType.Category)
+						if (appliedFilterName != null && appliedFilterName.Type == FilterType.Tag)
 						{
 							activeCategories.Add(appliedFilterName.Name);
 						}
@@ -2658,7 +2678,7 @@ namespace RenriVel.UI.Controls
 			// that was last checked in the submenu. In that case we need to add one more category
 			// to the selected ones
 			if (appliedFilterName != null
-				&& appliedFilterName.Type == FilterType.Category)
+				&& appliedFilterName.Type == FilterType.Tag)
 			{
 				// When the filter came from outside this menu and a category was clicked, the
 				// filter's own categories are taken out of the selection. This way a click toggles
@@ -2684,7 +2704,7 @@ namespace RenriVel.UI.Controls
 			QueryCondition query;
 			// No categories means an "untagged items" filter; several categories must all match.
 			if (selectedCategories.Count == 0)
-				query = RenriVel.UI.Categories.BaseCommonOperations.CreateNoCategoryQuery(Folder);
+				query = new NoCategoryQuery();
 			else if (selectedCategories.Count == 1)
 				query = new CategoryNameQuery(selectedCategories);
 			else
@@ -2699,7 +2719,7 @@ namespace RenriVel.UI.Controls
 
 			ChangeFilter(new RenriVel.Storage.Filter.Filter(query, new FilterName(selectedCategories.Count > 0
 				? string.Join(", ", categories.Select(ci => ci.DisplayName))
-				: Resources.Storage.Application.Categories_base.NoTag, FilterType.Category)
+				: Resources.Storage.Application.Categories_base.NoTag, FilterType.Tag)
 			{
 				Tag = selectedCategories
 			}));
@@ -2947,10 +2967,8 @@ namespace RenriVel.UI.Controls
 			var itemType = GetItemTypeFromColumnConfig();
 			using (var formSelectFolder = new RenriVel.UI.Forms.formSelectFolder(new RenriVel.UI.Forms.formSelectFolder.FormSelectFolderOptions()
 				{
-					FolderType = itemType,
-					SpecialFoldersType = itemType == ItemType.Event ? RenriVel.UI.Forms.formSelectFolder.SpecialFoldersType.Calendar
-						: (itemType == ItemType.Contact ? RenriVel.UI.Forms.formSelectFolder.SpecialFoldersType.Contacts
-							: RenriVel.UI.Forms.formSelectFolder.SpecialFoldersType.Mailbox),
+					FolderType = (FolderType)itemType,
+					SpecialFoldersType = RenriVel.UI.Forms.formSelectFolder.SpecialFoldersType.None,
 					Checkboxes = true,
 					CheckSubfolders = true,
 					DefaultTypeOnly = true,
@@ -2974,7 +2992,7 @@ namespace RenriVel.UI.Controls
 							// Only folders holding this list's item type are updated. When a
 							// folder's default layout differs, the user is asked once, and may
 							// choose to remember the answer for the rest.
-							if ((checkedFolder.Type & itemType) != 0)
+							if ((checkedFolder.Type & (FolderType)itemType) != 0)
 							{
 								bool apply = GetFolderColumnDefaultConfig(checkedFolder) == defaultConfig || applyDifferentType;
 								if (!apply && !dontAsk)
@@ -3076,10 +3094,10 @@ namespace RenriVel.UI.Controls
 					return ItemType.Event;
 				case ColumnConfigKind.Notifications:
 				case ColumnConfigKind.NotificationsMultiline:
-					return ItemType.Notification;
+					return ItemType.Mail;
 				case ColumnConfigKind.Conversation:
 				case ColumnConfigKind.ConversationMultiline:
-					return ItemType.Conversation;
+					return ItemType.Mail;
 			}
 			throw new NotSupportedException();
 		}
@@ -3126,7 +3144,7 @@ namespace RenriVel.UI.Controls
 				{
 					// The lowest type bit is masked off before matching the folder type with the
 					// dragged data's types.
-					ItemType folderType = FolderNew.Type & (ItemType)~1;
+					ItemType folderType = (ItemType)FolderNew.Type & (ItemType)~1;
 					ItemType dataType = MailDataObject.GetCompatibleItemTypes(e.Data) | ScheduleDataObject.GetCompatibleItemTypes(e.Data) | ContactDataObject.GetCompatibleItemTypes(e.Data);
 					if ((folderType & dataType) != 0)
 					{
@@ -3135,7 +3153,7 @@ namespace RenriVel.UI.Controls
 						e.Effect = ((e.KeyState & 8) != 0) ? DragDropEffects.Copy : DragDropEffects.Move;
 						return;
 					}
-					else if ((folderType & (ItemType.Mail | ItemType.Conversation)) != 0 && (dataType & ItemType.MailAttachment) != 0)
+					else if ((folderType & ItemType.Mail) != 0 && (dataType & ItemType.IndexedAttachment) != 0)
 					{
 						e.Effect = DragDropEffects.Copy;
 						return;

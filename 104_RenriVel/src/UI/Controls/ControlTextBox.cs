@@ -663,6 +663,59 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             }
         }
         
+        private bool showEllipsis;
+
+        /// <summary>
+        /// Whether text too long for the box ends in an ellipsis while the box is not being edited.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool ShowEllipsis
+        {
+            get => showEllipsis;
+            set { showEllipsis = value; Invalidate(); }
+        }
+
+        private Color disabledForeColor = Color.Empty;
+
+        /// <summary>
+        /// The text colour while the box is disabled; empty keeps the normal text colour.
+        /// </summary>
+        public Color DisabledForeColor
+        {
+            get => disabledForeColor;
+            set { disabledForeColor = value; Invalidate(); }
+        }
+
+        private bool allowRoundedCorners;
+
+        /// <summary>
+        /// Whether a single-line border is drawn with rounded corners.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool AllowRoundedCorners
+        {
+            get => allowRoundedCorners;
+            set { allowRoundedCorners = value; Invalidate(); }
+        }
+
+        /// <summary>
+        /// Whether the box may take its colours from the active theme; the colours set on the box
+        /// are used either way.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool AllowThemeColors { get; set; }
+
+        private Color disabledBackColor = SystemColors.Control;
+
+        /// <summary>
+        /// The background of the box while it is disabled.
+        /// </summary>
+        public Color DisabledBackColor
+        {
+            get => disabledBackColor;
+            set { disabledBackColor = value; Invalidate(); }
+        }
+
         [DefaultValue(false)]
         public bool ReadOnly
         {
@@ -2190,11 +2243,14 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 }
                 else
                 {
-                    using (var backBrush = new SolidBrush(readOnly ? ReadOnlyBackColor : SystemColors.Window))
+                    using (var backBrush = new SolidBrush(!Enabled ? disabledBackColor : readOnly ? ReadOnlyBackColor : SystemColors.Window))
                         e.Graphics.FillRectangle(backBrush, ClientRectangle);
                     if(BorderStyle == BorderStyle.FixedSingle)
                     {
-                        e.Graphics.DrawRectangle(SystemPens.ControlDarkDark, new Rectangle(0, 0, ClientRectangle.Width - 1, ClientRectangle.Height - 1));
+                        if (allowRoundedCorners)
+                            e.Graphics.DrawRoundRectangle(SystemPens.ControlDarkDark, new Rectangle(0, 0, ClientRectangle.Width - 1, ClientRectangle.Height - 1), ScaleUtils.Scale(this, 4));
+                        else
+                            e.Graphics.DrawRectangle(SystemPens.ControlDarkDark, new Rectangle(0, 0, ClientRectangle.Width - 1, ClientRectangle.Height - 1));
                     }
                     else if(BorderStyle == BorderStyle.Fixed3D)
                     {
@@ -4338,7 +4394,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     }
                 }
             }
-            return readOnly ? ReadOnlyForeColor : ForeColor;
+            return !Enabled && !disabledForeColor.IsEmpty ? disabledForeColor : readOnly ? ReadOnlyForeColor : ForeColor;
         }
 
         private Font getFont(TextBlock block)

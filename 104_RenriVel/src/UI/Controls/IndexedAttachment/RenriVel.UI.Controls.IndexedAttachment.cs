@@ -62,7 +62,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 			// direction, so neither sender-only nor receiver-only columns would fit.
 			if (folder.RestrictionQuery == null)
 				return RenriVel.UI.ColumnDefaultConfigPair.IndexedAttachmentsMixed;
-			if (folder.RestrictionQuery is RenriVel.Storage.IndexedAttachment.Query.ParentItemTypeQuery parentItemTypeQuery)
+			if (folder.RestrictionQuery.Condition is RenriVel.Storage.IndexedAttachment.Query.ParentItemTypeQuery parentItemTypeQuery)
 			{
 				// A restriction on parent type alone cannot tell incoming from outgoing, so mail
 				// gets the mixed From/To columns and any other single parent type gets the sender
@@ -74,7 +74,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 			// Only an all-conditions-must-match query is inspected; any other boolean query falls
 			// through to the base default. If a condition type appears more than once, the last
 			// one found wins.
-			if (folder.RestrictionQuery is RenriVel.Storage.Query.BooleanQuery boolQuery && boolQuery.IsMatchAll)
+			if (folder.RestrictionQuery.Condition is RenriVel.Storage.Query.BooleanQuery boolQuery && boolQuery.IsMatchAll)
 			{
 				RenriVel.Storage.IndexedAttachment.Query.ParentItemTypeQuery foundParentItemTypeQuery = null;
 				RenriVel.Storage.IndexedAttachment.Query.OutgoingQuery foundOutgoingQuery = null;
@@ -192,7 +192,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 						itemName = selectedAttachments[0].Name;
 					}
 					if (!noConfirmation &&
-						!RenriVel.UI.UIUtils.AllowDelete(ParentForm, RenriVel.Storage.Application.ItemType.IndexedAttachment, itemName))
+						!RenriVel.UI.UIUtils.AllowDelete(RenriVel.Storage.Application.ItemType.IndexedAttachment, itemName))
 					{
 						return;
 					}
@@ -489,7 +489,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
             public IndexedAttachmentItemBehaviour(ControlIndexedAttachmentList parentControl) : base(parentControl)
 			{
 				this.parentControl = parentControl;
-				iconListManager = new IconListManager(new RenriVel.IconReader.IconSize[] { RenriVel.IconReader.IconSize.Small });
+				iconListManager = new IconListManager(new RenriVel.UI.IconReader.IconSize[] { RenriVel.UI.IconReader.IconSize.Small });
 				// Tool tips are hooked on the grid here because only the account icon column needs
 				// a custom one.
 				parentControl.controlDataGrid.CellNeedToolTip += ControlDataGrid_CellNeedToolTip;
@@ -612,7 +612,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 							UseGroups = false
 						};
 						column.SetBinding<RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem>(
-							item => item.Subject);
+							item => item.ParentItemSubject);
 						break;
 					case ColumnNameDate:
 						column = new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn(name, RenriVel.Resources.UI_base.Date, 100)
@@ -673,7 +673,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 						System.Drawing.Image image = iconListManager.GetFileIcon(System.IO.Path.GetExtension(attachment.Name), scaled16);
 						return image as System.Drawing.Bitmap ?? new System.Drawing.Bitmap(image);
 					case ColumnNameAccountIcon:
-						return RenriVel.Accounts.AccountAvatarCache.GetAccountImage(boundObject.Account, RenriVel.Common.UI.ScaleUtils.Scale(parentControl,
+						return RenriVel.UI.AccountAvatarCache.GetAccountImage(boundObject.Account, RenriVel.Common.UI.ScaleUtils.Scale(parentControl,
 							new System.Drawing.Size(16, 16)));
 				}
 				return column.Image;
@@ -783,8 +783,8 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 				{
 					// A bound object that is not an attachment gives an empty tool tip, which
 					// still replaces the default one.
-					e.Text = (e.BoundObject as RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem)?.
-						Account.Configuration.GetLocalizedAccountName() ?? string.Empty;
+					e.Text = (e.BoundObject is RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem attachmentItem
+						? RenriVel.Accounts.AccountUtils.GetLocalizedAccountName(attachmentItem.Account.Configuration) : null) ?? string.Empty;
 					e.Action = RenriVel.Common.UI.Controls.ControlDataGrid.CustomToolTipAction.Show;
 				}
 			}
@@ -929,7 +929,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 				if (e.BoundObject is RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroup group)
 				{
 					// Swiping a group header acts on every item in that group.
-					items = group.Cast<RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem>();
+					items = group.DataSource.Cast<RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem>();
 				}
 				else if (e.BoundObject is RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem item)
 				{

@@ -212,7 +212,7 @@ namespace RenriVel.UI.Controls.Note
                 // The fallback account always gets attachments and privacy class; other accounts
                 // get them unless they flag the field as unsupported, and an account that is not
                 // an INoteAccount gets neither.
-                supportsAttachments = fallbackAccount || (noteAccount != null && !noteAccount.UnsupportedNoteFields.HasFlag(UnsupportedFields.LocalAttachments));
+                supportsAttachments = fallbackAccount || (noteAccount != null && !noteAccount.UnsupportedNoteFields.HasFlag(UnsupportedFields.Attachments));
                 supportsPrivacyClass = fallbackAccount || (noteAccount != null && !noteAccount.UnsupportedNoteFields.HasFlag(UnsupportedFields.PrivacyClass));
             }
             controlBody.SetToolstripButtonsVisibility(supportsAttachments, supportsPrivacyClass);
@@ -346,7 +346,7 @@ namespace RenriVel.UI.Controls.Note
                 controlAttachments.AttachmentsAdded += AttachmentsAdded;
                 controlAttachments.AttachmentsRemoved += AttachmentsChanged;
 
-                controlCategoryClouds.CategorizableItem = note.ItemWithCategoryItems;
+                controlCategoryClouds.CategorizableItem = note;
                 controlBody.PrivacyClassChecked = note.PrivacyClass == NoteConstants.PrivacyClassPrivate;
 
                 controlAttachments.Visible = controlAttachments.ItemsCount > 0;
@@ -407,7 +407,7 @@ namespace RenriVel.UI.Controls.Note
 
         private void controlBody_AttachmentsDialogSelected(object sender, ControlNoteEditor.AttachmentsDialogSelectedEventArgs e)
         {
-            controlAttachments.AddAttachments(e.Filenames);
+            controlAttachments.AddFiles(e.Filenames);
         }
 
         private void controlBody_WebBrowser_Modified(object sender, EventArgs e)
@@ -553,7 +553,7 @@ namespace RenriVel.UI.Controls.Note
 
                         // Tags picked in the tag bar are copied onto the data object before the
                         // note is added to the folder.
-                        noteToModify.ItemWithCategoryItems.CategoryNames.ForEach(category => noteToModify.DataObject.CategoryNames.Add(category));
+                        noteToModify.CategoryNames.ToList().ForEach(category => noteToModify.DataObject.CategoryNames.Add(category));
                         // The lock is released before adding, since the added note is handled
                         // through the folder from now on.
                         SingleNoteEditorManager.StopEditingNote(this, noteToModify);
@@ -590,7 +590,7 @@ namespace RenriVel.UI.Controls.Note
                     PostSaveActionEvent?.Invoke(this, new EventArgs());
 
                     onSaved?.Invoke();
-                }, CefWebBrowserEx.HtmlCleanType.DropInvisibleStyles);
+                });
             });
             
             // Cleared when the request is made, not when the save finishes; edits made while the
@@ -619,7 +619,7 @@ namespace RenriVel.UI.Controls.Note
                 {
                     // One dropped image file on the editor goes inline; several files, or a
                     // non-image, become attachments.
-                    if (sender == controlBody.WebBrowser && filenames.Length == 1 && BaseUtils.IsImage(Path.GetExtension(filenames[0])))
+                    if (sender == controlBody.WebBrowser && filenames.Length == 1 && RenriVel.Utils.BaseUtils.IsImage(Path.GetExtension(filenames[0])))
                         controlBody.WebBrowser.InsertImage(filenames[0]);
                     else
                         controlAttachments.PasteFromDataObject(e.Data);
@@ -716,7 +716,7 @@ namespace RenriVel.UI.Controls.Note
                         {
                             // Image files are inserted inline and all other files are collected
                             // into one attachment call.
-                            if (BaseUtils.IsImage(Path.GetExtension(filename)))
+                            if (RenriVel.Utils.BaseUtils.IsImage(Path.GetExtension(filename)))
                                 controlBody.WebBrowser.InsertImage(filename);
                             else
                                 attachmentFilenames.Add(filename);
@@ -724,7 +724,7 @@ namespace RenriVel.UI.Controls.Note
 
                         if (attachmentFilenames.Count > 0)
                         {
-                            controlAttachments.AddAttachments(attachmentFilenames.ToArray());
+                            controlAttachments.AddFiles(attachmentFilenames);
                         }
                     }
                     // Absorbed even when the file list could not be read, so the browser never

@@ -138,11 +138,10 @@ public partial class controlTasks : controlTasksNonGenericParent,
                         ContextMenuOrder = 1,
                         GroupIntervals = parentControl.ActiveFilterType switch
                         {
-                            RenriVel.UI.Tasks.FilterType.Tasks => DateTimeGroupUtils.GetGroupIntervalsForAgenda(
-                                true),
-                            RenriVel.UI.Tasks.FilterType.ActiveTasks =>
+                            RenriVel.UI.Tasks.FilterType.All => DataGridGroup.GetGroupIntervalsForFutureUniversalDate(),
+                            RenriVel.UI.Tasks.FilterType.Upcoming =>
                                 DataGridGroup.GetGroupIntervalsForUniversalDate(),
-                            _ => DateTimeGroupUtils.GetGroupIntervalsForAgendaWithPast(),
+                            _ => DataGridGroup.GetGroupIntervalsForUniversalDate(),
                         },
                         GroupTextType = DataGridGroupTextType.Intervals,
                         UseCustomBinding = true
@@ -303,7 +302,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.Tag, 90)
                     {
                         EditMode = EditModeType.Editable,
-                        EditStyle = EditStyleType.DropDown,
+                        EditStyle = EditStyleType.Immediately,
                         GroupTextType = DataGridGroupTextType.FromToString,
                         SortFieldCallback = RenriVel.UI.Categories.CommonOperations.LocalizeCategories,
                         UseGroups = true,
@@ -360,12 +359,8 @@ public partial class controlTasks : controlTasksNonGenericParent,
                         item => item.UserStatus, (item, value) => item.UserStatus = (ScheduleStatus)value.EnsureNotNull());
                     // The status editor is a master-detail drop-down. Its rows are
                     // UIScheduleStatus values, which show Caption, and a chosen row writes its
-                    // Status back to the task. The cell itself shows the task's UserStatus mapped
-                    // to the task-status wording.
-                    column.SetMasterDetailMode<UIScheduleStatus, RenriVel.Storage.Application.Task.TaskItem>(
-                        cols,
-                        status => status.Status,
-                        item => CommonOperations.MapScheduleStatusToTaskStatus(item.UserStatus));
+                    // Status back to the task.
+                    column.SetMasterDetailMode(cols, "Status");
                     break;
 
                 default:
