@@ -127,7 +127,7 @@ namespace RenriVel.UI.Forms
 
 			column = categoryNameColumn = new DataGridColumn(Resources.UI.Forms.CategoriesColumnName, 150)
 			{
-				EditMode = EditModeType.Click,
+				EditMode = EditModeType.Editable,
 			};
 
 			column.SetBinding<UICategory>(
@@ -367,7 +367,7 @@ namespace RenriVel.UI.Forms
 		{
 			foreach (CategoryItem category in account.GetCategories())
 			{
-				if (CategoryUtils.IsCategoryVisibleInUI(category.Name, true))
+				if (CategoryUtils.IsCategoryVisibleInUI(category.Name))
 				{
 					// For Gmail accounts, system labels are left out except "Important". For all
 					// other accounts, system categories are shown.
@@ -651,7 +651,7 @@ namespace RenriVel.UI.Forms
 				res = f.ShowDialog();
 				color = f.SelectedColor;
 			}
-			else if (category.Account is ExchangeAccount or MSGraphAccount)
+			else if ((object)category.Account is ExchangeAccount or MSGraphAccount)
 			{
 				using FormEWSLabelColorPicker f = new FormEWSLabelColorPicker
 				{
@@ -792,7 +792,7 @@ namespace RenriVel.UI.Forms
 			stripButton_Delete.Enabled = editable && dataGridCategories.SelectedItemsCount > 0 && !dataGridCategories.SelectedItems.Cast<UICategory>().Any(c => c.IsSystemCategory);
 			stripButton_Edit.Enabled = editable && dataGridCategories.FocusedItem != null;
 			stripButton_Add.Enabled = editable;
-			dataGridCategories.EditableMode = editable ? ControlDataGrid.EditableModeType.All : ControlDataGrid.EditableModeType.Viewable;
+			dataGridCategories.EditableMode = editable ? ControlDataGrid.EditableModeType.All : ControlDataGrid.EditableModeType.Nothing;
 			text_Shortcuts_Input.Enabled = editable;
 		}
 

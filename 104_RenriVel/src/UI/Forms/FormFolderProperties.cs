@@ -795,7 +795,7 @@ namespace RenriVel.UI.Forms
 			allowColumn.UseFixedWidth = true;
 			allowColumn.ContentHorizontalAlign = HorizontalAlignment.Center;
 			allowColumn.ContentVerticalAlign = VerticalAlignment.Center;
-			allowColumn.EditMode = EditModeType.OnCurrentCellClick;
+			allowColumn.EditMode = EditModeType.Editable;
 			datagridPrivileges.Columns.Add(allowColumn);
 
 			// Ensure that the header is wide enough.
@@ -804,7 +804,7 @@ namespace RenriVel.UI.Forms
 			denyColumn.UseFixedWidth = true;
 			denyColumn.ContentHorizontalAlign = HorizontalAlignment.Center;
 			denyColumn.ContentVerticalAlign = VerticalAlignment.Center;
-			denyColumn.EditMode = EditModeType.OnCurrentCellClick;
+			denyColumn.EditMode = EditModeType.Editable;
 			datagridPrivileges.Columns.Add(denyColumn);
 
 			DataGridColumn principalColumn = new DataGridColumn("principal", Resources.UI.Forms.GroupOrUserNames, 100);
@@ -902,7 +902,7 @@ namespace RenriVel.UI.Forms
 		/// </summary>
 		private void comboBoxPrivilegeSet_SelectedIndexChanged(object? sender, EventArgs e)
 		{
-			if (datagridPrivileges.EditableMode == ControlDataGrid.EditableModeType.EditSingleCellOnActivation &&
+			if (datagridPrivileges.EditableMode == ControlDataGrid.EditableModeType.All &&
 				comboBoxPrivilegeSet.SelectedIndex != comboBoxPrivilegeSet.Items.Count - 1 &&
 				comboBoxPrivilegeSet.Enabled)
 			{
@@ -1154,7 +1154,7 @@ namespace RenriVel.UI.Forms
 			buttonPrincipalRemove.Enabled = !readOnly;
 			comboBoxPrivilegeSet.Enabled = !readOnly;
 
-			datagridPrivileges.EditableMode = (readOnly) ? ControlDataGrid.EditableModeType.Nothing : ControlDataGrid.EditableModeType.EditSingleCellOnActivation;
+			datagridPrivileges.EditableMode = (readOnly) ? ControlDataGrid.EditableModeType.Nothing : ControlDataGrid.EditableModeType.All;
 			datagridPrivileges.Invalidate();
 		}
 
@@ -1167,7 +1167,7 @@ namespace RenriVel.UI.Forms
 		private void SavePrivilegesFromUI()
 		{
 			if (currentPrincipal is not null &&
-				datagridPrivileges.EditableMode == ControlDataGrid.EditableModeType.EditSingleCellOnActivation &&
+				datagridPrivileges.EditableMode == ControlDataGrid.EditableModeType.All &&
 				aceChanged)
 			{
 				List<Privilege> grantPrivileges = new List<Privilege>();

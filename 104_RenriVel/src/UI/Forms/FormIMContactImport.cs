@@ -45,7 +45,7 @@ namespace RenriVel.UI.Forms
             initialize();
 
             DataGridColumn accountColumn = new DataGridColumn("AccountName", 120);
-            accountColumn.EditMode = EditModeType.DoubleClick;
+            accountColumn.EditMode = EditModeType.Editable;
             accountColumn.SetBinding<IIMAccount>(
                 delegate (IIMAccount item) { return item.AccountType; }, null);
             comboAccounts.DataGrid.Columns.Add(accountColumn);
@@ -97,14 +97,14 @@ namespace RenriVel.UI.Forms
             DataGridColumn statusIconColumn = new DataGridColumn("", 24);
             statusIconColumn.UseFixedWidth = true;
             statusIconColumn.SetBindingImage<UIIMContact>(delegate(UIIMContact item) { return item.StatusImage; });
-            statusIconColumn.EditMode = EditModeType.DoubleClick;
+            statusIconColumn.EditMode = EditModeType.Editable;
             statusIconColumn.ContentVerticalAlign = VerticalAlignment.Center;
             controlDataGrid.Columns.Add(statusIconColumn);
 
             nameColumn = new DataGridColumn(Resources.UI.Forms.Nickname, 120);
             nameColumn.SetBinding<UIIMContact>(
                 delegate(UIIMContact item) { return item.DisplayAs; }, null);
-            nameColumn.EditMode = EditModeType.DoubleClick;
+            nameColumn.EditMode = EditModeType.Editable;
             controlDataGrid.Columns.Add(nameColumn);
 
             pairColumn = new DataGridColumn("pairwith", Resources.UI.Forms.PairWith, 190);

@@ -22,6 +22,11 @@ namespace RenriVel.UI.Notifications
 
         public IReadOnlyList<INotificationHandler> NotificationHandlers => notificationHandlers;
 
+        private RenriVel.UI.Mail.Notifications.MailNotificationActionsManager mailNotificationHandler;
+
+        /// <summary>The actions offered on mail notifications (the settings' current list), made on first use.</summary>
+        public RenriVel.UI.Mail.Notifications.MailNotificationActionsManager MailNotificationHandler => mailNotificationHandler ??= new RenriVel.UI.Mail.Notifications.MailNotificationActionsManager(Program.Settings, (AccountManager)Program.AccountManager);
+
         /// <summary>Raised when a handler has dealt with one of its notifications.</summary>
         public event NotificationEventHandler NotificationHandled;
 

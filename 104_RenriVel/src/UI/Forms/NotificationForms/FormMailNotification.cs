@@ -115,7 +115,7 @@ namespace RenriVel.UI.Forms.NotificationForms
                 if (ThemeManager.Instance.GetActiveTheme(this).NotificationWindowBackgroundEnd.IsDarkColor())
                 {
                     button_Next.AllowImageInvert = button_Previous.AllowImageInvert = true;
-                    button_Next.ImageInvertBehavior = button_Previous.ImageInvertBehavior = ImageInvertBehavior.Image;
+                    button_Next.ImageInvertBehavior = button_Previous.ImageInvertBehavior = ImageInvertBehavior.Always;
                 }
 
                 foreach (var actionButton in actionButtons)
@@ -224,7 +224,7 @@ namespace RenriVel.UI.Forms.NotificationForms
             resources.ApplyResources(button_action0, "button_action0");
             button_action0.ColorStyle = Common.UI.Controls.ControlToolStrip.Colors.ColorStyle.Blue;
             button_action0.Name = "button_Reply";
-            button_action0.Style = ButtonDisplayStyle.ImageOverText;
+            button_action0.Style = ButtonDisplayStyle.Vertical;
             button_action0.Click += MailAction;
             // 
             // button_action1
@@ -232,7 +232,7 @@ namespace RenriVel.UI.Forms.NotificationForms
             resources.ApplyResources(button_action1, "button_action1");
             button_action1.ColorStyle = Common.UI.Controls.ControlToolStrip.Colors.ColorStyle.Blue;
             button_action1.Name = "button_Flag";
-            button_action1.Style = ButtonDisplayStyle.ImageOverText;
+            button_action1.Style = ButtonDisplayStyle.Vertical;
             button_action1.Click += MailAction;
             // 
             // button_action2
@@ -240,7 +240,7 @@ namespace RenriVel.UI.Forms.NotificationForms
             resources.ApplyResources(button_action2, "button_action2");
             button_action2.ColorStyle = Common.UI.Controls.ControlToolStrip.Colors.ColorStyle.Blue;
             button_action2.Name = "button_Delete";
-            button_action2.Style = ButtonDisplayStyle.ImageOverText;
+            button_action2.Style = ButtonDisplayStyle.Vertical;
             button_action2.Click += MailAction;
             // 
             // button_action3
@@ -248,7 +248,7 @@ namespace RenriVel.UI.Forms.NotificationForms
             resources.ApplyResources(button_action3, "button_action3");
             button_action3.ColorStyle = Common.UI.Controls.ControlToolStrip.Colors.ColorStyle.Blue;
             button_action3.Name = "button_action3";
-            button_action3.Style = ButtonDisplayStyle.ImageOverText;
+            button_action3.Style = ButtonDisplayStyle.Vertical;
             button_action3.Click += MailAction;
             // 
             // button_action4
@@ -256,7 +256,7 @@ namespace RenriVel.UI.Forms.NotificationForms
             resources.ApplyResources(button_action4, "button_action4");
             button_action4.ColorStyle = Common.UI.Controls.ControlToolStrip.Colors.ColorStyle.Blue;
             button_action4.Name = "button_action4";
-            button_action4.Style = ButtonDisplayStyle.ImageOverText;
+            button_action4.Style = ButtonDisplayStyle.Vertical;
             button_action4.Click += MailAction;
             // 
             // button_Previous
@@ -345,7 +345,7 @@ namespace RenriVel.UI.Forms.NotificationForms
             {
                 // A notification's own action list takes precedence over the handler's current
                 // global actions.
-                var mailNotificationActions = (CurrentNotification as MailNotification)?.NotificationActions ?? Notifier.Instance.MailNotificationHandler.CurrentActions;
+                var mailNotificationActions = (CurrentNotification as MailNotification)?.NotificationActions ?? RenriVel.UI.Notifications.Notifier.Instance.MailNotificationHandler.CurrentActions;
 
                 var address = mailItem.Envelope.From;
                 // Prefers contacts that have a caption, then those with an avatar; FirstOrDefault
@@ -388,7 +388,7 @@ namespace RenriVel.UI.Forms.NotificationForms
                     else
                     {
                         actionButton.AllowImageInvert = true;
-                        actionButton.ImageInvertBehavior = ImageInvertBehavior.Both;
+                        actionButton.ImageInvertBehavior = ImageInvertBehavior.Always;
                         var img = MailNotificationHandler.GetNotificationButtonImageListForAction(action);
 
                         actionButton.ImageList = img;
@@ -403,7 +403,7 @@ namespace RenriVel.UI.Forms.NotificationForms
                     }
                     else if (hasImage)
                     {
-                        actionButton.Style = ButtonDisplayStyle.ImageOverText;
+                        actionButton.Style = ButtonDisplayStyle.Vertical;
                     }
                     else
                     {
@@ -474,7 +474,7 @@ namespace RenriVel.UI.Forms.NotificationForms
             button.ImageList = flagged ? flagImageList2 : flagImageList1;
             button.MouseOverImageList = flagged ? flagImageList1 : flagImageList2;
             button.AllowImageInvert = true;
-            button.ImageInvertBehavior = flagged ? ImageInvertBehavior.Image : ImageInvertBehavior.Nothing;
+            button.ImageInvertBehavior = flagged ? ImageInvertBehavior.Always : ImageInvertBehavior.Never;
         }
 
         void MailAction(object sender, EventArgs ea)
@@ -496,14 +496,14 @@ namespace RenriVel.UI.Forms.NotificationForms
             suppressFadeout = true;
             // Deleting, directly or as part of a custom action sequence, must pass the delete
             // confirmation first; holding Shift is passed to it.
-            if (action.ActionType is RenriVel.QuickActions.ActionType.TrashMail or RenriVel.QuickActions.ActionType.DeleteMail || (
+            if (action.ActionType is RenriVel.QuickActions.ActionType.Delete or RenriVel.QuickActions.ActionType.DeletePermanently || (
                                   action is CustomMailNotificationAction custom
-                                  && custom.Actions.Any(a => a.ActionType is RenriVel.QuickActions.ActionType.TrashMail or RenriVel.QuickActions.ActionType.DeleteMail)))
+                                  && custom.Actions.Any(a => a.ActionType is RenriVel.QuickActions.ActionType.Delete or RenriVel.QuickActions.ActionType.DeletePermanently)))
             {
                 // Gives the confirmation dialog an owner window, which is disposed after the
                 // check.
                 using var _ = InvisibleForm.Create(out var mainForm);
-                if (!UIUtils.AllowDeleteMails(mainForm, new SecureItem<MailItem>(mailItem), ModifierKeys == Keys.Shift))
+                if (!UIUtils.AllowDeleteMails(mainForm, mailItem, ModifierKeys == Keys.Shift))
                 {
                     // Cancelled: fading resumes and no event is raised.
                     suppressFadeout = false;
