@@ -184,7 +184,7 @@ namespace RenriVel.UI.Forms
 			// Tags are gathered across all accounts and de-duplicated ignoring case, so "Work" and
 			// "work" are sent once.
 			return CommonOperations.GetUICategories(itemType, Array.Empty<string>(), Program.AccountManager.AllAccounts).ToList()
-				.Where(category => category.Type == UICategory.UICategoryType.Tag).Select(category => category.CategoryName).OfType<string>()
+				.Where(category => category.Type == UICategory.UICategoryType.Regular).Select(category => category.CategoryName).OfType<string>()
 				.Distinct(StringComparer.OrdinalIgnoreCase).ToArray();
 		}
 	}

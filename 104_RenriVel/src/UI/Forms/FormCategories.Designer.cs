@@ -263,7 +263,7 @@ namespace RenriVel.UI.Forms
 			tabSwitcher.Controls.Add(tabTasks);
 			tabSwitcher.Controls.Add(tabNotes);
 			tabSwitcher.Name = "tabSwitcher";
-			tabSwitcher.TabDisplayStyle = TabDisplayStyle.Hidden;
+			tabSwitcher.TabDisplayStyle = TabDisplayStyle.Image;
 			tabSwitcher.TabSize = new Size(0, 0);
 			tabSwitcher.BeforePanelActivated += tabSwitcher_BeforePanelActivated;
 			tabSwitcher.AfterPanelActivated += tabSwitcher_AfterPanelActivated;

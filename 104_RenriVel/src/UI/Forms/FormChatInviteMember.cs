@@ -120,7 +120,7 @@ namespace RenriVel.UI.Forms
 
 				// A group chat needs every member to share one contact type: all IceWarpChatUser
 				// or all XmppUser; a mix is rejected before any chat is opened.
-				if (!selectedContacts.All(itm => itm.PrimaryIM.EnsureNotNull().ContactType == IMContactType.IceWarpChatUser) && !selectedContacts.All(itm => itm.PrimaryIM.EnsureNotNull().ContactType == IMContactType.XmppUser))
+				if (!selectedContacts.All(itm => itm.PrimaryIM.EnsureNotNull().ContactType == IMContactType.Contact) && !selectedContacts.All(itm => itm.PrimaryIM.EnsureNotNull().ContactType == IMContactType.Contact))
 				{
 					MessageBox.Show(owner, Resources.UI.Chat.MultichatContactsMessage, Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return;
@@ -150,7 +150,7 @@ namespace RenriVel.UI.Forms
 					// itself is shown as the chat without opening a channel.
 					IContact channel = selectedContact;
 					var im = selectedContact.PrimaryIM;
-					if(im != null && im.ContactType == IMContactType.XmppUser)
+					if(im != null && im.ContactType == IMContactType.Contact)
 					{
 						// When Uin and SpecificUin differ, an existing contact with SpecificUin as
 						// its unique ID is opened directly; only when none is found is a new chat
@@ -198,7 +198,7 @@ namespace RenriVel.UI.Forms
 
 			comboBoxWithDataGrid1.DataGrid.Columns.Add(new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn("Avatar", string.Empty, scaledAvatarWidth)
 			{
-				DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.None,
+				DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly,
 				UseFixedWidth = true,
 				AllowSelection = false
 			});
@@ -242,18 +242,18 @@ namespace RenriVel.UI.Forms
 					controlContactTextBox1.Visible = true;
 					toolStripLookButtonTo.Visible = true;
 
-					controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(imAccount.GetHomeSet(FolderType.Contact).First(), null, IMContactType.XmppIceWarpTeamchatUser, OnlineStatusLocalizer.Instance);
+					controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(imAccount.GetHomeSet(FolderType.Contact).First(), null, IMContactType.Contact, OnlineStatusLocalizer.Instance);
 					// Channel creation needs exactly one contact, so OK stays off until the
 					// TextChanged handler in ShowAccountSelection sees one.
 					controlButtonOk.Enabled = false;
 				}
 				else
 				{
-					var contactType = IMContactType.XmppUser;
+					var contactType = IMContactType.Contact;
 					// Accounts without a Contacts special folder suggest IceWarpChatUser entries
 					// and hide the contact list; the others suggest XmppUser.
 					if (!imAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Directory))
-						contactType = IMContactType.IceWarpChatUser;
+						contactType = IMContactType.Contact;
 						
 					controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(imAccount.GetHomeSet(FolderType.Contact).First(), null, contactType, OnlineStatusLocalizer.Instance)
 					{
@@ -282,7 +282,7 @@ namespace RenriVel.UI.Forms
 			using var form_SelectContact = new formSelectContact(formSelectContact.SelectContactType.ChooseContact, true, chatContactsHome);
 			form_SelectContact.StartPosition = FormStartPosition.CenterParent;
 			form_SelectContact.FolderSelectionEnabled = false;
-			form_SelectContact.ListFilter = new ImContactTypeQuery(IMContactType.XmppUser);
+			form_SelectContact.ListFilter = new ImContactTypeQuery(IMContactType.Contact);
 			form_SelectContact.PersistSelectedFolder = false;
 			form_SelectContact.ClearInitialSelection = true;
 
@@ -407,7 +407,7 @@ namespace RenriVel.UI.Forms
 			formChatInvite.comboBoxWithDataGrid1.Enabled = false;
 			formChatInvite.toolStripLookButtonTo.Enabled = false;
 
-			formChatInvite.controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(account.GetHomeSet(FolderType.Contact).First(), null, IMContactType.XmppUser, OnlineStatusLocalizer.Instance);
+			formChatInvite.controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(account.GetHomeSet(FolderType.Contact).First(), null, IMContactType.Contact, OnlineStatusLocalizer.Instance);
 
 			formChatInvite.StartPosition = FormStartPosition.CenterParent;
 			formChatInvite.ShowDialog(owner);

@@ -101,7 +101,7 @@ namespace RenriVel.UI.Forms
             {
                 Uid = string.Empty,
                 Name = string.Empty,
-                ContactType = parentId.IsNullOrEmpty() ? IMContactType.Room : IMContactType.Thread,
+                ContactType = parentId.IsNullOrEmpty() ? IMContactType.Room : IMContactType.TeamChannel,
                 IsPrivate = isPrivate
             };
 
@@ -334,7 +334,7 @@ namespace RenriVel.UI.Forms
 
                 // A non-private thread has no members tab of its own, so the panel is removed.
                 // ShowMembers applies the same rule.
-                if (im.ContactType == IMContactType.Thread &&
+                if (im.ContactType == IMContactType.TeamChannel &&
                     channel?.PrivacyClass.Class != StandardContactClass.Private)
                 {
                     controlPanelTabSwitcher1.RemovePanel(switchPanelMembers);
@@ -644,7 +644,7 @@ namespace RenriVel.UI.Forms
         /// </summary>
         public void ShowMembers(IWin32Window owner)
         {
-            if (channel?.PrimaryIM?.ContactType != IMContactType.Thread ||
+            if (channel?.PrimaryIM?.ContactType != IMContactType.TeamChannel ||
                 channel?.PrivacyClass.Class == StandardContactClass.Private)
             {
                 controlPanelTabSwitcher1.ActivatePanel(switchPanelMembers);
@@ -1188,7 +1188,7 @@ namespace RenriVel.UI.Forms
             // 
             // controlPanelTabSwitcher1
             // 
-            controlPanelTabSwitcher1.BorderStyle = RenriVel.Common.UI.Controls.ControlPanelSwitcher.BorderStyle.TabPage;
+            controlPanelTabSwitcher1.BorderStyle = RenriVel.Common.UI.Controls.ControlPanelSwitcher.BorderStyle.Left | RenriVel.Common.UI.Controls.ControlPanelSwitcher.BorderStyle.Right | RenriVel.Common.UI.Controls.ControlPanelSwitcher.BorderStyle.Bottom;
             controlPanelTabSwitcher1.Controls.Add(switchPanelGeneral);
             controlPanelTabSwitcher1.Controls.Add(switchPanelMembers);
             resources.ApplyResources(controlPanelTabSwitcher1, "controlPanelTabSwitcher1");

@@ -622,7 +622,7 @@ namespace RenriVel.UI.Forms {
 			// here is what the worker acts on when Process is clicked.
 			column.SetBinding<DuplicatedItemUI>(item => item.Action, (item, value) => item.Action = (DuplicatedItemAction)value.EnsureNotNull());
 			// Single-click edit lets the user change an action without first selecting the row.
-			column.EditMode = EditModeType.SingleClick;
+			column.EditMode = EditModeType.Editable;
 			column.UseCustomBinding = true;
 			column.SetMasterDetailMode<UIKeep, DuplicatedItemUI>(columns, keep => keep.Action, item => item.Action);
 
@@ -733,7 +733,7 @@ namespace RenriVel.UI.Forms {
 			controlDataGridDetails.AutomaticallyResizeColumnsToFit = true;
 			controlDataGridDetails.BorderStyle = BorderStyle.FixedSingle;
 			resources.ApplyResources(controlDataGridDetails, "controlDataGridDetails");
-			controlDataGridDetails.EditableMode = ControlDataGrid.EditableModeType.LeftClick;
+			controlDataGridDetails.EditableMode = ControlDataGrid.EditableModeType.All;
 			controlDataGridDetails.Name = "controlDataGridDetails";
 			controlDataGridDetails.CellDoubleClicked += controlDataGridDetails_CellDoubleClicked;
 			controlDataGridDetails.CellNeedText += controlDataGridDetails_CellNeedText;

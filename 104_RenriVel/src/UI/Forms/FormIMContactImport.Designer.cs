@@ -92,7 +92,7 @@ namespace RenriVel.UI.Forms
             this.controlDataGrid.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.controlDataGrid.ContextMenuStrip = this.contextMenuStrip;
             resources.ApplyResources(this.controlDataGrid, "controlDataGrid");
-            this.controlDataGrid.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Default;
+            this.controlDataGrid.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.All;
             this.controlDataGrid.FullRowSelect = true;
             this.controlDataGrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
             this.controlDataGrid.Name = "controlDataGrid";

@@ -124,7 +124,7 @@ namespace RenriVel.UI.Forms
             pairColumn.MasterDetailMinimumComboWidth = 420;
             pairColumn.MasterDetailMaximumComboHeight = 300;
 
-            pairColumn.EditMode = EditModeType.MouseDown;
+            pairColumn.EditMode = EditModeType.Editable;
             pairColumn.SetBinding<UIIMContact>(
                 delegate(UIIMContact item) { return item.ContactPairWith; },
                 delegate(UIIMContact item, object value) { item.ContactPairWith = (UIContact)value; });
@@ -186,7 +186,7 @@ namespace RenriVel.UI.Forms
 
             foreach (Folder homeFolder in ((IAccountWithFolder)account).GetHomeSet(FolderType.Contact))
             {
-                foreach (IContact contact in homeFolder.CreateFilteredFolder(new ImContactTypeQuery(IMContactType.Jabber), false).ContactItems)
+                foreach (IContact contact in homeFolder.CreateFilteredFolder(new ImContactTypeQuery(IMContactType.Contact), false).ContactItems)
                 {
                     // Only contacts with exactly one chat handle are listed; the loop takes that
                     // single entry and breaks.
@@ -325,7 +325,7 @@ namespace RenriVel.UI.Forms
                     {
                         string displayAs = item.DisplayAs ?? string.Empty;
 
-                        ContactComposer ct = new ContactComposer(ContactType.Contact, Gender.Unspecified, DateTime.MinValue,
+                        ContactComposer ct = new ContactComposer(ContactType.Contact, Gender.Unknown, DateTime.MinValue,
                             new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, displayAs, displayAs, string.Empty, string.Empty),
                             displayAs, string.Empty, string.Empty, string.Empty, null, null, null, null, null, string.Empty, string.Empty, string.Empty, string.Empty, null,
                             null, null, null, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty,

@@ -404,7 +404,7 @@ namespace RenriVel.UI.Forms
             this.tabSwitcher.Controls.Add(this.tabWork);
             resources.ApplyResources(this.tabSwitcher, "tabSwitcher");
             this.tabSwitcher.Name = "tabSwitcher";
-            this.tabSwitcher.TabDisplayStyle = TabDisplayStyle.Dropdown;
+            this.tabSwitcher.TabDisplayStyle = TabDisplayStyle.Text;
             this.tabSwitcher.TabSize = new System.Drawing.Size(0, 0);
             // 
             // tabGeneral

@@ -292,7 +292,7 @@ namespace RenriVel.UI.Forms
                     eventToForward.BeginUpdate();
                     foreach (var resultContact in resultContacts)
                     {
-                        eventToForward.Attendees.Add(new Attendee(resultContact.Address.Name, new Uri("mailto:" + resultContact.Address.Address), new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.Participant), new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction), false, Array.Empty<Uri>(), Array.Empty<Uri>(), null!, 0, DateTime.MinValue));
+                        eventToForward.Attendees.Add(new Attendee(resultContact.Address.Name, new Uri("mailto:" + resultContact.Address.Address), new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.RequiredParticipant), new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction), false, Array.Empty<Uri>(), Array.Empty<Uri>(), null!, 0, DateTime.MinValue));
                     }
 
                     eventToForward.EndUpdate();

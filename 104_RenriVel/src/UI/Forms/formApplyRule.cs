@@ -31,8 +31,8 @@ namespace RenriVel.UI.Forms
                 string.Empty,
                 global::System.Math.Max(24, dataGridRules.GetPreferredCheckboxColumnWidth()))
             {
-                EditMode = EditModeType.OnInput,
-                DisplayMode = DataGridColumn.DisplayModeType.SmallItemsWidthAsHeaderWidth,
+                EditMode = EditModeType.Editable,
+                DisplayMode = DataGridColumn.DisplayModeType.CheckBox,
                 HorizontalAlign = System.Windows.Forms.HorizontalAlignment.Center,
                 ContentHorizontalAlign = System.Windows.Forms.HorizontalAlignment.Center,
                 ContentVerticalAlign = VerticalAlignment.Center,

@@ -125,7 +125,7 @@ namespace RenriVel.UI.Forms
             this.dataGridRules.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.tableLayoutPanel1.SetColumnSpan(this.dataGridRules, 3);
             resources.ApplyResources(this.dataGridRules, "dataGridRules");
-            this.dataGridRules.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Manual;
+            this.dataGridRules.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.All;
             this.dataGridRules.FullRowSelect = true;
             this.dataGridRules.Name = "dataGridRules";
             // 

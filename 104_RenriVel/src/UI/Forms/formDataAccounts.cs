@@ -475,12 +475,12 @@ namespace RenriVel.UI.Forms
 		{
 			if (e.Column.Name == "delete")
 			{
-				e.Action = CustomToolTipAction.Default;
+				e.Action = CustomToolTipAction.Show;
 				e.Text = Resources.UI.Controls_base.Remove;
 			}
 			else
 			{
-				e.Action = CustomToolTipAction.Hide;
+				e.Action = CustomToolTipAction.Ignore;
 			}
 		}
 

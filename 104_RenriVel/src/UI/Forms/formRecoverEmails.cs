@@ -385,7 +385,7 @@ namespace RenriVel.UI.Forms
             dataGridMails.AutomaticallyResizeColumnsToFit = true;
             resources.ApplyResources(dataGridMails, "dataGridMails");
             dataGridMails.BorderStyle = BorderStyle.FixedSingle;
-            dataGridMails.EditableMode = ControlDataGrid.EditableModeType.DoubleClick;
+            dataGridMails.EditableMode = ControlDataGrid.EditableModeType.All;
             dataGridMails.FullRowSelect = true;
             dataGridMails.Name = "dataGridMails";
             dataGridMails.SelectedIndicesChanged += dataGridMails_SelectedIndicesChanged;
