@@ -42,7 +42,7 @@ namespace RenriVel.UI.Forms
 		{
 			get
 			{
-				foreach(var block in controlContactTextBox1.TextBlocks.OfType<ContactTextBlock>())
+				foreach(var block in controlContactTextBox1.TextBlocks.OfType<RenriVel.UI.Controls.ContactTextBlock>())
 					yield return block.Contact;
 			}
 		}

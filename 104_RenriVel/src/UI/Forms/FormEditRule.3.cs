@@ -565,10 +565,10 @@ public partial class FormEditRule : BorderlessBaseForm
 			}
 		};
 		addressesButton.SetThemeForControl();
-		addressesButton.ImageInvertBehavior = ImageInvertBehavior.RespectControlState | ImageInvertBehavior.TintDisabledWithDefaultColor | ImageInvertBehavior.SupportCustomColorFilter;
+		addressesButton.ImageInvertBehavior = ImageInvertBehavior.Always;
 		addressesButton.NeedInvertedImageTint += (_, e) =>
 		{
-			if (addressesButton.State == ButtonState.NoFocusNorMouseOver)
+			if (addressesButton.State == ButtonState.Default)
 			{
 				e.InvertedImageTint = Color.FromArgb(130, 130, 130);
 			}
@@ -582,7 +582,7 @@ public partial class FormEditRule : BorderlessBaseForm
 	private TextBoxSelectMailFolder CreateFolderTextBox(bool addFolderSelectButton)
 	{
 		var folderTextBox = new TextBoxSelectMailFolder(
-			userRulesOnly: account is null,
+			showArchive: account is null,
 			accountPredicate: account is not null
 				? currentAccount => AccountUtils.GetRootAccount(currentAccount) == AccountUtils.GetRootAccount(account)
 				: null)
@@ -604,10 +604,10 @@ public partial class FormEditRule : BorderlessBaseForm
 			};
 			folderSelectButton.Click += (_, _) => SelectFolder(folderTextBox);
 			folderSelectButton.SetThemeForControl();
-			folderSelectButton.ImageInvertBehavior = ImageInvertBehavior.RespectControlState | ImageInvertBehavior.TintDisabledWithDefaultColor | ImageInvertBehavior.SupportCustomColorFilter;
+			folderSelectButton.ImageInvertBehavior = ImageInvertBehavior.Always;
 			folderSelectButton.NeedInvertedImageTint += (_, e) =>
 			{
-				if (folderSelectButton.State == ButtonState.NoFocusNorMouseOver)
+				if (folderSelectButton.State == ButtonState.Default)
 				{
 					e.InvertedImageTint = Color.FromArgb(130, 130, 130);
 				}

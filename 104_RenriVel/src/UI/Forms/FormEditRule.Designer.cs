@@ -279,7 +279,6 @@ public partial class FormEditRule : BorderlessBaseForm
 		{
 			var control = new RenriVel.UI.Controls.Folders.controlMailFolders
 			{
-				TreeView = { AnimatedNodesExpanding = false },
 				ShowArchive = showArchive,
 				AccountPredicate = accountPredicate
 			};

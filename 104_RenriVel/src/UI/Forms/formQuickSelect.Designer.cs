@@ -35,7 +35,7 @@ namespace RenriVel.UI.Forms
 			this.textbox_QuickSearch.ImageListTint = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(153)))), ((int)(((byte)(153)))));
 			this.textbox_QuickSearch.Name = "textbox_QuickSearch";
 			this.textbox_QuickSearch.SuggestionProvider = null;
-			this.textbox_QuickSearch.SuggestionChosen += new System.EventHandler<SuggestionChosenEventArgs>(this.textbox_QuickSearch_SuggestionChosen);
+			this.textbox_QuickSearch.SuggestionChosen += new System.EventHandler<RenriVel.UI.Controls.SuggestionChosenEventArgs>(this.textbox_QuickSearch_SuggestionChosen);
 			resources.ApplyResources(this, "$this");
 			this.ControlBox = false;
 			this.Controls.Add(this.panel_SuggestionsHost);

@@ -11,6 +11,7 @@ using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Exporters;
 using RenriVel.Exporters.Eml;
 using RenriVel.Exporters.Ics;
+using RenriVel.Exporters.Vcf;
 using RenriVel.Exporters.Settings;
 using RenriVel.Resources.UI;
 using RenriVel.Settings;
@@ -177,7 +178,7 @@ namespace RenriVel.UI.Forms
 				case ExportType.eml:
 					// Mail and data-file exports share one folder page. All nodes are loaded up
 					// front so checks can reach folders that have not been expanded yet.
-					this.controlFolders1.ForceLoadNodes(true);
+					this.controlFolders1.ForceLoadNodes();
 					result = this.wizardEMLExportSelectFolders;
 					// Only the header tells the two flows apart on the shared folder page.
 					this.header_ExportData_Header.Title = pageType == ExportType.emdf ? RenriVel.Resources.UI.Forms.WizardExportHeaderExportToEmdf : RenriVel.Resources.UI.Forms.WizardExportHeaderExportToEml;
@@ -343,7 +344,7 @@ namespace RenriVel.UI.Forms
 
 			// Nodes are loaded before walking the tree; otherwise collapsed subfolders would have
 			// no child nodes to check.
-			folders.ForceLoadNodes(true);
+			folders.ForceLoadNodes();
 
 			foreach(RenriVel.Common.UI.Controls.ControlTreeView.TreeNode folderNode in folders.TreeView.Nodes)
 			{
