@@ -1,0 +1,27 @@
+using System.Drawing;
+
+namespace RenriVel.UI.Forms
+{
+    /// <summary>
+    /// Colour picker of an Exchange (EWS or Microsoft Graph) category: the server keeps a category
+    /// colour as one of its 25 presets, so only these are offered.
+    /// </summary>
+    public class FormEWSLabelColorPicker : FormLocalLabelColorPicker
+    {
+        private static readonly Color[] ExchangePalette =
+        {
+            Color.Transparent,
+            Color.FromArgb(0xE7, 0xA1, 0xA2), Color.FromArgb(0xF9, 0xBA, 0x89), Color.FromArgb(0xF7, 0xDD, 0x8F), Color.FromArgb(0xFC, 0xFA, 0x90),
+            Color.FromArgb(0x78, 0xD1, 0x68), Color.FromArgb(0x9F, 0xDC, 0xC9), Color.FromArgb(0xC6, 0xD2, 0xB0), Color.FromArgb(0x9D, 0xB7, 0xE8),
+            Color.FromArgb(0xB5, 0xA1, 0xE2), Color.FromArgb(0xDA, 0xAE, 0xC2), Color.FromArgb(0xDA, 0xD9, 0xDC), Color.FromArgb(0x6B, 0x79, 0x94),
+            Color.FromArgb(0xBF, 0xBF, 0xBF), Color.FromArgb(0x6F, 0x6F, 0x6F), Color.FromArgb(0x4F, 0x4F, 0x4F), Color.FromArgb(0xC1, 0x1A, 0x25),
+            Color.FromArgb(0xE2, 0x62, 0x0D), Color.FromArgb(0xC7, 0x99, 0x30), Color.FromArgb(0xB9, 0xB3, 0x00), Color.FromArgb(0x36, 0x8F, 0x2B),
+            Color.FromArgb(0x32, 0x9B, 0x7A), Color.FromArgb(0x77, 0x8B, 0x45), Color.FromArgb(0x28, 0x58, 0xA5), Color.FromArgb(0x5C, 0x3F, 0xA3),
+            Color.FromArgb(0x93, 0x44, 0x6B),
+        };
+
+        public FormEWSLabelColorPicker() : base(ExchangePalette, false)
+        {
+        }
+    }
+}
