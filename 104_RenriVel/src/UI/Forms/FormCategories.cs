@@ -1826,9 +1826,8 @@ namespace RenriVel.UI.Forms
 						colorPresetColor = Color;
 						var scaleFactor = parent.GetScaleFactor();
 
-						// The provider rebuilds the tag image at any requested size, recolored to
-						// the stored color made opaque. This lets the image be regenerated when
-						// the size changes.
+						// The provider builds the tag image at the requested size, recolored to
+						// the stored color made opaque.
 						Func<Size, Image> colorPresetPreviewProvider = (size) => MultiResImageResources.Tag.GetSuitableImageForSizeRecolored(null, size, System.Drawing.Color.Black, System.Drawing.Color.FromArgb(unchecked((int)0xff000000) | Color!.Value))!;
 
 						// The base size is 16x16 logical pixels, scaled by the parent's factor. At
@@ -1838,7 +1837,6 @@ namespace RenriVel.UI.Forms
 						var size = scaleFactor.Scale(baseSize);
 
 						colorPresetPreview = colorPresetPreviewProvider(size);
-						colorPresetPreview.SetProvider(colorPresetPreviewProvider);
 					}
 
 					return colorPresetPreview;
@@ -1880,7 +1878,7 @@ namespace RenriVel.UI.Forms
 				name = category.Name;
 				Color = category.HasColor ? category.Color : (int?)null;
 				Priority = category.Priority;
-				uiShortcut = new UIShortcut(category.GetShortcut());
+				uiShortcut = new UIShortcut(((ICategory)category).Shortcut);
 				Email = (category.ParentTypes & ItemType.Mail) != 0;
 				Task = (category.ParentTypes & ItemType.Task) != 0;
 				Calendar = (category.ParentTypes & ItemType.Event) != 0;
