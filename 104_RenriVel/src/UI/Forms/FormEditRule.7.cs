@@ -323,12 +323,12 @@ namespace RenriVel.UI.Forms
                         ? RenriVel.Storage.Rule.RuleScope.SpecifiedAccount
                         : GetUnspecifiedLocalRuleScope();
                     localRule.AccountId = composedRule.usingAccount ? composedRule.usingAccountData : null;
-                    localRule.Type = RenriVel.Storage.Rule.RuleType.FilterCodeRule;
+                    localRule.Type = RenriVel.Storage.Rule.RuleType.Composed;
                     // Both the editor XML and the generated Sieve code are stored. The Sieve code
                     // is tagged with UIRule.SieveCodeVersion.
                     localRule.ComposeRuleXml = composedRule.Serialize();
                     localRule.SetSieveCode(
-                        composedRule.ToSieve(SieveConversionOptions.ToSieveForSaving),
+                        composedRule.ToSieve(SieveConversionOptions.EmExtensions),
                         UIRule.SieveCodeVersion);
                 }
                 else
@@ -337,12 +337,12 @@ namespace RenriVel.UI.Forms
                         composedRule.name,
                         composedRule.active,
                         composedRule.invocation,
-                        composedRule.ToSieve(SieveConversionOptions.ToSieveForSaving),
+                        composedRule.ToSieve(SieveConversionOptions.EmExtensions),
                         composedRule.usingAccount
                             ? RenriVel.Storage.Rule.RuleScope.SpecifiedAccount
                             : RenriVel.Storage.Rule.RuleScope.AllAccounts,
                         composedRule.usingAccount ? composedRule.usingAccountData : null,
-                        RenriVel.Storage.Rule.RuleType.FilterCodeRule,
+                        RenriVel.Storage.Rule.RuleType.Composed,
                         composedRule.Serialize(),
                         UIRule.SieveCodeVersion);
                 }
@@ -576,7 +576,7 @@ namespace RenriVel.UI.Forms
             return this.cachedRuleEditorOptions ??= this.account switch
             {
                 // IceWarp
-                Protocols.IceWarp.Settings.IceWarpSettingsAccount icewarp when icewarp.SupportsSentToMeRules => new RuleEditorOptions(
+                Protocols.ZaltaVex.Settings.ZaltaVexSettingsAccount icewarp when icewarp.SupportsSentToMeRules => new RuleEditorOptions(
                     supportedConditions:
                     [
                         ConditionType.Subject,
@@ -600,7 +600,7 @@ namespace RenriVel.UI.Forms
                     ],
                     supportedExceptions: []),
                 // IceWarp (does not support sent-to-me)
-                Protocols.IceWarp.Settings.IceWarpSettingsAccount => new RuleEditorOptions(
+                Protocols.ZaltaVex.Settings.ZaltaVexSettingsAccount => new RuleEditorOptions(
                     supportedConditions:
                     [
                         ConditionType.Subject,

@@ -119,7 +119,7 @@ public partial class FormEditRule : BorderlessBaseForm {
 			composedRule = new UIRule { invocation = this.defaultInvocation };
 		} else {
 			// Client-type local rules are refused before anything is built.
-			if (rule is LocalRule local && local.Type == RuleType.Client)
+			if (rule is LocalRule local && local.Type == RuleType.None)
 				throw new InvalidOperationException(Resources.UI.Forms.CannotEditRuleWhichHasn);
 
 			deserializeComposeRule();
@@ -349,7 +349,7 @@ public partial class FormEditRule : BorderlessBaseForm {
 
 	private static bool IsExcludedReceiveAccount(IAccount account) {
 		return account switch {
-			ExchangeAccount { ExchangeAccountType: not ExchangeAccountType.Default } => true,
+			ExchangeAccount { ExchangeAccountType: not ExchangeAccount.EwsAccountType.Default } => true,
 			MSGraphAccount { MSGraphAccountType: not MSGraphAccount.GraphAccountType.Default } => true,
 			_ => false
 		};
@@ -361,7 +361,7 @@ public partial class FormEditRule : BorderlessBaseForm {
 
 	private static IEnumerable<IAccount> GetFolderOwnerScopeAccounts() {
 		var folderOwners = Program.AccountManager.Accounts
-			.Where(a => (a.AccountType & AccountType.FoldersContainer) != 0)
+			.Where(a => (a.AccountType & AccountType.Mail) != 0)
 			.Select(a => AccountUtils.GetRootAccount(a) ?? a)
 			.DistinctBy(a => a.Configuration.ConfigurationUID);
 
