@@ -59,7 +59,7 @@ namespace RenriVel.UI.Forms
 
 			if (!UIUtils.DesignMode)
 			{
-				datagrid_QuickTexts_FocusedIndexChanged(this, new DataGridFocusedIndexChangedEventArgs(FocusedIndexChangedOrigin.AutoSelected));
+				datagrid_QuickTexts_FocusedIndexChanged(this, new DataGridFocusedIndexChangedEventArgs(FocusedIndexChangedOrigin.Internal));
 			}
 		}
 
@@ -102,7 +102,7 @@ namespace RenriVel.UI.Forms
 
 			// The list is filled before this check, so a restricted licence still builds the grid
 			// but closes the dialog during Load without a DialogResult of OK.
-			if (Program.LicensingManager.IsFeatureRestricted(this, this.snippetType == SnippetType.Signature ? FeatureRestriction.RestrictedFeature.SignatureSupport : FeatureRestriction.RestrictedFeature.QuickTextSupport, true))
+			if (Program.LicensingManager.IsFeatureRestricted(this, this.snippetType == SnippetType.Signature ? FeatureRestriction.RestrictedFeature.SignatureLibrary : FeatureRestriction.RestrictedFeature.QuickTextLibrary, true))
 			{
 				this.Close();
 			}
@@ -168,7 +168,7 @@ namespace RenriVel.UI.Forms
 			{
 				// Snippets from the library are created as user-defined data; "Snippet" is the
 				// fallback name if the focused item is not a UIFile.
-				return new Snippet(this.snippetType, ((datagrid_QuickTexts.FocusedItem as UIFile)?.Name ?? "Snippet"), 0, true, content, string.Empty, null, null, null, null, 0, DataSource.UserDefined);
+				return new Snippet(this.snippetType, ((datagrid_QuickTexts.FocusedItem as UIFile)?.Name ?? "Snippet"), 0, true, content, string.Empty, null, null, null, null, 0, DataSource.Local);
 			}
 
 			return default;
