@@ -695,7 +695,7 @@ namespace RenriVel.UI.Forms
             // 
             // toolStripItemsLoader_EditorItems
             // 
-            this.toolStripItemsLoader_EditorItems.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Position2;
+            this.toolStripItemsLoader_EditorItems.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.toolStripItemsLoader_EditorItems.IgnoredGroups = "customize";
             this.toolStripItemsLoader_EditorItems.SettingsKey = "toolStripItems_HtmlEditor";
             // 

@@ -318,7 +318,7 @@ namespace RenriVel.UI.Forms
 
 						// Validation switched off in settings is treated as success, so it does
 						// not turn the headline into a warning.
-						if (encryptionInfo.CertificateValidationError == null || encryptionInfo.CertificateValidationError.Error == ValidationErrorType.Info_NoErrorValidationDisabledInSettings)
+						if (encryptionInfo.CertificateValidationError == null || encryptionInfo.CertificateValidationError.Error == ValidationErrorType.NoError)
 						{
 							encryptionUserValidation.Status = ItemStatus.Ok;
 						}

@@ -573,7 +573,7 @@ namespace RenriVel.UI.Forms
 
         public static async Task<formSendMail> CreateFromExternalAsync(MailItem mail, IWin32Window parentWindow = null, string temporaryFile = null, IEnumerable<Stream> temporaryStreams = null)
         {
-            formSendMail newMail = await createFromMailAsync(mail, SendResponseType.Edit, parentWindow);
+            formSendMail newMail = await createFromMailAsync(mail, SendResponseType.External, parentWindow);
             if (newMail == null)
             {
                 return null;
@@ -634,9 +634,9 @@ namespace RenriVel.UI.Forms
             newMail.textSubject.Text = BaseTextHelpers.GenerateForwardSubject(decodedMail.Envelope.Subject, Program.Settings.SubjectForwardsStyleOptions);
             newMail.forwardReference = mail.Envelope.MessageId;
 
-            // In web-page style the original is already embedded in the body, so its attachments
+            // Forwarded as an attachment, the original already carries its attachments, so they
             // are not added a second time.
-            if (Mail.Composing.Utils.GetReplyOrForwardStyle(Program.Settings, SendResponseType.Forward) != ReplyForwardStyle.AsWebPage)
+            if (Mail.Composing.Utils.GetReplyOrForwardStyle(Program.Settings, SendResponseType.Forward) != ReplyForwardStyle.Attach)
             {
                 await newMail.AddAttachmentsAsync(decodedMail);
             }

@@ -234,7 +234,7 @@ namespace RenriVel.UI.Forms
             if (source.IsV8Trial || source.IsV9Trial)
             {
                 // A V9 trial takes precedence over a V8 trial when both flags are set.
-                SubscriptionType subscriptionType = source.IsV9Trial ? SubscriptionType.ErenriVelV9 : SubscriptionType.ErenriVel;
+                SubscriptionType subscriptionType = source.IsV9Trial ? SubscriptionType.V9Trial : SubscriptionType.V8Trial;
                 string validUntilDate = GetSubscriptionExpirationDateAsString(source.Subscriptions, subscriptionType);
                 licenseText += $" {string.Format(Resources.Licensing_base.zaltaVikLicenseDialogV9TrialValidUntilDate, validUntilDate)}";
             }
