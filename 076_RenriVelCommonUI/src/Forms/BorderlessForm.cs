@@ -648,6 +648,19 @@ namespace RenriVel.Common.UI.Forms
 			}
 		}
 
+		/// <summary>
+		/// Draws the form's own border (when it has no system border) over what was painted in
+		/// <paramref name="clipRectangle"/>, in the active or the inactive header colour.
+		/// </summary>
+		protected void drawNonClient(Graphics graphics, Rectangle clipRectangle, bool active)
+		{
+			if (DrawBorder && FormBorderStyle == FormBorderStyle.None && clipRectangle.Width > 0 && clipRectangle.Height > 0)
+			{
+				using (Pen pen = new Pen(active ? ActiveHeaderColor : InactiveHeaderColor))
+					graphics.DrawRectangle(pen, 0, 0, ClientSize.Width - 1, ClientSize.Height - 1);
+			}
+		}
+
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			base.OnPaint(e);

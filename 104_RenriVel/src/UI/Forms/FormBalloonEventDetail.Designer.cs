@@ -10,7 +10,7 @@ namespace RenriVel.UI.Forms
 	/// <summary>
 	/// Balloon event details form.
 	/// </summary>
-	public class FormBalloonEventDetail : FormBalloonDetail
+	public class FormBalloonEventDetail : BalloonForms.FormBalloonTextDetail
 	{
         /// <summary>
         /// Control designer members
@@ -145,7 +145,7 @@ namespace RenriVel.UI.Forms
                     return false;
                 }
 
-                SetText(details, true);
+                SetText(details.ConvertAll(d => new BalloonForms.FormBalloonTextDetail.TextRecord(d.Key, d.Value)));
 
                 return true;
             }

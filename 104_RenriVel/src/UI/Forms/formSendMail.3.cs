@@ -184,7 +184,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
             this, new CryptoComposeProcessUIInteraction(this, this),
             Program.SecurityManager, Program.CertificateLookupServices);
 
-        tableLayout_Top.TabIndex = 2;
+        tableLayoutPanel.TabIndex = 2;
 
         // When the recipients still need filling in, the address area gets focus first and the
         // editor stays hidden. A forward counts only while the To field is empty; a reply or draft
