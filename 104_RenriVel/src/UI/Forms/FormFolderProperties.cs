@@ -2205,7 +2205,7 @@ namespace RenriVel.UI.Forms
 				{
 					try
 					{
-						await imap.RepairAsync(folder.MailItems, resetHighestKnownModSeq: false).ConfigureAwait(false);
+						await await imap.RepairAsync(folder.MailItems).ConfigureAwait(false);
 						return null;
 					}
 					catch (Exception ex)

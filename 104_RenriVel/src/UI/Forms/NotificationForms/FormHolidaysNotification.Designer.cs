@@ -50,7 +50,7 @@ namespace RenriVel.UI.Forms.NotificationForms
 			resources.ApplyResources(this.button_Yes, "button_Yes");
 			this.button_Yes.BackColor = System.Drawing.Color.Transparent;
 			this.button_Yes.BackgroundImageCornerPixels = 5;
-			this.button_Yes.BitmapSource = Resources.btnBlue;
+			this.button_Yes.BitmapSource = RenriVel.Properties.Resources.btnBlue;
 			this.button_Yes.DisabledBitmapSource = null;
 			this.button_Yes.ForeColor = System.Drawing.Color.White;
 			this.button_Yes.Image = null;
@@ -63,7 +63,7 @@ namespace RenriVel.UI.Forms.NotificationForms
 			resources.ApplyResources(this.button_No, "button_No");
 			this.button_No.BackColor = System.Drawing.Color.Transparent;
 			this.button_No.BackgroundImageCornerPixels = 5;
-			this.button_No.BitmapSource = Resources.btnBlue;
+			this.button_No.BitmapSource = RenriVel.Properties.Resources.btnBlue;
 			this.button_No.DisabledBitmapSource = null;
 			this.button_No.ForeColor = System.Drawing.Color.White;
 			this.button_No.Image = null;
@@ -76,7 +76,7 @@ namespace RenriVel.UI.Forms.NotificationForms
 			resources.ApplyResources(this.button_Postpone, "button_Postpone");
 			this.button_Postpone.BackColor = System.Drawing.Color.Transparent;
 			this.button_Postpone.BackgroundImageCornerPixels = 5;
-			this.button_Postpone.BitmapSource = Resources.btnBlue;
+			this.button_Postpone.BitmapSource = RenriVel.Properties.Resources.btnBlue;
 			this.button_Postpone.DisabledBitmapSource = null;
 			this.button_Postpone.ForeColor = System.Drawing.Color.White;
 			this.button_Postpone.Image = null;
