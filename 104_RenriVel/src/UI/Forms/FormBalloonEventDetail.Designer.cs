@@ -145,7 +145,7 @@ namespace RenriVel.UI.Forms
                     return false;
                 }
 
-                SetText(details.ConvertAll(d => new BalloonForms.FormBalloonTextDetail.TextRecord(d.Key, d.Value)));
+                SetText(details, true);
 
                 return true;
             }
