@@ -234,8 +234,8 @@ public partial class FormEditRule : BorderlessBaseForm
 						tagCombo.PlaceholderText = Resources.UI.Rules.PlaceholderSelectTag;
 					}
 					break;
-				case ActionType.AddCategoryMailClassification:
-				case ActionType.AddCategoryMeetingType:
+				case ActionType.RemoveTag:
+				case ActionType.HideTag:
 					if (row.ValueControl is RuleActionCategoryComboBox categoriesCombo)
 					{
 						categoriesCombo.UpdateAccounts(scopedAccounts);
