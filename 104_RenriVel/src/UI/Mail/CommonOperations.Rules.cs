@@ -5,6 +5,7 @@ using RenriVel.Accounts.Rules;
 using RenriVel.Filters.UserRules;
 using RenriVel.Mail;
 using RenriVel.UI.Forms;
+using RenriVel.UI.Rules;
 
 namespace RenriVel.UI.Mail
 {
@@ -26,6 +27,23 @@ namespace RenriVel.UI.Mail
             using (var formEditRule = new FormEditRule(uiRule, account))
             {
                 formEditRule.ShowDialog(owner);
+            }
+        }
+
+        /// <summary>
+        /// Runs the rules on every message of the folders (and their subfolders when asked) of the
+        /// rules account (null for the local rules), with a progress window; with
+        /// <paramref name="askForApply"/> the user confirms first.
+        /// </summary>
+        public static void ApplyRules(IWin32Window owner, IEnumerable<Storage.Application.Folder> folders, IServerRulesAccount account, IEnumerable<IRule> rules, bool includeSubfolders, bool askForApply)
+        {
+            if (askForApply && Common.UI.MessageBox.Show(owner, Resources.UI.Forms.ExecuteRule + "?", Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                return;
+
+            var job = new RuleJob(folders.ToList(), account, rules, includeSubfolders);
+            using (var progress = new formProgress(Resources.UI.Forms.ExecuteRule, job.JobWorker, true))
+            {
+                progress.ShowDialog(owner);
             }
         }
     }
