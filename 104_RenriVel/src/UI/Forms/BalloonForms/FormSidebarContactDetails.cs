@@ -34,7 +34,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 		bool alreadyDisposed = false;
 		private Image cachedAvatar;
 		private Image emptyAvatar;
-		private AvatarManager avatarManager;
+		private DesktopAvatarManager avatarManager;
 		private RenriVel.UI.Controls.ContactDetailsButtons contactDetailsButtons;
 		private IContainer components = null;
 
@@ -109,7 +109,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 			{
 				if (img != null)
 				{
-					cachedAvatar = AvatarPaintUtils.PrepareAvatarImage(img, AvatarHelper.ScaledStandardAvatarDimension);
+					cachedAvatar = AvatarPaintUtils.PrepareAvatarImage(img.Image, AvatarHelper.ScaledStandardAvatarDimension);
 					return cachedAvatar;
 				}
 			}
@@ -204,7 +204,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 				}
 				
 				if (AdditionalInfo is MailAddress)
-					contactDetailsButtons.SetContactWithMailAddress(contact, (MailAddress)((MailAddress)AdditionalInfo).Address);
+					contactDetailsButtons.SetContactWithMailAddress(contact, new MailAddress(((MailAddress)AdditionalInfo).Address));
 				else
 					contactDetailsButtons.SetContact(contact);
 			}
