@@ -118,9 +118,9 @@ namespace RenriVel.UI.Forms
 					return;
 				}
 
-				// A group chat needs every member to share one contact type: all IceWarpChatUser
-				// or all XmppUser; a mix is rejected before any chat is opened.
-				if (!selectedContacts.All(itm => itm.PrimaryIM.EnsureNotNull().ContactType == IMContactType.Contact) && !selectedContacts.All(itm => itm.PrimaryIM.EnsureNotNull().ContactType == IMContactType.Contact))
+				// A group chat takes chat users only (contact type Contact); anything else is
+				// rejected before any chat is opened.
+				if (!selectedContacts.All(itm => itm.PrimaryIM.EnsureNotNull().ContactType == IMContactType.Contact))
 				{
 					MessageBox.Show(owner, Resources.UI.Chat.MultichatContactsMessage, Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return;
@@ -146,7 +146,7 @@ namespace RenriVel.UI.Forms
 				try
 				{
 
-					// For contacts that are not XMPP users, or have no primary IM, the contact
+					// For contacts that are not chat users, or have no primary IM, the contact
 					// itself is shown as the chat without opening a channel.
 					IContact channel = selectedContact;
 					var im = selectedContact.PrimaryIM;
@@ -249,12 +249,9 @@ namespace RenriVel.UI.Forms
 				}
 				else
 				{
+					// Chat users are suggested; accounts without a Directory special folder hide
+					// the contact list.
 					var contactType = IMContactType.Contact;
-					// Accounts without a Contacts special folder suggest IceWarpChatUser entries
-					// and hide the contact list; the others suggest XmppUser.
-					if (!imAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Directory))
-						contactType = IMContactType.Contact;
-						
 					controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(imAccount.GetHomeSet(FolderType.Contact).First(), null, contactType, OnlineStatusLocalizer.Instance)
 					{
 						ShowContacts = imAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Directory)
