@@ -122,10 +122,8 @@ namespace RenriVel.UI.Forms
 				return;
 			}
 
-			form.CaptionToolStrip.Colors = new CustomToolStripColors()
-			{
-				ButtonColors = theme.FormCaptionButtonColors
-			};
+			foreach (var item in form.CaptionToolStrip.Items)
+				(item as ControlToolStripButton)?.ApplyColors(theme.FormCaptionButtonColors);
 
 			// With checkFocus off, or when the form holds focus, the active header color is used.
 			bool darkms = !checkFocus || form.ContainsFocus;
