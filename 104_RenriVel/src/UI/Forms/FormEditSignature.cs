@@ -283,7 +283,7 @@ namespace RenriVel.UI.Forms
                                 // The snippet is created with the name as typed; an empty name
                                 // never gets here because the click handler checks the length
                                 // before asking the browser for content.
-                                signature = new Snippet(type, textName.Text, true, innerHtml, styles);
+                                signature = new Snippet(type, textName.Text, 0, true, innerHtml, styles);
 
                                 try
                                 {
