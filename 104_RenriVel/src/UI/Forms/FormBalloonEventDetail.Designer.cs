@@ -10,7 +10,7 @@ namespace RenriVel.UI.Forms
 	/// <summary>
 	/// Balloon event details form.
 	/// </summary>
-	public class FormBalloonEventDetail : FormBalloonDetail
+	public class FormBalloonEventDetail : BalloonForms.FormBalloonTextDetail
 	{
         /// <summary>
         /// Control designer members

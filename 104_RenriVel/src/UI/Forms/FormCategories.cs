@@ -127,7 +127,7 @@ namespace RenriVel.UI.Forms
 
 			column = categoryNameColumn = new DataGridColumn(Resources.UI.Forms.CategoriesColumnName, 150)
 			{
-				EditMode = EditModeType.Click,
+				EditMode = EditModeType.Editable,
 			};
 
 			column.SetBinding<UICategory>(
@@ -367,7 +367,7 @@ namespace RenriVel.UI.Forms
 		{
 			foreach (CategoryItem category in account.GetCategories())
 			{
-				if (CategoryUtils.IsCategoryVisibleInUI(category.Name, true))
+				if (CategoryUtils.IsCategoryVisibleInUI(category.Name))
 				{
 					// For Gmail accounts, system labels are left out except "Important". For all
 					// other accounts, system categories are shown.
@@ -651,7 +651,7 @@ namespace RenriVel.UI.Forms
 				res = f.ShowDialog();
 				color = f.SelectedColor;
 			}
-			else if (category.Account is ExchangeAccount or MSGraphAccount)
+			else if ((object)category.Account is ExchangeAccount or MSGraphAccount)
 			{
 				using FormEWSLabelColorPicker f = new FormEWSLabelColorPicker
 				{
@@ -792,7 +792,7 @@ namespace RenriVel.UI.Forms
 			stripButton_Delete.Enabled = editable && dataGridCategories.SelectedItemsCount > 0 && !dataGridCategories.SelectedItems.Cast<UICategory>().Any(c => c.IsSystemCategory);
 			stripButton_Edit.Enabled = editable && dataGridCategories.FocusedItem != null;
 			stripButton_Add.Enabled = editable;
-			dataGridCategories.EditableMode = editable ? ControlDataGrid.EditableModeType.All : ControlDataGrid.EditableModeType.Viewable;
+			dataGridCategories.EditableMode = editable ? ControlDataGrid.EditableModeType.All : ControlDataGrid.EditableModeType.Nothing;
 			text_Shortcuts_Input.Enabled = editable;
 		}
 
@@ -1826,9 +1826,8 @@ namespace RenriVel.UI.Forms
 						colorPresetColor = Color;
 						var scaleFactor = parent.GetScaleFactor();
 
-						// The provider rebuilds the tag image at any requested size, recolored to
-						// the stored color made opaque. This lets the image be regenerated when
-						// the size changes.
+						// The provider builds the tag image at the requested size, recolored to
+						// the stored color made opaque.
 						Func<Size, Image> colorPresetPreviewProvider = (size) => MultiResImageResources.Tag.GetSuitableImageForSizeRecolored(null, size, System.Drawing.Color.Black, System.Drawing.Color.FromArgb(unchecked((int)0xff000000) | Color!.Value))!;
 
 						// The base size is 16x16 logical pixels, scaled by the parent's factor. At
@@ -1838,7 +1837,6 @@ namespace RenriVel.UI.Forms
 						var size = scaleFactor.Scale(baseSize);
 
 						colorPresetPreview = colorPresetPreviewProvider(size);
-						colorPresetPreview.SetProvider(colorPresetPreviewProvider);
 					}
 
 					return colorPresetPreview;
@@ -1880,7 +1878,7 @@ namespace RenriVel.UI.Forms
 				name = category.Name;
 				Color = category.HasColor ? category.Color : (int?)null;
 				Priority = category.Priority;
-				uiShortcut = new UIShortcut(category.GetShortcut());
+				uiShortcut = new UIShortcut(((ICategory)category).Shortcut);
 				Email = (category.ParentTypes & ItemType.Mail) != 0;
 				Task = (category.ParentTypes & ItemType.Task) != 0;
 				Calendar = (category.ParentTypes & ItemType.Event) != 0;
