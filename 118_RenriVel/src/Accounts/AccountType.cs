@@ -23,5 +23,7 @@ public enum AccountType
     Rules = 1 << 21,
     Sync = 1 << 22,
     // An Exchange account (counted by the licence's account count restriction).
-    Exchange = 1 << 23
+    Exchange = 1 << 23,
+    // The "Local Folders" account.
+    Local = 1 << 24
 }

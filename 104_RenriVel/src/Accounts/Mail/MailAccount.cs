@@ -165,7 +165,7 @@ public sealed class MailAccount : BindingAccountBase, ISearchViewProvider
                 MailConfiguration.ConfigurationUID == "Search Folders")
             {
                 // The fixed special accounts ignore the base type and the separate tree flag.
-                return AccountType.Archive | AccountType.Contact | AccountType.Calendar | AccountType.Note;
+                return AccountType.Archive | AccountType.Contact | AccountType.Calendar | AccountType.Note | (MailConfiguration.ConfigurationUID == "Local Folders" ? AccountType.Local : 0);
             }
             else if (MailConfiguration.ConfigurationUID == "Archive")
             {

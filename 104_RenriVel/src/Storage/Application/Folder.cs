@@ -705,6 +705,21 @@ namespace RenriVel.Storage.Application
 			OnPropertyChanged(new PropertyChangedEventArgs(nameof(ParentFolder)));
 		}
 
+		/// <summary>Copies the folder with its subfolders and items below <paramref name="destinationFolder"/>; gives the copy.</summary>
+		public Folder Copy(Folder destinationFolder, CancellationToken cancellationToken)
+		{
+			cancellationToken.ThrowIfCancellationRequested();
+			var copy = destinationFolder.CreateFolder(Type, Name);
+			if (SupportsItems<MailItem>()) MailItems.CopyRange(MailItems.ToList(), copy);
+			if (SupportsItems<ContactItem>()) ContactItems.CopyRange(ContactItems.ToList(), copy);
+			if (SupportsItems<EventItem>()) EventItems.CopyRange(EventItems.ToList(), copy);
+			if (SupportsItems<TaskItem>()) TaskItems.CopyRange(TaskItems.ToList(), copy);
+			if (SupportsItems<NoteItem>()) NoteItems.CopyRange(NoteItems.ToList(), copy);
+			foreach (Folder subfolder in GetSubfolders())
+				subfolder.Copy(copy, cancellationToken);
+			return copy;
+		}
+
 		/// <summary>Creates a subfolder of the given type and name.</summary>
 		public Folder CreateFolder(FolderType type, string name) => CreateFolder(new Folder(Account, type, name, Delimiter));
 

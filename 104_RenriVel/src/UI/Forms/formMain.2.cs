@@ -48,6 +48,11 @@ public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditabl
     internal void FocusSearchHeader() => controlSearchHeader.Focus();
 
     /// <summary>
+    /// The height the main views give their own headers, so that they line up with the search header.
+    /// </summary>
+    internal int GetCommonHeaderHeight() => controlSearchHeader.Height;
+
+    /// <summary>
     /// Raised to listeners when the main window is closing; the event arguments type is
     /// MainFormClosingEventArgs.
     /// </summary>

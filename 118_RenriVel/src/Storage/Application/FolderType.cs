@@ -20,5 +20,10 @@ public enum FolderType
     Chat = 128,
     // A folder that only holds subfolders (archive and search folder holders).
     Holder = 256,
+    SMS = 512,
+    Drafts = 1024,
+    // A folder that only links to another folder.
+    Link = 2048,
+    ContactPhoto = 4096,
     All = Mail | Contact | Event | Task | Note | Chat
 }

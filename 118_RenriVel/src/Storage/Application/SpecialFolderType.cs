@@ -40,5 +40,10 @@ namespace RenriVel.Storage.Application {
 		// An inbox for mail the server ranks as less important (e.g. a secondary inbox tab).
 		LowPriorityInbox = 29,
 		Virtual = 30,
+		SMS = 31,
+		// A folder below a first-level folder (its look follows the first-level colour).
+		SecondLevel = 32,
+		// Holds the items that could not be read.
+		BrokenItems = 33,
 	}
 }

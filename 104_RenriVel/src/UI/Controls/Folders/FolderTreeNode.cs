@@ -52,7 +52,7 @@ namespace RenriVel.UI.Controls.Folders
 		public Folder Folder
 		{
 			get { return folder; }
-			protected set { folder = value; }
+			protected internal set { folder = value; }
 		}
 
 		/// <summary>

@@ -201,7 +201,7 @@ public partial class controlFolders : ControlFoldersBase
 
     protected virtual bool ShouldShowAsParent(Folder folder)
     {
-        return !folder.dataObject.Flags.HasFlag(RenriVelFolderDataObjectFlags.HideFolder);
+        return !folder.dataObject.Flags.HasFlag(FolderFlags.Hidden);
     }
 
     /// <summary>
@@ -227,7 +227,7 @@ public partial class controlFolders : ControlFoldersBase
         if (folder.Path == "/Archive/Trash")
             return folder.Subfolders.Any() || folder.MailItems.Any();
 
-        if (folder.dataObject.Flags.HasFlag(RenriVelFolderDataObjectFlags.HideFolder))
+        if (folder.dataObject.Flags.HasFlag(FolderFlags.Hidden))
             return false;
 
         if (PhysicalFoldersOnly && !folder.IsPhysical)
@@ -269,7 +269,7 @@ public partial class controlFolders : ControlFoldersBase
 
                 // if we were displaying photos...
                 if (DefaultFolderType == FolderType.ContactPhoto &&
-                    folder.Account.AccountType.HasFlag(AccountType.Email))
+                    folder.Account.AccountType.HasFlag(AccountType.Mail))
                     if (folder.Account is IBindableAccount ba &&
                         ba.BindingAccount is BindingAccountBase bindingAccount)
                         return true;

@@ -224,7 +224,7 @@ namespace RenriVel.UI.Controls.Folders
 				{
 					ResortNode(node);
 				}
-				else if (folder.Flags.HasFlag(FolderFlags.Pseudo))
+				else if (folder.Flags.HasFlag(FolderFlags.Virtual))
 				{
 					var logicalFolder = GetLogicalAncestor(folder);
 					if (logicalFolder != null && folderToNode.TryGetValue(logicalFolder, out node))

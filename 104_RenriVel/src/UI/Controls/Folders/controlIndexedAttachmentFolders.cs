@@ -556,7 +556,7 @@ namespace RenriVel.UI.Controls.Folders
 				return true;
 
 			// Exclude file accounts
-			if (account.AccountType == AccountType.File)
+			if (account is DataFileAccount)
 				return false;
 
 			// Don't show indexed attachments for accounts which support none of the indexed item types
@@ -610,7 +610,7 @@ namespace RenriVel.UI.Controls.Folders
 
 			// This placeholder folder only satisfies the node constructor; fn.Folder is replaced
 			// near the end of this method.
-			var dummy = new Folder(DummyAccount.Value, FolderType.Special_NonMail_Type, "Dummy");
+			var dummy = new Folder(DummyAccount.Value, FolderType.IndexedAttachment, "Dummy");
 
 			// Create the account level folder
 			var fn = new IndexedAttachmentAccountTreeNode(this, dummy, account);
@@ -835,7 +835,7 @@ namespace RenriVel.UI.Controls.Folders
 			// On startup the virtual path is needed to select the right node but the nodes haven't been loaded yet
 			// Force load the nodes in that case
 			if (path.StartsWith(VirtualPathPrefix, StringComparison.CurrentCultureIgnoreCase) && treeView.Nodes.Count == 0)
-				ForceLoadNodes(true);
+				ForceLoadNodes();
 
 			var nodes = new List<TreeNode>();
 

@@ -162,7 +162,7 @@ namespace RenriVel.UI.Controls.Mail
               // The enumerator is lazy. Folders, including the quick action and tag view folders
               // it builds, are only created as the loop goes through them inside the long
               // operation.
-              foreach (var (folder, prefix) in EnumAllFolders(AccountType.All, FolderType.Folder,
+              foreach (var (folder, prefix) in EnumAllFolders(AccountType.Mail, FolderType.Mail,
                                 ItemType.Mail))
               {
                 //Adding a column to this folder.
@@ -286,7 +286,7 @@ namespace RenriVel.UI.Controls.Mail
         SpecialFolderType.Outbox,
         SpecialFolderType.Sent,
         SpecialFolderType.Trash,
-        SpecialFolderType.Journal})
+        SpecialFolderType.Archive})
       {
         yield return (Program.AccountManager.GlobalFolders[type], null);
       }
