@@ -32,5 +32,21 @@ namespace RenriVel.UI.AI
 
 			return chatService != null;
 		}
+
+		/// <summary>Suggested replies are shown for a message of a mail account while AI is on and the user keeps them on.</summary>
+		public static bool IsContextualRepliesEnabled(RenriVel.Accounts.Mail.MailAccount? account) => AIEnabled && account != null && Program.Settings.EnableContextualReplies;
+
+		/// <summary>Events are detected in a message of a mail account while AI is on and the user keeps detection on.</summary>
+		public static bool IsEventDetectionEnabled(RenriVel.Accounts.Mail.MailAccount? account) => AIEnabled && account != null && Program.Settings.EnableAIEventDetection;
+
+		/// <summary>Tasks are detected in a message of a mail account while AI is on and the user keeps detection on.</summary>
+		public static bool IsTaskDetectionEnabled(RenriVel.Accounts.Mail.MailAccount? account) => AIEnabled && account != null && Program.Settings.EnableAITaskDetection;
+
+		/// <summary>
+		/// A message of a mail account can be summarized while AI is on and it is not in spam or trash;
+		/// for the summarize button the user must also keep the button shown.
+		/// </summary>
+		public static bool CanSummarizeMessage(RenriVel.Accounts.Mail.MailAccount? account, bool forButton, bool isSpamOrTrash)
+			=> AIEnabled && account != null && !isSpamOrTrash && (!forButton || Program.Settings.ShowAISummarizeButton);
 	}
 }

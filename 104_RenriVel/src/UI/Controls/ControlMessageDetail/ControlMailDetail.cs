@@ -51,6 +51,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 		private Folder? mailFolder = null;
 		protected ConversationItem? currentConversation = null;
 		private CancellationTokenSource? summarizeCancellationTokenSource;
+		private string? headerName;
 
 		[DefaultValue(true)]
 		public bool RefreshOnSettingsChange { get; set; } = true;

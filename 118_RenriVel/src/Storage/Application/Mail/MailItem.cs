@@ -114,9 +114,6 @@ namespace RenriVel.Storage.Application.Mail
 		/// <summary>The account the message belongs to: the account of its folder.</summary>
 		public override IAccount Account => Folder?.Account;
 
-		/// <summary>The mail account the message belongs to, null when its account holds no mail.</summary>
-		public IAccountWithFolder GetMailAccount() => Folder?.Account;
-
 		public ulong Oid => dataObject.Oid;
 
 		public override string AccountId => dataObject.AccountId;
