@@ -59,9 +59,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         public int ScaledWidth { get { return this.width; } }
 
         /// <summary>
-        /// Whether the column is one of the grid's sub-items columns.
+        /// Whether the column is one of the grid's sub-items columns, or is made for them.
         /// </summary>
-        public bool IsSubItemColumn { get { return this.ownerDataGrid != null && this.ownerDataGrid.SubItemsColumns.Contains(this); } }
+        public bool IsSubItemColumn { get { return this.isSubItemColumn || (this.ownerDataGrid != null && this.ownerDataGrid.SubItemsColumns.Contains(this)); } set { this.isSubItemColumn = value; } }
+
+        private bool isSubItemColumn;
 
         /// <summary>
         /// Words highlighted in the cells of the column.

@@ -6,6 +6,7 @@ using RenriVel.Storage.Query.TextConversion;
 using RenriVel.UI.Controls.IndexedAttachment;
 using RenriVel.UI.Controls.ToolStripButtons;
 using RenriVel.UI.Forms;
+using RenriVel.UI.IndexedAttachments;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -209,6 +209,9 @@ namespace RenriVel.Storage.Application.Mail
 
 		public bool HasAttachments => (Flags & MailFlags.HasAttachments) != 0;
 
+		/// <summary>The flags the icon column shows: read, replied to and forwarded; None for an unread message.</summary>
+		public MailFlags ActionFlags => Flags & (MailFlags.HasBeenRead | MailFlags.RepliedTo | MailFlags.Forwarded);
+
 		public bool IsEncrypted => (Flags & MailFlags.IsEncrypted) != 0;
 
 		/// <summary>The folder of the message.</summary>
