@@ -135,5 +135,6 @@ namespace RenriVel.Resources.UI {
         internal static string Downloading => "Downloading...";
         internal static string TheAttachmentCannotBeDownloaded => "The attachment cannot be downloaded.";
         internal static string Overwrite => "Overwrite";
+        internal static string SyncState_Column => "Sync state";
     }
 }

@@ -719,6 +719,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
         }
 
+        internal void InvalidateWithCheck(int row) => InvalidateWithCheck(getRowBounds(row));
+
         #endregion
 
         #region scrolling
