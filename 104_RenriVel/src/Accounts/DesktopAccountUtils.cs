@@ -31,6 +31,20 @@ public static class DesktopAccountUtils
         return UI.AccountAvatarCache.GetAccountImage(account, imageSize);
     }
 
+    /// <summary>The avatar of the account of the conversation's folder; null for none.</summary>
+    public static Image? GetAccountAvatar(this Storage.Application.Conversation.ConversationItem conversation, Size imageSize)
+    {
+        if (conversation.Folder?.Account is DummyAccount) return null;
+
+        string? accountId = conversation.AccountId;
+        if (string.IsNullOrEmpty(accountId)) return null;
+
+        IAccount? account = Program.AccountManager.GetAccountById(accountId);
+        if (account is null) return null;
+
+        return UI.AccountAvatarCache.GetAccountImage(account, imageSize);
+    }
+
     /// <summary>
     /// Joins one label per set flag in a fixed order, so Mail | Calendar gives "Mail, Calendar"; no
     /// flags give an empty string.

@@ -243,6 +243,23 @@ namespace RenriVel.Accounts
             return account.Configuration.AccountName;
         }
 
+        /// <summary>The name of the account of the conversation's folder; empty for none.</summary>
+        public static string GetAccountName(this RenriVel.Storage.Application.Conversation.ConversationItem conversation)
+        {
+            if (conversation.Folder?.Account is DummyAccount)
+            {
+                return string.Empty;
+            }
+
+            if (string.IsNullOrEmpty(conversation.AccountId))
+            {
+                return string.Empty;
+            }
+
+            IAccount account = GetAccountManager(conversation)?.GetAccountById(conversation.AccountId);
+            return account == null ? "" : account.Configuration.AccountName;
+        }
+
         public static ISchedulingAccount GetSchedulingAccount<TItem, TStorageItem>(this Item<TItem, TStorageItem> item)
             where TItem : Item<TItem, TStorageItem>, new()
             where TStorageItem : class, Storage.Data.IRepositoryItemWithFolder, Storage.Data.ICategorizableRepositoryItem

@@ -43,14 +43,14 @@ namespace RenriVel.UI.Mail
         /// Moves the selected mails of <paramref name="messages"/> that are not in spam into the spam
         /// folder; <paramref name="value"/> may be the MoveToSpamType to use (else they are just moved).
         /// </summary>
-        public static void MoveSelectedMailToJunk(object? value, RenriVel.UI.Controls.Mail.controlMessages messages, IWin32Window owner)
+        public static void MoveSelectedMailToJunk(object? value, RenriVel.UI.Controls.MainViewControls.controlMessagesContainer messages, IWin32Window owner)
             => messages.MoveToJunk(false, value as MoveToSpamCommand.MoveToSpamType? ?? MoveToSpamCommand.MoveToSpamType.JustMove);
 
         /// <summary>
         /// Moves the selected mails of <paramref name="messages"/> that are in spam into their inboxes;
         /// <paramref name="value"/> may be the MoveToInboxType to use (else they are just moved).
         /// </summary>
-        public static void MoveSelectedMailToInbox(object? value, RenriVel.UI.Controls.Mail.controlMessages messages, IWin32Window owner)
+        public static void MoveSelectedMailToInbox(object? value, RenriVel.UI.Controls.MainViewControls.controlMessagesContainer messages, IWin32Window owner)
             => messages.MoveToInbox(false, value as MoveOutFromSpamCommand.MoveToInboxType? ?? MoveOutFromSpamCommand.MoveToInboxType.JustMove);
 
         /// <summary>

@@ -108,6 +108,9 @@ namespace RenriVel.UI.Controls
             }
         }
 
+        /// <summary>Width of the avatar in the multi-line rows: as tall as the row's first two text lines.</summary>
+        protected int CurrentAvatarColumnSize => 2 * parentItemList.DataGrid.MultilineLineHeight;
+
         /// <summary>Whether the sync state column is offered.</summary>
         protected bool ShowSyncStateColumn => Program.Settings.GetValue("ShowSyncStateColumn", false);
 

@@ -347,7 +347,7 @@ namespace RenriVel.UI.Controls.Mail
 					 (PreviewMaxNumberOfLines <= 0
 						 ? 0
 						 : (e.LineHeight + (PreviewMaxNumberOfLines - 1) *
-						  MathI.Round(parentItemList.DataGrid.Font.Height / scale.Height))) - (thirdTextColumn != null ? 0 : avatarTopOffset)) / 2);
+						  (int)Math.Round(parentItemList.DataGrid.Font.Height / scale.Height))) - (thirdTextColumn != null ? 0 : avatarTopOffset)) / 2);
 
 				// Centers a 16-pixel icon in a text line, but only when there is a preview. A line
 				// height of 20 gives (20 - 16) / 2 = 2; without a preview it is 0.

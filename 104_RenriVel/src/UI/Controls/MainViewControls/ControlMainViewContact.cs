@@ -512,7 +512,7 @@ namespace RenriVel.UI.Controls.MainViewControls
 			}
 			else
 			{
-				controlContacts.SetFolderAsync(provider, viewTag: null);
+				controlContacts.SetFolderAsync(provider, filterName: null);
 			}
 		}
 
@@ -760,15 +760,15 @@ namespace RenriVel.UI.Controls.MainViewControls
 
 			if (filter == null)
 			{
-				controlContacts.SetFolderAsync(p, viewTag: null);
+				controlContacts.SetFolderAsync(p, filterName: null);
 			}
 			else if (p is IFilterableViewProvider filterable)
 			{
-				controlContacts.SetFolderAsync(filterable.CreateFilteredViewProvider(filter.Query), viewTag: filter.Name);
+				controlContacts.SetFolderAsync(filterable.CreateFilteredViewProvider(filter.Query), filterName: filter.Name);
 			}
 			else
 			{
-				controlContacts.SetFolderAsync(p, viewTag: null);
+				controlContacts.SetFolderAsync(p, filterName: null);
 			}
 		}
 

@@ -346,6 +346,11 @@ namespace RenriVel.UI.Controls.MainViewControls
             if (this.ConversationsShown) this.conversations.MoveToJunk(toJunkBulk, type); else this.messages.MoveToJunk(toJunkBulk, type);
         }
 
+        public void MoveToInbox(bool fromContextMenu, MoveOutFromSpamCommand.MoveToInboxType type)
+        {
+            if (this.ConversationsShown) this.conversations.MoveToInbox(fromContextMenu, type); else this.messages.MoveToInbox(fromContextMenu, type);
+        }
+
         public void MoveToArchive(bool toArchiveOnly)
         {
             if (this.ConversationsShown) this.conversations.MoveToArchive(toArchiveOnly); else this.messages.MoveToArchive(toArchiveOnly);
