@@ -583,6 +583,12 @@ namespace RenriVel.Storage.Application
 			}
 		}
 
+		/// <summary>
+		/// Builds the search folder's restriction again from its query text and folders (for example
+		/// after accounts came or went), so its views show the items now matching.
+		/// </summary>
+		public void UpdateViewProviderCache() => QueryTextAndFolders = QueryTextAndFolders;
+
 		#endregion
 
 		#region Account and hierarchy

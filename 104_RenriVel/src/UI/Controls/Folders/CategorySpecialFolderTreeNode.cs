@@ -178,7 +178,8 @@ public class CategorySpecialFolderTreeNode : SpecialFolderTreeNode {
                // shares one recoloured tag icon provider.
                string key = "colorpreset" + color.ToString();
                
-               this.parentControl.TreeView.ImageList.SetProvider(key,  (graphics, size) => MultiResImageResources.Tag.GetSuitableImageForSizeRecolored(graphics, this.parentControl.Scale(new Sd.Size(16, 16)), Color.Black, color).EnsureNotNull());
+               if (!this.parentControl.TreeView.ImageList.Images.ContainsKey(key))
+                  this.parentControl.TreeView.ImageList.Images.Add(key, MultiResImageResources.Tag.GetSuitableImageForSizeRecolored(null, this.parentControl.Scale(new Sd.Size(16, 16)), Color.Black, color).EnsureNotNull());
                
                this.ImageKey = this.SelectedImageKey = key;
                this.AllowImageInvert = false;

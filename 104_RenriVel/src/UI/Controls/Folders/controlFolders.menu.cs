@@ -486,7 +486,7 @@ namespace RenriVel.UI.Controls.Folders
                     // tint to match.
                     if (contextMenuFolder != null && contextMenuFolder.Type.HasFlag(FolderType.Event) && RenriVel.Program.Settings.UseFolderColorForSelectedOption == Settings.UseFolderColorFor.None && Common.UI.MessageBox.Show(this, RenriVel.Resources.UI.Controls_base.FolderColorDisabledDialogText, Resources.UI.Controls_base.FolderColorDisabledDialogTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                     {
-                        RenriVel.Program.Settings.UseFolderColorForSelectedOption = Settings.UseFolderColorFor.EventsNotes;
+                        RenriVel.Program.Settings.UseFolderColorForSelectedOption = Settings.UseFolderColorFor.IconAndText;
                         treeView.UseTintedColorFor = Common.UI.Controls.ControlTreeView.TreeViewUseTintedColorFor.EventsNotes;
                     }
                 }
@@ -545,7 +545,7 @@ namespace RenriVel.UI.Controls.Folders
             if (contextMenuFolder == null)
             {
                 // With no context folder, the new window opens without a folder.
-                newWindow = formMain.CreateNew(SearchFolderItemType);
+                newWindow = formMain.CreateNew(SearchFolderItemType, (Folder)null);
             }
             else
             {
