@@ -335,8 +335,22 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 			});
 		}
 
+		/// <summary>
+		/// Forwards the selected attachments: a new message opens with them attached.
+		/// </summary>
 		private void menuItemCopyAttachments_Forward(object sender, EventArgs e)
-			=> webBrowser.EvaluateJavaScript(@"if (typeof(getSelectedAttachmentIDs) !== 'undefined') getSelectedAttachmentIDs();", abov);
+			=> webBrowser.EvaluateJavaScript(@"if (typeof(getSelectedAttachmentIDs) !== 'undefined') getSelectedAttachmentIDs();", message =>
+			{
+				using var messageArguments = message.Arguments.EnsureNotNull();
+				var attachments = getAttachmentsFromAttachmentIds(messageArguments.GetString(0));
+				this.SafeBeginInvoke(() =>
+				{
+					var newMail = formSendMail.CreateNew();
+					foreach (var attachment in attachments)
+						newMail.AddAttachment(attachment);
+					newMail.Show();
+				});
+			});
 
 		private void menuItemCopyAttachments_Click(object sender, EventArgs e)
 		{
