@@ -107,6 +107,28 @@ public static partial class BaseTextHelpers
         return sb.ToString();
     }
 
+    /// <summary>
+    /// Whether <paramref name="url"/> is the link the anti-phishing warning was raised for
+    /// (<paramref name="warningUrl"/>); both are compared in their normalized form.
+    /// </summary>
+    public static bool IsAntiphishingWarningTarget(string warningUrl, string url)
+    {
+        if (string.IsNullOrEmpty(warningUrl) || string.IsNullOrEmpty(url))
+            return false;
+
+        if (Uri.TryCreate(warningUrl, UriKind.Absolute, out Uri warningUri) && Uri.TryCreate(url, UriKind.Absolute, out Uri uri))
+            return string.Equals(warningUri.AbsoluteUri, uri.AbsoluteUri, StringComparison.Ordinal);
+
+        return string.Equals(warningUrl, url, StringComparison.Ordinal);
+    }
+
+    /// <summary>
+    /// The text shown for a link under the pointer: its normalized address (so the real host shows),
+    /// or the link as given when it is no absolute address.
+    /// </summary>
+    public static string GetLinkDisplayText(string url)
+        => Uri.TryCreate(url, UriKind.Absolute, out Uri uri) ? uri.AbsoluteUri : url;
+
     public static string SizeToString(long size)
     {
         return SizeToString(size, true);

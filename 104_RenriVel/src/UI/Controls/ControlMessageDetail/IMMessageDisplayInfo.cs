@@ -26,7 +26,7 @@ public class IMMessageDisplayInfo : CommonMessageDisplayInfo
 {
     readonly IEnumerable<ICommunicationItem> messages;
 
-    public override MessageDisplayInfoType MessageDisplayInfoType => MessageDisplayInfoType.ChatMessageGroup;
+    public override MessageDisplayInfoType MessageDisplayInfoType => MessageDisplayInfoType.IMMessage;
 
     public IEnumerable<ICommunicationItem> Messages => messages;
 
