@@ -755,6 +755,18 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             return this.WebBrowser.ZoomOriginal();
         }
 
+        /// <summary>
+        /// Asks for a text and finds it in the shown messages; the browser marks the first match.
+        /// </summary>
+        public void Find()
+        {
+            using var inputBox = new RenriVel.UI.Forms.FormInputBox(Resources.UI.Controls_base.Search, Resources.UI.Controls_base.Search + ":");
+            if (inputBox.ShowDialog(GetDialogOwner()) != DialogResult.OK || string.IsNullOrEmpty(inputBox.Result))
+                return;
+
+            this.WebBrowser.Browser?.GetHost()?.Find(inputBox.Result, true, false, false);
+        }
+
         private static string ReadManifestResourceTextFile(string path)
         {
             // Looks in this assembly first, then in the assembly that holds WebBrowserJsUtils. It

@@ -86,7 +86,7 @@ namespace RenriVel.UI.Controls.Mail
 						// The first item of a group stands for the whole group. The folder column
 						// shares the account title because it also sorts by account. Other columns
 						// keep their default text.
-						e.Text = Categories.CommonOperations.GetCategoryDisplayNames((ConversationItem)e.Group[0].EnsureNotNull());
+						e.Text = Categories.CommonOperations.GetCategoryDisplayNames((ConversationItem)e.Group[0].EnsureNotNull(), parentItemList.Folder);
 						break;
 					case AccountColumnName:
 					case AccountNameColumnName:
