@@ -55,6 +55,34 @@ public class MailDisplayInfo : CommonMailDisplayInfo, InternetProtocol.IDisplayI
 	/// </summary>
 	public bool ReadOnly { get; set; }
 
+	/// <summary>
+	/// Whether a text part of the message holds an inline (ASCII-armored) encrypted PGP message.
+	/// </summary>
+	public bool ContainsInlinePgp => ContainsInlinePgpPart(OriginalMail.MimeStructure);
+
+	private static bool ContainsInlinePgpPart(IMimePart? part)
+	{
+		if (part == null)
+			return false;
+		if (part.Subparts.Count > 0)
+			return System.Linq.Enumerable.Any(part.Subparts, ContainsInlinePgpPart);
+		if (!string.Equals(part.ContentType.Type, "text", System.StringComparison.OrdinalIgnoreCase))
+			return false;
+
+		System.Text.Encoding encoding;
+		try
+		{
+			encoding = part.ContentType.CharSet != null ? System.Text.Encoding.GetEncoding(part.ContentType.CharSet) : System.Text.Encoding.UTF8;
+		}
+		catch (System.ArgumentException)
+		{
+			encoding = System.Text.Encoding.UTF8;
+		}
+
+		using var reader = new StreamReader(part.ContentStream, encoding);
+		return RenriVel.Security.ArmoredPGPMarker.IsPgpMessage(reader.ReadToEnd());
+	}
+
 	public override void CheckIfInitialized()
 	{
 		if (Initialized)
