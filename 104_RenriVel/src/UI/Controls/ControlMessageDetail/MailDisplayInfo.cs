@@ -185,7 +185,7 @@ public class MailDisplayInfo : CommonMailDisplayInfo, InternetProtocol.IDisplayI
 			if (DecoderFactory.IsDecoderNeeded(OriginalMail))
 			{
 				// Blocks on the async decoder creation; a null decoder leaves Mail as it was.
-				var decoder = RenriVel.UI.Security.CommonOperations.CreateDecoderWithCallbacksAsync(OriginalMail, securityManager, passphraseSource, new PassphraseSourceUIInteraction(Owner.DialogOwner, false), AskForEncryptionPassword).GetAwaiter().GetResult();
+				var decoder = RenriVel.Abstractions.UI.Security.CommonOperations.CreateDecoderWithCallbacksAsync(OriginalMail, securityManager, passphraseSource, new PassphraseSourceUIInteraction(Owner.DialogOwner, false), AskForEncryptionPassword).GetAwaiter().GetResult();
 				if (decoder != null)
 				{
 					Mail = (IMail)decoder;
