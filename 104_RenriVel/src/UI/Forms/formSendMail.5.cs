@@ -195,9 +195,9 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         return newMail;
     }
 
-    public static formSendMail CreateNew(Template template, MailAccount mailAccount)
+    public static formSendMail CreateNew(Template template, MailAccount mailAccount, MailAddress mailAddress = null)
     {
-        return createNew(template, mailAccount, string.Empty);
+        return createNew(template, mailAccount, string.Empty, mailAddress);
     }
 
     private static formSendMail createNew()
