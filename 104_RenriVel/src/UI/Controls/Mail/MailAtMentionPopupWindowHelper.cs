@@ -330,7 +330,7 @@ internal class MailAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
         saveAsColumn.SetBinding<ContactSuggestion>(item => item.DisplayCaption, null);
         dataGrid.Columns.Add(saveAsColumn);
 
-        dataGrid.Columns.Add(new DataGridColumn(nameof(ContactSuggestion.Avatar), string.Empty, AVATAR_SIZE)
+        dataGrid.Columns.Add(new DataGridColumn("Avatar", string.Empty, AVATAR_SIZE)
         {
             DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
             UseFixedWidth = true,
@@ -416,7 +416,7 @@ internal class MailAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
             {
                 subjectColumn = column;
             }
-            else if (column.Name == nameof(ContactSuggestion.Avatar))
+            else if (column.Name == "Avatar")
             {
                 avatarColumn = column;
             }
