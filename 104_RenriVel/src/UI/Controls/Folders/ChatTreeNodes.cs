@@ -57,6 +57,18 @@ namespace RenriVel.UI.Controls.Folders
 	/// <summary>
 	/// A chat contact (person, group chat or channel) of an account.
 	/// </summary>
+	/// <summary>
+	/// A contact's node that stands in the tree only for the time being; when the contacts are
+	/// placed again it is taken out and the contact gets its real node.
+	/// </summary>
+	public class TempTreeNode : ChatUserTreeNode
+	{
+		public TempTreeNode(ControlFoldersBase control, IIMAccount account, ContactItem contact)
+			: base(control, account, contact)
+		{
+		}
+	}
+
 	public class ChatUserTreeNode : TreeNodeEx, IIMAccountNode, IChatContactNode
 	{
 		public ChatUserTreeNode(ControlFoldersBase control, IIMAccount account, ContactItem contact)
