@@ -35,7 +35,13 @@ namespace RenriVel.UI.Controls.Folders
 			if (unreadCount == count)
 				return;
 			unreadCount = count;
-			Text = count > 0 ? $"{displayName} ({count})" : count < 0 ? $"{displayName} (*)" : displayName;
+			RefreshText();
+		}
+
+		/// <summary>Sets the node's text again: its name with the unread count.</summary>
+		public void RefreshText()
+		{
+			Text = unreadCount > 0 ? $"{displayName} ({unreadCount})" : unreadCount < 0 ? $"{displayName} (*)" : displayName;
 		}
 
 		/// <summary>

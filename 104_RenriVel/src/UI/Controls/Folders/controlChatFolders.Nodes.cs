@@ -76,6 +76,40 @@ public partial class controlChatFolders
 	}
 
 	/// <summary>
+	/// The contact of the first contact node in the tree's order, of <paramref name="account"/> when
+	/// one is given; null when there is none.
+	/// </summary>
+	private ContactItem? FindFirstContact(IIMAccount? account = null)
+	{
+		return FindFirstContactNode(treeView.Nodes, account)?.Contact;
+	}
+
+	private static ChatUserTreeNode? FindFirstContactNode(RenriVel.Common.UI.Controls.ControlTreeView.TreeNodeCollection nodes, IIMAccount? account)
+	{
+		foreach (TreeNode node in nodes)
+		{
+			if (node is ChatUserTreeNode user && (account == null || user.IMAccount == account))
+				return user;
+
+			var found = FindFirstContactNode(node.Nodes, account);
+			if (found != null)
+				return found;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Selects the node of <paramref name="contact"/>, when it has one in the tree.
+	/// </summary>
+	private void SelectContact(ContactItem contact)
+	{
+		if (userToNodes.TryGetValue(contact, out ChatUserTreeNode node))
+		{
+			treeView.SelectedNode = node;
+		}
+	}
+
+	/// <summary>
 	/// Removes the nodes of the contacts that stand under <paramref name="parentNode"/> and
 	/// forgets them in userToNodes.
 	/// </summary>

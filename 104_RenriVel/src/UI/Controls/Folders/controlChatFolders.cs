@@ -278,7 +278,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 
 	internal bool ShouldDisplay(IAccountWithFolder account)
 	{
-		return account.AccountType.HasFlag(AccountType.IMChat);
+		return account.AccountType.HasFlag(AccountType.Chat);
 	}
 
 	private FolderTreeNode CreateNodeForAccount(IIMAccount imAccount)
