@@ -359,7 +359,7 @@ namespace RenriVel.UI.Controls.Folders
 			if (e.OldItems != null && e.OldItems.Count > 0)
 			{
 				TreeNode? selected = treeView.SelectedNode;
-				RemoveContactTreeNodesFromAccount(account, e.OldItems);
+				RemoveContactTreeNodesFromAccount(account, e.OldItems.ToList());
 
 				if (selected is ChatUserTreeNode treeNode && e.OldItems.Contains(treeNode.Contact))
 				{
@@ -373,7 +373,7 @@ namespace RenriVel.UI.Controls.Folders
 
 			if (e.NewItems != null && e.NewItems.Count > 0)
 			{
-				AddContactTreeNodesForAccount(account, e.NewItems);
+				AddContactTreeNodesForAccount(account, e.NewItems.ToList());
 			}
 			treeView.EndUpdate();
 		}
@@ -416,14 +416,14 @@ namespace RenriVel.UI.Controls.Folders
 
 			if (treeNode.Parent is MoreLessTreeNode && treeNode.Parent.Parent is ChatTreeNode moreLessParent)
 			{
-				if (moreLessParent != parentNode)
+				if ((TreeNode)moreLessParent != parentNode)
 				{
 					ChangeParent(parentNode, treeNode);
 				}
 			}
 			else if (treeNode.Parent is ChatTreeNode parent)
 			{
-				if (parent != parentNode)
+				if ((TreeNode)parent != parentNode)
 				{
 					ChangeParent(parentNode, treeNode);
 				}

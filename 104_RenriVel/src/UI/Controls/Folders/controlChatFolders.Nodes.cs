@@ -98,6 +98,28 @@ public partial class controlChatFolders
 		return null;
 	}
 
+	/// <summary>The group node <paramref name="node"/> stands under; null when none.</summary>
+	private static ChatGroupTreeNode? GetGroupNode(TreeNode node)
+	{
+		for (var parent = node.Parent; parent != null; parent = parent.Parent)
+		{
+			if (parent is ChatGroupTreeNode group)
+				return group;
+		}
+		return null;
+	}
+
+	/// <summary>The account node <paramref name="node"/> stands under; null when none.</summary>
+	private static ChatAccountTreeNode? GetAccountNode(TreeNode node)
+	{
+		for (var parent = node.Parent; parent != null; parent = parent.Parent)
+		{
+			if (parent is ChatAccountTreeNode account)
+				return account;
+		}
+		return null;
+	}
+
 	/// <summary>
 	/// Selects the node of <paramref name="contact"/>, when it has one in the tree.
 	/// </summary>
