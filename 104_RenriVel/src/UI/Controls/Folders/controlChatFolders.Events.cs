@@ -401,7 +401,7 @@ namespace RenriVel.UI.Controls.Folders
 				userToNodes[node.Contact] = newNode;
 			}
 
-			IContactRepositoryItem? contactRepositoryItem = treeNode.Contact.Folder.ContactItems.ItemRepository.Find(new HomepageQuery("CHANNEL", treeNode.Contact.ComponentUid)).FirstOrDefault();
+			IContactRepositoryItem? contactRepositoryItem = treeNode.Contact.Folder.ContactItems.ItemRepository.Find(new HomepageQuery("CHANNEL", treeNode.Contact.ComponentUid, true)).FirstOrDefault();
 			if (contactRepositoryItem is null)
 			{
 				return;

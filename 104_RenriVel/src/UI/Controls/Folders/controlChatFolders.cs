@@ -301,7 +301,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Conferences);
 		// When the account supports channels, channel contacts are filtered out of this view.
 		QueryCondition filter = ((!imAccount.SupportsChannels()) ? ((QueryCondition)new TrueQuery()) : new NotQuery(new ImContactTypeQuery(IMContactType.Room)));
-		ICollectionView<ContactItem> collectionView = folder.CreateFilteredFolder(filter).CreateContactView(this);
+		ICollectionView<ContactItem> collectionView = folder.CreateFilteredFolder(filter).CreateContactView(this, System.Threading.CancellationToken.None);
 		if (collectionView != null)
 		{
 			accountContactViews[imAccount] = collectionView;
