@@ -56,6 +56,11 @@ public class MailDisplayInfo : CommonMailDisplayInfo, InternetProtocol.IDisplayI
 	public bool ReadOnly { get; set; }
 
 	/// <summary>
+	/// The tracking providers whose pixels in the message were blocked, each once.
+	/// </summary>
+	public System.Collections.Generic.List<string> AttemptedTrackingProviders { get; } = new System.Collections.Generic.List<string>();
+
+	/// <summary>
 	/// Whether a text part of the message holds an inline (ASCII-armored) encrypted PGP message.
 	/// </summary>
 	public bool ContainsInlinePgp => ContainsInlinePgpPart(OriginalMail.MimeStructure);
