@@ -34,7 +34,7 @@ public abstract class CommonMailDisplayInfo : CommonMessageDisplayInfo
 
     public bool Initialized { get; protected set; }
 
-    public bool NotDownloaded { get; protected set; }
+    public bool NotDownloaded { get; set; }
 
     public bool DisplayUnsafeContent { get; set; }
 

@@ -108,6 +108,20 @@ namespace RenriVel.UI.Controls
             }
         }
 
+        /// <summary>
+        /// The texts of the list's highlight query that are <typeparamref name="TQuery"/> terms, also
+        /// inside a combined query; null when it holds none.
+        /// </summary>
+        protected IEnumerable<string>? GetValueFromSearchQuery<TQuery>() where TQuery : RenriVel.Storage.Query.FieldQuery<string>
+        {
+            var query = parentItemList.HighlightQuery;
+            if (query is TQuery single)
+                return new[] { single.Value };
+            if (query is RenriVel.Storage.Query.BooleanQuery booleanQuery)
+                return booleanQuery.GetValueFromSearchConditionQuery<TQuery>()?.Select(q => q.Value);
+            return null;
+        }
+
         /// <summary>Width of the avatar in the multi-line rows: as tall as the row's first two text lines.</summary>
         protected int CurrentAvatarColumnSize => 2 * parentItemList.DataGrid.MultilineLineHeight;
 
