@@ -243,7 +243,7 @@ namespace RenriVel.UI.Controls
         {
             // Only a row that has sub-items opens its list; the others keep the drop-down shut.
             if (parentItemList.DataGrid.SubItemsExpandedItem is TItem item && CanExpandSubItems(item))
-                e.MasterDetailDataGrid.DataSource = NeedSubItemsDataSource(item);
+                e.MasterDetailDataGrid.SetDataSource(new RenriVel.Collections.BindableList<TSubItem>(NeedSubItemsDataSource(item)));
             else
                 e.CancelDropDown = true;
         }
