@@ -1144,14 +1144,21 @@ namespace RenriVel.UI.Controls.Folders
 	/// </summary>
 	public class TreeNodesReorderedEventArgs : EventArgs
 	{
-		public TreeNodesReorderedEventArgs(TreeNode node, TreeNode parent, TreeNode newParent)
+		public TreeNodesReorderedEventArgs(TreeNode node, TreeNode parent, TreeNode newParent, TreeNode originalNode = null)
 		{
 			Node = node;
 			Parent = parent;
 			NewParent = newParent;
+			OriginalNode = originalNode ?? node;
 		}
 
 		public TreeNode Node { get; }
+
+		/// <summary>
+		/// The node the user dragged: the moved node itself, or for a node dragged in from another
+		/// place of the tree, the node there (which stays where it was).
+		/// </summary>
+		public TreeNode OriginalNode { get; }
 
 		public TreeNode Parent { get; }
 
