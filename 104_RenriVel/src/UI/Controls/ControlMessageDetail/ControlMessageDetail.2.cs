@@ -427,6 +427,38 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 	}
 
 	/// <summary>
+	/// Whether the browser draws narrow scrollbars: when the setting asks for them, or when it
+	/// follows the theme (the active one when none is given) and the theme has no system scrollbars.
+	/// </summary>
+	private static bool ShouldUseNarrowScrollBars(RenriVel.Common.UI.Themes.IColorTheme? theme)
+	{
+		theme ??= RenriVel.Common.UI.Themes.ThemeManager.Instance.ActiveTheme;
+		return Program.TrySettings?.ScrollbarsStyleOptions == ScrollbarsStyleOptions.UseNarrowScrollbars ||
+			(Program.TrySettings?.ScrollbarsStyleOptions == ScrollbarsStyleOptions.UseThemeColors && !theme.UseSystemScrollbar);
+	}
+
+	/// <summary>
+	/// Empties the body of the main page, keeping only the container the messages are put in.
+	/// </summary>
+	private void SetNoneBody(Xilium.CefGlue.CefFrame frame, string? messageId)
+	{
+		webBrowser.ExecuteJavaScript("document.body.innerHTML = \"<div id='messages'></div>\";", frame);
+	}
+
+	/// <summary>
+	/// Styles a message frame: every frame is its own document, so the style of the highlighted
+	/// search words is put into each; its id is registered once for the cleanup.
+	/// </summary>
+	private void applyFrameJS(Xilium.CefGlue.CefFrame frame)
+	{
+		webBrowser.InsertStyle(" .highlite { background-color: #ff6 } ", "highlightor", frame);
+		if (!webBrowser.CustomCleanupCssIds.Contains("highlightor"))
+		{
+			webBrowser.CustomCleanupCssIds.Add("highlightor");
+		}
+	}
+
+	/// <summary>
 	/// Runs when a browser frame's document changes. The main frame gets the empty body shell; each
 	/// embedded message frame is set up and then marked read.
 	/// </summary>
