@@ -179,7 +179,7 @@ public class CategorySpecialFolderTreeNode : SpecialFolderTreeNode {
                string key = "colorpreset" + color.ToString();
                
                if (!this.parentControl.TreeView.ImageList.Images.ContainsKey(key))
-                  this.parentControl.TreeView.ImageList.Images.Add(key, MultiResImageResources.Tag.GetSuitableImageForSizeRecolored(null, this.parentControl.Scale(new Sd.Size(16, 16)), Color.Black, color).EnsureNotNull());
+                  this.parentControl.TreeView.ImageList.Images.Add(key, MultiResImageResources.Tag.GetSuitableImageForSizeRecolored(null, ScaleUtils.Scale(this.parentControl, new Sd.Size(16, 16)), Color.Black, color).EnsureNotNull());
                
                this.ImageKey = this.SelectedImageKey = key;
                this.AllowImageInvert = false;

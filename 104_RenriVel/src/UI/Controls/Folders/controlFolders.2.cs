@@ -41,6 +41,13 @@ public partial class controlFolders : ControlFoldersBase
     [DefaultValue(false)]
     public bool ShouldHideNonSpecialFoldersByDefault { get; set; }
 
+    /// <summary>
+    /// Whether the folder context menu offers to show the folder in a new main window; a tree in
+    /// a dialog turns it off.
+    /// </summary>
+    [DefaultValue(true)]
+    public bool DisplayShowInNewWindowInContextMenu { get; set; } = true;
+
     [Browsable(false)]
     [DefaultValue(false)]
     public bool ShowCategoryFolders
