@@ -109,7 +109,7 @@ namespace RenriVel.UI.Controls.Mail
                                 {
                                     var account = msg.Folder.Account;
 
-                                    if (account is ImapAccount { IMAPConfiguration.ServerType: ImapServerType.Both })
+                                    if (account is ImapAccount { IMAPConfiguration.ServerType: ImapServerType.Gmail })
                                     {
                                         outlookOrGmailNativeAccount = 2;
                                     }
@@ -191,7 +191,7 @@ namespace RenriVel.UI.Controls.Mail
                                 {
                                     var account = conversation.Folder.Account;
 
-                                    if (account is ImapAccount { IMAPConfiguration.ServerType: ImapServerType.Both })
+                                    if (account is ImapAccount { IMAPConfiguration.ServerType: ImapServerType.Gmail })
                                     {
                                         outlookOrGmailNativeAccount = 2;
                                     }
@@ -670,6 +670,15 @@ namespace RenriVel.UI.Controls.Mail
         private void menuItem_Context_DownloadSelected_Click(object? sender, EventArgs e)
         {
             DownloadSelected();
+        }
+
+        /// <summary>
+        /// Whether the message can be archived: its folder is archivable, or it is in a Gmail
+        /// all-mail or label folder and still carries the "\Inbox" label.
+        /// </summary>
+        private static bool IsSupportedByGmailApi(MailItem mail)
+        {
+            return mail.Folder.IsArchivableFolder() || mail.Folder.IsGmailAllOrLabelFolder() && mail.CategoryNames.Contains("\\Inbox");
         }
     }
 }
