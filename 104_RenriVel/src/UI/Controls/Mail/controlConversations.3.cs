@@ -424,10 +424,10 @@ namespace RenriVel.UI.Controls.Mail
             ToolStripMenuItem typedGroupMenuElementDownload = menuItem_GroupHeader_DownloadSelected;
             // Download needs the user to be online and something selected. It is hidden entirely
             // when mail bodies are not persisted.
-            var canDownload = Program.AccountManager.UserOnline && IsAnyItemSelected;
+            var canDownload = Program.AccountManager.UserOnline && SelectedItemsCount > 0;
             typedGroupMenuElementDownload.Enabled = canDownload;
             typedMenuElementDownload.Enabled = canDownload;
-            typedMenuElementDownload.Visible = !RenriVel.Settings.CommonSettings.DoNotPersistMailBodies;
+            typedMenuElementDownload.Visible = !RenriVel.UI.CommonSettings.DoNotPersistMailBodies;
 
             // Create rule action options
             var selectedItem = SelectedItems?.FirstOrDefault();
