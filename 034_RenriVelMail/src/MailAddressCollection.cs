@@ -81,6 +81,9 @@ public sealed class MailAddressCollection : Collection<MailAddress>
 
     public string ToEncodedString() => string.Join(", ", this.Select(address => address.ToEncodedString()));
 
+    /// <summary>The addresses by their short form (the name, else the address), joined with ", ".</summary>
+    public string ToShortString() => string.Join(", ", this.Select(address => address.ToShortString()));
+
     /// <summary>
     /// Parses a header value. A null or empty value is an empty list.
     /// </summary>

@@ -316,6 +316,19 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
+        /// Shows the image the dictionary holds for the getter's value of an item; a value without
+        /// an entry shows no image.
+        /// </summary>
+        public void SetBindingImage<T>(Func<T, object> getter, Dictionary<object, Image> images)
+        {
+            this.bindingImages.Clear();
+            foreach (var pair in images)
+                this.bindingImages[pair.Key] = (Bitmap)pair.Value;
+            this.useBindingImages = true;
+            SetBinding(getter);
+        }
+
+        /// <summary>
         /// Shows one image for items for which the getter returns true and another for false.
         /// </summary>
         public void SetBindingImage<T>(Func<T, object> getter, Image imageWhenTrue, Image imageWhenFalse)

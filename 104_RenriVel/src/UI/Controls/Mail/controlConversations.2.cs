@@ -281,7 +281,7 @@ namespace RenriVel.UI.Controls.Mail
     {
       // Copying is done per source folder because CopyRange runs on the folder that owns the
       // messages; the type test on the key also drops messages whose Folder is null.
-      selectedMessages.GroupBy<MailItem, RenriVel.Storage.Application.Folder>((Func<MailItem, RenriVel.Storage.Application.Folder>) (c => c.Folder)).Where<IGrouping<RenriVel.Storage.Application.Folder, MailItem>>((Func<IGrouping<RenriVel.Storage.Application.Folder, MailItem>, bool>) (g => g.Key is RenriVel.Storage.Application.Folder)).ToList<IGrouping<RenriVel.Storage.Application.Folder, MailItem>>().ForEach((Action<IGrouping<RenriVel.Storage.Application.Folder, MailItem>>) (g => g.Key.MailItems.CopyRange(g.AsReadOnlyList<RenriVel.Storage.Application.Folder, MailItem>(), targetFolder, cancellationToken)));
+      selectedMessages.GroupBy<MailItem, RenriVel.Storage.Application.Folder>((Func<MailItem, RenriVel.Storage.Application.Folder>) (c => c.Folder)).Where<IGrouping<RenriVel.Storage.Application.Folder, MailItem>>((Func<IGrouping<RenriVel.Storage.Application.Folder, MailItem>, bool>) (g => g.Key is RenriVel.Storage.Application.Folder)).ToList<IGrouping<RenriVel.Storage.Application.Folder, MailItem>>().ForEach((Action<IGrouping<RenriVel.Storage.Application.Folder, MailItem>>) (g => g.Key.MailItems.CopyRange(g.ToList(), targetFolder, cancellationToken)));
     }
 
     public void UpdateDateSettings()
@@ -323,7 +323,7 @@ namespace RenriVel.UI.Controls.Mail
         MessageBox.Show((IWin32Window) this.ParentForm, Controls_base.PleaseSelectMessage, Controls_base.Printing, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
     }
 
-    public void DownloadSelected() => this.GetActionableItems(false).ForEachFolder<MailItem>((Action<RenriVel.Storage.Application.Folder, IReadOnlyList<MailItem>>) ((f, i) => f.MailItems.Prefetch(i, PrefetchType.Body, completion: e =>
+    public void DownloadSelected() => this.GetActionableItems(false).ForEachFolder<MailItem>((Action<RenriVel.Storage.Application.Folder, IReadOnlyList<MailItem>>) ((f, i) => f.MailItems.Prefetch(i, PrefetchType.Body, SynchronizationPriority.Foreground, e =>
     {
       // Only a failed prefetch shows a message; a success or any other status stays silent.
       if (e.CompletionStatus != CompletionStatus.Faulted)

@@ -575,7 +575,7 @@ namespace RenriVel.UI.Controls.Mail
 
             if (e.Column.Name == PreviewColumnName || e.Column.Name == FolderColumnName || e.Column.Name == RsvpColumnName)
             {
-              e.Color = ThemeManager.Instance.GetActiveTheme(this).MessagesMultilineThirdLineColor;
+              e.Color = ThemeManager.Instance.GetActiveTheme(parentItemList).MessagesMultilineThirdLineColor;
               return;
             }
 

@@ -542,7 +542,7 @@ namespace RenriVel.UI.Controls.Mail
                 // A swipe on a group header acts on every message in the group.
                 if (e.BoundObject is DataGridGroup dataGridGroup)
                 {
-                    bothMailItems = dataGridGroup.Cast<MailItem>();
+                    bothMailItems = dataGridGroup.DataSource.Cast<MailItem>();
                 }
                 else if (e.BoundObject is MailItem mailItem2)
                 {
