@@ -685,7 +685,7 @@ namespace RenriVel.UI.Controls.Mail
 								date = string.Format(UI_base.SendingDelayedTo, date);
 							}
 							
-							if (conversation.LastReplyNotificationMessage is DateTime lastReplyNotificationMessage)
+							if (conversation.NotifyWhenReplied is DateTime lastReplyNotificationMessage)
 							{
 								if (lastReplyNotificationMessage > DateTime.MinValue)
 								{

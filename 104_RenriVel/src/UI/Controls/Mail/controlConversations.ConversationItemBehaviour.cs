@@ -170,7 +170,7 @@ namespace RenriVel.UI.Controls.Mail
             iconsToDraw ??= new List<Image>();
             iconsToDraw.Add(MultiResImageResources.Snooze.GetSuitableImageForSizeRecolored(null, scaled16, Color.Black, theme.MainFormGridImageTintColor).EnsureNotNull());
           }
-          if (!showTrackingPixel && ((conversation?.ShowTrackingPixelIndicator ?? false) || (mailMessage?.HasTrackingPixel ?? false)))
+          if (!showTrackingPixel && ((conversation?.HasTrackingPixel ?? false) || (mailMessage?.HasTrackingPixel ?? false)))
           {
             length += scaled16.Width;
             iconsToDraw ??= new List<Image>();
