@@ -288,10 +288,10 @@ public partial class ControlMessageDetail
 
 		try
 		{
-			BaseMoveToTrashCommandFactory.Create(list,
-				markMessagesReadMovedToTrash: Program.Settings.MarkMessagesReadMovedToTrash,
-				progressService: Program.LongOperationService,
-				permanentlyDeleteAvailabilityQuery: (sourceFolderName, destinationFolderName)
+			BaseMoveToTrashCommandFactory.Create(list, canUndo: true, deletePermanently: false,
+				markAsRead: Program.Settings.MarkMessagesReadMovedToTrash,
+				longOperationService: Program.LongOperationService,
+				noTrashFolderFound: (sourceFolderName, destinationFolderName)
 					=> CommonOperations.TrashFolderNotFoundDialog(this, sourceFolderName, destinationFolderName)).SetUndoIfPossibleAndExecute();
 		}
 		catch (Exception ex) when ((((ex as TargetInvocationException)?.InnerException) ?? ex) is OperationException operationException)
@@ -429,7 +429,7 @@ public partial class ControlMessageDetail
 	private async Task SaveAsAsync(string messageId)
 	{
 		if (tryGetMail(messageId, out MailDisplayInfo info))
-			await CommonOperations.SaveAsAsync(GetDialogOwner(), info.OriginalMail, false);
+			await CommonOperations.SaveAsAsync(GetDialogOwner(), info.OriginalMail);
 	}
 
 	private void moveOrCopyToFolder(string messageId, bool move, Folder targetFolder = null)
@@ -438,7 +438,7 @@ public partial class ControlMessageDetail
 			if (info.MailItem != null)
 			{
 				var mail = info.MailItem;
-				CommonOperations.MoveOrCopyToFolderMessageDetail(GetDialogOwner(), info.MailItem, targetFolder, move, (folder, token)
+				CommonOperations.MoveOrCopyToFolder(GetDialogOwner(), new List<MailItem> { mail }, targetFolder, move, mail.Folder, null, (mails, folder, token)
 					=> mail.Folder.MailItems.Copy(mail, folder, token));
 			}
 	}
@@ -565,6 +565,16 @@ public partial class ControlMessageDetail
 		// Runs whatever the interval is, so a change of setting takes effect on the message
 		// already shown.
 		proceedMarkAsRead();
+	}
+
+	/// <summary>
+	/// Prints the message <paramref name="mail"/> shown under <paramref name="messageId"/>, as it is
+	/// translated on screen when it is.
+	/// </summary>
+	public void Print(IMail mail, string messageId, bool showUi, bool printPreview)
+	{
+		bool marked = Program.InMemoryTranslationCache.GetIsInMemoryTranslated(GetMailId(mail));
+		MailPrinter.PrintMultipleWithSelected(GetDialogOwner(), new List<IMail> { mail }, printPreview, mail, marked, webBrowser, messageId, false);
 	}
 
 	public void Print(bool showUi, bool printPreview)
