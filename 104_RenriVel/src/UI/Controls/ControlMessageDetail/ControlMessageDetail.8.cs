@@ -262,7 +262,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
                         return;
 
                     var signatureInfo = info.Decoder?.Info.Signature as SignatureInfo;
-                    if (signatureInfo?.NewCertificates != null && !signatureInfo.NewCertificates.IsEmpty())
+                    if (signatureInfo?.NewCertificates != null && signatureInfo.NewCertificates.Count > 0)
                     {
                         certificatesForImport = signatureInfo.NewCertificates;
                         viewCertificateVerb = "view_certificates";

@@ -184,7 +184,7 @@ public partial class ControlMessageDetail
 		ExecuteJavaScriptWithTestAssert(js);
 
 		if (tryGetMail(messageId, out MailDisplayInfo displayInfo))
-			ShowPublicKeyImportHint(displayInfo, messageId);
+			checkPublicKeysToImport(messageId, displayInfo);
 	}
 
 	private void removeAttachments(string attachmentIds)
