@@ -399,7 +399,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 
 				if (cid.StartsWith("cid:", StringComparison.OrdinalIgnoreCase) || cid.StartsWith("attachment:", StringComparison.OrdinalIgnoreCase))
 				{
-					if (info.LinkedResources.TryGetValue(cid, out Attachment? attachment) && attachment.IsEmbeddedContent())
+					if (info.LinkedResources.TryGetValue(cid, out Attachment? attachment) && RenriVel.UI.Mail.ImageHandlers.BaseUtils.IsEmbeddedContent(attachment))
 					{
 						info.LinkedResources.Remove(cid);
 					}

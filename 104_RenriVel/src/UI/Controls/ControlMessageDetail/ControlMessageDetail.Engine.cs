@@ -147,6 +147,12 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             htmlLoaded = false;
         }
 
+        /// <summary>
+        /// Shows the messages again, each with the formatting chosen for it (its theme switch and
+        /// translation are kept by message).
+        /// </summary>
+        public void ReloadMessageWithSavedFormatting() => refresh();
+
         /// <summary>Builds the page again from the messages given by <see cref="SetMessages"/>.</summary>
         protected void refresh(bool scrollToTop = false)
         {
