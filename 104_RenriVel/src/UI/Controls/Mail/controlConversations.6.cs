@@ -48,6 +48,16 @@ public partial class controlConversations : controlConversationsNonGenericParent
 		private Image bitmapArrowDown;
 		private Image bitmapArrowRight;
 
+		/// <summary>
+		/// Builds the expand arrows of the rows with sub-items, tinted with the theme's grid image
+		/// colour.
+		/// </summary>
+		private void RefreshBitmaps(Graphics graphics, RenriVel.Common.UI.Themes.IColorTheme theme)
+		{
+			bitmapArrowDown = ImageResources.ArrowDownGray.GetSuitableImageForSizeRecolored(graphics, scaled16, Color.FromArgb(150, 150, 150), theme.MainFormGridImageTintColor);
+			bitmapArrowRight = ImageResources.ArrowRightGray.GetSuitableImageForSizeRecolored(graphics, scaled16, Color.FromArgb(150, 150, 150), theme.MainFormGridImageTintColor);
+		}
+
 		private Rectangle messageCountRect;
 
 		private DataGridColumn timeColumn, categoryColumn, messageCountColumn, accountColumn, thirdTextColumn, avatarColumn, iconColumn, trashColumn, folderColumn, rsvpColumn, pinColumn;
@@ -95,10 +105,10 @@ public partial class controlConversations : controlConversationsNonGenericParent
 				return;
 			}
 
-			// Message rows are read when they have the FolderRead flag, while conversations use
+			// Message rows are read when they have the read flag, while conversations use
 			// IsUnread. The two row kinds therefore draw their state from different sources.
 			if (e.BoundObject is MailItem mail)
-				e.Value = mail.ActionFlags.HasFlag(ActionFlags.FolderRead) ? RenriVel.Resources.UI.Controls_base.ReadMessage : RenriVel.Resources.UI.Controls_base.UnreadMessage;
+				e.Value = mail.ActionFlags.HasFlag(RenriVel.Storage.MailFlags.HasBeenRead) ? RenriVel.Resources.UI.Controls_base.ReadMessage : RenriVel.Resources.UI.Controls_base.UnreadMessage;
 		}
 
 		private void DataGrid_NeedAccessibilityColumnValue(object sender, DataGridCellNeedValueEventArgs e)
