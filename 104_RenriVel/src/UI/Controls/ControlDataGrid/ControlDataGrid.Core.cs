@@ -3282,6 +3282,13 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         [DefaultValue(null)]
         public string BindingFontSelectionProperty { get; set; }
 
+        /// <summary>
+        /// Name of the bound property of the sub-items that tells whether a sub-item's font is the
+        /// selection font.
+        /// </summary>
+        [DefaultValue(null)]
+        public string SubItemsBindingFontSelectionProperty { get; set; }
+
         [DefaultValue(false)]
         public bool PinnedGroupAtEnd { get; set; }
 
