@@ -27,6 +27,12 @@ namespace RenriVel.UI.Controls.Mail
         }
 
         /// <summary>
+        /// Whether the list only shows the conversations: open requests are ignored.
+        /// </summary>
+        [System.ComponentModel.DefaultValue(false)]
+        public bool ReadOnly { get; set; }
+
+        /// <summary>
         /// Shows a notice (for example "moved", with an undo link) on the list's popup.
         /// </summary>
         public void RunAnimation(string text, bool undo = false)
