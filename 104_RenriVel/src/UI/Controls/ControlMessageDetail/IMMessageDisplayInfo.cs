@@ -80,11 +80,11 @@ public class IMMessageDisplayInfo : CommonMessageDisplayInfo
                 }
             }
 
-            string summary = message.Summary.FilterToHtml(
-                new Emoticons.Emoticons.EmoticonsNestedFilter(owner),
+            string summary = RenriVel.Utils.NestedFilter.FilterToHtml(message.Summary, [
+                new RenriVel.Emoticons.Emoticons.EmoticonsNestedFilter(owner),
                 Utils.NestedFilter.HtmlLinksNestedFilter,
                 Utils.NestedFilter.EmailsNestedFilter,
-                Utils.NestedFilter.LineEndingsNestedFilter);
+                Utils.NestedFilter.LineEndingsNestedFilter]);
 
             writer.Write($"<div class='summary'>{summary}</div>");
 
