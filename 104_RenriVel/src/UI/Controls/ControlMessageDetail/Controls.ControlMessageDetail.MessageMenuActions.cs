@@ -463,15 +463,15 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 				
 			menuItem_Actions_Tag.RefreshState();
 
-			var hasReminder = contextMenuMailItem?.Flags.HasFlag(MailFlags.HasReminder) == true;
+			var isSent = contextMenuMailItem?.Flags.HasFlag(MailFlags.Sent) == true;
 
 			menuItem_Actions_SendLater.Visible = contextMenuMailItem?.CanChangeSendAfter == true && !readOnlyFolder;
-			// Reply watching and resend are offered only for messages that already have a
-			// reminder. Snooze is offered only for messages without one.
-			menuItem_Actions_WatchForReply.Visible = hasReminder && !readOnlyFolder;
-			menuItem_Actions_Forward_Resend.Visible = hasReminder;
+			// Reply watching and resend are offered only for messages the user sent. Snooze is
+			// offered only for the others.
+			menuItem_Actions_WatchForReply.Visible = isSent && !readOnlyFolder;
+			menuItem_Actions_Forward_Resend.Visible = isSent;
 			menuItem_Actions_Snooze_Unsnooze.Visible = menuItem_Actions_Snooze_Separator2.Visible = contextMenuMailItem?.EverSnoozed == true && !readOnlyFolder;
-			menuItem_Actions_Snooze.Visible = !hasReminder && !readOnlyFolder;
+			menuItem_Actions_Snooze.Visible = !isSent && !readOnlyFolder;
 
 			menuItem_Actions_OpenDraft.Visible = separator_Actions_OpenDraft.Visible = contextMenuMailItem?.Flags.HasFlag(MailFlags.Hidden) == true;
 			menuItem_Actions_Flag.Visible		= menuItem_Actions_MarkAsRead.Visible	= menuItem_Actions_MarkAsUnread.Visible					=
