@@ -91,7 +91,7 @@ namespace RenriVel.UI.Controls.Mail
                                 existsUnread = true;
                             }
 
-                            bool isArchived = msg.Flags.HasFlag(MailFlags.ManuallyArchived);
+                            bool isArchived = msg.Flags.HasFlag(MailFlags.Sent);
                             existsFlagged |= msg.Flagged;
                             notFlagged |= !msg.Flagged;
                             existsPinned |= msg.IsPinned;
@@ -227,13 +227,13 @@ namespace RenriVel.UI.Controls.Mail
                         }
                     }
 
-                    // When exactly one conversation is selected, the archive flags are recomputed
+                    // When exactly one conversation is selected, the sent flags are recomputed
                     // from its messages and not from the conversation row. allArchived is true
-                    // only when every message is manually archived. For example, 3 messages with 2
-                    // archived gives existsArchived true and allArchived false.
+                    // only when every message was sent by the user. For example, 3 messages with 2
+                    // sent gives existsArchived true and allArchived false.
                     if (selectCount == 1 && firstConversation != null)
                     {
-                        int actionableCount = GetActionableItems(true, false, false, false, new ItemFlagsQuery(ItemFlags.ManuallyArchived)).Count();
+                        int actionableCount = GetActionableItems(true, false, false, false, new ItemFlagsQuery(ItemFlags.Sent)).Count();
 
                         existsArchived = actionableCount > 0;
                         allArchived = firstConversation.MessageCount == actionableCount;
@@ -266,7 +266,7 @@ namespace RenriVel.UI.Controls.Mail
                     else
                         existsRead = true;
 
-                    bool isArchived = CurrentItem.Item2.Flags.HasFlag(MailFlags.ManuallyArchived);
+                    bool isArchived = CurrentItem.Item2.Flags.HasFlag(MailFlags.Sent);
                     existsFlagged |= CurrentItem.Item2.Flagged;
                     notFlagged |= !CurrentItem.Item2.Flagged;
                     existsPinned |= CurrentItem.Item2.IsPinned;
@@ -285,7 +285,7 @@ namespace RenriVel.UI.Controls.Mail
                 else
                 {
                     // Just one; example groups: From, Date...
-                    int actionableCount = GetActionableItems(true, false, false, false, new ItemFlagsQuery(ItemFlags.ManuallyArchived)).Count();
+                    int actionableCount = GetActionableItems(true, false, false, false, new ItemFlagsQuery(ItemFlags.Sent)).Count();
 
                     if (CurrentItem.Item1.IsUnread)
                         existsUnread = true;
@@ -317,7 +317,7 @@ namespace RenriVel.UI.Controls.Mail
                 {
                     if (mail is MailItem msg)
                     {
-                        bool isArchived = msg.Flags.HasFlag(MailFlags.ManuallyArchived);
+                        bool isArchived = msg.Flags.HasFlag(MailFlags.Sent);
 
                         existsNotes |= msg.HasNotes;
 
@@ -356,23 +356,23 @@ namespace RenriVel.UI.Controls.Mail
                     }
                 }
 
-                // Here a single conversation counts as all archived when any of its messages is
-                // manually archived. This differs from the writable branch, which needs every
+                // Here a single conversation counts as all sent when any of its messages was
+                // sent by the user. This differs from the writable branch, which needs every
                 // message.
                 if (selectCount == 1 && firstConversation != null)
                 {
-                    allArchived = GetActionableItems(true, false, false, false, new ItemFlagsQuery(ItemFlags.ManuallyArchived)).Any();
+                    allArchived = GetActionableItems(true, false, false, false, new ItemFlagsQuery(ItemFlags.Sent)).Any();
                 }
             }
             else if (CurrentItem.Item2 != null)
             {
                 existsNotes |= CurrentItem.Item2.HasNotes;
-                allArchived = CurrentItem.Item2.Flags.HasFlag(MailFlags.ManuallyArchived);
+                allArchived = CurrentItem.Item2.Flags.HasFlag(MailFlags.Sent);
             }
             else
             {
                 existsNotes |= CurrentItem.Item1.HasNotes;
-                allArchived = GetActionableItems(true, false, false, false, new ItemFlagsQuery(ItemFlags.ManuallyArchived)).Any();
+                allArchived = GetActionableItems(true, false, false, false, new ItemFlagsQuery(ItemFlags.Sent)).Any();
             }
 
             // Classification entries show only when reclassification is on and there is a focused
@@ -530,9 +530,9 @@ namespace RenriVel.UI.Controls.Mail
                 menuItem_GroupHeader_Tag.RefreshState();
             }
 
-            // Watch for Reply and Resend depend on existsArchived, that is, at least one manually
-            // archived item. Snooze is hidden when everything is archived, in trash or Discussion,
-            // or the folder is read-only.
+            // Watch for Reply and Resend depend on existsArchived, that is, at least one message
+            // the user sent (as in the message list). Snooze is hidden when everything was sent,
+            // in trash or Discussion, or the folder is read-only.
             menuItem_Context_WatchForReply.Visible = existsArchived && !inTrash && !isReadOnlyFolder;
             menuItem_Context_Snooze.Visible = !inTrash && !allArchived && !isReadOnlyFolder;
             menuItem_Context_Snooze_Unsnooze.Visible = menuItem_Context_Snooze_Separator2.Visible = existsEverSnoozed;
