@@ -166,10 +166,10 @@ namespace RenriVel.UI.Controls.Mail
                             existsPinned |= conversation.IsPinned;
                             notPinned |= !conversation.IsPinned;
                             existsEverSnoozed |= conversation.EverSnoozed;
-                            // For conversations, inTrash is true for Discussion kinds and not for
-                            // the folder. This hides Snooze and Watch for Reply just as trash or
-                            // spam does for messages.
-                            inTrash |= conversation.ConversationId.Kind == ConversationKind.Discussion || conversation.ConversationId.Kind == ConversationKind.DiscussionFromReply;
+                            // For conversations, inTrash comes from the conversation's kind (its
+                            // trash or spam conversation) and not from the folder. This hides Snooze
+                            // and Watch for Reply just as trash or spam does for messages.
+                            inTrash |= conversation.ConversationId.Kind == ConversationKind.Deleted || conversation.ConversationId.Kind == ConversationKind.Spam;
                             existsNotes |= conversation.HasNotes;
                             selectCount++;
 
@@ -299,7 +299,7 @@ namespace RenriVel.UI.Controls.Mail
                     existsEverSnoozed |= CurrentItem.Item1.EverSnoozed;
                     existsArchived = actionableCount > 0;
                     allArchived = CurrentItem.Item1.MessageCount == actionableCount;
-                    inTrash |= CurrentItem.Item1.ConversationId.Kind == ConversationKind.Discussion || CurrentItem.Item1.ConversationId.Kind == ConversationKind.DiscussionFromReply;
+                    inTrash |= CurrentItem.Item1.ConversationId.Kind == ConversationKind.Deleted || CurrentItem.Item1.ConversationId.Kind == ConversationKind.Spam;
                     existsNotes |= CurrentItem.Item1.HasNotes;
 
                     gmailSelected = GetActionableItems(true, false, false, false, null).Any(
@@ -532,7 +532,7 @@ namespace RenriVel.UI.Controls.Mail
 
             // Watch for Reply and Resend depend on existsArchived, that is, at least one message
             // the user sent (as in the message list). Snooze is hidden when everything was sent,
-            // in trash or Discussion, or the folder is read-only.
+            // in trash or spam, or the folder is read-only.
             menuItem_Context_WatchForReply.Visible = existsArchived && !inTrash && !isReadOnlyFolder;
             menuItem_Context_Snooze.Visible = !inTrash && !allArchived && !isReadOnlyFolder;
             menuItem_Context_Snooze_Unsnooze.Visible = menuItem_Context_Snooze_Separator2.Visible = existsEverSnoozed;
