@@ -27,5 +27,20 @@ namespace RenriVel.UI.Mail
             ReplyAllWithAI,
             ReplyAllWithContextualSuggestion
         }
+
+        /// <summary>
+        /// Shows the mail view in the conversations mode: the list shows conversations only when
+        /// they are on everywhere, the message detail shows whole conversations unless they are
+        /// off, and the header takes the menus of the list now shown.
+        /// </summary>
+        public static void SetConversationsModeUi(RenriVel.UI.Controls.MainViewControls.controlMessagesContainer messages,
+            RenriVel.UI.Controls.ControlMessageDetail.ControlMessageDetail messageDetail, RenriVel.UI.Controls.ControlFilterAndFolderHeader header,
+            RenriVel.Settings.ConversationsModeOptions mode)
+        {
+            messages.UseConversations = mode == RenriVel.Settings.ConversationsModeOptions.Everywhere;
+            messageDetail.UseConversations = mode != RenriVel.Settings.ConversationsModeOptions.Disable;
+            header.FilterContextMenu = messages.GetFilterContextMenu();
+            header.ContextMenuStrip = messages.GetColumnHeaderContextMenu();
+        }
     }
 }
