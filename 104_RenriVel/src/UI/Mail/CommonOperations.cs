@@ -29,6 +29,24 @@ namespace RenriVel.UI.Mail
         }
 
         /// <summary>
+        /// Replies (to all) to the selected mails with a text the AI writes, of the kind
+        /// <paramref name="replyWithAI"/>; nothing happens when the licence restricts AI (the user
+        /// is told).
+        /// </summary>
+        public static async void ReplyWithAiToSelectedMail(RenriVel.UI.Controls.MainViewControls.controlMessagesContainer messages, bool fromContextMenu, bool replyAll,
+            RenriVel.Protocols.AI.ReplyWithAI? replyWithAI, System.Windows.Forms.Control owner)
+        {
+            if (Program.LicensingManager.IsFeatureRestricted(owner, RenriVel.Licensing.Restrictions.FeatureRestriction.RestrictedFeature.AI, false))
+            {
+                RenriVel.Licensing.zaltaVikLicenseSource.ShowAIFeatureRestrictedDialog(owner);
+                return;
+            }
+
+            await messages.PerformMailAction(fromContextMenu, replyAll ? MailActionType.ReplyAllWithAI : MailActionType.ReplyWithAI, null, null, true,
+                RenriVel.UI.Controls.Mail.ReplyWithAIMenu.GetParameters(replyWithAI));
+        }
+
+        /// <summary>
         /// Shows the mail view in the conversations mode: the list shows conversations only when
         /// they are on everywhere, the message detail shows whole conversations unless they are
         /// off, and the header takes the menus of the list now shown.

@@ -32,8 +32,17 @@ namespace RenriVel.UI.Controls.Mail
                 return null;
             }
 
+            return GetParameters(menuItem.Tag);
+        }
+
+        /// <summary>
+        /// The parameters of a reply with AI of the kind <paramref name="tag"/>: the kind and, for
+        /// "resolve with someone else", the contact the user picks.
+        /// </summary>
+        public static object?[] GetParameters(object? tag)
+        {
             string? selectedFriendText = null;
-            if (menuItem.Tag is Protocols.AI.ReplyWithAI tagReplyWithAI && tagReplyWithAI == Protocols.AI.ReplyWithAI.ResolveWithSomeoneElse)
+            if (tag is Protocols.AI.ReplyWithAI tagReplyWithAI && tagReplyWithAI == Protocols.AI.ReplyWithAI.ResolveWithSomeoneElse)
             {
                 using (var dialog = new formSelectContact(formSelectContact.SelectContactType.ChooseContact, false))
                 {
@@ -49,7 +58,7 @@ namespace RenriVel.UI.Controls.Mail
                 }
             }
 
-            return new object?[] { menuItem.Tag, selectedFriendText };
+            return new object?[] { tag, selectedFriendText };
         }
     }
 
