@@ -15,5 +15,14 @@ namespace RenriVel.Common.UI.Controls
 
         [DefaultValue(true)]
         public bool ShowInAutomationContentView { get; set; } = true;
+
+        /// <summary>Raised after the panel has laid out its controls.</summary>
+        public event LayoutEventHandler DidLayout;
+
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            base.OnLayout(levent);
+            DidLayout?.Invoke(this, levent);
+        }
     }
 }
