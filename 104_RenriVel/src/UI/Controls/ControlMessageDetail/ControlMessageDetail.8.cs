@@ -37,6 +37,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 {
     public partial class ControlMessageDetail
     {
+#if OLDER_DETAIL_ENGINE // the older engine's translation and load-end handlers; Engine.translateAsync and ControlMailDetail.WebBrowser_LoadEnd do these jobs now
         /// <summary>
         /// Translates the shown message, caches the result and reloads the message so the
         /// translated content is displayed. A cancelled request returns without touching the page;
@@ -182,6 +183,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
                 }
             }
         }
+#endif
 
         void showToolbarToolTip(string messageId, string actionName, Rectangle itemRect)
         {
@@ -274,7 +276,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
                 {
                     try
                     {
-                        certificatesForImport = CommonOperations.GetPublicKeysToImportFromAttachments(info.Mail);
+                        certificatesForImport = Abstractions.UI.Security.CommonOperations.GetPGPPublicKeysToImportFromAttachments(Program.SecurityManager, info.Mail).Concat(Abstractions.UI.Security.CommonOperations.GetSmimePublicKeysToImportFromAttachments(Program.SecurityManager, info.Mail)).ToList();
                     }
                     catch
                     {
@@ -336,6 +338,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             });
         }
 
+#if OLDER_DETAIL_ENGINE // the older engine's certificate-storage page; the certstore link opens the certificate store (.4) now
         /// <summary>
         /// Replaces the message body with the certificate-storage page (or its delete variant) and
         /// then resizes the frame and restores its opacity.
@@ -420,6 +423,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
                 }
             });
         }
+#endif
         #endregion
 
         #region Attachments
@@ -433,6 +437,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 
         #region Navigation
 
+#if OLDER_DETAIL_ENGINE // the older engine's navigation handlers; webBrowser_BeforeBrowse (.4) navigates now
         /// <summary>
         /// Handles links whose protocol has no dedicated handler. mailto opens a compose window,
         /// xmpp is passed on, and local files and other URLs need confirmation before being opened
@@ -641,6 +646,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             }
             return null;
         }
+#endif
         #endregion
         #endregion Substructure
     }

@@ -76,6 +76,7 @@ partial class ControlMessageDetail
 
     protected delegate IEnumerable<string> ScriptActionDelegate();
 
+#if OLDER_DETAIL_ENGINE // the older Session-based engine's certificate checks and measured header/body menu; nothing calls them, the page's own menu messages (.3) choose the menu now
     /// <summary>
     /// Runs the certificate check for the current message off the UI thread, then marshals back to
     /// update flags or prompt; being async void, any exception is swallowed by the outer catch so
@@ -250,6 +251,7 @@ partial class ControlMessageDetail
             webBrowser.ContextMenuStrip?.Show(webBrowser, e.Point);
         });
     }
+#endif
 
     /// <summary>
     /// Rewrites image references in copied HTML against the focused frame's URL and, when an image
@@ -257,7 +259,7 @@ partial class ControlMessageDetail
     /// </summary>
     public void cefBrowser_CopyNeeded(object sender, CopyNeededEventArgs e)
     {
-        var frame = webBrowser.BrowserCore.GetFocusedFrame();
+        var frame = webBrowser.Browser?.GetFocusedFrame();
         var htmlRewriter = HtmlRewriter.Create(e.Html);
 
         var imageFileRewriterHandler = new RenriVel.Utils.HtmlImageFileRewriterHandler(frame?.Url);
@@ -270,7 +272,7 @@ partial class ControlMessageDetail
         {
             // The image source is resolved against the frame URL; an empty string is passed when
             // it cannot be resolved, and an unknown handler just leaves e.Image unset.
-            var imgHandler = ImageHandlerFactory.GetImageHandler(InternetProtocol.MsgProtocol.CreateAbsoluteUrl(frame?.Url, e.ImageSrc) ?? "");
+            var imgHandler = BaseImageHandlerFactory.GetImageHandler(InternetProtocol.MsgProtocol.CreateAbsoluteUrl(frame?.Url, e.ImageSrc) ?? "");
             if (imgHandler != null)
             {
                 try
