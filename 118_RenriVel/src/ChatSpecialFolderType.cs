@@ -23,6 +23,15 @@ public enum ChatSpecialFolderType
     Archive = 1 << 16,
     RecentChats = 1 << 17,
     Directory = 1 << 18,
+    // Special folders of the chat tree's invitation, question and grouping nodes.
+    SpamInvitations = 1 << 19,
+    WaitingInvitations = 1 << 20,
+    Questions = 1 << 21,
+    NonHuman = 1 << 22,
+    Muted = 1 << 23,
+    AllContacts = 1 << 24,
+    Bots = 1 << 25,
+    GroupBy = 1 << 26,
     /// <summary>
     /// FolderCategories leaves out Threads, MentionsReactions, Drafts, TeamChannel,
     /// StarredMessages, Mentions and Invited.

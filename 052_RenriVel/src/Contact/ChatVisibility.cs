@@ -9,6 +9,8 @@ namespace RenriVel.Contact
 		Show = 1,
 		ShowIfUnread = 2,
 		Hide = 3,
+		Favorite = 4,
+		FriendsOnly = 5,
 
 	}
 }

@@ -44,5 +44,11 @@ namespace RenriVel.Contact
 		/// </summary>
 		Blocked = 0x2000,
 
+		BeyondOrg = 0x4000,
+
+		IsHidden = 0x8000,
+
+		JoinedChannelsOnly = 0x10000,
+
 	}
 }

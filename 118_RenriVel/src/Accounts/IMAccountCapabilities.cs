@@ -49,4 +49,11 @@ public enum IMAccountCapabilities : long
     PrivacyLists = 1L << 31,
     ContactRenaming = 1L << 32,
     OwnVCardModification = 1L << 33,
+    // Chat tree menus: teams, contact management, profile changes, AI chats, presence, renaming seen by the other side.
+    NoTeams = 1L << 36,
+    ManageChatContacts = 1L << 37,
+    ChangeUserInformations = 1L << 38,
+    ConnectWithChatGPT = 1L << 39,
+    DisableChatOnlinePresence = 1L << 40,
+    AllowRenameContactOnInterlocutorSide = 1L << 41,
 }

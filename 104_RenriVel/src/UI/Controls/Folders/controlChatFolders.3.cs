@@ -85,7 +85,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
             menuItem_Context_HideChannel.Visible = !CommonSettings.AlwaysShowAllFolders;
             menuItem_Context_ShowChannel.Checked = contact.Visibility == ChatVisibility.Show;
             // Favorite counts as "show unread" here, so either state checks this item.
-            menuItem_Context_ShowUnreadChannel.Checked = contact.Visibility == ChatVisibility.ShowOnlyWithMessages || contact.Visibility == ChatVisibility.Favorite;
+            menuItem_Context_ShowUnreadChannel.Checked = contact.Visibility == ChatVisibility.ShowIfUnread || contact.Visibility == ChatVisibility.Favorite;
             menuItem_Context_HideChannel.Checked = contact.Visibility == ChatVisibility.Hide;
 
             menuItem_Context_EnableMoreFeature.Visible = CommonSettings.AlwaysShowAllFolders;
@@ -107,7 +107,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 
                 // The group submenu is rebuilt on every opening from the first GroupsAndContacts
                 // home folder. First() throws when the account returns no such folder.
-                CreateGroups(menuItem_Context_Group, chatUserTreeNode.IMAccount, chatUserTreeNode.Contact, chatUserTreeNode.IMAccount.GetHomeSet(Storage.Application.FolderType.GroupsAndContacts).First());
+                CreateGroups(menuItem_Context_Group, chatUserTreeNode.IMAccount, chatUserTreeNode.Contact, chatUserTreeNode.IMAccount.GetHomeSet(Storage.Application.FolderType.Chat).First());
             }
             else if (authorizationMenuItemPosition >= 0)
             {
@@ -204,7 +204,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
                 // These override the account-wide choices made above, so New channel and Browse
                 // appear only on the Teams folder, and New chat only on Chats or Bots.
                 menuItem_Context_NewChannel.Visible = chatTreeNode.Type == ChatSpecialFolderType.Team && supportedActions.HasFlag(ChatChannelActionType.CreateChannel);
-                menuItem_Context_NewChat.Visible = (chatTreeNode.Type == ChatSpecialFolderType.Chats || chatTreeNode.Type == ChatSpecialFolderType.Bots) && account.Capabilities.HasFlag(IMAccountCapabilities.ConnectWithChatGPT);
+                menuItem_Context_NewChat.Visible = (chatTreeNode.Type == ChatSpecialFolderType.DirectMessages || chatTreeNode.Type == ChatSpecialFolderType.Bots) && account.Capabilities.HasFlag(IMAccountCapabilities.ConnectWithChatGPT);
                 menuItem_Context_BrowseChannels.Visible = chatTreeNode.Type == ChatSpecialFolderType.Team;
                 toolStripMenuItemSeparator4.Visible = chatTreeNode.Type == ChatSpecialFolderType.Team;
             }

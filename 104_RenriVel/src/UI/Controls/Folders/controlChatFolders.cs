@@ -293,12 +293,12 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 		accountToNodes[imAccount] = chatAccountTreeNode;
 		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.SpamInvitations);
 		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.WaitingInvitations);
-		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Invitations);
+		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Invited);
 		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Questions);
 		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.NonHuman);
 		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Channels);
-		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Chat);
-		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Conferences);
+		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.DirectMessages);
+		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Multichat);
 		// When the account supports channels, channel contacts are filtered out of this view.
 		QueryCondition filter = ((!imAccount.SupportsChannels()) ? ((QueryCondition)new TrueQuery()) : new NotQuery(new ImContactTypeQuery(IMContactType.Room)));
 		ICollectionView<ContactItem> collectionView = folder.CreateFilteredFolder(filter).CreateContactView(this, System.Threading.CancellationToken.None);
@@ -406,9 +406,9 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 	{
 		if (accountToNodes.TryGetValue(account, out var accountNode))
 		{
-			UpdateNodesSort(accountNode, ChatSpecialFolderType.Chat);
+			UpdateNodesSort(accountNode, ChatSpecialFolderType.DirectMessages);
 			UpdateNodesSort(accountNode, ChatSpecialFolderType.Channels);
-			UpdateNodesSort(accountNode, ChatSpecialFolderType.Conferences);
+			UpdateNodesSort(accountNode, ChatSpecialFolderType.Multichat);
 			UpdateNodesSort(accountNode, ChatSpecialFolderType.Archive);
 			UpdateNodesSort(accountNode, ChatSpecialFolderType.Muted);
 			UpdateNodesSort(accountNode, ChatSpecialFolderType.Groups);
