@@ -19,6 +19,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 	{
 		if (disposing)
 		{
+#if OLDER_LIST_ENGINE // the list of UI/Controls (left out) hooked these and counted items in the background; this list does neither
 			// The settings store and SystemEvents outlive this control; an attached handler would
 			// keep the list reachable and run against a disposed control, so every subscription is
 			// removed here.
@@ -28,6 +29,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 			// removing one never added does nothing.
 			classificationsMenuItem.DropDownOpening -= new System.EventHandler(ClassificationsMenuItem_DropDownOpening);
 			RenriVel.Common.UI.SystemEvents.LocaleChanged -= new System.EventHandler(SystemEvents_LocaleChanged);
+#endif
 			// components is null when the designer created no container components.
 			if (components != null)
 			{
@@ -35,9 +37,11 @@ public partial class controlConversations : controlConversationsNonGenericParent
 			}
 		}
 		base.Dispose(disposing);
+#if OLDER_LIST_ENGINE // the list of UI/Controls (left out) hooked these and counted items in the background; this list does neither
 		// Runs even when called from the finalizer, and after base disposal, so a loader that
 		// reads this flag stops once the control is gone. Volatile.Write makes the store visible
 		// to other threads without a lock.
 		System.Threading.Volatile.Write(ref abortItemCount, (short)1);
+#endif
 	}
 }
