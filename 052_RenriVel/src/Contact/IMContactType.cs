@@ -50,5 +50,14 @@ namespace RenriVel.Contact
 		/// The chat of an online meeting (Teams).
 		/// </summary>
 		Meeting = 0x2000,
+		/// <summary>
+		/// A channel whose messages only some members may post (read-only for the rest), and one where only its owner posts.
+		/// </summary>
+		ReadOnlyChannel = 0x4000,
+		OneWayChannel = 0x8000,
+		/// <summary>
+		/// A contact of an IRC network.
+		/// </summary>
+		IRC = 0x10000,
 	}
 }

@@ -706,14 +706,14 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 		this.controlChannelMembers1.Account = account;
 		this.controlChannelMembers1.Channel = contact;
 		// Members are shown only for accounts that support channels, and never for P2P chats.
-		this.controlChannelMembers1.Visible = account.SupportsChannels() && contactIM.ContactType != IMContactType.P2P;
+		this.controlChannelMembers1.Visible = account.SupportsChannels() && contactIM.ContactType != IMContactType.Chat;
 
 		this.pictureBoxEx1.Invalidate();
 		this.splitterEx1.Invalidate();
 
 		// The status box is shown for contacts and P2P chats only, the same rule
 		// PictureBoxEx2_Paint uses.
-		bool shouldDrawOnlineStatus = contactIM.ContactType is IMContactType.Contact or IMContactType.P2P;
+		bool shouldDrawOnlineStatus = contactIM.ContactType is IMContactType.Contact or IMContactType.Chat;
 		pictureBoxEx2.Visible = shouldDrawOnlineStatus;
 		pictureBoxEx2.Invalidate();
 
@@ -787,7 +787,7 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 	{
 		//Draw status for 1-on-1 chats only.
 		bool shouldDrawOnlineStatus = selectedContact != null &&
-			selectedContact.PrimaryIM?.ContactType is IMContactType.Contact or IMContactType.P2P;
+			selectedContact.PrimaryIM?.ContactType is IMContactType.Contact or IMContactType.Chat;
 
 		if (shouldDrawOnlineStatus)
 		{
