@@ -122,9 +122,13 @@ namespace RenriVel.UI.Controls.Mail
             {
                 // The trash view needs the trashed condition, or deleted conversations would
                 // return no mails.
+#if OLDER_LIST_ENGINE // the older list's trashed/normal conversation conditions; the current list's message rows take the conversation id alone (.8)
                 var condition = IsViewingDeleted ? CreateConversationsTrashedCondition() : CreateConversationsCondition();
 
                 return Query.Combine(condition, additionalCondition, query);
+#else
+                return additionalCondition == null ? query : BooleanQuery.MatchAll(additionalCondition, query);
+#endif
             }
 
             IEnumerable<MailItem> GetMails(Folder folder, QueryCondition query)

@@ -111,6 +111,7 @@ namespace RenriVel.UI.Controls.Mail
         /// </summary>
         public IEnumerable<MailItem> GetActionableItems(bool fromContextMenu, bool filterToThisFolder, bool groupSelect, bool mainItemsOnly = false, QueryCondition additionalCondition = null, int limit = -1, bool useConversationsDetailOrder = false)
         {
+#if OLDER_LIST_ENGINE // the older list engine (grid row groups, in-memory QueryCondition.Match); SelectedMailWithConversations (.9) selects on the current grid and storage
             
             // From the context menu, an unselected focused row is acted on alone. Otherwise the
             // whole selection is used.
@@ -329,6 +330,9 @@ namespace RenriVel.UI.Controls.Mail
                     }
                 }
             }
+#else
+            return SelectedMailWithConversations(additionalCondition, useConversationsDetailOrder, fromContextMenu, filterToThisFolder, groupSelect, mainItemsOnly, limit);
+#endif
         }
 
         #nullable enable
