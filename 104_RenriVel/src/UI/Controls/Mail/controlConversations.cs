@@ -389,7 +389,7 @@ namespace RenriVel.UI.Controls.Mail
         /// </summary>
         protected override ColumnDefaultConfigPair GetActiveColumnDefaultConfigPair(Folder folder)
         {
-            for (Folder? f = folder; f != null && f.Type.HasFlag(FolderType.Hierarchical); f = f.ParentFolder)
+            for (Folder? f = folder; f != null && f.Type.HasFlag(FolderType.Mail); f = f.ParentFolder)
             {
                 var specialType = f.SpecialType;
                 if (specialType == SpecialFolderType.Outbox || specialType == SpecialFolderType.Draft || specialType == SpecialFolderType.Sent)
@@ -502,7 +502,7 @@ namespace RenriVel.UI.Controls.Mail
 								   {
 									   if (Program.AccountManager.GetAccountById(accountMessages.Key) is ImapAccount a)
 									   {
-										   repairTasks.Add(a.RepairAsync(accountMessages, ignoreErrors: true));
+										   repairTasks.Add(a.RepairAsync(accountMessages).Unwrap());
 									   }
 								   }
 
