@@ -556,6 +556,17 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 	}
 
 	/// <summary>
+	/// Opens the node when its expanded state was saved (see ControlFoldersBase.IsPathExpanded).
+	/// </summary>
+	private void CheckExpand(TreeNode node)
+	{
+		if (IsPathExpanded(GetNodeSettingsKey(node)) && !node.IsExpanded)
+		{
+			node.Expand();
+		}
+	}
+
+	/// <summary>
 	/// Returns the one "more" node under the parent, creating it when none exists. Children of any
 	/// extra "more" nodes are moved into the kept one, and the extras are removed. The preferred
 	/// node is kept when it is still attached.
