@@ -53,4 +53,11 @@ public enum IMAccountCapabilities : long
     Snooze4Hours = 1L << 34,
     // A received file can be played or shown while it still downloads.
     FileStreaming = 1L << 35,
+    // Chat tree menus: teams, contact management, profile changes, AI chats, presence, renaming seen by the other side.
+    NoTeams = 1L << 36,
+    ManageChatContacts = 1L << 37,
+    ChangeUserInformations = 1L << 38,
+    ConnectWithChatGPT = 1L << 39,
+    DisableChatOnlinePresence = 1L << 40,
+    AllowRenameContactOnInterlocutorSide = 1L << 41,
 }

@@ -583,6 +583,12 @@ namespace RenriVel.Storage.Application
 			}
 		}
 
+		/// <summary>
+		/// Builds the search folder's restriction again from its query text and folders (for example
+		/// after accounts came or went), so its views show the items now matching.
+		/// </summary>
+		public void UpdateViewProviderCache() => QueryTextAndFolders = QueryTextAndFolders;
+
 		#endregion
 
 		#region Account and hierarchy
@@ -703,6 +709,21 @@ namespace RenriVel.Storage.Application
 			parentFolder = null;
 			ItemRepositories.FolderRepository.ModifyItem(dataObject, "parentFolderId");
 			OnPropertyChanged(new PropertyChangedEventArgs(nameof(ParentFolder)));
+		}
+
+		/// <summary>Copies the folder with its subfolders and items below <paramref name="destinationFolder"/>; gives the copy.</summary>
+		public Folder Copy(Folder destinationFolder, CancellationToken cancellationToken)
+		{
+			cancellationToken.ThrowIfCancellationRequested();
+			var copy = destinationFolder.CreateFolder(Type, Name);
+			if (SupportsItems<MailItem>()) MailItems.CopyRange(MailItems.ToList(), copy);
+			if (SupportsItems<ContactItem>()) ContactItems.CopyRange(ContactItems.ToList(), copy);
+			if (SupportsItems<EventItem>()) EventItems.CopyRange(EventItems.ToList(), copy);
+			if (SupportsItems<TaskItem>()) TaskItems.CopyRange(TaskItems.ToList(), copy);
+			if (SupportsItems<NoteItem>()) NoteItems.CopyRange(NoteItems.ToList(), copy);
+			foreach (Folder subfolder in GetSubfolders())
+				subfolder.Copy(copy, cancellationToken);
+			return copy;
 		}
 
 		/// <summary>Creates a subfolder of the given type and name.</summary>

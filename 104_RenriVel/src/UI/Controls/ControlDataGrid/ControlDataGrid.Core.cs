@@ -743,6 +743,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
         }
 
+        internal void InvalidateWithCheck(int row) => InvalidateWithCheck(getRowBounds(row));
+
         #endregion
 
         #region scrolling
@@ -3315,6 +3317,13 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         /// </summary>
         [DefaultValue(false)]
         public bool UseBindingFontSelection { get; set; }
+
+        /// <summary>
+        /// Name of the bound property of the sub-items that tells whether a sub-item's font is the
+        /// selection font.
+        /// </summary>
+        [DefaultValue(null)]
+        public string SubItemsBindingFontSelectionProperty { get; set; }
 
         [DefaultValue(false)]
         public bool PinnedGroupAtEnd { get; set; }

@@ -26,7 +26,7 @@ public class IMMessageDisplayInfo : CommonMessageDisplayInfo
 {
     readonly IEnumerable<ICommunicationItem> messages;
 
-    public override MessageDisplayInfoType MessageDisplayInfoType => MessageDisplayInfoType.ChatMessageGroup;
+    public override MessageDisplayInfoType MessageDisplayInfoType => MessageDisplayInfoType.IMMessage;
 
     public IEnumerable<ICommunicationItem> Messages => messages;
 
@@ -80,11 +80,11 @@ public class IMMessageDisplayInfo : CommonMessageDisplayInfo
                 }
             }
 
-            string summary = message.Summary.FilterToHtml(
-                new Emoticons.Emoticons.EmoticonsNestedFilter(owner),
+            string summary = RenriVel.Utils.NestedFilter.FilterToHtml(message.Summary, [
+                new RenriVel.Emoticons.Emoticons.EmoticonsNestedFilter(owner),
                 Utils.NestedFilter.HtmlLinksNestedFilter,
                 Utils.NestedFilter.EmailsNestedFilter,
-                Utils.NestedFilter.LineEndingsNestedFilter);
+                Utils.NestedFilter.LineEndingsNestedFilter]);
 
             writer.Write($"<div class='summary'>{summary}</div>");
 

@@ -35,7 +35,13 @@ namespace RenriVel.UI.Controls.Folders
 			if (unreadCount == count)
 				return;
 			unreadCount = count;
-			Text = count > 0 ? $"{displayName} ({count})" : count < 0 ? $"{displayName} (*)" : displayName;
+			RefreshText();
+		}
+
+		/// <summary>Sets the node's text again: its name with the unread count.</summary>
+		public void RefreshText()
+		{
+			Text = unreadCount > 0 ? $"{displayName} ({unreadCount})" : unreadCount < 0 ? $"{displayName} (*)" : displayName;
 		}
 
 		/// <summary>
@@ -57,6 +63,18 @@ namespace RenriVel.UI.Controls.Folders
 	/// <summary>
 	/// A chat contact (person, group chat or channel) of an account.
 	/// </summary>
+	/// <summary>
+	/// A contact's node that stands in the tree only for the time being; when the contacts are
+	/// placed again it is taken out and the contact gets its real node.
+	/// </summary>
+	public class TempTreeNode : ChatUserTreeNode
+	{
+		public TempTreeNode(ControlFoldersBase control, IIMAccount account, ContactItem contact)
+			: base(control, account, contact)
+		{
+		}
+	}
+
 	public class ChatUserTreeNode : TreeNodeEx, IIMAccountNode, IChatContactNode
 	{
 		public ChatUserTreeNode(ControlFoldersBase control, IIMAccount account, ContactItem contact)

@@ -41,6 +41,13 @@ public partial class controlFolders : ControlFoldersBase
     [DefaultValue(false)]
     public bool ShouldHideNonSpecialFoldersByDefault { get; set; }
 
+    /// <summary>
+    /// Whether the folder context menu offers to show the folder in a new main window; a tree in
+    /// a dialog turns it off.
+    /// </summary>
+    [DefaultValue(true)]
+    public bool DisplayShowInNewWindowInContextMenu { get; set; } = true;
+
     [Browsable(false)]
     [DefaultValue(false)]
     public bool ShowCategoryFolders
@@ -201,7 +208,7 @@ public partial class controlFolders : ControlFoldersBase
 
     protected virtual bool ShouldShowAsParent(Folder folder)
     {
-        return !folder.dataObject.Flags.HasFlag(RenriVelFolderDataObjectFlags.HideFolder);
+        return !folder.dataObject.Flags.HasFlag(FolderFlags.Hidden);
     }
 
     /// <summary>
@@ -227,7 +234,7 @@ public partial class controlFolders : ControlFoldersBase
         if (folder.Path == "/Archive/Trash")
             return folder.Subfolders.Any() || folder.MailItems.Any();
 
-        if (folder.dataObject.Flags.HasFlag(RenriVelFolderDataObjectFlags.HideFolder))
+        if (folder.dataObject.Flags.HasFlag(FolderFlags.Hidden))
             return false;
 
         if (PhysicalFoldersOnly && !folder.IsPhysical)
@@ -269,7 +276,7 @@ public partial class controlFolders : ControlFoldersBase
 
                 // if we were displaying photos...
                 if (DefaultFolderType == FolderType.ContactPhoto &&
-                    folder.Account.AccountType.HasFlag(AccountType.Email))
+                    folder.Account.AccountType.HasFlag(AccountType.Mail))
                     if (folder.Account is IBindableAccount ba &&
                         ba.BindingAccount is BindingAccountBase bindingAccount)
                         return true;

@@ -108,6 +108,23 @@ namespace RenriVel.UI.Controls
             }
         }
 
+        /// <summary>
+        /// The texts of the list's highlight query that are <typeparamref name="TQuery"/> terms, also
+        /// inside a combined query; null when it holds none.
+        /// </summary>
+        protected IEnumerable<string>? GetValueFromSearchQuery<TQuery>() where TQuery : RenriVel.Storage.Query.FieldQuery<string>
+        {
+            var query = parentItemList.HighlightQuery;
+            if (query is TQuery single)
+                return new[] { single.Value };
+            if (query is RenriVel.Storage.Query.BooleanQuery booleanQuery)
+                return booleanQuery.GetValueFromSearchConditionQuery<TQuery>()?.Select(q => q.Value);
+            return null;
+        }
+
+        /// <summary>Width of the avatar in the multi-line rows: as tall as the row's first two text lines.</summary>
+        protected int CurrentAvatarColumnSize => 2 * parentItemList.DataGrid.MultilineLineHeight;
+
         /// <summary>Whether the sync state column is offered.</summary>
         protected bool ShowSyncStateColumn => Program.Settings.GetValue("ShowSyncStateColumn", false);
 
@@ -226,7 +243,7 @@ namespace RenriVel.UI.Controls
         {
             // Only a row that has sub-items opens its list; the others keep the drop-down shut.
             if (parentItemList.DataGrid.SubItemsExpandedItem is TItem item && CanExpandSubItems(item))
-                e.MasterDetailDataGrid.DataSource = NeedSubItemsDataSource(item);
+                e.MasterDetailDataGrid.SetDataSource(new RenriVel.Collections.BindableList<TSubItem>(NeedSubItemsDataSource(item)));
             else
                 e.CancelDropDown = true;
         }

@@ -86,7 +86,7 @@ namespace RenriVel.UI.Controls.Mail
 						// The first item of a group stands for the whole group. The folder column
 						// shares the account title because it also sorts by account. Other columns
 						// keep their default text.
-						e.Text = Categories.CommonOperations.GetCategoryDisplayNames((ConversationItem)e.Group[0].EnsureNotNull());
+						e.Text = Categories.CommonOperations.GetCategoryDisplayNames((ConversationItem)e.Group[0].EnsureNotNull(), parentItemList.Folder);
 						break;
 					case AccountColumnName:
 					case AccountNameColumnName:
@@ -347,7 +347,7 @@ namespace RenriVel.UI.Controls.Mail
 					 (PreviewMaxNumberOfLines <= 0
 						 ? 0
 						 : (e.LineHeight + (PreviewMaxNumberOfLines - 1) *
-						  MathI.Round(parentItemList.DataGrid.Font.Height / scale.Height))) - (thirdTextColumn != null ? 0 : avatarTopOffset)) / 2);
+						  (int)Math.Round(parentItemList.DataGrid.Font.Height / scale.Height))) - (thirdTextColumn != null ? 0 : avatarTopOffset)) / 2);
 
 				// Centers a 16-pixel icon in a text line, but only when there is a preview. A line
 				// height of 20 gives (20 - 16) / 2 = 2; without a preview it is 0.

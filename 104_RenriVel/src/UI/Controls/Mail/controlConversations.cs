@@ -111,6 +111,7 @@ namespace RenriVel.UI.Controls.Mail
         /// </summary>
         public IEnumerable<MailItem> GetActionableItems(bool fromContextMenu, bool filterToThisFolder, bool groupSelect, bool mainItemsOnly = false, QueryCondition additionalCondition = null, int limit = -1, bool useConversationsDetailOrder = false)
         {
+#if OLDER_LIST_ENGINE // the older list engine (grid row groups, in-memory QueryCondition.Match); SelectedMailWithConversations (.9) selects on the current grid and storage
             
             // From the context menu, an unselected focused row is acted on alone. Otherwise the
             // whole selection is used.
@@ -329,6 +330,9 @@ namespace RenriVel.UI.Controls.Mail
                     }
                 }
             }
+#else
+            return SelectedMailWithConversations(additionalCondition, useConversationsDetailOrder, fromContextMenu, filterToThisFolder, groupSelect, mainItemsOnly, limit);
+#endif
         }
 
         #nullable enable
@@ -385,7 +389,7 @@ namespace RenriVel.UI.Controls.Mail
         /// </summary>
         protected override ColumnDefaultConfigPair GetActiveColumnDefaultConfigPair(Folder folder)
         {
-            for (Folder? f = folder; f != null && f.Type.HasFlag(FolderType.Hierarchical); f = f.ParentFolder)
+            for (Folder? f = folder; f != null && f.Type.HasFlag(FolderType.Mail); f = f.ParentFolder)
             {
                 var specialType = f.SpecialType;
                 if (specialType == SpecialFolderType.Outbox || specialType == SpecialFolderType.Draft || specialType == SpecialFolderType.Sent)
@@ -498,7 +502,7 @@ namespace RenriVel.UI.Controls.Mail
 								   {
 									   if (Program.AccountManager.GetAccountById(accountMessages.Key) is ImapAccount a)
 									   {
-										   repairTasks.Add(a.RepairAsync(accountMessages, ignoreErrors: true));
+										   repairTasks.Add(a.RepairAsync(accountMessages).Unwrap());
 									   }
 								   }
 
