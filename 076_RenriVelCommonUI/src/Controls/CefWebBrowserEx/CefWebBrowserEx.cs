@@ -534,6 +534,68 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
     }
 
     /// <summary>
+    /// What a cleaned read leaves out or changes besides the page's own elements.
+    /// </summary>
+    public enum HtmlCleanType
+    {
+        Detailed,
+        Body,
+        Inline,
+        Styles,
+        DropInvisibleStyles,
+        CdataInStyleTags,
+        HeadTag,
+        Text
+    }
+
+    /// <summary>
+    /// Script run on the clone <paramref name="root"/> for <paramref name="cleanType"/>, after the cleanup of the page's own elements.
+    /// </summary>
+    private static string cleanTypeScript(string root, HtmlCleanType cleanType)
+    {
+        switch (cleanType)
+        {
+            case HtmlCleanType.Detailed:
+                return "var w=document.createTreeWalker(" + root + ",128,null,false),c=[];while(w.nextNode())c.push(w.currentNode);c.forEach(function(x){x.parentNode.removeChild(x);});";
+            case HtmlCleanType.Inline:
+                return "Array.prototype.forEach.call(" + root + ".querySelectorAll('[contenteditable],[spellcheck]'),function(x){x.removeAttribute('contenteditable');x.removeAttribute('spellcheck');});";
+            case HtmlCleanType.Styles:
+                return "Array.prototype.forEach.call(" + root + ".querySelectorAll('style,link[rel=stylesheet]'),function(x){x.parentNode.removeChild(x);});";
+            case HtmlCleanType.DropInvisibleStyles:
+                return "Array.prototype.forEach.call(" + root + ".querySelectorAll('style[disabled],style[media=\\'not all\\']'),function(x){x.parentNode.removeChild(x);});";
+            case HtmlCleanType.CdataInStyleTags:
+                return "Array.prototype.forEach.call(" + root + ".getElementsByTagName('style'),function(x){if(x.textContent.indexOf('<![CDATA[')<0)x.textContent='/*<![CDATA[*/'+x.textContent+'/*]]>*/';});";
+            case HtmlCleanType.HeadTag:
+                return "Array.prototype.forEach.call(" + root + ".getElementsByTagName('head'),function(x){x.parentNode.removeChild(x);});";
+            default:
+                return string.Empty;
+        }
+    }
+
+    /// <summary>
+    /// Reads the body's inner HTML like <see cref="GetCleanedInnerHtml(HtmlCallback)"/>, cleaned as <paramref name="cleanType"/> asks
+    /// (<see cref="HtmlCleanType.Text"/> gives the text only).
+    /// </summary>
+    public void GetCleanedInnerHtml(HtmlCallback callback, HtmlCleanType cleanType)
+    {
+        EvaluateJavaScript("(function(){if(!document.body)return '';var d=document.body.cloneNode(true);"
+            + cleanupScript("d") + cleanTypeScript("d", cleanType) + (cleanType == HtmlCleanType.Text ? "return d.textContent;})();" : "return d.innerHTML;})();"), message =>
+            callback(SanitizeProducedHtml(message.Arguments?.GetString(0) ?? string.Empty) ?? string.Empty));
+    }
+
+    /// <summary>
+    /// Reads the whole document's HTML like <see cref="GetCleanedDocumentHtml(HtmlCallback)"/>, cleaned as <paramref name="cleanType"/> asks
+    /// (<see cref="HtmlCleanType.Body"/> gives the body element only, <see cref="HtmlCleanType.Text"/> the text only).
+    /// </summary>
+    public void GetCleanedDocumentHtml(HtmlCallback callback, HtmlCleanType cleanType)
+    {
+        string result = cleanType == HtmlCleanType.Text ? "d.textContent" : cleanType == HtmlCleanType.Body ? "(d.getElementsByTagName('body')[0]||d).outerHTML" : "d.outerHTML";
+        EvaluateJavaScript("(function(){if(!document.documentElement)return '';var d=document.documentElement.cloneNode(true);"
+            + cleanupScript("d") + cleanTypeScript("d", cleanType) + "return " + result + ";})();", message =>
+            callback(SanitizeProducedHtml(message.Arguments?.GetString(0) ?? string.Empty) ?? string.Empty));
+    }
+
+    /// <summary>
     /// Reads the CSS text of the document's style sheets, without the page's own ones
     /// (<see cref="CustomCleanupCssIds"/> and the other cleanup ids).
     /// </summary>

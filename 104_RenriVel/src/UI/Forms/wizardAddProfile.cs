@@ -81,7 +81,7 @@ namespace RenriVel.UI.Forms
 		{
 			string profileName = this.textbox_ProfileName.Text;
 
-			string profiles = System.IO.Path.Combine(CommonSettings.DefaultDBLocationFallbaack, "Profiles");
+			string profiles = System.IO.Path.Combine(Program.DefaultDbLocation, "Profiles");
 			// The path is filled in automatically only while it is empty or still lies under the
 			// default Profiles folder. A folder picked with the browse button stays as it is when
 			// the name is edited later.
