@@ -252,7 +252,7 @@ namespace RenriVel.Common.UI
         /// <summary>
         /// Scales a control made in code at 96 DPI to the DPI its parent shows at.
         /// </summary>
-        public static void ScaleNewlyCreatedControl(Control control)
+        public static void ScaleNewlyCreatedControl(this Control control)
         {
             SizeF factor = ScaleUtils.GetScaleFactor(control);
 

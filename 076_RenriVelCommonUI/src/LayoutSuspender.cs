@@ -11,6 +11,7 @@ namespace RenriVel.Common.UI
 	{
 		private readonly Control control;
 		private readonly bool resume;
+		private readonly System.Collections.Generic.List<Control> added = new System.Collections.Generic.List<Control>();
 
 		public LayoutSuspender(Control control, bool resume = true)
 		{
@@ -19,8 +20,19 @@ namespace RenriVel.Common.UI
 			control.SuspendLayout();
 		}
 
+		/// <summary>
+		/// Suspends the layout of one more control until this suspender is disposed.
+		/// </summary>
+		public void Add(Control other)
+		{
+			other.SuspendLayout();
+			added.Add(other);
+		}
+
 		public void Dispose()
 		{
+			foreach (Control other in added)
+				other.ResumeLayout(resume);
 			control.ResumeLayout(resume);
 		}
 	}

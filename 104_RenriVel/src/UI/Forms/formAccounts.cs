@@ -834,7 +834,7 @@ public partial class formAccounts : BorderlessBaseFormWithToolbar
         var outgoingMails = new List<RenriVel.Storage.Application.Mail.MailItem>();
         // Outbox mails are grouped by account and kept when their root account is the one being
         // removed; these are the mails counted in the next prompt and removed below.
-        foreach (var mailsPerAccount in Program.AccountManager.GlobalFolders[RenriVel.Storage.Application.SpecialFolderType.Outbox].CreateMailView(DiscardingUIDispatcher.Instance, CancellationToken.None, ViewModifiers.NoServerSearch, Array.Empty<SortField>()).GroupBy(mi => mi.Account))
+        foreach (var mailsPerAccount in Program.AccountManager.GlobalFolders[RenriVel.Storage.Application.SpecialFolderType.Outbox].CreateMailView(DiscardingUIDispatcher.Instance, CancellationToken.None, RenriVel.Storage.Application.ViewModifiers.NoServerSearch, Array.Empty<SortField>()).GroupBy(mi => mi.Account))
         {
             if (mailsPerAccount.Key?.GetRootAccount().Configuration.ConfigurationUID == account.ConfigurationUID)
             {
@@ -1383,9 +1383,9 @@ public partial class formAccounts : BorderlessBaseFormWithToolbar
         }
         else if (e.Column == accountTypeColumn)
         {
-            // Slack and Teams configurations both report the MsTeams type, so they are told apart
+            // Slack and Teams configurations both report the Chat type, so they are told apart
             // by their class.
-            if (account.AccountType == AccountTypeEnum.MsTeams)
+            if (account.AccountType == AccountType.Chat)
             {
                 if (account is RenriVel.Protocols.Slack.SlackAccountConfiguration)
                 {
@@ -1465,7 +1465,7 @@ public partial class formAccounts : BorderlessBaseFormWithToolbar
         }
         else
         {
-            e.Action = CustomToolTipAction.Hide;
+            e.Action = CustomToolTipAction.Ignore;
         }
     }
 

@@ -137,6 +137,9 @@ namespace RenriVel.Accounts.Mail
 			}
 		}
 
+		/// <summary>Only an account that handles mail may be the default account.</summary>
+		public bool CanBeSetDefault() => AccountType.HasFlag(AccountType.Mail);
+
 		protected override string? GetLocalSpecialFolderPath(SpecialFolderType type)
 		{
 			return type switch

@@ -208,7 +208,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 
 					if (e.Cancel == false)
 					{
-						Image thumb = ThumbnailUtility.Create(tempFilePath, maxPreviewSize.Width, maxPreviewSize.Height);
+						Image thumb = CG.Core.ThumbnailUtility.Create(tempFilePath, maxPreviewSize.Width, maxPreviewSize.Height);
 						Bitmap thumbBitmap = thumb as Bitmap ?? new Bitmap(thumb);
 
 						e.Result = new Tuple<Attachment, Bitmap>(bAttachment, thumbBitmap);
@@ -331,7 +331,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 	        {
 		        string fromAddress = (this.AdditionalInfo as IMail)?.Envelope.From.Address;
 
-		        CommonOperations.OpenAttachment(this.attachment, fromAddress);
+		        CommonOperations.OpenAttachment(FindDialogsOwner(), this.attachment, fromAddress);
 	        }
 		}
 
@@ -339,7 +339,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 		{
 	        if (attachment != null)
 	        {
-	        	CommonOperations.SaveAttachment(FindDialogsOwner(), attachment);
+	        	_ = CommonOperations.SaveAttachmentAsync(FindDialogsOwner(), attachment);
             }
 		}
 

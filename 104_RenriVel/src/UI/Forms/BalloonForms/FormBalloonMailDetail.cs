@@ -206,7 +206,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 				// passed in as additional info.
 				string accountAddress = (AdditionalInfo as RenriVel.Mail.MailAddress)?.Address;
 
-				UI.Mail.CommonOperations.OpenAttachment(attachment, accountAddress);
+				UI.Mail.CommonOperations.OpenAttachment(FindDialogsOwner(), attachment, accountAddress);
 			}
 		}
 
@@ -215,7 +215,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 			if (mailItem != null) {
 				UI.Mail.CommonOperations.SaveAs(FindDialogsOwner(), mailItem);
 			} else if (attachment != null) {
-				UI.Mail.CommonOperations.SaveAttachment(FindDialogsOwner(), attachment);
+				_ = UI.Mail.CommonOperations.SaveAttachmentAsync(FindDialogsOwner(), attachment);
 			}
 		}
 

@@ -165,7 +165,7 @@ namespace RenriVel.UI.Forms.SidebarForms
 			// when it starts; FileMode.Create overwrites any existing file.
 			using( Stream fileStream = new FileStream( savedAttachmentFilename, FileMode.Create ) )
 			{
-				using( Stream inputStream = attachment.MimePart.ContentStream )
+				using( Stream inputStream = attachment.ContentStream )
 				{
 					// A false result from CopyStream marks the run cancelled, and the completion
 					// handler answers that with a restart.
@@ -206,7 +206,7 @@ namespace RenriVel.UI.Forms.SidebarForms
 						else
 						{
 							// The thumbnail is requested within the 160 by 160 preview box.
-							Image thumbnail = ThumbnailUtility.Create( savedAttachmentFilename, maxPreviewSize.Width, maxPreviewSize.Height );
+							Image thumbnail = CG.Core.ThumbnailUtility.Create( savedAttachmentFilename, maxPreviewSize.Width, maxPreviewSize.Height );
 							// bitmapPreview is always a Bitmap: a non-Bitmap image is copied into
 							// one.
 							if( thumbnail is Bitmap )
@@ -345,13 +345,13 @@ namespace RenriVel.UI.Forms.SidebarForms
 		private void toolStripLookButtonOpen_ButtonClicked( object sender, EventArgs e )
 		{
 			if( attachment != null )
-				Mail.CommonOperations.OpenAttachment( attachment );
+				Mail.CommonOperations.OpenAttachment( this.Owner, attachment );
 		}
 
 		private void toolStripLookButtonSave_ButtonClicked( object sender, EventArgs e )
 		{
 			if( attachment != null )
-				Mail.CommonOperations.SaveAttachment( this.Owner, attachment );
+				_ = Mail.CommonOperations.SaveAttachmentAsync( this.Owner, attachment );
 		}
 
 		private void InitializeComponent()
