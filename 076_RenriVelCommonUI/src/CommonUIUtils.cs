@@ -250,6 +250,14 @@ namespace RenriVel.Common.UI
         }
 
         /// <summary>
+        /// Whether the screen point lies over an open context menu or another tool strip drop-down.
+        /// </summary>
+        public static bool IsInContextMenu(Point screenPoint)
+        {
+            return Control.FromChildHandle(WinApi.Win32.WindowFromPoint((WinApi.POINT)screenPoint)) is ToolStripDropDown;
+        }
+
+        /// <summary>
         /// Scales a control made in code at 96 DPI to the DPI its parent shows at.
         /// </summary>
         public static void ScaleNewlyCreatedControl(this Control control)

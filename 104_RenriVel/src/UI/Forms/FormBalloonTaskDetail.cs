@@ -13,7 +13,7 @@ namespace RenriVel.UI.Forms
     /// <summary>
     /// Balloon window showing the details of a task.
     /// </summary>
-    public class FormBalloonTaskDetail : FormBalloonDetail
+    public class FormBalloonTaskDetail : BalloonForms.FormBalloonTextDetail
     {
         /// <summary>
         /// Required designer variable.

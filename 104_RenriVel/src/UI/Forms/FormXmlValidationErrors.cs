@@ -11,6 +11,8 @@ using RenriVel.Utils;
 
 namespace RenriVel.UI.Forms
 {
+	using XmlValidationError = RenriVel.Settings.XmlValidationError;
+
 	/// <summary>
 	/// A form for showing the xml validation errors.
 	/// </summary>
@@ -156,7 +158,7 @@ namespace RenriVel.UI.Forms
 					// At 150% scaling the 16x16 request becomes 24x24, so a sharper variant is
 					// chosen.
 					Size size = ScaleUtils.Scale(this, new Size(16, 16));
-					Image image = MultiResImageResources.ErrorOutline
+					Bitmap image = (Bitmap)MultiResImageResources.ErrorOutline
 						.GetSuitableImageForSize(size, this.datagrid.BackColor.IsDarkColor());
 
 					column.Image = image;

@@ -98,7 +98,7 @@ namespace RenriVel.UI.Forms
                     return;
                 }
 
-                contactIM = new ContactIM(displayJid, imType, jid, string.Empty, displayJid);
+                contactIM = new ContactIM(displayJid, imType, jid, string.Empty, displayJid, string.Empty);
 
                 if (cbAddContactToJabberRoster.Checked)
                 {
@@ -120,9 +120,9 @@ namespace RenriVel.UI.Forms
             else
             {
                 if (imType == IMType.Jabber)
-                    contactIM = new ContactIM(jid, imType, jid, string.Empty, jid);
+                    contactIM = new ContactIM(jid, imType, jid, string.Empty, jid, string.Empty);
                 else
-                    contactIM = new ContactIM(jid, imType, jid, "", "");
+                    contactIM = new ContactIM(jid, imType, jid, "", "", "");
             }
 
         }
@@ -183,7 +183,7 @@ namespace RenriVel.UI.Forms
             FillSuitableAccountList(ComboIndexToIMType(comboIMType.SelectedIndex));
 
             var imType = ComboIndexToIMType(comboIMType.SelectedIndex);
-            if (imType == IMType.Jabber || imType == IMType.Chatito)
+            if (imType == IMType.Jabber)
             {
                 table_Jabber.Visible = true;
                 table_General.Visible = false;
@@ -214,7 +214,6 @@ namespace RenriVel.UI.Forms
             switch (type)
             {
                 case IMType.Jabber:
-                case IMType.Chatito:
                     foreach (IIMAccount IMaccount in Program.AccountManager.LocalIMAccounts)
                     {
                         comboAccount.Items.Add(IMaccount);

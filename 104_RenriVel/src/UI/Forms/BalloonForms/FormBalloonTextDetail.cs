@@ -343,6 +343,15 @@ namespace RenriVel.UI.Forms.BalloonForms
             TextRendererEx.DrawText(e.Graphics, records.CachedText, Font, textDrawRect2, ForeColor, TextFormatFlags.NoPadding | TextFormatFlags.PreserveGraphicsClipping | TextFormatFlags.EndEllipsis | TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix);
 		}
 
+		/// <summary>
+		/// Shows key/value rows; autoHeight sets <see cref="AutoHeight"/> first.
+		/// </summary>
+		public void SetText(List<KeyValuePair<string, string>> lines, bool autoHeight)
+		{
+			AutoHeight = autoHeight;
+			SetText(lines.ConvertAll(line => new TextRecord(line.Key, line.Value)));
+		}
+
 		public void SetText(List<TextRecord> lines)
 		{
 			// Rows are copied, so later changes to the caller's list or records do not reach the
