@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Application.Template;
 using RenriVel.Utils;
 
 namespace RenriVel.UI.Mail
@@ -57,6 +58,28 @@ namespace RenriVel.UI.Mail
                 {
                     string name = PathUtils.GenerateUnique(dialog.SelectedPath, GenerateFileName(mail));
                     await SaveMailAsync(owner, mail, Path.Combine(dialog.SelectedPath, name));
+                }
+            }
+        }
+
+        /// <summary>Saves the template as an .eml file the user names.</summary>
+        public static void SaveTemplateAs(IWin32Window owner, Storage.Application.Template.Template template)
+        {
+            _ = SaveAsAsync(owner, template.CreateMail(global::MimeKit.MimeTypes.GetMimeType));
+        }
+
+        /// <summary>Saves the templates as .eml files, named after the templates, into a folder the user picks.</summary>
+        public static async void SaveTemplatesAs(IWin32Window owner, IEnumerable<Storage.Application.Template.Template> templates)
+        {
+            using (var dialog = new FolderBrowserDialog())
+            {
+                if (dialog.ShowDialog(owner) != DialogResult.OK)
+                    return;
+
+                foreach (var template in templates.ToList())
+                {
+                    string name = PathUtils.GenerateUnique(dialog.SelectedPath, PathUtils.CreateValidFilename(template.Name + ".eml"));
+                    await SaveMailAsync(owner, template.CreateMail(global::MimeKit.MimeTypes.GetMimeType), Path.Combine(dialog.SelectedPath, name));
                 }
             }
         }
