@@ -127,6 +127,31 @@ namespace RenriVel.QuickActions
         /// <summary>
         /// Reads actions written by <see cref="GetActionsJson"/>.
         /// </summary>
+        /// <summary>
+        /// Checks that every action setting up or sending an email follows an action that creates
+        /// one; returns the description of the first one that does not, or null when all do.
+        /// </summary>
+        public static string? VerifyActions(List<Action> actions)
+        {
+            bool hasNewMail = false;
+            foreach (var action in actions)
+            {
+                if (IsNewMailAction(action.ActionType))
+                {
+                    hasNewMail = true;
+                    continue;
+                }
+
+                var group = ActionTypeConvert.GetActionGroup(action.ActionType);
+                if (!hasNewMail && (group == Resources.Base.GroupEmailSettings || group == Resources.Base.GroupEmailSending))
+                {
+                    return string.Format(Resources.Base.ActionNeedsEmailCreation, ActionTypeConvert.GetActionName(action.ActionType));
+                }
+            }
+
+            return null;
+        }
+
         public static List<Action> ParseActionsJson(string json)
         {
             var result = new List<Action>();

@@ -50,6 +50,9 @@ namespace RenriVel.QuickActions.Resources
 		internal static string ActionAddSubject => "Set subject";
 		internal static string ActionAddBody => "Add body text";
 
+		/// <summary>{0}: the action's name.</summary>
+		internal static string ActionNeedsEmailCreation => "\"{0}\" needs an email creation action before it.";
+
 		internal static string GroupEmailCreation => "Email creation";
 		internal static string GroupEmailSettings => "Email settings";
 		internal static string GroupEmailActions => "Email actions";

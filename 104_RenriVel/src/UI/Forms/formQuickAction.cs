@@ -1199,7 +1199,6 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
         panel_Content.SuspendLayout();
         realPosition.BeginInit();
         tableLayout_Main.SuspendLayout();
-        BeginInit();
         SuspendLayout();
         // 
         // stripButton_ActionButton
@@ -1336,7 +1335,6 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
         this.realPosition.EndInit();
         this.tableLayout_Main.ResumeLayout(false);
         this.tableLayout_Main.PerformLayout();
-        this.EndInit();
         this.ResumeLayout(false);
         this.PerformLayout();
     }

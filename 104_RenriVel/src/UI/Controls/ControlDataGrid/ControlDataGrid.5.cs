@@ -20,7 +20,10 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             All,
             Nothing,
             BoolValuesOnly,
-            EnabledButBlocked
+            EnabledButBlocked,
+            Click,
+            ExclusiveCellSelect,
+            Simple
         }
 
         /// <summary>

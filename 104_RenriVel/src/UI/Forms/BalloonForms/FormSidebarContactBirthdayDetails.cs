@@ -18,7 +18,7 @@ namespace RenriVel.UI.Forms.BalloonForms {
 				Caption = contact.Name.DisplayName;
 				// DateTime.MinValue means no birthday, so that line is omitted.
 				if (contact.Birthday != System.DateTime.MinValue)
-					texts.Add(new TextRecord(Resources.UI.Form.BalloonForms_base.Birthday, DateTimeUtils.ToLongDateString(contact.Birthday)));
+					texts.Add(new TextRecord(Resources.Contact_base.Birthday, DateTimeUtils.ToLongDateString(contact.Birthday)));
 				// Only a ContactItem can have a folder; the delimiter is passed to split the path.
 				if (contact is ContactItem && ((ContactItem)contact).Folder != null)
 					texts.Add(new TextRecord(Resources.UI.Forms.Folder, ((ContactItem)contact).Folder.DisplayPath, ((ContactItem)contact).Folder.Delimiter));
