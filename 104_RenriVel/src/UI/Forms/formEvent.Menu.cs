@@ -444,24 +444,9 @@ namespace RenriVel.UI.Forms
 			dropDown.ResumeLayout();
 		}
 
-		private static ToolStripSearchTextBox CreateSearchMenuItem()
-		{
-			var searchTBox = new ToolStripSearchTextBox();
-			// The zero width non-joiner follows the search label text.
-			searchTBox.SearchText = Resources.UI.Forms.Search + "\u200C"; //ZERO WIDTH NON-JOINER
-			searchTBox.TextChanged += new EventHandler(
-				(_, __) =>
-				{
-					ToolStripItem[] items = Utils.GetToolStripItems(searchTBox.ParentToolStrip, searchTBox.SearchText, false, false);
-					if (items != null)
-					{
-						searchTBox.ParentToolStrip.Items.SuspendLayoutWithCondition();
-						searchTBox.ParentToolStrip.Items.AddRange(items);
-						searchTBox.ParentToolStrip.Items.ResumeLayoutWithCondition();
-					}
-				});
-			return searchTBox;
-		}
+		// The same search box as the quick-text menu of the mail window: it hides the items that do
+		// not contain the typed text.
+		private static ToolStripSearchTextBox CreateSearchMenuItem() => formSendMail.CreateSearchMenuItem();
 
 		private static void QuickTextDropDown_Opening(object sender, CancelEventArgs e)
 		{

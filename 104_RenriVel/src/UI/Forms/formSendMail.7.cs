@@ -264,7 +264,7 @@ namespace RenriVel.UI.Forms
 			dropDown.ResumeLayout();
 		}
 
-		private static ToolStripSearchTextBox CreateSearchMenuItem()
+		internal static ToolStripSearchTextBox CreateSearchMenuItem()
 		{
 			ToolStripSearchTextBox searchTBox = new ToolStripSearchTextBox();
 			// The zero-width non-joiner makes the box non-empty while it shows the hint, and every
