@@ -1,4 +1,5 @@
 using RenriVel.Common.UI;
+using RenriVel.Common.UI.Integration;
 using RenriVel.Printing;
 using RenriVel.Resources;
 using System;
@@ -10,7 +11,7 @@ namespace RenriVel.UI.Forms.PrintingForms
 {
 	public class FormPrintPreviewControlBase : FormPrintPreviewBase
 	{
-		private IPrintView printView;
+		private IDocumentPrintView printView;
 		private bool onChangedRaisedWhileSuspended;
 
 		public PrintDocument PrintDocument
@@ -138,7 +139,7 @@ namespace RenriVel.UI.Forms.PrintingForms
 			}
 		}
 
-		protected virtual IPrintView GetPrintView()
+		protected virtual IDocumentPrintView GetPrintView()
 		{
 			return null;
 		}
