@@ -96,8 +96,8 @@ namespace RenriVel.UI.Forms
                             localQuery =
                                 new BooleanQuery(
                                     false,
-                                    new FieldQuery("subject", this.combo_Advanced_Standard_Words.Text, FieldQuery.QueryMatchType.Contains),
-                                    new FieldQuery("body", this.combo_Advanced_Standard_Words.Text),
+                                    new FieldQuery<string>("subject", this.combo_Advanced_Standard_Words.Text, QueryMatchType.Contains),
+                                    new FieldQuery<string>("body", this.combo_Advanced_Standard_Words.Text),
                                     new MailAddressQuery(RenriVel.Storage.MailAddressType.To, this.combo_Advanced_Standard_Words.Text.Trim(';'), null, true),
                                     new MailAddressQuery(RenriVel.Storage.MailAddressType.To, null, this.combo_Advanced_Standard_Words.Text.Trim(';'), true),
                                     new MailAddressQuery(RenriVel.Storage.MailAddressType.From, this.combo_Advanced_Standard_Words.Text.Trim(';'), null, true),
@@ -109,14 +109,14 @@ namespace RenriVel.UI.Forms
                             localQuery =
                                 new BooleanQuery(
                                     false,
-                                    new FieldQuery("subject", this.combo_Advanced_Standard_Words.Text, FieldQuery.QueryMatchType.Contains),
-                                    new FieldQuery("body", this.combo_Advanced_Standard_Words.Text));
+                                    new FieldQuery<string>("subject", this.combo_Advanced_Standard_Words.Text, QueryMatchType.Contains),
+                                    new FieldQuery<string>("body", this.combo_Advanced_Standard_Words.Text));
 
                             break;
                         case 2: //'Subject'
 
                             localQuery =
-                                new FieldQuery("subject", this.combo_Advanced_Standard_Words.Text, FieldQuery.QueryMatchType.Contains);
+                                new FieldQuery<string>("subject", this.combo_Advanced_Standard_Words.Text, QueryMatchType.Contains);
                                                 
                             break;
                         default:
@@ -145,7 +145,7 @@ namespace RenriVel.UI.Forms
                             }
                         }
 
-                        localQuery = new BooleanQuery(false, queries);
+                        localQuery = new BooleanQuery(false, queries.ToArray());
                     }
                     else
                     {
@@ -187,7 +187,7 @@ namespace RenriVel.UI.Forms
                             }
                         }
 
-                        localQuery = new BooleanQuery(false, queries);
+                        localQuery = new BooleanQuery(false, queries.ToArray());
                     }
                     else
                     {
@@ -273,7 +273,7 @@ namespace RenriVel.UI.Forms
 
                 if (this.check_Advanced_Other_OnlyItems1.Checked)
                 {
-                    FieldQuery tempQuery = new FieldQuery("flags", 2.ToString(), FieldQuery.QueryMatchType.BitAnd);
+                    FlagsQuery tempQuery = new FlagsQuery(2);
 
                     if (this.combo_Advanced_Other_IsRead.SelectedIndex == 0)
                     {
@@ -299,7 +299,7 @@ namespace RenriVel.UI.Forms
 
                 if (this.check_Advanced_Other_Flag.Checked)
                 {
-                    FieldQuery tempQuery = new FieldQuery("flags", 4.ToString(), FieldQuery.QueryMatchType.BitAnd);
+                    FlagsQuery tempQuery = new FlagsQuery(4);
 
                     if (this.combo_Advanced_Other_Flag.SelectedIndex == 0)
                     {
