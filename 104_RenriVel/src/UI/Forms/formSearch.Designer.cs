@@ -633,7 +633,6 @@ namespace RenriVel.UI.Forms
             // text_Advanced_Standard_From
             // 
             this.text_Advanced_Standard_From.AllowDrop = true;
-            this.text_Advanced_Standard_From.AppendSemicolon = false;
             this.text_Advanced_Standard_From.Cursor = System.Windows.Forms.Cursors.IBeam;
             resources.ApplyResources(this.text_Advanced_Standard_From, "text_Advanced_Standard_From");
             this.text_Advanced_Standard_From.MaxEntries = 10;
@@ -642,7 +641,6 @@ namespace RenriVel.UI.Forms
             // text_Advanced_Standard_To
             // 
             this.text_Advanced_Standard_To.AllowDrop = true;
-            this.text_Advanced_Standard_To.AppendSemicolon = false;
             this.text_Advanced_Standard_To.Cursor = System.Windows.Forms.Cursors.IBeam;
             resources.ApplyResources(this.text_Advanced_Standard_To, "text_Advanced_Standard_To");
             this.text_Advanced_Standard_To.MaxEntries = 10;
