@@ -386,7 +386,7 @@ namespace RenriVel.UI.Forms
         public void SelectAllContactsPossible()
         {
             List<ContactItem> c = new List<ContactItem>();
-            using (var view = RenriVel.Program.AccountManager.AllContactsFolder.CreateContactView(Storage.Views.DiscardingUIDispatcher.Instance))
+            using (var view = RenriVel.Program.AccountManager.AllContactsFolder.CreateContactView(Storage.Views.DiscardingUIDispatcher.Instance, System.Threading.CancellationToken.None))
             {
                 foreach (ContactItem item in view)
                 {
@@ -754,7 +754,7 @@ namespace RenriVel.UI.Forms
                     // unfiltered by text instead of failing.
                     var filter = QueryTextConverter.StringToQuery(this.textSearch.Text, ItemType.Contact, out regExp);
                     this.SetSearchErrorMessage(null);
-                    contactsFolder = contactsFolder.CreateFilteredFolder(filter, false);
+                    contactsFolder = contactsFolder.CreateFilteredFolder(filter.Condition, false);
                 }
                 catch (QueryTextConverter.QueryConversionException ex)
                 {
@@ -1043,10 +1043,10 @@ namespace RenriVel.UI.Forms
             if (this.type == formSelectContact.SelectContactType.ChooseEmail || this.type == formSelectContact.SelectContactType.ChooseEmailAddressOnly || this.type == formSelectContact.SelectContactType.SendMail)
             {
                 bool hasMail = false;
-                IDataObject dataObject = e.Data.AsIDataObject();
+                IDataObject dataObject = e.Data;
                 foreach (RenriVel.Contact.IContact contact in ContactDataObject.GetContacts(dataObject))
                 {
-                    if (contact.PrimaryEmail != null)
+                    if (contact.Emails.Count > 0)
                     {
                         hasMail = true;
                         break;
@@ -1292,7 +1292,7 @@ namespace RenriVel.UI.Forms
             this.controlContacts1.FullRowSelect = true;
             this.controlContacts1.GridRowHeight = 24;
             this.controlContacts1.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.RowsAndColumns;
-            this.controlContacts1.HighLightedFontStyle = RenriVel.Common.UI.FontStyleEx.Bold;
+            this.controlContacts1.HighLightedFontStyle = RenriVel.UI.FontStyleEx.Bold;
             this.controlContacts1.Name = "controlContacts1";
             this.controlContacts1.ShowInAutomationControlView = false;
             this.controlContacts1.ViewType = RenriVel.UI.Controls.Contact.ControlContacts.ContactViewType.AddressBook;
