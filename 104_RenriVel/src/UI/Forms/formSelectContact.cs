@@ -253,10 +253,9 @@ namespace RenriVel.UI.Forms
         {
             if (!UIUtils.DesignMode)
             {
-                // A missing folder, or one that is neither a global nor an address book contacts
-                // folder, is replaced with the all-contacts folder. This way the list always
-                // starts on a contacts source.
-                if (folder is null || (folder.Type & RenriVel.Storage.Application.FolderType.GlobalOrAddressBookContacts) == 0)
+                // A missing folder, or one that holds no contacts, is replaced with the
+                // all-contacts folder. This way the list always starts on a contacts source.
+                if (folder is null || (folder.Type & RenriVel.Storage.Application.FolderType.Contact) == 0)
                 {
                     folder = RenriVel.Program.AccountManager.AllContactsFolder;
                 }
@@ -739,7 +738,7 @@ namespace RenriVel.UI.Forms
             this.controlContacts1.FolderNew = this.folder is not null && this.folder.IsPhysicalOrCategory ? this.folder : null;
             this.toolStripLookButtonAddContact.Enabled = this.folder is not null && this.folder.IsPhysicalOrCategory;
 
-            var contactsFolder = this.filter is not null && this.folder is not null ? (Folder)this.folder.CreateFilteredViewProvider(this.filter.Query) : this.folder;
+            var contactsFolder = this.filter is not null && this.folder is not null ? this.folder.CreateFilteredFolder(this.filter.Query) : this.folder;
             if (this.listFilter != null && contactsFolder != null)
             {
                 contactsFolder = contactsFolder.CreateFilteredFolder(this.listFilter, false);
