@@ -27,7 +27,7 @@ namespace RenriVel.UI.Forms
             var checkboxColumn = new Common.UI.Controls.ControlDataGrid.DataGridColumn("checkbox", string.Empty, 32)
             {
                 ShowSortArrow = false,
-                EditMode = Common.UI.Controls.ControlDataGrid.EditModeType.Simple,
+                EditMode = Common.UI.Controls.ControlDataGrid.EditModeType.Editable,
                 UseFixedWidth = true,
                 ContentVerticalAlign = Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center,
                 ContentHorizontalAlign = HorizontalAlignment.Center,
@@ -381,7 +381,7 @@ namespace RenriVel.UI.Forms
             controlDataGridPaths.AutomaticallyResizeColumnsToFit = true;
             controlDataGridPaths.BorderStyle = BorderStyle.FixedSingle;
             resources.ApplyResources(controlDataGridPaths, "controlDataGridPaths");
-            controlDataGridPaths.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Simple;
+            controlDataGridPaths.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.BoolValuesOnly;
             controlDataGridPaths.FullRowSelect = true;
             controlDataGridPaths.GridStyle = Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
             controlDataGridPaths.Name = "controlDataGridPaths";

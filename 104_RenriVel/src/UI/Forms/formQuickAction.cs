@@ -1268,7 +1268,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
         resources.ApplyResources(this.dataGridQuickActions, "dataGridQuickActions");
         this.dataGridQuickActions.BorderStyle = BorderStyle.FixedSingle;
         this.tableLayout_Main.SetColumnSpan(this.dataGridQuickActions, 4);
-        this.dataGridQuickActions.EditableMode = ControlDataGrid.EditableModeType.Click;
+        this.dataGridQuickActions.EditableMode = ControlDataGrid.EditableModeType.Nothing;
         this.dataGridQuickActions.FullRowSelect = true;
         this.dataGridQuickActions.AllowDrop = true;
         this.dataGridQuickActions.Name = "dataGridQuickActions";

@@ -120,7 +120,7 @@ namespace RenriVel.UI.Forms
             this.dataGridQuickActions.AutomaticallyResizeColumnsToFit = true;
             resources.ApplyResources(this.dataGridQuickActions, "dataGridQuickActions");
             this.dataGridQuickActions.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.dataGridQuickActions.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.ExclusiveCellSelect;
+            this.dataGridQuickActions.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;
             this.dataGridQuickActions.FullRowSelect = true;
             this.dataGridQuickActions.MultiSelect = true;
             this.dataGridQuickActions.Name = "dataGridQuickActions";

@@ -20,10 +20,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             All,
             Nothing,
             BoolValuesOnly,
-            EnabledButBlocked,
-            Click,
-            ExclusiveCellSelect,
-            Simple
+            EnabledButBlocked
         }
 
         /// <summary>
