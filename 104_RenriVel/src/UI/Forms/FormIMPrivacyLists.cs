@@ -166,8 +166,8 @@ namespace RenriVel.UI.Forms
 			column.UseFixedWidth = true;
 			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly;
 			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center;
-			column.EditMode = EditModeType.OnClick;
-			column.EditStyle = EditStyleType.CheckBox;
+			column.EditMode = EditModeType.Editable;
+			column.EditStyle = EditStyleType.OnClick;
 			controlDataGridRules.Columns.Add(column);
 
 			column = new DataGridColumn("PresenceOut", string.Empty, 24);
@@ -175,8 +175,8 @@ namespace RenriVel.UI.Forms
 			column.UseFixedWidth = true;
 			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly;
 			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center;
-			column.EditMode = EditModeType.OnClick;
-			column.EditStyle = EditStyleType.CheckBox;
+			column.EditMode = EditModeType.Editable;
+			column.EditStyle = EditStyleType.OnClick;
 			controlDataGridRules.Columns.Add(column);
 
 			column = new DataGridColumn("Messages", string.Empty, 24);
@@ -184,8 +184,8 @@ namespace RenriVel.UI.Forms
 			column.UseFixedWidth = true;
 			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly;
 			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center;
-			column.EditMode = EditModeType.OnClick;
-			column.EditStyle = EditStyleType.CheckBox;
+			column.EditMode = EditModeType.Editable;
+			column.EditStyle = EditStyleType.OnClick;
 			controlDataGridRules.Columns.Add(column);
 			
 			setDataGridImages();

@@ -477,8 +477,8 @@ namespace RenriVel.UI.Forms
 			col_Import.UseFixedWidth = true;
 			col_Import.HorizontalAlign = col_Import.ContentHorizontalAlign = HorizontalAlignment.Center;
 			col_Import.ContentVerticalAlign = VerticalAlignment.Center;
-			col_Import.EditStyle = EditStyleType.CheckBox;
-			col_Import.EditMode = EditModeType.Mouse;
+			col_Import.EditStyle = EditStyleType.OnClick;
+			col_Import.EditMode = EditModeType.Editable;
 			col_Import.ShowHeaderCheckBox = true;
 
 			controlDataGrid_Migration_Accounts.Columns.Add(col_Import);
@@ -510,8 +510,8 @@ namespace RenriVel.UI.Forms
 					col_Mails.UseFixedWidth = true;
 					col_Mails.HorizontalAlign = col_Mails.ContentHorizontalAlign = HorizontalAlignment.Center;
 					col_Mails.ContentVerticalAlign = VerticalAlignment.Center;
-					col_Mails.EditStyle = EditStyleType.CheckBox;
-					col_Mails.EditMode = EditModeType.Mouse;
+					col_Mails.EditStyle = EditStyleType.OnClick;
+					col_Mails.EditMode = EditModeType.Editable;
 
 					controlDataGrid_Migration_Accounts.Columns.Add(col_Mails);
 				}
@@ -533,8 +533,8 @@ namespace RenriVel.UI.Forms
 					col_Calendar.UseFixedWidth = true;
 					col_Calendar.HorizontalAlign = col_Calendar.ContentHorizontalAlign = HorizontalAlignment.Center;
 					col_Calendar.ContentVerticalAlign = VerticalAlignment.Center;
-					col_Calendar.EditStyle = EditStyleType.CheckBox;
-					col_Calendar.EditMode = EditModeType.Mouse;
+					col_Calendar.EditStyle = EditStyleType.OnClick;
+					col_Calendar.EditMode = EditModeType.Editable;
 
 					controlDataGrid_Migration_Accounts.Columns.Add(col_Calendar);
 				}
@@ -556,8 +556,8 @@ namespace RenriVel.UI.Forms
 					col_Contacts.UseFixedWidth = true;
 					col_Contacts.HorizontalAlign = col_Contacts.ContentHorizontalAlign = HorizontalAlignment.Center;
 					col_Contacts.ContentVerticalAlign = VerticalAlignment.Center;
-					col_Contacts.EditStyle = EditStyleType.CheckBox;
-					col_Contacts.EditMode = EditModeType.Mouse;
+					col_Contacts.EditStyle = EditStyleType.OnClick;
+					col_Contacts.EditMode = EditModeType.Editable;
 
 					controlDataGrid_Migration_Accounts.Columns.Add(col_Contacts);
 				}
