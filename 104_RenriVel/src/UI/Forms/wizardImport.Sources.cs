@@ -91,3 +91,16 @@ public partial class wizardImport
 		checkBox_VCF_PreserveDirectoryStructure.Enabled = checkBox_VCF_IncludeSubfolders.Checked;
 	}
 }
+
+public partial class wizardImport
+{
+	/// <summary>Each service row of the better configuration page shows the image of its kind of data.</summary>
+	private void DataGrid_BetterConfiguration_Services_CellNeedImage(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedValueEventArgs e)
+	{
+		if (e.BoundObject is UIServiceItem service)
+		{
+			e.Value = service.ServiceImage?.GetSuitableImageForSize(RenriVel.Common.UI.ScaleUtils.Scale(this, new System.Drawing.Size(16, 16)),
+				RenriVel.Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(this).IsDarkTheme);
+		}
+	}
+}
