@@ -160,16 +160,8 @@ namespace RenriVel.UI.Forms
             }
             set
             {
-                // The value is pushed to every open tab as well as stored for tabs created later.
+                // Only stored: each chat control reads the setting itself and follows its changes.
                 this.sendMessageOnEnter = value;
-
-                //update all avaiable controlChat
-                foreach (var panel in this.tabSwitcher_Chat.Panels)
-                {
-                    ControlChat chatControl = panel.Controls.OfType<ControlChat>().FirstOrDefault();
-                    if (chatControl != null)
-                        chatControl.SendMessageOnEnter = this.sendMessageOnEnter;
-                }
             }
         }
 
@@ -341,7 +333,6 @@ namespace RenriVel.UI.Forms
             // The control goes into the panel before the panel is added to the switcher, so
             // theming and lookups through getChatControlFromPanel can already see it.
             panel.Controls.Add(control);
-            control.SendMessageOnEnter = this.sendMessageOnEnter;
             control.TextBox.SpellCheckerHandler = this.spellCheckerHandler;
             this.tabSwitcher_Chat.Controls.Add(panel);
 
