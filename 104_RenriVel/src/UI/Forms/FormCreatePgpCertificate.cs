@@ -167,7 +167,7 @@ namespace RenriVel.UI.Forms
                     message = Resources.UI.Forms.PgpKeypairWasCreatedSuccessfully;
 
                 // Check if we need to add notification text
-                if (CommonOperations.CertificateHasValidDuplicity(cert, out _))
+                if (CommonOperations.CertificateHasValidDuplicity(Program.SecurityManager, cert, out _))
                 {
                     message += $"\n\n{Resources.UI.Security.ApplicationRepositoryAlreadyContains}";
                 }

@@ -70,7 +70,7 @@ namespace RenriVel.UI.Forms
 
             // Activates the second tab, which raises AfterPanelActivated and loads the grid from
             // loadedCertificates.
-            stripButton_OtherCertificates.PerformAction();
+            stripButton_OtherCertificates.PerformClick();
             stripButton_ActionButton.Text = Resources.UI.Forms.Close;
             stripButton_ActionButton.ImageList = ImageResources.Cross;
             stripButton_Delete.Visibility = ToolStripItemVisibility.Hide;
@@ -97,7 +97,7 @@ namespace RenriVel.UI.Forms
             IEnumerable<MailAddress> allAccounts = Program.AccountManager.Accounts.OfType<MailAccount>().SelectMany(acc => acc.MailAddresses);
             // When one of the user's own accounts owns the address, the toolbar and menu actions
             // remove instead of upload.
-            hasAccessToLoadedCertificatesMailbox = allAccounts.Any(ma => ma.EqualAddress(email));
+            hasAccessToLoadedCertificatesMailbox = allAccounts.Any(ma => ma.EqualAddress(MailAddress.Create(email)));
 
             UpdateButtons();
         }
@@ -111,7 +111,7 @@ namespace RenriVel.UI.Forms
         {
             if (openingTab == OpeningTab.PublicKeys)
             {
-                stripButton_OtherCertificates.PerformAction();
+                stripButton_OtherCertificates.PerformClick();
                 UpdateButtons();
             }
         }
@@ -454,7 +454,7 @@ namespace RenriVel.UI.Forms
                 }
                 else
                 {
-                    Program.KeybookCertificateStorageService.UploadCertificateToCertificateStore(selectedCertificate);
+                    Program.KeybookCertificateStorageService.UploadCertificateToCertificateStore(selectedCertificate, null);
                 }
 
                 LoadCertificates();
@@ -476,7 +476,7 @@ namespace RenriVel.UI.Forms
                 }
                 else
                 {
-                    certificateStorageService.UploadCertificateToCertificateStore(selectedCertificate);
+                    certificateStorageService.UploadCertificateToCertificateStore(selectedCertificate, null);
                 }
 
                 LoadCertificates();
@@ -753,7 +753,7 @@ namespace RenriVel.UI.Forms
 
                 // Adds a note to the same message when the store already holds a matching valid
                 // certificate.
-                if (CommonOperations.CertificateHasValidDuplicity(cert, out _))
+                if (CommonOperations.CertificateHasValidDuplicity(Program.SecurityManager, cert, out _))
                 {
                     resultText += "\n\n" + Resources.UI.Security.ApplicationRepositoryAlreadyContains;
                 }
@@ -849,7 +849,7 @@ namespace RenriVel.UI.Forms
 
         private void UploadToProvider(ICertificateStorageService provider, Certificate certificate)
         {
-            provider.UploadCertificateToCertificateStore(certificate);
+            provider.UploadCertificateToCertificateStore(certificate, null);
             LoadCertificates();
         }
 
