@@ -77,6 +77,22 @@ namespace RenriVel.UI.Controls
             }
         }
 
+        /// <summary>
+        /// Whether an empty colour is shown crossed out inside its dashed outline.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool CrossEmptyColor
+        {
+            get { return crossEmptyColor; }
+            set
+            {
+                crossEmptyColor = value;
+                Invalidate();
+            }
+        }
+
+        private bool crossEmptyColor;
+
         public Color Color
         {
             get { return color; }
@@ -140,6 +156,15 @@ namespace RenriVel.UI.Controls
                     p.Alignment = System.Drawing.Drawing2D.PenAlignment.Inset;
                     p.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
                     e.Graphics.DrawRectangle(p, rect);
+                }
+
+                if (crossEmptyColor)
+                {
+                    using (Pen p = new Pen(Color.DarkGray))
+                    {
+                        e.Graphics.DrawLine(p, rect.Left, rect.Top, rect.Right, rect.Bottom);
+                        e.Graphics.DrawLine(p, rect.Left, rect.Bottom, rect.Right, rect.Top);
+                    }
                 }
             }
             else
