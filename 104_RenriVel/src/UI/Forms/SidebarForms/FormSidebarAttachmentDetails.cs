@@ -32,7 +32,7 @@ namespace RenriVel.UI.Forms.SidebarForms
 		private RenriVel.UI.Controls.ToolStripLookButton toolStripLookButtonOpen;
 		private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
 		private RenriVel.UI.Controls.ToolStripLookButton toolStripLookButtonSave;
-		private RenriVel.UI.Controls.controlMessageDetail messageDetail;
+		private RenriVel.UI.Controls.ControlMessageDetail.ControlMailDetail messageDetail;
 		private BackgroundWorker backgroundWorker;
 
 
@@ -360,7 +360,7 @@ namespace RenriVel.UI.Forms.SidebarForms
 			this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
 			this.toolStripLookButtonOpen = new RenriVel.UI.Controls.ToolStripLookButton();
 			this.toolStripLookButtonSave = new RenriVel.UI.Controls.ToolStripLookButton();
-			this.messageDetail = new RenriVel.UI.Controls.controlMessageDetail();
+			this.messageDetail = new RenriVel.UI.Controls.ControlMessageDetail.ControlMailDetail();
 			this.flowLayoutPanel1.SuspendLayout();
 			this.SuspendLayout();
 			// 

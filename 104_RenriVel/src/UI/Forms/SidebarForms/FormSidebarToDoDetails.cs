@@ -45,7 +45,7 @@ namespace RenriVel.UI.Forms.SidebarForms
 		#endregion
 
         private IContainer components = null;
-        private RenriVel.UI.Controls.controlMessageDetail controlMessageDetail;
+        private RenriVel.UI.Controls.ControlMessageDetail.ControlMailDetail controlMessageDetail;
         private FlowLayoutPanel flowLayoutPanelMailButtons;
         private RenriVel.UI.Controls.ToolStripLookButton toolStripLookButtonOpen;
         private RenriVel.UI.Controls.ToolStripLookButton toolStripLookButtonSave;
@@ -377,7 +377,7 @@ namespace RenriVel.UI.Forms.SidebarForms
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormSidebarToDoDetails));
-            this.controlMessageDetail = new RenriVel.UI.Controls.controlMessageDetail();
+            this.controlMessageDetail = new RenriVel.UI.Controls.ControlMessageDetail.ControlMailDetail();
             this.flowLayoutPanelMailButtons = new System.Windows.Forms.FlowLayoutPanel();
             this.toolStripLookButtonOpen = new RenriVel.UI.Controls.ToolStripLookButton();
             this.toolStripLookButtonSave = new RenriVel.UI.Controls.ToolStripLookButton();
