@@ -1199,7 +1199,6 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
         panel_Content.SuspendLayout();
         realPosition.BeginInit();
         tableLayout_Main.SuspendLayout();
-        BeginInit();
         SuspendLayout();
         // 
         // stripButton_ActionButton
@@ -1269,7 +1268,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
         resources.ApplyResources(this.dataGridQuickActions, "dataGridQuickActions");
         this.dataGridQuickActions.BorderStyle = BorderStyle.FixedSingle;
         this.tableLayout_Main.SetColumnSpan(this.dataGridQuickActions, 4);
-        this.dataGridQuickActions.EditableMode = ControlDataGrid.EditableModeType.Click;
+        this.dataGridQuickActions.EditableMode = ControlDataGrid.EditableModeType.Nothing;
         this.dataGridQuickActions.FullRowSelect = true;
         this.dataGridQuickActions.AllowDrop = true;
         this.dataGridQuickActions.Name = "dataGridQuickActions";
@@ -1336,7 +1335,6 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
         this.realPosition.EndInit();
         this.tableLayout_Main.ResumeLayout(false);
         this.tableLayout_Main.PerformLayout();
-        this.EndInit();
         this.ResumeLayout(false);
         this.PerformLayout();
     }

@@ -253,10 +253,9 @@ namespace RenriVel.UI.Forms
         {
             if (!UIUtils.DesignMode)
             {
-                // A missing folder, or one that is neither a global nor an address book contacts
-                // folder, is replaced with the all-contacts folder. This way the list always
-                // starts on a contacts source.
-                if (folder is null || (folder.Type & RenriVel.Storage.Application.FolderType.GlobalOrAddressBookContacts) == 0)
+                // A missing folder, or one that holds no contacts, is replaced with the
+                // all-contacts folder. This way the list always starts on a contacts source.
+                if (folder is null || (folder.Type & RenriVel.Storage.Application.FolderType.Contact) == 0)
                 {
                     folder = RenriVel.Program.AccountManager.AllContactsFolder;
                 }
@@ -386,7 +385,7 @@ namespace RenriVel.UI.Forms
         public void SelectAllContactsPossible()
         {
             List<ContactItem> c = new List<ContactItem>();
-            using (var view = RenriVel.Program.AccountManager.AllContactsFolder.CreateContactView(Storage.Views.DiscardingUIDispatcher.Instance))
+            using (var view = RenriVel.Program.AccountManager.AllContactsFolder.CreateContactView(Storage.Views.DiscardingUIDispatcher.Instance, System.Threading.CancellationToken.None))
             {
                 foreach (ContactItem item in view)
                 {
@@ -739,7 +738,7 @@ namespace RenriVel.UI.Forms
             this.controlContacts1.FolderNew = this.folder is not null && this.folder.IsPhysicalOrCategory ? this.folder : null;
             this.toolStripLookButtonAddContact.Enabled = this.folder is not null && this.folder.IsPhysicalOrCategory;
 
-            var contactsFolder = this.filter is not null && this.folder is not null ? (Folder)this.folder.CreateFilteredViewProvider(this.filter.Query) : this.folder;
+            var contactsFolder = this.filter is not null && this.folder is not null ? this.folder.CreateFilteredFolder(this.filter.Query) : this.folder;
             if (this.listFilter != null && contactsFolder != null)
             {
                 contactsFolder = contactsFolder.CreateFilteredFolder(this.listFilter, false);
@@ -754,7 +753,7 @@ namespace RenriVel.UI.Forms
                     // unfiltered by text instead of failing.
                     var filter = QueryTextConverter.StringToQuery(this.textSearch.Text, ItemType.Contact, out regExp);
                     this.SetSearchErrorMessage(null);
-                    contactsFolder = contactsFolder.CreateFilteredFolder(filter, false);
+                    contactsFolder = contactsFolder.CreateFilteredFolder(filter.Condition, false);
                 }
                 catch (QueryTextConverter.QueryConversionException ex)
                 {
@@ -1043,10 +1042,10 @@ namespace RenriVel.UI.Forms
             if (this.type == formSelectContact.SelectContactType.ChooseEmail || this.type == formSelectContact.SelectContactType.ChooseEmailAddressOnly || this.type == formSelectContact.SelectContactType.SendMail)
             {
                 bool hasMail = false;
-                IDataObject dataObject = e.Data.AsIDataObject();
+                IDataObject dataObject = e.Data;
                 foreach (RenriVel.Contact.IContact contact in ContactDataObject.GetContacts(dataObject))
                 {
-                    if (contact.PrimaryEmail != null)
+                    if (contact.Emails.Count > 0)
                     {
                         hasMail = true;
                         break;
@@ -1292,7 +1291,7 @@ namespace RenriVel.UI.Forms
             this.controlContacts1.FullRowSelect = true;
             this.controlContacts1.GridRowHeight = 24;
             this.controlContacts1.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.RowsAndColumns;
-            this.controlContacts1.HighLightedFontStyle = RenriVel.Common.UI.FontStyleEx.Bold;
+            this.controlContacts1.HighLightedFontStyle = RenriVel.UI.FontStyleEx.Bold;
             this.controlContacts1.Name = "controlContacts1";
             this.controlContacts1.ShowInAutomationControlView = false;
             this.controlContacts1.ViewType = RenriVel.UI.Controls.Contact.ControlContacts.ContactViewType.AddressBook;
