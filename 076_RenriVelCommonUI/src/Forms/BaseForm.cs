@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -8,7 +9,7 @@ namespace RenriVel.Common.UI.Forms
 	/// Root of the application's forms: tracks the display scale factor (DPI / 96) and tells
 	/// derived forms when it changes.
 	/// </summary>
-	public class BaseForm : Form, IScaleForm
+	public class BaseForm : Form, IScaleForm, ISupportInitialize
 	{
 		private SizeF scaleFactor = new SizeF(1f, 1f);
 		private bool isScaled;
@@ -28,6 +29,21 @@ namespace RenriVel.Common.UI.Forms
 		public bool IsScaled
 		{
 			get { return isScaled; }
+		}
+
+		/// <summary>
+		/// The designer code of the forms brackets InitializeComponent with BeginInit/EndInit on the
+		/// form itself: layout waits until the outermost EndInit.
+		/// </summary>
+		public void BeginInit()
+		{
+			SuspendLayout();
+		}
+
+		/// <inheritdoc cref="BeginInit"/>
+		public void EndInit()
+		{
+			ResumeLayout(true);
 		}
 
 		protected override void OnLoad(EventArgs e)
