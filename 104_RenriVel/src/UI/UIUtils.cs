@@ -119,6 +119,25 @@ namespace RenriVel.UI
         }
 
         /// <summary>
+        /// Starts the theme editor, a program of its own beside this one, on the given theme (a theme
+        /// type or a "file://" link; null for the active one). The editor talks back over the pipe of
+        /// this database location (PickThemeGroup, PickControl, ApplyTheme).
+        /// </summary>
+        public static void StartThemeEditor(IWin32Window owner, string theme)
+        {
+            string path = System.IO.Path.Combine(Application.StartupPath, "RenriVelThemeEditor.exe");
+            string arguments = "/dblocation \"" + Program.DbLocation + "\"" + (theme != null ? " \"" + theme + "\"" : string.Empty);
+            try
+            {
+                Process.Start(new ProcessStartInfo(path, arguments) { UseShellExecute = false });
+            }
+            catch (Exception e) when (e is Win32Exception || e is InvalidOperationException || e is System.IO.FileNotFoundException)
+            {
+                Common.UI.MessageBox.Show(owner, e.Message, Resources.UI.Mail.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        /// <summary>
         /// Adds the query every link to the product's web pages carries (the user's language and
         /// the program version), then the given parameters, escaped.
         /// </summary>

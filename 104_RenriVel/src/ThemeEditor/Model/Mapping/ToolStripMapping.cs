@@ -1,4 +1,5 @@
 using RenriVel.Common.UI.Themes;
+using RenriVel.Common.UI.Controls.ControlToolStrip.Colors;
 using SerializeAsType = RenriVel.UI.Themes.SerializeAsType;
 using System;
 using System.Collections.Generic;
@@ -31,16 +32,16 @@ namespace RenriVel.ThemeEditor.Model.Mapping
                 {
                     // Only these four properties get a colour group; any other property leaves
                     // group null and is skipped.
-                    case nameof(CommonTheme.ToolStripTheme.ButtonColors):
+                    case nameof(IToolStripColors.ButtonColors):
                         group = ColorGroupType.ElementaryButtonsToolStripButtons;
                         break;
-                    case nameof(CommonTheme.ToolStripTheme.HighlightedButtonColors):
+                    case nameof(IToolStripColors.HighlightedButtonColors):
                         group = ColorGroupType.ElementaryButtonsToolStripButtonsHighlight;
                         break;
-                    case nameof(CommonTheme.ToolStripTheme.SeparatorColor):
+                    case nameof(IToolStripColors.SeparatorColor):
                         group = ColorGroupType.ElementaryButtonsToolStripSeparator;
                         break;
-                    case nameof(CommonTheme.ToolStripTheme.UnderlinedButtonColors):
+                    case nameof(IToolStripColors.UnderlinedButtonColors):
                         group = ColorGroupType.ElementaryButtonsToolStripButtonsUnderline;
                         break;
                 }
