@@ -82,6 +82,11 @@ namespace RenriVel.UI.Controls
             get { return controlCalendar1;  }
         }
 
+        /// <summary>
+        /// False keeps the task strip hidden in every view.
+        /// </summary>
+        public bool ShowTasks { get; set; } = true;
+
         public controlNavigation ControlNavigation
         {
             get { return controlNavigation1; }
@@ -103,7 +108,7 @@ namespace RenriVel.UI.Controls
                 controlCalendarTasks.Height = ScaleUtils.Scale(this, Program.Settings.GetValue("CalendarTasksHeight", 100));
                 // The task strip is hidden in month view. The same rule is applied again in
                 // controlCalendar1_ViewTypeChanged, so both places must stay in step.
-                controlCalendarTasks.Visible = 
+                controlCalendarTasks.Visible = ShowTasks &&
                     (controlCalendar1.ActualViewType != controlCalendar.ViewType.Month);
                 controlCalendarTasks.Size = controlCalendarTasks.GetPreferredSize(controlCalendarTasks.Size);
 
@@ -120,7 +125,7 @@ namespace RenriVel.UI.Controls
         /// </summary>
         void controlCalendar1_ViewTypeChanged(bool refreshvisibledays)
         {
-            controlCalendarTasks.Visible =
+            controlCalendarTasks.Visible = ShowTasks &&
                 (controlCalendar1.ActualViewType != controlCalendar.ViewType.Month);
         }
 

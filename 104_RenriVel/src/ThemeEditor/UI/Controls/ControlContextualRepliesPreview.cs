@@ -36,12 +36,12 @@ public class ControlContextualRepliesPreview : UserControl
 		browser.AddMessageReceiveDelegate("FunctionCallback", Browser_JsFunctionCallback);
 		// The page is loaded before any theme is set, so it starts with the CSS fallback colours
 		// until SetTheme supplies real ones.
-		browser.Load(GenerateHtml(), "about:blank");
+		browser.SetDocumentHtml(GenerateHtml());
 
 		Controls.Add(browser);
 		// Starting size is the frame width by the minimum height; it only grows once the page
 		// reports its real size.
-		Size = new Size(this.Scale(PreviewFrameWidth), this.Scale(MinPreviewHeight));
+		Size = new Size(ScaleUtils.Scale(this, PreviewFrameWidth), ScaleUtils.Scale(this, MinPreviewHeight));
 	}
 
 	/// <summary>
@@ -230,7 +230,7 @@ finalizeLayout();");
 		// previewSizeChanged must be registered before the injected script calls finalizeLayout,
 		// or the size report has no receiver.
 		browser.RegisterFunctionCallback("previewSizeChanged");
-		browser.ExecuteJavaScript(GeneratePreviewInitializationJavaScript(currentTheme), "contextualRepliesPreview", e.Frame);
+		e.Frame.ExecuteJavaScript(GeneratePreviewInitializationJavaScript(currentTheme), "contextualRepliesPreview", 0);
 		SetThemeForPreviewContainer(currentTheme);
 	}
 
@@ -255,8 +255,8 @@ finalizeLayout();");
 			this.SafeBeginInvoke(() =>
 			{
 				Size = new Size(
-					Math.Max(this.Scale(PreviewFrameWidth), this.Scale(width)),
-					Math.Max(this.Scale(MinPreviewHeight), this.Scale(height)));
+					Math.Max(ScaleUtils.Scale(this, PreviewFrameWidth), ScaleUtils.Scale(this, width)),
+					Math.Max(ScaleUtils.Scale(this, MinPreviewHeight), ScaleUtils.Scale(this, height)));
 			});
 		}
 	}
@@ -288,15 +288,15 @@ finalizeLayout();");
 			"preview-light",
 			suggestions,
 			// Contextual replies buttons colors
-			ThemeUtils.ToRepliesColors(theme.ContextualRepliesColors.ButtonColors),
-			ThemeUtils.ToRepliesColors(theme.ContextualRepliesColors.DarkButtonColors),
+			RenriVel.UI.Themes.ThemeUtils.ToRepliesColors(theme.ContextualRepliesColors.ButtonColors),
+			RenriVel.UI.Themes.ThemeUtils.ToRepliesColors(theme.ContextualRepliesColors.DarkButtonColors),
 			theme.ContextualRepliesColors.RoundedCorners);
 		var previewHtmlDark = ContextualReplies.GenerateInjectJavaScript(
 			"preview-dark",
 			suggestions,
 			// Contextual replies buttons colors
-			ThemeUtils.ToRepliesColors(theme.ContextualRepliesColors.ButtonColors),
-			ThemeUtils.ToRepliesColors(theme.ContextualRepliesColors.DarkButtonColors),
+			RenriVel.UI.Themes.ThemeUtils.ToRepliesColors(theme.ContextualRepliesColors.ButtonColors),
+			RenriVel.UI.Themes.ThemeUtils.ToRepliesColors(theme.ContextualRepliesColors.DarkButtonColors),
 			theme.ContextualRepliesColors.RoundedCorners);
 
 		var sb = new StringBuilder();

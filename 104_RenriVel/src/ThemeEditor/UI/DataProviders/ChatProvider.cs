@@ -11,7 +11,7 @@ namespace RenriVel.ThemeEditor.UI.DataProviders
     {
         public static void SetUpChat()
         {
-            Sensitive sensitive = Sensitive.From("dummypassword");
+            var sensitive = Sensitive.From("dummypassword");
 
             var account = new RenriVel.Protocols.Slack.SlackAccountConfiguration(
                 "dummy account", new CredentialsConfiguration())

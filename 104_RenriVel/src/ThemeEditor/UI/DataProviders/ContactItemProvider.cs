@@ -24,7 +24,7 @@ namespace RenriVel.ThemeEditor.UI.DataProviders
         {
             // Arguments are positional. Keep the order when editing: a shift moves a value into a
             // neighbouring field without any compiler error while the types still match.
-            return new Storage.Application.Contact.ContactItem(new Contact.ContactComposer(Contact.ContactType.Public, Contact.Gender.Other, DateTime.MinValue, new Contact.ContactName(
+            return new Storage.Application.Contact.ContactItem(new Contact.ContactComposer(Contact.ContactType.Contact, Contact.Gender.Unknown, DateTime.MinValue, new Contact.ContactName(
                             string.Empty,
                             "John",
                             string.Empty,
@@ -35,7 +35,7 @@ namespace RenriVel.ThemeEditor.UI.DataProviders
                             string.Empty,
                             string.Empty), Contact1Name, string.Empty, string.Empty, string.Empty, new List<Contact.ContactEmail>
                         {
-                            new Contact.ContactEmail(Mail.MailAddress.CreateFromValid(Contact1Name, Contact1Email), "WORK_1")
+                            new Contact.ContactEmail(Mail.MailAddress.CreateFromValid(Contact1Name, Contact1Email), "WORK_1", string.Empty)
                         },
                             null,
                             null,
@@ -79,7 +79,7 @@ namespace RenriVel.ThemeEditor.UI.DataProviders
         /// </summary>
         public static Storage.Application.Contact.ContactItem GetContactItem2()
         {
-            return new Storage.Application.Contact.ContactItem(new Contact.ContactComposer(Contact.ContactType.Public, Contact.Gender.Other, DateTime.MinValue, new Contact.ContactName(
+            return new Storage.Application.Contact.ContactItem(new Contact.ContactComposer(Contact.ContactType.Contact, Contact.Gender.Unknown, DateTime.MinValue, new Contact.ContactName(
                             string.Empty,
                             "Jim",
                             string.Empty,
@@ -90,7 +90,7 @@ namespace RenriVel.ThemeEditor.UI.DataProviders
                             string.Empty,
                             string.Empty), Contact2Name, string.Empty, string.Empty, string.Empty, new List<Contact.ContactEmail>
                         {
-                            new Contact.ContactEmail(Mail.MailAddress.CreateFromValid(Contact2Name, Contact2Email), "WORK_1")
+                            new Contact.ContactEmail(Mail.MailAddress.CreateFromValid(Contact2Name, Contact2Email), "WORK_1", string.Empty)
                         },
                             null,
                             null,

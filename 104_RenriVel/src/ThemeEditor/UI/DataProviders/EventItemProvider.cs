@@ -29,34 +29,34 @@ namespace RenriVel.ThemeEditor.UI.DataProviders
             // Local and UTC forms of each bound come from the same local value, so they always
             // describe the same instant in the machine's zone.
             return new EventItem(new EventComposer(
-                original: null,
-                recurrenceRule: null,
+                parentEvent: null,
+                recurrence: null,
 
-                dateCreated: DateTime.UtcNow,
+                created: DateTime.UtcNow,
 
-                startDate: DateTime.SpecifyKind(now, DateTimeKind.Unspecified),
-                startDateUtc: now.ToUniversalTime(),
+                start: DateTime.SpecifyKind(now, DateTimeKind.Unspecified),
+                startUtc: now.ToUniversalTime(),
                 startTimeZone: TimeZoneInfo.Local,
 
-                endDate: DateTime.SpecifyKind(end, DateTimeKind.Unspecified),
-                endDateUtc: end.ToUniversalTime(),
+                end: DateTime.SpecifyKind(end, DateTimeKind.Unspecified),
+                endUtc: end.ToUniversalTime(),
                 endTimeZone: TimeZoneInfo.Local,
 
                 status: ScheduleStatus.Tentative,
                 summary: "event 1",
                 description: string.Empty,
                 location: string.Empty,
-                icalResource: null,
-                categories: null,
+                calendar: null,
+                categoryNames: null,
                 attendees: new List<RenriVel.Schedule.Attendee.Attendee>(),
-                organizer: string.Empty,
-                organizerUrl: null,
+                organizerDisplayName: string.Empty,
+                organizerAdddress: null,
                 scheduleClass: ScheduleClass.None,
                 transparency: ScheduleTransparency.Transparent,
                 new TimeSpan(-1),
-                lastUpdate: DateTime.MaxValue,
-                lastOccurrence: DateTime.MinValue,
+                nextReminder: DateTime.MaxValue,
                 recurrenceId: DateTime.MinValue,
+                recurrenceIdUtc: DateTime.MinValue,
                 recurrenceIdTimeZone: TimeZoneInfo.Local,
                 new RenriVel.Attachments.IAttachment[0]
             ), false);
@@ -73,34 +73,34 @@ namespace RenriVel.ThemeEditor.UI.DataProviders
             DateTime end = now.AddHours(2.5);
 
             return new EventItem(new EventComposer(
-                original: null,
-                recurrenceRule: null,
+                parentEvent: null,
+                recurrence: null,
 
-                dateCreated: DateTime.UtcNow,
+                created: DateTime.UtcNow,
 
-                startDate: DateTime.SpecifyKind(now, DateTimeKind.Unspecified),
-                startDateUtc: now.ToUniversalTime(),
+                start: DateTime.SpecifyKind(now, DateTimeKind.Unspecified),
+                startUtc: now.ToUniversalTime(),
                 startTimeZone: TimeZoneInfo.Local,
 
-                endDate: DateTime.SpecifyKind(end, DateTimeKind.Unspecified),
-                endDateUtc: end.ToUniversalTime(),
+                end: DateTime.SpecifyKind(end, DateTimeKind.Unspecified),
+                endUtc: end.ToUniversalTime(),
                 endTimeZone: TimeZoneInfo.Local,
 
                 status: ScheduleStatus.Tentative,
                 summary: "event 2",
                 description: string.Empty,
                 location: string.Empty,
-                icalResource: null,
-                categories: null,
+                calendar: null,
+                categoryNames: null,
                 attendees: new List<RenriVel.Schedule.Attendee.Attendee>(),
-                organizer: string.Empty,
-                organizerUrl: null,
+                organizerDisplayName: string.Empty,
+                organizerAdddress: null,
                 scheduleClass: ScheduleClass.None,
                 transparency: ScheduleTransparency.Transparent,
                 new TimeSpan(-1),
-                lastUpdate: DateTime.MaxValue,
-                lastOccurrence: DateTime.MinValue,
+                nextReminder: DateTime.MaxValue,
                 recurrenceId: DateTime.MinValue,
+                recurrenceIdUtc: DateTime.MinValue,
                 recurrenceIdTimeZone: TimeZoneInfo.Local,
                 new RenriVel.Attachments.IAttachment[0]
             ), false);
@@ -121,25 +121,25 @@ namespace RenriVel.ThemeEditor.UI.DataProviders
             DateTime end = start.AddHours(2.5);
 
             return new EventItem(new EventComposer(
-                original: null,
-                recurrenceRule: null,
+                parentEvent: null,
+                recurrence: null,
 
-                dateCreated: DateTime.UtcNow,
+                created: DateTime.UtcNow,
 
-                startDate: DateTime.SpecifyKind(start, DateTimeKind.Unspecified),
-                startDateUtc: start.ToUniversalTime(),
+                start: DateTime.SpecifyKind(start, DateTimeKind.Unspecified),
+                startUtc: start.ToUniversalTime(),
                 startTimeZone: TimeZoneInfo.Local,
 
-                endDate: DateTime.SpecifyKind(end, DateTimeKind.Unspecified),
-                endDateUtc: end.ToUniversalTime(),
+                end: DateTime.SpecifyKind(end, DateTimeKind.Unspecified),
+                endUtc: end.ToUniversalTime(),
                 endTimeZone: TimeZoneInfo.Local,
 
                 status: ScheduleStatus.Tentative,
                 summary: "invitation",
                 description: string.Empty,
                 location: string.Empty,
-                icalResource: null,
-                categories: null,
+                calendar: null,
+                categoryNames: null,
                 attendees: new List<RenriVel.Schedule.Attendee.Attendee> {
                     new RenriVel.Schedule.Attendee.Attendee(
                         "me",
@@ -154,14 +154,14 @@ namespace RenriVel.ThemeEditor.UI.DataProviders
                         0,
                         DateTime.Now)
                 },
-                organizer: string.Empty,
-                organizerUrl: new Uri("mailto:organizer@sample.example"),
+                organizerDisplayName: string.Empty,
+                organizerAdddress: new Uri("mailto:organizer@sample.example"),
                 scheduleClass: ScheduleClass.None,
                 transparency: ScheduleTransparency.Transparent,
                 new TimeSpan(-1),
-                lastUpdate: DateTime.MaxValue,
-                lastOccurrence: DateTime.MinValue,
+                nextReminder: DateTime.MaxValue,
                 recurrenceId: DateTime.MinValue,
+                recurrenceIdUtc: DateTime.MinValue,
                 recurrenceIdTimeZone: TimeZoneInfo.Local,
                 new RenriVel.Attachments.IAttachment[0]
             ), false);

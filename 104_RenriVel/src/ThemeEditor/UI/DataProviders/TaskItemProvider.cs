@@ -24,36 +24,36 @@ namespace RenriVel.ThemeEditor.UI.DataProviders
             DateTime due = start.AddDays(1);
 
             return new TaskItem(new TaskComposer(
-                original: null,
-                recurrenceRule: null,
+                parentTask: null,
+                recurrence: null,
 
-                dateCreated: DateTime.UtcNow,
+                created: DateTime.UtcNow,
 
-                startDate: DateTime.SpecifyKind(start, DateTimeKind.Unspecified),
-                startDateUtc: start.ToUniversalTime(),
+                start: DateTime.SpecifyKind(start, DateTimeKind.Unspecified),
+                startUtc: start.ToUniversalTime(),
                 startTimeZone: TimeZoneInfo.Local,
 
-                dueDate: DateTime.SpecifyKind(due, DateTimeKind.Unspecified),
-                dueDateUtc: due.ToUniversalTime(),
-                dueTimeZone: TimeZoneInfo.Local,
+                end: DateTime.SpecifyKind(due, DateTimeKind.Unspecified),
+                endUtc: due.ToUniversalTime(),
+                endTimeZone: TimeZoneInfo.Local,
 
                 DateTime.MinValue,
-                progress: 0,
+                percent: 0,
                 status: ScheduleStatus.Tentative,
                 summary: "Task 1",
                 description: "Task description",
                 location: string.Empty,
-                icalResource: null,
-                categories: new string[0],
+                calendar: null,
+                categoryNames: new string[0],
                 attendees: null,
-                organizer: string.Empty,
-                organizerUrl: null,
+                organizerDisplayName: string.Empty,
+                organizerAddress: null,
                 scheduleClass: ScheduleClass.None,
                 transparency: ScheduleTransparency.Transparent,
                 new TimeSpan(-1),
-                lastUpdate: DateTime.MaxValue,
-                lastOccurrence: DateTime.MinValue,
+                nextReminder: DateTime.MaxValue,
                 recurrenceId: DateTime.MinValue,
+                recurrenceIdUtc: DateTime.MinValue,
                 recurrenceIdTimeZone: TimeZoneInfo.Local,
                 new RenriVel.Attachments.IAttachment[0]
             ));
@@ -72,36 +72,36 @@ namespace RenriVel.ThemeEditor.UI.DataProviders
             DateTime due = start.AddDays(1);
 
             return new TaskItem(new TaskComposer(
-                original: null,
-                recurrenceRule: null,
+                parentTask: null,
+                recurrence: null,
 
-                dateCreated: DateTime.UtcNow,
+                created: DateTime.UtcNow,
 
-                startDate: DateTime.SpecifyKind(start, DateTimeKind.Unspecified),
-                startDateUtc: start.ToUniversalTime(),
+                start: DateTime.SpecifyKind(start, DateTimeKind.Unspecified),
+                startUtc: start.ToUniversalTime(),
                 startTimeZone: TimeZoneInfo.Local,
 
-                dueDate: DateTime.SpecifyKind(due, DateTimeKind.Unspecified),
-                dueDateUtc: due.ToUniversalTime(),
-                dueTimeZone: TimeZoneInfo.Local,
+                end: DateTime.SpecifyKind(due, DateTimeKind.Unspecified),
+                endUtc: due.ToUniversalTime(),
+                endTimeZone: TimeZoneInfo.Local,
 
                 DateTime.MinValue,
-                progress: 0,
+                percent: 0,
                 status: ScheduleStatus.Tentative,
                 summary: "Task 2",
                 description: "Task description",
                 location: string.Empty,
-                icalResource: null,
-                categories: new string[0],
+                calendar: null,
+                categoryNames: new string[0],
                 attendees: null,
-                organizer: string.Empty,
-                organizerUrl: null,
+                organizerDisplayName: string.Empty,
+                organizerAddress: null,
                 scheduleClass: ScheduleClass.None,
                 transparency: ScheduleTransparency.Transparent,
                 new TimeSpan(-1),
-                lastUpdate: DateTime.MaxValue,
-                lastOccurrence: DateTime.MinValue,
+                nextReminder: DateTime.MaxValue,
                 recurrenceId: DateTime.MinValue,
+                recurrenceIdUtc: DateTime.MinValue,
                 recurrenceIdTimeZone: TimeZoneInfo.Local,
                 new RenriVel.Attachments.IAttachment[0]
             ));

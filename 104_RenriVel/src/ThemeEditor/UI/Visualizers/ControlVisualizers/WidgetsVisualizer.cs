@@ -21,7 +21,7 @@ public class WidgetsVisualizer : GenericControlVisualizer<RenriVel.UI.Controls.C
 
         // Size is given at 96 DPI and scaled to the parent's DPI, so 350x450 grows on high-DPI
         // screens.
-        control.Size = Common.UI.ScaleUtils.Scale(parent, new(350, 450));
+        control.Size = Common.UI.ScaleUtils.Scale(parent, new System.Drawing.Size(350, 450));
 
         foreach (var widget in Program.WidgetList)
         {

@@ -17,7 +17,7 @@ public class WizardCardsVisualizer : GenericControlVisualizer<ControlOptionList>
         parent.DrawBorder = true;
         base.Visualize(parent);
 
-        control.Size = ScaleUtils.Scale(parent, new(350, 350));
+        control.Size = ScaleUtils.Scale(parent, new System.Drawing.Size(350, 350));
         // The context menu is cleared so the preview shows no item menu.
         control.ItemsContextMenu = null;
     }

@@ -22,7 +22,7 @@ public class WizardVisualizer : GenericControlVisualizer<Wizard>
 
         control.CloseFromFinish += Control_CloseFromFinish;
 
-        control.Size = ScaleUtils.Scale(parent, new(350, 450));
+        control.Size = ScaleUtils.Scale(parent, new System.Drawing.Size(350, 450));
         // Cancel is off and Next is on so the pages can be stepped through without closing
         // anything.
         control.CancelEnabled = false;

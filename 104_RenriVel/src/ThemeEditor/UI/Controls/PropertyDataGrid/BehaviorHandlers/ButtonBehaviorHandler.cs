@@ -33,7 +33,7 @@ namespace RenriVel.ThemeEditor.UI.Controls.PropertyDataGrid.BehaviorHandlers
             // Groups stay in the order they are first met rather than being sorted by name.
             dataGrid.SortGroups = false;
 
-            dataGrid.SetGroupBinding((property) => property.Tag);
+            dataGrid.SetGroupBinding((ThemeProperty property) => property.Tag);
         }
 
         /// <summary>

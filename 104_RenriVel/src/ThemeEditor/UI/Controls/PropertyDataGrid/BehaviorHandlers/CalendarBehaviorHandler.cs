@@ -33,7 +33,7 @@ namespace RenriVel.ThemeEditor.UI.Controls.PropertyDataGrid.BehaviorHandlers
             // Unlike the button handler, groups here are sorted by name.
             dataGrid.SortGroups = true;
 
-            dataGrid.SetGroupBinding((property) => property.Tag);
+            dataGrid.SetGroupBinding((ThemeProperty property) => property.Tag);
         }
 
         /// <summary>

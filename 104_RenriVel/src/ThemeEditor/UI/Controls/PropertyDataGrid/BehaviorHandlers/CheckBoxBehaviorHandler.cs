@@ -27,7 +27,7 @@ namespace RenriVel.ThemeEditor.UI.Controls.PropertyDataGrid.BehaviorHandlers
             // carry their group names in Tag.
             dataGrid.UseGroups = true;
             dataGrid.SortGroups = false;
-            dataGrid.SetGroupBinding((property) => property.Tag);
+            dataGrid.SetGroupBinding((ThemeProperty property) => property.Tag);
         }
 
         /// <summary>

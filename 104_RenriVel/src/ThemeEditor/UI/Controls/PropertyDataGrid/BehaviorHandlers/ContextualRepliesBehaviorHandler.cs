@@ -23,7 +23,7 @@ namespace RenriVel.ThemeEditor.UI.Controls.PropertyDataGrid.BehaviorHandlers
             dataGrid.SortGroups = false;
             // Grouping relies on Tag values that are already set, because this handler assigns
             // none. Groups keep their order of appearance.
-            dataGrid.SetGroupBinding((property) => property.Tag);
+            dataGrid.SetGroupBinding((ThemeProperty property) => property.Tag);
         }
         #endregion
 

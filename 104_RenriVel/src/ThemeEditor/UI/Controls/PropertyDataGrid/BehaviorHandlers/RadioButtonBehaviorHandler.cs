@@ -23,7 +23,7 @@ namespace RenriVel.ThemeEditor.UI.Controls.PropertyDataGrid.BehaviorHandlers
             dataGrid.SortGroups = false;
             // As with checkboxes, Tag must already hold the group name, and groups keep their
             // order of appearance.
-            dataGrid.SetGroupBinding((property) => property.Tag);
+            dataGrid.SetGroupBinding((ThemeProperty property) => property.Tag);
         }
         #endregion
 
