@@ -57,6 +57,9 @@ namespace RenriVel.UI.Controls
 			}
 		}
 
+		/// <summary>True (a preview) makes the Delete key leave the attachments as they are.</summary>
+		public bool NoInteraction { get; set; }
+
 		/// <summary>Cancels the running cloud uploads; null while none was started.</summary>
 		public CancellationTokenSource CloudAttachmentUpdateCancellationTokenSource { get; private set; }
 
@@ -128,7 +131,7 @@ namespace RenriVel.UI.Controls
 
 		private void listView_KeyDown(object sender, KeyEventArgs e)
 		{
-			if (e.KeyCode != Keys.Delete || listView.SelectedItems.Count == 0)
+			if (NoInteraction || e.KeyCode != Keys.Delete || listView.SelectedItems.Count == 0)
 				return;
 
 			var selected = listView.SelectedItems.Cast<ListViewItem>().Select(i => (Attachment)i.Tag).ToList();

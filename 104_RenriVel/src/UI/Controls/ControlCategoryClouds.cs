@@ -78,6 +78,12 @@ namespace RenriVel.UI.Controls
         }
 
         /// <summary>
+        /// True (a preview) makes clicks on the clouds do nothing while the bar still looks editable.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool NoInteraction { get; set; }
+
+        /// <summary>
         /// The window that owns the category list; when not set, the form holding the bar.
         /// </summary>
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -111,7 +117,7 @@ namespace RenriVel.UI.Controls
 
         protected override void OnCloudClick(CategoryCloud cloud, MouseEventArgs e)
         {
-            if (categorizableItem == null || readOnly)
+            if (categorizableItem == null || readOnly || NoInteraction)
             {
                 return;
             }

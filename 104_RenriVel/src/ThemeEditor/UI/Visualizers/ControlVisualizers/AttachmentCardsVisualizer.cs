@@ -24,7 +24,7 @@ namespace RenriVel.ThemeEditor.UI.Visualizers.ControlVisualizers
             control.ReadOnly = true;
             // Shows real attachments of mail items from the global folders, not demo data, so the
             // preview depends on what is stored.
-            control.Folder = AccountManager.GlobalFolders[ItemType.Attachment].CreateFilteredFolder(new ParentItemTypeQuery((ulong)ItemType.Mail), true);
+            control.Folder = AccountManager.GlobalFolders[ItemType.IndexedAttachment].CreateFilteredFolder(new ParentItemTypeQuery((ulong)ItemType.Mail), true);
             control.Size = RenriVel.Common.UI.ScaleUtils.Scale(parent, new System.Drawing.Size(350, 350));
             // Removing the context menu stops item commands from running out of the preview.
             control.ItemsContextMenu = null;

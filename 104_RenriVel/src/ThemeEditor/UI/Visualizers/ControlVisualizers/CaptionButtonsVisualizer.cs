@@ -19,7 +19,7 @@ namespace RenriVel.ThemeEditor.UI.Visualizers.ControlVisualizers
             // This button only gets a tag, an image and a checked state; it has no click handler,
             // so it shows the look only.
             btnInfo.Tag = "touchInput";
-            btnInfo.ImageList = Resources.MultiResImageResources.FormTouch;
+            btnInfo.ImageList = MultiResImageResources.FormTouch;
             btnInfo.Checked = true;
 
             form.AdditionalButtons.Add(btnInfo);
