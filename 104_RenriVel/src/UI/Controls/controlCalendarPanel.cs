@@ -92,6 +92,12 @@ namespace RenriVel.UI.Controls
             get { return controlNavigation1; }
         }
 
+        public int HeaderHeight
+        {
+            get { return controlNavigation1.Height; }
+            set { controlNavigation1.Height = value; }
+        }
+
         private void controlCalendarPanel_Load(object sender, EventArgs e)
         {
             // This wiring reads Program.Settings, so it runs only at run time and is skipped in
