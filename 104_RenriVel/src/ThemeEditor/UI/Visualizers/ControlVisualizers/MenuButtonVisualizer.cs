@@ -1,5 +1,3 @@
-using RenriVel.ThemeEditor.UI.Controls;
-
 namespace RenriVel.ThemeEditor.UI.Visualizers.ControlVisualizers
 {
     /// <summary>

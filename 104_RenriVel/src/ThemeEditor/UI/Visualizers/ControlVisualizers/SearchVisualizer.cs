@@ -1,6 +1,3 @@
-using System.Windows.Forms;
-using RenriVel.ThemeEditor.UI.Controls;
-
 namespace RenriVel.ThemeEditor.UI.Visualizers.ControlVisualizers
 {
     /// <summary>
