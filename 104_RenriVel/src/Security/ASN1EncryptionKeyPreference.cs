@@ -43,7 +43,7 @@ namespace RenriVel.Security
 		public ASN1EncryptionKeyPreference(Certificate certificate)
 		{
 			SerialNumber = certificate.SerialNumbers.First();
-			IssuerName = certificate.IssuerName;
+			IssuerName = certificate.Issuer;
 
 		    var issuerAndSerial = new ASN1(160);
 			

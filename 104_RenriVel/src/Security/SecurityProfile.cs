@@ -52,12 +52,12 @@ namespace RenriVel.Security
 
 			if (signOutgoingMessage)
 			{
-				flags |= SecurityProfileObjectFlags.SignMessage;
+				flags |= SecurityProfileObjectFlags.SignOutgoingMessage;
 			}
 
 			if (encryptOutgoingMessage)
 			{
-				flags |= SecurityProfileObjectFlags.EncryptMessage;
+				flags |= SecurityProfileObjectFlags.EncryptOutgoingMessage;
 			}
 
 			if (sendCertificatesWithSignedMessage)
@@ -102,7 +102,7 @@ namespace RenriVel.Security
                 {
                     // A null or empty name is shown as a localized placeholder, and ToString uses
                     // this as well.
-                    return Resources.Storage.Application.Security.UnnamedProfile;
+                    return RenriVel.Resources.Security_base.UnnamedProfile;
                 }
                 return Name;
             }
@@ -242,17 +242,17 @@ namespace RenriVel.Security
 		{
 			get
 			{
-				return (Flags & SecurityProfileObjectFlags.SignMessage) > 0;
+				return (Flags & SecurityProfileObjectFlags.SignOutgoingMessage) > 0;
 			}
 			set
 			{
 				if (value)
 				{
-					Flags |= SecurityProfileObjectFlags.SignMessage;
+					Flags |= SecurityProfileObjectFlags.SignOutgoingMessage;
 				}
 				else
 				{
-					Flags &= ~SecurityProfileObjectFlags.SignMessage;
+					Flags &= ~SecurityProfileObjectFlags.SignOutgoingMessage;
 				}
 			}
 		}
@@ -268,17 +268,17 @@ namespace RenriVel.Security
 		{
 			get
 			{
-				return (Flags & SecurityProfileObjectFlags.EncryptMessage) > 0;
+				return (Flags & SecurityProfileObjectFlags.EncryptOutgoingMessage) > 0;
 			}
 			set
 			{
 				if (value)
 				{
-					Flags |= SecurityProfileObjectFlags.EncryptMessage;
+					Flags |= SecurityProfileObjectFlags.EncryptOutgoingMessage;
 				}
 				else
 				{
-					Flags &= ~SecurityProfileObjectFlags.EncryptMessage;
+					Flags &= ~SecurityProfileObjectFlags.EncryptOutgoingMessage;
 				}
 			}
 		}

@@ -19,25 +19,25 @@ namespace RenriVel.Utils
             // frequency not listed leaves the text ending after the count and a space.
             switch (freq)
             {
-                case RecurrenceFrequency.Second:
+                case RecurrenceFrequency.Secondly:
                     recurrence += count == 1 ? Forms.Second : Forms.Seconds;
                     break;
-                case RecurrenceFrequency.Minute:
+                case RecurrenceFrequency.Minutely:
                     recurrence += count == 1 ? Forms.Minute : Forms.Minutes;
                     break;
-                case RecurrenceFrequency.Hour:
+                case RecurrenceFrequency.Hourly:
                     recurrence += count == 1 ? Forms.Hour : Forms.Hours;
                     break;
-                case RecurrenceFrequency.Day:
+                case RecurrenceFrequency.Daily:
                     recurrence += count == 1 ? Forms.Day : Forms.Days;
                     break;
-                case RecurrenceFrequency.Week:
+                case RecurrenceFrequency.Weekly:
                     recurrence += count == 1 ? Forms.Week : Forms.Weeks;
                     break;
-                case RecurrenceFrequency.Month:
+                case RecurrenceFrequency.Monthly:
                     recurrence += count == 1 ? Forms.Month : Forms.Months;
                     break;
-                case RecurrenceFrequency.Year:
+                case RecurrenceFrequency.Yearly:
                     recurrence += count == 1 ? Forms.Year : Forms.Years;
                     break;
 

@@ -244,7 +244,7 @@ namespace RenriVel.Exporters.Settings
 				case Stage.Settings:
 					status = string.Format(Resources.Exporters.Settings.ProgressExportSettingsStatus, exported, totalCount);
 					break;
-				case Stage.Categories:
+				case Stage.Categoroies:
 					status = string.Format(Resources.Exporters.Settings.ProgressExportCategories, exported, totalCount);
 					break;
 				case Stage.Rules:

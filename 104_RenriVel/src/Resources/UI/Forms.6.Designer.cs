@@ -1,6 +1,19 @@
 namespace RenriVel.Resources.UI {
     internal partial class Forms {
         internal static string SignatureSaveDialogTitle => "Saving signature";
+        internal static string OccursEvery => "Occurs every";
+        internal static string Second => "Second";
+        internal static string Seconds => "Seconds";
+        internal static string Minute => "Minute";
+        internal static string Minutes => "Minutes";
+        internal static string Hour => "Hour";
+        internal static string Hours => "Hours";
+        internal static string Week => "Week";
+        internal static string Weeks => "Weeks";
+        internal static string Month => "Month";
+        internal static string Months => "Months";
+        internal static string Year => "Year";
+        internal static string Years => "Years";
         internal static string SignatureSaveMessage => "The signature could not be saved.";
         internal static string URLWebPage => "Web page";
         internal static string URLFreeBusy => "Free/busy";

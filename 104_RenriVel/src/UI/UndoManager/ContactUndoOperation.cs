@@ -37,7 +37,7 @@ namespace RenriVel.UI.UndoManager
             Folder newFolder = originalFolder.CreateFilteredFolder(
                 new QueryDefinition(
                     BooleanQuery.MatchAll(
-                        new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Trashed)),
+                        new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Deleted)),
                         new UidQuery(itemIds)
                     )
                 )
@@ -58,9 +58,9 @@ namespace RenriVel.UI.UndoManager
             // When no dedicated contact trash exists, a fallback trash is chosen using the
             // original folder.
             Folder trashFolder = MoveToTrashHelper.GetTrashFolderWithFallback(Storage.Application.FolderType.Contact, originalFolder);
-            // Only items not flagged as trashed and whose UID is in the list are matched, so other
+            // Only items not flagged as deleted and whose UID is in the list are matched, so other
             // contacts in the trash are left alone.
-            Folder newFolder = trashFolder.CreateFilteredFolder(new QueryDefinition(BooleanQuery.MatchAll(new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Trashed)), new UidQuery(itemIds))));
+            Folder newFolder = trashFolder.CreateFilteredFolder(new QueryDefinition(BooleanQuery.MatchAll(new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Deleted)), new UidQuery(itemIds))));
             if (newFolder.ContactItems.Count > 0)
             {
                 // A failed move is swallowed, so undo still counts as done and the operation

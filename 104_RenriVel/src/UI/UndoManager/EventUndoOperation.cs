@@ -32,7 +32,7 @@ namespace RenriVel.UI.UndoManager
         }
 
         /// <summary>
-        /// Finds the listed events still in the original folder and not flagged as trashed, and
+        /// Finds the listed events still in the original folder and not flagged as deleted, and
         /// sends them back to the trash. A filtered view is used so the whole folder is not opened.
         /// </summary>
         protected override void performRedo(Folder originalFolder, List<string> itemIds)
@@ -41,7 +41,7 @@ namespace RenriVel.UI.UndoManager
             var moveFolder = originalFolder.CreateFilteredFolder(
                 new QueryDefinition(
                     BooleanQuery.MatchAll(
-                        new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Trashed)),
+                        new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Deleted)),
                         new UidQuery(itemIds)
                     )
                 )
@@ -61,9 +61,9 @@ namespace RenriVel.UI.UndoManager
             // The calendar trash is looked up, and the original folder is given as the fallback
             // context.
             var trashFolder = MoveToTrashHelper.GetTrashFolderWithFallback(Storage.Application.FolderType.Event, originalFolder);
-            // Events flagged as trashed are excluded, so only items still marked as normal are
+            // Events flagged as deleted are excluded, so only items still marked as normal are
             // moved back.
-            var query = new QueryDefinition(BooleanQuery.MatchAll(new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Trashed)), new UidQuery(itemIds)));
+            var query = new QueryDefinition(BooleanQuery.MatchAll(new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Deleted)), new UidQuery(itemIds)));
             var newFolder = trashFolder.CreateFilteredFolder(query);
 
             if (newFolder.EventItems.Count > 0)

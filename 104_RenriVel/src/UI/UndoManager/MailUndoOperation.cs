@@ -40,7 +40,7 @@ namespace RenriVel.UI.UndoManager
         protected override void performRedo(Folder originalFolder, List<string> itemIds)
         {
             /* Forget about the deleted items, we don't want to open the folder incase it is imap and folder storage is not enabled */
-            var moveFolder = originalFolder.CreateFilteredFolder(new QueryDefinition(new MessageIdQuery(itemIds.Select(i => MessageId.FromEncodedString(i)))));
+            var moveFolder = originalFolder.CreateFilteredFolder(new QueryDefinition(new MessageIdQuery(itemIds.Select(i => MessageId.FromEncodedString(i)).ToList())));
 
             /* Move back to trash */
             if (moveFolder.MailItems.Count > 0)
@@ -54,7 +54,7 @@ namespace RenriVel.UI.UndoManager
             var trashFolder = MoveToTrashHelper.GetTrashFolderWithFallback(Storage.Application.FolderType.Mail, originalFolder);
             // Mail with the same Message-ID that was trashed from other places also matches and is
             // moved into this folder.
-            var query = new QueryDefinition(new MessageIdQuery(itemIds.Select(i => MessageId.FromEncodedString(i))));
+            var query = new QueryDefinition(new MessageIdQuery(itemIds.Select(i => MessageId.FromEncodedString(i)).ToList()));
             var newFolder = trashFolder.CreateFilteredFolder(query);
 
             if (newFolder.MailItems.Count > 0)

@@ -150,7 +150,7 @@ namespace RenriVel.UI.UndoManager
 
                 // The stored inbox type is cast to the spam command's enum, so the two enums must
                 // keep matching values.
-                new MoveToSpamCommand(itemsFromSpamFolders, false, true, new LongOperationService(), (MoveToSpamCommand.MoveToSpamType)this.type).Execute();
+                MoveToSpamCommand.Create(itemsFromSpamFolders, false, false, true, new LongOperationService(), Program.MailFilterManager.UserRules, (MoveToSpamCommand.MoveToSpamType)this.type).Execute();
 
 
                 this.beforeUndo = true;
@@ -180,7 +180,7 @@ namespace RenriVel.UI.UndoManager
                         itemsMovedBacks[movedBackItem] = originalFolder;
                 }
 
-                new MoveOutFromSpamCommand(itemsMovedBacks.Keys, type, MoveOutFromSpamCommand.TargetLocation.MoveToOriginalFolders, itemsMovedBacks, true, new LongOperationService(), RenriVel.Resources.UI.Forms.MovingItems).Execute();
+                new MoveOutFromSpamCommand(itemsMovedBacks.Keys, null, type, MoveOutFromSpamCommand.TargetLocation.MoveToOriginalFolders, itemsMovedBacks, true, new LongOperationService(), Program.MailFilterManager.UserRules, RenriVel.Resources.UI.Forms.MovingItems).Execute();
 
                 // The flag flips even if no items were found, so the next action offered is Redo.
                 this.beforeUndo = false;

@@ -32,7 +32,7 @@ namespace RenriVel.UI.UndoManager
         }
 
         /// <summary>
-        /// Finds the listed tasks still in the original folder and not flagged as trashed, and
+        /// Finds the listed tasks still in the original folder and not flagged as deleted, and
         /// sends them back to the trash. If none match, nothing is moved.
         /// </summary>
         protected override void performRedo(Folder originalFolder, List<string> itemIds)
@@ -41,7 +41,7 @@ namespace RenriVel.UI.UndoManager
             var moveFolder = originalFolder.CreateFilteredFolder(
                 new QueryDefinition(
                     BooleanQuery.MatchAll(
-                        new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Trashed)),
+                        new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Deleted)),
                         new UidQuery(itemIds)
                     )
                 )
@@ -60,7 +60,7 @@ namespace RenriVel.UI.UndoManager
             // context.
             var trashFolder = MoveToTrashHelper.GetTrashFolderWithFallback(Storage.Application.FolderType.Task, originalFolder);
             // The trashed-flag exclusion keeps tasks already marked as trashed out of the restore.
-            var query = new QueryDefinition(BooleanQuery.MatchAll(new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Trashed)), new UidQuery(itemIds)));
+            var query = new QueryDefinition(BooleanQuery.MatchAll(new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Deleted)), new UidQuery(itemIds)));
             var newFolder = trashFolder.CreateFilteredFolder(query);
 
             if (newFolder.TaskItems.Count > 0)
