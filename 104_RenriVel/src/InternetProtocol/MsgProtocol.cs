@@ -22,7 +22,7 @@ namespace InternetProtocol
         /// </summary>
         public delegate void ExceptionDelegate(IMail mail, Exception e);
 
-        private sealed class MailInfo : IMailInfo
+        private sealed class MailInfo : RenriVel.Mail.IMailInfo
         {
             public MailInfo(IMail mail, MailView view, ExceptionDelegate exceptionHandler)
             {
@@ -94,7 +94,7 @@ namespace InternetProtocol
             }
         }
 
-        public static IMailInfo GetMessageInfo(string id)
+        public static RenriVel.Mail.IMailInfo GetMessageInfo(string id)
         {
             lock (syncLock)
                 return id != null && messages.TryGetValue(id, out var info) ? info : null;

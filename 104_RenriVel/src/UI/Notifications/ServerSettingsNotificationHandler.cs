@@ -144,8 +144,7 @@ namespace RenriVel.UI.Notifications
 							// blocked while the XML is applied to local storage.
 							ls.InitOperation(Resources.ServerSettings.ServerSettingsImportingTitle, () =>
 							{
-								ServerSettings.Instance.ImportXml(info.XmlDoc, info.ImportFlag, null, null, Import.SilentMode.NormalUI,
-									true, storageType: DataSource.Local);
+								ServerSettings.Instance.ImportXml(info.XmlDoc.DocumentElement, info.ImportFlag, out _, out _, out _, out _, out _, out _, out _);
 							});
 						}
 					}
