@@ -18,7 +18,7 @@ namespace RenriVel.Contact
             if (contact.Type == ContactType.DistributionList)
             {
                 StringBuilder temp = new StringBuilder();
-                foreach (IContactEmail email in contact.Emails)
+                foreach (ContactEmail email in contact.Emails)
                 {
                     if (temp.Length > 0)
                         temp.Append(';');
@@ -30,13 +30,13 @@ namespace RenriVel.Contact
             }
             else
             {
-                foreach (IContactEmail email in contact.Emails)
+                foreach (ContactEmail email in contact.Emails)
                 {
-                    if (email.IsPrimary)
+                    if (email.Preference < 100)
                         return email.Email.Address;
                 }
 
-                foreach (IContactEmail email in contact.Emails)
+                foreach (ContactEmail email in contact.Emails)
                 {
                     return email.Email.Address;
                 }

@@ -41,9 +41,9 @@ namespace RenriVel.UI.Contacts
             if (includeRecipientsHistory)
             {
                 // first, load suggestions from Recipients History
-                IRecipientsHistoryFolder recipientsHistoryFolder = Program.AccountManager.RecipientsHistoryFolder;
+                Folder recipientsHistoryFolder = Program.AccountManager.RecipientsHistoryFolder;
                 QueryDefinition _queryDefinition = new QueryDefinition(queryCondition);
-                foreach (ContactItem recipientHistoryItem in recipientsHistoryFolder.CreateFilteredFolder(_queryDefinition, false).ContactItems)
+                foreach (ContactItem recipientHistoryItem in recipientsHistoryFolder.CreateFilteredFolder(_queryDefinition.Condition, false).ContactItems)
                 {
                     foreach (var recipientHistoryItemEmail in recipientHistoryItem.Emails)
                     {
@@ -110,7 +110,7 @@ namespace RenriVel.UI.Contacts
             // then, add suggestions from Email, or Contact and/or name
             if (suggestions.Count < limit)
             {
-                foreach (ContactItem citem in Program.AccountManager.AllContactsFolder.CreateFilteredFolder(new QueryDefinition(queryCondition), false).CreateContactView(
+                foreach (ContactItem citem in Program.AccountManager.AllContactsFolder.CreateFilteredFolder(queryCondition, false).CreateContactView(
                     DiscardingUIDispatcher.Instance, System.Threading.CancellationToken.None))
                 {
                     if (suggestions.Count >= limit)
@@ -172,9 +172,9 @@ namespace RenriVel.UI.Contacts
                     }
                     else
                     {
-                        for (int i = 0; i < citem.Emails.Length; i++)
+                        for (int i = 0; i < citem.Emails.Count; i++)
                         {
-                            var _email = citem.Emails[i].Email.Address.ToString();
+                            var _email = citem.Emails.ElementAt(i).Email.Address.ToString();
 
                             string addresHash = (MailAddress.CreateFromValid(citem.Caption, _email)).ToString().ToLowerInvariant();
 
@@ -183,7 +183,7 @@ namespace RenriVel.UI.Contacts
 
                             suggestionLookup.Add(addresHash, suggestions.Count);
 
-                            suggestions.Add(new EmailSuggestion(citem.Caption, _email, citem.Emails[i].Email, citem, 0));
+                            suggestions.Add(new EmailSuggestion(citem.Caption, _email, citem.Emails.ElementAt(i).Email, citem, 0));
                         }
                     }
                 }

@@ -42,7 +42,7 @@ namespace RenriVel.UI.Contacts
                 new DisplayNameQuery(text, true),
                 new FileAsQuery(text, true),
                 new OrganizationQuery(text, true),
-                new MailAddressQuery(text, true),
+                new Storage.Contact.Query.MailAddressQuery(text, true),
                 new MailNameQuery(text, true)
             });
 
@@ -158,7 +158,7 @@ namespace RenriVel.UI.Contacts
             // entries alone may exceed the limit.
             if (suggestions.Count < limit)
             {
-                foreach (IAccountWithFolder account in Program.AccountManager.AccountsWithFolders.Where(a => (a.AccountType & AccountType.LocalAccount) == AccountType.LocalAccount))
+                foreach (IAccountWithFolder account in Program.AccountManager.AccountsWithFolders.Where(a => (a.AccountType & AccountType.Local) == AccountType.Local))
                 {
                     var filteredFolder = account.FolderCache.AllItemFolder.CreateFilteredFolder(new QueryDefinition(condition));
                     foreach (ContactItem contactItem in filteredFolder.ContactItems)

@@ -27,6 +27,8 @@ namespace RenriVel.UI.FileFolderBrowserDialogEx
 
         public DialogResult ShowDialog(IWin32Window owner) => dialog.ShowDialog(owner);
 
+        public System.Threading.Tasks.Task<DialogResult> ShowDialogAsync(IWin32Window owner) => RenriVel.Common.UI.CommonUIUtils.ShowDialogAsync(dialog, owner);
+
         public void Dispose() => dialog.Dispose();
     }
 
