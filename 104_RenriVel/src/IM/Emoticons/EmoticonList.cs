@@ -83,7 +83,7 @@ namespace RenriVel.IM.Emoticons
 					invalidAddress, invalidAddress, new MailAddressCollection(),
 					new MailAddressCollection(), new MailAddressCollection(),
 					new MessageIdCollection(), new MessageIdCollection(),
-					new MessageId()),
+					MessageId.Random),
 				mimePart);
 
 			emoticonsMailId = InternetProtocol.MsgProtocol.AddMessage(

@@ -438,7 +438,7 @@ namespace RenriVel.Schedule.Imip
         {
             // The account address is used as From, Sender and Reply-To, so replies always go back
             // to this account regardless of which address was involved.
-            var envelope = new MailEnvelope(DateTime.Now, subject, mailAccount.MailConfiguration.EmailAddress, mailAccount.MailConfiguration.EmailAddress, mailAccount.MailConfiguration.EmailAddress, to, new MailAddressCollection(), new MailAddressCollection(), new MessageIdCollection(), new MessageIdCollection(), new MessageId(), MailImportance.Normal);
+            var envelope = new MailEnvelope(DateTime.Now, subject, mailAccount.MailConfiguration.EmailAddress, mailAccount.MailConfiguration.EmailAddress, mailAccount.MailConfiguration.EmailAddress, to, new MailAddressCollection(), new MailAddressCollection(), new MessageIdCollection(), new MessageIdCollection(), new MessageId(mailAccount.MailConfiguration.EmailAddress), MailImportance.Normal);
             
             // The calendar is sent as UTF-8 in Base64, and the method content-type parameter
             // copies METHOD, as iMIP expects. With no METHOD, the parameter is an empty string.

@@ -32,7 +32,7 @@ namespace RenriVel.UI.Mail
 			MailAddress invalidMailAddress = MailAddress.Invalid;
 			mail = new MailComposer(new MailEnvelope(DateTime.MinValue, "", invalidMailAddress, invalidMailAddress, invalidMailAddress,
 				new MailAddressCollection(), new MailAddressCollection(), new MailAddressCollection(),
-				new MessageIdCollection(), new MessageIdCollection(), new MessageId()), mainMailPart);
+				new MessageIdCollection(), new MessageIdCollection(), MessageId.Random), mainMailPart);
 			// Registering yields mailId, which every link and replace call depends on; it is set
 			// only after the standard images are added.
 			mailId = InternetProtocol.MsgProtocol.AddMessage(mail, new MailView(mail, null), null);

@@ -33,6 +33,12 @@ namespace RenriVel.UI.CommandPalette.Commands
         public static CommandPaletteUiCommand CreateNewNote() => new(mainForm => mainForm.NewNote());
 
         public static CommandPaletteUiCommand CreateNewOnlineMeeting() => new(mainForm => mainForm.NewEvent(false, RenriVel.UI.Forms.formEvent.OnlineMeetingMode.Online));
+
+        public static CommandPaletteUiCommand CreateNewChatMessage() => new(mainForm => UIUtils.ShowNewChatMessage(mainForm));
+
+        public static CommandPaletteUiCommand CreateNewChatChannel() => new(mainForm => UIUtils.ShowNewChannel(mainForm, null, null, false));
+
+        public static CommandPaletteUiCommand OpenRules() => new(mainForm => RenriVel.UI.Forms.formRuleManager.ShowRules(null, false));
     }
 
     /// <summary>
@@ -43,6 +49,9 @@ namespace RenriVel.UI.CommandPalette.Commands
     {
         private static CommandPaletteUiCommand ViewCommand(FormMainCommand command, object value = null)
             => new(mainForm => mainForm.PerformViewCommand(command, value));
+
+        /// <summary>A new message made from the template.</summary>
+        public static CommandPaletteUiCommand CreateNewMail(RenriVel.Storage.Application.Template.Template template) => new(mainForm => UIUtils.ShowNewMessage(template));
 
         public static CommandPaletteUiCommand Cut() => ViewCommand(FormMainCommand.Cut);
 
