@@ -29,7 +29,7 @@ namespace RenriVel
             {
                 // Remote calls arrive off the UI thread, so the form is touched only through
                 // SafeInvoke. With no main form open, the request is silently dropped.
-                mf.SafeInvoke(new MethodInvoker(() => { mf.ShowNewMessage(mailto); }));
+                mf.SafeInvoke(new MethodInvoker(() => { UIUtils.ShowNewMessage(mailto, false); }));
             }
         }
 
@@ -38,7 +38,7 @@ namespace RenriVel
             formMain mf = UIUtils.FindMainForm();
             if (mf != null)
             {
-                mf.SafeInvoke(new MethodInvoker(() => { mf.OpenMessage(filename); }));
+                mf.SafeInvoke(new MethodInvoker(() => { UIUtils.OpenMessage(filename); }));
             }
         }
 
@@ -47,7 +47,7 @@ namespace RenriVel
             formMain mf = UIUtils.FindMainForm();
             if (mf != null)
             {
-                mf.SafeInvoke(new MethodInvoker(() => { mf.CreateMessage(filename); }));
+                mf.SafeInvoke(new MethodInvoker(() => { UIUtils.MapiSendMail(filename); }));
             }
         }
 

@@ -41,7 +41,7 @@ namespace RenriVel
             // Nothing is opened if no main form can be found.
             UI.Forms.formMain mainForm = UIUtils.FindMainForm();
             if (mainForm != null)
-                mainForm.ShowNewMessage(mailto);
+                UIUtils.ShowNewMessage(mailto, false);
         }
 
         /// <summary>

@@ -420,14 +420,14 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
                 if (plan is { CanRepair: true, DeleteCount: > 0 })
                     ShowDeleteConfirmation(plan);
                 else if (plan.CanRepair)
-                    synchronizer.ResolveInvalidEntityIncident(context.EntityType, Sync.EmSyncInvalidEntityResolution.Repair, false);
+                    synchronizer.ResolveInvalidEntityIncident(context.EntityType, Sync.EmSyncInvalidEntityResolution.RepairServerFromLocal, false);
                 else
                     ReenqueueInvalidEntityIncident(context.EntityType);
             }
             else if (!context.IsDeleteConfirmation && actionId == ActionDisable)
-                synchronizer.ResolveInvalidEntityIncident(context.EntityType, Sync.EmSyncInvalidEntityResolution.DisableSync, false);
+                synchronizer.ResolveInvalidEntityIncident(context.EntityType, Sync.EmSyncInvalidEntityResolution.KeepDisabled, false);
             else if (context.IsDeleteConfirmation && actionId == ActionConfirmDelete)
-                synchronizer.ResolveInvalidEntityIncident(context.EntityType, Sync.EmSyncInvalidEntityResolution.Repair, true);
+                synchronizer.ResolveInvalidEntityIncident(context.EntityType, Sync.EmSyncInvalidEntityResolution.RepairServerFromLocal, true);
             else if (context.IsDeleteConfirmation && actionId == ActionCancelDelete)
                 ReenqueueInvalidEntityIncident(context.EntityType);
         }
@@ -523,7 +523,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
         DismissNotifications(notificationsToDismiss);
     }
 
-    private void DismissDeleteNotificationsForRemovedAccounts(IReadOnlyList<Accounts.IAccount> removedAccounts)
+    private void DismissDeleteNotificationsForRemovedAccounts(IEnumerable<Accounts.IAccount> removedAccounts)
     {
         var removedAccountIds = removedAccounts.Select(account => account.Configuration.ConfigurationUID)
                                                .Where(accountId => !string.IsNullOrWhiteSpace(accountId))
@@ -642,10 +642,10 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
         => entityType switch
         {
             Sync.Client.Generated.Models.EntityType.Settings => GetProtocolString(nameof(Protocols.Resources.Protocols.DravaNor.InvalidEntitySettings)),
-            Sync.Client.Generated.Models.EntityType.Accounts => GetProtocolString(nameof(Protocols.Resources.Protocols.DravaNor.InvalidEntityAccounts)),
-            Sync.Client.Generated.Models.EntityType.QuickTexts => GetProtocolString(nameof(Protocols.Resources.Protocols.DravaNor.InvalidEntityQuickTexts)),
-            Sync.Client.Generated.Models.EntityType.Signatures => GetProtocolString(nameof(Protocols.Resources.Protocols.DravaNor.InvalidEntitySignatures)),
-            Sync.Client.Generated.Models.EntityType.Templates => GetProtocolString(nameof(Protocols.Resources.Protocols.DravaNor.InvalidEntityTemplates)),
+            Sync.Client.Generated.Models.EntityType.Account => GetProtocolString(nameof(Protocols.Resources.Protocols.DravaNor.InvalidEntityAccounts)),
+            Sync.Client.Generated.Models.EntityType.QuickText => GetProtocolString(nameof(Protocols.Resources.Protocols.DravaNor.InvalidEntityQuickTexts)),
+            Sync.Client.Generated.Models.EntityType.Signature => GetProtocolString(nameof(Protocols.Resources.Protocols.DravaNor.InvalidEntitySignatures)),
+            Sync.Client.Generated.Models.EntityType.Template => GetProtocolString(nameof(Protocols.Resources.Protocols.DravaNor.InvalidEntityTemplates)),
             _ => entityType.ToString(),
         };
 
