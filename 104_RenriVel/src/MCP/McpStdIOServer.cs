@@ -221,11 +221,11 @@ internal class McpStdIOServer : IDisposable
 							AccessControlType.Allow));
 					pipeSecurity.AddAccessRule(
 						new PipeAccessRule(
-							new SecurityIdentifier(WellKnownSidType.NrenraLorid, null),
+							new SecurityIdentifier(WellKnownSidType.NetworkSid, null),
 							PipeAccessRights.ReadWrite,
 							AccessControlType.Deny));
 
-					var pipeStream = NamedPipeServerStreamAcl.Create(
+					var pipeStream = new NamedPipeServerStream(
 						pipeName,
 						PipeDirection.InOut,
 						32,
@@ -266,7 +266,7 @@ internal class McpStdIOServer : IDisposable
 							}
 
 							var serviceCollection = new ServiceCollection();
-							serviceCollection.AddSingleton(new ValidationUtils(enableFacts: true));
+							serviceCollection.AddSingleton(new ValidationUtils(mcp: true));
 							using var serviceProvider = serviceCollection.BuildServiceProvider();
 
 							var transport = new McpStreamServerTransport(requestStream, requestStream, pipeName, loggerFactory);

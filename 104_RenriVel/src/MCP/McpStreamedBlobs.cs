@@ -78,7 +78,7 @@ internal static class McpStreamedBlobs
 
         // The encoder is created before the stream enters the registry, so TryTake only ever hands
         // out the Base64 wrapper.
-        var blob = new PendingBlob(new Base64Utf8EncodeStream(content, false), length);
+        var blob = new PendingBlob(new Base64EncodeStream(content), length);
 
         // The blob is added before the cancellation callback is registered, so an already
         // cancelled token runs the callback at once and still finds the entry to discard.

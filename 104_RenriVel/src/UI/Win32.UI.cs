@@ -37,6 +37,27 @@ namespace WinApi
 		[DllImport("shlwapi.dll", CharSet = CharSet.Unicode, EntryPoint = "AssocQueryStringW")]
 		public static extern HResult AssocQueryString(AssocF flags, AssocStr str, string pszAssoc, string pszExtra, System.Text.StringBuilder pszOut, ref uint pcchOut);
 
+		// The network path test of Utils.CloudPathDetector.
+		[DllImport("shlwapi.dll", CharSet = CharSet.Unicode, EntryPoint = "PathIsNetworkPathW")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool PathIsNetworkPath(string pszPath);
+
+		// The domain membership test of Utils.DomainUtils; the buffer is freed with NetApiBufferFree.
+		[DllImport("netapi32.dll", CharSet = CharSet.Unicode)]
+		public static extern int NetGetJoinInformation(string lpServer, ref nint lpNameBuffer, ref NetJoinStatus bufferType);
+
+		[DllImport("netapi32.dll")]
+		public static extern int NetApiBufferFree(nint buffer);
+
+		// NETSETUP_JOIN_STATUS
+		public enum NetJoinStatus
+		{
+			NetSetupUnknownStatus = 0,
+			NetSetupUnjoined,
+			NetSetupWorkgroupName,
+			NetSetupDomainName
+		}
+
 		// SetWindowPos hWndInsertAfter: above all non-topmost windows (the notification forms).
 		public static readonly IntPtr HWND_TOPMOST = new IntPtr(-1);
 
