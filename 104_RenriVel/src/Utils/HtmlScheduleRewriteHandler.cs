@@ -15,6 +15,6 @@ namespace RenriVel.Utils
     {
         public HtmlScheduleRewriteHandler(IList<Attachment> linkedResources, HtmlScheduleRewriteHandlerBase.HtmlScheduleRewriteHandlerMode mode) : base(linkedResources, mode) { }
 
-        protected override void WriteBase64EncodedImageStream(StringBuilder sb, Stream stream) => ImageExtensions.GetBase64EncodedImageSource(sb, stream, null);
+        protected override void WriteBase64EncodedImageStream(StringBuilder sb, Stream stream) => RenriVel.HtmlOperations.StringBuilderImageExtensions.GetBase64EncodedImageSource(sb, stream, null);
     }
 }

@@ -187,7 +187,7 @@ namespace RenriVel.Printing.Contact
 				// The builder comes from a cache and is released right after it has been written.
 				// It must not be used after Release.
 				StringBuilder gpBuilder = StringBuilderCache.Acquire(16);
-				Common.UI.ImageExtensions.GetBase64EncodedImageSource(gpBuilder, scaledAvatar, -1);
+				RenriVel.HtmlOperations.StringBuilderImageExtensions.GetBase64EncodedImageSource(gpBuilder, scaledAvatar, -1);
 
 				bodyWriter.Write("<tr>");
 				bodyWriter.Write("<td colspan=\"2\">");

@@ -189,12 +189,11 @@ public class NotePrinter : BrowserPrinter
 
             using (StringReader sr = new StringReader(noteHtml))
             {
-                RenriVel.HtmlOperations.HtmlStyleWrapper.ProcessHtml(
+                RenriVel.Utils.HtmlStyleWrapper.ProcessHtml(
                     sr, 
                     string.Empty, 
                     body, 
                     style, 
-                    out _, 
                     cancellationToken);
             }
 

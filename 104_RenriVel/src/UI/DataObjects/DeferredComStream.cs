@@ -98,7 +98,8 @@ internal sealed partial class DeferredComStream : DeferredComStream.IStream, Def
         nint pUnk = Marshal.GetIUnknownForObject(this);
         try
         {
-            Marshal.ThrowExceptionForHR(Marshal.QueryInterface(pUnk, IID_IStream, out nint pv));
+            Guid iid = IID_IStream;
+            Marshal.ThrowExceptionForHR(Marshal.QueryInterface(pUnk, ref iid, out nint pv));
             return pv;
         }
         finally

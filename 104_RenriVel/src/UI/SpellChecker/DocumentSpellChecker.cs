@@ -144,7 +144,7 @@ public class DocumentSpellChecker : Component
 			return;
 		}
 
-		editorControl.WebBrowser.GetCleanedDocumentHtml(html => ShowNext(html ?? string.Empty), CefWebBrowserEx.HtmlCleanType.Inline);
+		editorControl.WebBrowser.GetCleanedDocumentHtml(html => ShowNext(html ?? string.Empty));
 	}
 
 	/// <summary>
@@ -198,7 +198,7 @@ public class DocumentSpellChecker : Component
 			CurrentWord = null;
 			editorControl.WebBrowser.SetDocumentHtml(replaced);
 			ShowNext(replaced);
-		}, CefWebBrowserEx.HtmlCleanType.Inline);
+		});
 	}
 
 	private void ShowNext(string html)
