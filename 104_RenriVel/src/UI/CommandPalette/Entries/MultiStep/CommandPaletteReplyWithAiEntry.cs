@@ -40,7 +40,7 @@ internal abstract class CommandPaletteReplyWithAiEntry : CommandPaletteMultiStep
                 CreateAiReplyOption("Step_ReplyWithAi_ThankYou_Title", ReplyWithAI.ThankYou),
                 CreateSubstepOption("Step_ReplyWithAi_NotInterested_Title", CreateNotInterestedStep),
                 CreateSubstepOption("Step_ReplyWithAi_TellMeMore_Title", CreateTellMeMoreStep),
-                CreateAiReplyOption("Step_ReplyWithAi_ResolveWithSomeoneElse_Title", ReplyWithAI.DoesNotAffectThisPerson),
+                CreateAiReplyOption("Step_ReplyWithAi_ResolveWithSomeoneElse_Title", ReplyWithAI.ResolveWithSomeoneElse),
             ]);
         }
 
@@ -51,8 +51,8 @@ internal abstract class CommandPaletteReplyWithAiEntry : CommandPaletteMultiStep
         private CommandPaletteStep CreateNotInterestedStep()
         {
             return new CommandPaletteStep(CommandPaletteResources.GetString("Step_ReplyWithAi_NotInterested_Placeholder"), [
-                CreateAiReplyOption("Step_ReplyWithAi_NotInterestedMaybeNextTime_Title", ReplyWithAI.NotInterestedRightNow),
-                CreateAiReplyOption("Step_ReplyWithAi_NotInterestedNever_Title", ReplyWithAI.NotInterestedAtAll),
+                CreateAiReplyOption("Step_ReplyWithAi_NotInterestedMaybeNextTime_Title", ReplyWithAI.NotInterestedMaybeNextTime),
+                CreateAiReplyOption("Step_ReplyWithAi_NotInterestedNever_Title", ReplyWithAI.NotInterestedNever),
             ]);
         }
 
@@ -62,8 +62,8 @@ internal abstract class CommandPaletteReplyWithAiEntry : CommandPaletteMultiStep
         private CommandPaletteStep CreateTellMeMoreStep()
         {
             return new CommandPaletteStep(CommandPaletteResources.GetString("Step_ReplyWithAi_TellMeMore_Placeholder"), [
-                CreateAiReplyOption("Step_ReplyWithAi_TellMeMoreInterested_Title", ReplyWithAI.CouldBeInterested),
-                CreateAiReplyOption("Step_ReplyWithAi_TellMeMoreNotSure_Title", ReplyWithAI.MightBeInterested),
+                CreateAiReplyOption("Step_ReplyWithAi_TellMeMoreInterested_Title", ReplyWithAI.TellMeMoreInterested),
+                CreateAiReplyOption("Step_ReplyWithAi_TellMeMoreNotSure_Title", ReplyWithAI.TellMeMoreNotSure),
             ]);
         }
 

@@ -13,6 +13,20 @@ namespace RenriVel.UI.CommandPalette.Entries.MultiStep
     {
         private readonly ICommandPaletteShortcutResolver optionShortcutResolver;
 
+        public ConversationsModeEntry(ICommandPaletteShortcutResolver shortcutResolver)
+            : base(
+                shortcutResolver,
+                703,
+                CommandPaletteCommandIds.SetConversationsMode,
+                "Command_SetConversationsMode_Title",
+                "Command_SetConversationsMode_Description",
+                "Command_SetConversationsMode_Keywords",
+                CommandPaletteEntryAvailability.HasMailView,
+                RenriVel.MultiResImageResources.ConversationsEverywhere)
+        {
+            optionShortcutResolver = shortcutResolver;
+        }
+
         /// <summary>
         /// The current mode is read from CommonSettings each time a session starts, so preselection
         /// follows the latest setting.
@@ -28,17 +42,17 @@ namespace RenriVel.UI.CommandPalette.Entries.MultiStep
             [
                 CreateModeOption(
                     "Everywhere",
-                    ConversationsModeOptions.InAllViews,
+                    ConversationsModeOptions.Everywhere,
                     RenriVel.MultiResImageResources.ConversationsEverywhere,
                     "menuItem_View_Conversations_ShowInAllViews"),
                 CreateModeOption(
                     "MessageDetail",
-                    ConversationsModeOptions.InMessageDetailOnly,
+                    ConversationsModeOptions.MessageDetail,
                     RenriVel.MultiResImageResources.LayoutDetailRight,
                     "menuItem_View_Conversations_InMessageDetailOnly"),
                 CreateModeOption(
                     "Disable",
-                    ConversationsModeOptions.Disabled,
+                    ConversationsModeOptions.Disable,
                     RenriVel.MultiResImageResources.ConversationsDisabled,
                     "menuItem_View_Conversations_Disable")
             ];

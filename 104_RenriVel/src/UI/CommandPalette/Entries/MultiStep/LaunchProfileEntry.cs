@@ -96,7 +96,7 @@ internal sealed class LaunchProfileEntry : CommandPaletteMultiStepEntry
         private ImageList CreateProfileImage(StartupProfile profile)
         {
             var imageList = new ImageList();
-            imageList.AddImage(ProfileManager.Instance.GetProfileImage(profile.Color, 128, isDarkTheme), ImageListSize.Size128);
+            imageList.AddImage(ProfileManager.Instance.GetProfileImage(profile.Color, 128, isDarkTheme), ImageListSize.Size128x128);
             return imageList;
         }
     }

@@ -27,7 +27,7 @@ internal sealed class SetTaskStatusEntry : CommandPaletteMultiStepEntry
 			{
 				CreateStatusOption(ScheduleStatus.InProcess, MultiResImageResources.InProgress),
 				CreateStatusOption(ScheduleStatus.Completed, MultiResImageResources.Completed),
-				CreateStatusOption(ScheduleStatus.WaitingOn, MultiResImageResources.Task),
+				CreateStatusOption(ScheduleStatus.WaitingOnOthers, MultiResImageResources.Task),
 				CreateStatusOption(ScheduleStatus.NoStatus, MultiResImageResources.Task),
 				CreateStatusOption(ScheduleStatus.Deferred, MultiResImageResources.Task)
 			});
