@@ -115,6 +115,30 @@ namespace RenriVel.UI.CommandPalette.Commands
         public static CommandPaletteUiCommand CreateEvent(bool allDay, RenriVel.UI.Forms.formEvent.OnlineMeetingMode onlineMeetingMode)
             => new(mainForm => mainForm.NewEvent(allDay, onlineMeetingMode));
 
+        /// <summary>
+        /// Changes each selected event in one update, as the calendar's context menu does.
+        /// </summary>
+        private static CommandPaletteUiCommand ModifySelectedEvents(System.Action<RenriVel.Storage.Application.Event.EventItem> modify) => new(mainForm =>
+        {
+            var selected = (mainForm.ActiveViewControl as RenriVel.UI.Controls.MainViewControls.ControlMainViewEvent)?.CreateCalendarViewCommandContext().SelectedItems;
+            foreach (var item in selected ?? [])
+            {
+                item.BeginUpdate();
+                try
+                {
+                    modify(item);
+                }
+                finally
+                {
+                    item.EndUpdate();
+                }
+            }
+        });
+
+        public static CommandPaletteUiCommand SetShowAs(RenriVel.Schedule.ScheduleTransparency transparency) => ModifySelectedEvents(item => item.Transparency = transparency);
+
+        public static CommandPaletteUiCommand SetReminder(System.TimeSpan reminderAdvance) => ModifySelectedEvents(item => item.ReminderAdvance = reminderAdvance);
+
         /// <summary>Opens the selected event for editing.</summary>
         public static CommandPaletteUiCommand EditSelectedEvent() => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.Open));
 
@@ -145,6 +169,24 @@ namespace RenriVel.UI.CommandPalette.Commands
     {
         public ReplyWithAiSelectedMailUiCommand(bool fromContextMenu, bool replyAll, RenriVel.Protocols.AI.ReplyWithAI? replyStyle)
             : base(mainForm => mainForm.PerformViewCommand(replyAll ? FormMainCommand.ReplyAllWithAI : FormMainCommand.ReplyWithAI, replyStyle))
+        {
+        }
+    }
+
+    /// <summary>Moves the selected messages to the junk folder, as the menu's Move to Junk does.</summary>
+    internal sealed class MoveSelectedMailToJunkCommand : CommandPaletteUiCommand
+    {
+        public MoveSelectedMailToJunkCommand()
+            : base(mainForm => mainForm.PerformViewCommand(FormMainCommand.MoveToJunk))
+        {
+        }
+    }
+
+    /// <summary>Moves the selected messages back to the inbox, as the menu's Move to Inbox does.</summary>
+    internal sealed class MoveSelectedMailToInboxCommand : CommandPaletteUiCommand
+    {
+        public MoveSelectedMailToInboxCommand()
+            : base(mainForm => mainForm.PerformViewCommand(FormMainCommand.MoveToInbox))
         {
         }
     }

@@ -27,7 +27,7 @@ internal sealed class SetEventShowAsEntry : CommandPaletteMultiStepEntry
                "Command_SetEventShowAs_Description",
                "Command_SetEventShowAs_Keywords",
                CommandPaletteEntryAvailability.CanModifySelectedCalendarItems,
-               FolderUnread)
+               RenriVel.UI.MultiResImageResources.FolderUnread)
     {
     }
 
@@ -108,7 +108,7 @@ internal sealed class SetEventShowAsEntry : CommandPaletteMultiStepEntry
             return new CommandPaletteStepOption(title,
                                                string.Format(CommandPaletteResources.GetString("Step_EventShowAs_DescriptionFormat"), title),
                                                title,
-                                               FolderUnread,
+                                               RenriVel.UI.MultiResImageResources.FolderUnread,
                                                () => new CommandPaletteTransition.ExecuteCommand(CalendarViewUiCommands.SetShowAs(transparency)));
         }
     }

@@ -94,7 +94,7 @@ internal sealed class OpenRemindersEntry : CommandPaletteSingleStepEntry
             "Command_OpenReminders_Keywords",
             static _ => CommandPaletteUiCommands.OpenReminders(),
             CommandPaletteEntryAvailability.HasMainForm,
-            Reminder)
+            RenriVel.UI.MultiResImageResources.Reminder)
     {
     }
 }

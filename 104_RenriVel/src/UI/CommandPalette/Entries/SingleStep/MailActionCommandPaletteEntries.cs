@@ -210,7 +210,7 @@ internal sealed class MoveSelectedMailToInboxEntry : CommandPaletteSingleStepEnt
             "Command_MoveSelectedMailToInbox_Keywords",
             static _ => new MoveSelectedMailToInboxCommand(),
             CommandPaletteEntryAvailability.HasSelectedMail,
-            FolderInbox,
+            RenriVel.UI.MultiResImageResources.FolderInbox,
             CommandPaletteShortcutBinding.FromMenuItem(typeof(formMain), "menuItem_Actions_MoveToInbox"))
     {
     }
