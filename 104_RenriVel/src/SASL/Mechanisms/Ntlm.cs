@@ -1,6 +1,8 @@
 using System;
 
 using Sasl.Ntlm;
+using RenriVel.Authentication.Mechanisms.Ntlm;
+using System.Net;
 using SASL = RenriVel.Resources.SASL;
 
 namespace Sasl.Mechanisms

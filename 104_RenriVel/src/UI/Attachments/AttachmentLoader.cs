@@ -78,7 +78,7 @@ namespace RenriVel.UI.Attachments
                         if (body != attachedBody)
                         {
                             attachments.Add(RenriVel.Mail.Attachment.Create(
-                                body.GetBestRepresentation("text/html", "text/plain"),
+                                body.GetBestRepresentation(new[] { "text/html", "text/plain" }),
                                 mail.MimeStructure,
                                 null));
                         }
