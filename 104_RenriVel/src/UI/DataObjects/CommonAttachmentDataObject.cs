@@ -44,8 +44,8 @@ namespace RenriVel.UI.DataObjects
                 if (itemByType.Key) // {parentItem is MailItem}
                 {
                     var mailAttachments = itemByType
-                        .Where(i => i.Attachment is Mail.Attachment)
-                        .Select(i => new { Attachment = (Mail.Attachment) i.Attachment!, IndexedAttachment = i});
+                        .Where(i => i.Attachment is RenriVel.Mail.Attachment)
+                        .Select(i => new { Attachment = (RenriVel.Mail.Attachment) i.Attachment!, IndexedAttachment = i});
 
                         if (mailAttachments.Any())
                         {
@@ -60,7 +60,7 @@ namespace RenriVel.UI.DataObjects
 
                             this.SetData(
                                 "MailAttachmentItems",
-                                new List<Mail.Attachment>(attachments));
+                                new List<RenriVel.Mail.Attachment>(attachments));
                         }
 
                 }
