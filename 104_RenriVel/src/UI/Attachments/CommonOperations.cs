@@ -227,7 +227,8 @@ namespace RenriVel.UI.Attachments
 					// missing extensions.
 					tDialog.VerificationText = dontAsk ? null : Resources.UI.Controls_base.DontAskMeAgainForThisExtension;
 					tDialog.DefaultButton = (int)MessageResult.Save;
-					tDialog.CustomMainIcon = UIUtils.GetItemIcon(itemType, filename, IconReader.IconSize.Large);
+					tDialog.CustomMainIconList = new RenriVel.Common.UI.ImageList.ImageList();
+					tDialog.CustomMainIconList.AddImage(UIUtils.GetItemIcon(itemType, filename, IconReader.IconSize.Large), RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
 
 					int result = tDialog.Show(owner);
 
