@@ -1,16 +1,34 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using RenriVel.Attachments;
 
 namespace RenriVel.UI.DataObjects
 {
     /// <summary>
-    /// The clipboard and drag forms of the attachments of application items other than mails (the
-    /// mail attachments have <see cref="MailAttachmentDataObject"/>).
+    /// Attachments of application items other than mails in a drag or clipboard transfer: one file
+    /// per attachment, their names as text and the attachments themselves under "AttachmentItems"
+    /// (the mail attachments have <see cref="MailAttachmentDataObject"/>).
     /// </summary>
-    public static class AttachmentDataObject
+    public class AttachmentDataObject : BaseDataObject
     {
+        private const string AttachmentsFormat = "AttachmentItems";
+
+        public AttachmentDataObject(IEnumerable<IAttachment> attachments)
+        {
+            var list = attachments.ToList();
+
+            SetText(GetTextRepresentation(list));
+            SetData(GetFileDescriptors(list).ToArray());
+            SetData(AttachmentsFormat, list);
+        }
+
+        public static bool IsAttachmentDataObject(IDataObject dataObject) => dataObject.GetDataPresent(AttachmentsFormat);
+
+        public static IEnumerable<IAttachment> GetAttachments(IDataObject dataObject) =>
+            dataObject.GetData(AttachmentsFormat) as IEnumerable<IAttachment> ?? Enumerable.Empty<IAttachment>();
+
         /// <summary>
         /// One file per attachment, read from the attachment only when its contents are asked for.
         /// </summary>
