@@ -32,19 +32,13 @@ namespace RenriVel.UI.DataObjects
         /// <summary>
         /// One file per attachment, read from the attachment only when its contents are asked for.
         /// </summary>
-        public static IEnumerable<IFileDescriptor> GetFileDescriptors(IEnumerable<IAttachment> attachments)
-        {
-            foreach (var attachment in attachments)
+        public static List<FileDescriptor> GetFileDescriptors(IEnumerable<IAttachment> attachments) =>
+            attachments.Select(attachment => new FileDescriptor
             {
-                var attachmentCopy = attachment;
-                yield return new FileDescriptor
-                {
-                    Name = attachmentCopy.Filename,
-                    Length = attachmentCopy.Size > 0 ? attachmentCopy.Size : null,
-                    GetStream = () => attachmentCopy.ContentStream
-                };
-            }
-        }
+                Name = attachment.Filename,
+                Length = attachment.Size > 0 ? attachment.Size : null,
+                GetStream = () => attachment.ContentStream
+            }).ToList();
 
         /// <summary>The attachments' file names, one a line.</summary>
         public static string GetTextRepresentation(IEnumerable<IAttachment> attachments) =>
