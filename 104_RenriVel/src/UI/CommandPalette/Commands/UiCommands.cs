@@ -33,6 +33,12 @@ namespace RenriVel.UI.CommandPalette.Commands
         public static CommandPaletteUiCommand CreateNewNote() => new(mainForm => mainForm.NewNote());
 
         public static CommandPaletteUiCommand CreateNewOnlineMeeting() => new(mainForm => mainForm.NewEvent(false, RenriVel.UI.Forms.formEvent.OnlineMeetingMode.Online));
+
+        public static CommandPaletteUiCommand CreateNewChatMessage() => new(mainForm => UIUtils.ShowNewChatMessage(mainForm));
+
+        public static CommandPaletteUiCommand CreateNewChatChannel() => new(mainForm => UIUtils.ShowNewChannel(mainForm, null, null, false));
+
+        public static CommandPaletteUiCommand OpenRules() => new(mainForm => RenriVel.UI.Forms.formRuleManager.ShowRules(null, false));
     }
 
     /// <summary>
@@ -43,6 +49,9 @@ namespace RenriVel.UI.CommandPalette.Commands
     {
         private static CommandPaletteUiCommand ViewCommand(FormMainCommand command, object value = null)
             => new(mainForm => mainForm.PerformViewCommand(command, value));
+
+        /// <summary>A new message made from the template.</summary>
+        public static CommandPaletteUiCommand CreateNewMail(RenriVel.Storage.Application.Template.Template template) => new(mainForm => UIUtils.ShowNewMessage(template));
 
         public static CommandPaletteUiCommand Cut() => ViewCommand(FormMainCommand.Cut);
 
@@ -106,6 +115,30 @@ namespace RenriVel.UI.CommandPalette.Commands
         public static CommandPaletteUiCommand CreateEvent(bool allDay, RenriVel.UI.Forms.formEvent.OnlineMeetingMode onlineMeetingMode)
             => new(mainForm => mainForm.NewEvent(allDay, onlineMeetingMode));
 
+        /// <summary>
+        /// Changes each selected event in one update, as the calendar's context menu does.
+        /// </summary>
+        private static CommandPaletteUiCommand ModifySelectedEvents(System.Action<RenriVel.Storage.Application.Event.EventItem> modify) => new(mainForm =>
+        {
+            var selected = (mainForm.ActiveViewControl as RenriVel.UI.Controls.MainViewControls.ControlMainViewEvent)?.CreateCalendarViewCommandContext().SelectedItems;
+            foreach (var item in selected ?? [])
+            {
+                item.BeginUpdate();
+                try
+                {
+                    modify(item);
+                }
+                finally
+                {
+                    item.EndUpdate();
+                }
+            }
+        });
+
+        public static CommandPaletteUiCommand SetShowAs(RenriVel.Schedule.ScheduleTransparency transparency) => ModifySelectedEvents(item => item.Transparency = transparency);
+
+        public static CommandPaletteUiCommand SetReminder(System.TimeSpan reminderAdvance) => ModifySelectedEvents(item => item.ReminderAdvance = reminderAdvance);
+
         /// <summary>Opens the selected event for editing.</summary>
         public static CommandPaletteUiCommand EditSelectedEvent() => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.Open));
 
@@ -136,6 +169,24 @@ namespace RenriVel.UI.CommandPalette.Commands
     {
         public ReplyWithAiSelectedMailUiCommand(bool fromContextMenu, bool replyAll, RenriVel.Protocols.AI.ReplyWithAI? replyStyle)
             : base(mainForm => mainForm.PerformViewCommand(replyAll ? FormMainCommand.ReplyAllWithAI : FormMainCommand.ReplyWithAI, replyStyle))
+        {
+        }
+    }
+
+    /// <summary>Moves the selected messages to the junk folder, as the menu's Move to Junk does.</summary>
+    internal sealed class MoveSelectedMailToJunkCommand : CommandPaletteUiCommand
+    {
+        public MoveSelectedMailToJunkCommand()
+            : base(mainForm => mainForm.PerformViewCommand(FormMainCommand.MoveToJunk))
+        {
+        }
+    }
+
+    /// <summary>Moves the selected messages back to the inbox, as the menu's Move to Inbox does.</summary>
+    internal sealed class MoveSelectedMailToInboxCommand : CommandPaletteUiCommand
+    {
+        public MoveSelectedMailToInboxCommand()
+            : base(mainForm => mainForm.PerformViewCommand(FormMainCommand.MoveToInbox))
         {
         }
     }
