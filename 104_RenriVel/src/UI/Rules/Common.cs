@@ -162,7 +162,7 @@ namespace RenriVel.UI.Rules
 
 			if (serverRule == null)
 			{
-				if (account is IceWarpSettingsAccount)
+				if (account is Protocols.ZaltaVex.Settings.ZaltaVexSettingsAccount)
 				{
 					return new IceWarpSieveServerRule(account, sieveCode);
 				}

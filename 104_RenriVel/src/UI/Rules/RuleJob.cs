@@ -79,7 +79,7 @@ namespace RenriVel.UI.Rules
 
 		private void ProcessFolder(System.Windows.Forms.IWin32Window owner, BackgroundWorker worker, Folder folder, bool includeSubfolders)
 		{
-			if ((folder.Type & FolderType.Messages) != 0)
+			if ((folder.Type & FolderType.Mail) != 0)
 			{
 				IList<MailItem> mailItems;
 				// The view is copied to a list and disposed before processing, so deletions below
@@ -114,7 +114,7 @@ namespace RenriVel.UI.Rules
 								{
 									continue;
 								}
-								sieveServerRule = new Protocols.IceWarp.Settings.IceWarpSieveServerRule(this.account, uiRule.ToSieve(SieveConversionOptions.ForMoveCopyActions));
+								sieveServerRule = new Protocols.IceWarp.Settings.IceWarpSieveServerRule(this.account, uiRule.ToSieve());
 							}
 							catch
 							{
@@ -128,11 +128,11 @@ namespace RenriVel.UI.Rules
 						{
 							if (action2 is ChangeSubjectAction changeSubjectAction)
 							{
-								if (changeSubjectAction.Change == SubjectChangeType.ChangeDefaultSubjectPrefix)
+								if (changeSubjectAction.Change == SubjectChangeType.Prefix)
 								{
 									prefixSubject = changeSubjectAction.Text;
 								}
-								else if (changeSubjectAction.Change == SubjectChangeType.ChangeDefaultSubjectPostfix)
+								else if (changeSubjectAction.Change == SubjectChangeType.Postfix)
 								{
 									postfixSubject = changeSubjectAction.Text;
 								}
@@ -202,7 +202,7 @@ namespace RenriVel.UI.Rules
 		{
 			// Only message folders without a query are counted here; cancellation returns a
 			// partial sum.
-			int sumCount = (folder.Type & FolderType.Messages) != 0 && folder.QueryTextAndFolders == null ? folder.MailItems.Count : 0;
+			int sumCount = (folder.Type & FolderType.Mail) != 0 && folder.QueryTextAndFolders == null ? folder.MailItems.Count : 0;
 
 			if (!includeSubfolders)
 				return sumCount;
@@ -221,7 +221,7 @@ namespace RenriVel.UI.Rules
 		private RenriVel.Storage.Application.Folder GetFolder(string folderPath)
 		{
 			// Folder paths for this account type are resolved with the account's prefix prepended.
-			if (account is Protocols.IceWarp.Settings.IceWarpSettingsAccount iceWarpAccount)
+			if (account is Protocols.ZaltaVex.Settings.ZaltaVexSettingsAccount iceWarpAccount)
 			{
 				return Program.AccountManager.GetFolder(UIRule.GetFolderAccountPrefix(iceWarpAccount) + folderPath);
 			}
