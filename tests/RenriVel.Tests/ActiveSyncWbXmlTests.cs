@@ -19,7 +19,7 @@ public class ActiveSyncWbXmlTests
             writer.WriteElementString("SyncKey", "0");
             writer.WriteElementString("CollectionId", "1");
             writer.WriteStartElement("ApplicationData");
-            writer.WriteElementString("FileAs", "Nova", "Contacts:");
+            writer.WriteElementString("FileAs", "Contacts:", "Nova");
             writer.WriteEndElement();
             writer.WriteEndElement();
             writer.WriteEndElement();
