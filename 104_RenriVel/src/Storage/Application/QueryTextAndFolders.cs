@@ -31,6 +31,11 @@ namespace RenriVel.Storage.Application
 
 		public bool IncludeInternal { get; }
 
+		/// <summary>The configuration id of the account searched as "current account", null when the folders are the scope.</summary>
+		public string CurrentAccountConfigurationId { get; set; }
+
+		public bool IsCurrentAccountScope => CurrentAccountConfigurationId != null;
+
 		public bool Equals(QueryTextAndFolders other)
 		{
 			if (other is null)

@@ -271,7 +271,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 		{
 			get
 			{
-				return new QueryTextAndFolders(QueryTextConverter.CanonicalSearch(QueryText, SearchItemType, Program.CategoryManager), ActiveQueryFolders, IncludeArchive, includeTrashAndSpam);
+				return new QueryTextAndFolders(QueryTextConverter.CanonicalSearch(QueryText, SearchItemType, Program.CategoryManager), ActiveQueryFolders, IncludeArchive, includeTrashAndSpam) { CurrentAccountConfigurationId = FolderRestriction == FolderRestrictionType.CurrentAccount ? currentAccountConfigurationId : null };
 			}
 			set
 			{
@@ -551,7 +551,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 				}
 
 				bool undefinedRestriction;
-				return QueryTextConverter.GetFoldersFromRestrictionType(FolderRestriction, CurrentFolders, SelectedFolders, SearchItemType, out undefinedRestriction, includeTrashAndSpam);
+				return QueryTextConverter.GetFoldersFromRestrictionType(FolderRestriction, CurrentFolders, SelectedFolders, SearchItemType, out undefinedRestriction);
 			}
 		}
 
@@ -1035,7 +1035,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 				// example, [attachment, from] becomes [attachment, has-no-attachment, from]. Then
 				// i++ skips the inserted item so it is not rewritten again.
 				var negation = RewriteConditionItemByValue(condition,
-					new QueryTextConverter.ConditionKeysValuesPair(condition.Keys.ToArray(), new[] { new Token(TokenType.Plain, "no") }));
+					new QueryTextConverter.ConditionKeysValuesPair(condition.Keys.ToArray(), new[] { new Token(TokenType.Value, "no", 0, new List<int>()) }));
 				if (condition != negation)
 				{
 					exclusiveConditions.Add(new List<IComposedConditionItem>() { negation, condition });
@@ -1083,21 +1083,16 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "tag" }, SearchItemType), true);
 					break;
 
-				case ItemType.DocumentItem:
+				case ItemType.IndexedAttachment:
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(Array.Empty<string>(), SearchItemType), true);
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "doesnthave" }, SearchItemType), true);
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "filename" }, SearchItemType), true);
 					break;
 
-				case ItemType.ChatMessage:
-				case ItemType.ChatConversation:
+				case ItemType.Chat:
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(Array.Empty<string>(), SearchItemType), true);
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "from" }, SearchItemType), true);
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "has" }, SearchItemType), true);
-					break;
-
-				case ItemType.ChatInfo:
-					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(Array.Empty<string>(), SearchItemType), true);
 					break;
 			}
 		}
@@ -1166,7 +1161,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 			comboBoxFolder.Items.Clear();
 
 			// Documents only offer All and Current Folder, whatever the current folders are.
-			if (itemType == ItemType.DocumentItem)
+			if (itemType == ItemType.IndexedAttachment)
 			{
 				comboBoxFolder.Items.Add(new FolderRestrictionMenuItem(Resources.UI.Controls_base.AllFolders, FolderRestrictionType.AllFolders));
 				comboBoxFolder.Items.Add(new FolderRestrictionMenuItem(Resources.UI.Controls_base.CurrentFolder, FolderRestrictionType.CurrentFolder));
@@ -1302,7 +1297,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 
 		private static bool SupportsCurrentAccountScope(ItemType itemType)
 		{
-			return itemType is ItemType.Mail or ItemType.Event or ItemType.Task or ItemType.Note or ItemType.Contact or ItemType.DocumentItem;
+			return itemType is ItemType.Mail or ItemType.Event or ItemType.Task or ItemType.Note or ItemType.Contact or ItemType.IndexedAttachment;
 		}
 
 		private IComposedConditionItem RewriteConditionItem(IComposedConditionItem composedCondition)
@@ -1330,8 +1325,8 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 			// Only a boolean condition whose value converts to a NotQuery, and whose first key is
 			// attachment, read or flag, becomes a NegateConditionItem. All others are returned
 			// unchanged.
-			if (composedCondition.ValueType == ConditionValueType.Boolean &&
-				QueryTextConverter.TokensToSubQuery(composedCondition, valuesPair.Values, valuesPair.Keys.Length > 0) is NotQuery &&
+			if (composedCondition.ValueType == ConditionValueType.Flag &&
+				QueryTextConverter.TokensToSubQuery(composedCondition, valuesPair.Values) is NotQuery &&
 				key is "attachment" or "read" or "flag")
 			{
 				string negatedName = key switch
@@ -1369,7 +1364,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 				var loadedControlSets = activeControlSets.ToList();
 
 				var queryTokens = QueryTextConverter.TokenizeSearch(queryText);
-				if (queryTokens.Any(t => t.Type == TokenType.OpenParenthesis || t.Type == TokenType.CloseParenthesis))
+				if (queryTokens.Any(t => t.Type == TokenType.OrStart || t.Type == TokenType.OrEnd))
 				{
 					simplePlainQuery = false;
 				}
@@ -1377,11 +1372,10 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 				var conditionValuePairs = QueryTextConverter.TokensToKeysValuesPairs(queryTokens);
 
 				// Rows are grouped by composed condition, so repeated pairs for one key fill a
-				// single row. A pair of exactly two values starting with a minus is looked up as
-				// the negated form. A query with parentheses is not split up: it all goes into one
+				// single row. A query with parentheses is not split up: it all goes into one
 				// text row.
 				var groupedCVPairs = simplePlainQuery
-					? conditionValuePairs.GroupBy(p => QueryTextConverter.GetComposedConditionByKey(p.Keys, SearchItemType, p.Values.Length == 2 && p.Values[0].Type == TokenType.Minus))
+					? conditionValuePairs.GroupBy(p => QueryTextConverter.GetComposedConditionByKey(p.Keys, SearchItemType))
 					: conditionValuePairs.GroupBy(p => QueryTextConverter.GetComposedConditionByKey(new[] { "text" }, SearchItemType));
 
 				foreach (var cvPair in groupedCVPairs)
@@ -1450,7 +1444,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 			tokens = valuePair.Values;
 
 			// Remove excessive lists arisen from '(' and ')' queries
-			var query = QueryTextConverter.TokensToSubQuery(composedCondition, tokens, valuePair.Keys.Length > 0);
+			var query = QueryTextConverter.TokensToSubQuery(composedCondition, tokens);
 			if (query is TimeRangeQuery timeRangeQuery)
 			{
 				// A time range is nested two BooleanQuery levels deep. The control value is the
@@ -1540,7 +1534,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					}
 
 					var itemType = composedCondition.ItemType;
-					if (itemType == ItemType.ChatMessage || itemType == ItemType.ChatConversation)
+					if (itemType == ItemType.Chat)
 					{
 						var chatControl = controlSet.ValueControl as ControlContactTextBox;
 						if (chatControl != null && chatControl.SuggestionProvider.SuggestionFolder != null)
@@ -1585,7 +1579,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					}
 					break;
 
-				case ConditionValueType.Boolean:
+				case ConditionValueType.Flag:
 					ControlToggle toggle = (ControlToggle)controlSet.ValueControl;
 
 					// Since properties in UI are reversed
@@ -1618,7 +1612,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 
 					break;
 
-				case ConditionValueType.MailClassification:
+				case ConditionValueType.Classification:
 					ComboBoxMailClassification classificationComboBox = (ComboBoxMailClassification)controlSet.ValueControl;
 					var classifications = new HashSet<MailClassification>();
 					if (condition is BooleanQuery booleanQuery)
@@ -1655,7 +1649,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					statusBox.Text = ComposeStringFromStatusSubquery(condition);
 					break;
 
-				case ConditionValueType.List:
+				case ConditionValueType.ChatAttribute:
 					var chatAttributeBox = (ComboBoxCheckBoxMultiselect)controlSet.ValueControl;
 					chatAttributeBox.SelectedItems = valuesPair.Select(p => p.Values.FirstOrDefault()).Select(p => p?.Value);
 					break;
@@ -1886,7 +1880,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 							}
 							break;
 
-						case ConditionValueType.Boolean:
+						case ConditionValueType.Flag:
 							bool isChecked = ((ControlToggle)(controlSet.ValueControl as ControlToggle)!).Checked;
 							if (condition is NegateConditionItem)
 							{
@@ -1912,13 +1906,13 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 							}
 							else
 							{
-								querySet.Add(QueryTextConverter.TokensToString(catBox.AllSelectedItems.Where(i => i != null).Cast<string>().Select(c => new Token(TokenType.Quotes, c))));
+								querySet.Add(QueryTextConverter.TokensToString(catBox.AllSelectedItems.Where(i => i != null).Cast<string>().Select(c => new Token(TokenType.QuotedValue, c, 0, new List<int>()))));
 							}
 							break;
 
-						case ConditionValueType.MailClassification:
+						case ConditionValueType.Classification:
 							ComboBoxMailClassification classificationComboBox = (ComboBoxMailClassification)controlSet.ValueControl;
-							querySet.Add(QueryTextConverter.TokensToString(classificationComboBox.SelectedItems.Select(c => new Token(TokenType.Plain, c.ToString().ToLowerInvariant()))));
+							querySet.Add(QueryTextConverter.TokensToString(classificationComboBox.SelectedItems.Select(c => new Token(TokenType.Value, c.ToString().ToLowerInvariant(), 0, new List<int>()))));
 							break;
 
 						case ConditionValueType.Importance:
@@ -1937,7 +1931,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 
 							// The checkbox index is cast to MailImportance and used to index
 							// ValuesImportance, so the three checkboxes must follow that order.
-							querySet.Add(QueryTextConverter.TokensToString(labelCheckedItems.Select(ii => new Token(TokenType.Quotes, QueryTextConverter.ValuesImportance[(int)ii][0]))));
+							querySet.Add(QueryTextConverter.TokensToString(labelCheckedItems.Select(ii => new Token(TokenType.QuotedValue, QueryTextConverter.ValuesImportance[(int)ii][0], 0, new List<int>()))));
 							break;
 
 						case ConditionValueType.Status:
@@ -1968,7 +1962,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 								break;
 							}
 
-						case ConditionValueType.List:
+						case ConditionValueType.ChatAttribute:
 							ComboBoxCheckBoxMultiselect chatAttributeBox = (ComboBoxCheckBoxMultiselect)controlSet.ValueControl;
 							querySet.AddRange(chatAttributeBox.SelectedItems.OfType<string>());
 							break;
@@ -2120,7 +2114,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 		{
 			return condition.ValueType switch
 			{
-				ConditionValueType.Date or ConditionValueType.Category or ConditionValueType.Importance or ConditionValueType.Status or ConditionValueType.RelativeDate or ConditionValueType.List => true,
+				ConditionValueType.Date or ConditionValueType.Category or ConditionValueType.Importance or ConditionValueType.Status or ConditionValueType.RelativeDate or ConditionValueType.ChatAttribute => true,
 				_ => false
 			};
 		}
@@ -2144,7 +2138,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 				case ConditionValueType.RelativeDate:
 					refreshRelativeDateControl(controlSet);
 					break;
-				case ConditionValueType.List:
+				case ConditionValueType.ChatAttribute:
 					refreshChatAttributeControl((ComboBoxCheckBoxMultiselect)controlSet.ValueControl);
 					break;
 			}
@@ -2237,12 +2231,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 
 		private IList<IUICheckableItem> getChatAttributeOptions()
 		{
-			return itemType == ItemType.ChatConversation
-				? new List<IUICheckableItem>(1)
-				{
-					new ComboBoxItem("file", Resources.UI.Chat.ChatHasFile)
-				}
-				: new List<IUICheckableItem>(6)
+			return new List<IUICheckableItem>(6)
 				{
 					new ComboBoxItem("star", Resources.UI.Chat.ChatHasStar),
 					new ComboBoxItem("pin", Resources.UI.Chat.ChatHasPin),
@@ -2498,19 +2487,19 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 			return condition.ValueType switch
 			{
 				ConditionValueType.Text => string.IsNullOrEmpty(control.Text) ||
-					!QueryTextConverter.TokenizeText(control.Text).Any(token => (int)(token.Type & (TokenType.Plain | TokenType.Quotes)) != 0),
-				ConditionValueType.Boolean => !((ControlToggle)control).Checked,
+					!QueryTextConverter.TokenizeText(control.Text).Any(token => (int)(token.Type & (TokenType.Value | TokenType.QuotedValue)) != 0),
+				ConditionValueType.Flag => !((ControlToggle)control).Checked,
 				ConditionValueType.Category => ((ComboBoxCategory)control).AllSelectedItems.Count() == 0,
-				ConditionValueType.MailClassification => ((ComboBoxMailClassification)control).SelectedItems.Count() == 0,
+				ConditionValueType.Classification => ((ComboBoxMailClassification)control).SelectedItems.Count() == 0,
 				ConditionValueType.Importance => !((FlowLayoutPanel)control).Controls.Cast<ControlCheckBox>().Any(c => c.Checked),
 				ConditionValueType.Status => string.IsNullOrEmpty(((ComboBoxWithDataGrid)control).Text) ||
-					!QueryTextConverter.TokenizeText(((ComboBoxWithDataGrid)control).Text).Any(token => (int)(token.Type & (TokenType.Plain | TokenType.Quotes)) != 0),
-				ConditionValueType.List => !((ComboBoxCheckBoxMultiselect)control).SelectedItems.Any(),
+					!QueryTextConverter.TokenizeText(((ComboBoxWithDataGrid)control).Text).Any(token => (int)(token.Type & (TokenType.Value | TokenType.QuotedValue)) != 0),
+				ConditionValueType.ChatAttribute => !((ComboBoxCheckBoxMultiselect)control).SelectedItems.Any(),
 				ConditionValueType.Size => String.IsNullOrEmpty(((ComboBoxWithDataGrid)control).Text) ||
-					!QueryTextConverter.TokenizeText(((ComboBoxWithDataGrid)control).Text).Any(token => (int)(token.Type & (TokenType.Plain | TokenType.Quotes)) != 0),
+					!QueryTextConverter.TokenizeText(((ComboBoxWithDataGrid)control).Text).Any(token => (int)(token.Type & (TokenType.Value | TokenType.QuotedValue)) != 0),
 				ConditionValueType.Date => ((DateTimePicker)control).Value == default(DateTime),
 				ConditionValueType.RelativeDate => string.IsNullOrEmpty(((ComboBoxWithDataGrid)control).Text) ||
-					!QueryTextConverter.TokenizeText(((ComboBoxWithDataGrid)control).Text).Any(token => (int)(token.Type & (TokenType.Plain | TokenType.Quotes)) != 0),
+					!QueryTextConverter.TokenizeText(((ComboBoxWithDataGrid)control).Text).Any(token => (int)(token.Type & (TokenType.Value | TokenType.QuotedValue)) != 0),
 				ConditionValueType.Folder => string.IsNullOrEmpty(control.Text),
 				_ => throw new NotImplementedException($"Unsupported condition value type '{condition.ValueType}'.")
 			};
@@ -2542,13 +2531,13 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 				case ConditionValueType.Text:
 					control.Text = string.Empty;
 					break;
-				case ConditionValueType.Boolean:
+				case ConditionValueType.Flag:
 					((ControlToggle)control).Checked = false;
 					break;
 				case ConditionValueType.Category:
 					((ComboBoxCategory)control).ClearSelection();
 					break;
-				case ConditionValueType.MailClassification:
+				case ConditionValueType.Classification:
 					((ComboBoxMailClassification)control).Clear();
 					break;
 				case ConditionValueType.Importance:
@@ -2560,7 +2549,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 				case ConditionValueType.Status:
 					((ComboBoxWithDataGrid)control).ResetText();
 					break;
-				case ConditionValueType.List:
+				case ConditionValueType.ChatAttribute:
 					((ComboBoxCheckBoxMultiselect)control).ClearSelection();
 					break;
 				case ConditionValueType.Size:
@@ -2650,7 +2639,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					control = textBox;
 					break;
 
-				case ConditionValueType.Boolean:
+				case ConditionValueType.Flag:
 					ControlToggle toggle = new();
 					toggle.CheckedChanged += control_ValueChanged;
 					control = toggle;
@@ -2663,7 +2652,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					control = categoryBox;
 					break;
 
-				case ConditionValueType.MailClassification:
+				case ConditionValueType.Classification:
 					// Without the classification feature, this value type throws like any
 					// unsupported one.
 					if (BrandingUtils.Features.HasFlag(ApplicationFeatures.Classification))
@@ -2731,7 +2720,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					control = relativeBox;
 					break;
 
-				case ConditionValueType.List:
+				case ConditionValueType.ChatAttribute:
 					var chatAttributeControl = new ComboBoxCheckBoxMultiselect();
 					chatAttributeControl.SetSource(getChatAttributeOptions(), Array.Empty<string>());
 					chatAttributeControl.TextChanged += control_ValueChanged;

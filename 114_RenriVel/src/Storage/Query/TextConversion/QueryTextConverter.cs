@@ -794,6 +794,11 @@ public static class QueryTextConverter
 		return result.ToString();
 	}
 
+	/// <summary>
+	/// Escapes text for use between quotes in a search text.
+	/// </summary>
+	public static string EscapeForQuotedValue(string text) => escapeText(text, true, true);
+
 	// escapes text for storage in text format
 	private static string escapeText(string text, bool quoted, bool textOnly)
 	{

@@ -17,4 +17,5 @@ public enum ConditionValueType
     ChatAttribute = 9,
     RelativeDate = 10,
     Emoji = 11,
+    Folder = 12,
 }
