@@ -34,8 +34,13 @@ namespace RenriVel.UI.Forms
             Search = 4
         }
 
-        public class FormSelectFolderOptions
+        public record FormSelectFolderOptions
         {
+            /// <summary>
+            /// Options for checking the folders of an item type to search in.
+            /// </summary>
+            public static FormSelectFolderOptions CreateForFolders(ItemType itemType) => new FormSelectFolderOptions { FolderType = (FolderType)itemType, Checkboxes = true, CheckSubfolders = true, DefaultTypeOnly = true };
+
             public Folder Folder { get; set; }
             public FolderType FolderType { get; set; }
             public bool Checkboxes { get; set; }

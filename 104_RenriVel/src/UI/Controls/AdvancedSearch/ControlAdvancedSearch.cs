@@ -363,13 +363,13 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 				}
 
 				chatControl.ShowRecipientsHistory = !isChat;
-				chatControl.ExpandDistributionList = isChat ? ControlContactTextBox.ExpandDistributionListOption.None : ControlContactTextBox.ExpandDistributionListOption.All;
+				chatControl.ExpandDistributionList = isChat ? ControlContactTextBox.ExpandDistributionListOption.No : ControlContactTextBox.ExpandDistributionListOption.Yes;
 				chatControl.ShowExpandableDistributionLists = !isChat;
 				chatControl.UseShortNames = isChat;
 				chatControl.ShowChatContacts = isChat;
 
 				chatControl.SuggestionProvider = isChat && chatAccount != null
-					? new ChatContactSuggestionProvider(chatAccount.GetHomeSet(FolderType.ContactItems).First(), chatControl.SuggestionsContactType, null, OnlineStatusLocalizer.Instance)
+					? new ChatContactSuggestionProvider(chatAccount.GetHomeSet(FolderType.Contact).First(), chatControl.SuggestionsContactType, null, OnlineStatusLocalizer.Instance)
 					: Program.EmailSuggestionProvider;
 			}
 		}
@@ -1551,7 +1551,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 
 								if (contact != null)
 								{
-									chatControl.AddContact(contact);
+									chatControl.AddContact(contact, false);
 								}
 							}
 						}
@@ -1710,7 +1710,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 
 					break;
 
-				case ConditionValueType.Folder:
+				case ConditionValueType.Emoji:
 					ControlTextBox folderControl = (ControlTextBox)controlSet.ValueControl;
 					folderControl.Text = tokens[0].Value;
 					break;
@@ -2014,7 +2014,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 							querySet.Add(dateOption);
 							break;
 
-						case ConditionValueType.Folder:
+						case ConditionValueType.Emoji:
 							ControlTextBox folderControl = (ControlTextBox)controlSet.ValueControl;
 							querySet.Add(controlSet.ValueControl.Text);
 							break;
@@ -2500,7 +2500,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 				ConditionValueType.Date => ((DateTimePicker)control).Value == default(DateTime),
 				ConditionValueType.RelativeDate => string.IsNullOrEmpty(((ComboBoxWithDataGrid)control).Text) ||
 					!QueryTextConverter.TokenizeText(((ComboBoxWithDataGrid)control).Text).Any(token => (int)(token.Type & (TokenType.Value | TokenType.QuotedValue)) != 0),
-				ConditionValueType.Folder => string.IsNullOrEmpty(control.Text),
+				ConditionValueType.Emoji => string.IsNullOrEmpty(control.Text),
 				_ => throw new NotImplementedException($"Unsupported condition value type '{condition.ValueType}'.")
 			};
 		}
@@ -2561,7 +2561,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 				case ConditionValueType.RelativeDate:
 					((ComboBoxWithDataGrid)control).ResetText();
 					break;
-				case ConditionValueType.Folder:
+				case ConditionValueType.Emoji:
 					control.Text = string.Empty;
 					break;
 				default:
@@ -2624,9 +2624,9 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 							ShowRecipientsHistory = !canLoadChatSuggestions,
 							SuggestionsContactType = suggestionsContactType,
 							SuggestionProvider = canLoadChatSuggestions && account != null
-								? new ChatContactSuggestionProvider(account.GetHomeSet(FolderType.ContactItems).First(), suggestionsContactType, imContactType, OnlineStatusLocalizer.Instance)
+								? new ChatContactSuggestionProvider(account.GetHomeSet(FolderType.Contact).First(), suggestionsContactType, imContactType, OnlineStatusLocalizer.Instance)
 								: Program.EmailSuggestionProvider,
-							ExpandDistributionList = canLoadChatSuggestions ? ControlContactTextBox.ExpandDistributionListOption.None : ControlContactTextBox.ExpandDistributionListOption.All,
+							ExpandDistributionList = canLoadChatSuggestions ? ControlContactTextBox.ExpandDistributionListOption.No : ControlContactTextBox.ExpandDistributionListOption.Yes,
 							ShowExpandableDistributionLists = !canLoadChatSuggestions,
 							UseShortNames = canLoadChatSuggestions,
 							ShowChatContacts = canLoadChatSuggestions
@@ -2727,7 +2727,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					control = chatAttributeControl;
 					break;
 
-				case ConditionValueType.Folder:
+				case ConditionValueType.Emoji:
 					// This value type uses a read-only box that opens an emoji balloon for the
 					// first IM tag account.
 					var emojiControl = new ControlTextBox();
@@ -2741,7 +2741,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 						balloonManager.ShowBalloon<BalloonEmoji>(
 							emojiControl, this,
 							new Rectangle(location.X, location.Y + emojiControl.Height, 0, 0),
-							BalloonDetail.BalloonAlignment.Bottom, this, customEmojiList, account.MaxEmojiVersion, balloonManager
+							BalloonDetail.BalloonAlignment.Bottom, this, new object[] { customEmojiList, account.MaxEmojiVersion, balloonManager }
 						);
 					};
 

@@ -17,5 +17,4 @@ public enum ConditionValueType
     ChatAttribute = 9,
     RelativeDate = 10,
     Emoji = 11,
-    Folder = 12,
 }
