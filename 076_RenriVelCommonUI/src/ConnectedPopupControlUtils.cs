@@ -1,5 +1,9 @@
+using System;
 using System.Drawing;
+using System.Windows.Forms;
 using RenriVel.Common.UI.Controls;
+using RenriVel.Common.UI.Controls.ControlTreeView;
+using RenriVel.Common.UI.Themes;
 
 namespace RenriVel.Common.UI
 {
@@ -29,6 +33,79 @@ namespace RenriVel.Common.UI
                 sides |= facingRight;
             }
             return sides;
+        }
+
+        /// <summary>
+        /// The border color of a popup joined to <paramref name="source"/>: the source's focused or
+        /// unfocused border color as it asks, or the theme's popup border for other controls.
+        /// </summary>
+        public static Color GetConnectedPopupBorderColor(Control source)
+        {
+            if (source is IControlWithConnectedPopup connected)
+            {
+                return connected.UseFocusedPopupBorderColor ? connected.FocusedBorderColor : connected.UnfocusedBorderColor;
+            }
+            return ThemeManager.Instance.GetActiveTheme(source).PopupFormBorder;
+        }
+
+        /// <summary>
+        /// The color of the line between a joined popup and its source control.
+        /// </summary>
+        public static Color GetConnectedPopupSeparatorColor(Control source)
+        {
+            return ThemeManager.Instance.GetActiveTheme(source).DarkLine;
+        }
+
+        /// <summary>
+        /// The client area of <paramref name="source"/> in the coordinates of a popup at
+        /// <paramref name="popupScreenBounds"/>.
+        /// </summary>
+        public static Rectangle GetConnectedSourceBounds(Control source, Rectangle popupScreenBounds)
+        {
+            Rectangle sourceScreenBounds = source.RectangleToScreen(source.ClientRectangle);
+            return new Rectangle(
+                sourceScreenBounds.Left - popupScreenBounds.Left,
+                sourceScreenBounds.Top - popupScreenBounds.Top,
+                sourceScreenBounds.Width,
+                sourceScreenBounds.Height);
+        }
+
+        /// <summary>
+        /// Cuts the source bounds (popup coordinates) to the popup's width; empty when the source
+        /// does not overlap the popup horizontally.
+        /// </summary>
+        public static Rectangle NormalizeConnectedSourceBounds(Rectangle sourceBounds, Size popupSize)
+        {
+            if (sourceBounds.IsEmpty)
+            {
+                return Rectangle.Empty;
+            }
+            int left = Math.Max(0, sourceBounds.Left);
+            int right = Math.Min(popupSize.Width, sourceBounds.Right);
+            return right > left ? new Rectangle(left, sourceBounds.Top, right - left, sourceBounds.Height) : Rectangle.Empty;
+        }
+
+        /// <summary>
+        /// Gives a tree view in a popup joined to <paramref name="source"/> the joined border and separator.
+        /// </summary>
+        public static void ConfigureConnectedTreeView(ConnectedPopupTreeView treeView, Control source, bool popupAbove, Rectangle sourceBounds)
+        {
+            treeView.ConfigureConnectedPopup(
+                GetConnectedPopupBorderColor(source),
+                GetConnectedPopupSeparatorColor(source),
+                popupAbove,
+                NormalizeConnectedSourceBounds(sourceBounds, treeView.ClientSize));
+        }
+
+        /// <summary>
+        /// Gives a popup tree view its default look again (no joined border).
+        /// </summary>
+        public static void ConfigureDefaultTreeView(ControlTreeView treeView)
+        {
+            if (treeView is ConnectedPopupTreeView connectedTreeView)
+            {
+                connectedTreeView.ConfigureDefaultPopup();
+            }
         }
     }
 }

@@ -86,6 +86,8 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		public event EventHandler<TreeViewColorChangedEventArgs>? ColorChanged;
 		public event EventHandler<CustomTooltipEventArgs>? CustomTooltip;
 		public event EventHandler? NodePreferredHeightChanged;
+		/// <summary>Command keys pressed in the tree, offered to a listener first; a handled key stops there.</summary>
+		public event EventHandler<KeyEventArgs>? ProcessCommandKeys;
 
 		#endregion
 
@@ -160,6 +162,12 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		public string DefaultImageKey { get; set; } = "";
 
 		public ICheckBoxColors CheckBoxColors { get; set; } = new SystemColorTheme().CheckBoxColors;
+
+		/// <summary>
+		/// Whether expanding a node may be animated; this tree lays the new rows out at once either way.
+		/// </summary>
+		[DefaultValue(true)]
+		public bool AnimatedNodesExpanding { get; set; } = true;
 
 		/// <summary>
 		/// Extra space above and below the text of every row, in pixels (more for touch input).
@@ -520,6 +528,14 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		}
 
 		/// <summary>
+		/// The first node shown in the tree (the top row).
+		/// </summary>
+		public TreeNode? FindFirstNode()
+		{
+			return visibleNodes.Count > 0 ? visibleNodes[0] : null;
+		}
+
+		/// <summary>
 		/// The last node shown in the tree (the bottom row).
 		/// </summary>
 		public TreeNode? FindLastNode()
@@ -770,6 +786,13 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		#endregion
 
 		#region Keyboard
+
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			var e = new KeyEventArgs(keyData);
+			ProcessCommandKeys?.Invoke(this, e);
+			return e.Handled || base.ProcessCmdKey(ref msg, keyData);
+		}
 
 		protected override bool IsInputKey(Keys keyData)
 		{

@@ -731,6 +731,34 @@ namespace RenriVel.UI.Controls
 		}
 
 		/// <summary>
+		/// Whether the drop-down is shown joined to the box (one outline around both).
+		/// </summary>
+		[DefaultValue(false)]
+		public bool ConnectPopupToControl { get; set; }
+
+		/// <summary>
+		/// Whether the joined drop-down was last placed above the box.
+		/// </summary>
+		protected bool ConnectedPopupAbove { get; private set; }
+
+		[DefaultValue(true)]
+		public bool AllowRoundedCorners { get; set; } = true;
+
+		[DefaultValue(0)]
+		public int RoundedCornerRadius { get; set; }
+
+		/// <summary>
+		/// Joins the drop-down to the box above or below it: the pop-up window's decoration and
+		/// the drop-down control's look.
+		/// </summary>
+		protected void ConfigureConnectedDropDownDecoration(bool above)
+		{
+			ConnectedPopupAbove = above;
+			popupHelper.ConfigureConnectedPopup(this, above);
+			ConfigureConnectedDropDownControl(above);
+		}
+
+		/// <summary>
 		/// Gives the drop-down the look of a pop-up joined to the box (above or below it): the panel
 		/// loses its own border, the joined outline is drawn around both.
 		/// </summary>
