@@ -305,7 +305,7 @@ namespace RenriVel.UI.Controls
         {
             if (popupHelper.DeviceDpi != dpi)
             {
-                popupHelper.ChangeDeviceDpi(dpi);
+                CommonUIUtils.ChangeDeviceDpi(popupHelper, dpi);
             }
 
             SetDeviceDpiRecursive(DropDownPanel.EnsureNotNull(), dpi);
@@ -315,7 +315,7 @@ namespace RenriVel.UI.Controls
         {
             if (control.DeviceDpi != dpi)
             {
-                control.ChangeDeviceDpi(dpi);
+                CommonUIUtils.ChangeDeviceDpi(control, dpi);
             }
 
             foreach (Control childControl in control.Controls)
@@ -624,7 +624,7 @@ namespace RenriVel.UI.Controls
                 {
                     // Corner sides are worked out so corners along the edge shared with the box
                     // can be drawn differently.
-                    ConnectedPopupRoundedCornerSides roundedCornerSides =
+                    RoundedCornerSides roundedCornerSides =
                         ConnectedPopupControlUtils.GetConnectedPopupRoundedCornerSides(
                             ClientSize,
                             sourceBounds,
