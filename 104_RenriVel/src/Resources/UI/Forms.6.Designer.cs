@@ -2,6 +2,8 @@ namespace RenriVel.Resources.UI {
     internal partial class Forms {
         internal static string SignatureSaveDialogTitle => "Saving signature";
         internal static string OccursEvery => "Occurs every";
+        internal static string RecurrenceEndAfterOccurrences => "After (occurrences)";
+        internal static string RecurrenceEndUntil => "On date";
         internal static string Second => "Second";
         internal static string Seconds => "Seconds";
         internal static string Minute => "Minute";

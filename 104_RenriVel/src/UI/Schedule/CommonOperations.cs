@@ -11,6 +11,14 @@ namespace RenriVel.UI.Schedule
 	public static partial class CommonOperations
 	{
 		/// <summary>
+		/// The short text of a recurrence that the recurrence box shows, e.g. "Occurs every 2 Weeks".
+		/// </summary>
+		public static string GetRecurrencePreviewString(RenriVel.Schedule.Recurrence.IRecurrenceRule rule)
+		{
+			return RenriVel.Utils.RecurrenceUtils.RecurrenceText(rule.Frequency, rule.Interval);
+		}
+
+		/// <summary>
 		/// The name a task list and the task menus show for a task's status.
 		/// </summary>
 		public static string MapScheduleStatusToTaskStatus(RenriVel.Schedule.ScheduleStatus status)

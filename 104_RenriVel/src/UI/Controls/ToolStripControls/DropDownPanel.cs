@@ -33,6 +33,16 @@ namespace RenriVel.UI.Controls.ToolStripControls
     }
 
     /// <summary>
+    /// Whether the panel's preferred size is the hosted control's own preferred size.
+    /// </summary>
+    public bool GetPreferredSizeFromContainedControl { get; set; }
+
+    public override System.Drawing.Size GetPreferredSize(System.Drawing.Size proposedSize)
+    {
+      return GetPreferredSizeFromContainedControl ? control.GetPreferredSize(proposedSize) : base.GetPreferredSize(proposedSize);
+    }
+
+    /// <summary>
     /// The hosted control, which the popup forwards keys and focus to.
     /// </summary>
     public virtual Control GetContainedControl() => control;
