@@ -2603,7 +2603,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					IMContactType? imContactType = default;
 
 					if (isChat)
-						suggestionsContactType = RenriVel.Contact.ContactType.Chat;
+						suggestionsContactType = RenriVel.Contact.ContactType.Contact;
 					if (isContact)
 						suggestionsContactType = RenriVel.Contact.ContactType.Contact;
 					var account = TagAccounts?.FirstOrDefault() as IIMAccount;
