@@ -106,9 +106,11 @@ namespace RenriVel.UI.Controls
 		{
 			get
 			{
-				var rule = new RecurrenceRuleComposer(RecurrenceFrequency.NoRecurrence, DateTime.MinValue, 0, 1);
-				WriteFields(rule, null);
-				return rule;
+				// Built whole by the constructor: the rule has no item, and setting the frequency
+				// of a rule works on its item.
+				IRecurrenceRule? kept = loadedRule != null && loadedRule.Frequency == SelectedFrequency ? loadedRule : null;
+				return new RecurrenceRuleComposer(SelectedFrequency, GetUntil(null), GetCount(), (int)numericInterval.Value,
+					kept?.ByDay, kept?.ByMonthDay, kept?.ByMonth, kept?.BySetpos);
 			}
 		}
 
@@ -207,10 +209,24 @@ namespace RenriVel.UI.Controls
 				rule.ByYearDay = loadedRule.ByYearDay;
 				rule.ByWeekNo = loadedRule.ByWeekNo;
 			}
-			rule.Frequency = frequency;
 			rule.Interval = (int)numericInterval.Value;
-			rule.Count = comboEnd.SelectedIndex == 1 ? (int)numericCount.Value : 0;
-			rule.Until = comboEnd.SelectedIndex == 2
+			rule.Count = GetCount();
+			rule.Until = GetUntil(startTimeZone);
+			// The frequency goes last: a change of kind (single/recurring) updates the item from
+			// the other values; an unchanged recurring rule gets its boundaries worked out again.
+			bool kindKept = (rule.Frequency == RecurrenceFrequency.NoRecurrence) == (frequency == RecurrenceFrequency.NoRecurrence);
+			rule.Frequency = frequency;
+			if (kindKept && frequency != RecurrenceFrequency.NoRecurrence)
+			{
+				rule.CalculateRuleBoundaries();
+			}
+		}
+
+		private int GetCount() => comboEnd.SelectedIndex == 1 ? (int)numericCount.Value : 0;
+
+		private DateTime GetUntil(TimeZoneInfo? startTimeZone)
+		{
+			return comboEnd.SelectedIndex == 2
 				? (startTimeZone != null ? TimeZoneInfo.ConvertTimeToUtc(DateTime.SpecifyKind(dateUntil.Value.Date, DateTimeKind.Unspecified), startTimeZone) : dateUntil.Value.Date)
 				: DateTime.MinValue;
 		}
