@@ -78,8 +78,9 @@ namespace RenriVel.Protocols.Exchange
 			: base(localDataStore, roamingDataStore, bindingAccount, configuration, interactionController)
 		{
 			this.configuration = configuration;
-			accounts = new AccountList(this);
+			accounts = new AccountList(localDataStore, roamingDataStore, configuration.AccountConfigurations, this, interactionController);
 			this.folderSynchronizer = new ExchangeFolderSynchronizer(this);
+			CreateSynchronizers();
 		}
 
 		public override IFolderSynchronizer GetFolderSynchronizer(Folder folder)
@@ -144,7 +145,7 @@ namespace RenriVel.Protocols.Exchange
 
 		public override string GetSpecialFolderPath(SpecialFolderType type)
 		{
-			if (((AccountConfiguration)Configuration).Deleted || AccountFolder == null)
+			if (AccountFolder == null)
 			{
 				return null;
 			}
@@ -226,7 +227,7 @@ namespace RenriVel.Protocols.Exchange
 
 		public override SpecialFolderType GetSpecialFolderType(Folder folder)
 		{
-			if (((AccountConfiguration)Configuration).Deleted || AccountFolder == null)
+			if (AccountFolder == null)
 			{
 				return SpecialFolderType.Undefined;
 			}
@@ -296,17 +297,12 @@ namespace RenriVel.Protocols.Exchange
 			OnSpecialFolderPathChanged(type, accountPath + oldPath, accountPath + newPath);
 		}
 
-		public override IAccountConfiguration Configuration
-		{
-			get { return configuration; }
-		}
-
 		public ExchangeAccountConfiguration ExchangeConfiguration
 		{
 			get { return configuration; }
 		}
 
-		protected override void LoadInt()
+		private void CreateSynchronizers()
 		{
 			contactSynchronizer = new ExchangeContactSynchronizer(this);
 			calendarSynchronizer = new ExchangeCalendarSynchronizer(this);
@@ -321,44 +317,18 @@ namespace RenriVel.Protocols.Exchange
 			}
 			addressResolver = new ExchangeAddressResolver(this);
 			freeBusyResolver = new ExchangeFreeBusyResolver(this);
-
-			accounts.Clear();
-
-			RenriVel.Accounts.Db.AccountCollection coll = AccountManager.Instance.LocalAccounts;
-			// Each stored ID is looked up and cast to IBindableAccount; adding through AccountList
-			// sets its BindingAccount to this account.
-			foreach (string id in ExchangeConfiguration.AccountIds)
-			{
-				accounts.Add((IBindableAccount)coll.GetAccountById(id));
-			}
-
-			// load accounts
-			foreach (RenriVel.Accounts.IAccount acc in this.Accounts)
-			{
-				acc.Load();
-			}
 		}
 
-		protected override void UnloadInt()
+		public override void Dispose()
 		{
-			bool deleted = ExchangeConfiguration.Deleted;
+			accounts.Dispose();
+			base.Dispose();
+		}
 
-			// unload accounts
-			foreach (RenriVel.Accounts.IAccount acc in this.Accounts)
-			{
-				// For a deleted account, each bound account is marked deleted and disallowed
-				// before it unloads, and dropped from the local list after.
-				if (deleted)
-				{
-					((AccountConfiguration)acc.Configuration).Deleted = true;
-					AccountManager.Instance.RemoveAllowedAccount(acc);
-				}
-				acc.Unload();
-				if (deleted)
-				{
-					AccountManager.Instance.LocalAccounts.Remove(acc);
-				}
-			}
+		protected override void DeleteInt()
+		{
+			accounts.Dispose();
+			base.DeleteInt();
 		}
 
 		protected override void GoOnlineInt()
@@ -384,7 +354,7 @@ namespace RenriVel.Protocols.Exchange
 
 			// A receive pass is started right after connecting, before the bound accounts are
 			// brought online.
-			ReceiveAsync(null);
+			ReceiveAsync(null, null, CancellationToken.None);
 
 			// notify accounts
 			foreach (RenriVel.Accounts.IAccount acc in this.Accounts)
@@ -433,26 +403,11 @@ namespace RenriVel.Protocols.Exchange
 			return new ExchangeOptionsControl(this);
 		}
 
-		public void Send(IEnumerable<MailItem> items, EventHandler<ItemEventArgs<MailItem>> sentItem)
-		{
-			// Blocks the caller until the asynchronous send reports completion; if the completion
-			// callback never runs, this wait never returns.
-			AutoResetEvent waitEvent = new AutoResetEvent(false);
-			mailSynchronizer.SendAsync(items, sentItem, c =>
-			{
-				waitEvent.Set();
-			});
-			waitEvent.WaitOne();
-		}
+		public bool CanSend => true;
 
-		public void SendAsync(IEnumerable<MailItem> items, EventHandler<ItemEventArgs<MailItem>> sentItem)
+		public void SendAsync(IEnumerable<MailItem> items, Action<ItemEventArgs<MailItem>> sentItem, Action<CompletionEventArgs> completed, CancellationToken cancellationToken)
 		{
-			mailSynchronizer.SendAsync(items, sentItem, null);
-		}
-
-		public void Receive(EventHandler<ItemEventArgs<MailItem>> receivedItem)
-		{
-			ReceiveAsync(receivedItem);
+			mailSynchronizer.SendAsync(items, sentItem, completed, cancellationToken);
 		}
 
 		private IEnumerable<Folder> AllFolders(Folder topFolder)
@@ -472,7 +427,7 @@ namespace RenriVel.Protocols.Exchange
 			}
 		}
 
-		public void ReceiveAsync(EventHandler<ItemEventArgs<MailItem>> receivedItem)
+		public void ReceiveAsync(Action<ItemEventArgs<MailItem>> receivedItem, Action<CompletionEventArgs> completed, CancellationToken cancellationToken)
 		{
 			RunIfOnline(() =>
 			{
@@ -493,8 +448,9 @@ namespace RenriVel.Protocols.Exchange
 							f.Synchronize(SynchronizationPriority.BackgroundForced);
 						}
 					}
+					completed?.Invoke(e);
 				});
-			}, null);
+			}, () => completed?.Invoke(new CompletionEventArgs(CompletionStatus.Aborted)));
 		}
 
 		public string UserDisplayName
@@ -509,10 +465,10 @@ namespace RenriVel.Protocols.Exchange
 		{
 			get
 			{
-				MailAccount bindingAcc = AccountUtils.GetBindingMailAccount(this);
+				IMailIdentityAccount bindingAcc = (IMailIdentityAccount)this.BindingAccount;
 				// Throws if this account has no binding mail account, because the address is read
 				// from it.
-				return new[] { new Uri("mailto:" + bindingAcc.MailConfiguration.EmailAddress.Address) };
+				return new[] { new Uri("mailto:" + bindingAcc.Identities.First().Address) };
 			}
 		}
 
@@ -529,6 +485,16 @@ namespace RenriVel.Protocols.Exchange
 
 		public bool SupportsTaskDelegation { get { return false; } }
 
+		public bool SupportsDelegationViaSentBy => false;
+
+		public bool SupportsYearlyInterval => true;
+
+		public Schedule.Event.UnsupportedFields UnsupportedEventFields => Schedule.Event.UnsupportedFields.Attachments;
+
+		public Schedule.Task.UnsupportedFields UnsupportedTaskFields => Schedule.Task.UnsupportedFields.Attachments;
+
+		public Schedule.Task.TaskOccurrenceMode TaskOccurrenceMode => Schedule.Task.TaskOccurrenceMode.None;
+
 		public IFreebusyInfo GetFreebusyInfo(params Uri[] attendees)
 		{
 			return new ExchangeFreeBusyInfo(this, attendees);
@@ -539,26 +505,27 @@ namespace RenriVel.Protocols.Exchange
 			return true;
 		}
 
-		public void PerformScheduling(IScheduleObject scheduleObject, bool newObject, ItipAction action, ItipContext context, bool showUI)
+		public async System.Threading.Tasks.Task<string?> PerformScheduling(IScheduleObject scheduleObject, bool newObject, ItipAction action, ItipContext context, ItipOptions options)
 		{
 			EventItem eventItem = scheduleObject as EventItem;
 			// Only events stored under this account's own folder tree are scheduled here; for any
 			// other object the call does nothing.
 			if (eventItem != null && eventItem.Folder != null && eventItem.Folder.AccountFolder != null && eventItem.Folder.AccountFolder.Account == this)
 			{
-				if (showUI)
+				if (options.Options.HasFlag(ItipProcessingOptions.ShowReplyUI))
 				{
-					if (!CommonOperations.ShowImipActionChoiceDialog(scheduleObject, action))
+					if (!(await Controller.ShowImipActionChoiceDialog(scheduleObject, action)).Item1)
 					{
 						// Bit value 2 in SynchronizationFlags marks the event for scheduling by
 						// the server; declining the dialog clears it, and accepting it or passing
-						// showUI false sets it.
+						// no ShowReplyUI option sets it.
 						eventItem.SynchronizationFlags &= ~2UL;
-						return;
+						return null;
 					}
 				}
 				eventItem.SynchronizationFlags |= 2UL;
 			}
+			return null;
 		}
 
 		public Uri GetPrimaryUserAddress(IScheduleObject scheduleObject)
@@ -572,7 +539,7 @@ namespace RenriVel.Protocols.Exchange
 			return this.UserAddresses.FirstOrDefault();
 		}
 
-		public void PerformImport(ItipMessage result, ItipAction action, MailItem mail)
+		public void PerformImport(ItipMessage result, ItipAction action, ItipOptions options, MailItem mail)
 		{
 			calendarSynchronizer.PerformImportAsync(result, action, mail, c => { });
 		}
@@ -634,7 +601,7 @@ namespace RenriVel.Protocols.Exchange
 
 		private void UpdateCredentials(ExchangeService exchangeService)
 		{
-			exchangeService.Credentials = Credentials.ToNetworkCredential();
+			exchangeService.Credentials = (System.Net.NetworkCredential)Credentials.GetClientCredential();
 		}
 
 		internal void UpdateCredentials()
@@ -707,55 +674,30 @@ namespace RenriVel.Protocols.Exchange
 
 		#endregion
 
-		public IBindableList<IBindableAccount> Accounts
+		public AccountList Accounts
 		{
 			get { return accounts; }
 		}
 
-		public void Save()
+		public IAccount GetAccountById(string accountId)
 		{
-			ExchangeConfiguration.AccountIds = this.Accounts.Select(a => ((AccountConfiguration)a.Configuration).ConfigurationUID).ToArray();
+			if (Configuration.ConfigurationUID == accountId)
+			{
+				return this;
+			}
+
+			return Accounts.FirstOrDefault(a => a.Configuration.ConfigurationUID == accountId);
 		}
 
-		private class AccountList : BindableList<IBindableAccount>
+		public Folder GetFolder(string path) => BindingAccount.GetFolder(path);
+
+		public IAccountWithCategoriesManagement? CategoriesManagementAccount => null;
+
+		public bool EnableAuthLog => this.BindingAccount?.EnableAuthLog ?? false;
+
+		public void Save()
 		{
-			ExchangeAccount account;
-
-			public AccountList(ExchangeAccount account)
-			{
-				this.account = account;
-			}
-
-			/// <summary>
-			/// Only accounts with a local AccountConfiguration are accepted, and each one is bound
-			/// to the owning account on insert.
-			/// </summary>
-			protected override void InsertItem(int index, IBindableAccount item)
-			{
-				AccountConfiguration config = item.Configuration as AccountConfiguration;
-				if (config == null)
-				{
-					throw new ArgumentException(RenriVel.Resources.Accounts.Mail.Db.TheAddedAccountIsNotLocal);
-				}
-				item.BindingAccount = account;
-
-				base.InsertItem(index, item);
-			}
-
-			protected override void RemoveItem(int index)
-			{
-				// Unbinds the account before removing it from the list.
-				base[index].BindingAccount = null;
-
-				base.RemoveItem(index);
-			}
-
-			protected override void SetItem(int index, IBindableAccount item)
-			{
-				// Replacing an entry in place would skip the bind and unbind steps, so it is
-				// rejected.
-				throw new NotSupportedException();
-			}
+			ExchangeConfiguration.AccountIds = this.Accounts.Select(a => a.Configuration.ConfigurationUID).ToArray();
 		}
 
 		public event EventHandler<StateChangeEventArgs> OnlineChanging
@@ -767,7 +709,7 @@ namespace RenriVel.Protocols.Exchange
 
 		public bool SupportsPublicFolders
 		{
-			get { return this.BindingAccount is MailAccount; }
+			get { return !(this.BindingAccount is ExchangeAccount); }
 		}
 
 		public void GetPublicFoldersAsync(ExchangePublicFolder parentFolder, CancellationToken cancellationToken, Action<CompletionEventArgs, ExchangePublicFolder[]> completed)
@@ -782,15 +724,15 @@ namespace RenriVel.Protocols.Exchange
 			ExchangeAccount acc = Accounts.OfType<ExchangeAccount>().Where(a => a.ExchangeConfiguration.MailboxId == null).FirstOrDefault();
 			if (acc == null)
 			{
-				acc = (ExchangeAccount)new ExchangeAccountConfiguration("Public Folders", "", "", false, true, ExchangeConfiguration.Server, 0)
+				ExchangeAccountConfiguration config = new ExchangeAccountConfiguration("Public Folders", new CredentialsConfiguration(), true, ExchangeConfiguration.Server, 0)
 				{
 					// The new account uses the credentials of the account it is bound to.
 					AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount,
 					MailboxId = null,
-				}.Account;
-				Accounts.Add(acc);
-				AccountManager.Instance.LocalAccounts.Add(acc);
-				acc.Load();
+				};
+				// The account list creates the account for a configuration added to the bound list.
+				ExchangeConfiguration.AccountConfigurations.Add(config);
+				acc = (ExchangeAccount)Accounts.First(a => a.Configuration == config);
 				if (this.IsOnline)
 				{
 					acc.GoOnline();
@@ -803,7 +745,7 @@ namespace RenriVel.Protocols.Exchange
 			// Union already removes duplicates, so subscribing to the same folder twice leaves a
 			// single entry.
 			acc.ExchangeConfiguration.ListedFolderIds = acc.ExchangeConfiguration.ListedFolderIds.Union(new[] { publicFolder.UniqueId }).Distinct().ToArray();
-			acc.ReceiveAsync(null);
+			acc.ReceiveAsync(null, null, cancellationToken);
 
 			if (completed != null)
 			{
@@ -819,20 +761,18 @@ namespace RenriVel.Protocols.Exchange
 			if (acc != null)
 			{
 				acc.ExchangeConfiguration.ListedFolderIds = acc.ExchangeConfiguration.ListedFolderIds.Except(new[] { publicFolder.UniqueId }).ToArray();
-				// When the last subscription is removed, the helper account goes offline, is
-				// marked deleted, unloaded and dropped from both lists, and the ID list is saved.
+				// When the last subscription is removed, the helper account goes offline, its
+				// configuration is dropped from the bound list (the account list then deletes it),
+				// and the ID list is saved.
 				if (acc.ExchangeConfiguration.ListedFolderIds.Length == 0)
 				{
 					acc.GoOffline(OfflineReason.ConfigurationChanged);
-					((AccountConfiguration)acc.Configuration).Deleted = true;
-					acc.Unload();
-					Accounts.Remove(acc);
-					AccountManager.Instance.LocalAccounts.Remove(acc);
+					ExchangeConfiguration.AccountConfigurations.Remove(acc.Configuration);
 					Save();
 				}
 				else
 				{
-					acc.ReceiveAsync(null);
+					acc.ReceiveAsync(null, null, cancellationToken);
 				}
 			}
 
