@@ -44,4 +44,5 @@ namespace Microsoft.Exchange.WebServices.Data
     public enum MeetingRequestsDeliveryScope { DelegatesOnly, DelegatesAndMe, DelegatesAndSendInformationToMe, NoForward }
     public enum AppointmentType { Single, Occurrence, Exception, RecurringMaster }
     public enum ItemTraversal { Shallow, SoftDeleted, Associated }
+    public enum FolderTraversal { Shallow, Deep, SoftDeleted }
 }

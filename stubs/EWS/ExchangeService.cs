@@ -74,6 +74,7 @@ namespace Microsoft.Exchange.WebServices.Data
         public System.Collections.ObjectModel.Collection<DelegateUserResponse> AddDelegates(Mailbox mailbox, MeetingRequestsDeliveryScope? meetingRequestsDeliveryScope, IEnumerable<DelegateUser> delegateUsers) => throw Unreachable();
         public System.Collections.ObjectModel.Collection<DelegateUserResponse> UpdateDelegates(Mailbox mailbox, MeetingRequestsDeliveryScope? meetingRequestsDeliveryScope, IEnumerable<DelegateUser> delegateUsers) => throw Unreachable();
         public System.Collections.ObjectModel.Collection<DelegateUserResponse> RemoveDelegates(Mailbox mailbox, IEnumerable<UserId> userIds) => throw Unreachable();
+        public FindFoldersResults FindFolders(FolderId parentFolderId, FolderView view) => throw Unreachable();
     }
 
 }

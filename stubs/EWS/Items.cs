@@ -264,6 +264,8 @@ namespace Microsoft.Exchange.WebServices.Data
         public string FolderClass { get; set; }
         public int ChildFolderCount { get; internal set; }
         public int TotalCount { get; internal set; }
+        public void Save(FolderId parentFolderId) => throw ExchangeService.Unreachable();
+        public void Update() => throw ExchangeService.Unreachable();
     }
 
     public class UserConfiguration

@@ -280,6 +280,21 @@ namespace Microsoft.Exchange.WebServices.Data
         public int Offset { get; set; }
     }
 
+    public sealed class FolderView : PagedView
+    {
+        public FolderView(int pageSize) : base(pageSize) { }
+        public FolderTraversal Traversal { get; set; }
+    }
+
+    public sealed class FindFoldersResults : IEnumerable<Folder>
+    {
+        public Collection<Folder> Folders { get; } = new Collection<Folder>();
+        public int TotalCount { get; internal set; }
+        public bool MoreAvailable { get; internal set; }
+        public IEnumerator<Folder> GetEnumerator() => Folders.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
     public sealed class ItemView : PagedView
     {
         public ItemView(int pageSize) : base(pageSize) { }

@@ -434,23 +434,23 @@ namespace RenriVel.Protocols.Exchange
 				// The folder list is refreshed first, so per-folder sync runs only when that step
 				// ran to completion; the inbox goes first and may be queued a second time by the
 				// walk.
-				folderSynchronizer.SynchronizeSubfolders(AccountFolder, SynchronizationPriority.BackgroundForced, e =>
+				((IFolderSynchronizer)folderSynchronizer).SynchronizeSubfolders(AccountFolder, SynchronizationPriority.BackgroundForced, e =>
 				{
 					if (e.CompletionStatus == CompletionStatus.RanToCompletion)
 					{
 						Folder inbox = GetSpecialFolder(SpecialFolderType.Inbox, false);
 						if (inbox != null)
 						{
-							inbox.Synchronize(SynchronizationPriority.BackgroundForced);
+							inbox.Synchronize(true, false);
 						}
 						foreach (Folder f in AllFolders(AccountFolder))
 						{
-							f.Synchronize(SynchronizationPriority.BackgroundForced);
+							f.Synchronize(true, false);
 						}
 					}
 					completed?.Invoke(e);
 				});
-			}, () => completed?.Invoke(new CompletionEventArgs(CompletionStatus.Aborted)));
+			}, new Action(() => completed?.Invoke(new CompletionEventArgs(CompletionStatus.Aborted))));
 		}
 
 		public string UserDisplayName
