@@ -717,6 +717,63 @@ namespace RenriVel.Protocols.Exchange
 			folderSynchronizer.GetPublicFoldersAsync(parentFolder, cancellationToken, completed);
 		}
 
+		/// <summary>Adds the delegator's mailbox to the share list kept in the user's own mailbox; false when the server refused.</summary>
+		public System.Threading.Tasks.Task<bool> AddDelegationShareAsync(string mailboxId, CancellationToken cancellationToken)
+		{
+			return UpdateDelegationSharesAsync(shares =>
+			{
+				if (!shares.Delegators.Any(d => string.Equals(d.Email, mailboxId, StringComparison.OrdinalIgnoreCase)))
+				{
+					shares.Delegators.Add(new ShareDelegator { Email = mailboxId });
+				}
+			}, cancellationToken);
+		}
+
+		/// <summary>Removes the delegator's mailbox from the share list kept in the user's own mailbox; false when the server refused.</summary>
+		public System.Threading.Tasks.Task<bool> RemoveDelegationShareAsync(string mailboxId, CancellationToken cancellationToken)
+		{
+			return UpdateDelegationSharesAsync(shares => shares.Delegators.RemoveAll(d => string.Equals(d.Email, mailboxId, StringComparison.OrdinalIgnoreCase)), cancellationToken);
+		}
+
+		/// <summary>Reads the "Shares" user configuration of the mailbox root, changes it and writes it back (creating it when missing).</summary>
+		private System.Threading.Tasks.Task<bool> UpdateDelegationSharesAsync(Action<SharesConfiguration> change, CancellationToken cancellationToken)
+		{
+			return System.Threading.Tasks.Task.Run(() =>
+			{
+				try
+				{
+					UserConfiguration userConfiguration;
+					bool exists = true;
+					try
+					{
+						userConfiguration = UserConfiguration.Bind(ExchangeService, "Shares", WellKnownFolderName.Root, UserConfigurationProperties.XmlData);
+					}
+					catch (ServiceResponseException ex) when (ex.ErrorCode == ServiceError.ErrorItemNotFound)
+					{
+						userConfiguration = new UserConfiguration(ExchangeService);
+						exists = false;
+					}
+
+					SharesConfiguration shares = SharesConfiguration.Deserialize(userConfiguration.XmlData);
+					change(shares);
+					userConfiguration.XmlData = shares.Serialize();
+					if (exists)
+					{
+						userConfiguration.Update();
+					}
+					else
+					{
+						userConfiguration.Save("Shares", WellKnownFolderName.Root);
+					}
+					return true;
+				}
+				catch (ServiceRemoteException)
+				{
+					return false;
+				}
+			}, cancellationToken);
+		}
+
 		public void SubscribeAsync(ExchangePublicFolder publicFolder, CancellationToken cancellationToken, Action<CompletionEventArgs> completed)
 		{
 			// Public folder subscriptions live in the first bound Exchange account without a
