@@ -159,7 +159,7 @@ namespace RenriVel.Common.UI
             return new Size(size.Width * factor, size.Height * factor);
         }
 
-        public static Rectangle Inset(Rectangle rect, int dx, int dy)
+        public static Rectangle Inset(this Rectangle rect, int dx, int dy)
         {
             return new Rectangle(rect.X + dx, rect.Y + dy, rect.Width - 2 * dx, rect.Height - 2 * dy);
         }
@@ -196,7 +196,7 @@ namespace RenriVel.Common.UI
             return new RectangleF(rect.X, rect.Y, rect.Width, rect.Height);
         }
 
-        public static Rectangle ToRectangle(RectangleF rect)
+        public static Rectangle ToRectangle(this RectangleF rect)
         {
             return Rectangle.Round(rect);
         }

@@ -1,3 +1,5 @@
+using System.Drawing;
+
 namespace RenriVel.Common.UI.Controls.ControlTextBox
 {
     /// <summary>
@@ -35,6 +37,65 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         public virtual TextBlockPadding GetTextBlockMargin(TextBlock block)
         {
             return isBubble(block) ? new TextBlockPadding(0, BubblePadding) : TextBlockPadding.Empty;
+        }
+
+        /// <summary>
+        /// Draws what lies over a block's text: the close glyph of a bubble.
+        /// </summary>
+        public virtual void DrawTextBlock(Graphics gr, TextBlock block)
+        {
+            if (isBubble(block))
+            {
+                textBox.drawTextBlockCloseButton(gr, block);
+            }
+        }
+
+        /// <summary>
+        /// Draws what lies under a block's text on one of its lines: the rounded background of a bubble.
+        /// </summary>
+        public virtual void DrawTextBlockBackground(Graphics gr, TextBlock block, Rectangle lineBounds)
+        {
+            if (isBubble(block))
+            {
+                textBox.drawBackgroundForTextBlock(gr, block, lineBounds);
+            }
+        }
+
+        /// <summary>
+        /// Tells whether the selection highlight is drawn over this block.
+        /// </summary>
+        public virtual bool ShouldDrawDefaultSelection(TextBlock block)
+        {
+            return true;
+        }
+
+        public virtual Color GetBlockForeColor(TextBlock block)
+        {
+            return textBox.getBlockForeColor(block);
+        }
+
+        public virtual FontStyle GetBlockFontStyle(TextBlock block)
+        {
+            return ((block is SelectableTextBlock) && textBox.SelectableTextBlockStyle == TextBlockStyle.Underline) ||
+                (block is StyledTextBlock && ((StyledTextBlock)block).Underlined) ? FontStyle.Underline : FontStyle.Regular;
+        }
+
+        protected bool isBlockBeingEdited(TextBlock block)
+        {
+            return textBox.isBlockBeingEdited(block);
+        }
+
+        protected bool isBlockSelected(TextBlock block)
+        {
+            return textBox.isTextBlockSelected(block);
+        }
+
+        /// <summary>
+        /// Gets the block's bounds in client coordinates, after scrolling.
+        /// </summary>
+        protected RectangleF getRelativeBlockBounds(TextBlock block)
+        {
+            return textBox.getRelativeBlockBounds(block);
         }
 
         private bool isBubble(TextBlock block)

@@ -225,6 +225,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     TextBlocksAdd(new PlainTextBlock());
                     
                     selStart = selEnd = new TextPosition(textBlocks[0], 0);
+                    textChangeType = TextChangeType.Reset;
                     // forceReparse makes derived controls split the whole new text into selectable
                     // blocks, not just the part near the caret.
                     insertText(value, true);
@@ -233,6 +234,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     
                     doLayout();
                     updateText();
+                    textChangeType = TextChangeType.Other;
                     
                     Invalidate();
                     EndUpdate();
@@ -577,6 +579,46 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 return editedTextBlock != null;                
             }
         }        
+
+        private TextBlockRenderer textBlockRenderer;
+        private TextBlockActionHandler textBlockActionHandler;
+
+        /// <summary>
+        /// Gets the renderer that draws the blocks' backgrounds, glyphs and colours; made once by GetTextBlockRenderer.
+        /// </summary>
+        internal TextBlockRenderer TextBlockRenderer => textBlockRenderer ?? (textBlockRenderer = GetTextBlockRenderer());
+
+        /// <summary>
+        /// Gets the handler that answers mouse actions on blocks; made once by GetTextBlockActionHandler.
+        /// </summary>
+        internal TextBlockActionHandler TextBlockActionHandler => textBlockActionHandler ?? (textBlockActionHandler = GetTextBlockActionHandler());
+
+        protected virtual TextBlockRenderer GetTextBlockRenderer()
+        {
+            return new TextBlockRenderer(this);
+        }
+
+        protected virtual TextBlockActionHandler GetTextBlockActionHandler()
+        {
+            return new TextBlockActionHandler(this);
+        }
+
+        protected internal bool isBlockBeingEdited(TextBlock block)
+        {
+            return editedTextBlock == block;
+        }
+
+        internal bool isTextBlockSelected(TextBlock block)
+        {
+            return selectedTextBlocks.Contains(block);
+        }
+
+        internal RectangleF getRelativeBlockBounds(TextBlock block)
+        {
+            return new RectangleF(block.Bounds.X - firstVisiblePos, block.Bounds.Y - scrollbar.Value, block.Bounds.Width, block.Bounds.Height);
+        }
+
+        protected internal void SetUndo() => setUndo();
 
         /// <summary>
         /// Gets or sets style of selectable text blocks displayed in the control.
@@ -1235,6 +1277,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
 
             mouseOver = false;
             mouseOverTextBlock = null;
+            TextBlockActionHandler.MouseLeave();
             Invalidate();
         }
         
@@ -1758,6 +1801,10 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             if(e.Button == MouseButtons.Left)
             {
                 block = findTextBlockAtPosition(e.Location);
+                if(block != null && TextBlockActionHandler.MouseDown(block, e.Location))
+                {
+                    return;
+                }
                 // Only a click on a selectable block may start editing it on mouse-up. Every
                 // branch below that changes the selection clears this permission again.
                 allowEditOnMouseUp = (block is SelectableTextBlock);
@@ -1917,6 +1964,10 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             else if(e.Button == MouseButtons.Left)
             {
                 block = findTextBlockAtPosition(e.Location);
+                if(block != null && TextBlockActionHandler.MouseUp(block, e.Location))
+                {
+                    return;
+                }
                 
                 if(block != null)
                 {
@@ -1986,6 +2037,10 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             }
             if(selStart.TextBlock == selEnd.TextBlock && !(selStart.TextBlock is PlainTextBlock) && textBlockContainsPosition(selStart.TextBlock, e.Location))
             {
+                if(TextBlockActionHandler.MouseDoubleClick(selStart.TextBlock, e.Location))
+                {
+                    return;
+                }
                 selStart.TextBlock.OnMouseDoubleClick(this, new TextBlockMouseEventArgs(e.Button, e.Clicks, e.X - selStart.TextBlock.Bounds.Left + firstVisiblePos, e.Y - selStart.TextBlock.Bounds.Top + scrollbar.Value, e.Delta));
             }            
             base.OnMouseDoubleClick(e);
@@ -2106,20 +2161,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                         mouseOverCloseButton = onCloseButton;
                         mouseOver = true;
                     }
-                    // A bubble not being edited shows the arrow cursor, because a click selects it
-                    // rather than placing a caret.
-                    if(block is SelectableTextBlock && block != editedTextBlock)
-                    {
-                        Cursor = Cursors.Default;
-                    }
-                    else if(block is StyledTextBlock)
-                    {
-                        Cursor = ((StyledTextBlock)block).Cursor;
-                    }
-                    else
-                    {
-                        Cursor = Cursors.IBeam;
-                    }
+                    TextBlockActionHandler.MouseMove(block, e.Location);
                 }
                 else if(getIBeamRect().Contains(e.Location))
                 {
@@ -2282,7 +2324,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     continue;
                 }
                 
-                Color blockForeColor = getBlockForeColor(block);          
+                Color blockForeColor = TextBlockRenderer.GetBlockForeColor(block);          
                 int offsetSelectableBlocks = (block is SelectableTextBlock && selectableTextBlockStyle == TextBlockStyle.Bubble) ? 3 : 0;
                 int blockTextOffset = block.TextOffset;
                 Rectangle blockRect = block.Bounds;
@@ -2319,10 +2361,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                             }
                         }
                         
-                        if(block is SelectableTextBlock && selectableTextBlockStyle == TextBlockStyle.Bubble)
-                        {
-                            drawBackgroundForTextBlock(e.Graphics, block, lineRect);
-                        }
+                        TextBlockRenderer.DrawTextBlockBackground(e.Graphics, block, lineRect);
                         
                         Rectangle blockPartRect = lineRect;
                         blockPartRect.X += line.Offset;
@@ -2347,10 +2386,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                         continue;
                     }
                     
-                    if(block is SelectableTextBlock && selectableTextBlockStyle == TextBlockStyle.Bubble)
-                    {
-                        drawBackgroundForTextBlock(e.Graphics, block, visibleBlockRect);
-                    }
+                    TextBlockRenderer.DrawTextBlockBackground(e.Graphics, block, visibleBlockRect);
                     drawText(e.Graphics, block.Text, blockRect, blockForeColor, block);
                 }
             }
@@ -2389,11 +2425,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 blockBoundsWithoutClose.Y -= scrollbar.Value;
                 
                 block.Draw(e.Graphics, blockBoundsWithoutClose);
-
-                if(block is SelectableTextBlock && selectableTextBlockStyle == TextBlockStyle.Bubble)
-                {
-                    drawTextBlockCloseButton(e.Graphics, block);
-                }
+                TextBlockRenderer.DrawTextBlock(e.Graphics, block);
             }
             
             // The caret is hidden while whole bubbles are selected. The selection highlight marks
@@ -3608,7 +3640,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// <param name="gr">Graphics.</param>
         /// <param name="block">Block to draw background.</param>
         /// <param name="blockRect">Block area occupied in this control.</param>
-        private void drawBackgroundForTextBlock(Graphics gr, TextBlock block, Rectangle blockRect)
+        internal void drawBackgroundForTextBlock(Graphics gr, TextBlock block, Rectangle blockRect)
         {
             int r = 4;
             int yTop = blockRect.Top;
@@ -3648,7 +3680,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// </summary>
         /// <param name="gr">Graphics.</param>
         /// <param name="block">Block to draw close button.</param>
-        private void drawTextBlockCloseButton(Graphics gr, TextBlock block)
+        internal void drawTextBlockCloseButton(Graphics gr, TextBlock block)
         {            
             Rectangle r = getTextBlockCloseButtonRect(block);
 
@@ -4001,7 +4033,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// </summary>
         /// <param name="newTextBlocks">Collection of text blocks to add or insert.</param>
         /// <param name="insert">Text is inserted at caret position if true, or added otherwise.</param>
-        protected void addOrInsertTextBlocks(List<TextBlock> newTextBlocks, bool insert)
+        protected internal void addOrInsertTextBlocks(List<TextBlock> newTextBlocks, bool insert)
         {
             if(newTextBlocks.Count == 0)
             {
@@ -4082,7 +4114,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// </summary>
         /// <param name="list">Collection of text blocks to remove.</param>
         /// <param name="removeSeparators">If true, separators between blocks and blocks themselves are removed.</param>
-        protected void removeTextBlocks<TBlock>(List<TBlock> list, bool removeSeparators) where TBlock : TextBlock
+        protected internal void removeTextBlocks<TBlock>(List<TBlock> list, bool removeSeparators) where TBlock : TextBlock
         {
             if(list.Count == 0)
             {
@@ -4374,7 +4406,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             return false;
         }
         
-        private Color getBlockForeColor(TextBlock block)
+        internal Color getBlockForeColor(TextBlock block)
         {
             // Hover coloring applies only to bubbles not being edited. The edited bubble keeps its
             // normal color.
@@ -4399,8 +4431,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
 
         private Font getFont(TextBlock block)
         {
-            if(((block is SelectableTextBlock) && selectableTextBlockStyle == TextBlockStyle.Underline) ||
-                (block is StyledTextBlock && ((StyledTextBlock)block).Underlined))
+            if((TextBlockRenderer.GetBlockFontStyle(block) & FontStyle.Underline) != 0)
             {
                     return underlinedFont;
             }
@@ -7710,7 +7741,9 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         {
             DragDrop,
             KeyPress,
-            Other
+            Other,
+            /// <summary>The whole text was replaced (Text set).</summary>
+            Reset
         }
 
         public abstract class TextBlock

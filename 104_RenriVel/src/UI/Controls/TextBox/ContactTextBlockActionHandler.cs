@@ -59,7 +59,7 @@ namespace RenriVel.UI.Controls.TextBox
             // A chip that is not being edited, or whose close button is under the pointer, keeps
             // the arrow cursor instead of the base handler's text cursor.
             if ((block is SelectableTextBlock) &&
-                (textBox.SelectableTextBlockStyle == TextBlockStyle.Double) &&
+                (textBox.SelectableTextBlockStyle == TextBlockStyle.Bubble) &&
                 (!isBlockBeingEdited(block) || pointOnClose))
             {
                 textBox.Cursor = Cursors.Default;
@@ -70,7 +70,7 @@ namespace RenriVel.UI.Controls.TextBox
             }
 
             if (block is SelectableTextBlock selToken &&
-                textBox.SelectableTextBlockStyle == TextBlockStyle.Double)
+                textBox.SelectableTextBlockStyle == TextBlockStyle.Bubble)
             {
                 // Repaint only when the hovered block or its close-button state changes, so
                 // ordinary pointer motion inside one chip does not redraw the whole control.
@@ -112,7 +112,7 @@ namespace RenriVel.UI.Controls.TextBox
             // A recipient is removed only when both the press and the release land on its close
             // button; pressing elsewhere and releasing on the button does nothing.
             if (block is SelectableTextBlock selToken &&
-                    textBox.SelectableTextBlockStyle == TextBlockStyle.Double &&
+                    textBox.SelectableTextBlockStyle == TextBlockStyle.Bubble &&
                     mouseDownOnClose &&
                     isPointOnClose(selToken, mouseLocation))
             {
@@ -326,7 +326,7 @@ namespace RenriVel.UI.Controls.TextBox
             if (renderer != null)
             {
                 Rectangle closeBtnRect = renderer.getTextBlockCloseButtonRect(block);
-                Rectangle lineRect = textBox.getLineRectangle(block, 0).ToRectangle();
+                Rectangle lineRect = textBox.getLineRectangle(block, 0);
                 closeBtnRect.Inflate(new Size((lineRect.Height - 2 - closeBtnRect.Width) / 2,
                     (lineRect.Height - 2 - closeBtnRect.Height) / 2));
 

@@ -83,7 +83,7 @@ namespace RenriVel.UI.Controls.TextBox
 
             // The close button is drawn last so that it sits above the text of the chip.
             if (block is SelectableTextBlock &&
-                textBox.SelectableTextBlockStyle == TextBlockStyle.Double)
+                textBox.SelectableTextBlockStyle == TextBlockStyle.Bubble)
             {
                 drawTextBlockCloseButton(gr, block);
             }
@@ -95,7 +95,7 @@ namespace RenriVel.UI.Controls.TextBox
             base.DrawTextBlockBackground(gr, block, lineBounds);
 
             if (block is SelectableTextBlock &&
-                textBox.SelectableTextBlockStyle == TextBlockStyle.Double)
+                textBox.SelectableTextBlockStyle == TextBlockStyle.Bubble)
             {
                 drawBackgroundForTextBlock(gr, block, lineBounds);
             }
@@ -105,7 +105,7 @@ namespace RenriVel.UI.Controls.TextBox
         {
             // Chips that are not being edited draw their own selected background, so the default
             // selection highlight is suppressed to avoid painting twice.
-            if ((block is SelectableTextBlock) && (textBox.SelectableTextBlockStyle == TextBlockStyle.Double) &&
+            if ((block is SelectableTextBlock) && (textBox.SelectableTextBlockStyle == TextBlockStyle.Bubble) &&
                 !isBlockBeingEdited(block))
             {
                 return false;
@@ -116,7 +116,7 @@ namespace RenriVel.UI.Controls.TextBox
 
         public override TextBlockPadding GetTextBlockPadding(TextBlock block, LineType lineType)
         {
-            if (block is SelectableTextBlock && textBox.SelectableTextBlockStyle == TextBlockStyle.Double)
+            if (block is SelectableTextBlock && textBox.SelectableTextBlockStyle == TextBlockStyle.Bubble)
             {
                 int paddingLeft = SELECTABLETEXTBLOCK_PADDING;
                 int paddingRight = SELECTABLETEXTBLOCK_PADDING_RIGHT;
@@ -166,7 +166,7 @@ namespace RenriVel.UI.Controls.TextBox
 
         public override TextBlockPadding GetTextBlockMargin(TextBlock block)
         {
-            if (block is SelectableTextBlock && this.textBox.SelectableTextBlockStyle == TextBlockStyle.Double)
+            if (block is SelectableTextBlock && this.textBox.SelectableTextBlockStyle == TextBlockStyle.Bubble)
             {
                 return new TextBlockPadding(0, SELECTABLETEXTBLOCK_PADDING);
             }
@@ -175,7 +175,7 @@ namespace RenriVel.UI.Controls.TextBox
 
         public override Color GetBlockForeColor(TextBlock block)
         {
-            if (block is SelectableTextBlock && textBox.SelectableTextBlockStyle == TextBlockStyle.Double)
+            if (block is SelectableTextBlock && textBox.SelectableTextBlockStyle == TextBlockStyle.Bubble)
             {
                 if (!(isBlockSelected(block) || isBlockBeingEdited(block)))
                 {
@@ -192,7 +192,7 @@ namespace RenriVel.UI.Controls.TextBox
 
         public override FontStyle GetBlockFontStyle(TextBlock block)
         {
-            if (block is SelectableTextBlock && this.textBox.SelectableTextBlockStyle == TextBlockStyle.Single)
+            if (block is SelectableTextBlock && this.textBox.SelectableTextBlockStyle == TextBlockStyle.Underline)
             {
                 return FontStyle.Underline;
             }
@@ -350,7 +350,7 @@ namespace RenriVel.UI.Controls.TextBox
                 {
                     using (Graphics gr = textBox.CreateGraphics())
                     {
-                        glyphSize = scaleFactor.Scale(gr, this.glyphRenderer.GetPartSize(gr, ThemeSizeType.Draw));
+                        glyphSize = scaleFactor.Scale(this.glyphRenderer.GetPartSize(gr, ThemeSizeType.Draw));
                     }
                     this.glyphSizeObtained = true;
                     this.glyphLastScaleFactor = scaleFactor;

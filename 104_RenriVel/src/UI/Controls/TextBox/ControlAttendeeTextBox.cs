@@ -83,7 +83,7 @@ namespace RenriVel.UI.Controls.TextBox
 
         public ControlAttendeeTextBox()
         {
-            SelectableTextBlockStyle = TextBlockStyle.SingleLine;
+            SelectableTextBlockStyle = RenriVel.Common.UI.Controls.ControlTextBox.TextBlockStyle.Underline;
             LookupAddressType = Accounts.AddressType.Both;
             ExpandDistributionListAfterSuggestionSelected = true;
 

@@ -373,8 +373,8 @@ namespace RenriVel.UI.Controls.TextBox
 
         protected override int GetLineHeight()
         {
-            // Chip styles other than Full get 4 extra pixels of line height.
-            return base.GetLineHeight() + (SelectableTextBlockStyle == TextBlockStyle.Full ? 0 : 4);
+            // Chip styles other than Underline get 4 extra pixels of line height.
+            return base.GetLineHeight() + (SelectableTextBlockStyle == TextBlockStyle.Underline ? 0 : 4);
         }
 
         protected override TextBlockRenderer GetTextBlockRenderer()

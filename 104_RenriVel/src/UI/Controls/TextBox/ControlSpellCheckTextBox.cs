@@ -415,7 +415,7 @@ namespace RenriVel.UI.Controls.TextBox
                textChanges.RemoveAt(i);
             }
          }
-         if (e.Type == TextChangeType.Typing)
+         if (e.Type == TextChangeType.KeyPress)
          {
             postponedTextChanges.AddRange(textChanges);
             textChanges.Clear();
