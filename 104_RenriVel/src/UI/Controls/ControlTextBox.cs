@@ -621,6 +621,23 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         protected internal void SetUndo() => setUndo();
 
         /// <summary>
+        /// Sets the text of <paramref name="block"/> and marks the block for layout.
+        /// </summary>
+        protected void changeTextBlockText(TextBlock block, string text)
+        {
+            block.Text = text;
+            block.NeedsLayout = true;
+        }
+
+        /// <summary>
+        /// Gets the text position <paramref name="offset"/> characters after (or, when negative, before) <paramref name="textPos"/>.
+        /// </summary>
+        protected TextPosition getTextPositionRelative(TextPosition textPos, int offset)
+        {
+            return getTextPositionFromAbsoluteCharIndex(getAbsoluteCharIndexFromTextPosition(textPos) + offset);
+        }
+
+        /// <summary>
         /// Gets or sets style of selectable text blocks displayed in the control.
         /// </summary>
         [DefaultValue(TextBlockStyle.Bubble)]

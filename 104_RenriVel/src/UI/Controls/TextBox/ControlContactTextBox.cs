@@ -605,7 +605,7 @@ namespace RenriVel.UI.Controls.TextBox
                 ContactItem? ci = null;
                 if (lookupContactItem)
                     ci = RenriVel.Program.AccountManager.FindContactByEmailAndDisplayName(address.Address, address.Name, false, false).OrderBy(ci => ci.BaseCaption == null ? 1 : 0).ThenBy(ci => ci.Avatar == null ? 1 : 0).FirstOrDefault();
-                if (ci != null && ci.Type == ContactType.FromContactManager)
+                if (ci != null && ci.Type == ContactType.Contact)
                 {
                     AddContact(ci, insertToCaretPosition, address);
                 }
@@ -634,7 +634,7 @@ namespace RenriVel.UI.Controls.TextBox
                     ContactItem? ci = null;
                     if (lookupContactItem)
                         ci = RenriVel.Program.AccountManager.FindContactByEmailAndDisplayName(address.Address, address.Name, false, false).OrderBy(ci => ci.BaseCaption == null ? 1 : 0).ThenBy(ci => ci.Avatar == null ? 1 : 0).FirstOrDefault();
-                    if (ci != null && ci.Type == ContactType.FromContactManager)
+                    if (ci != null && ci.Type == ContactType.Contact)
                     {
                         blocks.Add(new ContactTextBlock(this, ci, address));
                     }
@@ -1029,7 +1029,7 @@ namespace RenriVel.UI.Controls.TextBox
                 if (selectionManager.SelStart.TextBlock is ContactTextBlock ctb)
                 {
                     var contact = ctb.Contact;
-                    if (contact.Type == ContactType.Global)
+                    if (contact.Type == ContactType.Contact)
                         formContact.ShowContactForm(contact, null, formContact.UIContactPage.General);
                     else if (contact.Type == ContactType.DistributionList)
                         FormDistributionList.ShowDistributionListForm(contact, false);
@@ -1156,9 +1156,9 @@ namespace RenriVel.UI.Controls.TextBox
                 var primaryIM = contact.PrimaryIM;
                 if (primaryIM is not null)
                 {
-                    // Phone and mobile IM contacts get the "@" prefix and others "#", followed by
+                    // Person IM contacts get the "@" prefix and others "#", followed by
                     // the nickname.
-                    return (((primaryIM.ContactType == IMContactType.Phone) || (primaryIM.ContactType == IMContactType.Mobile)) ? "@" : "#") + contact.Name.NickName;
+                    return ((primaryIM.ContactType == IMContactType.Contact) ? "@" : "#") + contact.Name.NickName;
                 }
             }
 
