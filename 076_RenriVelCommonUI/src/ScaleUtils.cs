@@ -117,7 +117,7 @@ namespace RenriVel.Common.UI
         /// <summary>
         /// A font made for the system DPI, resized for the control's monitor.
         /// </summary>
-        public static Font ScaleFont(Control control, Font font)
+        public static Font ScaleFont(this Control control, Font font)
         {
             SizeF relative = GetScaleFactorRelative(control);
             return ScaleFont(relative, font);

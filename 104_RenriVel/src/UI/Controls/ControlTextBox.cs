@@ -27,6 +27,11 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// WndProc uses it to re-attach the saved IME context.
         /// </summary>
         private const int WM_IME_SETCONTEXT = 0x0281;
+        private const int WM_IME_STARTCOMPOSITION = 0x010D;
+        private const int WM_IME_ENDCOMPOSITION = 0x010E;
+        private const int WM_IME_NOTIFY = 0x0282;
+        private const int IMN_CLOSECANDIDATE = 0x0004;
+        private const int IMN_OPENCANDIDATE = 0x0005;
 
         /// <summary>
         /// Wheel messages reach this control, not the child scrollbar. WndProc forwards them to the
@@ -603,6 +608,15 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             return new TextBlockActionHandler(this);
         }
 
+        protected void setEditedTextBlock(TextBlock block)
+        {
+            editedTextBlock = block;
+            if(block != null)
+            {
+                originalEditedTextBlockText = block.Text;
+            }
+        }
+
         protected internal bool isBlockBeingEdited(TextBlock block)
         {
             return editedTextBlock == block;
@@ -903,7 +917,30 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     ImmAssociateContext(this.Handle, hImc);
                 }
             }  
+            else if (m.Msg == WM_IME_STARTCOMPOSITION)
+            {
+                IsComposing = true;
+            }
+            else if (m.Msg == WM_IME_ENDCOMPOSITION)
+            {
+                IsComposing = false;
+                ImeCompositionWindowShown = false;
+            }
+            else if (m.Msg == WM_IME_NOTIFY && (m.WParam.ToInt32() == IMN_OPENCANDIDATE || m.WParam.ToInt32() == IMN_CLOSECANDIDATE))
+            {
+                ImeCompositionWindowShown = m.WParam.ToInt32() == IMN_OPENCANDIDATE;
+            }
         }
+
+        /// <summary>
+        /// Gets whether an IME composition is in progress.
+        /// </summary>
+        protected bool IsComposing { get; private set; }
+
+        /// <summary>
+        /// Gets whether the IME shows its candidate window for the composition.
+        /// </summary>
+        protected bool ImeCompositionWindowShown { get; private set; }
 
         #endregion
 
