@@ -62,11 +62,12 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         }
 
         /// <summary>
-        /// Tells whether the selection highlight is drawn over this block.
+        /// Tells whether the selection highlight is drawn over this block: not over a bubble that is not being edited,
+        /// which shows its selection by its own background.
         /// </summary>
         public virtual bool ShouldDrawDefaultSelection(TextBlock block)
         {
-            return true;
+            return !isBubble(block) || isBlockBeingEdited(block);
         }
 
         public virtual Color GetBlockForeColor(TextBlock block)

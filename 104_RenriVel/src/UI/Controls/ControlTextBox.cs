@@ -3472,7 +3472,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                         
                         if(bMinPosTextBlockFound)
                         {
-                            if(!(block is SelectableTextBlock) || block == editedTextBlock || selectableTextBlockStyle != TextBlockStyle.Bubble)
+                            if(TextBlockRenderer.ShouldDrawDefaultSelection(block))
                             {
                                 Rectangle rect;
                                 
@@ -3589,7 +3589,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
 
                         if(bMinPosTextBlockFound)
                         {
-                            if(!(block is SelectableTextBlock) || block == editedTextBlock || selectableTextBlockStyle != TextBlockStyle.Bubble)
+                            if(TextBlockRenderer.ShouldDrawDefaultSelection(block))
                             {
                                 Rectangle rect = Rectangle.Empty;
                                 

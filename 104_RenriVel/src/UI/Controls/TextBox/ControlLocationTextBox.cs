@@ -146,7 +146,7 @@ namespace RenriVel.UI.Controls.TextBox
             {
                 // Vytvoříme view
                 var calendar = Program.AccountManager.GlobalFolders[ItemType.Event].CreateFilteredFolder(condition, false)
-                    .CreateEventView(DiscardingUIDispatcher.Instance, CancellationToken.None);
+                    .EventItems;
 
                 // Přidáme napovědy
                 foreach(var item in calendar)
@@ -166,7 +166,7 @@ namespace RenriVel.UI.Controls.TextBox
             {
                 // Vytvoříme view
                 var tasks = Program.AccountManager.GlobalFolders[ItemType.Task].CreateFilteredFolder(condition, false)
-                    .CreateTaskView(DiscardingUIDispatcher.Instance, CancellationToken.None);
+                    .TaskItems;
 
                 // Přidáme napovědy
                 foreach(var item in tasks)
