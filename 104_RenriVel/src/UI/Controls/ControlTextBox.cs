@@ -1857,6 +1857,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 block = findTextBlockAtPosition(e.Location);
                 if(block != null && TextBlockActionHandler.MouseDown(block, e.Location))
                 {
+                    base.OnMouseDown(e);
                     return;
                 }
                 // Only a click on a selectable block may start editing it on mouse-up. Every
@@ -2020,6 +2021,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 block = findTextBlockAtPosition(e.Location);
                 if(block != null && TextBlockActionHandler.MouseUp(block, e.Location))
                 {
+                    base.OnMouseUp(e);
                     return;
                 }
                 
@@ -2093,6 +2095,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             {
                 if(TextBlockActionHandler.MouseDoubleClick(selStart.TextBlock, e.Location))
                 {
+                    base.OnMouseDoubleClick(e);
                     return;
                 }
                 selStart.TextBlock.OnMouseDoubleClick(this, new TextBlockMouseEventArgs(e.Button, e.Clicks, e.X - selStart.TextBlock.Bounds.Left + firstVisiblePos, e.Y - selStart.TextBlock.Bounds.Top + scrollbar.Value, e.Delta));
