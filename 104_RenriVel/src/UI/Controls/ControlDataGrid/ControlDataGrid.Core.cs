@@ -3009,16 +3009,20 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
-        /// Selects the next row below the focused one (that <paramref name="predicate"/> accepts).
+        /// Selects the next row below the focused one (that <paramref name="predicate"/> accepts); false when there is none.
         /// </summary>
-        public void SelectNext(Func<int, object, bool> predicate = null)
+        public bool SelectNext(Func<int, object, bool> predicate = null)
         {
-            selectRow(findRow(focusedRow + 1, 1, predicate));
+            int row = findRow(focusedRow + 1, 1, predicate);
+            selectRow(row);
+            return row >= 0;
         }
 
-        public void SelectPrevious(Func<int, object, bool> predicate = null)
+        public bool SelectPrevious(Func<int, object, bool> predicate = null)
         {
-            selectRow(findRow(focusedRow < 0 ? LastRow : focusedRow - 1, -1, predicate));
+            int row = findRow(focusedRow < 0 ? LastRow : focusedRow - 1, -1, predicate);
+            selectRow(row);
+            return row >= 0;
         }
 
         /// <summary>
