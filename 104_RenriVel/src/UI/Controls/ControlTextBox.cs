@@ -27,6 +27,11 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// WndProc uses it to re-attach the saved IME context.
         /// </summary>
         private const int WM_IME_SETCONTEXT = 0x0281;
+        private const int WM_IME_STARTCOMPOSITION = 0x010D;
+        private const int WM_IME_ENDCOMPOSITION = 0x010E;
+        private const int WM_IME_NOTIFY = 0x0282;
+        private const int IMN_CLOSECANDIDATE = 0x0004;
+        private const int IMN_OPENCANDIDATE = 0x0005;
 
         /// <summary>
         /// Wheel messages reach this control, not the child scrollbar. WndProc forwards them to the
@@ -225,6 +230,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     TextBlocksAdd(new PlainTextBlock());
                     
                     selStart = selEnd = new TextPosition(textBlocks[0], 0);
+                    textChangeType = TextChangeType.Reset;
                     // forceReparse makes derived controls split the whole new text into selectable
                     // blocks, not just the part near the caret.
                     insertText(value, true);
@@ -233,6 +239,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     
                     doLayout();
                     updateText();
+                    textChangeType = TextChangeType.Other;
                     
                     Invalidate();
                     EndUpdate();
@@ -578,6 +585,72 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             }
         }        
 
+        private TextBlockRenderer textBlockRenderer;
+        private TextBlockActionHandler textBlockActionHandler;
+
+        /// <summary>
+        /// Gets the renderer that draws the blocks' backgrounds, glyphs and colours; made once by GetTextBlockRenderer.
+        /// </summary>
+        internal TextBlockRenderer TextBlockRenderer => textBlockRenderer ?? (textBlockRenderer = GetTextBlockRenderer());
+
+        /// <summary>
+        /// Gets the handler that answers mouse actions on blocks; made once by GetTextBlockActionHandler.
+        /// </summary>
+        internal TextBlockActionHandler TextBlockActionHandler => textBlockActionHandler ?? (textBlockActionHandler = GetTextBlockActionHandler());
+
+        protected virtual TextBlockRenderer GetTextBlockRenderer()
+        {
+            return new TextBlockRenderer(this);
+        }
+
+        protected virtual TextBlockActionHandler GetTextBlockActionHandler()
+        {
+            return new TextBlockActionHandler(this);
+        }
+
+        protected void setEditedTextBlock(TextBlock block)
+        {
+            editedTextBlock = block;
+            if(block != null)
+            {
+                originalEditedTextBlockText = block.Text;
+            }
+        }
+
+        protected internal bool isBlockBeingEdited(TextBlock block)
+        {
+            return editedTextBlock == block;
+        }
+
+        internal bool isTextBlockSelected(TextBlock block)
+        {
+            return selectedTextBlocks.Contains(block);
+        }
+
+        internal RectangleF getRelativeBlockBounds(TextBlock block)
+        {
+            return new RectangleF(block.Bounds.X - firstVisiblePos, block.Bounds.Y - scrollbar.Value, block.Bounds.Width, block.Bounds.Height);
+        }
+
+        protected internal void SetUndo() => setUndo();
+
+        /// <summary>
+        /// Sets the text of <paramref name="block"/> and marks the block for layout.
+        /// </summary>
+        protected void changeTextBlockText(TextBlock block, string text)
+        {
+            block.Text = text;
+            block.NeedsLayout = true;
+        }
+
+        /// <summary>
+        /// Gets the text position <paramref name="offset"/> characters after (or, when negative, before) <paramref name="textPos"/>.
+        /// </summary>
+        protected TextPosition getTextPositionRelative(TextPosition textPos, int offset)
+        {
+            return getTextPositionFromAbsoluteCharIndex(getAbsoluteCharIndexFromTextPosition(textPos) + offset);
+        }
+
         /// <summary>
         /// Gets or sets style of selectable text blocks displayed in the control.
         /// </summary>
@@ -844,7 +917,30 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     ImmAssociateContext(this.Handle, hImc);
                 }
             }  
+            else if (m.Msg == WM_IME_STARTCOMPOSITION)
+            {
+                IsComposing = true;
+            }
+            else if (m.Msg == WM_IME_ENDCOMPOSITION)
+            {
+                IsComposing = false;
+                ImeCompositionWindowShown = false;
+            }
+            else if (m.Msg == WM_IME_NOTIFY && (m.WParam.ToInt32() == IMN_OPENCANDIDATE || m.WParam.ToInt32() == IMN_CLOSECANDIDATE))
+            {
+                ImeCompositionWindowShown = m.WParam.ToInt32() == IMN_OPENCANDIDATE;
+            }
         }
+
+        /// <summary>
+        /// Gets whether an IME composition is in progress.
+        /// </summary>
+        protected bool IsComposing { get; private set; }
+
+        /// <summary>
+        /// Gets whether the IME shows its candidate window for the composition.
+        /// </summary>
+        protected bool ImeCompositionWindowShown { get; private set; }
 
         #endregion
 
@@ -1235,6 +1331,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
 
             mouseOver = false;
             mouseOverTextBlock = null;
+            TextBlockActionHandler.MouseLeave();
             Invalidate();
         }
         
@@ -1758,6 +1855,11 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             if(e.Button == MouseButtons.Left)
             {
                 block = findTextBlockAtPosition(e.Location);
+                if(block != null && TextBlockActionHandler.MouseDown(block, e.Location))
+                {
+                    base.OnMouseDown(e);
+                    return;
+                }
                 // Only a click on a selectable block may start editing it on mouse-up. Every
                 // branch below that changes the selection clears this permission again.
                 allowEditOnMouseUp = (block is SelectableTextBlock);
@@ -1917,6 +2019,11 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             else if(e.Button == MouseButtons.Left)
             {
                 block = findTextBlockAtPosition(e.Location);
+                if(block != null && TextBlockActionHandler.MouseUp(block, e.Location))
+                {
+                    base.OnMouseUp(e);
+                    return;
+                }
                 
                 if(block != null)
                 {
@@ -1986,6 +2093,11 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             }
             if(selStart.TextBlock == selEnd.TextBlock && !(selStart.TextBlock is PlainTextBlock) && textBlockContainsPosition(selStart.TextBlock, e.Location))
             {
+                if(TextBlockActionHandler.MouseDoubleClick(selStart.TextBlock, e.Location))
+                {
+                    base.OnMouseDoubleClick(e);
+                    return;
+                }
                 selStart.TextBlock.OnMouseDoubleClick(this, new TextBlockMouseEventArgs(e.Button, e.Clicks, e.X - selStart.TextBlock.Bounds.Left + firstVisiblePos, e.Y - selStart.TextBlock.Bounds.Top + scrollbar.Value, e.Delta));
             }            
             base.OnMouseDoubleClick(e);
@@ -2106,20 +2218,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                         mouseOverCloseButton = onCloseButton;
                         mouseOver = true;
                     }
-                    // A bubble not being edited shows the arrow cursor, because a click selects it
-                    // rather than placing a caret.
-                    if(block is SelectableTextBlock && block != editedTextBlock)
-                    {
-                        Cursor = Cursors.Default;
-                    }
-                    else if(block is StyledTextBlock)
-                    {
-                        Cursor = ((StyledTextBlock)block).Cursor;
-                    }
-                    else
-                    {
-                        Cursor = Cursors.IBeam;
-                    }
+                    TextBlockActionHandler.MouseMove(block, e.Location);
                 }
                 else if(getIBeamRect().Contains(e.Location))
                 {
@@ -2282,7 +2381,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     continue;
                 }
                 
-                Color blockForeColor = getBlockForeColor(block);          
+                Color blockForeColor = TextBlockRenderer.GetBlockForeColor(block);          
                 int offsetSelectableBlocks = (block is SelectableTextBlock && selectableTextBlockStyle == TextBlockStyle.Bubble) ? 3 : 0;
                 int blockTextOffset = block.TextOffset;
                 Rectangle blockRect = block.Bounds;
@@ -2319,10 +2418,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                             }
                         }
                         
-                        if(block is SelectableTextBlock && selectableTextBlockStyle == TextBlockStyle.Bubble)
-                        {
-                            drawBackgroundForTextBlock(e.Graphics, block, lineRect);
-                        }
+                        TextBlockRenderer.DrawTextBlockBackground(e.Graphics, block, lineRect);
                         
                         Rectangle blockPartRect = lineRect;
                         blockPartRect.X += line.Offset;
@@ -2347,10 +2443,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                         continue;
                     }
                     
-                    if(block is SelectableTextBlock && selectableTextBlockStyle == TextBlockStyle.Bubble)
-                    {
-                        drawBackgroundForTextBlock(e.Graphics, block, visibleBlockRect);
-                    }
+                    TextBlockRenderer.DrawTextBlockBackground(e.Graphics, block, visibleBlockRect);
                     drawText(e.Graphics, block.Text, blockRect, blockForeColor, block);
                 }
             }
@@ -2389,11 +2482,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 blockBoundsWithoutClose.Y -= scrollbar.Value;
                 
                 block.Draw(e.Graphics, blockBoundsWithoutClose);
-
-                if(block is SelectableTextBlock && selectableTextBlockStyle == TextBlockStyle.Bubble)
-                {
-                    drawTextBlockCloseButton(e.Graphics, block);
-                }
+                TextBlockRenderer.DrawTextBlock(e.Graphics, block);
             }
             
             // The caret is hidden while whole bubbles are selected. The selection highlight marks
@@ -3386,7 +3475,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                         
                         if(bMinPosTextBlockFound)
                         {
-                            if(!(block is SelectableTextBlock) || block == editedTextBlock || selectableTextBlockStyle != TextBlockStyle.Bubble)
+                            if(TextBlockRenderer.ShouldDrawDefaultSelection(block))
                             {
                                 Rectangle rect;
                                 
@@ -3503,7 +3592,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
 
                         if(bMinPosTextBlockFound)
                         {
-                            if(!(block is SelectableTextBlock) || block == editedTextBlock || selectableTextBlockStyle != TextBlockStyle.Bubble)
+                            if(TextBlockRenderer.ShouldDrawDefaultSelection(block))
                             {
                                 Rectangle rect = Rectangle.Empty;
                                 
@@ -3608,7 +3697,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// <param name="gr">Graphics.</param>
         /// <param name="block">Block to draw background.</param>
         /// <param name="blockRect">Block area occupied in this control.</param>
-        private void drawBackgroundForTextBlock(Graphics gr, TextBlock block, Rectangle blockRect)
+        internal void drawBackgroundForTextBlock(Graphics gr, TextBlock block, Rectangle blockRect)
         {
             int r = 4;
             int yTop = blockRect.Top;
@@ -3648,7 +3737,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// </summary>
         /// <param name="gr">Graphics.</param>
         /// <param name="block">Block to draw close button.</param>
-        private void drawTextBlockCloseButton(Graphics gr, TextBlock block)
+        internal void drawTextBlockCloseButton(Graphics gr, TextBlock block)
         {            
             Rectangle r = getTextBlockCloseButtonRect(block);
 
@@ -4001,7 +4090,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// </summary>
         /// <param name="newTextBlocks">Collection of text blocks to add or insert.</param>
         /// <param name="insert">Text is inserted at caret position if true, or added otherwise.</param>
-        protected void addOrInsertTextBlocks(List<TextBlock> newTextBlocks, bool insert)
+        protected internal void addOrInsertTextBlocks(List<TextBlock> newTextBlocks, bool insert)
         {
             if(newTextBlocks.Count == 0)
             {
@@ -4082,7 +4171,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// </summary>
         /// <param name="list">Collection of text blocks to remove.</param>
         /// <param name="removeSeparators">If true, separators between blocks and blocks themselves are removed.</param>
-        protected void removeTextBlocks<TBlock>(List<TBlock> list, bool removeSeparators) where TBlock : TextBlock
+        protected internal void removeTextBlocks<TBlock>(List<TBlock> list, bool removeSeparators) where TBlock : TextBlock
         {
             if(list.Count == 0)
             {
@@ -4374,7 +4463,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             return false;
         }
         
-        private Color getBlockForeColor(TextBlock block)
+        internal Color getBlockForeColor(TextBlock block)
         {
             // Hover coloring applies only to bubbles not being edited. The edited bubble keeps its
             // normal color.
@@ -4399,8 +4488,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
 
         private Font getFont(TextBlock block)
         {
-            if(((block is SelectableTextBlock) && selectableTextBlockStyle == TextBlockStyle.Underline) ||
-                (block is StyledTextBlock && ((StyledTextBlock)block).Underlined))
+            if((TextBlockRenderer.GetBlockFontStyle(block) & FontStyle.Underline) != 0)
             {
                     return underlinedFont;
             }
@@ -7710,7 +7798,9 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         {
             DragDrop,
             KeyPress,
-            Other
+            Other,
+            /// <summary>The whole text was replaced (Text set).</summary>
+            Reset
         }
 
         public abstract class TextBlock
