@@ -371,13 +371,13 @@ namespace RenriVel.UI.Controls.ControlSidebar
             {
                 // A single click on a task summary opens quick multiline editing; any other edit
                 // of the summary uses single-line mode.
-                if ((e.BoundObject is TaskItem) && (e.EditSource == EditModeEnterSource.SingleClick))
+                if ((e.BoundObject is TaskItem) && (e.EditSource == EditModeEnterSource.MouseClick))
                 {
-                    e.EditMode = EditModeType.QuickMultiline;
+                    e.EditMode = EditModeType.Editable;
                 }
                 else
                 {
-                    e.EditMode = EditModeType.Single;
+                    e.EditMode = EditModeType.Editable;
                 }
             }
         }

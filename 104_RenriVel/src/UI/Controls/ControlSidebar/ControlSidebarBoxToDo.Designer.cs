@@ -12,6 +12,7 @@ using RenriVel.Storage.Mail;
 using RenriVel.Storage.Schedule;
 using RenriVel.Streams;
 using RenriVel.UI.Categories;
+using RenriVel.UI.Controls.TextBox;
 using RenriVel.UI.Controls.ToolStripControls;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Tasks;
@@ -449,7 +450,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             // 
             this.controlDataGrid.AllowDrop = true;
             this.controlDataGrid.AutomaticallyResizeColumnsToFit = true;
-            this.controlDataGrid.ContentTooltipMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.TooltipOnlyForContent;
+            this.controlDataGrid.ContentTooltipMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.ForLongTextsOnly;
             this.controlDataGrid.ContextMenuStrip = this.menuStripContext;
             resources.ApplyResources(this.controlDataGrid, "controlDataGrid");
             this.controlDataGrid.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;

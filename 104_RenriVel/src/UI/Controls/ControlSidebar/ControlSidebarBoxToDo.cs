@@ -598,14 +598,14 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
 			// int.MaxValue width lets the summary column take all space left after the fixed-width
 			// columns.
-			this.summaryColumn = new DataGridColumn("Summary", int.MaxValue) { CellSpacing = new Padding(2, 1, 4, 1), Binding = "Summary", EditMode = EditModeType.MouseDoubleClick | EditModeType.MouseSlowDoubleClick };
+			this.summaryColumn = new DataGridColumn("Summary", int.MaxValue) { CellSpacing = new Padding(2, 1, 4, 1), Binding = "Summary", EditMode = EditModeType.Editable };
 			this.controlDataGrid.Columns.Add(summaryColumn);
 
-			this.dueColumn = new DataGridColumn("Due", Resources.UI.Controls.ControlSidebar_base.Date, 0) { CellSpacing = new Padding(2, 1, 2, 1), UseFixedWidth = true, Binding = "Due", GroupIntervals = DataGridGroup.GetGroupIntervalsForFutureLocalDate(), GroupTextType = DataGridGroupTextType.GroupBindingAndGroupValueNameDash, UseGroups = true, UseCustomBinding = true };
+			this.dueColumn = new DataGridColumn("Due", Resources.UI.Controls.ControlSidebar_base.Date, 0) { CellSpacing = new Padding(2, 1, 2, 1), UseFixedWidth = true, Binding = "Due", GroupIntervals = DataGridGroup.GetGroupIntervalsForFutureLocalDate(), GroupTextType = DataGridGroupTextType.Intervals, UseGroups = true, UseCustomBinding = true };
 			this.controlDataGrid.Columns.Add(dueColumn);
 
 			// Width is at least 22; for a 16-pixel check glyph it is max(22, 16 + 7) = 23.
-			this.completedColumn = new DataGridColumn("Flag", Math.Max(22, this.bitmapCheck.Width + 7)) { CellSpacing = new Padding(2, 1, 5, 1), UseFixedWidth = true, UseBindingImages = true, Binding = "IsCompleted", ContentVerticalAlign = VerticalAlignment.Bottom, HorizontalAlign = HorizontalAlignment.Center, EditMode = EditModeType.Clicked };
+			this.completedColumn = new DataGridColumn("Flag", Math.Max(22, this.bitmapCheck.Width + 7)) { CellSpacing = new Padding(2, 1, 5, 1), UseFixedWidth = true, UseBindingImages = true, Binding = "IsCompleted", ContentVerticalAlign = VerticalAlignment.Bottom, HorizontalAlign = HorizontalAlignment.Center, EditMode = EditModeType.Editable };
 			this.controlDataGrid.Columns.Add(completedColumn);
 
 			this.controlDataGrid.EndUpdate();
