@@ -86,7 +86,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
             if (eventList.Count > 0)
             {
-                type |= FolderType.CalendarFolder;
+                type |= FolderType.Event;
             }
 
             // With no mails, tasks, contacts or events among the active items, no dialog is shown
@@ -275,17 +275,17 @@ namespace RenriVel.UI.Controls.ControlSidebar
             }
         }
 
-        public void GroupCategorize(IEnumerable<ICategorizableItem> items, params string[] categoryNames)
+        public void GroupCategorize(IEnumerable<ICategorizableItem> items, params CategoryItem[] categoryNames)
         {
             UI.Categories.CommonOperations.AddCategories(items, categoryNames);
         }
 
-        public void GroupUncategorize(IEnumerable<ICategorizableItem> items, params string[] categoryNames)
+        public void GroupUncategorize(IEnumerable<ICategorizableItem> items, params CategoryItem[] categoryNames)
         {
             UI.Categories.CommonOperations.RemoveCategories(items, categoryNames);
         }
 
-        public void GroupToggleCategory(IEnumerable<ICategorizableItem> items, string categoryName)
+        public void GroupToggleCategory(IEnumerable<ICategorizableItem> items, CategoryItem categoryName)
         {
             UI.Categories.CommonOperations.ToggleCategory(items, categoryName);
         }
@@ -450,7 +450,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         private Bitmap getCalendarIcon(Event evnt, Size size)
         {
             var c = Color.Empty;
-            if ((evnt.Flags & Flags.PrimaryCalendarItem) != 0)
+            if (evnt.Folder?.SpecialType == SpecialFolderType.DefaultCalendar)
             {
                 // In primary calendar, color is based on folder color.
                 c = evnt.Folder.Color.HasValue ? Color.FromArgb(evnt.Folder.Color.Value | unchecked((int)0xff000000)) : Color.Empty;
@@ -461,7 +461,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                 // display category supplies the color, and if none is left the icon stays
                 // uncolored.
                 var cat = UI.Categories.CommonOperations.GetDisplayCategories(evnt, null).FirstOrDefault(cate => cate.Name.StartsWith("\\") == false);
-                c = cat != null ? cat.Color : Color.Empty;
+                c = cat != null ? cat.GetDrawingColor() : Color.Empty;
             }
             else
             {
@@ -477,7 +477,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             // The day key extends the color key with the start date, so each distinct day number
             // for a given color and size yields its own bitmap. Example: a red 16x16 event on the
             // 5th and one on the 6th get two entries sharing one recolored base.
-            var dayKey = clrKey + "_" + RenriVel.Common.UI.DateTimeUtils.ToShortDateString(evnt.StartLocal);
+            var dayKey = clrKey + "_" + RenriVel.Utils.DateTimeUtils.ToShortDateString(evnt.StartLocal);
 
             Bitmap result;
             if (c != Color.Empty)
@@ -490,7 +490,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                         // The gray base is tinted by swapping the gray 180,180,180 for the event
                         // color; the result is cached per color and size so recoloring runs once
                         // per combination.
-                        result = PaintUtils.RecolorImage(result, Color.FromArgb(180, 180, 180), c);
+                        result = CommonPaintUtils.RecolorImage(result, Color.FromArgb(180, 180, 180), c);
 
                         calendarImages.Add(clrKey, result);
                     }

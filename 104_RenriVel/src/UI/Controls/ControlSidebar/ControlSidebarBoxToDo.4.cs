@@ -41,7 +41,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             // Search folders are excluded so their items are not listed a second time alongside
             // the folders they draw from.
             var query = BooleanQuery.MatchAll(
-                new NotQuery(new FolderFlagsQuery(FolderFlags.SearchFolder))
+                new NotQuery(new FolderFlagsQuery(FolderFlags.Virtual))
                 );
 
             // Int32.MaxValue marks an unbounded window, so no time-range clause is added in that
@@ -67,10 +67,10 @@ namespace RenriVel.UI.Controls.ControlSidebar
                 // The view interval ends one tick before the window limit, e.g. Today plus 7 days
                 // gives an inclusive end of 23:59:59.9999999 on day 6.
                 yield return a.FolderCache.AllItemFolder.CreateFilteredFolder(new QueryDefinition(query))
-                    .CreateEventView(dispatcher, cancellationToken, new TimeInterval(filterRepresentation.Today,
+                    .CreateEventView(dispatcher, cancellationToken, new[] { new TimeInterval(filterRepresentation.Today,
                         filterRepresentation.EventWindowLength != Int32.MaxValue
                             ? filterRepresentation.Today.AddDays(filterRepresentation.EventWindowLength).AddTicks(-1)
-                            : DateTime.MaxValue)
+                            : DateTime.MaxValue) }
                     , RenriVel.Storage.Schedule.Query.ScheduleSort.Start, RenriVel.Storage.Schedule.Query.ScheduleSort.Summary);
 
                 // Checked only after each yield, so an account's view is still returned before

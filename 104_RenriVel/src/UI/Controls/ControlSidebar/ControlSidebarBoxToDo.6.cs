@@ -167,7 +167,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                 if (item.Due == DateTime.MinValue || item.Due == DateTime.MaxValue)
                     e.Value = "";
                 else
-                    e.Value = item.DateOnly ? item.Due.ToShortDateString() : item.Due.ToLocalTime().ToString("g");
+                    e.Value = item.DateOnly ? item.Due.ToShortDateString() : item.Due.ToString("g");
             }
         }
 

@@ -16,8 +16,15 @@ namespace RenriVel.Storage.Application.Contact
 	/// stored contact record; every change is written back through the item's update cycle
 	/// (BeginUpdate, the changed field names, EndUpdate).
 	/// </summary>
-	public class ContactItem : Item<ContactItem, IContactRepositoryItem>, IContact, IItemCreation<ContactItem, IContactRepositoryItem>
+	public class ContactItem : Item<ContactItem, IContactRepositoryItem>, IContact, IItemCreation<ContactItem, IContactRepositoryItem>, ITodoItem
 	{
+		// In the to-do list a contact stands for its birthday; it is never completed.
+		string ITodoItem.Summary { get => Name.DisplayName; set => throw new NotSupportedException(); }
+		DateTime ITodoItem.Due => Birthday;
+		DateTime ITodoItem.Date2 => DateTime.MinValue;
+		bool ITodoItem.DateOnly => true;
+		bool ITodoItem.IsCompleted { get => false; set { } }
+
 		private const string MemberGroup = "MEMBER";
 
 		private AttachmentItemCollection<ContactItem, IContactRepositoryItem>? attachments;

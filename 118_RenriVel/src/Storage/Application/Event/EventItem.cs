@@ -11,8 +11,14 @@ namespace RenriVel.Storage.Application.Event
 	/// A calendar event stored in a folder: a schedule item whose occurrences span from start to
 	/// end.
 	/// </summary>
-	public class EventItem : ScheduleItem<EventItem>, IEvent, IItemCreation<EventItem, IScheduleRepositoryItem>
+	public class EventItem : ScheduleItem<EventItem>, IEvent, IItemCreation<EventItem, IScheduleRepositoryItem>, ITodoItem
 	{
+		// In the to-do list an event is due at its local start; an event is never completed.
+		DateTime ITodoItem.Due => StartLocal;
+		DateTime ITodoItem.Date2 => EndLocal;
+		bool ITodoItem.DateOnly => IsAllDay();
+		bool ITodoItem.IsCompleted { get => false; set { } }
+
 		/// <summary>Virtual occurrence of parentItem at recurrenceId.</summary>
 		internal EventItem(EventItem parentItem, DateTime recurrenceId, TimeZoneInfo recurrenceIdTimeZone)
 			: base(parentItem, recurrenceId, recurrenceIdTimeZone)

@@ -20,8 +20,15 @@ namespace RenriVel.Storage.Application.Mail
 	/// A mail message stored in a folder: wraps the stored message (<see cref="IMailRepositoryItem"/>)
 	/// with its envelope, MIME structure, flags, dates and categories.
 	/// </summary>
-	public class MailItem : Item<MailItem, IMailRepositoryItem>, IItemCreation<MailItem, IMailRepositoryItem>, IFlaggedItem, IItemWithFolder, ICommunicationItem, IMail, IMailMessageItem
+	public class MailItem : Item<MailItem, IMailRepositoryItem>, IItemCreation<MailItem, IMailRepositoryItem>, IFlaggedItem, IItemWithFolder, ICommunicationItem, IMail, IMailMessageItem, ITodoItem
 	{
+		// In the to-do list a flagged mail is an open item; clearing its flag completes it.
+		string ITodoItem.Summary { get => Subject; set => throw new NotSupportedException(); }
+		DateTime ITodoItem.Due => Date;
+		DateTime ITodoItem.Date2 => Date;
+		bool ITodoItem.DateOnly => false;
+		bool ITodoItem.IsCompleted { get => !Flagged; set => Flagged = !value; }
+
 		/// <summary>Wraps a stored message of folder.</summary>
 		public MailItem(Folder folder, IMailRepositoryItem dataObject)
 			: base(folder, dataObject)

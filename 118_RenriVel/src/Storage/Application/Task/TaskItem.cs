@@ -11,8 +11,13 @@ namespace RenriVel.Storage.Application.Task
 	/// A task stored in a folder: a schedule item that also keeps its completion time and how much
 	/// of it is done.
 	/// </summary>
-	public class TaskItem : ScheduleItem<TaskItem>, ITask, IItemCreation<TaskItem, IScheduleRepositoryItem>
+	public class TaskItem : ScheduleItem<TaskItem>, ITask, IItemCreation<TaskItem, IScheduleRepositoryItem>, ITodoItem
 	{
+		// In the to-do list a task is due at its local end.
+		DateTime ITodoItem.Due => EndLocal;
+		DateTime ITodoItem.Date2 => StartLocal;
+		bool ITodoItem.DateOnly => IsAllDay();
+
 		/// <summary>Virtual occurrence of parentItem at recurrenceId.</summary>
 		internal TaskItem(TaskItem parentItem, DateTime recurrenceId, TimeZoneInfo recurrenceIdTimeZone)
 			: base(parentItem, recurrenceId, recurrenceIdTimeZone)
