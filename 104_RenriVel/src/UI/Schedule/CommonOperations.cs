@@ -220,6 +220,16 @@ namespace RenriVel.UI.Schedule
 		}
 
 		/// <summary>
+		/// Puts the items on the clipboard; with cut the paste target moves them.
+		/// </summary>
+		public static void CopyToClipboard<TItem>(System.Collections.Generic.IEnumerable<TItem> items, bool cut) where TItem : RenriVel.Schedule.IScheduleObject
+		{
+			var dataObject = RenriVel.UI.DataObjects.ScheduleDataObject.Create(items);
+			dataObject.PreferredDropEffect = cut ? DragDropEffects.Move : DragDropEffects.Copy;
+			Clipboard.SetDataObject(dataObject, true);
+		}
+
+		/// <summary>
 		/// Writes the items into one iCalendar file the user picks.
 		/// </summary>
 		public static void SaveAs(System.Collections.Generic.IEnumerable<RenriVel.Schedule.IScheduleObject> items)

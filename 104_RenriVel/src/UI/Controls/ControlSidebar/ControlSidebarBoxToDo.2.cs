@@ -105,7 +105,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             {
                 if (schedulableToSave.Count == 1)
                 {
-                    UI.Schedule.CommonOperations.SaveAs(schedulableToSave[0]);
+                    UI.Schedule.CommonOperations.SaveAs(schedulableToSave.Take(1));
                 }
                 else
                 {
@@ -117,11 +117,11 @@ namespace RenriVel.UI.Controls.ControlSidebar
             {
                 if (contactsToSave.Count == 1)
                 {
-                    UI.Contacts.CommonOperations.SaveAs(contactsToSave[0]);
+                    UI.Contacts.CommonOperations.SaveAs(FindForm(), contactsToSave[0]);
                 }
                 else
                 {
-                    UI.Contacts.CommonOperations.SaveAs(contactsToSave);
+                    contactsToSave.ForEach(c => UI.Contacts.CommonOperations.SaveAs(FindForm(), c));
                 }
             }
         }
@@ -207,7 +207,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             }
             if (contactsToSave.Count > 0)
             {
-                ContactDataObject data = ContactDataObject.Create(contactsToSave);
+                ContactDataObject data = ContactDataObject.Create(contactsToSave, null);
                 DoDragDrop(data, DragDropEffects.All | DragDropEffects.Link);
             }
         }
@@ -327,13 +327,13 @@ namespace RenriVel.UI.Controls.ControlSidebar
                 // them.
                 if ((!e.Handled) && e.Modifiers == Keys.Control && RenriVel.UI.Categories.CommonOperations.IsAShortcut(e.KeyCode))
                 {
-                    RenriVel.Categories.ICategory category = Program.CategoryManager.GetCategory((int)e.KeyCode);
+                    var category = Program.CategoryManager.GetCategory((int)e.KeyCode);
 
                     // A key can count as a shortcut while no category is bound to it; the key is
                     // then left unhandled.
                     if (category != null)
                     {
-                        GroupToggleCategory(SelectedCategoriesItems, category.Name);
+                        GroupToggleCategory(SelectedCategoriesItems, category);
                         e.Handled = true;
                     }
                 }

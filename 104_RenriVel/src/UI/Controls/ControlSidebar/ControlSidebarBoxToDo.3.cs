@@ -132,7 +132,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                                     // Items are grouped by their source folder because MoveRange
                                     // and CopyRange run on the source folder's own collection;
                                     // mixed-folder selections become one call per folder.
-                                    mailList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.MailItems.MoveRange(g, targetFolder, cancellationToken));
+                                    mailList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.MailItems.MoveRange(g.ToList(), targetFolder, cancellationToken));
                                 }
 
                                 if (taskList.Count > 0)
@@ -159,7 +159,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                             {
                                 if (mailList.Count > 0)
                                 {
-                                    mailList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.MailItems.CopyRange(g, targetFolder, cancellationToken));
+                                    mailList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.MailItems.CopyRange(g.ToList(), targetFolder, cancellationToken));
                                 }
 
                                 if (taskList.Count > 0)

@@ -140,6 +140,30 @@ namespace RenriVel.UI.Controls.ControlSidebar
             });
         }
 
+        // A mail shows the read or unread envelope, cached per state and size.
+        private System.Drawing.Bitmap getMailIcon(MailItem mail, System.Drawing.Size size)
+        {
+            string key = string.Format("{0}_{1}x{2}", mail.IsUnread ? "unread" : "read", size.Width, size.Height);
+            if (!this.mailColorIconCache.TryGetValue(key, out var result))
+            {
+                result = (System.Drawing.Bitmap)(mail.IsUnread ? MultiResImageResources.Unread : MultiResImageResources.Read).GetSuitableImageForSize(size);
+                this.mailColorIconCache.Add(key, result);
+            }
+            return result;
+        }
+
+        // A task shows the task icon, cached per size.
+        private System.Drawing.Bitmap getTaskIcon(TaskItem task, System.Drawing.Size size)
+        {
+            string key = string.Format("{0}x{1}", size.Width, size.Height);
+            if (!this.taskIconCache.TryGetValue(key, out var result))
+            {
+                result = (System.Drawing.Bitmap)MultiResImageResources.Task.GetSuitableImageForSize(size);
+                this.taskIconCache.Add(key, result);
+            }
+            return result;
+        }
+
         // The calendar icon takes its colour from the event's first category when lists show category colours.
         private static bool shoudUseCategoryColors()
         {
