@@ -268,6 +268,11 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		{
 		}
 
+		// Regroups the box's list, e.g. when the day changes and date groups move.
+		public virtual void RefreshGroups()
+		{
+		}
+
 		#endregion
 
 		#region Protected Instance Methods

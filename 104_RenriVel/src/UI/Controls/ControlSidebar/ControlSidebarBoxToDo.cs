@@ -568,7 +568,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
             this.controlDataGrid.UseBindingFontColorSelection = RenriVel.Program.Settings.GetValue<bool>("UseCategoryColorsForLists", false);
 
-			this.RightSpine.ApplySettingsToSidebarDatagrid(this);
+			RightSpine.RightSpine.ApplySettingsToSidebarDatagrid(this);
 		}
 
 		/// <summary>
