@@ -275,11 +275,11 @@ public class ControlCommunicationHistory : UserControl
         controlWaiting.Visible = true;
         labelNothing.Visible = false;
         controlMessageDetail.Visible = true;
-        CommunicationHistoryFilterFlags filterFlags = CommunicationHistoryFilterFlags.None;
-        if (!showIncoming) filterFlags |= CommunicationHistoryFilterFlags.Incoming;
-        if (!showOutgoing) filterFlags |= CommunicationHistoryFilterFlags.Outgoing;
-        if (!showEmails) filterFlags |= CommunicationHistoryFilterFlags.Emails;
-        if (!showIM) filterFlags |= CommunicationHistoryFilterFlags.InstantMessages;
+        CommunicationHistoryFilterOut filterFlags = CommunicationHistoryFilterOut.Nothing;
+        if (!showIncoming) filterFlags |= CommunicationHistoryFilterOut.Incoming;
+        if (!showOutgoing) filterFlags |= CommunicationHistoryFilterOut.Outgoing;
+        if (!showEmails) filterFlags |= CommunicationHistoryFilterOut.Email;
+        if (!showIM) filterFlags |= CommunicationHistoryFilterOut.IM;
         communicationHistory.TypeFilter = filterFlags;
         communicationHistory.TextFilter = TextFilter;
     }
@@ -427,7 +427,7 @@ public class ControlCommunicationHistory : UserControl
         // 
         communicationHistory.SortOrder = default;
         communicationHistory.TextFilter = "";
-        communicationHistory.TypeFilter = CommunicationHistoryFilterFlags.None;
+        communicationHistory.TypeFilter = CommunicationHistoryFilterOut.Nothing;
         communicationHistory.ListEmpty += communicationHistory_ListEmpty;
         communicationHistory.ListUpdated += communicationHistory_ListUpdated;
         communicationHistory.ListComplete += communicationHistory_ListComplete;

@@ -1054,7 +1054,7 @@ namespace RenriVel.UI.Controls.RightSpine
             // 
             communicationHistory.SortOrder = HistorySortOrder.Descending;
             communicationHistory.TextFilter = "";
-            communicationHistory.TypeFilter = CommunicationHistoryFilterFlags.None;
+            communicationHistory.TypeFilter = CommunicationHistoryFilterOut.Nothing;
             communicationHistory.ListEmpty += communicationHistory_ListEmpty;
             communicationHistory.ListUpdated += communicationHistory_ListUpdated;
             communicationHistory.ListComplete += communicationHistory_ListComplete;
