@@ -309,8 +309,8 @@ namespace RenriVel.UI.Controls.RightSpine
 			QueryCondition queryCondition = ((!Program.Settings.ShowDeclinedEvents) ? BooleanQuery.MatchAll(new NotQuery(new FolderFlagsQuery(FolderFlags.Trash)), new NonDeclinedQuery()) : new NotQuery(new FolderFlagsQuery(FolderFlags.Trash)));
 			foreach (IAccountWithFolder item in Program.AccountManager.AccountsWithFolders.Where((IAccountWithFolder a) => (a.AccountType & AccountType.Mail) != 0))
 			{
-				Folder folder = item.FolderCache.AllItemFolder.CreateFilteredFolder(queryCondition, excludeFromSearch: false);
-				aggregatedViewProvider.Add(folder, parent: true);
+				Folder folder = item.FolderCache.AllItemFolder.CreateFilteredFolder(queryCondition);
+				aggregatedViewProvider.Add(folder);
 			}
 			controlCalendar.Folder = aggregatedViewProvider;
 			if (!ReadOnly)
