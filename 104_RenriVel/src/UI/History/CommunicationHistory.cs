@@ -136,7 +136,7 @@ namespace RenriVel.UI.History
 
 			provider.Request = new HistoryRequest<ICommunicationItem>(this, providers, owner, textFilter,
 				(typeFilter & CommunicationHistoryFilterOut.Outgoing) == 0, (typeFilter & CommunicationHistoryFilterOut.Incoming) == 0,
-				false, false, useCanonicalSearch);
+				(typeFilter & CommunicationHistoryFilterOut.IncludeOtherPeopleConversations) != 0, (typeFilter & CommunicationHistoryFilterOut.IncludeWholeDomain) != 0, useCanonicalSearch);
 		}
 
 		private void provider_NewItems(object sender, HistoryItemsEventArgs<ICommunicationItem> e)

@@ -37,5 +37,7 @@ namespace RenriVel.UI.History
         /// Call History.
         /// </summary>
         Call=1<<4,
+        IncludeOtherPeopleConversations=1<<5,
+        IncludeWholeDomain=1<<6,
     }
 }

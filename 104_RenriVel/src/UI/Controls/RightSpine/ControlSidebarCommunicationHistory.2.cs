@@ -300,7 +300,7 @@ public partial class ControlSidebarCommunicationHistory
                 // than Notes start out checked. This same list is the baseline used below to tell
                 // which folders were unchecked.
                 if (!folder.ExcludeFromHistory
-                    && (folder.Flags & FolderFlags.Virtual) == 0
+                    && (folder.Flags & RenriVel.Storage.FolderFlags.Virtual) == 0
                     && folder.SpecialType != SpecialFolderType.Undefined
                     && folder.SpecialType != SpecialFolderType.DefaultNotes
                     )

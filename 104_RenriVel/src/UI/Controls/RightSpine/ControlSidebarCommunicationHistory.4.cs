@@ -68,30 +68,30 @@ namespace RenriVel.UI.Controls.RightSpine
 		/// </summary>
 		protected void filter()
 		{
-			var typeFilter = CommunicationHistoryFilterFlags.ExcludeNothing;
+			var typeFilter = CommunicationHistoryFilterOut.Nothing;
 			if (!menuItem_Options_ShowIncoming.Checked)
 			{
-				typeFilter |= CommunicationHistoryFilterFlags.ExcludeIncoming;
+				typeFilter |= CommunicationHistoryFilterOut.Incoming;
 			}
 			if (!menuItem_Options_ShowOutgoing.Checked)
 			{
-				typeFilter |= CommunicationHistoryFilterFlags.ExcludeOutgoing;
+				typeFilter |= CommunicationHistoryFilterOut.Outgoing;
 			}
 			if (!menuItem_Options_ShowMails.Checked)
 			{
-				typeFilter |= CommunicationHistoryFilterFlags.ExcludeEmail;
+				typeFilter |= CommunicationHistoryFilterOut.Email;
 			}
 			if (!menuItem_Options_ShowIM.Checked)
 			{
-				typeFilter |= CommunicationHistoryFilterFlags.ExcludeIM;
+				typeFilter |= CommunicationHistoryFilterOut.IM;
 			}
 			if (menuItem_Options_IncludeOtherSenders.Checked)
 			{
-				typeFilter |= CommunicationHistoryFilterFlags.IncludeOtherPeopleConversations;
+				typeFilter |= CommunicationHistoryFilterOut.IncludeOtherPeopleConversations;
 			}
 			if (menuItem_Options_IncludeEntireDomain.Checked)
 			{
-				typeFilter |= CommunicationHistoryFilterFlags.IncludeWholeDomain;
+				typeFilter |= CommunicationHistoryFilterOut.IncludeWholeDomain;
 			}
 
 			// The two Include items are reset from the stored settings after the flags have been
@@ -302,7 +302,7 @@ namespace RenriVel.UI.Controls.RightSpine
 					switch (e.Modifiers)
 					{
 						case Keys.Control:
-							performMailAction(false, MailActionType.Forward);
+							PerformMailAction(false, MailActionType.Forward);
 							e.Handled = true;
 							break;
 						case Keys.Control | Keys.Shift:
@@ -310,7 +310,7 @@ namespace RenriVel.UI.Controls.RightSpine
 							e.Handled = true;
 							break;
 						case Keys.Control | Keys.Alt:
-							performMailAction(false, MailActionType.ForwardAsAttachment);
+							PerformMailAction(false, MailActionType.ForwardAsAttachment);
 							e.Handled = true;
 							break;
 					}
@@ -319,11 +319,11 @@ namespace RenriVel.UI.Controls.RightSpine
 					switch (e.Modifiers)
 					{
 						case Keys.Control:
-							performMailAction(false, MailActionType.ReplyAll);
+							PerformMailAction(false, MailActionType.ReplyAll);
 							e.Handled = true;
 							break;
 						case Keys.Control | Keys.Shift:
-							performMailAction(false, MailActionType.Reply);
+							PerformMailAction(false, MailActionType.Reply);
 							e.Handled = true;
 							break;
 					}
@@ -653,5 +653,132 @@ namespace RenriVel.UI.Controls.RightSpine
 			{
 				imDetailsManager.Update();
 			}
-		}	}
+		}
+		/// <summary>
+		/// The filter is applied before the owner is set. That way the load triggered by the new
+		/// owner already uses the current filter.
+		/// </summary>
+		public void ShowCommunicationHistory(ContactItem contact)
+		{
+			filter();
+			communicationHistory.Owner = HistoryOwner.NewByContact(contact);
+		}
+
+		public void ShowCommunicationHistory(MailAddress mailaddress)
+		{
+			filter();
+			communicationHistory.Owner = HistoryOwner.NewByEmail(mailaddress);
+		}
+
+		private void setDatagridImages()
+		{
+			foreach (DataGridColumn column in controlDataGrid.Columns)
+			{
+				if (column.Name == "Direction")
+				{
+					column.SetBindingImage("IsIncoming",
+						(Bitmap)RenriVel.UI.MultiResImageResources.Down.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16))),
+						(Bitmap)RenriVel.UI.MultiResImageResources.Up.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16))));
+				}
+			}
+		}
+
+		/// <summary>
+		/// Shows the grid in place of the waiting indicator. If there is a focused item, we try to
+		/// keep it in view. If that fails, or nothing is focused, we jump to the newest end for the
+		/// current sort order.
+		/// </summary>
+		private void ShowGrid()
+		{
+			controlDataGrid.Visible = true;
+			controlWaiting.Visible = false;
+			if (controlDataGrid.FocusedItem != null)
+			{
+				if (!controlDataGrid.EnsureVisible())
+				{
+					controlDataGrid.EnsureVisibleRow(communicationHistory.SortOrder == SortOrder.Ascending ? controlDataGrid.LastRow : 0);
+				}
+			}
+			else
+			{
+				controlDataGrid.EnsureVisibleRow(communicationHistory.SortOrder == SortOrder.Ascending ? controlDataGrid.LastRow : 0);
+			}
+		}
+
+		/// <summary>
+		/// With a null target, the folder dialog asks for one. Cancelling, or a null selection,
+		/// does nothing. Items are grouped by their source folder because MoveRange and CopyRange
+		/// run on each source folder's own collection.
+		/// </summary>
+		private void moveOrCopyToFolder(Folder targetFolder, bool move)
+		{
+			var templist = new List<MailItem>();
+			foreach (var item in ActiveItems)
+			{
+				if (item is MailItem)
+					templist.Add((MailItem)item);
+			}
+
+			if (templist.Count == 0)
+				return;
+
+			if (targetFolder == null)
+			{
+				using (var form = new formSelectFolder(Forms.formSelectFolder.LastSelectedMailFolder, FolderType.Mail, false, false))
+				{
+					if (form.ShowDialog(this.TopLevelControl) == DialogResult.OK)
+					{
+						if (form.SelectedFolder != null)
+						{
+							targetFolder = form.SelectedFolder;
+						}
+					}
+				}
+			}
+
+			if (targetFolder != null)
+			{
+				try
+				{
+					if (move)
+						FormLongOperation.InitOperation(Resources.UI.Forms.MovingItems, cancellationToken => templist.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.MailItems.MoveRange(g.ToList(), targetFolder, cancellationToken)));
+					else
+						FormLongOperation.InitOperation(Resources.UI.Forms.CopyingItems, cancellationToken => templist.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.MailItems.CopyRange(g.ToList(), targetFolder, cancellationToken)));
+				}
+				catch (System.Reflection.TargetInvocationException e)
+				{
+					var opex = e.InnerException as OperationException;
+					if (opex != null)
+					{
+						RenriVel.Common.UI.MessageBox.Show(opex.Message, RenriVel.Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					}
+					else
+					{
+						throw;
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Context-menu callers use ActiveItems and keyboard callers use SelectedItems. Only mail
+		/// items are passed on.
+		/// </summary>
+		private void PerformMailAction(bool context, MailActionType forwardReplyType)
+		{
+			RenriVel.UI.Mail.CommonOperations.PerformMailAction((context ? ActiveItems : SelectedItems).OfType<MailItem>().ToList(), forwardReplyType, ParentForm);
+		}
+
+		private void CopyToClipboard(bool move)
+		{
+			var objs = new List<MailItem>();
+			foreach (var item in controlDataGrid.SelectedItems)
+			{
+				if (item is MailItem)
+					objs.Add((MailItem)item);
+			}
+
+			RenriVel.UI.Mail.CommonOperations.CopyToClipboard(objs, move);
+		}
+	}
 }
