@@ -55,7 +55,7 @@ namespace RenriVel.UI.History
 		public event EventHandler AfterCollectionUpdate;
 
 		[Browsable(false)]
-		public IBindableList<ICommunicationItem> Items => items;
+		public ICollectionView<ICommunicationItem> Items => items;
 
 		[Browsable(false)]
 		public HistoryOwner Owner

@@ -196,7 +196,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         public void PerformMailAction(bool context, UI.Mail.CommonOperations.MailActionType forwardReplyType)
         {
-            UI.Mail.CommonOperations.PerformMailAction(
+            _ = UI.Mail.CommonOperations.PerformMailActionAsync(
                 new List<MailItem>(
                     enumerateOnlyType<MailItem>(context ? ActiveItems : SelectedItems)).AsEnumerable(),
                 forwardReplyType,

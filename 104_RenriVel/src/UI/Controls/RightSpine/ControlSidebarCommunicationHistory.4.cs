@@ -243,7 +243,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			controlDataGrid.Columns.Add(column);
 			controlDataGrid.EndUpdate();
 			controlDataGrid.SortColumn = timeColumn;
-			controlDataGrid.SortOrder = communicationHistory.SortOrder;
+			controlDataGrid.SortOrder = communicationHistory.SortOrder == HistorySortOrder.Ascending ? SortOrder.Ascending : SortOrder.Descending;
 			controlDataGrid.MultilineMaxNumberOfLines = 2;
 
 			setDatagridImages();
@@ -355,7 +355,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
 						// Read state is changed per source folder because MarkAsRead works on that
 						// folder's collection.
-						templist.GroupBy(c => c.Folder).ToList().ForEach(g => g.Key.MailItems.MarkAsRead(g)); 
+						templist.GroupBy(c => c.Folder).ToList().ForEach(g => g.Key.MailItems.MarkAsRead(g.ToList())); 
 						e.Handled = true;
 						
 					}
@@ -370,7 +370,7 @@ namespace RenriVel.UI.Controls.RightSpine
 								templist.Add((MailItem)item);
 						}
 
-						templist.GroupBy(c => c.Folder).ToList().ForEach(g => g.Key.MailItems.MarkAsUnread(g));
+						templist.GroupBy(c => c.Folder).ToList().ForEach(g => g.Key.MailItems.MarkAsUnread(g.ToList()));
 						e.Handled = true;
 
 						return;
@@ -382,10 +382,10 @@ namespace RenriVel.UI.Controls.RightSpine
 			// category on the selected items.
 			if (!e.Handled && e.Modifiers == Keys.Control && RenriVel.UI.Categories.CommonOperations.IsAShortcut(e.KeyCode))
 			{
-				var category = Program.CategoryManager.GetCategory(e.KeyCode);
-				if ((ICategory)category != null)
+				var category = Program.CategoryManager.GetCategory((int)e.KeyCode);
+				if (category != null)
 				{
-					GroupToggleCategory(SelectedCategoriesItems, category.Name);
+					GroupToggleCategory(SelectedCategoriesItems, category);
 					e.Handled = true;
 				}
 			}
@@ -490,7 +490,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
 			if (e.BoundObject is Storage.Application.Mail.MailItem)
 			{
-				e.Color = PaintUtils.GetCategorizableItemColorForDataGrid((Storage.Application.Mail.MailItem)e.BoundObject, controlDataGrid.BackColor, firstLineColor);
+				e.Color = PaintUtils.GetCategorizableItemColorForDataGrid((Storage.Application.Mail.MailItem)e.BoundObject, null, controlDataGrid.BackColor, firstLineColor);
 			}
 			else
 			{
@@ -696,12 +696,12 @@ namespace RenriVel.UI.Controls.RightSpine
 			{
 				if (!controlDataGrid.EnsureVisible())
 				{
-					controlDataGrid.EnsureVisibleRow(communicationHistory.SortOrder == SortOrder.Ascending ? controlDataGrid.LastRow : 0);
+					controlDataGrid.EnsureVisibleRow(communicationHistory.SortOrder == HistorySortOrder.Ascending ? controlDataGrid.LastRow : 0);
 				}
 			}
 			else
 			{
-				controlDataGrid.EnsureVisibleRow(communicationHistory.SortOrder == SortOrder.Ascending ? controlDataGrid.LastRow : 0);
+				controlDataGrid.EnsureVisibleRow(communicationHistory.SortOrder == HistorySortOrder.Ascending ? controlDataGrid.LastRow : 0);
 			}
 		}
 
@@ -764,9 +764,9 @@ namespace RenriVel.UI.Controls.RightSpine
 		/// Context-menu callers use ActiveItems and keyboard callers use SelectedItems. Only mail
 		/// items are passed on.
 		/// </summary>
-		private void PerformMailAction(bool context, MailActionType forwardReplyType)
+		private void PerformMailAction(bool interactive, MailActionType forwardReplyType)
 		{
-			RenriVel.UI.Mail.CommonOperations.PerformMailAction((context ? ActiveItems : SelectedItems).OfType<MailItem>().ToList(), forwardReplyType, ParentForm);
+			_ = RenriVel.UI.Mail.CommonOperations.PerformMailActionAsync((interactive ? ActiveItems : SelectedItems).OfType<MailItem>().ToList(), forwardReplyType, ParentForm);
 		}
 
 		private void CopyToClipboard(bool move)

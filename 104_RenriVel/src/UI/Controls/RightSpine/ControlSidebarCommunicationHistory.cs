@@ -463,13 +463,13 @@ namespace RenriVel.UI.Controls.RightSpine
                 this.communicationHistory.SortOrder = HistorySortOrder.Ascending;
                 // The grid keeps its own sort order; it is copied from communicationHistory here
                 // so the displayed order follows the imported setting without reloading.
-                this.controlDataGrid.SortOrder = this.communicationHistory.SortOrder;
+                this.controlDataGrid.SortOrder = SortOrder.Ascending;
             }
             else if (String.Equals(Program.Settings.GetCommunicationHistorySortOrder( "Descending" ), "Descending") &&
                 this.communicationHistory.SortOrder != HistorySortOrder.Descending)
             {
                 this.communicationHistory.SortOrder = HistorySortOrder.Descending;
-                this.controlDataGrid.SortOrder = this.communicationHistory.SortOrder;
+                this.controlDataGrid.SortOrder = SortOrder.Descending;
             }
             
             // Only the ShowMails check mark is refreshed after an import; the other option check
