@@ -168,7 +168,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			// With exactly one message, the single-item save is used. Zero or several messages go
 			// to the multi-item overload.
 			if (list.Count == 1) {
-				await CommonOperations.SaveAsAsync(((Control)this).FindForm(), list[0], false);
+				await CommonOperations.SaveAsAsync(((Control)this).FindForm(), list[0]);
 			} else {
 				await CommonOperations.SaveAsAsync((IWin32Window)((Control)this).FindForm(), (IEnumerable<MailItem>)list);
 			}

@@ -764,9 +764,16 @@ namespace RenriVel.UI.Controls.RightSpine
 		/// Context-menu callers use ActiveItems and keyboard callers use SelectedItems. Only mail
 		/// items are passed on.
 		/// </summary>
-		private void PerformMailAction(bool interactive, MailActionType forwardReplyType)
+		private void PerformMailAction(bool interactive, MailActionType forwardReplyType, params object[] additionalParameters)
 		{
-			_ = RenriVel.UI.Mail.CommonOperations.PerformMailActionAsync((interactive ? ActiveItems : SelectedItems).OfType<MailItem>().ToList(), forwardReplyType, ParentForm);
+			_ = RenriVel.UI.Mail.CommonOperations.PerformMailActionAsync((interactive ? ActiveItems : SelectedItems).OfType<MailItem>().ToList(), forwardReplyType, ParentForm,
+				additionalParameters: additionalParameters);
+		}
+
+		// Moves the selected mails to their accounts' archive folders.
+		private void moveToArchive()
+		{
+			RenriVel.UI.Mail.CommonOperations.MoveToArchive(ActiveItems.OfType<MailItem>().ToList());
 		}
 
 		private void CopyToClipboard(bool move)

@@ -246,7 +246,7 @@ namespace RenriVel.UI.Controls.RightSpine
             resources.ApplyResources(controlSidebarSearch, "controlSidebarSearch");
             controlSidebarSearch.DontShowContextMenuIfMouseOutOfPadding = true;
             controlSidebarSearch.Name = "controlSidebarSearch";
-            controlSidebarSearch.SearchedItemType = Storage.Application.ItemType.UnknownFolder;
+            controlSidebarSearch.SearchedItemType = Storage.Application.ItemType.None;
             controlSidebarSearch.FilterChanged += controlSidebarSearch_FilterChanged;
             controlSidebarSearch.FilterClear += controlSidebarSearch_FilterClear;
             controlSidebarSearch.KeyDown += controlSidebarSearch_KeyDown;
@@ -544,10 +544,10 @@ namespace RenriVel.UI.Controls.RightSpine
             controlDataGrid.AllowDrop = true;
             controlDataGrid.AutomaticallyResizeColumnsToFit = true;
             controlDataGrid.CacheVisibleItems = true;
-            controlDataGrid.ContentTooltipMode = ControlDataGrid.ToolTipMode.ToolTipAll;
+            controlDataGrid.ContentTooltipMode = ControlDataGrid.ToolTipMode.Always;
             controlDataGrid.ContextMenuStrip = menuStripContext;
             resources.ApplyResources(controlDataGrid, "controlDataGrid");
-            controlDataGrid.EditableMode = ControlDataGrid.EditableModeType.EditIfAvailable;
+            controlDataGrid.EditableMode = ControlDataGrid.EditableModeType.All;
             controlDataGrid.FullRowSelect = true;
             controlDataGrid.GridStyle = ControlDataGrid.GridStyleFormat.Rows;
             controlDataGrid.GroupHeaderContextMenuStrip = menuStripContext;
@@ -789,7 +789,7 @@ namespace RenriVel.UI.Controls.RightSpine
             // menuItem_Context_Tag
             // 
             menuItem_Context_Tag.Name = "menuItem_Context_Tag";
-            menuItem_Context_Tag.ParentItemType = Storage.Application.ItemType.UnknownFolder;
+            menuItem_Context_Tag.ParentItemType = Storage.Application.ItemType.None;
             menuItem_Context_Tag.ShowCategoryTreeOnFirstUse = true;
             resources.ApplyResources(menuItem_Context_Tag, "menuItem_Context_Tag");
             menuItem_Context_Tag.UseActiveItems = false;

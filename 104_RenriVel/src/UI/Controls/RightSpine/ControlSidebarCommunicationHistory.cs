@@ -364,7 +364,7 @@ namespace RenriVel.UI.Controls.RightSpine
                 this.menuItem_Context_Tag.SetCategoryGroup(this, RenriVel.Storage.Application.ItemType.Mail, true);
                 ServerSettings.Instance.ServerSettingsImported += new ServerSettingsImportedEventHandler(ServerSettings_Imported);
 
-                this.imManager = IM.IMManager.Instance;
+                this.imManager = RenriVel.IM.IMManager.Instance;
                 // The IM manager instance is stored so Dispose can unsubscribe from the same
                 // object even when OnLoad never ran and the field stays null.
                 this.imManager.IMHistoryDeleted += new EventHandler<IMHistoryDeletedEventArgs>(IMManager_IMHistoryDeleted);
