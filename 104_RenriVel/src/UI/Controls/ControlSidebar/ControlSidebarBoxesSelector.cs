@@ -154,7 +154,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		{
 			ItemsAlignment = Direction == ToolStripDirection.Horizontal ? ToolStripAlignment.Center : ToolStripAlignment.RightOrBottom;
 			// Reordering by drag is allowed only in the horizontal layout.
-			AllowItemsReorder = Direction == ToolStripDirection.Horizontal;
+			AllowItemReorder = Direction == ToolStripDirection.Horizontal;
 		}
 
 		#endregion
