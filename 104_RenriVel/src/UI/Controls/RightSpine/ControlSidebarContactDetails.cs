@@ -671,7 +671,7 @@ namespace RenriVel.UI.Controls.RightSpine
                                 {
                                     foreach (var fileName in fileNames)
                                     {
-                                        this.contact.Attachments.Add(new RenriVel.Attachments.AttachmentComposer(RenriVel.Attachments.AttachmentType.SmallItem, Path.GetFileName(fileName), string.Empty, fileName, this.contact));
+                                        this.contact.Attachments.Add(new RenriVel.Attachments.AttachmentComposer(RenriVel.Attachments.AttachmentType.Local, Path.GetFileName(fileName), string.Empty, fileName, this.contact, null));
                                         numHandled++;
                                     }
                                 }
