@@ -543,9 +543,9 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		{
 			base.OnPaint(e);
 
-			if (!CommonPaintUtils.ARGBEquals(ThemeManager.Instance.ActiveTheme.SidebarDataGridBackground, Color.Transparent))
+			if (!CommonPaintUtils.ARGBEquals(ThemeManager.Instance.ActiveTheme.SidebarDataGridColors.Background, Color.Transparent))
 			{
-				using (Brush b = new SolidBrush(ThemeManager.Instance.ActiveTheme.SidebarDataGridBackground))
+				using (Brush b = new SolidBrush(ThemeManager.Instance.ActiveTheme.SidebarDataGridColors.Background))
 					e.Graphics.FillRectangle(b, this.PaintBorder ? 1 : 0, this.controlDataGrid.Top, this.Padding.Left, this.controlDataGrid.Height);
 			}
 		}
