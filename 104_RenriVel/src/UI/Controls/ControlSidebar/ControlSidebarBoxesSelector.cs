@@ -154,7 +154,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		{
 			ItemsAlignment = Direction == ToolStripDirection.Horizontal ? ToolStripAlignment.Center : ToolStripAlignment.RightOrBottom;
 			// Reordering by drag is allowed only in the horizontal layout.
-			AllowItemReorder = Direction == ToolStripDirection.Horizontal;
+			AllowItemsReorder = Direction == ToolStripDirection.Horizontal;
 		}
 
 		#endregion
