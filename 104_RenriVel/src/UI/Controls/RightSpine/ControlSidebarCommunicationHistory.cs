@@ -364,7 +364,7 @@ namespace RenriVel.UI.Controls.RightSpine
                 this.menuItem_Context_Tag.SetCategoryGroup(this, RenriVel.Storage.Application.ItemType.Mail, true);
                 ServerSettings.Instance.ServerSettingsImported += new ServerSettingsImportedEventHandler(ServerSettings_Imported);
 
-                this.imManager = IM.IMManager.Instance;
+                this.imManager = RenriVel.IM.IMManager.Instance;
                 // The IM manager instance is stored so Dispose can unsubscribe from the same
                 // object even when OnLoad never ran and the field stays null.
                 this.imManager.IMHistoryDeleted += new EventHandler<IMHistoryDeletedEventArgs>(IMManager_IMHistoryDeleted);
@@ -463,13 +463,13 @@ namespace RenriVel.UI.Controls.RightSpine
                 this.communicationHistory.SortOrder = HistorySortOrder.Ascending;
                 // The grid keeps its own sort order; it is copied from communicationHistory here
                 // so the displayed order follows the imported setting without reloading.
-                this.controlDataGrid.SortOrder = this.communicationHistory.SortOrder;
+                this.controlDataGrid.SortOrder = SortOrder.Ascending;
             }
             else if (String.Equals(Program.Settings.GetCommunicationHistorySortOrder( "Descending" ), "Descending") &&
                 this.communicationHistory.SortOrder != HistorySortOrder.Descending)
             {
                 this.communicationHistory.SortOrder = HistorySortOrder.Descending;
-                this.controlDataGrid.SortOrder = this.communicationHistory.SortOrder;
+                this.controlDataGrid.SortOrder = SortOrder.Descending;
             }
             
             // Only the ShowMails check mark is refreshed after an import; the other option check
