@@ -177,6 +177,26 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 		}
 
 		/// <summary>
+		/// Back colour of the tab pages (the panels).
+		/// </summary>
+		public Color TabPageBackColor
+		{
+			get { return this.tabPageBackColor; }
+			set { this.tabPageBackColor = value; foreach (SwitchPanel panel in Panels) panel.BackColor = value; }
+		}
+		private Color tabPageBackColor = Color.Empty;
+
+		/// <summary>
+		/// Fore colour of the tab pages (the panels).
+		/// </summary>
+		public Color TabPageForeColor
+		{
+			get { return this.tabPageForeColor; }
+			set { this.tabPageForeColor = value; foreach (SwitchPanel panel in Panels) panel.ForeColor = value; }
+		}
+		private Color tabPageForeColor = Color.Empty;
+
+		/// <summary>
 		/// Raised only when OwnerDraw is true, once for each tab that is not hidden.
 		/// </summary>
 		public event EventHandler<PaintTabEventArgs> PaintTab;

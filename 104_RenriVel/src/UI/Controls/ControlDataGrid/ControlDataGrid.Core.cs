@@ -3255,6 +3255,16 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         public Image NoItemsImage { get; set; }
 
         /// <summary>
+        /// Tint of the image shown for an empty list.
+        /// </summary>
+        public Color NoItemsImageTint { get; set; }
+
+        /// <summary>
+        /// Colours of the grid's check boxes.
+        /// </summary>
+        public RenriVel.Common.UI.Themes.ICheckBoxColors CheckBoxColors { get; set; }
+
+        /// <summary>
         /// Paints the selected and focused rows with rounded corners.
         /// </summary>
         [DefaultValue(true)]

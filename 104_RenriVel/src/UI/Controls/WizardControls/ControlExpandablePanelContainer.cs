@@ -22,6 +22,17 @@ public class ControlExpandablePanelContainer : UserControl
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
     public ExpandablePanelCollection ExpandablePanels => expandablePanels;
 
+    private int panelSpacing;
+
+    /// <summary>
+    /// Vertical space left between two stacked panels.
+    /// </summary>
+    public int PanelSpacing
+    {
+        get => panelSpacing;
+        set { panelSpacing = value; PerformLayout(); }
+    }
+
     private void ExpandablePanels_Added(object sender, CollectionChangedEventArgs<ControlExpandablePanel> e)
     {
         ControlExpandablePanel panel = e.Object;
@@ -78,7 +89,7 @@ public class ControlExpandablePanelContainer : UserControl
             top += panel.Margin.Top;
             panel.SetBounds(Padding.Left + panel.Margin.Left, top, Math.Max(0, width - panel.Margin.Horizontal), panel.Height,
                 BoundsSpecified.Location | BoundsSpecified.Width);
-            top += panel.Height + panel.Margin.Bottom;
+            top += panel.Height + panel.Margin.Bottom + panelSpacing;
         }
     }
 }
