@@ -124,18 +124,14 @@ internal static partial class EmailTools
 
     internal static (string HtmlBody, string Styles) ExtractHtmlContent(string html)
     {
-        using var fragmentExtractor = new RenriVel.HtmlOperations.HtmlComposer(new StringReader(html)) { WriteBodyOnly = true };
+        using var fragmentExtractor = new RenriVel.Utils.HtmlComposer(new StringReader(html)) { WriteBodyOnly = true };
         var styles = new System.Text.StringBuilder();
 
         while (fragmentExtractor.Read())
         {
             switch (fragmentExtractor.FragmentType)
             {
-                case RenriVel.HtmlOperations.HtmlFragmentType.Doctype:
-                case RenriVel.HtmlOperations.HtmlFragmentType.Extension:
-                    fragmentExtractor.Handled = true;
-                    break;
-                case RenriVel.HtmlOperations.HtmlFragmentType.Element:
+                case RenriVel.Utils.HtmlFragmentType.Element:
                     string? styleContent = fragmentExtractor.ReadCurrentStyle();
                     if (!string.IsNullOrWhiteSpace(styleContent))
                     {

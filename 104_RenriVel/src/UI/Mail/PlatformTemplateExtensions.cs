@@ -15,6 +15,7 @@ using System.IO;
 using System.Linq;
 
 using static RenriVel.Storage.Application.Template.Template;
+using HtmlFragmentType = RenriVel.Utils.HtmlFragmentType;
 
 namespace RenriVel.UI.Mail
 {
@@ -111,11 +112,10 @@ namespace RenriVel.UI.Mail
 				bcc: mail.Envelope.Bcc.ToString(),
 				attachments: composer.Attachments.Union(composer.LinkedResources).Select(a =>
 				{
-					AttachmentComposer attachment = new AttachmentComposer(AttachmentType.File, a.FileName ?? string.Empty, string.Empty, a.ContentStream, null, null);
-					if (a is MimePartAttachment mpa)
+					AttachmentComposer attachment = new AttachmentComposer(AttachmentType.Local, a.FileName ?? string.Empty, string.Empty, a.ContentStream, null, null)
 					{
-						attachment.ContentId = mpa.MimePart.ContentId;
-					}
+						ContentId = a is MimePartAttachment mpa ? mpa.MimePart.ContentId : null
+					};
 					return attachment;
 				}));
 		}
@@ -159,7 +159,7 @@ namespace RenriVel.UI.Mail
 					}
 
 					//	Parse tags (that are converted to a div)
-					else if (htmlComposer.FragmentType == HtmlFragmentType.TagStart)
+					else if (htmlComposer.FragmentType == HtmlFragmentType.Element)
 					{
 						// Every start tag is written as a div so the body keeps its nesting. Tags
 						// marked as handled are not copied as they are. The matching TagEnd branch
@@ -189,7 +189,7 @@ namespace RenriVel.UI.Mail
 
 									tagStyleStream.Position = 0;
 									Parser parser = new Parser();
-									Stylesheet tagStyleSheet = parser.Parse(tagStyleStream);
+									StyleSheet tagStyleSheet = parser.Parse(tagStyleStream);
 
 									foreach (StyleRule? styleRule in tagStyleSheet.StyleRules)
 									{
@@ -276,7 +276,7 @@ namespace RenriVel.UI.Mail
 					}
 
 					//	Finish tags
-					else if (htmlComposer.FragmentType == HtmlFragmentType.TagEnd)
+					else if (htmlComposer.FragmentType == HtmlFragmentType.EndElement)
 					{
 						htmlComposer.HtmlWriter.WriteEndElement();
 
@@ -340,26 +340,26 @@ namespace RenriVel.UI.Mail
 				}
 			}
 
-			// New templates start with id 0 and creation time 0, and they start disabled.
+			// New templates start with priority 0 and version 0, and they can be edited.
 			return new Template(name: name,
-				id: 0,
-				disabled: true,
-				htmlBody: htmlBody,
-				htmlStyle: htmlStyle,
+				priority: 0,
+				allowEdit: true,
+				body: htmlBody,
+				styles: htmlStyle,
 				to: to,
 				cc: cc,
 				bcc: bcc,
 				subject: subject ?? string.Empty,
 				fontFamily: fontFamily,
 				fontSize: fontSize,
-				bold: bold,
-				italic: italic,
-				color: color,
+				fontIsBold: bold,
+				fontIsItalic: italic,
+				textColor: color,
 				backgroundColor: backgroundColor,
 				backgroundImage: backgroundImage,
-				created: 0,
+				version: 0,
 				attachments: attachments ?? [],
-				dataSource: RenriVel.Storage.Data.DataSource.UILoader);
+				dataSource: RenriVel.Storage.Data.DataSource.Local);
 		}
 		#endregion
 	}

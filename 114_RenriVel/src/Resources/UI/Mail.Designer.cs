@@ -136,5 +136,6 @@ namespace RenriVel.Resources.UI {
         internal static string TheAttachmentCannotBeDownloaded => "The attachment cannot be downloaded.";
         internal static string Overwrite => "Overwrite";
         internal static string SyncState_Column => "Sync state";
+        internal static string Template => "Template";
     }
 }
