@@ -83,7 +83,7 @@ internal static partial class EmailTools
                                     throw utils.CreateException($"Attachment with id {referencedInput.AttachmentId} does not exist.");
                                 }
 
-                                attachments.Add(new ReferencedAttachment(attachmentRef, referencedInput.FileName, referencedInput.ContentId));
+                                attachments.Add(new AttachmentComposer(AttachmentType.Local, referencedInput.FileName ?? attachmentRef.FileName, null, attachmentRef.ContentStream, null, attachmentRef.ContentType) { ContentId = referencedInput.ContentId });
                                 break;
                             default:
                                 throw utils.CreateException($"Attachment id {referencedInput.AttachmentId} is not valid.");
