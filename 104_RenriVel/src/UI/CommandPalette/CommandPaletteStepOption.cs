@@ -32,6 +32,32 @@ namespace RenriVel.UI.CommandPalette
             CanUseImageAsTemplate = acceptingInput;
         }
 
+        /// <summary>
+        /// An option that shows a check state and a background colour, e.g. a category to tag with.
+        /// </summary>
+        public CommandPaletteStepOption(string title,
+                                        string description,
+                                        string searchText,
+                                        RenriVel.Common.UI.ImageList.ImageList image,
+                                        Func<CommandPaletteTransition> getTransition,
+                                        string shortcutText,
+                                        bool enabled,
+                                        bool visible,
+                                        Func<CheckState> getCheckState,
+                                        Color? backgroundColor)
+            : this(title, description, searchText, image, getTransition, shortcutText)
+        {
+            isSelectable = enabled;
+            alwaysVisible = visible;
+            this.getCheckState = getCheckState;
+            this.backgroundColor = backgroundColor;
+        }
+
+        private readonly bool isSelectable = true;
+        private readonly bool alwaysVisible;
+        private readonly Func<CheckState> getCheckState;
+        private readonly Color? backgroundColor;
+
         public string Title { get; }
 
         public string Description { get; }
@@ -47,13 +73,13 @@ namespace RenriVel.UI.CommandPalette
         /// <summary>The option to select when the step opens without a selected option.</summary>
         public bool IsDefault { get; }
 
-        public bool IsSelectable => true;
+        public bool IsSelectable => isSelectable;
 
-        public bool AlwaysVisible => false;
+        public bool AlwaysVisible => alwaysVisible;
 
-        public CheckState? CheckState => null;
+        public CheckState? CheckState => getCheckState?.Invoke();
 
-        public Color? BackgroundColor => null;
+        public Color? BackgroundColor => backgroundColor;
 
         public CommandPaletteTransition GetTransition() => getTransition();
 

@@ -36,7 +36,7 @@ internal abstract class CommandPaletteTagOrUntagEntry : CommandPaletteMultiStepE
 
 		public CommandPaletteStep CreateInitialStep()
 		{
-			BaseCommonOperations.UICategories uiCategories = CommonOperations.GetUICategories(parentType, items);
+			BaseCommonOperations.UICategories uiCategories = CommonOperations.GetUICategories(parentType, items, null);
 			// Gathers every known category from all groups, keeps one per account and name pair,
 			// and indexes them by name ignoring case. Picking a name then acts on every account's
 			// category with that name, e.g. "Work" in two accounts yields both.
@@ -47,10 +47,10 @@ internal abstract class CommandPaletteTagOrUntagEntry : CommandPaletteMultiStepE
 					category.Account,
 					category.Name
 				}).Select(group => group.First()).ToLookup((CategoryItem category) => category.Name, StringComparer.OrdinalIgnoreCase);
-			// Only real, visible categories become options; separators and hidden categories are
-			// dropped.
+			// Only real categories become options; separators and special entries without a
+			// category are dropped.
 			IEnumerable<UICategory> enumerable = from category in uiCategories.ToList()
-				where category?.Type == UICategory.UICategoryType.Category && category.Category?.Hidden == false
+				where category?.Type == UICategory.UICategoryType.Regular && category.Category != null
 				select category;
 			if (!tag)
 			{
@@ -58,7 +58,7 @@ internal abstract class CommandPaletteTagOrUntagEntry : CommandPaletteMultiStepE
 				// rest, so the likely choices lead the list. OrderBy is stable, so ties keep their
 				// original order.
 				enumerable = from uiCategory in enumerable
-					orderby uiCategory.CheckState switch
+					orderby (UICheckState)uiCategory.CheckState switch
 					{
 						UICheckState.Checked => 0, 
 						UICheckState.Partial => 1, 
@@ -73,14 +73,14 @@ internal abstract class CommandPaletteTagOrUntagEntry : CommandPaletteMultiStepE
 
 		private CommandPaletteStepOption CreateCategoryOption(UICategory uiCategory, CategoryItem[] sameNamedCategories)
 		{
-			CategoryItem category = uiCategory.Category;
-			System.Windows.Forms.CheckState checkState = ToCheckState(uiCategory.CheckState);
+			ICategory category = uiCategory.Category;
+			System.Windows.Forms.CheckState checkState = ToCheckState((UICheckState)uiCategory.CheckState);
 			// The check state is captured once at build time and does not follow later changes.
 			return new CommandPaletteStepOption(category.DisplayName, category.Name, category.DisplayName, null, delegate
 			{
 				IApplicationCommand command = (tag ? CategorizeSelectionUiCommands.Tag(sameNamedCategories) : CategorizeSelectionUiCommands.Untag(sameNamedCategories));
 				return new CommandPaletteTransition.ExecuteCommand(command);
-			}, string.Empty, enabled: true, visible: false, null, () => checkState, category.TryGetDrawingColor(out var color) ? ((Color?)color) : ((Color?)null));
+			}, string.Empty, enabled: true, visible: false, () => checkState, category is CategoryItem categoryItem && categoryItem.TryGetDrawingColor(out var color) ? ((Color?)color) : ((Color?)null));
 		}
 
 		private static System.Windows.Forms.CheckState ToCheckState(UICheckState state)
