@@ -338,6 +338,52 @@ internal class ValidationUtils
         return f;
     }
 
+    /// <summary>
+    /// Every mail folder of every valid account that has folders (for MCP callers only the accounts
+    /// enabled for MCP), and the same folders grouped by their account. The spam and trash folders
+    /// are left out unless <paramref name="includeSpamAndTrash"/> is set.
+    /// </summary>
+    public (List<Folder> Folders, Dictionary<IAccountWithFolder, List<Folder>> FoldersPerAccount) GetAllAccountsAndFolders(bool includeSpamAndTrash)
+    {
+        var foldersPerAccount = new Dictionary<IAccountWithFolder, List<Folder>>();
+        foreach (var account in GetValidEmailAccounts().OfType<IAccountWithFolder>().Distinct())
+        {
+            if (mcp && !Program.Settings.GetMcpAccountEnabled(account.Configuration.ConfigurationUID, true))
+                continue;
+
+            var spamFolder = includeSpamAndTrash ? null : account.GetSpecialFolder(SpecialFolderType.Spam, false);
+            var trashFolder = includeSpamAndTrash ? null : account.GetSpecialFolder(SpecialFolderType.Trash, false);
+            foldersPerAccount[account] = account.FolderCache.Folders
+                .Where(f => f.Type.HasFlag(FolderType.Mail) && f != spamFolder && f != trashFolder)
+                .ToList();
+        }
+
+        return (foldersPerAccount.Values.SelectMany(f => f).ToList(), foldersPerAccount);
+    }
+
+    /// <summary>
+    /// Runs a search whose results are filtered after the repository applied its limit: the limit
+    /// passed to <paramref name="find"/> is doubled until the filtered results cover
+    /// <paramref name="offset"/> and <paramref name="limit"/> or a larger limit brings no more
+    /// results; then the requested page is returned.
+    /// </summary>
+    public List<T> AggregateResults<T>(Func<int, IEnumerable<T>> find, int limit, int offset)
+    {
+        int wanted = offset + limit;
+        int batch = Math.Max(wanted, 1);
+        List<T> results = find(batch).ToList();
+        while (results.Count < wanted)
+        {
+            batch *= 2;
+            List<T> more = find(batch).ToList();
+            if (more.Count <= results.Count)
+                break;
+            results = more;
+        }
+
+        return results.Skip(offset).Take(limit).ToList();
+    }
+
     private IEnumerable<IAccount> FlattenAccountsAndBindings(IEnumerable<IAccount> accounts)
     {
         foreach (var account in accounts)

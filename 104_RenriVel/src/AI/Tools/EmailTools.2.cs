@@ -288,7 +288,7 @@ internal static partial class EmailTools
             if (foldersPerAccount.Count == 1)
             {
                 results = account.Key.ItemRepositories.MailRepository
-                    .Find(queryConditions, orderBy, limit, offset)
+                    .Find(queryConditions, orderBy, offset + limit).Skip(offset)
                     .Select(m => (m, account.Key.FolderCache.GetFolder(m.FolderId)))
                     .Where(m => m.Item2 != null)
                     .ToList();
@@ -555,5 +555,26 @@ internal static partial class EmailTools
         }
 
         return (plainBody, htmlBody, htmlBodyAsPlaintext);
+    }
+
+    /// <summary>
+    /// The mail folders named by <paramref name="folderIds"/>, each validated, and the same folders
+    /// grouped by their account.
+    /// </summary>
+    private static (List<Folder> Folders, Dictionary<IAccountWithFolder, List<Folder>> FoldersPerAccount) GetAccountsAndFoldersFromFolderIds(ValidationUtils utils, string[] folderIds)
+    {
+        var folders = folderIds.Select(id => utils.GetFolderFromId(id)).Distinct().ToList();
+        return (folders, folders.GroupBy(f => (IAccountWithFolder)f.Account).ToDictionary(g => g.Key, g => g.ToList()));
+    }
+
+    /// <summary>
+    /// Every mail folder of the accounts named by <paramref name="accountIds"/>, each account
+    /// validated, and the same folders grouped by their account.
+    /// </summary>
+    private static (List<Folder> Folders, Dictionary<IAccountWithFolder, List<Folder>> FoldersPerAccount) GetAccountsAndFoldersFromAccountIds(ValidationUtils utils, string[] accountIds)
+    {
+        var foldersPerAccount = accountIds.Select(id => utils.ValidateAndGetEmailAccount(id)).Distinct()
+            .ToDictionary(account => account, account => account.FolderCache.Folders.Where(f => f.Type.HasFlag(FolderType.Mail)).ToList());
+        return (foldersPerAccount.Values.SelectMany(f => f).ToList(), foldersPerAccount);
     }
 }
