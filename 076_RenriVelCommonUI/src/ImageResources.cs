@@ -26,6 +26,7 @@ namespace RenriVel.Common.UI
         private static RenriVel.Common.UI.ImageList.ImageList _arrowUp_gray;
         private static RenriVel.Common.UI.ImageList.ImageList _vDots;
         private static RenriVel.Common.UI.ImageList.ImageList _vDots_gray;
+        private static RenriVel.Common.UI.ImageList.ImageList _more_gray;
         private static RenriVel.Common.UI.ImageList.ImageList _arrowLeft;
         private static RenriVel.Common.UI.ImageList.ImageList _arrowLeft_gray;
         private static RenriVel.Common.UI.ImageList.ImageList _arrowRight;
@@ -364,6 +365,30 @@ namespace RenriVel.Common.UI
                 }
 
                 return _vDots_gray;
+            }
+        }
+
+        /// <summary>
+        /// Gets an icon that represents the more dots image in gray.
+        /// </summary>
+        public static RenriVel.Common.UI.ImageList.ImageList MoreGray
+        {
+            get
+            {
+                if (_more_gray == null)
+                {
+                    _more_gray = new RenriVel.Common.UI.ImageList.ImageList();
+
+                    _more_gray.AddImage(() => { return Properties.Resources.More_gray_128; }, ImageListSize.Size128x128);
+                    _more_gray.AddImage(() => { return Properties.Resources.More_gray_16; }, ImageListSize.Size16x16);
+                    _more_gray.AddImage(() => { return Properties.Resources.More_gray_20; }, ImageListSize.Size20x20);
+                    _more_gray.AddImage(() => { return Properties.Resources.More_gray_24; }, ImageListSize.Size24x24);
+                    _more_gray.AddImage(() => { return Properties.Resources.More_gray_32; }, ImageListSize.Size32x32);
+                    _more_gray.AddImage(() => { return Properties.Resources.More_gray_48; }, ImageListSize.Size48x48);
+                    _more_gray.AddImage(() => { return Properties.Resources.More_gray_64; }, ImageListSize.Size64x64);
+                }
+
+                return _more_gray;
             }
         }
 

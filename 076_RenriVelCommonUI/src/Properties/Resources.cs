@@ -218,6 +218,13 @@ namespace RenriVel.Common.UI.Properties
         internal static Bitmap VDots_32 => Blank(32);
         internal static Bitmap VDots_48 => Blank(48);
         internal static Bitmap VDots_64 => Blank(64);
+        internal static Bitmap More_gray_128 => Blank(128);
+        internal static Bitmap More_gray_16 => Blank(16);
+        internal static Bitmap More_gray_20 => Blank(20);
+        internal static Bitmap More_gray_24 => Blank(24);
+        internal static Bitmap More_gray_32 => Blank(32);
+        internal static Bitmap More_gray_48 => Blank(48);
+        internal static Bitmap More_gray_64 => Blank(64);
         internal static Bitmap VDots_gray_128 => Blank(128);
         internal static Bitmap VDots_gray_16 => Blank(16);
         internal static Bitmap VDots_gray_20 => Blank(20);
