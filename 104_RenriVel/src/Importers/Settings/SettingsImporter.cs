@@ -162,7 +162,7 @@ namespace RenriVel.Importers.Settings
                 // the background worker.
                 RenriVel.Common.UI.Marshalling.SafeInvoke(UI.UIUtils.GetMainInvokeControl(), new MethodInvoker(delegate
                 {
-                    using (var formXmlValidationErrors = new UI.Forms.FormXmlValidationErrors(errors) { StartPosition = FormStartPosition.CenterParent })
+                    using (var formXmlValidationErrors = new UI.Forms.FormXmlValidationErrors(Array.ConvertAll(errors, e => new RenriVel.Settings.XmlValidationError(e.Line, e.Row, e.TranslatedMessage))) { StartPosition = FormStartPosition.CenterParent })
                     {
                         formXmlValidationErrors.ShowDialog(UI.UIUtils.GetMainInvokeControl());
                     } }), new object[] { });
