@@ -431,6 +431,10 @@ namespace Xilium.CefGlue
         {
         }
 
+        public void SendMouseWheelEvent(CefMouseEvent mouseEvent, int deltaX, int deltaY)
+        {
+        }
+
         public void NotifyMoveOrResizeStarted()
         {
         }
