@@ -178,7 +178,7 @@ namespace RenriVel.UI.Controls
 			if (configuration != null)
 			{
 				var binding = configuration as IBindingAccountConfiguration;
-				var address = (configuration as IMailAccountConfiguration)?.EmailAddress ?? MailAddress.Invalid;
+				var address = (configuration as RenriVel.Accounts.Mail.MailAccountConfiguration)?.EmailAddress ?? MailAddress.Invalid;
 				var configurations = binding != null ? binding.AccountConfigurations.ToList() : new List<IAccountConfiguration> { configuration };
 
 				foreach (var item in configurations.Where(ConfigurationTesterFactory.IsTestableConfiguration))
