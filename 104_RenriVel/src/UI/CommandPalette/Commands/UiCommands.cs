@@ -39,6 +39,9 @@ namespace RenriVel.UI.CommandPalette.Commands
         public static CommandPaletteUiCommand CreateNewChatChannel() => new(mainForm => UIUtils.ShowNewChannel(mainForm, null, null, false));
 
         public static CommandPaletteUiCommand OpenRules() => new(mainForm => RenriVel.UI.Forms.formRuleManager.ShowRules(null, false));
+
+        /// <summary>Starts the program on the profile (the profile in use only comes to the front).</summary>
+        public static CommandPaletteUiCommand LaunchProfile(RenriVel.Common.UI.Profiles.StartupProfile profile) => new(mainForm => ProfileManager.LaunchProfile(mainForm, profile, string.Empty));
     }
 
     /// <summary>
