@@ -142,6 +142,11 @@ namespace RenriVel.UI.CommandPalette.Commands
 
         public static CommandPaletteUiCommand SetReminder(System.TimeSpan reminderAdvance) => ModifySelectedEvents(item => item.ReminderAdvance = reminderAdvance);
 
+        /// <summary>Replies to the selected invitations with the status, as the calendar's context menu does.</summary>
+        public static CommandPaletteUiCommand SetAttendeeStatus(RenriVel.Schedule.Attendee.StandardAttendeePartStatus status) => new(mainForm =>
+            RenriVel.UI.Schedule.CommonOperations.AttendeeSetState(
+                (mainForm.ActiveViewControl as RenriVel.UI.Controls.MainViewControls.ControlMainViewEvent)?.CreateCalendarViewCommandContext().SelectedItems ?? [], status));
+
         /// <summary>Opens the selected event for editing.</summary>
         public static CommandPaletteUiCommand EditSelectedEvent() => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.Open));
 
