@@ -83,7 +83,7 @@ internal static partial class EmailTools
                                     throw utils.CreateException($"Attachment with id {referencedInput.AttachmentId} does not exist.");
                                 }
 
-                                attachments.Add(new ReferencedAttachment(attachmentRef, referencedInput.FileName, referencedInput.ContentId));
+                                attachments.Add(new AttachmentComposer(AttachmentType.Local, referencedInput.FileName ?? attachmentRef.FileName, null, attachmentRef.ContentStream, null, attachmentRef.ContentType) { ContentId = referencedInput.ContentId });
                                 break;
                             default:
                                 throw utils.CreateException($"Attachment id {referencedInput.AttachmentId} is not valid.");
@@ -124,18 +124,14 @@ internal static partial class EmailTools
 
     internal static (string HtmlBody, string Styles) ExtractHtmlContent(string html)
     {
-        using var fragmentExtractor = new RenriVel.HtmlOperations.HtmlComposer(new StringReader(html)) { WriteBodyOnly = true };
+        using var fragmentExtractor = new RenriVel.Utils.HtmlComposer(new StringReader(html)) { WriteBodyOnly = true };
         var styles = new System.Text.StringBuilder();
 
         while (fragmentExtractor.Read())
         {
             switch (fragmentExtractor.FragmentType)
             {
-                case RenriVel.HtmlOperations.HtmlFragmentType.Doctype:
-                case RenriVel.HtmlOperations.HtmlFragmentType.Extension:
-                    fragmentExtractor.Handled = true;
-                    break;
-                case RenriVel.HtmlOperations.HtmlFragmentType.Element:
+                case RenriVel.Utils.HtmlFragmentType.Element:
                     string? styleContent = fragmentExtractor.ReadCurrentStyle();
                     if (!string.IsNullOrWhiteSpace(styleContent))
                     {

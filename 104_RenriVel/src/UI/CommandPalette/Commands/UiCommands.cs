@@ -39,6 +39,9 @@ namespace RenriVel.UI.CommandPalette.Commands
         public static CommandPaletteUiCommand CreateNewChatChannel() => new(mainForm => UIUtils.ShowNewChannel(mainForm, null, null, false));
 
         public static CommandPaletteUiCommand OpenRules() => new(mainForm => RenriVel.UI.Forms.formRuleManager.ShowRules(null, false));
+
+        /// <summary>Starts the program on the profile (the profile in use only comes to the front).</summary>
+        public static CommandPaletteUiCommand LaunchProfile(RenriVel.Common.UI.Profiles.StartupProfile profile) => new(mainForm => ProfileManager.LaunchProfile(mainForm, profile, string.Empty));
     }
 
     /// <summary>
@@ -138,6 +141,11 @@ namespace RenriVel.UI.CommandPalette.Commands
         public static CommandPaletteUiCommand SetShowAs(RenriVel.Schedule.ScheduleTransparency transparency) => ModifySelectedEvents(item => item.Transparency = transparency);
 
         public static CommandPaletteUiCommand SetReminder(System.TimeSpan reminderAdvance) => ModifySelectedEvents(item => item.ReminderAdvance = reminderAdvance);
+
+        /// <summary>Replies to the selected invitations with the status, as the calendar's context menu does.</summary>
+        public static CommandPaletteUiCommand SetAttendeeStatus(RenriVel.Schedule.Attendee.StandardAttendeePartStatus status) => new(mainForm =>
+            RenriVel.UI.Schedule.CommonOperations.AttendeeSetState(
+                (mainForm.ActiveViewControl as RenriVel.UI.Controls.MainViewControls.ControlMainViewEvent)?.CreateCalendarViewCommandContext().SelectedItems ?? [], status));
 
         /// <summary>Opens the selected event for editing.</summary>
         public static CommandPaletteUiCommand EditSelectedEvent() => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.Open));
