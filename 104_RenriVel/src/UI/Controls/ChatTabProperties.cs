@@ -25,7 +25,7 @@ namespace RenriVel.UI.Controls
         /// <summary>
         /// Contact IM representation of the Contact from which messages were received.
         /// </summary>
-        public IContactIM ContactIM => Contact.InstantMessengers.First();
+        public ContactIM ContactIM => Contact.InstantMessengers.First();
 
         /// <summary>
         /// Gets or sets the value indicating whether the chat tab has archive 

@@ -500,7 +500,7 @@ namespace RenriVel.UI.Controls
 
 			if (attachments.Count > 0)
 			{
-				var dataObject = MailAttachmentDataObject.Create(attachments);
+				var dataObject = MailAttachmentDataObject.Create(attachments.Select(a => a.Attachment), attachments.Select(a => a.Mail).Distinct().Count() == 1 ? attachments[0].Mail : null);
 				
 				BaseDataObject.DoDragDrop(this, dataObject, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Scroll);
 			}

@@ -34,7 +34,7 @@ namespace RenriVel.UI.Controls
             // 
             resources.ApplyResources(this.button_SelectAll, "button_SelectAll");
             this.button_SelectAll.IgnoreFontHeightForPreferredSize = true;
-            this.button_SelectAll.ImageAlignment = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonTextAlignment.Center;
+            this.button_SelectAll.TextAlignment = System.Windows.Forms.HorizontalAlignment.Center;
             this.button_SelectAll.Name = "button_SelectAll";
             this.button_SelectAll.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
             this.button_SelectAll.Click += new System.EventHandler(this.button_SelectAll_Click);
@@ -44,7 +44,7 @@ namespace RenriVel.UI.Controls
             resources.ApplyResources(this.controlToolStrip, "controlToolStrip");
             this.controlToolStrip.ItemsMargin = new System.Windows.Forms.Padding(3, 0, 3, 0);
             this.controlToolStrip.ItemsPadding = new System.Windows.Forms.Padding(10, 7, 10, 7);
-            this.controlToolStrip.MoreButtonAlignment = RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonAlignment.Right;
+            this.controlToolStrip.MoreButtonAlignment = RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonAlignment.Far;
             this.controlToolStrip.Name = "controlToolStrip";
             this.controlToolStrip.VerticalItemsAlignment = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripVerticalAlignment.Center;
             // 
@@ -53,7 +53,7 @@ namespace RenriVel.UI.Controls
             resources.ApplyResources(this.button_Select, "button_Select");
             this.button_Select.CanUseNativeControl = false;
             this.button_Select.IgnoreFontHeightForPreferredSize = true;
-            this.button_Select.ImageAlignment = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonTextAlignment.Center;
+            this.button_Select.TextAlignment = System.Windows.Forms.HorizontalAlignment.Center;
             this.button_Select.Name = "button_Select";
             this.button_Select.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
             this.button_Select.Click += new System.EventHandler(this.button_Select_Click);
@@ -64,7 +64,7 @@ namespace RenriVel.UI.Controls
             this.button_Filter.CanUseNativeControl = false;
             this.button_Filter.DropDownArrowVisible = false;
             this.button_Filter.IgnoreFontHeightForPreferredSize = true;
-            this.button_Filter.ImageAlignment = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonTextAlignment.Center;
+            this.button_Filter.TextAlignment = System.Windows.Forms.HorizontalAlignment.Center;
             this.button_Filter.Name = "button_Filter";
             this.button_Filter.ShowContextMenuAsDropDown = true;
             this.button_Filter.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;

@@ -564,6 +564,19 @@ namespace RenriVel.UI.Controls
 
         private sealed class HeaderActionButton : ControlToolStripButton
         {
+            /// <summary>A click opens the button's context menu below it, as a drop-down.</summary>
+            public bool ShowContextMenuAsDropDown { get; set; }
+
+            protected override void OnClick(EventArgs e)
+            {
+                if (ShowContextMenuAsDropDown && ContextMenuStrip != null)
+                {
+                    ContextMenuStrip.Show(this, new Point(0, Height));
+                    return;
+                }
+                base.OnClick(e);
+            }
+
             protected override Size GetImageSizeForPreferredHeight()
             {
                 Size imageSize = base.GetImageSizeForPreferredHeight();

@@ -2667,6 +2667,25 @@ namespace RenriVel.UI.Controls
 			}
 		}
 
+		/// <summary>
+		/// On opening the filter menu, the tag filter lists the categories of the items of a view
+		/// of the shown folder, created by <paramref name="createView"/> and disposed after reading.
+		/// </summary>
+		protected void OnMenuStripFilterContext_Opening(ContextMenuStrip menuStrip, ToolStripSelectCategory menuItem_Filter_Tag, Func<IViewProvider, CancellationToken, IEnumerable<ICategorizableItem>> createView)
+		{
+			var viewProvider = Folder;
+			menuItem_Filter_Tag.SetSource(ct => viewProvider == null ? Array.Empty<ICategorizableItem>() : ReadView(createView(viewProvider, ct)));
+
+			static IEnumerable<ICategorizableItem> ReadView(IEnumerable<ICategorizableItem> view)
+			{
+				using (view as IDisposable)
+				{
+					foreach (var item in view)
+						yield return item;
+				}
+			}
+		}
+
 		protected void OnMenuItem_Filter_Tag_CategoriesChanged(ToolStripSelectCategory menuItem_Filter_Tag, EventArgs e)
 		{
 			ResetFilterContextChecked();

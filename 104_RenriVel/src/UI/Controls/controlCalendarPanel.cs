@@ -181,7 +181,6 @@ namespace RenriVel.UI.Controls
             this.controlCalendar1.ShowWorkDaysOnly = false;
             this.controlCalendar1.Size = new Size(650, 238);
             this.controlCalendar1.TabIndex = 4;
-            this.controlCalendar1.WeatherTemperatureFormat = AccuWeatherProvider.TemperatureFormat.Fahrenheit;
             this.controlCalendar1.WeekStartHour = TimeSpan.Parse("08:00:00");
             this.controlCalendar1.WorkTimeEnd = new DateTime(1900, 1, 1, 16, 30, 0, 0);
             this.controlCalendar1.WorkTimeStart = new DateTime(1900, 1, 1, 8, 0, 0, 0);
