@@ -458,7 +458,7 @@ namespace RenriVel.UI.Controls
                     column = new DataGridColumn(name, UI_base.Tag, 60)
                     {
                         EditMode = EditModeType.Editable,
-                        EditStyle = EditStyleType.Edit,
+                        EditStyle = EditStyleType.OnClick,
                         UseCustomEditControl = true,
                         CellSpacing = new Padding(2, 1, 2, 1),
                         UseLetterLookup = false,

@@ -168,7 +168,7 @@ namespace RenriVel.UI.Controls.Mail
                         return new DataGridColumn(column.Name, RenriVel.Resources.UI_base.Tag, 60)
                         {
                             EditMode = EditModeType.Editable,
-                            EditStyle = EditStyleType.Choice,
+                            EditStyle = EditStyleType.OnClick,
                             UseCustomEditControl = true,
                             CellSpacing = new Padding(2, 1, 2, 1),
                             UseLetterLookup = false,

@@ -394,7 +394,7 @@ namespace RenriVel.Storage.Application.Mail
 
 		DateTime IMailMessageItem.ImipEndDate => DateTime.MinValue;
 
-		string IMailMessageItem.Preview => string.Empty;
+		public string Preview => string.Empty;
 
 		MailClassification? IMailMessageItem.Classification => Classification;
 
