@@ -26,6 +26,25 @@ namespace RenriVel
 		public static bool NotNullOrEmpty([NotNullWhen(true)] this string? value) => !string.IsNullOrEmpty(value);
 
 		/// <summary>
+		/// The text without the characters that show nothing: format characters (zero-width spaces,
+		/// direction marks, soft hyphens; the zero-width joiner of emoji sequences stays) and control
+		/// characters other than whitespace.
+		/// </summary>
+		public static string StripInvisibleCharacters(this string value)
+		{
+			var builder = new StringBuilder(value.Length);
+			foreach (char c in value)
+			{
+				var category = char.GetUnicodeCategory(c);
+				if ((category == System.Globalization.UnicodeCategory.Format && c != '\u200D')
+					|| (category == System.Globalization.UnicodeCategory.Control && !char.IsWhiteSpace(c)))
+					continue;
+				builder.Append(c);
+			}
+			return builder.ToString();
+		}
+
+		/// <summary>
 		/// Returns the start and length of each part of value between separators; empty parts are
 		/// dropped with RemoveEmptyEntries, and TrimEntries trims each part first.
 		/// </summary>

@@ -367,7 +367,7 @@ public class ControlBalloonMailDetail : ControlBalloonDetail
         resources.ApplyResources(this.controlMessageDetail, "controlMessageDetail");
         this.controlMessageDetail.IsSeparateWindow = false;
         this.controlMessageDetail.Name = "controlMessageDetail";
-        this.controlMessageDetail.DefaultZoom = 70;
+        this.controlMessageDetail.Zoom = 70;
         resources.ApplyResources(this, "$this");
         this.Controls.Add(this.controlMessageDetail);
         this.Name = "FormBalloonMailDetail";

@@ -480,7 +480,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
         this.OnMenuStripFilterContext_Opening(
             this.menuStripFilterContext,
             this.menuItem_Filter_Tag,
-            (folder, ct) => folder.CreateConversationView(this, ct, RenriVel.Storage.ViewModifiers.Default, Array.Empty<SortField>()));
+            (folder, ct) => folder.CreateConversationView(this, ct, RenriVel.Storage.Application.ViewModifiers.Default, Array.Empty<SortField>()));
     }
 
     /// <summary>

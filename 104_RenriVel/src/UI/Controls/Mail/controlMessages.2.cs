@@ -596,7 +596,7 @@ namespace RenriVel.UI.Controls.Mail
 			var folder = this.Folder as Folder;
 
 			// Show Classifications only if tabs are enabled.
-			bool showClassifications = folder != null && !folder.Flags.HasFlag(FolderFlags.Outbox) && folder.IsReadable && RenriVel.UI.Mail.Classification.CommonOperations.TabsEnabled;
+			bool showClassifications = folder != null && folder.SpecialType != SpecialFolderType.Outbox && !folder.Flags.HasFlag(FolderFlags.WriteOnly) && RenriVel.UI.Mail.Classification.CommonOperations.TabsEnabled;
 
 			previewSeparator.Visible = (DataGrid.MultiLine || showClassifications);
 

@@ -214,7 +214,7 @@ namespace RenriVel.UI.Controls.MainViewControls
 					// Holding the modifier key that IsFusePressed checks deletes permanently
 					// instead of normally.
 					if (controlContacts.Visible)
-						controlContacts.Delete(deleteForever: UIUtils.IsFusePressed);
+						controlContacts.Delete(UIUtils.IsFusePressed, false);
 					else
 						controlContactBusinessCards.Delete(deleteForever: UIUtils.IsFusePressed);
 					break;
