@@ -141,7 +141,7 @@ namespace RenriVel.UI.Controls
 						// The entry keeps the full path while the attachment is named by file name
 						// only, so two files with the same name from different folders are both
 						// listed.
-						item.Tag = new AttachmentInfo(new AttachmentComposer(AttachmentType.Local, Path.GetFileName(filename), String.Empty, filename, attachmentsItem), true);
+						item.Tag = new AttachmentInfo(new AttachmentComposer(AttachmentType.Local, Path.GetFileName(filename), String.Empty, filename, attachmentsItem, RenriVel.Utils.Utils.MimeTypeFromFilename(filename)), true);
 
 						listAttachments.Items.Add(item);
 					}
@@ -237,7 +237,7 @@ namespace RenriVel.UI.Controls
 			{
 				AttachmentInfo itemInfo = listAttachments.SelectedItems[0].Tag as AttachmentInfo;
 
-				CommonOperations.OpenOrSaveAttachment(attachmentsItem, itemInfo.Attachment);
+				CommonOperations.OpenOrSaveAttachment(this, attachmentsItem, itemInfo.Attachment, null);
 			}
 		}
 
@@ -308,7 +308,7 @@ namespace RenriVel.UI.Controls
 					ListViewItem listViewItem = new ListViewItem(attachment.FileName, iconListManager.AddNonexistingFileIcon(attachment.FileName));
 					// A mail attachment is wrapped around its MIME part's content stream, so the
 					// stream has to stay readable until the item is saved.
-					listViewItem.Tag = new AttachmentInfo(new AttachmentComposer(AttachmentType.Local, attachment.FileName, String.Empty, attachment.ContentStream, attachmentsItem), true);
+					listViewItem.Tag = new AttachmentInfo(new AttachmentComposer(AttachmentType.Local, attachment.FileName, String.Empty, attachment.ContentStream, attachmentsItem, attachment.ContentType), true);
 
 					listAttachments.Items.Add(listViewItem);
 				}
@@ -368,7 +368,7 @@ namespace RenriVel.UI.Controls
 			{
 				AttachmentInfo itemInfo = listAttachments.SelectedItems[0].Tag as AttachmentInfo;
 
-				CommonOperations.SaveAttachment(attachmentsItem, itemInfo.Attachment);
+				CommonOperations.SaveAttachment(this, attachmentsItem, itemInfo.Attachment);
 			}
 		}
 
@@ -378,7 +378,7 @@ namespace RenriVel.UI.Controls
 			{
 				AttachmentInfo itemInfo = listAttachments.SelectedItems[0].Tag as AttachmentInfo;
 
-				CommonOperations.OpenAttachment(attachmentsItem, itemInfo.Attachment);
+				CommonOperations.OpenAttachment(this, attachmentsItem, itemInfo.Attachment, null);
 			}
 		}
 
