@@ -142,7 +142,26 @@ namespace RenriVel.UI.Controls.Mail
       bool permanently,
       bool noConfirmation)
     {
-      CommonOperations.DeleteMails(new DeleteMailsUiCommand(selectedMessages, permanently, noConfirmation, (IWin32Window)this.ParentForm, new Action<string, bool>(this.RunAnimation)));
+      try
+      {
+        if (selectedMessages == null || !selectedMessages.Any())
+          return;
+        Cursor.Current = Cursors.WaitCursor;
+        if (!noConfirmation && !UIUtils.AllowDeleteMails(selectedMessages, permanently))
+          return;
+        var command = RenriVel.UI.Commands.MoveToTrashCommandFactory.Create(selectedMessages, !permanently, permanently, true);
+        bool gotUndo = command.CanUndo;
+        command.SetUndoIfPossibleAndExecute();
+        this.RunAnimation(Controls_base.MailDeleted, gotUndo);
+      }
+      catch (Exception ex) when (((ex as System.Reflection.TargetInvocationException)?.InnerException ?? ex) is OperationException operationException)
+      {
+        MessageBox.Show(operationException.Message, RenriVel.Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+      }
+      finally
+      {
+        Cursor.Current = Cursors.Arrow;
+      }
     }
 
     public void MoveToFolder(bool fromContextMenu) => this.MoveOrCopyToFolder((RenriVel.Storage.Application.Folder) null, true, fromContextMenu);
