@@ -789,5 +789,49 @@ namespace RenriVel.UI.Controls
             base.OnAfterSelect(e);
             preventSetFocus = false;
         }
+
+        /// <summary>Whether the tree shows its horizontal scroll bar (WS_HSCROLL in the window style).</summary>
+        private bool HScroll => IsHandleCreated && (NativeMethods.GetWindowLong(Handle, NativeMethods.GWL_STYLE) & NativeMethods.WS_HSCROLL) != 0;
+
+        /// <summary>The Win32 calls and structures the tree's message handling uses.</summary>
+        private static class NativeMethods
+        {
+            public const int NM_CUSTOMDRAW = -12;
+            public const int TVIS_DROPHILITED = 0x0008;
+            public const int GWL_STYLE = -16;
+            public const int WS_HSCROLL = 0x00100000;
+
+            [StructLayout(LayoutKind.Sequential)]
+            public struct NMHDR
+            {
+                public IntPtr hwndFrom;
+                public IntPtr idFrom;
+                public int code;
+            }
+
+            [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+            public struct TVITEM
+            {
+                public int mask;
+                public IntPtr hItem;
+                public int state;
+                public int stateMask;
+                public IntPtr pszText;
+                public int cchTextMax;
+                public int iImage;
+                public int iSelectedImage;
+                public int cChildren;
+                public IntPtr lParam;
+            }
+
+            [DllImport("user32.dll")]
+            public static extern int GetScrollPos(IntPtr hWnd, int nBar);
+
+            [DllImport("user32.dll")]
+            public static extern int GetWindowLong(IntPtr hWnd, int nIndex);
+
+            [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+            public static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+        }
     }
 }
