@@ -29,6 +29,82 @@ namespace RenriVel.UI.Mail
         }
 
         /// <summary>
+        /// Makes the reply, forward or resend windows of <paramref name="mails"/> for the action
+        /// <paramref name="actionType"/>: one window per mail, but one window holding all of them for
+        /// a forward as attachment. A quick text reply takes the quick text, a reply with AI the
+        /// variant and its additional text, a contextual-suggestion reply the suggestion as
+        /// <paramref name="additionalParameters"/>. With <paramref name="userInput"/> the windows
+        /// are shown; otherwise the caller (a quick action) fills in and sends them.
+        /// </summary>
+        public static async System.Threading.Tasks.Task<System.Collections.Generic.List<RenriVel.UI.Forms.formSendMail>> PerformMailActionAsync(
+            System.Collections.Generic.IEnumerable<RenriVel.Mail.IMail> mails, MailActionType actionType, System.Windows.Forms.IWin32Window owner,
+            RenriVel.Storage.Application.Template.Template? template = null, RenriVel.Storage.Application.Snippet.Snippet? signature = null,
+            bool userInput = true, object?[]? additionalParameters = null)
+        {
+            var forms = new System.Collections.Generic.List<RenriVel.UI.Forms.formSendMail>();
+            var mailList = System.Linq.Enumerable.ToList(mails);
+            object? firstParameter = additionalParameters is { Length: > 0 } ? additionalParameters[0] : null;
+            bool attach = actionType == MailActionType.ForwardAsAttachment
+                || (actionType == MailActionType.ForwardWithCustomSetting
+                    && Program.Settings.OriginalMessageOnForwardStyleOptions == RenriVel.Settings.OriginalMessageOnForwardStyle.Attach);
+
+            if (attach)
+            {
+                if (mailList.Count > 0)
+                    forms.Add(RenriVel.UI.Forms.formSendMail.CreateForwardAsAttachment(mailList, template, signature));
+            }
+            else
+            {
+                foreach (var mail in mailList)
+                {
+                    RenriVel.UI.Forms.formSendMail? form;
+                    switch (actionType)
+                    {
+                        case MailActionType.Forward:
+                        case MailActionType.ForwardWithCustomSetting:
+                            form = await RenriVel.UI.Forms.formSendMail.CreateForwardAsync(mail, owner, template, signature);
+                            break;
+                        case MailActionType.ForwardAsOriginal:
+                            form = await RenriVel.UI.Forms.formSendMail.CreateForwardAsOriginalAsync(mail);
+                            break;
+                        case MailActionType.Resend:
+                            form = mail is RenriVel.Storage.Application.Mail.MailItem mailItem ? await RenriVel.UI.Forms.formSendMail.ResendAsync(mailItem, owner) : null;
+                            break;
+                        case MailActionType.ReplyWithAI:
+                        case MailActionType.ReplyAllWithAI:
+                            form = await RenriVel.UI.Forms.formSendMail.CreateReplyAsync(mail, actionType == MailActionType.ReplyAllWithAI, owner, template, signature,
+                                firstParameter as RenriVel.Protocols.AI.ReplyWithAI?, additionalParameters is { Length: > 1 } ? additionalParameters[1] as string : null);
+                            break;
+                        default:
+                            bool toAll = actionType is MailActionType.ReplyAll or MailActionType.ReplyAllWithQuickText or MailActionType.ReplyAllWithPrompt
+                                or MailActionType.ReplyAllWithContextualSuggestion;
+                            form = await RenriVel.UI.Forms.formSendMail.CreateReplyAsync(mail, toAll, owner, template, signature);
+                            if (form == null)
+                                break;
+                            if (actionType is MailActionType.ReplyWithQuickText or MailActionType.ReplyAllWithQuickText && firstParameter is RenriVel.Storage.Application.Snippet.Snippet quickText)
+                                form.AddQuickText(quickText);
+                            else if (actionType is MailActionType.ReplyWithPrompt or MailActionType.ReplyAllWithPrompt)
+                                form.SetupWritingAssistantPrompt();
+                            else if (actionType == MailActionType.ReplyAllWithContextualSuggestion && firstParameter is string suggestion)
+                                form.SetupContextualSuggestionReply(mail, suggestion);
+                            break;
+                    }
+
+                    if (form != null)
+                        forms.Add(form);
+                }
+            }
+
+            if (userInput)
+            {
+                foreach (var form in forms)
+                    form.Show();
+            }
+
+            return forms;
+        }
+
+        /// <summary>
         /// Replies (to all) to the selected mails with a text the AI writes, of the kind
         /// <paramref name="replyWithAI"/>; nothing happens when the licence restricts AI (the user
         /// is told).

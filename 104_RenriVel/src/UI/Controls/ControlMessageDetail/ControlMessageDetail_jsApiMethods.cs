@@ -510,7 +510,7 @@ public partial class ControlMessageDetail
 	/// </summary>
 	internal async void PerformMailAction(IMail mail, CommonOperations.MailActionType action, params object[] additionalParameters)
 	{
-		await CommonOperations.PerformMailActionAsync([mail], action, GetDialogOwner(), allowSingleEditDialog: true, additionalParameters: additionalParameters);
+		await CommonOperations.PerformMailActionAsync([mail], action, GetDialogOwner(), additionalParameters: additionalParameters);
 
 		if (Program.Settings.CloseOriginalMessageOnReply && IsSeparateWindow)
 			ParentForm?.Close();
