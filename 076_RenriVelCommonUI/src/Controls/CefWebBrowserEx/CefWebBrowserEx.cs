@@ -523,6 +523,24 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
     }
 
     /// <summary>
+    /// Reads the selected text of <paramref name="frame"/> (a frame of the page, not only the main one).
+    /// </summary>
+    public void GetSelectedText(HtmlCallback callback, CefFrame frame)
+    {
+        string guid = CefMessagesConstants.Guid + Guid.NewGuid().ToString("N");
+
+        lock (evaluationCallbacks)
+        {
+            evaluationCallbacks[guid] = message => callback(message.Arguments?.GetString(0) ?? string.Empty);
+        }
+
+        using var message = CefProcessMessage.Create(CefMessages.EvalJSString);
+        message.Arguments.SetString(0, guid);
+        message.Arguments.SetString(1, "window.getSelection ? window.getSelection().toString() : '';");
+        frame.SendProcessMessage(CefProcessId.Renderer, message);
+    }
+
+    /// <summary>
     /// Reads the selection as HTML (without the page's own elements) and as text.
     /// </summary>
     public void GetSelectedHtmlAndText(Action<string, string> callback)
