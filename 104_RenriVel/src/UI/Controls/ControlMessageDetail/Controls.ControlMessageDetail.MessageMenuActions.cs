@@ -263,6 +263,23 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 		}
 
 		/// <summary>
+		/// Shows the address menu at the cursor for the address of a clicked mailto link (the text
+		/// after "mailto:", whose query part is not the address); the link belongs to no address
+		/// list of a message.
+		/// </summary>
+		private void ShowContextMenuMail(string mailto)
+		{
+			int query = mailto.IndexOf('?');
+			var address = MailAddress.Create(Uri.UnescapeDataString(query >= 0 ? mailto.Substring(0, query) : mailto));
+
+			this.SafeBeginInvoke(() =>
+			{
+				menuAddress.Tag = new Tuple<string, string, MailAddress>(null, null, address);
+				menuAddress.Show(Cursor.Position);
+			});
+		}
+
+		/// <summary>
 		/// Clears the page selection that the context menu left behind.
 		/// </summary>
 		private void contextMenu_Closed(object sender, ToolStripDropDownClosedEventArgs e)
