@@ -218,7 +218,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
         {
             this.SafeBeginInvoke(() =>
             {
-                Program.SecurityManager.CertificateMgr.OpenCertificateStore();
+                using (var form = new RenriVel.UI.Forms.FormManageCertificates()) form.ShowDialog(this.GetDialogOwner());
             });
         }
         else if (uri.Scheme == "sharing")
