@@ -229,6 +229,12 @@ namespace RenriVel.UI.Controls.Mail
 
         private ControlAnimatedPopUp mailPopup;
 
+        // Entries the multi-line layout adds to the column header menu (see menuColumns_Opening).
+        private ToolStripSeparator previewSeparator;
+        private ToolStripMenuItemEx avatarMenuItem;
+        private ToolStripMenuItemEx previewMenuItem;
+        private ToolStripMenuItemEx classificationsMenuItem;
+
         public controlMessages()
         {
             InitializeComponent();
@@ -245,6 +251,24 @@ namespace RenriVel.UI.Controls.Mail
 
                 menuItem_Context_Tag.SetCategoryGroup(this, ItemType.Mail, true);
                 menuItem_GroupHeader_Tag.SetCategoryGroup(this, ItemType.Mail, true);
+
+                // Column header menu: avatar and preview lines of the multi-line rows, and the
+                // classification of the selected mails.
+                previewSeparator = new ToolStripSeparator();
+                avatarMenuItem = new ToolStripMenuItemEx(RenriVel.Resources.UI.Controls_base.ShowAvatar);
+                avatarMenuItem.Click += AvatarMenuItem_Click;
+                previewMenuItem = new ToolStripMenuItemEx(RenriVel.Resources.UI_base.Preview);
+                previewMenuItem.DropDownItems.Add(new ToolStripMenuItemEx(RenriVel.Resources.UI.Controls_base.Disabled) { Tag = 0 });
+                previewMenuItem.DropDownItems.Add(new ToolStripMenuItemEx(RenriVel.Resources.UI.Controls_base.Preview1Line) { Tag = 1 });
+                previewMenuItem.DropDownItems.Add(new ToolStripMenuItemEx(RenriVel.Resources.UI.Controls_base.Preview2Lines) { Tag = 2 });
+                previewMenuItem.DropDownItems.Add(new ToolStripMenuItemEx(RenriVel.Resources.UI.Controls_base.Preview3Lines) { Tag = 3 });
+                previewMenuItem.DropDownOpening += menuItemPreview_DropDownOpening;
+                previewMenuItem.DropDownItemClicked += menuItemPreview_DropDownItemClicked;
+                classificationsMenuItem = new ToolStripMenuItemEx(RenriVel.Resources.UI_base.Classification);
+                classificationsMenuItem.DropDownItems.Add(string.Empty);
+                classificationsMenuItem.DropDownOpening += menuItem_Context_Classification_DropDownOpening;
+                classificationsMenuItem.DropDownItemClicked += menuItem_Context_Classification_DropDownItemClicked;
+                menuColumns.Items.AddRange(new ToolStripItem[] { previewSeparator, avatarMenuItem, previewMenuItem, classificationsMenuItem });
             }
         }
 
