@@ -168,12 +168,9 @@ namespace RenriVel.UI.Controls.Mail
                 //Adding a column to this folder.
                 addColumn(owner.ColumnConfigMultiline, columnName, folder, prefix);
 
-                //Setting the handler in this folder.
-                ((ItemBehaviour?)folder.Behaviour)?.ShowAvatar = true;
-
                 // On cross platform setups the UI refresh happens after every folder. Elsewhere it
                 // happens only once, after the operation.
-                if (SetupData.IsCrossPlatform)
+                if (!OperatingSystem.IsWindows())
                 {
                   owner.RefreshColumnConfig();//refresh the UI
                 }
