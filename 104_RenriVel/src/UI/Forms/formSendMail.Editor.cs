@@ -70,6 +70,9 @@ namespace RenriVel.UI.Forms
 			controlAttachments.Visible = controlAttachments.ItemsCount > 0;
 		}
 
+		/// <summary>Raised on the window's thread once the editor's page has loaded.</summary>
+		public event EventHandler? BrowserLoadEnd;
+
 		/// <summary>
 		/// The editor stays hidden until its page has loaded, so no blank page flashes; the body
 		/// gets focus when it comes first and the window holds focus.
@@ -80,6 +83,7 @@ namespace RenriVel.UI.Forms
 				Marshalling.SafeBeginInvoke(this, () =>
 				{
 					controlMessageEditor.WebBrowser.Visible = true;
+					BrowserLoadEnd?.Invoke(this, EventArgs.Empty);
 					if (ContainsFocus && controlMessageEditor.TabIndex == 0)
 						controlMessageEditor.WebBrowser.Focus();
 				});

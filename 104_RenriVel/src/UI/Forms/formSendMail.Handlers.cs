@@ -20,6 +20,16 @@ namespace RenriVel.UI.Forms
 	{
 		#region Send
 
+		/// <summary>Sends the message as the Send button does.</summary>
+		public void Send() => stripButton_Send_Click(this, EventArgs.Empty);
+
+		/// <summary>Stores the message as a draft; <paramref name="onSaved"/> runs once it is saved.</summary>
+		public void SaveAsDraft(Action onSaved) => SaveDraft(DraftType.Regular, onSaved);
+
+		public void SetImportance(MailImportance importance) => stripButton_Important.Checked = importance == MailImportance.High;
+
+		public void SetSendLaterOption(SendLaterOption option) => sendLaterSelectedOption = option;
+
 		private void stripButton_Send_Click(object sender, EventArgs e)
 		{
 			sendAsMassMail = false;
