@@ -464,7 +464,7 @@ namespace RenriVel.UI.Controls.Chat
               this.Thread ?? string.Empty,
               string.Empty,
               this.TextMessageText,
-              MessageType.Normal,
+              MessageType.Standard,
               id);
 
             new IMHistory(this.chatProperties.IMAccount).AddIMMessage(composer);

@@ -168,7 +168,7 @@ namespace RenriVel.UI.Controls.Chat
 			{
 				// Full re-render of an existing message; the typeof guard avoids a script error
 				// when the page has not yet defined updateMessage.
-				string base64Html = this.getMessageHtml(message, false).JavaScriptStringEncode();
+				string base64Html = JsUtils.JavaScriptStringEncode(this.getMessageHtml(message, false));
 				this.webBrowser.ExecuteJavaScript($"if (typeof updateMessage !== \"undefined\") {{ updateMessage('{divId}', '{base64Html}'); if (!{showThreadMessages.ToJS()}) hideAvatars(); }}");
 			}
 

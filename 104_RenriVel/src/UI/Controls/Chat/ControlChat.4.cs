@@ -308,7 +308,7 @@ namespace RenriVel.UI.Controls.Chat {
 
 			// The version tag is taken from the current UTC binary time, so each rebuild of the
 			// same transfer id gets a different version string.
-			string html = GetBaseMessageHtml(transfer.Id, @"ver_" + DateTime.UtcNow.ToBinary().ToString(), image, now, messageFrom, string.Empty, messageHtml, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, true, 0, direction, MessageType.Normal, false);
+			string html = GetBaseMessageHtml(transfer.Id, @"ver_" + DateTime.UtcNow.ToBinary().ToString(), image, now, messageFrom, string.Empty, messageHtml, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, true, 0, direction, MessageType.Standard, false);
 			// These values are stored after the HTML is built, so that the next message compares
 			// its direction against this entry.
 			currentMessageDirection = direction;

@@ -288,8 +288,8 @@ namespace RenriVel.UI.Controls.Chat
 			{
 			};
 
-			this.toolStripItemsLoader_HtmlEditor = new ToolStripItemsLoader(this.components) { HiddenItemPosition = ToolStripItemPosition.BeforeFirstItem };
-			// Items named here keep their own group and move to the end of the toolbar; every
+			this.toolStripItemsLoader_HtmlEditor = new ToolStripItemsLoader(this.components) { HiddenItemPosition = ToolStripItemPosition.ShowUnderMore };
+			// Items named here keep their own group and stay in the toolbar; every
 			// other item except the customize group is regrouped as simple formatting.
 			string[] frequentlyUsed = "stripButton_PaintFormat;stripButton_Font;stripButton_Outdent;stripButton_Indent;stripButton_TextAlign;stripButton_LeftToRight;stripButton_RightToLeft;stripButton_InsertTable;stripButton_InsertImage".Split(';');
 			foreach (RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItem item in this.textMessage.Toolbar.Items)
@@ -307,7 +307,7 @@ namespace RenriVel.UI.Controls.Chat
 				}
 				else
 				{
-					item.Position = ToolStripItemPosition.BeforeLastItem;
+					item.Position = ToolStripItemPosition.ShowInToolStrip;
 				}
 			}
 
