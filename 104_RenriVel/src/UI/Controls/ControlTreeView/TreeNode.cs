@@ -225,6 +225,11 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		}
 
 		/// <summary>
+		/// Size the node's own image is drawn at; empty means the tree view's default size.
+		/// </summary>
+		public Size ImageSize { get; set; }
+
+		/// <summary>
 		/// Gets or sets the normal image index
 		/// </summary>
 		[DefaultValue(-1)]

@@ -475,7 +475,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 			{
 				var channel = contacts
 					.FirstOrDefault(c => c.ComponentUid == homepage.Url) ?? 
-						account.GetHomeSet(FolderType.MyContacts).First().ContactItems.FindItemByComponentUid(homepage.Url);
+						account.GetHomeSet(RenriVel.Storage.Application.FolderType.Contact).First().ContactItems.FindItemByComponentUid(homepage.Url);
 
 				if (channel != null && global::RenriVel.IM.Utils.IsChatDisabled(channel))
 				{
@@ -566,5 +566,16 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 			},
 			_ => true,
 		};
+	}
+
+	/// <summary>
+	/// Uin of the team that lists the channel among its URIs (every purpose but USER), or null.
+	/// </summary>
+	private static string GetTeamId(IIMAccount account, string channelComponentUid)
+	{
+		return account.GetHomeSet(RenriVel.Storage.Application.FolderType.Contact)
+			.SelectMany(folder => folder.ContactItems)
+			.FirstOrDefault(c => c.PrimaryIM != null && c.PrimaryIM.ContactType.HasFlag(IMContactType.Team) && c.URIs.Any(u => u.Purpose != "USER" && u.Url == channelComponentUid))
+			?.PrimaryIM.Uin;
 	}
 }

@@ -41,7 +41,7 @@ namespace RenriVel.UI.Controls.Folders
       if (menuContext.Tag is Contact.ContactItem contactItem)
       {
         ContactIM im = contactItem.PrimaryIM;
-        if (GetAccountById(im, out IIMAccount account))
+        if (contactItem.Folder.Account is IIMAccount account)
         {
           if (im?.ContactType == IMContactType.Contact)
           {
@@ -203,7 +203,7 @@ namespace RenriVel.UI.Controls.Folders
       // none.
       foreach (Contact.ContactItem contactItem in groupNode.IMAccount.GetHomeSet(FolderType.Chat).First().ContactItems.Where(i =>
         {
-          return i.Groups.NamesEqual(oldGroupName);
+          return i.PrimaryIMGroup == oldGroupName;
         }
       ))
       {

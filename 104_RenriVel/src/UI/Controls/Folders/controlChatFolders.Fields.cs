@@ -8,6 +8,8 @@ namespace RenriVel.UI.Controls.Folders;
 
 public partial class controlChatFolders
 {
+	private const int AVATAR_SIZE = 32;
+
 	/// <summary>The tree node of each IM account shown.</summary>
 	private readonly Dictionary<IIMAccount, ChatAccountTreeNode> accountToNodes = new Dictionary<IIMAccount, ChatAccountTreeNode>();
 

@@ -228,7 +228,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 	private Rectangle GetAvatarRectangle(TreeNode node, Rectangle textBounds)
 	{
 		SizeF scaleFactor = this.GetScaleFactor();
-		Size size = ((node.ImageSize != Size.Empty) ? this.Scale(node.ImageSize) : scaleFactor.Scale(new Size(AVATAR_SIZE, AVATAR_SIZE)));
+		Size size = ((node.ImageSize != Size.Empty) ? ScaleUtils.Scale(this, node.ImageSize) : scaleFactor.Scale(new Size(AVATAR_SIZE, AVATAR_SIZE)));
 		return new Rectangle(new Point(textBounds.X, textBounds.Top + (textBounds.Height - size.Height) / 2), size);
 	}
 
@@ -244,7 +244,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 		}
 		// Both images are built once and then cached. They come from the same resource, so hover
 		// looks the same as normal.
-		Size size = this.Scale(new Size(AVATAR_SIZE, AVATAR_SIZE));
+		Size size = ScaleUtils.Scale(this, new Size(AVATAR_SIZE, AVATAR_SIZE));
 		warningImg = MultiResImageResources.ErrorRed.GetSuitableImageForSize(g, size);
 		warningImgHover = MultiResImageResources.ErrorRed.GetSuitableImageForSize(g, size);
 		if (!hover)
