@@ -93,9 +93,9 @@ internal class ChatAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
                 break;
 
             IIMAccount imAccount = (defaultSuggestion.Contact?.Account as IIMAccount);
-            // Accounts with ModeratedContacts key the entry on the contact's primary IM uin and
+            // Accounts with UserChannelMentions key the entry on the contact's primary IM uin and
             // fall back to the mail address. Every other account keys it on the mail address.
-            string uin = imAccount?.Capabilities.HasFlag(IMAccountCapabilities.ModeratedContacts) == true ? (defaultSuggestion.Contact?.PrimaryIM?.Uin ?? defaultSuggestion.Address.Address) : defaultSuggestion.Address.Address;
+            string uin = imAccount?.Capabilities.HasFlag(IMAccountCapabilities.UserChannelMentions) == true ? (defaultSuggestion.Contact?.PrimaryIM?.Uin ?? defaultSuggestion.Address.Address) : defaultSuggestion.Address.Address;
             ContactItem defaultSuggestionContact = defaultSuggestion.Contact;
 
             cancellationToken.ThrowIfCancellationRequested();
@@ -333,7 +333,7 @@ internal class ChatAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
 
             string href = $"mailto:{mailAddress.Address}";
             // With a SuggestionFolder and a primary IM, the link becomes an IM mention instead of
-            // mailto. Subscribers link to their SpecificUin but still pass the Uin as the query
+            // mailto. Direct chats link to their SpecificUin but still pass the Uin as the query
             // value.
             if (SuggestionProvider.SuggestionFolder != null)
             {
@@ -341,9 +341,9 @@ internal class ChatAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
                 {
                     ContactIM primaryIm = contactWithAddress.Contact.PrimaryIM;
 
-                    href = primaryIm.ContactType  == IMContactType.User ? $"mentionuser://{primaryIm.Uin}?uin={primaryIm.Uin}" : $"mentionchannel://{primaryIm.Uin}?uin={primaryIm.Uin}";
+                    href = primaryIm.ContactType  == IMContactType.Contact ? $"mentionuser://{primaryIm.Uin}?uin={primaryIm.Uin}" : $"mentionchannel://{primaryIm.Uin}?uin={primaryIm.Uin}";
                     
-                    if (primaryIm.ContactType is IMContactType.Subscriber)
+                    if (primaryIm.ContactType is IMContactType.Chat)
                         href = $"mentionuser://{primaryIm.SpecificUin}?uin={primaryIm.Uin}";
                 }
             }

@@ -247,11 +247,11 @@ internal class ChatHashChannelPopupWindowHelper : BaseSuggestionPopupWindowHelpe
         // Throws when the contact has no primary IM entry.
         IMContactType contactType = contact.PrimaryIM.EnsureNotNull().ContactType;
         
-        // Encrypted contacts get the encryption icon only when their privacy class is also
-        // Encrypted; otherwise they fall through to the topic icon.
-        if (contactType is IMContactType.Encrypted or IMContactType.EncryptedNoCopy)
+        // Team channels get the encryption icon only when their privacy class is Private;
+        // otherwise they fall through to the topic icon.
+        if (contactType is IMContactType.TeamChannel)
         {
-            if (contact.PrivacyClass.Class == StandardContactClass.Encrypted)
+            if (contact.PrivacyClass.Class == StandardContactClass.Private)
             {
                 imageList = MultiResImageResources.Encryption;
             }

@@ -124,7 +124,7 @@ namespace RenriVel.UI.Controls.Chat
       }
 
       // Then the rest
-      if (contactsWithAddress.Count < limit && !this.chatProperties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChatAtMentionsMatchesOtherThanJabberIMs))
+      if (contactsWithAddress.Count < limit && !this.chatProperties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.UserChannelMentions))
       {
         foreach (var contactItem in adderessBooks.ContactItems.Where(ci => string.IsNullOrWhiteSpace(ci.PrimaryIM.Uin)))
         {
@@ -151,9 +151,9 @@ namespace RenriVel.UI.Controls.Chat
       // Fill with channels
       foreach (var contactItem in adderessBooks.ContactItems.Where(i =>
       {
-        // Only chat-enabled Webex Teams, Rocket.Chat and Teams channel contacts count as hash
+        // Only chat-enabled room and team channel contacts count as hash
         // channels, matching the filter of the hash-channel suggestion provider.
-        var publicIM = !i.IsChatDisabled() && i.PrimaryIM?.ContactType is IMContactType.CiscoWebexTeams or IMContactType.RocketChat or IMContactType.MicrosoftTeamsChannel;
+        var publicIM = !i.IsChatDisabled() && i.PrimaryIM?.ContactType is IMContactType.Room or IMContactType.TeamChannel;
         return publicIM;
       }))
       {
@@ -192,16 +192,16 @@ namespace RenriVel.UI.Controls.Chat
 
       var localizer = OnlineStatusLocalizer.Instance;
       var suggetionsProvider = new ChatContactSuggestionProvider(properties.ContactFolder,
-        contactFilter: IMContactType.Normal, localizer: localizer);
+        contactFilter: IMContactType.Contact, localizer: localizer);
 
-      if (properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChatAtMentionsMatchesOtherThanJabberIMs)
+      if (properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.UserChannelMentions)
       && properties.Contact is ContactItem selfContact)
         suggetionsProvider.Channel = selfContact;
 
       this.atMentionPopupHelper.SuggestionProvider = suggetionsProvider;
 
       this.hashChannelPopupHelper.SuggestionProvider = new ChatContactSuggestionProvider(properties.ContactFolder,
-        contactFilter: IMContactType.CiscoWebexTeams | IMContactType.RocketChat | IMContactType.MicrosoftTeamsChannel, localizer: localizer);
+        contactFilter: IMContactType.Room | IMContactType.TeamChannel, localizer: localizer);
 
       this.textMessage.stripButton_Emoticons.CustomEmojis.List = properties.IMAccount.CustomEmoji;
       // Rocket.Chat accounts are limited to emoji version 11; other accounts have no limit.
@@ -284,7 +284,7 @@ namespace RenriVel.UI.Controls.Chat
         this.TextMessageText = string.Empty;
       }
 
-      string textPlaceholder = this.ContactIM?.ContactType == IMContactType.MicrosoftTeamsChannel ? ChatTexts.TeamChannelMessagePlaceholderText : ChatTexts.ChannelMessagePlaceholderText;
+      string textPlaceholder = this.ContactIM?.ContactType == IMContactType.TeamChannel ? ChatTexts.TeamChannelMessagePlaceholderText : ChatTexts.ChannelMessagePlaceholderText;
       this.textMessage.PlaceholderText = this.IsThread
         ? ChatTexts.ReplyMessagePlaceholderText
         : string.Format(textPlaceholder, this.GetChannelName(this.Channel, this.ContactIM));
@@ -516,7 +516,7 @@ namespace RenriVel.UI.Controls.Chat
       if (im == null || channel == null)
         return string.Empty;
 
-      if (im.ContactType == IMContactType.RocketChat)
+      if (im.ContactType == IMContactType.Room && this.Account is RocketChatAccount)
         return "#" + channel.FileAs;
       else
         return channel.FileAs;
