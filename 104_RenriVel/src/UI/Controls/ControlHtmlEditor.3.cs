@@ -71,6 +71,32 @@ public partial class ControlHtmlEditor : UserControl, IRoundedCornersControl, II
         stripButton.Visibility = visible ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
     }
 
+    /// <summary>
+    /// Shows only the formatting buttons the chat account allows; All shows every one.
+    /// </summary>
+    public void SetAllowedTextFormatting(ChatAllowedTextFormatting allowed)
+    {
+        void show(ControlToolStrip.ToolStripItem item, ChatAllowedTextFormatting flag) =>
+            item.Visibility = allowed.HasFlag(ChatAllowedTextFormatting.All) || allowed.HasFlag(flag) ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
+
+        show(stripButton_Bold, ChatAllowedTextFormatting.Bold);
+        show(stripButton_Italic, ChatAllowedTextFormatting.Italic);
+        show(stripButton_Underline, ChatAllowedTextFormatting.Underline);
+        show(stripButton_Strikeout, ChatAllowedTextFormatting.Strikeout);
+        show(stripButton_Emoticons, ChatAllowedTextFormatting.Emoticons);
+        show(stripButton_Font, ChatAllowedTextFormatting.Font);
+        show(stripButton_FontIncrease, ChatAllowedTextFormatting.Font);
+        show(stripButton_FontDecrease, ChatAllowedTextFormatting.Font);
+        show(stripButton_TextAlign, ChatAllowedTextFormatting.JustifyText);
+        show(stripButton_InsertTable, ChatAllowedTextFormatting.InsertTable);
+        show(stripButton_Indent, ChatAllowedTextFormatting.InsertIndent);
+        show(stripButton_Outdent, ChatAllowedTextFormatting.RemoveIndent);
+        show(stripButton_OrderedList, ChatAllowedTextFormatting.OrderedList);
+        show(stripButton_UnorderedList, ChatAllowedTextFormatting.UnorderedList);
+        show(stripButton_InsertLink, ChatAllowedTextFormatting.Link);
+        show(stripButton_InsertImage, ChatAllowedTextFormatting.Images);
+    }
+
     void setTranslateToolStripMenuItemVisibility(string text)
     {
         // Translation is offered only when the text has at least one non-whitespace character, so
