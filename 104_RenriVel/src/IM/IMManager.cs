@@ -375,5 +375,71 @@ namespace RenriVel.IM
 		}
 
 		#endregion
+
+		#region Attachments
+
+		/// <summary>
+		/// Downloads the attachment of a chat message (if needed) and opens it.
+		/// </summary>
+		public async void OpenAttachment(ulong attachmentId, IIMAccount account, IWin32Window owner)
+		{
+			try
+			{
+				var (message, attachment) = await GetDownloadedAttachment(attachmentId, account);
+				if (attachment != null)
+					RenriVel.UI.Attachments.CommonOperations.OpenAttachment(owner, message, attachment, null);
+			}
+			catch (Exception ex)
+			{
+				RenriVel.Common.UI.MessageBox.Show(owner, ex.Message, RenriVel.Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+		}
+
+		/// <summary>
+		/// Downloads the attachment of a chat message (if needed) and saves it where the user chooses.
+		/// </summary>
+		public async Task DownloadAttachmentAsync(ulong attachmentId, IIMAccount account, IWin32Window owner)
+		{
+			try
+			{
+				var (_, attachment) = await GetDownloadedAttachment(attachmentId, account);
+				if (attachment == null)
+					return;
+				using (SaveFileDialog dialog = new SaveFileDialog { FileName = attachment.Filename })
+				{
+					if (dialog.ShowDialog(owner) != DialogResult.OK)
+						return;
+					using (System.IO.Stream source = attachment.ContentStream)
+					using (System.IO.FileStream target = System.IO.File.Create(dialog.FileName))
+						await source.CopyToAsync(target);
+				}
+			}
+			catch (Exception ex)
+			{
+				RenriVel.Common.UI.MessageBox.Show(owner, ex.Message, RenriVel.Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+		}
+
+		/// <summary>
+		/// The stored chat message holding the attachment and the attachment, downloaded by the
+		/// account; nulls when no chat folder of the account stores it.
+		/// </summary>
+		private static async Task<(IMMessage, RenriVel.Attachments.IAttachment)> GetDownloadedAttachment(ulong attachmentId, IIMAccount account)
+		{
+			foreach (Folder folder in account.GetHomeSet(FolderType.Chat))
+			{
+				var attachmentItem = folder.ItemRepositories?.AttachmentRepository?.FindByOids(new[] { attachmentId }).FirstOrDefault();
+				var messageItem = attachmentItem == null ? null : folder.ChatMessageItems.ItemRepository?.FindByOids(new[] { attachmentItem.AttachmentsItemOid }).FirstOrDefault();
+				if (messageItem == null)
+					continue;
+				IMMessage message = new IMMessage(account, messageItem);
+				var attachment = message.Attachments.FirstOrDefault(a => a.Oid == attachmentId);
+				if (attachment != null)
+					return (message, await account.EnsureDownloaded(message, attachment, CancellationToken.None, null));
+			}
+			return (null, null);
+		}
+
+		#endregion
 	}
 }
