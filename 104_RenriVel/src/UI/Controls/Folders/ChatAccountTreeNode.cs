@@ -68,12 +68,11 @@ namespace RenriVel.UI.Controls.Folders
             if (account.Configuration is IBindableAccountConfiguration)
             {
                 var bindable = (IBindableAccountConfiguration)account.Configuration;
-                var protocol = bindable.ProtocolName;
 
                 // Protocols other than these two get no suffix and use the plain localized name.
                 string suffix =
-                    protocol == IceWarpChatAccountConfiguration.ProtocolName ? IceWarpChatResources.TeamChat :
-                    protocol == XMPPAccountConfiguration.ProtocolName ? IMResources.Chat : null;
+                    bindable is RenriVel.Protocols.IceWarp.Chat.IceWarpChatAccountConfiguration ? RenriVel.Protocols.IceWarp.Chat.IceWarpChatResources.TeamChat :
+                    bindable is RenriVel.Protocols.Jabber.JabberAccountConfiguration ? RenriVel.Resources.UI.Forms.Chat : null;
                 if (!suffix.IsNullOrEmpty())
                 {
                     return $"{AccountUtils.GetLocalizedAccountName(bindable)} ({suffix})";

@@ -7,22 +7,22 @@ namespace RenriVel.UI.Controls.OperationsControls;
 
 public class OperationSwitchPanel : ControlPanelSwitcher.SwitchPanel
 {
-  protected override void DoContentPanelLayout()
+  protected override void OnLayout(LayoutEventArgs e)
   {
     // Visible, undocked children are stacked top to bottom at full content width, each keeping its
     // own height.
-    int y = contentPanel.Padding.Top;
+    int y = this.Padding.Top;
     foreach (Control? control in Controls)
     {
       if (control.Visible && control.Dock == DockStyle.None)
       {
-        control.Bounds = new Rectangle(contentPanel.Padding.Left, y,
-          contentPanel.Width - contentPanel.Padding.Horizontal,
+        control.Bounds = new Rectangle(this.Padding.Left, y,
+          this.Width - this.Padding.Horizontal,
           control.Height);
         y += control.Height;
       }
     }
     // Runs after the stacking so the base layout sees the final bounds.
-    base.DoContentPanelLayout();
+    base.OnLayout(e);
   }
 }
