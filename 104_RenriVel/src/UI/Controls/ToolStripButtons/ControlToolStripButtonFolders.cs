@@ -193,7 +193,7 @@ namespace RenriVel.UI.Controls.ToolStripButtons
 			controlFolders.SelectableAccountFolders = true;
 			controlFolders.ShowAccountGroups = false;
 			// Wired only once here; the tree instance is reused for later openings.
-			controlFolders.FolderSelect += new EventHandler<RenriVel.Common.UI.Controls.ControlTreeView.FolderChangeEventArgs>(controlFolders_FolderSelect);
+			controlFolders.FolderSelect += new EventHandler<RenriVel.UI.FolderChangeEventArgs>(controlFolders_FolderSelect);
 			controlFolders.KeyDown += new KeyEventHandler(controlFolders_KeyDown);
 			controlFolders.TreeView.NodeExpanded += TreeView_NodeExpandedOrCollapsed;
 			controlFolders.TreeView.NodeCollapsed += TreeView_NodeExpandedOrCollapsed;
