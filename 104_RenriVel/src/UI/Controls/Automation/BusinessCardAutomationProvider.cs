@@ -58,30 +58,30 @@ namespace RenriVel.UI.Controls.Automation
         {
 			// The invoke pattern id is answered with this object as well, alongside scroll item
 			// and selection item.
-			if (patternId == UiaCoreProviderApi.UIA_ScrollItemPatternId ||
-				patternId == UiaCoreProviderApi.UIA_SelectionItemPatternId ||
-				patternId == UiaCoreProviderApi.UIA_InvokePatternId)
+			if (patternId == UIAutomationPatternIDs.ScrollItemPattern ||
+				patternId == UIAutomationPatternIDs.SelectionItemPattern ||
+				patternId == UIAutomationPatternIDs.InvokePattern)
                 return this;
             return null;
         }
 
         public object GetPropertyValue(int propertyId)
         {
-            if (propertyId == UiaCoreProviderApi.UIA_ControlTypePropertyId)
-                return UiaCoreProviderApi.UIA_ListItemControlTypeId;
-            if (propertyId ==  UiaCoreProviderApi.UIA_NamePropertyId)
+            if (propertyId == UiaElementPropertyIds.UIA_ControlTypePropertyId)
+                return UiaControlTypeIds.UIA_ListItemControlTypeId;
+            if (propertyId ==  UiaElementPropertyIds.UIA_NamePropertyId)
                 return contact.Name.DisplayName;
-            if (propertyId == UiaCoreProviderApi.UIA_IsKeyboardFocusablePropertyId)
+            if (propertyId == UiaElementPropertyIds.UIA_IsKeyboardFocusablePropertyId)
                 return true;
-            if (propertyId == UiaCoreProviderApi.UIA_HasKeyboardFocusPropertyId)
+            if (propertyId == UiaElementPropertyIds.UIA_HasKeyboardFocusPropertyId)
 				return (root.Owner as Control).Focused && contact.Equals(root.Owner.FocusedContact);
-            if (propertyId ==  UiaCoreProviderApi.UIA_IsEnabledPropertyId)
+            if (propertyId ==  UiaElementPropertyIds.UIA_IsEnabledPropertyId)
                 return true;
-            if (propertyId == UiaCoreProviderApi.UIA_IsOffscreenPropertyId)
+            if (propertyId == UiaElementPropertyIds.UIA_IsOffscreenPropertyId)
 				return !(root.Owner as Control).Visible || !root.Owner.isContactVisible(contact);
-            if (propertyId == UiaCoreProviderApi.UIA_PositionInSetPropertyId)
+            if (propertyId == UiaElementPropertyIds.UIA_PositionInSetPropertyId)
 				return root.Owner.AllContacts.IndexOf(contact)+1;
-            if (propertyId == UiaCoreProviderApi.UIA_SizeOfSetPropertyId)
+            if (propertyId == UiaElementPropertyIds.UIA_SizeOfSetPropertyId)
 				return root.Owner.ContactsCount;
             return null;
         }

@@ -33,8 +33,8 @@ namespace RenriVel.UI.Controls.Automation
 		[return: MarshalAs(UnmanagedType.IUnknown)]
 		public override object GetPatternProvider(int patternId)
 		{
-			if (patternId == UiaCoreProviderApi.UIA_ScrollPatternId ||
-				patternId == UiaCoreProviderApi.UIA_SelectionPatternId)
+			if (patternId == UIAutomationPatternIDs.ScrollPattern ||
+				patternId == UIAutomationPatternIDs.SelectionPattern)
 				return this;
 			else
 				return base.GetPatternProvider(patternId);
@@ -170,7 +170,7 @@ namespace RenriVel.UI.Controls.Automation
         }
 
 		public ControlContactBusinessCardsAutomationProvider(ControlContactBusinessCards owner)
-			: base(owner, UiaCoreProviderApi.UIA_ListControlTypeId)
+			: base(owner, UiaControlTypeIds.UIA_ListControlTypeId)
 		{
             owner.FocusedContactChanged += new EventHandler(Owner_FocusedItemChanged);
             owner.ItemsCountChanged += new EventHandler<ItemsCountChangedEventArgs>(Owner_ItemsCountChanged);
@@ -180,7 +180,7 @@ namespace RenriVel.UI.Controls.Automation
 		private void Owner_ItemsCountChanged(object sender, ItemsCountChangedEventArgs e)
 		{
 			// Any change in item count is reported as a structure change on the root.
-			UiaCoreProviderApi.UiaRaiseAutomationEvent(this, UiaCoreProviderApi.UIA_StructureChangedEventId);
+			WinApi.Win32.UiaRaiseAutomationEvent(this, UIAControlEventIds.UIA_StructureChangedEventId);
 		}
 
         private void Owner_GotFocus(object sender, EventArgs e)
@@ -199,7 +199,7 @@ namespace RenriVel.UI.Controls.Automation
 			// Skips raising once the control is disposed, when no contact is focused, or when no
 			// automation client is listening.
 			if (!Owner.IsDisposed && itemProvider != null && AutomationInteropProvider.ClientsAreListening)
-				UiaCoreProviderApi.UiaRaiseAutomationEvent(itemProvider, UiaCoreProviderApi.UIA_AutomationFocusChangedEventId);
+				WinApi.Win32.UiaRaiseAutomationEvent(itemProvider, UIAControlEventIds.UIA_AutomationFocusChangedEventId);
 		}
 
 		internal BusinessCardAutomationProvider getProviderForContact(ContactItem contact)
