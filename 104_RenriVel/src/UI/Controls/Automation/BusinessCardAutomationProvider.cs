@@ -29,7 +29,7 @@ namespace RenriVel.UI.Controls.Automation
 				Rectangle r = root.Owner.getContactBounds(contact);
 				// Card bounds are client coordinates of the owner; UI Automation expects screen
 				// coordinates, so the location is converted while the size is kept.
-				return new UiaRect(new Rectangle( (root.Owner as Control).PointToScreen(r.Location), r.Size));
+				return new Rectangle( (root.Owner as Control).PointToScreen(r.Location), r.Size).ToUiaRect();
 			}
         }
 
