@@ -26,7 +26,7 @@ namespace RenriVel.UI.Controls.Automation
         {
             get
             {
-				Rectangle r = root.Owner.getContactBounds(contact);
+				Rectangle r = root.Owner.getItemBounds(contact);
 				// Card bounds are client coordinates of the owner; UI Automation expects screen
 				// coordinates, so the location is converted while the size is kept.
 				return new Rectangle( (root.Owner as Control).PointToScreen(r.Location), r.Size).ToUiaRect();
@@ -74,15 +74,15 @@ namespace RenriVel.UI.Controls.Automation
             if (propertyId == UiaElementPropertyIds.UIA_IsKeyboardFocusablePropertyId)
                 return true;
             if (propertyId == UiaElementPropertyIds.UIA_HasKeyboardFocusPropertyId)
-				return (root.Owner as Control).Focused && contact.Equals(root.Owner.FocusedContact);
+				return (root.Owner as Control).Focused && contact.Equals(root.Owner.FocusedItem);
             if (propertyId ==  UiaElementPropertyIds.UIA_IsEnabledPropertyId)
                 return true;
             if (propertyId == UiaElementPropertyIds.UIA_IsOffscreenPropertyId)
-				return !(root.Owner as Control).Visible || !root.Owner.isContactVisible(contact);
+				return !(root.Owner as Control).Visible || !root.Owner.isItemVisible(contact);
             if (propertyId == UiaElementPropertyIds.UIA_PositionInSetPropertyId)
-				return root.Owner.AllContacts.IndexOf(contact)+1;
+				return root.Owner.AllItems.IndexOf(contact)+1;
             if (propertyId == UiaElementPropertyIds.UIA_SizeOfSetPropertyId)
-				return root.Owner.ContactsCount;
+				return root.Owner.ItemsCount;
             return null;
         }
 
@@ -99,17 +99,17 @@ namespace RenriVel.UI.Controls.Automation
 			switch(direction)
 			{
 				case NavigateDirection.PreviousSibling:
-					index = root.Owner.AllContacts.IndexOf(contact);
+					index = root.Owner.AllItems.IndexOf(contact);
 					// Index 0 has no previous sibling, and -1 (contact removed) also fails this
 					// check, so both return null.
 					if (index >= 1)
-						return root.getProviderForContact(root.Owner.AllContacts[index - 1]);
+						return root.getProviderForContact(root.Owner.AllItems[index - 1]);
 					break;
 				case NavigateDirection.NextSibling:
-					index = root.Owner.AllContacts.IndexOf(contact);
+					index = root.Owner.AllItems.IndexOf(contact);
 					// Stops at the last card, and a removed contact (index -1) yields no sibling.
-					if (index >= 0 && index < root.Owner.ContactsCount - 1)
-						return root.getProviderForContact(root.Owner.AllContacts[index + 1]);
+					if (index >= 0 && index < root.Owner.ItemsCount - 1)
+						return root.getProviderForContact(root.Owner.AllItems[index + 1]);
 					break;
 				case NavigateDirection.Parent:
 					return root;
@@ -119,17 +119,17 @@ namespace RenriVel.UI.Controls.Automation
 
         public void SetFocus()
         {
-			root.Owner.FocusedContact = contact;
+			root.Owner.FocusedItem = contact;
         }
 
         public void ScrollIntoView()
         {
-			root.Owner.ScrollToContact(contact);
+			root.Owner.ScrollToItem(contact);
         }
 
         public bool IsSelected
         {
-			get { return root.Owner.SelectedContacts.Contains(contact); }
+			get { return root.Owner.SelectedItems.Contains(contact); }
         }
 
         public IRawElementProviderSimple SelectionContainer
@@ -143,18 +143,18 @@ namespace RenriVel.UI.Controls.Automation
         /// </summary>
         public void AddToSelection()
         {
-            root.Owner.FocusedContact = contact;
+            root.Owner.FocusedItem = contact;
         }
 
         public void RemoveFromSelection()
         {
            // Clears focus regardless of which card is focused, not just this one.
-           root.Owner.FocusedContact = null;
+           root.Owner.FocusedItem = null;
         }
 
         public void Select()
         {
-            root.Owner.FocusedContact = contact;
+            root.Owner.FocusedItem = contact;
         }
 
 		public BusinessCardAutomationProvider(ControlContactBusinessCardsAutomationProvider root, ContactItem contact, int id)

@@ -44,7 +44,7 @@ namespace RenriVel.UI.Controls.Automation
 		{
 			// Incoming coordinates are screen pixels; they are truncated to integers and mapped to
 			// client space before hit-testing.
-			ContactItem item = Owner.GetContactByPosition(Owner.PointToClient(new System.Drawing.Point((int)x, (int)y)));
+			ContactItem item = Owner.GetItemByPosition(Owner.PointToClient(new System.Drawing.Point((int)x, (int)y)));
 			if (item != null)
 			{
 				return getProviderForContact(item);
@@ -55,7 +55,7 @@ namespace RenriVel.UI.Controls.Automation
 		public override IRawElementProviderFragment GetFocus()
 		{
 			// Returns null when no contact is focused.
-			return getProviderForContact(Owner.FocusedContact);
+			return getProviderForContact(Owner.FocusedItem);
 		}
 
 		public override IRawElementProviderFragment Navigate(NavigateDirection direction)
@@ -63,12 +63,12 @@ namespace RenriVel.UI.Controls.Automation
 			switch(direction)
 			{
 				case NavigateDirection.FirstChild:
-                    if (Owner.ContactsCount > 0)
-                        return getProviderForContact(Owner.GetContact(0));
+                    if (Owner.ItemsCount > 0)
+                        return getProviderForContact(Owner.GetItem(0));
 					break;
 				case NavigateDirection.LastChild:
-					if (Owner.ContactsCount > 0)
-                        return getProviderForContact(Owner.GetContact(Owner.ContactsCount - 1));
+					if (Owner.ItemsCount > 0)
+                        return getProviderForContact(Owner.GetItem(Owner.ItemsCount - 1));
 					break;
 			}
             return null;
@@ -157,10 +157,10 @@ namespace RenriVel.UI.Controls.Automation
         public IRawElementProviderSimple[] GetSelection()
         {
 			// With nothing selected this returns null rather than an empty array.
-			if (Owner.SelectedContacts.Count > 0)
+			if (Owner.SelectedItems.Count > 0)
 			{
 				List<IRawElementProviderSimple> simples = new List<IRawElementProviderSimple>();
-				foreach (ContactItem item in Owner.SelectedContacts)
+				foreach (ContactItem item in Owner.SelectedItems)
 				{
 					simples.Add(getProviderForContact(item));
 				}
@@ -172,7 +172,7 @@ namespace RenriVel.UI.Controls.Automation
 		public ControlContactBusinessCardsAutomationProvider(ControlContactBusinessCards owner)
 			: base(owner, UiaControlTypeIds.UIA_ListControlTypeId)
 		{
-            owner.FocusedContactChanged += new EventHandler(Owner_FocusedItemChanged);
+            owner.FocusedItemChanged += new EventHandler(Owner_FocusedItemChanged);
             owner.ItemsCountChanged += new EventHandler<ItemsCountChangedEventArgs>(Owner_ItemsCountChanged);
 			owner.GotFocus += new EventHandler(Owner_GotFocus);
 		}
@@ -195,7 +195,7 @@ namespace RenriVel.UI.Controls.Automation
 
 		private void raiseFocusChange()
 		{
-			BusinessCardAutomationProvider itemProvider = getProviderForContact(Owner.FocusedContact);
+			BusinessCardAutomationProvider itemProvider = getProviderForContact(Owner.FocusedItem);
 			// Skips raising once the control is disposed, when no contact is focused, or when no
 			// automation client is listening.
 			if (!Owner.IsDisposed && itemProvider != null && AutomationInteropProvider.ClientsAreListening)
