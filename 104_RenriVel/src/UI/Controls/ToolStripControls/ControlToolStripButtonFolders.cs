@@ -136,7 +136,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
             controlFolders.FolderSelect += controlFolders_FolderSelect;
             controlFolders.KeyDown += controlFolders_KeyDown;
 
-            RenriVel.Common.UI.Controls.DropDownPanel d = new RenriVel.Common.UI.Controls.DropDownPanel(controlFolders);
+            DropDownPanel d = new DropDownPanel(controlFolders);
             d.BorderStyle = BorderStyle.FixedSingle;
 
             popupHelper = new PopupWindowHelper(components);
@@ -298,7 +298,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
             {
                 // The stored folder may be a substitute, so it can differ from the tree's
                 // selection.
-                selectedFolder = folders.SelectedFolder.GetSubstituteFolder(FolderType);
+                selectedFolder = RenriVel.Accounts.AccountUtils.GetSubstituteFolder(folders.SelectedFolder, FolderType);
                 // The backing field is set directly, so the order text refresh then notification
                 // is done here by hand.
                 refreshText();

@@ -234,7 +234,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
 
         private void Configuration_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {            
-            if (e.PropertyName == nameof(AccountConfigurationBase.Avatar) || e.PropertyName == nameof(AccountConfigurationBase.AvatarType))
+            if (e.PropertyName == nameof(RenriVel.Accounts.AccountConfiguration.Avatar) || e.PropertyName == nameof(RenriVel.Accounts.AccountConfiguration.AvatarType))
             {
                 this.SafeBeginInvoke(new MethodInvoker(() =>
                 {
