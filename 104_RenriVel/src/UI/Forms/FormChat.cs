@@ -369,7 +369,7 @@ namespace RenriVel.UI.Forms
                 if (chatControl != null)
                 {
                     chatControl.ActivateTextMessageControl();
-                    if (chatControl.ActiveControl is Common.UI.Controls.ControlTextBox.ControlTextBox textBox)
+                    if (chatControl.ActiveControl is RenriVel.Common.UI.Controls.ControlTextBox.ControlTextBox textBox)
                     {
                         textBox.Text = text;
                     }

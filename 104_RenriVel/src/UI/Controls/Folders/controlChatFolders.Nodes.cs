@@ -79,7 +79,7 @@ public partial class controlChatFolders
 	/// The contact of the first contact node in the tree's order, of <paramref name="account"/> when
 	/// one is given; null when there is none.
 	/// </summary>
-	private ContactItem? FindFirstContact(IIMAccount? account = null)
+	internal ContactItem? FindFirstContact(IIMAccount? account = null)
 	{
 		return FindFirstContactNode(treeView.Nodes, account)?.Contact;
 	}
@@ -123,7 +123,7 @@ public partial class controlChatFolders
 	/// <summary>
 	/// Selects the node of <paramref name="contact"/>, when it has one in the tree.
 	/// </summary>
-	private void SelectContact(ContactItem contact)
+	internal void SelectContact(ContactItem contact)
 	{
 		if (userToNodes.TryGetValue(contact, out ChatUserTreeNode node))
 		{
