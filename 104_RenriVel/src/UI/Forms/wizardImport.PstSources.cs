@@ -1,8 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
+using RenriVel.Collections;
 using RenriVel.Common.UI;
+using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
+using RenriVel.Import;
 using RenriVel.Import.Pst;
 using RenriVel.Resources;
 using RenriVel.UI.Importers;
@@ -48,6 +52,32 @@ public partial class wizardImport
 	{
 		if (controlDataGridActions.FocusedItem is ImportAction)
 			wizard1.Next();
+	}
+
+	#endregion
+
+	#region Target accounts
+
+	/// <summary>
+	/// Fills the combo with the mail accounts whose default folders can take the import; the first
+	/// one is selected.
+	/// </summary>
+	private void fillAccountsCombo(ComboBoxWithDataGrid combo)
+	{
+		var items = Program.AccountManager.AllAccounts
+			.OfType<RenriVel.Accounts.IAccountWithFolder>()
+			.Where(a => (a.AccountType & RenriVel.Accounts.AccountType.Mail) != 0)
+			.Select(a => new UITargetAccount(a, a.Configuration.AccountName))
+			.ToList();
+		combo.DataGrid.SetDataSource(new BindableList<UITargetAccount>(items), null);
+		if (items.Count > 0)
+			combo.SelectedIndex = 0;
+	}
+
+	/// <summary>The account rules option is shown only when the source program holds rules.</summary>
+	private void UpdateAccountRulesVisibility()
+	{
+		controlCheckBoxImportAccountRules.Visible = accountImporter is IImportRules importer && importer.HasRules();
 	}
 
 	#endregion
