@@ -54,6 +54,12 @@ public partial class wizardImport
 			wizard1.Next();
 	}
 
+	/// <summary>The page's header names the chosen source, as the later pages do.</summary>
+	private void wizardImportOrMigrationPage_ShowFromNext(object sender, EventArgs e)
+	{
+		setImportMigrationHeader();
+	}
+
 	#endregion
 
 	#region Target accounts
