@@ -480,7 +480,7 @@ namespace RenriVel.UI.Forms
             {
                 // This blocks synchronously on decoding, because the method uses a ref parameter
                 // and so cannot be async. The passphrase prompt is created with no owner window.
-                decodedMail = Security.CommonOperations.CreateDecoderWithCallbacksAsync(mail, Program.SecurityManager, Program.PassphraseSource, new PassphraseSourceUIInteraction(null, false), true).GetAwaiter().GetResult();
+                decodedMail = RenriVel.Abstractions.UI.Security.CommonOperations.CreateDecoderWithCallbacksAsync(mail, Program.SecurityManager, Program.PassphraseSource, new PassphraseSourceUIInteraction(null, false), true).GetAwaiter().GetResult();
             }
             else
             {
