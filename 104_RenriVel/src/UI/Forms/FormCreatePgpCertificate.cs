@@ -156,7 +156,7 @@ namespace RenriVel.UI.Forms
                                             (PGPKeyPairRSAHashAlgorithm)comboBoxHashAlgorithm.SelectedIndex);
                 }
 
-                Certificate cert = CommonOperations.CreatePGPCertificate(email, textUsername.Text, textPassword.Text, generationParameters, true);
+                Certificate cert = CommonOperations.CreatePGPCertificateAsync(email, textUsername.Text, textPassword.Text, generationParameters).GetAwaiter().GetResult();
                 Program.SecurityManager.AddCertificate(cert);
 
                 // Show message: Keypair was created, would you like to upload it?
