@@ -867,7 +867,7 @@ namespace RenriVel.UI.Forms
 				IncludeSignatures      = this.check_settings_ExportSignatures.Checked,
 				IncludeTemplates       = this.check_settings_ExportTemplates.Checked,
 				ExportQuickTexts       = this.check_settings_ExportQuickTexts.Checked,
-				IncludeAccountPassword = this.check_settings_ExportIncludePassword.Checked,
+				IncludePassword        = this.check_settings_ExportIncludePassword.Checked ? PasswordExport.EncryptedByCustomPassword : PasswordExport.No,
 				IncludeOAuthRefreshToken = this.check_settings_ExportIncludePassword.Checked, // We want to include api secret that can't be changed by user and is not visible in ui. It should be available, when password is included.
 				ExportSearchFolders    = this.check_settings_ExportSearchFolders.Checked,
 				ExportShortcuts        = this.check_settings_ExportShortcuts.Checked
