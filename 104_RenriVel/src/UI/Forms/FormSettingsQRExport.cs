@@ -92,7 +92,7 @@ namespace RenriVel.UI.Forms
             bool certAvailable = false;
             bool keyAvailable = false;
 
-            (certAvailable, keyAvailable) = new SettingsExport() { ExportCertificates = ExportSet.YesUsingPassword }.HasCertificateCandidatesForExport();
+            (certAvailable, keyAvailable) = new SettingsExport() { ExportCertificates = ExportSet.ReferencedByAccountsOnly }.HasCertificateCandidatesForExport();
             // Visible and Checked are set together, so an option with nothing to export is both
             // hidden and left unchecked. Assigning Checked here fires the handlers wired above,
             // which keep the dependent boxes and the export button in step.
@@ -152,12 +152,12 @@ namespace RenriVel.UI.Forms
                 ExportSettings = checkIncludeSettings.Checked,
                 ExportAccounts = checkIncludeAccounts.Checked,
                 IncludeAvatars = checkIncludeAccountAvatars.Checked,
-                IncludeAccountPassword = checkIncludeAccountPasswords.Checked,
+                IncludePassword = checkIncludeAccountPasswords.Checked ? PasswordExport.EncryptedByCustomPassword : PasswordExport.No,
                 IncludeOAuthRefreshToken = checkIncludeAccountPasswords.Checked,
                 ExportCategories = checkIncludeTags.Checked,
-                ExportCertificates = checkIncludeCertificates.Checked ? ExportSet.YesUsingPassword : ExportSet.No,
+                ExportCertificates = checkIncludeCertificates.Checked ? ExportSet.ReferencedByAccountsOnly : ExportSet.None,
                 ExportPrivateKeys = checkIncludePrivateKeys.Checked,
-                ExportSignaturesAndTemplates = checkIncludeSignatures.Checked || checkIncludeTemplates.Checked ? ExportSet.YesUsingPassword : ExportSet.No,
+                ExportSignaturesAndTemplates = checkIncludeSignatures.Checked || checkIncludeTemplates.Checked ? ExportSet.ReferencedByAccountsOnly : ExportSet.None,
                 IncludeSignatures = checkIncludeSignatures.Checked,
                 IncludeTemplates = checkIncludeTemplates.Checked,
                 ExportQuickTexts = checkIncludeQuicktexts.Checked,
