@@ -132,7 +132,7 @@ namespace RenriVel.UI.Forms
 
 			// Identity is confirmed only when passwords, OAuth refresh tokens or private keys
 			// would leave the device; any result other than Failure continues.
-			if (exporter.IncludeAccountPassword ||
+			if (exporter.IncludePassword != PasswordExport.No ||
 				exporter.IncludeOAuthRefreshToken ||
 				exporter.ExportPrivateKeys)
 			{
@@ -213,7 +213,7 @@ namespace RenriVel.UI.Forms
 
 				try
 				{
-					using var dlg = new FormQRCodeTransfer(transferUri.AbsoluteUri);
+					using var dlg = new FormQRCodeTransfer(transferUri);
 					dlg.ShowDialog(owner);
 
 					// The owner ends with OK only after the code dialog is shown and closed
