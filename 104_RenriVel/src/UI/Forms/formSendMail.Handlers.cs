@@ -594,5 +594,16 @@ namespace RenriVel.UI.Forms
 		}
 
 		#endregion
+
+		#region Translate
+
+		private void menuItem_Main_Tools_Translate_Click(object sender, EventArgs e)
+		{
+			UIUtils.ShowTranslateDialog(controlMessageEditor.WebBrowser);
+		}
+
+		private void stripButton_Translate_Click(object sender, EventArgs e) => menuItem_Main_Tools_Translate_Click(sender, e);
+
+		#endregion
 	}
 }
