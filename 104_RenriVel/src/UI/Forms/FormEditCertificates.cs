@@ -296,12 +296,12 @@ namespace RenriVel.UI.Forms
 					if (associatedEmailCache == null)
 					{
 						List<string> emails = new List<string>();
-						foreach (RenriVel.Storage.Certificate.CertificateEmailPair pair in Certificate.EmailPairs)
+						foreach (string email in Certificate.Emails)
 						{
 							// Several pairs can share one address. Each address is listed once, in
 							// first-seen order, for example "a@x, b@y".
-							if (!emails.Contains(pair.Email))
-								emails.Add(pair.Email);
+							if (!emails.Contains(email))
+								emails.Add(email);
 						}
 						associatedEmailCache = String.Join(", ", emails.ToArray());
 					}
