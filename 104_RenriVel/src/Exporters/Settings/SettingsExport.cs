@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.ComponentModel;
@@ -104,6 +105,36 @@ namespace RenriVel.Exporters.Settings
 		}
 
 		public string Name => Resources.Exporters.Settings.ExportingToFile;
+
+		/// <summary>The certificates stored for the account's addresses, the primary address first.</summary>
+		private static IEnumerable<Security.Certificate> GetAccountCertificates(Accounts.Mail.MailAccountConfiguration account, DateTime requestTime) =>
+			account.Aliases.Prepend(account.EmailAddress).SelectMany(address => Program.SecurityManager.FindCertificatesByEmail(address,
+				Security.CertificateValidationOptions.NoValidation, Security.CertificateFindType.Both, Security.CertificateUseIntent.Unknown, requestTime));
+
+		/// <summary>
+		/// Whether certificates are stored for the account's addresses, and whether one of them holds
+		/// a private key of the program's own store.
+		/// </summary>
+		public (bool hasAnyCandidate, bool needsPrivateKey) HasCertificateCandidatesForAccount(Accounts.Mail.MailAccountConfiguration account)
+		{
+			var certificates = GetAccountCertificates(account, DateTime.UtcNow).ToList();
+			return (certificates.Count > 0, certificates.Any(c => c.HasPrivateKey && !c.IsInSystemStore));
+		}
+
+		/// <summary>
+		/// Whether the export would write any certificate (those of the accounts' addresses in
+		/// ReferencedByAccountsOnly mode, else every stored one), and whether one of them holds a
+		/// private key of the program's own store.
+		/// </summary>
+		public (bool hasAnyCandidate, bool hasLocalCertificatesWithPrivateKeys) HasCertificateCandidatesForExport()
+		{
+			var requestTime = DateTime.UtcNow;
+			var certificates = ExportCertificates == ExportSet.ReferencedByAccountsOnly
+				? (ExplicitAccounts ?? Program.AccountManager.AccountConfigurations.ToList()).OfType<Accounts.Mail.MailAccountConfiguration>()
+					.SelectMany(a => GetAccountCertificates(a, requestTime)).Distinct().ToList()
+				: Program.SecurityManager.AllCertificates.ToList();
+			return (certificates.Count > 0, certificates.Any(c => c.HasPrivateKey && !c.IsInSystemStore));
+		}
 
 		protected override void WriteInternetCalendars(XmlWriter xml)
 		{
