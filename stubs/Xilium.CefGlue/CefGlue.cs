@@ -54,9 +54,9 @@ namespace Xilium.CefGlue
             To = to;
         }
 
-        public int From { get; }
+        public int From { get; set; }
 
-        public int To { get; }
+        public int To { get; set; }
     }
 
     public struct CefColor

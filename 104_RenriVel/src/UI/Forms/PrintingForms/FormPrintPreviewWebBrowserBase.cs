@@ -441,7 +441,7 @@ namespace RenriVel.UI.Forms.PrintingForms
 				var cefRanges = GetSelectedPageRanges()
 					.Select(PrintPagesRangeFromPageRange)
 					.ToArray();
-				callback.Options["Copies"] = Copies;
+				callback.Options["Copies"] = PrinterSettings.Copies;
 				using (CefBrowserHost host = browser.Browser.GetHost())
 				{
 					CefDictionaryValue settings = CefDictionaryValue.Create();
@@ -539,7 +539,7 @@ namespace RenriVel.UI.Forms.PrintingForms
 			settings.DisplayHeaderFooter = ShowHeaderFooter;
 			settings.PrintBackground = PrintBackgroundGraphics;
 
-			settings.SelectionOnly = PrintSelectionOnly;
+			settings.SelectionOnly = PrintSelection;
 
 			var pageRanges = GetSelectedPageRanges();
 			if(pageRanges.Any())
