@@ -182,6 +182,28 @@ namespace RenriVel.Printing
 		}
 
 		/// <summary>
+		/// Composes the page again into the preview's own browser (after its options changed) and
+		/// hands that browser to <paramref name="previewCallback"/>, with no composed mail and
+		/// whether only the selection was printed.
+		/// </summary>
+		public void RefreshMessage(CefWebBrowserEx browser, IBrowserPrintView printView, Action<CefWebBrowserEx, IMail, bool> previewCallback)
+		{
+			bool somethingSelected = false;
+			string html;
+			using (var stream = new MemoryStream())
+			{
+				WriteHtmlToStream(stream, printView, null, ref somethingSelected, null, CancellationToken.None);
+				html = Encoding.UTF8.GetString(stream.ToArray());
+			}
+
+			browser.SetDocumentHtml(html);
+			previewCallback?.Invoke(browser, null, somethingSelected);
+		}
+
+		/// <summary>The PDF settings a printout starts from: background graphics printed.</summary>
+		public static CefPdfPrintSettings GetDefaultPdfPrintSettings() => new CefPdfPrintSettings { PrintBackground = true };
+
+		/// <summary>
 		/// Lets the browser go once the PDF is written.
 		/// </summary>
 		private sealed class PdfPrintedCallback : CefPdfPrintCallback
