@@ -407,6 +407,10 @@ namespace Xilium.CefGlue
         {
         }
 
+        public void PrintWithSettings(CefDictionaryValue settings, CefPrintCallback callback)
+        {
+        }
+
         public void Find(string searchText, bool forward, bool matchCase, bool findNext)
         {
         }
