@@ -36,6 +36,26 @@ namespace RenriVel.UI
         }
 
         /// <summary>
+        /// Imports an Outlook data file (.pst) into a new data file beside it (same name, .emdf),
+        /// with a progress window, and returns the new data file's account; null when that data
+        /// file cannot be created.
+        /// </summary>
+        public static DataFileAccount ImportPst(IWin32Window owner, string pstFileName)
+        {
+            var dataFile = MountDataFile(Path.ChangeExtension(pstFileName, ".emdf"), true);
+            if (dataFile == null)
+                return null;
+
+            var importer = new Import.Pst.PstImporter(pstFileName, true, true, true, true, true, null, Program.AccountManager,
+                new Importers.MessageBoxMessageService(owner), Program.Settings, Program.MailFilterManager, null);
+            var job = new Importers.ImporterJob(Resources.UI_base.Import, importer,
+                new Importers.DesktopUIImportTarget(new Import.ImportTargetAccount(dataFile)));
+            using var dialog = new Forms.formProgress(job.Name, job.ImportDataWorker, true);
+            dialog.ShowDialog(owner);
+            return dataFile;
+        }
+
+        /// <summary>
         /// Detaches the data file's account; the file itself stays on disk.
         /// </summary>
         public static void UnmountDataFile(DataFileAccountConfiguration configuration)

@@ -21,24 +21,6 @@ namespace RenriVel.UI.Forms;
 /// </summary>
 public partial class wizardImport
 {
-	/// <summary>Shows the importer's errors and questions as message boxes over the wizard.</summary>
-	private sealed class WizardMessageService : IMessageService
-	{
-		private readonly IWin32Window owner;
-
-		public WizardMessageService(IWin32Window owner) => this.owner = owner;
-
-		public void ShowErrorMessage(string text, string caption) =>
-			Marshalling.SafeInvoke(Marshalling.InvokeForm, () => MessageBox.Show(owner, text, caption, MessageBoxButtons.OK, MessageBoxIcon.Error));
-
-		public bool ShowErrorQuestion(string text, string caption)
-		{
-			var result = DialogResult.No;
-			Marshalling.SafeInvoke(Marshalling.InvokeForm, () => result = MessageBox.Show(owner, text, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Error));
-			return result == DialogResult.Yes;
-		}
-	}
-
 	#region Actions
 
 	/// <summary>Next is possible only while an action is selected.</summary>
@@ -112,7 +94,7 @@ public partial class wizardImport
 
 		// Every item type is read; the folder page decides which folders are imported.
 		folderImporter = new PstImporter(path, true, true, true, true, true, null, Program.AccountManager,
-			new WizardMessageService(this), Program.Settings, Program.MailFilterManager, null);
+			new MessageBoxMessageService(this), Program.Settings, Program.MailFilterManager, null);
 		accountImporter = null;
 		e.Page = wizardImportPage;
 	}
