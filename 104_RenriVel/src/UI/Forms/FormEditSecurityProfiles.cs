@@ -83,10 +83,10 @@ namespace RenriVel.UI.Forms
 				{
 					name = securityProfile.Name;
 					encryptionAlgorithm = securityProfile.EncryptionAlgorithm;
-					encryptionCertificate = Program.SecurityManager.FindCertificateByThumbprint(securityProfile.EncryptionCertificateThumbprint);
+					encryptionCertificate = Program.SecurityManager.FindCertificateByThumbprint(securityProfile.EncryptionCertificateThumbprint, CertificateValidationOptions.NoValidation, CertificateUseIntent.Unknown, false, DateTime.UtcNow, out _);
 					encryptionAlgorithmKeyLength = securityProfile.EncryptionAlgorithmKeyLength;
 					signatureAlgorithm = securityProfile.SignatureAlgorithm;
-					signatureCertificate = Program.SecurityManager.FindCertificateByThumbprint(securityProfile.SignatureCertificateThumbprint);
+					signatureCertificate = Program.SecurityManager.FindCertificateByThumbprint(securityProfile.SignatureCertificateThumbprint, CertificateValidationOptions.NoValidation, CertificateUseIntent.Unknown, false, DateTime.UtcNow, out _);
 					signOutgoingMessage = securityProfile.SignMessageSettings;
 					encryptOutgoingMessage = securityProfile.EncryptMessageSettings;
 					sendCertificatesWithSignedMessage = securityProfile.SendCertificatesWithSignedMessage;
