@@ -1086,7 +1086,7 @@ namespace RenriVel.UI.Forms
                 labelLeaveChannel.Visible ||
                 labelDeleteChannel.Visible)
             {
-                Theme theme = ThemeManager.Instance.GetActiveTheme(this);
+                IColorTheme theme = ThemeManager.Instance.GetActiveTheme(this);
                 using (Pen pen = new Pen(theme.LightLine))
                 {
                     e.Graphics.DrawLine(
