@@ -54,9 +54,9 @@ namespace Xilium.CefGlue
             To = to;
         }
 
-        public int From { get; }
+        public int From { get; set; }
 
-        public int To { get; }
+        public int To { get; set; }
     }
 
     public struct CefColor
@@ -404,6 +404,10 @@ namespace Xilium.CefGlue
         }
 
         public void PrintToPdf(string path, CefPdfPrintSettings settings, CefPdfPrintCallback callback)
+        {
+        }
+
+        public void PrintWithSettings(CefDictionaryValue settings, CefPrintCallback callback)
         {
         }
 
