@@ -52,9 +52,23 @@ namespace RenriVel.Common.UI.Forms
 			base.OnLoad(e);
 		}
 
-		protected override void OnDpiChanged(DpiChangedEventArgs e)
+		private const int WM_DPICHANGED = 0x02E0;
+
+		protected override void WndProc(ref Message m)
 		{
-			base.OnDpiChanged(e);
+			base.WndProc(ref m);
+			if (m.Msg == WM_DPICHANGED)
+			{
+				OnDpiChanged(EventArgs.Empty);
+			}
+		}
+
+		/// <summary>
+		/// Called after the form moved to a display of another DPI. It takes plain EventArgs: a form
+		/// whose methods name DpiChangedEventArgs does not load under Mono, whose forms lack that type.
+		/// </summary>
+		protected virtual void OnDpiChanged(EventArgs e)
+		{
 			updateScaleFactor();
 		}
 

@@ -211,7 +211,7 @@ namespace RenriVel.UI.Forms
 			}
 		}
 
-		protected override void OnDpiChanged(DpiChangedEventArgs e)
+		protected override void OnDpiChanged(EventArgs e)
 		{
 			base.OnDpiChanged(e);
 

@@ -90,7 +90,7 @@ namespace RenriVel.UI.Forms
         /// Arrow images are picked for the new scale so they stay 16x16 logical pixels after a DPI
         /// change.
         /// </summary>
-        protected override void OnDpiChanged(DpiChangedEventArgs e)
+        protected override void OnDpiChanged(EventArgs e)
         {
             base.OnDpiChanged(e);
             setButtonImages();

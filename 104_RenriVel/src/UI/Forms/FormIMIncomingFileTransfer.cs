@@ -100,7 +100,7 @@ public partial class FormIMIncomingFileTransfer : BorderlessBaseForm
 		this.setImage();
 	}
 
-	protected override void OnDpiChanged(DpiChangedEventArgs e)
+	protected override void OnDpiChanged(EventArgs e)
 	{
 		base.OnDpiChanged(e);
 

@@ -70,10 +70,10 @@ public class FormIMOutgoingFileTransfer : BorderlessBaseForm
     }
 
     /// <summary>
-    /// Raises the <see cref="System.Windows.Forms.Form.DpiChanged" /> event.
+    /// Called after the form moved to a display of another DPI.
     /// </summary>
-    /// <param name="e">A <see cref="System.Windows.Forms.DpiChangedEventArgs" /> that contains the event data.</param>
-    protected override void OnDpiChanged(DpiChangedEventArgs e)
+    /// <param name="e">An <see cref="EventArgs" /> that contains the event data.</param>
+    protected override void OnDpiChanged(EventArgs e)
     {
         base.OnDpiChanged(e);
         // The status bitmap is re-requested at the new scale so it matches the form's new DPI.

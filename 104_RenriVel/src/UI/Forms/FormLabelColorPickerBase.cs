@@ -22,7 +22,7 @@ namespace RenriVel.UI.Forms
             AdjustSizeToContent();
         }
 
-        protected override void OnDpiChanged(DpiChangedEventArgs e)
+        protected override void OnDpiChanged(EventArgs e)
         {
             base.OnDpiChanged(e);
             AdjustSizeToContent();

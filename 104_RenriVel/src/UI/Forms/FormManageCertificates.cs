@@ -217,7 +217,7 @@ namespace RenriVel.UI.Forms
             base.OnClosed(e);
         }
 
-        protected override void OnDpiChanged(DpiChangedEventArgs e)
+        protected override void OnDpiChanged(EventArgs e)
         {
             base.OnDpiChanged(e);
             SetImages();

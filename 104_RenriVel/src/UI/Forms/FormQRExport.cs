@@ -70,7 +70,7 @@ namespace RenriVel.UI.Forms
 			base.OnHandleCreated(e);
 		}
 
-		protected override void OnDpiChanged(DpiChangedEventArgs e)
+		protected override void OnDpiChanged(EventArgs e)
 		{
 			base.OnDpiChanged(e);
 			this.updateFormSize();

@@ -192,8 +192,8 @@ namespace RenriVel.UI.Forms
 		}
 		#endregion
 
-		#region protected override void OnDpiChanged(DpiChangedEventArgs e)
-		protected override void OnDpiChanged(DpiChangedEventArgs e)
+		#region protected override void OnDpiChanged(EventArgs e)
+		protected override void OnDpiChanged(EventArgs e)
 		{
 			base.OnDpiChanged(e);
 

@@ -398,7 +398,7 @@ public partial class formEvent : AccountHeaderFormWithToolbar
 		base.OnDragDrop(drgevent);
 	}
 
-	protected override void OnDpiChanged(DpiChangedEventArgs e)
+	protected override void OnDpiChanged(EventArgs e)
 	{
 		base.OnDpiChanged(e);
 		// Resetting the cached minimum width makes setFormSize measure it again at the new DPI.

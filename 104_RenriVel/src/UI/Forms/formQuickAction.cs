@@ -184,10 +184,10 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
     }
 
     /// <summary>
-    /// Raises the <see cref="E:System.Windows.Forms.Form.DpiChanged" /> event.
+    /// Called after the form moved to a display of another DPI.
     /// </summary>
-    /// <param name="e">A <see cref="T:System.Windows.Forms.DpiChangedEventArgs" /> that contains the event data.</param>
-    protected override void OnDpiChanged(DpiChangedEventArgs e)
+    /// <param name="e">An <see cref="EventArgs" /> that contains the event data.</param>
+    protected override void OnDpiChanged(EventArgs e)
     {
         base.OnDpiChanged(e);
 

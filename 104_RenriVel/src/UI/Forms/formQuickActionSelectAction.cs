@@ -155,7 +155,7 @@ public partial class formQuickActionSelectAction : BorderlessBaseForm
 		return base.ProcessDialogKey(keyData);
 	}
 
-	protected override void OnDpiChanged(DpiChangedEventArgs e)
+	protected override void OnDpiChanged(EventArgs e)
 	{
 		base.OnDpiChanged(e);
 		// Re-scaled after a DPI change so later icon requests ask for the new pixel size, e.g. 16

@@ -573,7 +573,7 @@ namespace RenriVel.UI.Forms
             }
         }
 
-        protected override void OnDpiChanged(DpiChangedEventArgs e)
+        protected override void OnDpiChanged(EventArgs e)
         {
             base.OnDpiChanged(e);
             // The check box glyph size depends on DPI, so the bitmaps are redrawn at the new

@@ -205,7 +205,7 @@ namespace RenriVel.UI.Forms
 			setFormSize();
 		}
 
-		protected override void OnDpiChanged(DpiChangedEventArgs e)
+		protected override void OnDpiChanged(EventArgs e)
 		{
 			base.OnDpiChanged(e);
 			// A negative value makes SetMinHeight take the minimum width again at the new DPI.

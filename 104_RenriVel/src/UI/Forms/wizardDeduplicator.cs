@@ -114,7 +114,7 @@ namespace RenriVel.UI.Forms
         /// The warning icon is chosen for the scaled 16x16 size, so it is reselected whenever the
         /// DPI changes.
         /// </summary>
-        protected override void OnDpiChanged(DpiChangedEventArgs e)
+        protected override void OnDpiChanged(EventArgs e)
         {
             base.OnDpiChanged(e);
             setImage();
