@@ -45,6 +45,25 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
             }
         }
 
+        private System.Drawing.Image image;
+
+        /// <summary>
+        /// A single icon for the tab, used when <see cref="ImageList"/> holds none.
+        /// </summary>
+        [DefaultValue(null)]
+        public System.Drawing.Image Image
+        {
+            get
+            {
+                return image;
+            }
+            set
+            {
+                image = value;
+                Parent?.Invalidate();
+            }
+        }
+
         /// <summary>
         /// Whether the tab's icon may be inverted on dark backgrounds.
         /// </summary>

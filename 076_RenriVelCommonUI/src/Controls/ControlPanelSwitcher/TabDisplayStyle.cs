@@ -19,4 +19,24 @@ public enum TabDisplayStyle
 	/// Tab will display both an image and a text.
 	/// </summary>
 	ImageAndText = 2,
+
+	/// <summary>
+	/// No tabs are drawn; the panels are switched from outside (e.g. a bound tool strip).
+	/// </summary>
+	None = 3,
+
+	/// <summary>
+	/// Each tab shows its panel's position, counting from 1.
+	/// </summary>
+	Numbered = 4,
+
+	/// <summary>
+	/// Only the current panel's tab is shown (its text), with a drop-down switch listing all panels.
+	/// </summary>
+	DropDown = 5,
+
+	/// <summary>
+	/// Text tabs drawn with rounded upper corners.
+	/// </summary>
+	RoundedCorners = 6,
 }

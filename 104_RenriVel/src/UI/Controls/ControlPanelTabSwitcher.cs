@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
@@ -65,6 +66,178 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 		private TabDisplayStyle realTabDisplayStyle = TabDisplayStyle.ImageAndText;
 
 		private Color tabBackColor = Color.Empty;
+
+		private int firstTabOffset = 5;
+
+		private int underlinedStyleFirstTabOffset = 5;
+
+		private Padding imageTextPadding = new Padding(4, 0, 4, 0);
+
+		private bool showTabClose;
+
+		private HashSet<SwitchPanel> flashingTabs = new HashSet<SwitchPanel>();
+
+		private SwitchPanel draggedPanel;
+
+		/// <summary>
+		/// Gap before the first tab, for every style but text-only tabs.
+		/// </summary>
+		[DefaultValue(5)]
+		public int FirstTabOffset
+		{
+			get { return this.firstTabOffset; }
+			set { this.firstTabOffset = value; base.PerformLayout(); base.Invalidate(); }
+		}
+
+		/// <summary>
+		/// Gap before the first tab when the tabs show only their text over the underline.
+		/// </summary>
+		[DefaultValue(5)]
+		public int UnderlinedStyleFirstTabOffset
+		{
+			get { return this.underlinedStyleFirstTabOffset; }
+			set { this.underlinedStyleFirstTabOffset = value; base.PerformLayout(); base.Invalidate(); }
+		}
+
+		/// <summary>
+		/// Space inside a tab around its image and text: Left before the image, Horizontal added to
+		/// each tab's width.
+		/// </summary>
+		public Padding ImageTextPadding
+		{
+			get { return this.imageTextPadding; }
+			set { this.imageTextPadding = value; base.PerformLayout(); base.Invalidate(); }
+		}
+
+		/// <summary>
+		/// Whether tabs can be dragged with the left button to another place in the strip.
+		/// </summary>
+		[DefaultValue(false)]
+		public bool AllowTabReorder { get; set; }
+
+		/// <summary>
+		/// Whether each tab shows a close mark at its far end; clicking it removes the panel.
+		/// </summary>
+		[DefaultValue(false)]
+		public bool ShowTabClose
+		{
+			get { return this.showTabClose; }
+			set { this.showTabClose = value; base.PerformLayout(); base.Invalidate(); }
+		}
+
+		/// <summary>
+		/// Menu shown on a right click over a tab.
+		/// </summary>
+		[DefaultValue(null)]
+		public ContextMenuStrip TabContextMenu { get; set; }
+
+		/// <summary>
+		/// Raised on a click on a tab (after the switcher has handled it).
+		/// </summary>
+		public event EventHandler<PanelMouseEventArgs> TabMouseClick;
+
+		/// <summary>
+		/// Raised on a double click on a tab.
+		/// </summary>
+		public event EventHandler<PanelMouseEventArgs> TabMouseDoubleClick;
+
+		/// <summary>
+		/// The panel whose visible tab lies under <paramref name="point"/> (client coordinates);
+		/// null when there is none.
+		/// </summary>
+		public SwitchPanel GetTab(Point point)
+		{
+			bool flag = this.tabsAlignment == TabAlignment.Bottom || this.tabsAlignment == TabAlignment.Top;
+			foreach (KeyValuePair<SwitchPanel, Rectangle> keyValuePair in this.tabRectangles)
+			{
+				Rectangle value = keyValuePair.Value;
+				if (base.Controls.Contains(keyValuePair.Key) && (!this.showDropDownSwitch || ((!flag || value.Right < this.dropDownSwitchRectangle.Left) && value.Left >= 0 && (flag || value.Bottom < this.dropDownSwitchRectangle.Top) && value.Top >= 0)) && value.Contains(point))
+				{
+					return keyValuePair.Key;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Marks the tab of <paramref name="panel"/> to draw attention to it until UnflashTab.
+		/// </summary>
+		public void FlashTab(SwitchPanel panel)
+		{
+			if (panel != null && this.flashingTabs.Add(panel))
+			{
+				base.Invalidate();
+			}
+		}
+
+		public void UnflashTab(SwitchPanel panel)
+		{
+			if (panel != null && this.flashingTabs.Remove(panel))
+			{
+				base.Invalidate();
+			}
+		}
+
+		private Rectangle getTabCloseRectangle(Rectangle tabRect)
+		{
+			return new Rectangle(tabRect.Right - 14, tabRect.Top + (tabRect.Height - 8) / 2, 8, 8);
+		}
+
+		private Image getTabImage(SwitchPanel panel)
+		{
+			return panel.ImageList?.GetSuitableImageForSize(this.maxImageSize) ?? panel.Image;
+		}
+
+		private string getTabText(SwitchPanel panel)
+		{
+			// Numbered tabs show the panel's position, counting from 1.
+			return this.realTabDisplayStyle == TabDisplayStyle.Numbered ? (base.Controls.OfType<SwitchPanel>().ToList().IndexOf(panel) + 1).ToString() : panel.Text;
+		}
+
+		protected override void OnMouseClick(MouseEventArgs e)
+		{
+			base.OnMouseClick(e);
+			SwitchPanel panel = this.GetTab(e.Location);
+			if (panel == null)
+			{
+				return;
+			}
+			if (this.showTabClose && e.Button == MouseButtons.Left && this.getTabCloseRectangle(this.tabRectangles[panel]).Contains(e.Location))
+			{
+				base.RemovePanel(panel);
+				return;
+			}
+			if (e.Button == MouseButtons.Right && this.TabContextMenu != null)
+			{
+				this.TabContextMenu.Show(this, e.Location);
+			}
+			this.TabMouseClick?.Invoke(this, new PanelMouseEventArgs(panel, e.Button, e.Clicks, e.X, e.Y, e.Delta));
+		}
+
+		protected override void OnMouseDoubleClick(MouseEventArgs e)
+		{
+			base.OnMouseDoubleClick(e);
+			SwitchPanel panel = this.GetTab(e.Location);
+			if (panel != null)
+			{
+				this.TabMouseDoubleClick?.Invoke(this, new PanelMouseEventArgs(panel, e.Button, e.Clicks, e.X, e.Y, e.Delta));
+			}
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			base.OnMouseUp(e);
+			this.draggedPanel = null;
+		}
+
+		protected override void OnPanelRemoved(PanelEventArgs e)
+		{
+			this.tabRectangles.Remove(e.Panel);
+			this.flashingTabs.Remove(e.Panel);
+			base.OnPanelRemoved(e);
+			base.PerformLayout();
+			base.Invalidate();
+		}
 
 		public bool OwnerDraw
 		{
@@ -282,6 +455,7 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 				if ((!this.showDropDownSwitch || ((!flag || value.Right < this.dropDownSwitchRectangle.Left) && value.Left >= 0 && (flag || value.Bottom < this.dropDownSwitchRectangle.Top) && value.Top >= 0)) && value.Contains(e.Location))
 				{
 					base.ActivatePanel(keyValuePair.Key);
+					this.draggedPanel = e.Button == MouseButtons.Left ? keyValuePair.Key : null;
 					break;
 				}
 			}
@@ -293,6 +467,17 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 			if (this.showDropDownSwitch && this.dropDownSwitchRectangle.Contains(e.Location))
 			{
 				return;
+			}
+			if (this.AllowTabReorder && this.draggedPanel != null && e.Button == MouseButtons.Left)
+			{
+				// Dragging a tab over another moves it to that tab's place.
+				SwitchPanel target = this.GetTab(e.Location);
+				if (target != null && target != this.draggedPanel)
+				{
+					base.Controls.SetChildIndex(this.draggedPanel, base.Controls.GetChildIndex(target));
+					base.PerformLayout();
+					base.Invalidate();
+				}
 			}
 			bool flag = false;
 			bool flag2 = this.tabsAlignment == TabAlignment.Bottom || this.tabsAlignment == TabAlignment.Top;
@@ -359,13 +544,26 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 			}
 			Size size = new Size(DisplaySettingsManager.Instance.Scale(this.tabSize.Width), DisplaySettingsManager.Instance.Scale(this.tabSize.Height));
 			this.showDropDownSwitch = false;
-			// Running offset of the next tab. It starts 5 pixels in, with a 5-pixel gap between
-			// tabs.
-			int num2 = 5;
+			// Running offset of the next tab. It starts FirstTabOffset pixels in (for text-only tabs
+			// UnderlinedStyleFirstTabOffset), with a 5-pixel gap between tabs.
+			int num2 = this.realTabDisplayStyle == TabDisplayStyle.Text ? this.underlinedStyleFirstTabOffset : this.firstTabOffset;
+			if (this.realTabDisplayStyle == TabDisplayStyle.None)
+			{
+				// No tab strip: the panels are switched from outside (a bound tool strip).
+				this.tabRectangles.Clear();
+				return;
+			}
 			bool flag2 = false;
 			foreach (Control control in base.Controls)
 			{
 				SwitchPanel switchPanel = control as SwitchPanel;
+				if (switchPanel != null && this.realTabDisplayStyle == TabDisplayStyle.DropDown && switchPanel != base.CurrentPanel)
+				{
+					// Drop-down style shows only the current panel's tab; the others are reached
+					// through the drop-down switch.
+					this.tabRectangles.Remove(switchPanel);
+					continue;
+				}
 				if (switchPanel != null)
 				{
 					int num3 = 0;
@@ -374,9 +572,9 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 					{
 						if (tabDisplayStyle != TabDisplayStyle.ImageAndText)
 						{
-							if (tabDisplayStyle == TabDisplayStyle.Text)
+							if (tabDisplayStyle == TabDisplayStyle.Text || tabDisplayStyle == TabDisplayStyle.Numbered || tabDisplayStyle == TabDisplayStyle.DropDown || tabDisplayStyle == TabDisplayStyle.RoundedCorners)
 							{
-								num3 = TextRenderer.MeasureText(switchPanel.Text, this.Font).Width + 4;
+								num3 = TextRenderer.MeasureText(this.getTabText(switchPanel), this.Font).Width + 4;
 							}
 						}
 						else
@@ -391,22 +589,26 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 					{
 						num3 = 16;
 					}
+					if (this.showTabClose)
+					{
+						num3 += 14;
+					}
 					Rectangle empty = Rectangle.Empty;
 					switch (this.tabsAlignment)
 					{
 					case TabAlignment.Bottom:
 						// Bottom and Right tabs sit just inside the padding band. Top and Left
 						// tabs are placed ending at the band's inner edge.
-						empty = new Rectangle(num2, base.Height - this.Padding.Bottom, Math.Max(num3 + 8, size.Width), size.Height);
+						empty = new Rectangle(num2, base.Height - this.Padding.Bottom, Math.Max(num3 + this.imageTextPadding.Horizontal, size.Width), size.Height);
 						break;
 					case TabAlignment.Top:
-						empty = new Rectangle(num2, this.Padding.Top - size.Height, Math.Max(num3 + 8, size.Width), size.Height);
+						empty = new Rectangle(num2, this.Padding.Top - size.Height, Math.Max(num3 + this.imageTextPadding.Horizontal, size.Width), size.Height);
 						break;
 					case TabAlignment.Left:
-						empty = new Rectangle(this.Padding.Left - size.Height, num2, size.Width, Math.Max(num3 + 8, size.Height));
+						empty = new Rectangle(this.Padding.Left - size.Height, num2, size.Width, Math.Max(num3 + this.imageTextPadding.Horizontal, size.Height));
 						break;
 					case TabAlignment.Right:
-						empty = new Rectangle(base.Width - this.Padding.Right, num2, size.Width, Math.Max(num3 + 8, size.Height));
+						empty = new Rectangle(base.Width - this.Padding.Right, num2, size.Width, Math.Max(num3 + this.imageTextPadding.Horizontal, size.Height));
 						break;
 					}
 					if (this.tabRectangles.ContainsKey(switchPanel))
@@ -510,6 +712,11 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 					{
 						flag2 = true;
 					}
+					if (this.realTabDisplayStyle == TabDisplayStyle.DropDown && !this.showDropDownSwitch)
+					{
+						this.showDropDownSwitch = true;
+						this.dropDownSwitchRectangle = flag ? new Rectangle(empty.Right + 1, empty.Top, 16, empty.Height) : new Rectangle(empty.Left, empty.Bottom + 1, empty.Width, 16);
+					}
 					num2 += ((!flag) ? empty.Height : empty.Width) + 5;
 				}
 			}
@@ -581,27 +788,41 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 							// Tracks the furthest tab end so the separator line can carry on from
 							// it to the control's edge.
 							this.paintTabBorder(e.Graphics, value2, current.Key == base.CurrentPanel);
+							if (this.flashingTabs.Contains(current.Key))
+							{
+								using (Brush flashBrush = new SolidBrush(Color.FromArgb(96, ThemeManager.Instance.ActiveTheme.MenuColors.MenuBorder)))
+								{
+									e.Graphics.FillRectangle(flashBrush, value2);
+								}
+							}
+							if (this.showTabClose)
+							{
+								Rectangle closeRect = this.getTabCloseRectangle(value2);
+								e.Graphics.DrawLine(this.borderPen, closeRect.Left, closeRect.Top, closeRect.Right, closeRect.Bottom);
+								e.Graphics.DrawLine(this.borderPen, closeRect.Left, closeRect.Bottom, closeRect.Right, closeRect.Top);
+								value2.Width -= 14;
+							}
 							Rectangle rect = Rectangle.Empty;
 							Rectangle rect2 = Rectangle.Empty;
 							if (this.realTabDisplayStyle == TabDisplayStyle.Image || this.realTabDisplayStyle == TabDisplayStyle.ImageAndText)
 							{
-								if (current.Key.ImageList?.GetSuitableImageForSize(this.maxImageSize) != null)
+								if (this.getTabImage(current.Key) != null)
 								{
 									if (this.tabsAlignment == TabAlignment.Bottom || this.tabsAlignment == TabAlignment.Top)
 									{
-										Size scaledImageSize = PaintUtils.GetScaledImageSize(current.Key.ImageList.GetSuitableImageForSize(this.maxImageSize).Size, this.maxImageSize);
+										Size scaledImageSize = PaintUtils.GetScaledImageSize(this.getTabImage(current.Key).Size, this.maxImageSize);
 										if (this.realTabDisplayStyle == TabDisplayStyle.Image)
 										{
 											rect = new Rectangle(value2.Left + (value2.Width - scaledImageSize.Width) / 2, value2.Top + (value2.Height - scaledImageSize.Height) / 2, scaledImageSize.Width, scaledImageSize.Height);
 										}
 										else
 										{
-											rect = new Rectangle(value2.Left + 4, value2.Top + (value2.Height - scaledImageSize.Height) / 2, scaledImageSize.Width, scaledImageSize.Height);
+											rect = new Rectangle(value2.Left + this.imageTextPadding.Left, value2.Top + (value2.Height - scaledImageSize.Height) / 2, scaledImageSize.Width, scaledImageSize.Height);
 										}
 									}
 									else
 									{
-										Size scaledImageSize2 = PaintUtils.GetScaledImageSize(current.Key.ImageList.GetSuitableImageForSize(this.maxImageSize).Size, this.maxImageSize);
+										Size scaledImageSize2 = PaintUtils.GetScaledImageSize(this.getTabImage(current.Key).Size, this.maxImageSize);
 										if (this.realTabDisplayStyle == TabDisplayStyle.Image)
 										{
 											rect = new Rectangle(value2.Left + (value2.Width - scaledImageSize2.Height) / 2, value2.Top + (value2.Height - scaledImageSize2.Height) / 2, scaledImageSize2.Height, scaledImageSize2.Width);
@@ -613,7 +834,7 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 									}
 								}
 							}
-							if (this.realTabDisplayStyle == TabDisplayStyle.Text)
+							if (this.realTabDisplayStyle == TabDisplayStyle.Text || this.realTabDisplayStyle == TabDisplayStyle.Numbered || this.realTabDisplayStyle == TabDisplayStyle.DropDown || this.realTabDisplayStyle == TabDisplayStyle.RoundedCorners)
 							{
 								rect2 = value2;
 							}
@@ -633,11 +854,11 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 									rect2 = new Rectangle(value2.Left, rect.Bottom + 2, value2.Width, value2.Bottom - rect.Bottom - 2);
 								}
 							}
-							if (!rect.IsEmpty && current.Key.ImageList?.GetSuitableImageForSize(this.maxImageSize) != null)
+							if (!rect.IsEmpty && this.getTabImage(current.Key) != null)
 							{
 								if (this.tabsAlignment == TabAlignment.Bottom || this.tabsAlignment == TabAlignment.Top)
 								{
-									e.Graphics.DrawImage(current.Key.ImageList?.GetSuitableImageForSize(this.maxImageSize), rect);
+									e.Graphics.DrawImage(this.getTabImage(current.Key), rect);
 								}
 								else
 								{
@@ -645,7 +866,7 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 									// rectangle is used in rotated coordinates. ResetTransform
 									// clears any other transform on the Graphics.
 									e.Graphics.RotateTransform(90f);
-									e.Graphics.DrawImage(current.Key.ImageList?.GetSuitableImageForSize(this.maxImageSize), rect);
+									e.Graphics.DrawImage(this.getTabImage(current.Key), rect);
 									e.Graphics.ResetTransform();
 								}
 							}
@@ -653,7 +874,7 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 							{
 								if (this.tabsAlignment == TabAlignment.Bottom || this.tabsAlignment == TabAlignment.Top)
 								{
-									TextRendererEx.DrawText(e.Graphics, ((Control)current.Key).Text, this.Font, rect2, this.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+									TextRendererEx.DrawText(e.Graphics, this.getTabText(current.Key), this.Font, rect2, this.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
 								}
 								else
 								{
@@ -661,7 +882,7 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 									{
 										using (StringFormat format = new StringFormat(StringFormatFlags.DirectionVertical))
 										{
-											e.Graphics.DrawString(((Control)current.Key).Text, this.Font, brush, rect2, format);
+											e.Graphics.DrawString(this.getTabText(current.Key), this.Font, brush, rect2, format);
 										}
 									}
 								}
@@ -707,7 +928,7 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 					}
 				}
 			}
-			else if (this.tabsAlignment == TabAlignment.Top)
+			else if (this.tabsAlignment == TabAlignment.Top || this.tabDisplayStyle == TabDisplayStyle.RoundedCorners)
 			{
 				graphicsPath.StartFigure();
 				graphicsPath.AddLine(tabRect.Left, tabRect.Bottom, tabRect.Left, tabRect.Top + 8);
