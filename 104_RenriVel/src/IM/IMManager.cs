@@ -39,6 +39,7 @@ namespace RenriVel.IM
 		public event EventHandler<ContactIM> LastReadChanged;
 		public event EventHandler ChatWindowActivated;
 		public event EventHandler ChatShowOnlineUsersOnlyChanged;
+		public event EventHandler SelectedChannelChanged;
 
 		private IMManager()
 		{
@@ -276,6 +277,14 @@ namespace RenriVel.IM
 
 			// The window shows and activates itself unless the start is silent.
 			window.StartNewChat(account, contact, !silent, messages);
+		}
+
+		/// <summary>
+		/// Tells listeners that the channel shown in the main chat view changed or was shown again.
+		/// </summary>
+		public void OnSelectedChannelChanged()
+		{
+			SelectedChannelChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		private void ChatWindow_Activated(object sender, EventArgs e)

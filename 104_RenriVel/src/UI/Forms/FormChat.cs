@@ -318,7 +318,10 @@ namespace RenriVel.UI.Forms
             // The third argument is true only when the chat is offline and its history is
             // incomplete; supportsArchive receives the online state from StartNewChat.
             var freshChatTabProperties = new ChatTabProperties(account, contact, !supportsArchive && !isCompleteHistory, supportsArchive, messagesToLoad);
-            ControlChat control = new ControlChat(freshChatTabProperties);
+            ControlChat control = new ControlChat();
+            control.SetChannel(new ChatProperties(account, contact), new RenriVel.UI.Chat.ChannelHistoryProvider(account, contact, 30));
+            if (messagesToLoad != null)
+                control.ShowMessages(messagesToLoad);
 
             SwitchPanel panel = new SwitchPanel
             {
@@ -439,7 +442,7 @@ namespace RenriVel.UI.Forms
                 if (isPrincipleMessage)
                 {
                     //show chat and tab
-                    this.StartNewChat(account, msgs[0].Contact, !silent, msgs.ToList());
+                    this.StartNewChat(account, msgs[0].Channel, !silent, msgs.ToList());
                 }
                 //else: ignore messages/typing notification's of closed chat's
             }

@@ -97,7 +97,7 @@ namespace RenriVel.UI.Forms
 
             // A new channel has no ChannelInfo yet, so a placeholder is built to ask the account
             // which actions apply. A parentId makes it a thread, otherwise a channel.
-            ChannelInfo ci = channel.GetChannelInfo() ?? new ChannelInfo
+            ChannelInfo ci = channel?.PrimaryIM != null ? channel.GetChannelInfoOrEmpty() : new ChannelInfo
             {
                 Uid = string.Empty,
                 Name = string.Empty,

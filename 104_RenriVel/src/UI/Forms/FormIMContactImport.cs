@@ -329,7 +329,7 @@ namespace RenriVel.UI.Forms
                             new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, displayAs, displayAs, string.Empty, string.Empty),
                             displayAs, string.Empty, string.Empty, string.Empty, null, null, null, null, null, string.Empty, string.Empty, string.Empty, string.Empty, null,
                             null, null, null, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty,
-                            string.Empty, string.Empty, string.Empty, DateTime.MinValue, string.Empty, string.Empty, DateTime.MinValue, DateTime.MinValue, string.Empty, string.Empty,
+                            string.Empty, string.Empty, DateTime.MinValue, string.Empty, string.Empty, DateTime.MinValue, DateTime.MinValue, string.Empty, string.Empty,
                              string.Empty, string.Empty, string.Empty, string.Empty, string.Empty,
                              ContactClass.None);
 

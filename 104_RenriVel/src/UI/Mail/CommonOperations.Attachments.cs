@@ -47,6 +47,15 @@ namespace RenriVel.UI.Mail
         }
 
         /// <summary>
+        /// Saves the attachment under the given file name, without asking.
+        /// </summary>
+        public static void SaveAttachment(IWin32Window owner, Attachment attachment, string fileName)
+        {
+            var item = new MailAttachmentsItem(new[] { attachment });
+            global::RenriVel.UI.Attachments.CommonOperations.SaveAttachment(owner, item, item.Attachments.First(), fileName);
+        }
+
+        /// <summary>
         /// Saves the attachments into a folder the user picks.
         /// </summary>
         public static Task SaveAttachmentsAsync(IWin32Window owner, IEnumerable<Attachment> attachments)

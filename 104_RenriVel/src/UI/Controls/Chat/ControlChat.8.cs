@@ -212,6 +212,15 @@ namespace RenriVel.UI.Controls.Chat
 			this.textMessage.WebBrowser.Focus();
 		}
 
+		/// <summary>
+		/// Puts the focus into the message composer, now and once the view has loaded.
+		/// </summary>
+		public void ActivateTextMessageControl()
+		{
+			this.shouldActivateTextBox = true;
+			this.ActiveControl = this.textMessage.WebBrowser;
+		}
+
 		private void stripButton_CancelEdit_Click(object sender, EventArgs e)
 		{
 			// Nothing is being edited.

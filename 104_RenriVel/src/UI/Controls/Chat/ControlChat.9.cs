@@ -173,7 +173,7 @@ function showInvitation(creator, name) {
 		/// <summary>
 		/// Adds received messages that the view does not show yet at its end.
 		/// </summary>
-		private void ShowMessages(IEnumerable<IIMMessage> newMessages)
+		public void ShowMessages(IEnumerable<IIMMessage> newMessages)
 		{
 			IIMMessage[] notShown = newMessages.Where(this.IsMessageNotShown).ToArray();
 			if (notShown.Length == 0)

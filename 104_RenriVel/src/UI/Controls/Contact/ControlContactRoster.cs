@@ -320,7 +320,7 @@ namespace RenriVel.UI.Controls.Contact
 				{
 					int index = filteredList.BinarySearch(item);
 					
-					if (e.Status.Status > RenriVel.IM.Status.IMStatus.Offline)
+					if (e.Status.Status > RenriVel.IM.OnlineStatus.Offline)
 					{
 						if (index < 0)
 						{
@@ -379,7 +379,7 @@ namespace RenriVel.UI.Controls.Contact
 							foreach (var item in e.NewItems)
 							{
 								if (RenriVel.IM.Common.GetHighestIMOnlineStatus(item)
-									> RenriVel.IM.Status.IMStatus.Offline)
+									> RenriVel.IM.OnlineStatus.Offline)
 								{
 									int index = filteredList.BinarySearch(item);
 									
@@ -406,7 +406,7 @@ namespace RenriVel.UI.Controls.Contact
 				foreach (ContactItem item in baseView)
 				{
 					if (RenriVel.IM.Common.GetHighestIMOnlineStatus(item)
-						> RenriVel.IM.Status.IMStatus.Offline)
+						> RenriVel.IM.OnlineStatus.Offline)
 					{
 						int index = ~filteredList.BinarySearch(item);
 						filteredList.Insert(index, item);
