@@ -279,6 +279,66 @@ namespace RenriVel.Resources.UI {
             }
         }
         
+        internal static string SasEmojiSequenceText {
+            get {
+                return ResourceManager.GetString("SasEmojiSequenceText", resourceCulture);
+            }
+        }
+        
+        internal static string ChannelsListFormTitle {
+            get {
+                return ResourceManager.GetString("ChannelsListFormTitle", resourceCulture);
+            }
+        }
+        
+        internal static string ChannelsListJoin {
+            get {
+                return ResourceManager.GetString("ChannelsListJoin", resourceCulture);
+            }
+        }
+        
+        internal static string ChannelsListOpen {
+            get {
+                return ResourceManager.GetString("ChannelsListOpen", resourceCulture);
+            }
+        }
+        
+        internal static string ChannelsListLoadMore {
+            get {
+                return ResourceManager.GetString("ChannelsListLoadMore", resourceCulture);
+            }
+        }
+        
+        internal static string AuthorizationRequestsFormTitle {
+            get {
+                return ResourceManager.GetString("AuthorizationRequestsFormTitle", resourceCulture);
+            }
+        }
+        
+        internal static string AuthorizationRequestsColumnContact {
+            get {
+                return ResourceManager.GetString("AuthorizationRequestsColumnContact", resourceCulture);
+            }
+        }
+        
+        internal static string AuthorizationRequestsColumnAccount {
+            get {
+                return ResourceManager.GetString("AuthorizationRequestsColumnAccount", resourceCulture);
+            }
+        }
+        
+        internal static string SasEmojiMatch {
+            get {
+                return ResourceManager.GetString("SasEmojiMatch", resourceCulture);
+            }
+        }
+        
+        internal static string SasEmojiNoMatch {
+            get {
+                return ResourceManager.GetString("SasEmojiNoMatch", resourceCulture);
+            }
+        }
+        
         internal static string ChannelMemberInvited {
             get {
                 return ResourceManager.GetString("ChannelMemberInvited", resourceCulture);

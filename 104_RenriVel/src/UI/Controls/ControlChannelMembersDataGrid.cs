@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-using RenriVel.Contact;
+using RenriVel.Storage.Application.Contact;
 
 /// <summary>
 /// Grid of the members of a chat channel: each row shows the member's name and, below it, a note
