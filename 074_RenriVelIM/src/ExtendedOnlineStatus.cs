@@ -61,6 +61,13 @@ public class ExtendedOnlineStatus
 
     public string? AvatarHash { get; set; }
 
+    /// <summary>
+    /// The server-defined status this one stands for, null for a standard status.
+    /// </summary>
+    public CustomIMParticipantStatus? CustomIMParticipantStatus { get; set; }
+
+    public bool IsCustomIMParticipantStatus => CustomIMParticipantStatus != null;
+
     public ChatStateType ChatState
     {
         get => chatState;

@@ -101,21 +101,35 @@ namespace RenriVel.UI.Controls.Folders
 		}
         private async Task EnsureCustomImage(IIMAccount account, ExtendedOnlineStatus status)
         {
-            if (!account.ImagesManager.ContainsKey(Constants.IMAccountImages.CustomParticipant))
+            if (!IMAccountImagesManager.Of(account).ContainsKey(Constants.IMAccountImages.CustomParticipant))
             {
-                await account.ImagesManager.Fetch();
+                await IMAccountImagesManager.Of(account).Fetch();
                 this.SafeBeginInvoke(() =>
                 {
                     AddAccountCustomImageResources(account, "participant");
                 });
             }
-            if (status.IsCustomIMParticipantStatus && !account.ImagesManager.ContainsKey(status.CustomIMParticipantStatus.ImageURI))
+            if (status.IsCustomIMParticipantStatus && !IMAccountImagesManager.Of(account).ContainsKey(status.CustomIMParticipantStatus.ImageURI))
             {
-                await account.ImagesManager.Fetch(status.CustomIMParticipantStatus.ImageURI, CustomFetch.ImageURI);
+                await IMAccountImagesManager.Of(account).Fetch(status.CustomIMParticipantStatus.ImageURI, CustomFetch.ImageURI);
                 this.SafeBeginInvoke(() =>
                 {
                     AddAccountCustomImageResources(account, status.CustomIMParticipantStatus.ImageURI);
                 });
+            }
+        }
+
+        /// <summary>
+        /// Makes the account's image kept under <paramref name="key"/> available to the views
+        /// (image:ACCOUNTUID/KEY) and repaints the tree.
+        /// </summary>
+        private void AddAccountCustomImageResources(IIMAccount account, string key)
+        {
+            System.Drawing.Image? image = IMAccountImagesManager.Of(account).GetImage(key);
+            if (image != null)
+            {
+                InternetProtocol.ImageProtocol.AddOrReplaceImage(((IAccount)account).Configuration.ConfigurationUID + "/" + key, image);
+                treeView.Invalidate();
             }
         }
 
