@@ -978,6 +978,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                                 ColumnHeaderClicked(this, new DataGridColumnHeaderClickedEventArgs((columns[columnIndexBeingClicked]), MouseButtons.Left));
                             }
 
+                            if (columns[columnIndexBeingClicked].ShowHeaderCheckBox)
+                            {
+                                toggleHeaderCheckBox(columns[columnIndexBeingClicked]);
+                            }
+
                             if (useSorting && !isCancelledBy(BeforeSortChanging, columns[columnIndexBeingClicked]))
                             {
                                 if (currentOperation == DataGridOperation.CellEditing)

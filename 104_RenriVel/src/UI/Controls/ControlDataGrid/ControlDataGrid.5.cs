@@ -35,6 +35,32 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             Never
         }
 
+        /// <summary>
+        /// State of the "load more" row at the end of the list.
+        /// </summary>
+        public enum LoadMoreType
+        {
+            /// <summary>Not visible, not clickable.</summary>
+            None,
+            /// <summary>Visible and clickable.</summary>
+            Show,
+            /// <summary>Visible and not clickable while the next items load.</summary>
+            Loading
+        }
+
+        /// <summary>
+        /// Enumerates possible LoadMore row actions
+        /// </summary>
+        public enum LoadMoreAction
+        {
+            /// <summary>Loads the next items.</summary>
+            LoadMore = 1,
+            /// <summary>Loads all items.</summary>
+            LoadAll,
+            /// <summary>Opens the folder properties.</summary>
+            OpenSettings
+        }
+
         public enum GridStyleFormat
         {
             None,

@@ -226,6 +226,80 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         public Padding GroupHeaderSpacing { get; set; } = new Padding(6, 0, 2, 0);
 
         /// <summary>
+        /// The space around a column header's title.
+        /// </summary>
+        [DefaultValue(typeof(Padding), "4, 0, 4, 0")]
+        public Padding ColumnHeaderSpacing { get; set; } = new Padding(4, 0, 4, 0);
+
+        /// <summary>
+        /// Whether a row's text takes the colour held in its <see cref="BindingFontColorSelectionProperty"/>.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool UseBindingFontColorSelection { get; set; }
+
+        /// <summary>
+        /// Name of the bound property holding a row's text colour (an empty or missing colour keeps the usual one).
+        /// </summary>
+        [DefaultValue(null)]
+        public string BindingFontColorSelectionProperty { get; set; }
+
+        /// <summary>
+        /// Whether in single-line view the add-item row saves its text like in multi-line view,
+        /// through the setter given to <see cref="SetAddItemRowSaveBindingInMultilineModeSetter{T}"/>.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool UseMultilineStyleAddItemRowInSingleLine { get; set; }
+
+        private Action<object, object> addItemRowSaveBindingInMultilineModeSetter;
+
+        /// <summary>
+        /// Sets how the text typed into the add-item row in multi-line view is stored into the new item.
+        /// </summary>
+        public void SetAddItemRowSaveBindingInMultilineModeSetter<T>(Action<T, object> setter)
+        {
+            addItemRowSaveBindingInMultilineModeSetter = setter == null ? null : (item, value) =>
+            {
+                if (item is T typed)
+                    setter(typed, value);
+            };
+        }
+
+        /// <summary>
+        /// Whether the bound value of the column is true for every row (what a header check box shows).
+        /// </summary>
+        private bool allRowsChecked(DataGridColumn column)
+        {
+            if (dataSource == null || dataSource.Count == 0)
+            {
+                return false;
+            }
+            foreach (object item in dataSource)
+            {
+                if (!Equals(getColumnBindingValue(column, item), true))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// A click on a header check box checks every row, or unchecks them all when all are checked.
+        /// </summary>
+        private void toggleHeaderCheckBox(DataGridColumn column)
+        {
+            bool check = !allRowsChecked(column);
+            if (dataSource != null && column.BindingValueSetter != null)
+            {
+                foreach (object item in dataSource)
+                {
+                    column.BindingValueSetter(item, check);
+                }
+            }
+            InvalidateWithCheck();
+        }
+
+        /// <summary>
         /// Whether the grid style's row lines are drawn under multi-line rows.
         /// </summary>
         [DefaultValue(true)]
@@ -1433,6 +1507,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         /// </summary>
         private Color getFontColorForBoundObject(object boundObject)
         {
+            if (boundObject != null && UseBindingFontColorSelection && !string.IsNullOrEmpty(BindingFontColorSelectionProperty)
+                && boundObject.GetType().GetProperty(BindingFontColorSelectionProperty)?.GetValue(boundObject, null) is Color bound && !bound.IsEmpty)
+            {
+                return bound;
+            }
             if (boundObject != null && CellNeedForegroundColor != null)
             {
                 DataGridCellNeedColorEventArgs args = new DataGridCellNeedColorEventArgs(-1, null, boundObject, ForeColor);
@@ -1827,7 +1906,12 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
             if (drawForeground && column != null)
             {
-                Rectangle textBounds = new Rectangle(bounds.X + 4, bounds.Y, Math.Max(0, bounds.Width - 8 - (column == sortColumn && column.ShowSortArrow ? DisplaySettingsManager.Instance.Scale(12) : 0)), bounds.Height);
+                Rectangle textBounds = new Rectangle(bounds.X + ColumnHeaderSpacing.Left, bounds.Y + ColumnHeaderSpacing.Top, Math.Max(0, bounds.Width - ColumnHeaderSpacing.Horizontal - (column == sortColumn && column.ShowSortArrow ? DisplaySettingsManager.Instance.Scale(12) : 0)), Math.Max(0, bounds.Height - ColumnHeaderSpacing.Vertical));
+                if (column.ShowHeaderCheckBox)
+                {
+                    checkBoxRenderer.DrawCheckBox(g, textBounds, allRowsChecked(column) ? System.Windows.Forms.VisualStyles.CheckBoxState.CheckedNormal : System.Windows.Forms.VisualStyles.CheckBoxState.UncheckedNormal);
+                    return;
+                }
                 int left = textBounds.X;
                 if (column.Image != null)
                 {
@@ -1992,7 +2076,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             repositionEditControl();
             Controls.Add(textBox);
             textBox.Focus();
-            if (key != '\0')
+            if (key != '\0' || column.EditStyle == EditStyleType.TextBoxWithCursorAtEnd)
             {
                 textBox.SelectionStart = textBox.Text.Length;
             }
@@ -2052,7 +2136,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 ValueChanging?.Invoke(this, new DataGridValueChangingEventArgs(row, column, item, oldValue));
                 PropertyInfo property = string.IsNullOrEmpty(column.Binding) ? null : item.GetType().GetProperty(column.Binding);
-                if (column.BindingValueSetter != null)
+                if (row == -1 && (multiLine || UseMultilineStyleAddItemRowInSingleLine) && addItemRowSaveBindingInMultilineModeSetter != null)
+                {
+                    addItemRowSaveBindingInMultilineModeSetter(item, saving.Value);
+                }
+                else if (column.BindingValueSetter != null)
                 {
                     column.BindingValueSetter(item, saving.Value);
                 }

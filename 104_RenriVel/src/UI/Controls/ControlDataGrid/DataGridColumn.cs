@@ -1136,6 +1136,36 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
+        /// One-to-N master/detail like <see cref="SetMasterDetailMode(List{DataGridColumn}, string, string)"/>, with the key
+        /// read from a detail item by <paramref name="keyGetter"/> and the shown value read by <paramref name="displayGetter"/>
+        /// instead of named properties.
+        /// </summary>
+        public void SetMasterDetailMode<TKeyItem, TDisplayItem>(List<DataGridColumn> detailColumns, Func<TKeyItem, object> keyGetter, Func<TDisplayItem, object> displayGetter)
+        {
+            MasterDetailModeEnabled = true;
+            masterDetailColumnList = new List<DataGridColumn>(detailColumns);
+            MasterDetailKeyGetter = item => item is TKeyItem typed ? keyGetter(typed) : null;
+            MasterDetailDisplayGetter = item => item is TDisplayItem typed ? displayGetter(typed) : null;
+            this.editStyle = EditStyleType.Immediately;
+            masterDetailModeStyle = MasterDetailModeStyle.OneToN;
+        }
+
+        /// <summary>
+        /// Reads the master/detail key from an item; set by the generic SetMasterDetailMode.
+        /// </summary>
+        public Func<object, object> MasterDetailKeyGetter { get; private set; }
+
+        /// <summary>
+        /// Reads the master/detail shown value from an item; set by the generic SetMasterDetailMode.
+        /// </summary>
+        public Func<object, object> MasterDetailDisplayGetter { get; private set; }
+
+        /// <summary>
+        /// Whether the header shows a check box that checks or unchecks the column's check box in every row.
+        /// </summary>
+        public bool ShowHeaderCheckBox { get; set; }
+
+        /// <summary>
         /// Enable master detail for [M-N ] relationship. Use this when Any master Row can have N number of Detail Rows and vice versa i.e.
         /// in One Master Row, more than one Detail Rows exist; and in the same Detail Rows, more than one Master Rows exist.
         /// e.g. One order has N number of Order Items and One Order Item has M number of Orders.

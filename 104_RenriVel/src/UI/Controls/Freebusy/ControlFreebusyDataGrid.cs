@@ -927,7 +927,7 @@ namespace RenriVel.UI.Controls.Freebusy
 			// 
 			controlDataGridInvitations.AutomaticallyResizeColumnsToFit = true;
 			controlDataGridInvitations.ColumnHeaderSpacing = new Padding(0);
-			controlDataGridInvitations.ContentTooltipMode = ControlDataGrid.ToolTipMode.Custom;
+			controlDataGridInvitations.ContentTooltipMode = ControlDataGrid.ToolTipMode.UseCallback;
 			resources.ApplyResources(controlDataGridInvitations, "controlDataGridInvitations");
 			controlDataGridInvitations.EditableMode = ControlDataGrid.EditableModeType.All;
 			controlDataGridInvitations.GridColor = Color.LightGray;
