@@ -227,7 +227,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				// This local organizer hides the field, so the null check below is always true.
 				// The placeholder organizer row is only added when this user is or may be the
 				// organizer and the object names none.
-				if ((scheduleUserRole == ScheduleUserRole.Organizer || scheduleUserRole == ScheduleUserRole.Undefined) && scheduleObj.OrganizerAddress == null)
+				if ((scheduleUserRole == ScheduleUserRole.Organizer || scheduleUserRole == ScheduleUserRole.Independent) && scheduleObj.OrganizerAddress == null)
 				{
 					if (organizer == null)
 					{
@@ -250,7 +250,7 @@ namespace RenriVel.UI.Controls.Freebusy
 						// picked.
 						foreach (ContactItem item in enumerable)
 						{
-							if (item.Type == global::RenriVel.Contact.ContactType.Individual)
+							if (item.Type == global::RenriVel.Contact.ContactType.Contact)
 							{
 								if (!string.IsNullOrEmpty(item.FreeBusyURL))
 								{
@@ -382,9 +382,9 @@ namespace RenriVel.UI.Controls.Freebusy
 			dictionary.Add(new AttendeePartStatus(StandardAttendeePartStatus.Declined), ProcessImage(RenriVel.Common.UI.ImageResources.Cross.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
 			dictionary.Add(new AttendeePartStatus(StandardAttendeePartStatus.Tentative), ProcessImage(MultiResImageResources.Tentative.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
 			dictionary.Add(new AttendeePartStatus(StandardAttendeePartStatus.Completed), ProcessImage(MultiResImageResources.Completed.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
-			dictionary.Add(new AttendeePartStatus(StandardAttendeePartStatus.InProgress), ProcessImage(MultiResImageResources.InProgress.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
+			dictionary.Add(new AttendeePartStatus(StandardAttendeePartStatus.InProcess), ProcessImage(MultiResImageResources.InProgress.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
 			dictionary.Add(new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction), ProcessImage(MultiResImageResources.InProgress.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
-			dictionary2.Add(new AttendeeRole(StandardAttendeeRole.Resource), ProcessImage(MultiResImageResources.FBHome.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
+			dictionary2.Add(new AttendeeRole(StandardAttendeeRole.NonParticipant), ProcessImage(MultiResImageResources.FBHome.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
 			dictionary2.Add(new AttendeeRole(StandardAttendeeRole.RequiredParticipant), ProcessImage(MultiResImageResources.FBArrow.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
 			dictionary2.Add(new AttendeeRole(StandardAttendeeRole.OptionalParticipant), ProcessImage(MultiResImageResources.Info.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
 			foreach (DataGridColumn column in controlDataGridInvitations.Columns)
@@ -417,7 +417,7 @@ namespace RenriVel.UI.Controls.Freebusy
 					column.SetBindingImage((FreebusyAttendees item) => item.PartStatus, dictionary);
 					continue;
 				}
-				column.SetBindingImageIncludingHover(image, image2);
+				column.SetBindingImageIncludingHover((Bitmap)image, (Bitmap)image2);
 			}
 		}
 
@@ -477,7 +477,7 @@ namespace RenriVel.UI.Controls.Freebusy
 			ContactItem contactItem2 = null;
 			foreach (ContactItem item in enumerable)
 			{
-				if (item.Type == global::RenriVel.Contact.ContactType.Individual)
+				if (item.Type == global::RenriVel.Contact.ContactType.Contact)
 				{
 					if (!string.IsNullOrEmpty(item.FreeBusyURL))
 					{
@@ -523,7 +523,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				attendeeRole = new AttendeeRole(StandardAttendeeRole.OptionalParticipant);
 				break;
 			case 2:
-				attendeeRole = new AttendeeRole(StandardAttendeeRole.Resource);
+				attendeeRole = new AttendeeRole(StandardAttendeeRole.NonParticipant);
 				break;
 			}
 			if (contextmenuShownAttendee != null)
@@ -543,7 +543,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				1 => StandardAttendeePartStatus.Declined, 
 				2 => StandardAttendeePartStatus.Tentative, 
 				3 => StandardAttendeePartStatus.Completed, 
-				4 => StandardAttendeePartStatus.InProgress, 
+				4 => StandardAttendeePartStatus.InProcess, 
 				_ => StandardAttendeePartStatus.NeedsAction, 
 			});
 			if (contextmenuShownAttendee != null)
@@ -569,7 +569,7 @@ namespace RenriVel.UI.Controls.Freebusy
 			controlContactTextBox.ForeColor = controlDataGridInvitations.ForeColor;
 			controlContactTextBox.Padding = new Padding(3, 0, 3, 0);
 			controlContactTextBox.AutoSize = false;
-			controlContactTextBox.SelectableTextBlockStyle = TextBlockStyle.Edit;
+			controlContactTextBox.SelectableTextBlockStyle = TextBlockStyle.Underline;
 			controlContactTextBox.LookupAddressType = AddressType.From;
 			controlContactTextBox.ExpandDistributionListAfterSuggestionSelected = true;
 			controlContactTextBox.UseShortNames = false;
@@ -599,7 +599,7 @@ namespace RenriVel.UI.Controls.Freebusy
 			// When editing starts by typing, the typed character becomes the whole text. Otherwise
 			// an existing row shows its address as a token, and the input row shows text kept from
 			// a failed save.
-			if (e.Source == EditModeEnterSource.KeyPress && e.Character != 0)
+			if (e.Source == EditModeEnterSource.Keyboard && e.Character != 0)
 			{
 				controlContactTextBox.Text = new string(e.Character, 1);
 				controlContactTextBox.ScrollToEnd(true);
@@ -790,7 +790,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				case StandardAttendeePartStatus.Completed:
 					text = menuItem_PartStatus_Completed.Text.EnsureNotNull();
 					break;
-				case StandardAttendeePartStatus.InProgress:
+				case StandardAttendeePartStatus.InProcess:
 					text = menuItem_PartStatus_InProgress.Text.EnsureNotNull();
 					break;
 				}
@@ -815,7 +815,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				case StandardAttendeeRole.OptionalParticipant:
 					text2 = menuItem_Role_Optional.Text.EnsureNotNull();
 					break;
-				case StandardAttendeeRole.Resource:
+				case StandardAttendeeRole.NonParticipant:
 					text2 = menuItem_Role_Resource.Text.EnsureNotNull();
 					break;
 				}
@@ -877,7 +877,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				{
 					// Item 5 is NeedsAction. It is offered only when this user is or may be the
 					// organizer.
-					contextMenuPartStatus.Items[5].Visible = (role == ScheduleUserRole.Organizer || role == ScheduleUserRole.Undefined);
+					contextMenuPartStatus.Items[5].Visible = (role == ScheduleUserRole.Organizer || role == ScheduleUserRole.Independent);
 					contextMenuPartStatus.Show(controlDataGridInvitations, 0, rowBoundaries.Bottom);
 				}
 				else if (e.Column.Index == 1)
