@@ -39,6 +39,7 @@ namespace RenriVel.Security
         /// </summary>
         private readonly Dictionary<(X509Store Store, string Thumbprint), WeakReference> systemCertificatesCache = new();
         private readonly IRepository<ICertificateRepositoryItem> certificateRepository;
+        private readonly RenriVel.Storage.Security.Data.DbSecurityProfileRepository securityProfileRepository;
         private readonly X509Store? myStore;
         private readonly X509Store? otherStore;
         private readonly RepositoryBackupTool backupTool;
@@ -50,7 +51,8 @@ namespace RenriVel.Security
             certificateRepository.RemovedItems += CertificateRepository_RemovedItems;
             certificateRepository.ModifiedItems += CertificateRepository_ModifiedItems;
             certificateItemStore = new CertificateItemStore(certificateRepository);
-            backupTool = new RepositoryBackupTool(new IBackupCapableRepository[] { certificateRepository });
+            securityProfileRepository = new RenriVel.Storage.Security.Data.DbSecurityProfileRepository(dataStore, String.Empty);
+            backupTool = new RepositoryBackupTool(new IBackupCapableRepository[] { certificateRepository, securityProfileRepository });
 
             // Stored passwords are encrypted with the master password, so they must be
             // re-encrypted when it changes or they can no longer be decrypted.
@@ -102,6 +104,7 @@ namespace RenriVel.Security
             // The repository is disposed first, then the stores are closed; the master password
             // handler stays subscribed to the manager.
             certificateRepository.Dispose();
+            securityProfileRepository.Dispose();
             otherStore?.Close();
             myStore?.Close();
         }
@@ -139,6 +142,42 @@ namespace RenriVel.Security
         public bool RemoveCertificate(Certificate certificate)
         {
             return certificateItemStore.Remove(certificate);
+        }
+
+        /// <summary>
+        /// The stored security profiles.
+        /// </summary>
+        public IEnumerable<SecurityProfile> AllSecurityProfiles =>
+            securityProfileRepository.Find(null).Select(item => new SecurityProfile(securityProfileRepository, item)).ToList();
+
+        /// <summary>
+        /// Stores a new security profile; from then on its changes are written to the store.
+        /// </summary>
+        public void AddSecurityProfile(SecurityProfile profile)
+        {
+            foreach (var added in securityProfileRepository.Add(null, new[] { profile.DataObject }))
+            {
+                profile.repository = securityProfileRepository;
+                profile.DataObject = added;
+                return;
+            }
+        }
+
+        public void RemoveSecurityProfile(SecurityProfile profile)
+        {
+            securityProfileRepository.Remove(null, new[] { profile.DataObject });
+        }
+
+        /// <summary>
+        /// Drops the cached system certificates, so nothing held from an opened certificate's
+        /// details keeps the store's files open.
+        /// </summary>
+        public void CleanUpUnusedReferences()
+        {
+            lock (systemCertificatesCache)
+            {
+                systemCertificatesCache.Clear();
+            }
         }
 
         public IEnumerable<Certificate> AllCertificates
