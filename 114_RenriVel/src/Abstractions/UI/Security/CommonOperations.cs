@@ -647,5 +647,123 @@ namespace RenriVel.Abstractions.UI.Security
                 MailClassification.None);
         }
 
+        /// <summary>Asks for a certificate file and stores the certificate it holds; see the overload with an owner.</summary>
+        public static Certificate? ImportCertificateFromFile(CertificateFilter filter) => ImportCertificateFromFile(null, filter);
+
+        /// <summary>
+        /// Asks for a certificate file (the file types offered follow <paramref name="filter"/>),
+        /// reads it (OpenPGP key rings; PKCS#12 files after asking their password; other X.509
+        /// files) and stores the certificate in the security manager. Null when cancelled or
+        /// the file holds no certificate.
+        /// </summary>
+        public static Certificate? ImportCertificateFromFile(System.Windows.Forms.IWin32Window? owner, CertificateFilter filter = CertificateFilter.all)
+        {
+            const string pgp = "OpenPGP (*.asc;*.gpg;*.pgp;*.key)|*.asc;*.gpg;*.pgp;*.key";
+            const string pkcs12 = "PKCS#12 (*.pfx;*.p12)|*.pfx;*.p12";
+            const string x509 = "X.509 (*.cer;*.crt;*.der;*.pem)|*.cer;*.crt;*.der;*.pem";
+            using var dialog = new System.Windows.Forms.OpenFileDialog
+            {
+                Filter = filter switch
+                {
+                    CertificateFilter.singlePGPOnly => pgp,
+                    CertificateFilter.personal => pkcs12 + "|" + pgp,
+                    CertificateFilter.others => x509 + "|" + pgp,
+                    _ => pkcs12 + "|" + x509 + "|" + pgp,
+                }
+            };
+            if (dialog.ShowDialog(owner) != System.Windows.Forms.DialogResult.OK)
+                return null;
+
+            string extension = Path.GetExtension(dialog.FileName).ToLowerInvariant();
+            Certificate? certificate;
+            if (extension is ".asc" or ".gpg" or ".pgp" or ".key")
+            {
+                using var stream = File.OpenRead(dialog.FileName);
+                certificate = Certificate.SingleFromPGP(stream);
+            }
+            else if (extension is ".pfx" or ".p12")
+            {
+                using var passwordDialog = new RenriVel.UI.Forms.FormPasswordInputDialog($"Password of {Path.GetFileName(dialog.FileName)}:", "PKCS#12");
+                if (passwordDialog.ShowDialog(owner) != System.Windows.Forms.DialogResult.OK)
+                    return null;
+                certificate = Certificate.FromX509(new X509Certificate2(dialog.FileName, passwordDialog.Password, Certificate.CERTIFICATE_FLAGS));
+            }
+            else
+            {
+                certificate = Certificate.FromX509(new X509Certificate2(dialog.FileName));
+            }
+
+            if (certificate != null)
+                Program.SecurityManager.AddCertificate(certificate);
+            return certificate;
+        }
+
+        /// <summary>
+        /// Saves the public part of the certificate to a file the user picks: an ASCII-armored key
+        /// ring for OpenPGP, a DER .cer file for X.509.
+        /// </summary>
+        public static void ExportPublicKey(System.Windows.Forms.IWin32Window owner, Certificate certificate)
+        {
+            string name = certificate.Emails.FirstOrDefault() ?? certificate.FriendlySubjectName;
+            using var dialog = new System.Windows.Forms.SaveFileDialog
+            {
+                Filter = certificate.IsPgpCertificate ? "OpenPGP (*.asc)|*.asc" : "X.509 (*.cer)|*.cer",
+                FileName = certificate.IsPgpCertificate ? $"{name} PGP Public Key.asc" : $"{name} S/MIME Public Key.cer"
+            };
+            if (dialog.ShowDialog(owner) != System.Windows.Forms.DialogResult.OK)
+                return;
+
+            if (certificate.IsPgpCertificate)
+            {
+                if (!certificate.TryGetPublicKeyArmoredStream(out _, out var stream))
+                    return;
+                using (stream)
+                using (var file = File.Create(dialog.FileName))
+                    stream.CopyTo(file);
+            }
+            else if (certificate.X509Certificate != null)
+            {
+                File.WriteAllBytes(dialog.FileName, certificate.X509Certificate.Export(X509ContentType.Cert));
+            }
+        }
+
+        /// <summary>
+        /// Saves the OpenPGP secret keys (still protected by their passphrase) to a file the user
+        /// picks, ASCII-armored, or binary when <paramref name="binary"/> is set.
+        /// </summary>
+        public static void ExportPgpPrivateKey(System.Windows.Forms.IWin32Window owner, Certificate certificate, bool binary)
+        {
+            if (certificate.PgpSecretKeyList == null || certificate.PgpSecretKeyList.Count == 0)
+                return;
+            string name = certificate.Emails.FirstOrDefault() ?? certificate.FriendlySubjectName;
+            using var dialog = new System.Windows.Forms.SaveFileDialog
+            {
+                Filter = binary ? "OpenPGP (*.gpg)|*.gpg" : "OpenPGP (*.asc)|*.asc",
+                FileName = $"{name} PGP Private Key." + (binary ? "gpg" : "asc")
+            };
+            if (dialog.ShowDialog(owner) != System.Windows.Forms.DialogResult.OK)
+                return;
+
+            using var file = File.Create(dialog.FileName);
+            Stream output = binary ? file : new Org.BouncyCastle.Bcpg.ArmoredOutputStream(file);
+            foreach (PgpSecretKey key in certificate.PgpSecretKeyList)
+                key.Encode(output);
+            if (!binary)
+                output.Dispose();
+        }
+
+        /// <summary>
+        /// Opens a new message carrying the certificate's public key, from an account owning one of
+        /// its addresses.
+        /// </summary>
+        public static async void SendPublicKeyByEmail(System.Windows.Forms.IWin32Window owner, Certificate certificate)
+        {
+            var mail = CreateEmailWithPublicKey(certificate, Program.AccountManager, Program.SecurityManager,
+                BrandingUtils.BrandName, new Uri(BrandingUtils.WebHelpUrl).GetLeftPart(UriPartial.Authority));
+            if (mail == null)
+                return;
+            var form = await RenriVel.UI.Forms.formSendMail.CreateFromExternalAsync(mail, owner);
+            form?.Show();
+        }
     }
 }
