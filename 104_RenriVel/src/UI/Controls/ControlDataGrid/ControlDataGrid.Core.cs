@@ -250,6 +250,41 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         [DefaultValue(false)]
         public bool UseMultilineStyleAddItemRowInSingleLine { get; set; }
 
+        private LoadMoreType loadMoreMode = LoadMoreType.None;
+        private LinkLabel loadMoreLink;
+
+        /// <summary>
+        /// Raised when the user clicks the "load more" row while it is shown and clickable.
+        /// </summary>
+        public event EventHandler<LoadMoreAction> LoadMoreItemsClick;
+
+        /// <summary>
+        /// Whether a "load more" row shows at the bottom of the grid: hidden, clickable, or shown
+        /// as loading (not clickable).
+        /// </summary>
+        [DefaultValue(LoadMoreType.None)]
+        public LoadMoreType LoadMoreMode
+        {
+            get { return loadMoreMode; }
+            set
+            {
+                loadMoreMode = value;
+                if (loadMoreLink == null)
+                {
+                    loadMoreLink = new LinkLabel { Dock = DockStyle.Bottom, TextAlign = ContentAlignment.MiddleCenter, AutoSize = false, Height = CurrentRowHeight };
+                    loadMoreLink.LinkClicked += (sender, e) =>
+                    {
+                        if (loadMoreMode == LoadMoreType.Show)
+                            LoadMoreItemsClick?.Invoke(this, LoadMoreAction.LoadMore);
+                    };
+                    Controls.Add(loadMoreLink);
+                }
+                loadMoreLink.Text = value == LoadMoreType.Loading ? RenriVel.Resources.UI_base.Loading : RenriVel.Resources.UI.Controls_base.ShowMore;
+                loadMoreLink.Enabled = value == LoadMoreType.Show;
+                loadMoreLink.Visible = value != LoadMoreType.None;
+            }
+        }
+
         private Action<object, object> addItemRowSaveBindingInMultilineModeSetter;
 
         /// <summary>
