@@ -21,7 +21,7 @@ namespace RenriVel.UI.Forms
 
 			checkTrusted = new CheckBox { Text = "Trusted", Checked = certificate.IsTrusted, AutoSize = true, Location = new System.Drawing.Point(12, 12) };
 			checkRevoked = new CheckBox { Text = "Revoked", Checked = certificate.IsRevoked, AutoSize = true, Location = new System.Drawing.Point(12, 40) };
-			Button buttonOk = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new System.Drawing.Point(192, 92) };
+			Button buttonOk = new Button { Text = Resources.UI.Forms.Ok, DialogResult = DialogResult.OK, Location = new System.Drawing.Point(192, 92) };
 			Button buttonCancel = new Button { Text = Resources.UI.Forms.Cancel, DialogResult = DialogResult.Cancel, Location = new System.Drawing.Point(274, 92) };
 			buttonOk.Click += buttonOk_Click;
 			Controls.AddRange(new Control[] { checkTrusted, checkRevoked, buttonOk, buttonCancel });

@@ -21,7 +21,7 @@ namespace RenriVel.UI.Forms
 			ClientSize = new System.Drawing.Size(520, 400);
 
 			TextBox details = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill, Text = describe(certificate) };
-			Button buttonOk = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+			Button buttonOk = new Button { Text = RenriVel.Resources.UI.Forms.Ok, DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
 			Controls.Add(details);
 			Controls.Add(buttonOk);
 			AcceptButton = CancelButton = buttonOk;
