@@ -120,4 +120,18 @@ public static class HtmlUtils
 		}
 		return builder.ToString().Trim();
 	}
+
+	/// <summary>
+	/// The whole document with css put first in its head, as a style element of the given id, so the
+	/// document's own styles still win over it.
+	/// </summary>
+	public static string WriteDefaultStyleToHtml(string html, string css, string styleId)
+	{
+		var document = new AngleSharp.Html.Parser.HtmlParser().ParseDocument(html);
+		var style = document.CreateElement("style");
+		style.Id = styleId;
+		style.TextContent = css;
+		document.Head!.InsertBefore(style, document.Head.FirstChild);
+		return AngleSharp.FormatExtensions.ToHtml(document);
+	}
 }

@@ -336,6 +336,11 @@ public sealed partial class TeamsAccount
 
     public void AddContact(ContactIM user) => _ = OpenChatInternalAsync([user]);
 
+    // No privacy lists, contact renaming or roster groups here (Capabilities has none of them).
+    public RenriVel.Storage.Application.PrivacyList.PrivacyList CurrentPrivacyList => null;
+    public void RenameContact(ContactIM user, string newName) => throw new NotSupportedException();
+    public void SetContactGroup(ContactIM user, string newGroupName) => throw new NotSupportedException();
+
     public void GrantAuthorization(ContactIM user, bool subscribe)
     {
         // Teams has no subscription authorization; contacts are the organization's users.

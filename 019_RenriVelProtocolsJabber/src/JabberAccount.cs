@@ -866,6 +866,25 @@ namespace RenriVel.Protocols.Jabber
 				}, null);
 		}
 
+		/// <summary>
+		/// The invisibility list while the own status is invisible, the primary list otherwise.
+		/// </summary>
+		public Storage.Application.PrivacyList.PrivacyList CurrentPrivacyList => Status.Status == OnlineStatus.Invisible ? InvisibilityPrivacyList : PrimaryPrivacyList;
+
+		/// <summary>
+		/// Renaming and regrouping re-post the roster item with the new name or group; the server then
+		/// pushes the changed roster.
+		/// </summary>
+		public void RenameContact(ContactIM im, string newName)
+		{
+			RunIfOnline(() => this.JabberClient.Im.AddToRoster(new Sharp.Xmpp.Im.RosterItem(im.Uin, newName, [im.Group])), null);
+		}
+
+		public void SetContactGroup(ContactIM im, string newGroupName)
+		{
+			RunIfOnline(() => this.JabberClient.Im.AddToRoster(new Sharp.Xmpp.Im.RosterItem(im.Uin, im.DisplayName, string.IsNullOrEmpty(newGroupName) ? [] : [newGroupName])), null);
+		}
+
 		public void GrantAuthorization(ContactIM im, bool subscribe)
 		{
 			if (!IsConnected())

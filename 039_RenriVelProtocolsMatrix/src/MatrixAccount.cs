@@ -499,6 +499,11 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 		return capabilityOperations.GetUinOnlineStatus(user);
 	}
 
+	// No privacy lists, contact renaming or roster groups here (Capabilities has none of them).
+	public RenriVel.Storage.Application.PrivacyList.PrivacyList CurrentPrivacyList => null;
+	public void RenameContact(ContactIM user, string newName) => throw new NotSupportedException();
+	public void SetContactGroup(ContactIM user, string newGroupName) => throw new NotSupportedException();
+
 	public void GrantAuthorization(ContactIM user, bool subscribe)
 	{
 		throw new NotImplementedException();

@@ -376,6 +376,11 @@ public sealed class IceWarpChatAccount : SynchronizableAccount, IIMAccount
 
     public void AddContact(ContactIM user) => _ = OpenMultichat([user]);
 
+    // No privacy lists, contact renaming or roster groups here (Capabilities has none of them).
+    public RenriVel.Storage.Application.PrivacyList.PrivacyList CurrentPrivacyList => null;
+    public void RenameContact(ContactIM user, string newName) => throw new NotSupportedException();
+    public void SetContactGroup(ContactIM user, string newGroupName) => throw new NotSupportedException();
+
     public void GrantAuthorization(ContactIM user, bool subscribe)
     {
         // TeamChat has no subscription authorization; contacts are the server's users.

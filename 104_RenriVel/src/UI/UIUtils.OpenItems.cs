@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.Task;
 using RenriVel.UI.Forms;
 
@@ -36,6 +37,24 @@ namespace RenriVel.UI
                 return;
             foreach (var task in items)
                 formTask.ShowTaskForm(task, targetFolder, saveAction);
+        }
+
+        /// <summary>
+        /// Opens each note in its own window (an open one is brought to the front), after asking
+        /// when there are many; updated hears of each save.
+        /// </summary>
+        public static void OpenMultipleItems(IWin32Window owner, List<NoteItem> items, Action<object?> updated = null)
+        {
+            if (items.Count == 0 || !AskMultipleOpening(owner, items.Count))
+                return;
+            foreach (var note in items)
+            {
+                var open = Application.OpenForms.OfType<formNote>().FirstOrDefault(f => note.Equals(f.Note));
+                if (open != null)
+                    open.Activate();
+                else
+                    new formNote(note, updated).Show(owner);
+            }
         }
     }
 }

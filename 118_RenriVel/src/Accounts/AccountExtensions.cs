@@ -405,6 +405,18 @@ namespace RenriVel.Accounts
 
         void AddContact(ContactIM user);
         void GrantAuthorization(ContactIM user, bool subscribe);
+
+        /// <summary>
+        /// The privacy list in force (the invisibility list while invisible); null where the account has
+        /// no privacy lists (Capabilities without PrivacyLists).
+        /// </summary>
+        RenriVel.Storage.Application.PrivacyList.PrivacyList CurrentPrivacyList { get; }
+
+        /// <summary>
+        /// Roster changes; they throw NotSupportedException where Capabilities lack ContactRenaming or UserGroups.
+        /// </summary>
+        void RenameContact(ContactIM user, string newName);
+        void SetContactGroup(ContactIM user, string newGroupName);
         void RequestAuthorization(ContactIM user);
         void RemoveAuthorization(ContactIM user);
 

@@ -499,6 +499,8 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 			if (e.Control is ToolStripItem item && item != moreButton)
 			{
 				item.Click += Item_Click;
+				item.MouseDown += Item_MouseDown;
+				item.MouseMove += Item_MouseMove;
 				if (!items.Contains(item))
 				{
 					items.Add(item);
@@ -512,6 +514,8 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 			if (e.Control is ToolStripItem item)
 			{
 				item.Click -= Item_Click;
+				item.MouseDown -= Item_MouseDown;
+				item.MouseMove -= Item_MouseMove;
 				if (items.Contains(item))
 				{
 					items.Remove(item);
@@ -522,6 +526,32 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		private void Item_Click(object? sender, EventArgs e)
 		{
 			ItemClicked?.Invoke(this, new ToolStripItemEventArgs((ToolStripItem)sender!));
+		}
+
+		/// <summary>
+		/// Whether the user may drag an item to another place among the items.
+		/// </summary>
+		public bool AllowItemsReorder { get; set; }
+
+		private ToolStripItem? draggedItem;
+
+		private void Item_MouseDown(object? sender, MouseEventArgs e)
+		{
+			draggedItem = AllowItemsReorder && e.Button == MouseButtons.Left ? sender as ToolStripItem : null;
+		}
+
+		/// <summary>
+		/// While the left button is held on an item, the item takes the place of the item under the mouse.
+		/// </summary>
+		private void Item_MouseMove(object? sender, MouseEventArgs e)
+		{
+			if (draggedItem == null || e.Button != MouseButtons.Left || !AllowItemsReorder)
+				return;
+			if (GetChildAtPoint(PointToClient(draggedItem.PointToScreen(e.Location))) is ToolStripItem target &&
+				target != draggedItem && items.Contains(target))
+			{
+				items.MoveItem(draggedItem, items.IndexOf(target));
+			}
 		}
 
 		protected override void OnMouseUp(MouseEventArgs e)

@@ -306,6 +306,11 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		[Browsable(false)]
 		public bool HasDropDownItems => (dropDown != null || !DropDownCreatingPostponed) && isSomeDropDownItemAvailable();
 
+		/// <summary>
+		/// Asks for the image of the drop-down arrow; without one the arrow is drawn as a triangle.
+		/// </summary>
+		public event EventHandler<GetImageEventArgs>? GetDropDownImage;
+
 		public bool IsDropDownArrowVisible()
 		{
 			return dropDownArrowVisible && (HasDropDownItems || DropDownOpening != null);
@@ -321,7 +326,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// </summary>
 		protected virtual System.Windows.Forms.ToolStripItem CreateDropDownMenuItem()
 		{
-			var item = new ToolStripMenuItem(Text, GetDropDownImage());
+			var item = new ToolStripMenuItem(Text, GetMenuImage());
 			item.Enabled = Enabled;
 			item.Checked = Checked;
 			item.Click += (sender, e) => PerformClick();
@@ -346,7 +351,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// <summary>
 		/// The image of the button as a menu shows it (16×16).
 		/// </summary>
-		public Image? GetDropDownImage()
+		public Image? GetMenuImage()
 		{
 			return imageList?.GetSuitableImageForSize(new Size(16, 16), false) ?? image;
 		}
@@ -574,9 +579,18 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 				Rectangle arrow = ArrowRectangle;
 				content.Width -= arrow.Width;
 				int cx = arrow.Left + arrow.Width / 2, cy = arrow.Top + arrow.Height / 2;
-				int half = ScaleUtils.Scale(this, 3);
-				using var arrowBrush = new SolidBrush(fore);
-				g.FillPolygon(arrowBrush, new[] { new Point(cx - half, cy - half / 2), new Point(cx + half + 1, cy - half / 2), new Point(cx, cy + half / 2 + 1) });
+				var arrowImage = new GetImageEventArgs(new Size(arrow.Width, arrow.Width));
+				GetDropDownImage?.Invoke(this, arrowImage);
+				if (arrowImage.Image != null)
+				{
+					g.DrawImage(arrowImage.Image, new Rectangle(cx - arrow.Width / 2, cy - arrow.Width / 2, arrow.Width, arrow.Width));
+				}
+				else
+				{
+					int half = ScaleUtils.Scale(this, 3);
+					using var arrowBrush = new SolidBrush(fore);
+					g.FillPolygon(arrowBrush, new[] { new Point(cx - half, cy - half / 2), new Point(cx + half + 1, cy - half / 2), new Point(cx, cy + half / 2 + 1) });
+				}
 			}
 
 			lastPaintImageRect = default;
@@ -667,5 +681,20 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 
 			base.Dispose(disposing);
 		}
+	}
+
+	/// <summary>
+	/// Asks for an image of the given size; the handler sets Image.
+	/// </summary>
+	public class GetImageEventArgs : EventArgs
+	{
+		public GetImageEventArgs(Size size)
+		{
+			Size = size;
+		}
+
+		public Size Size { get; }
+
+		public Image? Image { get; set; }
 	}
 }

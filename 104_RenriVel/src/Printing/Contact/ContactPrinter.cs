@@ -197,7 +197,7 @@ namespace RenriVel.Printing.Contact
 							preview.FormClosed += (s, fe) => { webBrowser.Dispose(); };
 							preview.ShowDialog();
 						}
-					} : null);
+					} : (Action<CefWebBrowserEx, IMail, bool>)null);
 			}
 		}
 

@@ -37,7 +37,7 @@ public class NotePrinter : BrowserPrinter
     }
 
     public static void PrintMultipleWithSelected(Control owner, List<NoteItem> notes, bool showPreview,
-        NoteItem currentlyShownNote, CefWebBrowserEx? currentBrowser, CefFrame? frame)
+        NoteItem currentlyShownNote, CefWebBrowserEx? currentBrowser, CefFrame? frame = null)
     {
         PrintMultiple(owner, notes, showPreview ? PrintStyle.PrintPreview : PrintStyle.Print, currentlyShownNote, currentBrowser, frame);
     }

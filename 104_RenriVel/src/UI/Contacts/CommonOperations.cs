@@ -365,13 +365,13 @@ namespace RenriVel.UI.Contacts
 
         public static void MoveOrCopyToFolder(IWin32Window owner, IList<ContactItem> contacts, Folder targetFolder, bool move, Folder sourceFolder = null)
         {
-            // The target folder may be replaced or confirmed through the folder picker. A null
-            // result means the user cancelled, and then nothing happens.
-            targetFolder = RenriVel.UI.Mail.CommonOperations.SelectTargetFolder(new SelectTargetFolderInUiQuery(targetFolder, owner)
+            // Without a target folder the user picks one. A null result means the user cancelled,
+            // and then nothing happens.
+            if (targetFolder == null)
             {
-                FolderType = FolderType.Contact,
-                FormFolder = formSelectFolder.LastSelectedContactFolder
-            });
+                using var dialog = new formSelectFolder(formSelectFolder.LastSelectedContactFolder, FolderType.Contact);
+                targetFolder = dialog.ShowDialog(owner) == DialogResult.OK ? dialog.SelectedFolder : null;
+            }
 
             if (targetFolder != null)
             {

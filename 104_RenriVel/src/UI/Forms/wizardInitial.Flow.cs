@@ -1406,6 +1406,20 @@ public partial class wizardInitial
             e.Value = System.Drawing.Image.FromStream(new System.IO.MemoryStream(avatar));
     }
 
+    /// <summary>
+    /// One line a row: the account picture (an image column) first, then the account name.
+    /// </summary>
+    private void controlDataGrid_GraphMigration_Accounts_RefreshMultilineContentPosition(object sender, global::RenriVel.Common.UI.Controls.ControlDataGrid.DataGridRefreshMultilineContentPositionsEventArgs e)
+    {
+        int x = 0;
+        foreach (global::RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn column in controlDataGrid_GraphMigration_Accounts.Columns)
+        {
+            bool image = column.DisplayMode == global::RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly;
+            column.MultiLineContentPosition = new global::RenriVel.Common.UI.Controls.ControlDataGrid.DataGridMultiLineContentPosition(0, x++, image ? e.LineHeight - 4 : 0,
+                new Padding(6 + e.HorizontalMargin, 2 + e.VerticalMargin, 3, 0), !image, controlDataGrid_GraphMigration_Accounts.ForeColor, TextFormatFlags.NoPadding);
+        }
+    }
+
     private void accountDataGrid_CellNeedForegroundColor(object sender, global::RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedColorEventArgs e)
     {
         // Accounts already moved to Graph are greyed.
@@ -1459,6 +1473,12 @@ public partial class wizardInitial
         // A service row chooses how the account is reached: IMAP or POP3.
         radio_BetterConfiguration_Imap.Checked = e.RowIndex == 0;
         radio_BetterConfiguration_Pop3.Checked = e.RowIndex != 0;
+    }
+
+    private void DataGrid_BetterConfiguration_Services_CellNeedImage(object sender, global::RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedValueEventArgs e)
+    {
+        // A service row shows the picture of its account configuration, as the account lists do.
+        accountDataGrid_CellNeedImage(sender, e);
     }
 
     private void dataGrid_BetterConfiguration_CellDoubleClicked(object sender, global::RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs e)

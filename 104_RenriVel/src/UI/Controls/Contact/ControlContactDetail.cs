@@ -508,7 +508,7 @@ namespace RenriVel.UI.Controls.Contact
             // the user's setting says.
             if (contact == null || (folderContactAccount != null &&
                                     folderContactAccount.UnsupportedContactFields.HasFlag(UnsupportedFields
-                                        .Categories)))
+                                        .Category)))
             {
                 controlCategoryClouds.Visible = false;
             }
@@ -832,7 +832,7 @@ namespace RenriVel.UI.Controls.Contact
                 contactAvatar = null;
             }
 
-            controlAvatar.Image = contactAvatar;
+            controlAvatar.Avatar = contactAvatar;
         }
 
         private void tableLayout_Caption_Layout(object sender, LayoutEventArgs e)
@@ -1388,8 +1388,8 @@ namespace RenriVel.UI.Controls.Contact
             {
                 // The chosen picture is read back from the avatar control and stored on the
                 // contact. The image is then rendered again through the usual fallback path.
-                controlAvatar.LoadAvatar();
-                contact.Avatar = AvatarHelper.ToData(controlAvatar.Image);
+                controlAvatar.ChoosePicture();
+                contact.Avatar = AvatarHelper.ToData(controlAvatar.Avatar);
                 refreshContactAvatar();
             }
         }
@@ -1407,9 +1407,9 @@ namespace RenriVel.UI.Controls.Contact
         {
             try
             {
-                if (controlAvatar.Image is not null)
+                if (controlAvatar.Avatar is not null)
                 {
-                    Clipboard.SetImage(controlAvatar.Image);
+                    Clipboard.SetImage(controlAvatar.Avatar);
                 }
             }
             catch (ExternalException) { }

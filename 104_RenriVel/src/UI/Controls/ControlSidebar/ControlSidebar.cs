@@ -417,7 +417,8 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		{
 			BeginUpdate();
 			foreach (ControlSidebarBox box in sidebarBoxes)
-				box.Visible = !minimized && box == expandedBox;
+				if (!box.Detached)
+					box.Visible = !minimized && box == expandedBox;
 			EndUpdate();
 		}
 
@@ -469,6 +470,51 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			sidebarBoxes.Remove(box);
 			Controls.Remove(box);
 			box.Dispose();
+		}
+
+		#endregion
+
+		#region Detached boxes
+
+		private readonly Dictionary<ControlSidebarBox, Form> detachedForms = new Dictionary<ControlSidebarBox, Form>();
+
+		/// <summary>
+		/// Shows the box in a window of its own; closing the window puts the box back.
+		/// </summary>
+		public void DetachBox(ControlSidebarBox box)
+		{
+			if (detachedForms.ContainsKey(box))
+				return;
+
+			var form = new Form { Text = box.Text, ClientSize = box.Size, ShowInTaskbar = false, StartPosition = FormStartPosition.CenterParent };
+			detachedForms[box] = form;
+			Controls.Remove(box);
+			form.Controls.Add(box);
+			box.Detached = true;
+			box.Visible = true;
+			form.FormClosed += (s, e) => attachBox(box, false);
+			form.Show(FindForm());
+		}
+
+		/// <summary>
+		/// Puts a detached box back into the sidebar and closes its window.
+		/// </summary>
+		public void AttachBox(ControlSidebarBox box) => attachBox(box, true);
+
+		private void attachBox(ControlSidebarBox box, bool closeWindow)
+		{
+			if (!detachedForms.TryGetValue(box, out Form? form))
+				return;
+
+			detachedForms.Remove(box);
+			form.Controls.Remove(box);
+			Controls.Add(box);
+			// The selector stays docked below the boxes.
+			Controls.SetChildIndex(sidebarBoxesSelector, 0);
+			box.Detached = false;
+			UpdateBoxesVisibility();
+			if (closeWindow)
+				form.Close();
 		}
 
 		#endregion

@@ -16,6 +16,7 @@ using RenriVel.Storage.Views;
 using RenriVel.Streams;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Forms;
+using RenriVel.UI.IndexedAttachments;
 using RenriVel.UI.Themes;
 using RenriVel.Utils;
 using RenriVel.Utils.Threading;

@@ -511,7 +511,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			if (tag.Account != null)
 			{
 				if (tag.Account.IsConnected())
-					tag.Account.GrantAuthorization(tag.Contact.PrimaryIM);
+					tag.Account.GrantAuthorization(tag.Contact.PrimaryIM, false);
 				else
 					MessageBox.Show(Resources.UI.Controls_base.YouAreNotConnectedToJabberAccount, Resources.UI.Controls_base.Error, MessageBoxButtons.OK, MessageBoxIcon.Stop);
 			}
@@ -560,7 +560,7 @@ namespace RenriVel.UI.Controls.RightSpine
 					if (privacyItem == null)
 					{
 						PrivacyItemFlags flags = (tag.Account.CurrentPrivacyList.DefaultPrivacyItemFlags &  ~flag) | (newValue ? flag : (PrivacyItemFlags)0);
-						privacyItem = new PrivacyItem(PrivacyItemType.IMUser, tag.Contact.PrimaryIM.SpecificUin, flags);
+						privacyItem = new PrivacyItem(PrivacyItemType.UIN, tag.Contact.PrimaryIM.SpecificUin, flags);
 						tag.Account.CurrentPrivacyList.Items.Add(privacyItem);
 					}
 					else

@@ -439,7 +439,7 @@ public partial class ControlSidebarCommunicationHistory
                     // This is enabled only when at least one active mail is unread.
                     showMarkAsReadUnread = true;
                 }
-                var focusedMailFlag = ((MailFlags)mail.Flags).HasFlag(MailFlags.IsTemporaryFocusedMail);
+                var focusedMailFlag = ((MailFlags)mail.Flags).HasFlag(MailFlags.Sent);
                 hasFlagged |= mail.Flagged;
                 hasUnflagged |= !mail.Flagged;
                 hasPinned |= mail.IsPinned;
@@ -448,8 +448,8 @@ public partial class ControlSidebarCommunicationHistory
                 var spamOrTrash = mail.Folder.IsSpamOrTrashFolder();
                 hasSpamOrTrash |= spamOrTrash;
                 hasFocusedMail |= focusedMailFlag;
-                // Starts true and is cleared by any active mail without the temporary focused-mail
-                // flag. With no mails at all it stays true, so Resend is then shown.
+                // Starts true and is cleared by any active mail not sent from here (without the Sent
+                // flag). With no mails at all it stays true, so Resend is then shown.
                 allHaveFocusedMail &= focusedMailFlag;
                 hasNotifyWhenReplied |= mail.NotifyWhenReplied != null;
                 if (mail.NotifyWhenNotReplied != null)
