@@ -949,6 +949,21 @@ namespace RenriVel.Storage.Application
         /// Synchronization completion callback. 
         /// This may never be called in abortion scenarios if the item synchronizer doesn't support callbacks.
         /// </param>
+        /// <summary>
+        /// Prefetches the specified items; the task completes when every folder's synchronizer has
+        /// reported back (at once when none of the items has a synchronizer).
+        /// </summary>
+        public System.Threading.Tasks.Task PrefetchAsync(IEnumerable<TItem> itemsToPrefetch, PrefetchType prefetchType, SynchronizationPriority priority, CancellationToken cancellationToken)
+        {
+            var tasks = new List<System.Threading.Tasks.Task>();
+            this.ExecutePerFolder(itemsToPrefetch, (folder1, items, synchronizer, storageItems) =>
+            {
+                if (synchronizer != null)
+                    tasks.Add(synchronizer.PrefetchItemsAsync(folder1, storageItems, prefetchType, priority, cancellationToken));
+            });
+            return System.Threading.Tasks.Task.WhenAll(tasks);
+        }
+
         public void Prefetch(IEnumerable<TItem> itemsToPrefetch, PrefetchType prefetchType, SynchronizationPriority priority, Action<CompletionEventArgs> completed)
         {
             var itemsListList = new List<KeyValuePair<Folder, IEnumerable<TStorageItem>>>();

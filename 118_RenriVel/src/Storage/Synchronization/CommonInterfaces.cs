@@ -37,7 +37,7 @@ public enum MoveResult
     DeleteAndCopy,
 }
     
-public enum PrefetchType { Body, BodyAndAttachments, /* every message not deleted, whatever its download state */ NonDeletedOnly }
+public enum PrefetchType { Body, BodyAndAttachments, /* every message not deleted, whatever its download state */ NonDeletedOnly, /* the full header of contacts a folder holds only in part */ ContactHeader }
 
 /// <summary>
 /// RemovePending means the removal was accepted but has not yet been carried out.

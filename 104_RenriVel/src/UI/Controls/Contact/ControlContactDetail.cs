@@ -89,7 +89,7 @@ namespace RenriVel.UI.Controls.Contact
                                 try
                                 {
                                     await value.Folder.ContactItems.PrefetchAsync(new[] { value }, PrefetchType.ContactHeader,
-                                        SynchronizationPriority.Lower, ct).ConfigureAwait(false);
+                                        SynchronizationPriority.Background, ct).ConfigureAwait(false);
                                 }
                                 catch { }
 
