@@ -45,5 +45,7 @@ namespace RenriVel.Storage.Application {
 		SecondLevel = 32,
 		// Holds the items that could not be read.
 		BrokenItems = 33,
+		// A calendar of public holidays.
+		Holidays = 34,
 	}
 }
