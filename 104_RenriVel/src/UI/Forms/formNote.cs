@@ -16,6 +16,7 @@ namespace RenriVel.UI.Forms
     {
         internal readonly ControlNoteDetail noteDetail;
         private readonly Action<object?>? updated;
+        private bool savingBeforeClose;
 
         public NoteItem? Note => noteDetail.Note;
 
@@ -36,10 +37,18 @@ namespace RenriVel.UI.Forms
             SingleNoteEditorManager.ForceFormEdit(this, note);
         }
 
+        /// <summary>
+        /// Unsaved edits are saved first (the body is read from the editor asynchronously) and the
+        /// window closes when the save is done; a second close request closes it regardless.
+        /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            if (noteDetail.AnythingChanged)
-                noteDetail.SaveNoteAsync(() => { });
+            if (noteDetail.AnythingChanged && !savingBeforeClose)
+            {
+                savingBeforeClose = true;
+                e.Cancel = true;
+                noteDetail.SaveNoteAsync(() => BeginInvoke((MethodInvoker)Close));
+            }
             base.OnFormClosing(e);
         }
 
