@@ -25,6 +25,12 @@ using RenriVel.Protocols.OfflineAddressBook;
 using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
 using System.Drawing;
+using System.IO.Compression;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Security.Cryptography;
+using System.Threading;
+using System.Threading.Tasks;
 
 using Snippet = RenriVel.Storage.Application.Snippet.Snippet;
 using Template = RenriVel.Storage.Application.Template.Template;
@@ -66,6 +72,16 @@ namespace RenriVel.Settings
         public bool ExportCategories { get; set; }
 
         public bool ExportRules { get; set; }
+        /// <summary>Writes the blacklist rules even when ExportRules is off.</summary>
+        public bool ExportBlacklist { get; set; }
+
+        public bool ExportQuickActions { get; set; }
+
+        public bool ExportSearchFolders { get; set; }
+        /// <summary>The item types whose search folders are written.</summary>
+        public FolderType SearchFoldersTypes { get; set; } = FolderType.All;
+
+        public bool ExportShortcuts { get; set; }
 
         public bool ExportAccounts { get; set; }
         public List<IAccountConfiguration> ExplicitAccounts { get; set; }
@@ -78,6 +94,7 @@ namespace RenriVel.Settings
         /// <summary>False leaves out the allow-edit restrictions of the general settings.</summary>
         public bool IncludeAllowEditRestrictions { get; set; } = true;
         public string Password { get; set; }
+        public Encryption Encryption { get; set; }
 
         #endregion
 
@@ -86,12 +103,16 @@ namespace RenriVel.Settings
         private readonly AccountManager accountManager;
         private readonly CategoryManager categoryManager;
         private readonly MailFilterManager mailFilterManager;
+        private readonly RenriVel.QuickActions.QuickActionsManager quickActionsManager;
+        private readonly Func<List<RenriVel.UI.Shortcuts.Shortcut>> getModifiedShortcuts;
         private readonly RenriVel.Storage.Application.Snippet.BaseSnippetList snippets;
         private readonly RenriVel.Storage.Application.Template.TemplateList templates;
         private readonly SecurityManager securityManager;
         private KeysConverter keysConverter;
 
         protected abstract string BrandName { get; }
+
+        protected abstract Platform Platform { get; }
 
         protected abstract bool IsWebCalAccount(IAccountConfiguration accountConfiguration);
 
@@ -104,10 +125,16 @@ namespace RenriVel.Settings
             AccountManager accountManager,
             CategoryManager categoryManager,
             MailFilterManager mailFilterManager,
+            RenriVel.QuickActions.QuickActionsManager quickActionsManager,
+            Func<List<RenriVel.UI.Shortcuts.Shortcut>> getModifiedShortcuts,
             BaseSnippetList snippets,
             RenriVel.Storage.Application.Template.TemplateList templates,
-            SecurityManager securityManager)
+            SecurityManager securityManager,
+            KeysConverter keysConverter)
         {
+            this.quickActionsManager = quickActionsManager;
+            this.getModifiedShortcuts = getModifiedShortcuts;
+            this.keysConverter = keysConverter;
             this.settings = settings;
             this.serverSettings = serverSettings;
             this.accountManager = accountManager;
@@ -118,15 +145,16 @@ namespace RenriVel.Settings
             this.securityManager = securityManager;
         }
 
-        public void Export(XmlWriter xml)
+        public void Export(XmlWriter xml, CertificateExportPlan certificateExportPlan = null)
         {
             WriteHeader(xml);
 
             // The settings element is written only when at least one section is enabled. Otherwise
             // the document holds just the header comment.
-            if (ExportSettings || ExportRestrictions || (ExportSignaturesAndTemplates != ExportSet.None && (IncludeSignatures || IncludeTemplates)) || ExportQuickTexts || ExportCategories || ExportRules || ExportAccounts || ExportCertificates != ExportSet.None)
+            if (ExportSettings || ExportRestrictions || (ExportSignaturesAndTemplates != ExportSet.None && (IncludeSignatures || IncludeTemplates)) || ExportQuickTexts || ExportCategories || ExportRules || ExportAccounts || ExportCertificates != ExportSet.None
+                || ExportBlacklist || ExportQuickActions || ExportSearchFolders || ExportShortcuts)
             {
-                WriteSettings(xml);
+                WriteSettings(xml, certificateExportPlan);
             }
 
             WriteFooter(xml);
@@ -158,7 +186,7 @@ namespace RenriVel.Settings
         private void WriteHeader(XmlWriter xml)
         {
             xml.WriteStartDocument();
-            xml.WriteComment($@"<app name=""{BrandName}"" version=""9.0.1763+c3c2a6884a"" />");
+            xml.WriteComment($@"<app name=""{BrandName}"" platform=""{Platform}"" version=""9.0.1763+c3c2a6884a"" />");
         }
 
         private void WriteFooter(XmlWriter xml)
@@ -167,7 +195,7 @@ namespace RenriVel.Settings
             xml.Flush();
         }
 
-        private void WriteSettings(XmlWriter xml)
+        private void WriteSettings(XmlWriter xml, CertificateExportPlan certificateExportPlan)
         {
             xml.WriteStartElement("settings");
 
@@ -213,8 +241,17 @@ namespace RenriVel.Settings
             if (ExportCategories)
                 WriteCategories(xml);
 
-            if (ExportRules)
+            if (ExportRules || ExportBlacklist)
                 WriteRules(xml);
+
+            if (ExportQuickActions)
+                WriteQuickActions(xml);
+
+            if (ExportSearchFolders)
+                WriteSearchFolders(xml);
+
+            if (ExportShortcuts)
+                WriteShortcuts(xml);
 
             // The same rule applies to explicit certificates. This check happens before any
             // account is written.
@@ -243,10 +280,10 @@ namespace RenriVel.Settings
             // ExportCertificates may still be None here, so the inner check is needed. With
             // ExportSet.All, WriteAccounts passes out null, so WriteCertificates falls back to the
             // explicit list or to every certificate.
-            if (referencedCertificates?.Count > 0 || ExportCertificates == ExportSet.All)
+            if (referencedCertificates?.Count > 0 || ExportCertificates == ExportSet.All || certificateExportPlan?.HasEntries == true)
             {
                 if (ExportCertificates != ExportSet.None)
-                    WriteCertificates(xml, referencedCertificates);
+                    WriteCertificates(xml, referencedCertificates, certificateExportPlan);
             }
 
             xml.WriteEndElement();
@@ -314,7 +351,8 @@ namespace RenriVel.Settings
         {
             xml.WriteStartElement("rules");
             var index = 0;
-            var rules = new List<LocalRule>(mailFilterManager.UserRules.GetRules());
+            // Without ExportRules only the blacklist rules are written.
+            var rules = new List<LocalRule>(mailFilterManager.UserRules.GetRules().Where(r => ExportRules || r.Type == RuleType.Blacklist));
             foreach (var rule in rules)
             {
                 xml.WriteStartElement("rule");
@@ -500,14 +538,18 @@ namespace RenriVel.Settings
             referencedCertificates = exportedCertificates?.ToList();
         }
 
-        private void WriteCertificates(XmlWriter xml, List<Certificate> referencedCertificates)
+        private void WriteCertificates(XmlWriter xml, List<Certificate> referencedCertificates, CertificateExportPlan certificateExportPlan = null)
         {
             // ExplicitCertificates takes priority over the referenced set. When both are null, the
             // store's full certificate list is used.
             var certificates = ExplicitCertificates ?? referencedCertificates ?? securityManager.AllCertificates.ToList();
 
+            // A prepared plan names the certificates written and whether each carries its private key.
+            var entries = certificateExportPlan?.Entries.Where(e => e.Certificate != null).Select(e => (e.Certificate, e.ExportPrivateKey))
+                ?? certificates.Select(c => (c, ExportPrivateKeys));
+
             xml.WriteStartElement("certificates");
-            foreach (var certificate in certificates)
+            foreach (var (certificate, exportPrivateKey) in entries)
             {
                 byte[] data;
 
@@ -519,7 +561,7 @@ namespace RenriVel.Settings
                         continue;
                     }
 
-                    if (!ExportPrivateKeys)
+                    if (!exportPrivateKey)
                     {
                         data = certificate.X509Certificate.Export(System.Security.Cryptography.X509Certificates.X509ContentType.Cert);
                     }
@@ -537,7 +579,7 @@ namespace RenriVel.Settings
                 }
                 else
                 {
-                    if (!ExportPrivateKeys)
+                    if (!exportPrivateKey)
                     {
                         // PGP certificates that cannot provide an armored public key are skipped
                         // when private keys are not requested.
@@ -1168,6 +1210,226 @@ namespace RenriVel.Settings
                 RuleType.Whitelist => "Whitelist",
                 _ => "None",
             };
+        }
+
+        private void WriteQuickActions(XmlWriter xml)
+        {
+            xml.WriteStartElement("quickActions");
+            foreach (var quickAction in quickActionsManager.GetQuickActions())
+            {
+                xml.WriteStartElement("quickAction");
+                xml.WriteElementString("name", quickAction.Name ?? string.Empty);
+                xml.WriteElementString("shortcut", quickAction.Shortcut.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                xml.WriteElementString("actionJson", quickAction.GetActionsJson() ?? string.Empty);
+                xml.WriteEndElement();
+            }
+            xml.WriteEndElement();
+        }
+
+        /// <summary>
+        /// Writes the search folders of the types in SearchFoldersTypes. Folder paths are written
+        /// relative to their account, which the importer rebases onto its own account.
+        /// </summary>
+        private void WriteSearchFolders(XmlWriter xml)
+        {
+            xml.WriteStartElement("search-folders");
+            foreach (var type in new[] { FolderType.Mail, FolderType.Contact, FolderType.Event, FolderType.Task, FolderType.Note })
+            {
+                if ((SearchFoldersTypes & type) == 0)
+                    continue;
+
+                foreach (var folder in accountManager.GetSearchFolderRoot((ItemType)type)?.Subfolders ?? Enumerable.Empty<Folder>())
+                {
+                    var query = folder.QueryTextAndFolders;
+                    xml.WriteStartElement("search-folder");
+                    xml.WriteElementString("name", folder.Name);
+                    xml.WriteElementString("type", type.ToString());
+                    xml.WriteElementString("query", query?.Text ?? string.Empty);
+                    xml.WriteElementString("include-archive", query?.IncludeArchive == true ? "true" : "false");
+                    xml.WriteElementString("include-trash-spam", query?.IncludeTrashAndSpam == true ? "true" : "false");
+
+                    if (query?.IsCurrentAccountScope == true)
+                    {
+                        xml.WriteStartElement("current-account");
+                        WriteSearchFolderAccount(xml, accountManager.GetAccountById(query.CurrentAccountConfigurationId)?.Configuration, query.CurrentAccountConfigurationId);
+                        xml.WriteEndElement();
+                    }
+                    else if (query?.Folders != null)
+                    {
+                        xml.WriteStartElement("accounts");
+                        foreach (var group in query.Folders.Where(f => f.Account != null).GroupBy(f => f.Account))
+                        {
+                            var uid = group.Key.Configuration.ConfigurationUID;
+                            xml.WriteStartElement("account");
+                            WriteSearchFolderAccount(xml, group.Key.Configuration, uid);
+                            xml.WriteStartElement("folders");
+                            foreach (var path in group.Select(f => f.Path).Where(p => p != null))
+                                xml.WriteElementString("folder", path.StartsWith("/" + uid, StringComparison.Ordinal) ? path.Substring(uid.Length + 1) : path);
+                            xml.WriteEndElement();
+                            xml.WriteEndElement();
+                        }
+                        xml.WriteEndElement();
+                    }
+
+                    xml.WriteEndElement();
+                }
+            }
+            xml.WriteEndElement();
+        }
+
+        private static void WriteSearchFolderAccount(XmlWriter xml, IAccountConfiguration configuration, string uid)
+        {
+            xml.WriteElementString("uid", uid ?? string.Empty);
+            xml.WriteElementString("name", configuration?.AccountName ?? string.Empty);
+            xml.WriteElementString("email", (configuration as MailAccountConfiguration)?.EmailAddress?.Address ?? string.Empty);
+        }
+
+        /// <summary>
+        /// Writes the shortcuts with a custom binding, tagged with the exporting OS family; "None"
+        /// stands for a shortcut explicitly left without keys.
+        /// </summary>
+        private void WriteShortcuts(XmlWriter xml)
+        {
+            keysConverter ??= new KeysConverter();
+            xml.WriteStartElement("shortcuts");
+            string source = Platform switch
+            {
+                Platform.Windows => "win",
+                Platform.Mac => "mac",
+                _ => null
+            };
+            if (source != null)
+                xml.WriteAttributeString("source", source);
+
+            foreach (var shortcut in getModifiedShortcuts?.Invoke() ?? new List<RenriVel.UI.Shortcuts.Shortcut>())
+            {
+                xml.WriteStartElement("shortcut");
+                xml.WriteElementString("group", shortcut.Group);
+                xml.WriteElementString("name", shortcut.Key);
+                xml.WriteElementString("shortcutKeys", shortcut.Data == -1 ? "None" : keysConverter.ConvertToInvariantString((Keys)shortcut.Data));
+                xml.WriteEndElement();
+            }
+            xml.WriteEndElement();
+        }
+
+        /// <summary>The certificates stored for the addresses of the exported mail accounts.</summary>
+        private List<Certificate> GetReferencedCertificates()
+        {
+            var requestTime = DateTime.UtcNow;
+            return (ExplicitAccounts ?? accountManager.AccountConfigurations.ToList()).OfType<MailAccountConfiguration>()
+                .SelectMany(a => a.Aliases.Prepend(a.EmailAddress))
+                .SelectMany(address => securityManager.FindCertificatesByEmail(address, CertificateValidationOptions.NoValidation,
+                    CertificateFindType.Both, CertificateUseIntent.Unknown, requestTime))
+                .Distinct().ToList();
+        }
+
+        private static bool CanExportPfx(System.Security.Cryptography.X509Certificates.X509Certificate2 certificate)
+        {
+            try
+            {
+                certificate.Export(System.Security.Cryptography.X509Certificates.X509ContentType.Pfx);
+                return true;
+            }
+            catch (System.Security.Cryptography.CryptographicException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Checks which certificates the export would write. A certificate whose private key was
+        /// requested but cannot be exported, or that cannot be exported at all, is an issue; the
+        /// plan then holds no entries, unless the fallback PublicOnlyOrSkip writes such a
+        /// certificate without its private key where it can, and skips it otherwise.
+        /// </summary>
+        public CertificateExportPlan BuildCertificateExportPlan(CertificateExportFallback fallback = CertificateExportFallback.None)
+        {
+            var certificates = ExplicitCertificates
+                ?? (ExportCertificates == ExportSet.ReferencedByAccountsOnly ? GetReferencedCertificates() : securityManager.AllCertificates.ToList());
+            var entries = new List<CertificateExportEntry>();
+            var issues = new List<CertificateExportIssue>();
+
+            foreach (var certificate in certificates)
+            {
+                // S/MIME entries without an X509 certificate are skipped silently, as in WriteCertificates.
+                if (!certificate.IsPgpCertificate && certificate.X509Certificate == null)
+                    continue;
+
+                var type = certificate.IsPgpCertificate ? SettingsImporter.CertificateType.PGP : SettingsImporter.CertificateType.SMIME;
+                bool canExportPublic = !certificate.IsPgpCertificate || certificate.TryGetPublicKeyArmoredStream(out _, out _);
+                bool requestedPrivateKey = ExportPrivateKeys && certificate.HasPrivateKey;
+                bool canExportPrivate = certificate.IsPgpCertificate
+                    ? certificate.dataObject.SerializedCertificate != null
+                    : CanExportPfx(certificate.X509Certificate);
+
+                if (requestedPrivateKey ? canExportPrivate : canExportPublic)
+                {
+                    entries.Add(new CertificateExportEntry(type, requestedPrivateKey, certificate));
+                    continue;
+                }
+
+                issues.Add(new CertificateExportIssue(certificate.FriendlyName, type, requestedPrivateKey, canExportPublic));
+                if (fallback == CertificateExportFallback.PublicOnlyOrSkip && canExportPublic)
+                    entries.Add(new CertificateExportEntry(type, false, certificate));
+            }
+
+            return issues.Count > 0 && fallback == CertificateExportFallback.None
+                ? new CertificateExportPlan(issues)
+                : new CertificateExportPlan(entries, issues);
+        }
+
+        /// <summary>
+        /// Uploads the export for a transfer by QR code: the document, in the given format version,
+        /// is deflated and encrypted with a new AES key and IV (CBC, PKCS7) and posted to the
+        /// transfer service, which answers with the id of the stored package. The key and IV,
+        /// base64, never leave this client but through the caller's link.
+        /// </summary>
+        public async Task<(string blobId, string aesKey, string aesIV)> ExportToEMSyncAsync(
+            HttpClient httpClient,
+            string exportApiUrl,
+            string appName,
+            string appVersion,
+            string deviceId,
+            CancellationToken cancellationToken,
+            CertificateExportPlan certificateExportPlan = null,
+            int targetFormatVersion = -1)
+        {
+            var document = new XmlDocument();
+            using (var exported = new MemoryStream())
+            {
+                using (var writer = XmlWriter.Create(exported, new XmlWriterSettings { Encoding = new System.Text.UTF8Encoding(false) }))
+                    Export(writer, certificateExportPlan);
+                exported.Position = 0;
+                document.Load(exported);
+            }
+            if (targetFormatVersion >= 0 && targetFormatVersion < Transformation.CurrentFormatVersion)
+                document = Transformation.TransformToFormat(document, targetFormatVersion);
+
+            using var aes = Aes.Create();
+            aes.GenerateKey();
+            aes.GenerateIV();
+
+            using var payload = new MemoryStream();
+            using (var encryptor = aes.CreateEncryptor())
+            using (var cryptoStream = new CryptoStream(payload, encryptor, CryptoStreamMode.Write))
+            using (var deflateStream = new DeflateStream(cryptoStream, CompressionMode.Compress))
+                document.Save(deflateStream);
+
+            string url = exportApiUrl + "?app=" + Uri.EscapeDataString(appName ?? string.Empty)
+                + "&version=" + Uri.EscapeDataString(appVersion ?? string.Empty)
+                + "&device=" + Uri.EscapeDataString(deviceId ?? string.Empty);
+            using var content = new ByteArrayContent(payload.ToArray());
+            content.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
+            using var response = await httpClient.PostAsync(url, content, cancellationToken).ConfigureAwait(false);
+            if (!response.IsSuccessStatusCode)
+            {
+                var exception = new HttpRequestException($"Response status code does not indicate success: {(int)response.StatusCode} ({response.ReasonPhrase}).");
+                exception.Data[nameof(HttpResponseMessage.StatusCode)] = response.StatusCode;
+                throw exception;
+            }
+
+            string blobId = (await response.Content.ReadAsStringAsync().ConfigureAwait(false)).Trim().Trim('"');
+            return (blobId, Convert.ToBase64String(aes.Key), Convert.ToBase64String(aes.IV));
         }
 
         /// <summary>

@@ -47,7 +47,7 @@ internal static class CertificateExportWarningDialog
 
 		// After the user agrees, the plan is rebuilt with the skip fallback so problem
 		// certificates no longer block the export.
-		certificateExportPlan = exporter.BuildCertificateExportPlan(CertificateExportFallback.SkipCertificate);
+		certificateExportPlan = exporter.BuildCertificateExportPlan(CertificateExportFallback.PublicOnlyOrSkip);
 		return true;
 	}
 

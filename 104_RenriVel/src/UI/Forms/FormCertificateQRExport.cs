@@ -54,9 +54,9 @@ namespace RenriVel.UI.Forms
         {
             return new SettingsExport()
             {
-                Encryption = Encryption.Advanced,
+                Encryption = Encryption.EncryptedByCustomPassword,
 
-                ExportCertificates = ExportSet.Yes,
+                ExportCertificates = ExportSet.All,
                 ExportPrivateKeys = checkIncludePrivateKey.Checked,
                 ExplicitCertificates = certificates
             };

@@ -261,7 +261,7 @@ namespace RenriVel.UI.Forms
 		{
 			// A 413 answer means the package exceeds the service limit and gets its own message
 			// instead of the raw error text.
-			if (ex.StatusCode == HttpStatusCode.RequestEntityTooLarge)
+			if (ex.Data[nameof(HttpResponseMessage.StatusCode)] is HttpStatusCode.RequestEntityTooLarge)
 			{
 				MessageBox.Show(
 					owner,

@@ -148,7 +148,7 @@ namespace RenriVel.UI.Forms
             // refresh token.
             return new SettingsExport()
             {
-                Encryption = Encryption.Yes,
+                Encryption = Encryption.EncryptedByCustomPassword,
                 ExportSettings = checkIncludeSettings.Checked,
                 ExportAccounts = checkIncludeAccounts.Checked,
                 IncludeAvatars = checkIncludeAccountAvatars.Checked,
@@ -162,7 +162,7 @@ namespace RenriVel.UI.Forms
                 IncludeTemplates = checkIncludeTemplates.Checked,
                 ExportQuickTexts = checkIncludeQuicktexts.Checked,
                 ExportSearchFolders = checkIncludeSearchFolders.Checked,
-                SearchFoldersTypes = FolderType.MessageSearch | FolderType.TaskSearch | FolderType.EventSearch | FolderType.NoteSearch | FolderType.ContactSearch,
+                SearchFoldersTypes = FolderType.Mail | FolderType.Task | FolderType.Event | FolderType.Note | FolderType.Contact,
                 ExportBlacklist = checkIncludeBlacklist.Checked
             };
         }
