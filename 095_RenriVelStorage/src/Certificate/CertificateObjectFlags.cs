@@ -20,6 +20,8 @@ public enum CertificateObjectFlags {
     IsCA = 1 << 5,
     IsPGPCertificate = 1 << 6,
     HasPGPSigningKey = 1 << 7,
+    /// <summary>The certificate failed validation; the import of a version 6 store leaves it out.</summary>
+    NotValid = 1 << 8,
     Revoked = 1 << 14,
     Trusted = 1 << 15
 }

@@ -1671,7 +1671,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
             var oidToThumbprintMap = new Dictionary<ulong, string> { { 0, null } } /*all supported as CertificateItemId is optional*/;
             using (var certificates = new DbCertificateRepository(sourceDataStore))
             {
-                foreach (var chunk in certificates.Find(new NotQuery(new CertificateFlagsQuery(CertificateObjectFlags.NotValid))).Chunk(50))
+                foreach (var chunk in certificates.Find(new NotQuery(new CertificateFlagsQuery(RenriVel.Storage.Certificate.CertificateObjectFlags.NotValid))).Chunk(50))
                 {
                     foreach (var c in chunk)
                     {
