@@ -52,7 +52,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			// Both conditions must hold: the folder type test and the folder's account being a
 			// JabberAccount. FocusedContact must be set before this is called, because it is
 			// dereferenced here with no null check.
-			bool isJabber = (focusedContact.Folder.Type | FolderType.Jabber) != 0 && focusedContact.Folder.Account is JabberAccount;
+			bool isJabber = (focusedContact.Folder.Type | FolderType.Chat) != 0 && focusedContact.Folder.Account is JabberAccount;
 			
 			// Items tagged "contact" are shown or hidden on every call, so a reused menu never
 			// keeps visibility from an earlier contact.
