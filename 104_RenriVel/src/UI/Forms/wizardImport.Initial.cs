@@ -186,6 +186,41 @@ public partial class wizardImport
 
 	#endregion
 
+	#region Migration
+
+	/// <summary>
+	/// Builds the job that finishing the migration runs: each account checked is created here from
+	/// its configuration and its data and search folders (and its rules, when chosen) are imported
+	/// into it; the program's own settings come along when chosen.
+	/// </summary>
+	private void prepareMigrationJob()
+	{
+		importerJob = new ImporterJob(Resources.UI_base.Import);
+		foreach (var uiAccount in uiImportAccounts.Where(a => a.Import))
+		{
+			var configuration = uiAccount.GetAccountConfiguration();
+			if (configuration == null || Program.AccountManager.Add(configuration) is not RenriVel.Accounts.IAccountWithFolder account)
+				continue;
+
+			var target = new DesktopUIImportTarget(new ImportTargetAccount(account));
+			foreach (var importer in uiAccount.GetCachedImporters().Concat(uiAccount.GetSearchImporters()))
+				importerJob.Add(importer, target);
+			if (controlCheckBoxImportAccountRules.Visible && controlCheckBoxImportAccountRules.Checked)
+			{
+				foreach (var importer in uiAccount.GetRulesImporters())
+					importerJob.Add(importer, target);
+			}
+		}
+
+		if (importSettings)
+		{
+			foreach (var importer in accountImporter.GetSettingsImporters())
+				importerJob.Add(importer, null);
+		}
+	}
+
+	#endregion
+
 	#region Better configuration
 
 	/// <summary>
@@ -257,6 +292,10 @@ public partial class wizardImport
 		{
 			displayedBetterConfigurationForAccount = importAccountBetterConfigurations[index + 1];
 			e.Page = wizardAccountBetterConfiguration;
+		}
+		else
+		{
+			prepareMigrationJob();
 		}
 	}
 

@@ -182,6 +182,11 @@ namespace RenriVel.UI.Forms
 
 				e.Page = wizardAccountBetterConfiguration;
 			}
+			else
+			{
+				importSettings = check_ImportSettings.Visible && check_ImportSettings.Checked;
+				prepareMigrationJob();
+			}
 		}
 
 		private void wizardImportPage_CloseFromBack(object sender, PageEventArgs e)
