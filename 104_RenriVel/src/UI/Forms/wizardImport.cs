@@ -267,6 +267,24 @@ namespace RenriVel.UI.Forms
 					}
 				}
 			}
+			else if (accountImporter != null && uiImportAccounts != null)
+			{
+				// The folders checked in the accounts' trees go to the target chosen the same three ways.
+				IImportTarget target = null;
+				if (radio_WindowsMailSelectFolder_SpecificFolder.Checked)
+					target = new ImportTargetFolder(selectedMailFolder ?? RenriVel.Program.AccountManager.LocalFolders.Subfolders.FirstOrDefault(x => x.Type.HasFlag(FolderType.Mail)));
+				else if (radio_WindowsMailSelectFolder_DefaultFolders.Checked)
+					target = new ImportTargetAccount(((UITargetAccount) combo_WindowsMailSelectFolder_Account.SelectedItem).Account);
+				else if (radio_WindowsMailSelectFolder_NewDataFile.Checked && UIUtils.MountDataFile(text_WindowsMailSelectFolder_NewDataFile.Text, true) is { } dataAccount)
+					target = new ImportTargetAccount(dataAccount);
+
+				if (target != null)
+				{
+					importerJob = new ImporterJob(UI_base.Import);
+					foreach (var importer in uiImportAccounts.Where(a => a.Import).SelectMany(a => a.GetCachedImporters()).Where(i => i is IImporterWithFolders))
+						importerJob.Add(importer, new DesktopUIImportTarget(target));
+				}
+			}
 
 			e.Page = wizardImportPage;
 		}
