@@ -107,5 +107,64 @@ namespace RenriVel.Common.UI
                 connectedTreeView.ConfigureDefaultPopup();
             }
         }
+
+        /// <summary>
+        /// Gives a data grid in a popup joined to <paramref name="source"/> the joined border and separator.
+        /// </summary>
+        public static void ConfigureConnectedDataGrid(ConnectedPopupDataGrid dataGrid, Control source, bool popupAbove, Rectangle sourceBounds)
+        {
+            dataGrid.ConfigureConnectedPopup(
+                GetConnectedPopupBorderColor(source),
+                GetConnectedPopupSeparatorColor(source),
+                popupAbove,
+                NormalizeConnectedSourceBounds(sourceBounds, dataGrid.ClientSize));
+        }
+
+        /// <summary>
+        /// Gives a popup data grid its default look again (no joined border).
+        /// </summary>
+        public static void ConfigureDefaultDataGrid(Controls.ControlDataGrid.ControlDataGrid dataGrid)
+        {
+            if (dataGrid is ConnectedPopupDataGrid connectedDataGrid)
+            {
+                connectedDataGrid.ConfigureDefaultPopup();
+            }
+        }
+
+        /// <summary>
+        /// Draws the line on the edge of <paramref name="source"/> that faces its joined popup.
+        /// </summary>
+        public static void DrawConnectedPopupSeparator(Graphics graphics, Control source, bool popupAbove)
+        {
+            Rectangle client = source.ClientRectangle;
+            int y = popupAbove ? client.Top : client.Bottom - 1;
+            using (Pen pen = new Pen(GetConnectedPopupSeparatorColor(source)))
+            {
+                graphics.DrawLine(pen, client.Left + 1, y, client.Right - 2, y);
+            }
+        }
+
+        /// <summary>
+        /// Draws the border of <paramref name="source"/> when it asks for it
+        /// (<see cref="IControlWithConnectedPopup.DrawConnectedPopupSourceBorder"/>), in its focused or
+        /// unfocused border color.
+        /// </summary>
+        public static void DrawConnectedPopupSourceBorder(Graphics graphics, Control source)
+        {
+            if (source is not IControlWithConnectedPopup connected || !connected.DrawConnectedPopupSourceBorder)
+            {
+                return;
+            }
+            Color color = source.ContainsFocus ? connected.FocusedBorderColor : connected.UnfocusedBorderColor;
+            if (color.A == 0)
+            {
+                return;
+            }
+            Rectangle client = source.ClientRectangle;
+            using (Pen pen = new Pen(color))
+            {
+                graphics.DrawRectangle(pen, client.Left, client.Top, client.Width - 1, client.Height - 1);
+            }
+        }
     }
 }

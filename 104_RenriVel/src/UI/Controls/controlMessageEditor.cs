@@ -33,6 +33,21 @@ namespace RenriVel.UI.Controls
             Composer
         }
 
+        /// <summary>
+        /// Raised when the zoom of the editor's browser changes.
+        /// </summary>
+        public event EventHandler<EventArgs> ZoomChanged
+        {
+            add { WebBrowser.ZoomChanged += value; }
+            remove { WebBrowser.ZoomChanged -= value; }
+        }
+
+        /// <summary>
+        /// Whether images from local files (file: addresses) are shown; off, they are not loaded.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool AllowLocalImages { get; set; }
+
         [DefaultValue(true)]
         public bool UseImageEmoticons
         {
@@ -473,6 +488,11 @@ namespace RenriVel.UI.Controls
 
             // A "cid:" reference only makes sense relative to the message, so it is resolved
             // against the main frame URL before the image handler is looked up.
+            if (!AllowLocalImages && uri.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
+            {
+                return null;
+            }
+
             if (uri.StartsWith("cid:"))
             {
                 url = InternetProtocol.MsgProtocol.CreateAbsoluteUrl(

@@ -317,11 +317,10 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 
 		IMail dummy = CreateDummyHtmlMail(htmlStream, decodedMail);
 
-		var cssAppend = (Program.Settings.ReadInPlaintext ? RenriVel.UI.Controls.controlMessageEditor.CssAppendType.ReadInPlaintext : RenriVel.UI.Controls.controlMessageEditor.CssAppendType.None);
+		var cssAppend = (Program.Settings.ReadInPlaintext ? RenriVel.UI.Controls.controlMessageEditor.CssAppendType.AllWithColor : RenriVel.UI.Controls.controlMessageEditor.CssAppendType.None);
 		Action preview = () =>
 		{
-			NewMail.controlMessageEditor.ShowHtmlMail(dummy, true, null, false, NewMail.IncludeImages, cssAppend,
-				NewMail.AttachmentURLs, showImagesAndBlockLinksAsAttachments: true, depictMailContent: NewMail.DepictMailContent, isBeingComposed: true);
+			NewMail.controlMessageEditor.LoadDocument(dummy, cssAppend);
 		};
 		// The check is created before the first preview and is handed the preview action as its
 		// reload, which lets it re-render the draft with the same options; it must exist before
@@ -523,7 +522,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 				// different variation
 				string pretext = ReplyWithTranslatedPrompts.GetEmptyReplyPrompt(
 					RenriVel.Utils.CultureChanger.Instance.CurrentCulture,
-					Program.Settings.WritingAssistantPersonalization);
+					controlMessageEditor.WritingAssistantPersonalization);
 				// Square brackets are removed from the shown text, but SelectText searches for the
 				// unmodified pretext.
 				controlMessageEditor.WebBrowser.SetInnerHtml($"<p>{pretext.Replace("[", "").Replace("]", "")}</p>");
@@ -560,5 +559,43 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 				reload,
 				closeDialog
 				);
+	}
+
+	/// <summary>
+	/// Set once the user was told that the reply holds text that was decrypted from the original.
+	/// </summary>
+	public bool NotifyResponseToSafeMessage { get; set; }
+
+	/// <summary>
+	/// Tells the user that the decrypted text of the original is quoted in the reply; the
+	/// "don't show again" choice turns the NotifyDecryptedTextInReply setting off.
+	/// </summary>
+	public void ShowEncryptionOutgoingPlaintextWarning()
+	{
+		var dlg = new RenriVel.Common.UI.TaskDialog.TaskDialog
+		{
+			WindowTitle = RenriVel.Resources.UI.Forms.NotifyDecryptedTextInreplyTitle,
+			MainInstruction = RenriVel.Resources.UI.Forms.NotifyDecryptedTextInreplyTitle,
+			Content = RenriVel.Resources.UI.Forms.NotifyDecryptedTextInreplyText,
+			CommonButtons = RenriVel.Common.UI.TaskDialog.TaskDialogCommonButtons.Ok,
+			VerificationFlagChecked = false,
+			VerificationText = RenriVel.Resources.UI.Controls_base.DontAskMeAgain,
+			MainIcon = MessageBoxIcon.Warning
+		};
+		dlg.Show(this);
+		Program.Settings.NotifyDecryptedTextInReply = !dlg.VerificationFlagChecked;
+	}
+
+	/// <summary>
+	/// Selects the part of <paramref name="text"/> in square brackets (the whole text when it has
+	/// none) in the editor, with the brackets left out as they are in the shown text.
+	/// </summary>
+	private static void SelectText(controlMessageEditor editor, string text, bool matchCase)
+	{
+		int start = text.IndexOf('[');
+		int end = start >= 0 ? text.IndexOf(']', start + 1) : -1;
+		string selection = (start >= 0 && end > start ? text.Substring(start + 1, end - start - 1) : text).Replace("[", "").Replace("]", "");
+		editor.WebBrowser.ExecuteJavaScript("window.getSelection().removeAllRanges();window.find("
+			+ System.Text.Json.JsonSerializer.Serialize(selection) + ", " + (matchCase ? "true" : "false") + ", false, true);");
 	}
 }
