@@ -503,5 +503,25 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         // Only To is touched, because mentions are only ever added there.
         textTo.RemoveMention(e.Email);
     }
+
+    /// <summary>
+    /// Deleting is offered for a message that is stored as a draft.
+    /// </summary>
+    private void UpdateDeleteEnabled()
+    {
+        menuItem_Main_Message_Delete.Enabled = draftMail != null || sendResponseType == SendResponseType.Draft;
+    }
+
+    /// <summary>
+    /// Shows each menu of the main menu button only while it holds an item that is shown.
+    /// </summary>
+    private static void UpdateMenuItems(RenriVel.UI.Controls.ToolStripButtons.ControlToolStripButtonMenu menuButton)
+    {
+        foreach (var menu in menuButton.DropDownItems.OfType<System.Windows.Forms.ToolStripMenuItem>())
+        {
+            if (menu.DropDownItems.Count > 0)
+                menu.Available = menu.DropDownItems.Cast<System.Windows.Forms.ToolStripItem>().Any(item => item.Available && item is not System.Windows.Forms.ToolStripSeparator);
+        }
+    }
     #endregion
 }

@@ -635,5 +635,47 @@ namespace RenriVel.UI.Forms
                 SelectedAddress = pendingAddress
             });
         }
+
+        /// <summary>
+        /// A copy of an attachment dragged from another mail, with its content read into memory so
+        /// that it does not depend on the mail it came from. The stream is released with the form.
+        /// </summary>
+        private Attachment? CreateAttachmentClone(Attachment attachment)
+        {
+            var stream = new MemoryStream();
+            attachment.Save(stream);
+            stream.Position = 0;
+            var clone = RenriVel.UI.Attachments.BaseCommonOperations.CreateAttachmentFromStream(stream, attachment.FileName, attachment.ContentType, null);
+            temporaryStreams[clone] = stream;
+            return clone;
+        }
+
+        /// <summary>
+        /// While encryption is on, looks up the recipients' encryption certificates in the
+        /// background; sending waits on pendingCertificateRequests until every lookup has ended.
+        /// </summary>
+        private void CheckEncryptionCertificates()
+        {
+            if (!stripButton_Encrypt.Checked || signingEncryptionComposeProcess == null)
+                return;
+
+            var envelope = CreateEnvelope(false);
+            var process = signingEncryptionComposeProcess;
+            if (System.Threading.Interlocked.Increment(ref pendingCertificateStatusRequests) == 1)
+                pendingCertificateRequests.Reset();
+
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                try
+                {
+                    await process.CheckCertificateStatusAsync(envelope, encryptionCertificatesStatus, System.Threading.CancellationToken.None);
+                }
+                finally
+                {
+                    if (System.Threading.Interlocked.Decrement(ref pendingCertificateStatusRequests) == 0)
+                        pendingCertificateRequests.Set();
+                }
+            });
+        }
     }
 }

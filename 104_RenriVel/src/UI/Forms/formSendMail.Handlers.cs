@@ -615,5 +615,34 @@ namespace RenriVel.UI.Forms
 		private void stripButton_Translate_Click(object sender, EventArgs e) => menuItem_Main_Tools_Translate_Click(sender, e);
 
 		#endregion
+
+		#region Editor and account button
+
+		/// <summary>
+		/// Choosing another sending account changes the message, so the draft counts as changed.
+		/// </summary>
+		private void toolStripButton_Accounts_AccountChanging(object sender, EventArgs e) => updateLastChangeTime();
+
+		/// <summary>
+		/// A refresh that was put off until the editor is drawn (updateInNextPaint) runs now.
+		/// </summary>
+		private void controlMessageEditor_Paint(object sender, PaintEventArgs e)
+		{
+			if (updateInNextPaint)
+			{
+				updateInNextPaint = false;
+				UpdateCryptoUI();
+			}
+		}
+
+		/// <summary>
+		/// The zoom the user picks in the composer is kept for the next composer.
+		/// </summary>
+		private void controlMessageEditor_ZoomChanged(object sender, EventArgs e)
+		{
+			Program.Settings.EmailEditorZoomFactor = controlMessageEditor.WebBrowser.Zoom;
+		}
+
+		#endregion
 	}
 }
