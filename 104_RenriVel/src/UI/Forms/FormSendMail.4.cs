@@ -382,9 +382,9 @@ namespace RenriVel.UI.Forms
             // Items that are not stored in a folder are treated as Outbox items, which means they
             // are not reversed.
             var systemType = reversible?.Folder?.SpecialType ?? SpecialFolderType.Outbox;
-            // For the user's own messages (drafts, sent items, or items flagged Reversible), a
+            // For the user's own messages (drafts, sent items, or items flagged Sent), a
             // reply goes back to the original recipients instead of to Reply-To.
-            bool reverseRecipients = systemType == SpecialFolderType.Draft || systemType == SpecialFolderType.Sent || reversible?.Flags.HasFlag(MailItemFlags.Reversible) == true;
+            bool reverseRecipients = systemType == SpecialFolderType.Draft || systemType == SpecialFolderType.Sent || reversible?.Flags.HasFlag(RenriVel.Storage.MailFlags.Sent) == true;
             if (reverseRecipients)
             {
                 newMail.textTo.AddMailAddresses(decodedMail.Envelope.To, false, true);

@@ -38,7 +38,7 @@ namespace RenriVel.UI.Forms {
                 if (((originalMail != null) 
                             && ((sendResponseType == RenriVel.UI.Mail.Composing.SendResponseType.AcceptImip) 
                             && RenriVel.Schedule.Imip.ImipProcessor.IsImipByHeader(originalMail)))) {
-                    alternativeParts.AddRange(this.GetImipAlternativeParts(originalMail.MimeStructure));
+                    alternativeParts.AddRange(GetImipParts(originalMail.MimeStructure));
                 }
             }
             catch (global::System.FormatException e) {
@@ -461,7 +461,7 @@ namespace RenriVel.UI.Forms {
             global::System.Collections.Generic.List<RenriVel.Attachments.CloudAttachment.SentSharedLink> links = new System.Collections.Generic.List<RenriVel.Attachments.CloudAttachment.SentSharedLink>(System.Linq.Enumerable.Select(cloudAttachments, (a) => {
                         RenriVel.Attachments.CloudAttachment.SharedLink link = a.SharedLink;
                         // get provider
-                        RenriVel.Attachments.IProvider provider = RenriVel.Program.CloudStorageManager.GetCloudStorageProviderForConfigurationUid(link.ConfigurationUid);
+                        RenriVel.Protocols.CloudStorage.ICloudStorageProvider provider = RenriVel.Program.CloudStorageManager.GetCloudStorageProviderForConfigurationUid(link.ConfigurationUid);
                         return new RenriVel.Attachments.CloudAttachment.SentSharedLink((provider?.ProviderName ?? "Cloud"), link.Filename, link.Link, link.ExpirationDate, link.PasswordProtected);
                     }));
             links.AddRange(System.Linq.Enumerable.Select(receivedCloudAttachments, (s) => s.SharedLink));
@@ -514,6 +514,84 @@ namespace RenriVel.UI.Forms {
         /// </summary>
         private global::System.DateTime CalculateSendingTime(bool draft) {
             return RenriVel.UI.Mail.BaseCommonOperations.CalculateSendingTime(RenriVel.Program.Settings, this.sendLaterSelectedOption, draft, sendLaterExactTime);
+        }
+
+        /// <summary>
+        /// Builds the MIME tree of the message from the editor's HTML: a text/plain part (alone in
+        /// the plain text format, else beside the text/html part and the alternative parts in a
+        /// multipart/alternative), the embedded parts with the HTML in a multipart/related, and the
+        /// attached parts in a multipart/mixed around it all. For a mass-mail recipient the
+        /// variables of the HTML are filled in for that recipient. Cloud attachments are already
+        /// links in the HTML.
+        /// </summary>
+        private RenriVel.UI.Mail.Composing.MailParts CreateMailParts(string html, bool failSafe, bool draft,
+            global::System.Collections.Generic.List<RenriVel.Mail.IMimePart> embeddedParts,
+            global::System.Collections.Generic.List<RenriVel.Mail.IMimePart> attachedParts,
+            global::System.Collections.Generic.List<RenriVel.Mail.IMimePart> alternativeParts,
+            global::System.Collections.Generic.List<RenriVel.Mail.CloudAttachment> cloudAttachments,
+            RenriVel.UI.Mail.Composing.MassMailRecipient recipient)
+        {
+            if (recipient != null)
+            {
+                html = RenriVel.UI.MassMail.PlatformVariableContainer.Current.ReplaceVariables(html, recipient.ContactItem);
+            }
+
+            RenriVel.Mail.MailComposer.MimePart textPart = new RenriVel.Mail.MailComposer.MimePart(global::System.Text.Encoding.UTF8.GetBytes(
+                RenriVel.HtmlConversion.HtmlConversion.MakePlainTextFromHtml(html, false)))
+            {
+                MediaType = "text/plain",
+                CharSet = "utf-8",
+                ContentTransferEncoding = RenriVel.Mail.ContentTransferEncoding.QuotedPrintable
+            };
+
+            RenriVel.Mail.MailComposer.MimePart bodyPart;
+            RenriVel.Mail.MailComposer.MimePart messagePart;
+            if (MessageFormat == RenriVel.UI.Mail.MessageFormatType.PlainText)
+            {
+                bodyPart = textPart;
+                messagePart = textPart;
+            }
+            else
+            {
+                bodyPart = new RenriVel.Mail.MailComposer.MimePart(global::System.Text.Encoding.UTF8.GetBytes(html))
+                {
+                    MediaType = "text/html",
+                    CharSet = "utf-8",
+                    ContentTransferEncoding = RenriVel.Mail.ContentTransferEncoding.QuotedPrintable
+                };
+
+                RenriVel.Mail.MailComposer.MimePart htmlPart = bodyPart;
+                if (embeddedParts.Count > 0)
+                {
+                    htmlPart = new RenriVel.Mail.MailComposer.MimePart(global::System.IO.Stream.Null) { MediaType = "multipart/related" };
+                    htmlPart.Subparts.Add(bodyPart);
+                    foreach (RenriVel.Mail.IMimePart embedded in embeddedParts)
+                    {
+                        htmlPart.Subparts.Add(embedded);
+                    }
+                }
+
+                messagePart = new RenriVel.Mail.MailComposer.MimePart(global::System.IO.Stream.Null) { MediaType = "multipart/alternative" };
+                messagePart.Subparts.Add(textPart);
+                messagePart.Subparts.Add(htmlPart);
+                foreach (RenriVel.Mail.IMimePart alternative in alternativeParts)
+                {
+                    messagePart.Subparts.Add(alternative);
+                }
+            }
+
+            RenriVel.Mail.MailComposer.MimePart mainPart = messagePart;
+            if (attachedParts.Count > 0)
+            {
+                mainPart = new RenriVel.Mail.MailComposer.MimePart(global::System.IO.Stream.Null) { MediaType = "multipart/mixed" };
+                mainPart.Subparts.Add(messagePart);
+                foreach (RenriVel.Mail.IMimePart attached in attachedParts)
+                {
+                    mainPart.Subparts.Add(attached);
+                }
+            }
+
+            return new RenriVel.UI.Mail.Composing.MailParts(mainPart, messagePart, bodyPart);
         }
     }
 }
