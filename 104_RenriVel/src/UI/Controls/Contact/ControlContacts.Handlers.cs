@@ -569,4 +569,50 @@ public partial class ControlContacts
     }
 
     #endregion
+
+    #region Open and selection
+
+    /// <summary>
+    /// Raised for each selected contact when a contact is opened (double click or Enter); while
+    /// it has handlers, they replace opening the contact.
+    /// </summary>
+    public event EventHandler<ContactDoubleClickedEventArgs>? ContactDoubleClicked;
+
+    /// <summary>
+    /// Whether the list selects a row by itself once its contacts are shown.
+    /// </summary>
+    [System.ComponentModel.DefaultValue(true)]
+    public bool ShouldSelectRow { get; set; } = true;
+
+    /// <summary>
+    /// Shows the properties of the current contact.
+    /// </summary>
+    public void ShowContactProperties()
+    {
+        if (CurrentItem != null)
+        {
+            ContactOperations.ShowContactProperties(this, CurrentItem);
+        }
+    }
+
+    /// <summary>
+    /// When handlers are subscribed, they replace the built-in form. Each selected contact
+    /// raises its own event. Otherwise the selected contacts are opened.
+    /// </summary>
+    private void HandleBehaviourOnOpen()
+    {
+        if (ContactDoubleClicked != null)
+        {
+            foreach (ContactItem item in SelectedItems)
+            {
+                ContactDoubleClicked(this, new ContactDoubleClickedEventArgs(item));
+            }
+        }
+        else
+        {
+            Open(false);
+        }
+    }
+
+    #endregion
 }

@@ -127,6 +127,16 @@ public partial class ControlContacts : ControlContactsNonGenericParent, RenriVel
 
         #region Constructor
 
+        public override void OnOpen(object sender, EventArgs e)
+        {
+            parentControl.HandleBehaviourOnOpen();
+        }
+
+        public override bool ShouldSelectRow()
+        {
+            return parentControl.ShouldSelectRow;
+        }
+
         /// <summary>
         /// Constructs a contact item behaviour.
         /// </summary>
