@@ -56,8 +56,84 @@ public class ControlQuickSelectSuggestionTextBox : ControlSuggestionTextBox<Sugg
         }
     }
 
+    private const int IMAGE_SIZE = 16;
+    private ImageList? imageList;
+    private int imagePadding;
+    private Padding textPaddingWithoutImage;
+
+    /// <summary>
+    /// The icon drawn inside the box before the text (black icons, drawn in <see cref="ImageListTint"/>).
+    /// </summary>
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+    public ImageList? ImageList
+    {
+        get => imageList;
+        set
+        {
+            imageList = value;
+            UpdateImageTextPadding();
+        }
+    }
+
+    /// <summary>
+    /// The space left and right of the icon.
+    /// </summary>
+    [DefaultValue(0)]
+    public int ImagePadding
+    {
+        get => imagePadding;
+        set
+        {
+            imagePadding = value;
+            UpdateImageTextPadding();
+        }
+    }
+
+    /// <summary>
+    /// The colour the icon is drawn in; an empty colour draws it as it is.
+    /// </summary>
+    public Color ImageListTint { get; set; }
+
+    /// <summary>
+    /// The padding set for the text; the icon's width is added on the left.
+    /// </summary>
+    public override Padding TextPadding
+    {
+        get => base.TextPadding;
+        set
+        {
+            textPaddingWithoutImage = value;
+            UpdateImageTextPadding();
+        }
+    }
+
+    private void UpdateImageTextPadding()
+    {
+        var padding = textPaddingWithoutImage;
+        if (imageList != null)
+            padding.Left += ScaleUtils.Scale(this, IMAGE_SIZE) + 2 * ScaleUtils.Scale(this, imagePadding);
+        base.TextPadding = padding;
+        Invalidate();
+    }
+
+    protected override void OnPaint(PaintEventArgs e)
+    {
+        base.OnPaint(e);
+        if (imageList == null)
+            return;
+
+        int side = ScaleUtils.Scale(this, IMAGE_SIZE);
+        var size = new Size(side, side);
+        Image? image = ImageListTint.A == 0
+            ? imageList.GetSuitableImageForSize(size, false)
+            : imageList.GetSuitableImageForSizeRecolored(e.Graphics, size, Color.Black, ImageListTint);
+        if (image != null)
+            e.Graphics.DrawImage(image, new Rectangle(new Point(ScaleUtils.Scale(this, imagePadding), (ClientSize.Height - side) / 2), size));
+    }
+
     public ControlQuickSelectSuggestionTextBox()
     {
+        textPaddingWithoutImage = base.TextPadding;
         stopSuggestionOnSelection = false;
         ImagePadding = 8;
         ImageListTint = Color.FromArgb(153, 153, 153);
@@ -234,9 +310,9 @@ public class ControlQuickSelectSuggestionTextBox : ControlSuggestionTextBox<Sugg
         {
             overlayImg = MultiResImageResources.Multichat.GetSuitableImageForSize(avatarSize, ThemeManager.Instance.GetActiveTheme(this).IsDarkTheme);
         }
-        else if (im.ContactType is IMContactType.MultiPersonChat or IMContactType.Discussion)
+        else if (im.ContactType is IMContactType.ReadOnlyChannel or IMContactType.OneWayChannel)
         {
-            if (contactItem.PrivacyClass.Class == StandardContactClass.Confidential || im.Flags.HasFlag(ContactChatFlags.Unpublished))
+            if (contactItem.PrivacyClass.Class == StandardContactClass.Confidential || !im.Flags.HasFlag(ContactChatFlags.IsPublic))
             {
                 overlayImg = MultiResImageResources.Encryption.GetSuitableImageForSize(avatarSize, ThemeManager.Instance.GetActiveTheme(this).IsDarkTheme);
             }
