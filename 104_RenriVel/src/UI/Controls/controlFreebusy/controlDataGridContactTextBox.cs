@@ -44,12 +44,12 @@ namespace RenriVel.UI.Controls.controlFreebusy {
                     Point p = dataGrid.PointToClient(Control.MousePosition);
                     // The item under the mouse wins over the keyboard selection, so a click on a
                     // suggestion commits that suggestion.
-                    if ((dataGrid.GetItem(p) as SuggestionItem) != null)
-                        return (dataGrid.GetItem(p) as SuggestionItem).Detail;
+                    if ((dataGrid.GetItem(p) as Suggestion) != null)
+                        return (dataGrid.GetItem(p) as Suggestion).Detail;
 
                     //try to get the selected item on the suggestionlist if the mouse is hoving over nothing
                     foreach (Object obj in dataGrid.SelectedItems) {
-                        strReturn = (obj as SuggestionItem).Detail;
+                        strReturn = (obj as Suggestion).Detail;
                         return strReturn;//need the detail string
                     }
 
@@ -129,20 +129,14 @@ namespace RenriVel.UI.Controls.controlFreebusy {
         }
         //----------------------------------------------------
         public controlDataGridContactTextBox() : base() {
-            // Settings suited to a single grid cell: no border, no trailing semicolon, calendar
-            // addresses, and at most five suggestions.
+            // Settings suited to a single grid cell: no border, calendar addresses, and at most
+            // five suggestions.
             this.DrawBorder = false;
-            this.AppendSemicolon = false;
             this.LookupAddressType = RenriVel.Accounts.AddressType.CalendarAddress;
             this.ExpandDistributionListAfterSuggestionSelected = true;
             this.MaxEntries = 5;
-
-            // Suggestions are filled from contacts using the text typed so far.
-            this.SuggestionNeeded += new EventHandler<SuggestionNeededEventArgs>(
-                delegate(object sender, SuggestionNeededEventArgs e)
-                {
-                    this.SetContactsSuggestions(e.Text);
-                });
+            // Suggestions are filled from contacts using the text typed so far by the contact text
+            // box itself (OnSuggestionNeeded).
         }
 
         /// <summary>
