@@ -138,7 +138,7 @@ namespace RenriVel.UI.Controls
                 if (linkText != null)
                 {
                     if (lastLink != wordStart)
-                        newBlocks.AddRange(TextBoxUtils.SplitTextIntoBlocks(Text.Substring(lastLink + 1, wordStart - lastLink - 1)));
+                        newBlocks.AddRange(splitTextIntoBlocks(Text.Substring(lastLink + 1, wordStart - lastLink - 1)));
                     
                     newBlocks.Add(linkText);
 
@@ -149,7 +149,7 @@ namespace RenriVel.UI.Controls
             // Any text left between the last link and the inclusive end of the span becomes plain
             // blocks.
             if (lastLink < end && lastLink < Text.Length)
-                newBlocks.AddRange(TextBoxUtils.SplitTextIntoBlocks(Text.Substring(lastLink + 1, end - lastLink)));
+                newBlocks.AddRange(splitTextIntoBlocks(Text.Substring(lastLink + 1, end - lastLink)));
 
             bool foundLinks = false;
             foreach (TextBlock t in newBlocks)
