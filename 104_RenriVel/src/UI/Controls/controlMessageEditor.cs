@@ -30,7 +30,17 @@ namespace RenriVel.UI.Controls
             Internal,
             AllWithColor,
             InternalWithColor,
-            Composer
+            Composer,
+            /// <summary>
+            /// For a document with style sheets of its own: the full mail style sheet is appended
+            /// after them, so that its rules win.
+            /// </summary>
+            CssOverrideHTMLStyles,
+            /// <summary>
+            /// For a document without style sheets of its own: the internal mail style sheet is
+            /// added to give it the editor's look.
+            /// </summary>
+            AddCssIfMissing
         }
 
         /// <summary>
@@ -479,6 +489,14 @@ namespace RenriVel.UI.Controls
             else if (type == CssAppendType.InternalWithColor)
             {
                 MailCss.AppendCss(WebBrowser, MailCssType.InternalWithColor);
+            }
+            else if (type == CssAppendType.CssOverrideHTMLStyles)
+            {
+                MailCss.AppendCss(WebBrowser, MailCssType.All);
+            }
+            else if (type == CssAppendType.AddCssIfMissing)
+            {
+                MailCss.AppendCss(WebBrowser, MailCssType.Internal);
             }
         }
 
