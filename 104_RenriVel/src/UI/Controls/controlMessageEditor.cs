@@ -30,8 +30,33 @@ namespace RenriVel.UI.Controls
             Internal,
             AllWithColor,
             InternalWithColor,
-            Composer
+            Composer,
+            /// <summary>
+            /// For a document with style sheets of its own: the full mail style sheet is appended
+            /// after them, so that its rules win.
+            /// </summary>
+            CssOverrideHTMLStyles,
+            /// <summary>
+            /// For a document without style sheets of its own: the internal mail style sheet is
+            /// added to give it the editor's look.
+            /// </summary>
+            AddCssIfMissing
         }
+
+        /// <summary>
+        /// Raised when the zoom of the editor's browser changes.
+        /// </summary>
+        public event EventHandler<EventArgs> ZoomChanged
+        {
+            add { WebBrowser.ZoomChanged += value; }
+            remove { WebBrowser.ZoomChanged -= value; }
+        }
+
+        /// <summary>
+        /// Whether images from local files (file: addresses) are shown; off, they are not loaded.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool AllowLocalImages { get; set; }
 
         [DefaultValue(true)]
         public bool UseImageEmoticons
@@ -465,6 +490,14 @@ namespace RenriVel.UI.Controls
             {
                 MailCss.AppendCss(WebBrowser, MailCssType.InternalWithColor);
             }
+            else if (type == CssAppendType.CssOverrideHTMLStyles)
+            {
+                MailCss.AppendCss(WebBrowser, MailCssType.All);
+            }
+            else if (type == CssAppendType.AddCssIfMissing)
+            {
+                MailCss.AppendCss(WebBrowser, MailCssType.Internal);
+            }
         }
 
         protected override RenriVel.UI.Mail.ImageHandlers.IImageHandler? GetImageHandler(string uri)
@@ -473,6 +506,11 @@ namespace RenriVel.UI.Controls
 
             // A "cid:" reference only makes sense relative to the message, so it is resolved
             // against the main frame URL before the image handler is looked up.
+            if (!AllowLocalImages && uri.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
+            {
+                return null;
+            }
+
             if (uri.StartsWith("cid:"))
             {
                 url = InternetProtocol.MsgProtocol.CreateAbsoluteUrl(
