@@ -46,15 +46,15 @@ public partial class formTask : AccountHeaderFormWithToolbar
 
         text_General_Subject.Text = task.Summary;
 
-        // Task-type items keep start and duration on the recurrence, converted from the start time
-        // zone; events and journals use their own local start and end.
-        if (task.Type != RecurringItemType.Task)
+        // Recurring items keep start and duration on the recurrence, converted from the start time
+        // zone; other items use their own local start and end.
+        if (task.Type != RecurringItemType.Recurring)
         {
             oldStart = Start = task.StartLocal;
 
-            // An event or journal with zero duration has no due time, so Due is cleared to
-            // DateTime.MinValue instead of repeating the start.
-            if ((task.Type == RecurringItemType.Event || task.Type == RecurringItemType.Journal) && task.Duration.Ticks == 0)
+            // An occurrence or overridden occurrence with zero duration has no due time, so Due is
+            // cleared to DateTime.MinValue instead of repeating the start.
+            if ((task.Type == RecurringItemType.Occurrence || task.Type == RecurringItemType.Overridden) && task.Duration.Ticks == 0)
             {
                 oldEnd = Due = DateTime.MinValue;
             }
@@ -98,9 +98,9 @@ public partial class formTask : AccountHeaderFormWithToolbar
             _ => 0,
         };
 
-        // A delegate loses the last status entry, index 4, so this runs after the selected index
-        // is set.
-        if ((this.task?.GetScheduleUserRole(out var _, out var _) ?? task.GetScheduleUserRole(out var _, out var _)) == ScheduleUserRole.Delegate)
+        // An organizer (or delegate) loses the last status entry, index 4, so this runs after the
+        // selected index is set.
+        if (ScheduleRole.GetScheduleUserRole((IScheduleObject)this.task ?? task, out var _, out var _) == ScheduleUserRole.Organizer)
         {
             combo_General_Status.Items.RemoveAt(4);
         }

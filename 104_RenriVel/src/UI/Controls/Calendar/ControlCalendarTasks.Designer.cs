@@ -1432,11 +1432,11 @@ public partial class ControlCalendarTasks
 
 		var sortFields = GetTaskSortFields();
 
-		foreach (var account in accountManager.AccountsWithFolders.Where(a => a.AccountType.HasFlag(AccountType.ExchangeActiveSync)))
+		foreach (var account in accountManager.AccountsWithFolders.Where(a => (a.AccountType & AccountType.Mail) != 0))
 		{
 			var queryFolder = account.FolderCache.AllItemFolder.CreateFilteredFolder(
 				BooleanQuery.MatchAll(
-					new NotQuery(new FolderFlagsQuery(FolderFlags.RootFolder)),
+					new NotQuery(new FolderFlagsQuery(FolderFlags.Internal)),
 					query), setChangeLogger: false);
 			var views2 = queryFolder.CreateTaskView(this, CancellationToken.None, new[] { new TimeInterval(DateTime.MinValue, calendar!.VisiblePartEnd) }, sortFields);
 			views.Add(views2);

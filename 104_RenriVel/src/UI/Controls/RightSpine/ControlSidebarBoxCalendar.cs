@@ -250,7 +250,7 @@ namespace RenriVel.UI.Controls.RightSpine
 				List<Folder> list = new List<Folder>();
 				foreach (Folder folder in formSelectFolder.Folders)
 				{
-					if (!folder.ExcludeFromSidebarCalendar && (folder.Type & FolderType.Event) != 0 && folder.SpecialType != SpecialFolderType.Holidays && folder.SpecialType != SpecialFolderType.DefaultTasks)
+					if (!folder.ExcludeFromSidebarCalendar && (folder.Type & FolderType.Event) != 0 && !(folder.Account is RenriVel.Protocols.WebCal.WebCalAccount { Configuration.AccountName: "Holidays" }) && folder.SpecialType != SpecialFolderType.DefaultTasks)
 					{
 						list.Add(folder);
 					}
@@ -306,9 +306,10 @@ namespace RenriVel.UI.Controls.RightSpine
 		private void setFolders()
 		{
 			AggregatedViewProvider aggregatedViewProvider = new AggregatedViewProvider(Program.AccountManager);
-			QueryCondition queryCondition = ((!Program.Settings.ShowDeclinedEvents) ? BooleanQuery.MatchAll(new NotQuery(new FolderFlagsQuery(FolderFlags.Trash)), new NonDeclinedQuery()) : new NotQuery(new FolderFlagsQuery(FolderFlags.Trash)));
 			foreach (IAccountWithFolder item in Program.AccountManager.AccountsWithFolders.Where((IAccountWithFolder a) => (a.AccountType & AccountType.Mail) != 0))
 			{
+				QueryCondition notTrash = new NotQuery(new FolderIdQuery(item.GetSpecialFolder(SpecialFolderType.Trash, create: false)?.Oid ?? 0));
+				QueryCondition queryCondition = ((!Program.Settings.ShowDeclinedEvents) ? BooleanQuery.MatchAll(notTrash, new NonDeclinedQuery()) : notTrash);
 				Folder folder = item.FolderCache.AllItemFolder.CreateFilteredFolder(queryCondition);
 				aggregatedViewProvider.Add(folder);
 			}

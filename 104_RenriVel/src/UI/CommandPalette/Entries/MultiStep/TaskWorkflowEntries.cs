@@ -60,7 +60,7 @@ internal sealed class SetTaskDueEntry : CommandPaletteMultiStepEntry
 			List<CommandPaletteStepOption> list = new List<CommandPaletteStepOption>();
 			CommandPaletteStepOption? openEndedOption = null;
 			// Agenda groups become due-date presets, each due at its upper boundary.
-			foreach (GroupInterval item in DateTimeGroupUtils.GetGroupIntervalsForAgenda(false))
+			foreach (RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupInterval item in DateTimeGroupUtils.GetGroupIntervalsForAgenda(false))
 			{
 				string text = item.Text;
 				// A group with no upper boundary gets DateTime.MinValue as its due date; this
