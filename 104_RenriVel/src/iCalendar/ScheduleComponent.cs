@@ -907,7 +907,14 @@ namespace RenriVel.iCalendar
 					// system time zone id. Only when both fail does it throw.
 					TimeZone icalendarTimeZone = calendarObject.GetTimeZone(tzId);
 					if (icalendarTimeZone != null)
-						timeZone = RenriVel.Schedule.TimeZone.TimeZoneConvert.FromiCalendar(icalendarTimeZone);
+					{
+						// The converter reads the VObject form of the VTIMEZONE, so the zone is composed and read back.
+						StringWriter zoneWriter = new StringWriter();
+						zoneWriter.WriteLine("BEGIN:VCALENDAR");
+						icalendarTimeZone.Compose(zoneWriter);
+						zoneWriter.WriteLine("END:VCALENDAR");
+						timeZone = RenriVel.Schedule.TimeZone.TimeZoneConvert.FromiCalendar(new RenriVel.VObject.Calendar(new StringReader(zoneWriter.ToString())).Components.FindAll<RenriVel.VObject.CalendarComponents.TimeZone>().First());
+					}
 					else if (RenriVel.Schedule.TimeZone.TimeZoneConvert.TryGetTimeZoneInfo(tzId, out timeZone))
 						{ } // Do nothing, timezone is set
 					else

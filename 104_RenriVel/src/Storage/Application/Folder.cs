@@ -445,6 +445,10 @@ namespace RenriVel.Storage.Application
 			dataObject.Properties != null && dataObject.Properties.TryGetValue("lastUpdated", out object lastUpdated)
 				? new DateTime(Convert.ToInt64(lastUpdated), DateTimeKind.Utc) : null;
 
+		/// <summary>The owner of a folder shared by another user (the stored encoded "owneremail"); null when none is stored.</summary>
+		public RenriVel.Mail.MailAddress OwnerAddress =>
+			RenriVel.Mail.MailAddress.TryParse(GetProperty<string>("owneremail", null), out RenriVel.Mail.MailAddress owner) ? owner : null;
+
 		/// <summary>How far back a limited synchronization of the folder is to reach; null when none is set.</summary>
 		public DateTime? LimitedSyncTargetDateUtc
 		{

@@ -1437,7 +1437,7 @@ public partial class ControlCalendarTasks
 			var queryFolder = account.FolderCache.AllItemFolder.CreateFilteredFolder(
 				BooleanQuery.MatchAll(
 					new NotQuery(new FolderFlagsQuery(FolderFlags.Internal)),
-					query), setChangeLogger: false);
+					query));
 			var views2 = queryFolder.CreateTaskView(this, CancellationToken.None, new[] { new TimeInterval(DateTime.MinValue, calendar!.VisiblePartEnd) }, sortFields);
 			views.Add(views2);
 		}
