@@ -43,6 +43,9 @@ namespace RenriVel.UI.Categories
             }
         }
 
+        /// <summary>Whether the key is the shortcut of a category.</summary>
+        public static bool IsAShortcut(Keys key) => Program.CategoryManager?.GetCategory((int)key) != null;
+
         public static void AddCategory(IEnumerable<ICategorizableItem> items, CategoryItem category)
         {
             baseInstance.AddCategory(items, category);

@@ -72,6 +72,25 @@ namespace RenriVel.UI.Controls.Tasks
 				item.UserStatus = ScheduleStatus.Completed;
 		}
 
+		/// <summary>
+		/// Marks the selected tasks as completed (the main window's command).
+		/// </summary>
+		public void MarkAsCompleted()
+		{
+			foreach (TaskItem item in new List<TaskItem>(SelectedItems))
+				item.UserStatus = ScheduleStatus.Completed;
+		}
+
+		/// <summary>
+		/// Shows the stored show-completed setting on its item and lists the tags of the shown tasks.
+		/// </summary>
+		private void menuStripFilterContext_Opening(object sender, CancelEventArgs e)
+		{
+			menuItem_Filter_ShowCompleted.Checked = Program.Settings.ShowCompletedTasksInAll;
+			OnMenuStripFilterContext_Opening(menuStripFilterContext, menuItem_Filter_Tag,
+				(folder, ct) => folder.CreateTaskView(this, ct, new[] { new RenriVel.Schedule.Recurrence.TimeInterval(DateTime.MinValue, DateTime.MaxValue) }));
+		}
+
 		private void menuItem_Context_Status_Deferred_Click(object sender, EventArgs e)
 		{
 			foreach (TaskItem item in new List<TaskItem>(ActiveItems))
