@@ -297,13 +297,12 @@ namespace RenriVel.UI.Forms
                     text_General_Description.WebBrowser.GetCleanedDocumentHtml((string innerDocumentHtml) => {
                         EventItem? attendeeCurrentEvent = null;
                         // In attendee mode the temporary event starts as a full copy of the loaded
-                        // event (syncRelevantMembersOnly false), so fields the attendee cannot
-                        // edit keep their values.
+                        // event, so fields the attendee cannot edit keep their values.
                         if (displayMode == DisplayMode.Attendee && evnt != null)
                         {
                             // The copy is made here, inside the callback, because evnt may change
                             // between the request and the browser's answer.
-                            attendeeCurrentEvent = new EventItem(this.evnt, syncRelevantMembersOnly: false);
+                            attendeeCurrentEvent = new EventItem(this.evnt);
                         }
                         SaveDataToEventWithDescription(innerHtmlText, innerDocumentHtml, onSuccess, saveToFolder: false, ref attendeeCurrentEvent);
                     });
@@ -316,9 +315,8 @@ namespace RenriVel.UI.Forms
                 {
                     if (evnt != null)
                     {
-                        // When the description is hidden, only the sync-relevant members are
-                        // copied, and read-only mode is also given a copy.
-                        attendeeCurrentEvent = new EventItem(this.evnt, syncRelevantMembersOnly: true);
+                        // When the description is hidden, read-only mode is also given a copy.
+                        attendeeCurrentEvent = new EventItem(this.evnt);
                     }
                 }
                 SaveDataToEventWithDescription(string.Empty, string.Empty, onSuccess, saveToFolder: false,
