@@ -23,6 +23,7 @@ namespace RenriVel.UI.Forms.PrintingForms
 		private readonly ComboBox comboZoom;
 		private readonly TextBox textPages;
 		private readonly Label labelPages;
+		private readonly Label labelPage;
 		private readonly Label labelSort;
 		private readonly CheckBox checkLandscape;
 		private readonly CheckBox checkHeaderFooter;
@@ -67,6 +68,7 @@ namespace RenriVel.UI.Forms.PrintingForms
 			comboSort = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 190, Visible = false };
 			comboZoom = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 190 };
 			labelPages = new Label { AutoSize = true };
+			labelPage = new Label { AutoSize = true };
 			textPages = new TextBox { Width = 190 };
 			checkLandscape = new CheckBox { Text = "Landscape", AutoSize = true };
 			checkHeaderFooter = new CheckBox { Text = "Header and footer", AutoSize = true, Visible = false };
@@ -77,7 +79,7 @@ namespace RenriVel.UI.Forms.PrintingForms
 			panelOptions.Controls.AddRange(new Control[]
 			{
 				stripButton_Print, buttonSystemPrint, buttonSaveToPdf, comboStyle, labelSort, comboSort, comboZoom,
-				labelPages, textPages, checkLandscape, checkHeaderFooter, checkBackground, checkSelection, buttonSettings
+				labelPage, labelPages, textPages, checkLandscape, checkHeaderFooter, checkBackground, checkSelection, buttonSettings
 			});
 
 			Controls.Add(panel_PreviewContainer);
@@ -280,6 +282,14 @@ namespace RenriVel.UI.Forms.PrintingForms
 		{
 			pageCount = Math.Max(lastPage, 0);
 			labelPages.Text = $"Pages ({firstPage}-{lastPage})";
+		}
+
+		/// <summary>
+		/// Shows the page the preview is on.
+		/// </summary>
+		public void SetPage(int page)
+		{
+			labelPage.Text = $"Page {page} of {pageCount}";
 		}
 
 		/// <summary>
