@@ -294,10 +294,9 @@ namespace RenriVel.UI.Forms
                     // out of the long operation instead of continuing with a partial description.
                     Program.LongOperationService.InitOperation($"{Resources.UI.Forms.DownloadingMessages}", cancellationToken =>
                     {
-                        if (!bestInformation.LoadIntoMemory(cancellationToken))
-                            throw new OperationCanceledException(cancellationToken);
-
-                        description = ImportExportUtils.GetContentFromMail(contentType.MediaType, bestInformation.Content);
+                        var mailStuff = new AddMailFormStuff { bestInformation = bestInformation };
+                        mailStuff.DownloadMessage(cancellationToken);
+                        description = mailStuff.description;
                     });
                 }
 
@@ -333,19 +332,7 @@ namespace RenriVel.UI.Forms
                     FormLongOperation.InitOperation(Resources.UI.Mail.SavingAttachment, cancellationToken =>
                     {
                         cancellationToken.ThrowIfCancellationRequested();
-                        // Crash recovery must be set up before files are copied, so copies made
-                        // during this operation are covered.
-                        InitializeCrashRecovery(cancellationToken);
-
-                        foreach (AttachmentIdentifier attachment in MailUtils.GetAllExtendedAttachments(mail))
-                        {
-                            // Each mail attachment is copied into a file attachment under the
-                            // account root folder. Inline parts keep their inline path.
-                            FileAttachment newAttachment = attachment.OfflineStorageItemCollection.CopyItemToFileAttachment(folder.Account.RootFolder,
-                                attachment.AttachmentIndex, cancellationToken, attachment.InlineFilePath);
-
-                            attachments.Add(newAttachment);
-                        }
+                        new MailAttachmentDataProvider().GetAttachmentData(mailView, attachments, new AttachmentBrowseOptions(AttachmentLoadOutput.None), cancellationToken);
                     });
                 }
 
