@@ -233,6 +233,14 @@ public static class BaseAccountUtils
             string.Equals(m.ProtocolName, e.ProtocolName, StringComparison.Ordinal) && SameUsername(m.Credentials?.Username, e.Credentials?.Username)));
     }
 
+    /// <summary>
+    /// Whether the account keeps descriptions of the item type as HTML: a Google calendar account
+    /// can be set to keep event descriptions as plain text; every other account (or none) keeps HTML.
+    /// </summary>
+    public static bool AccountSupportsHtml(IAccount? account, AccountManager accountManager, RenriVel.Storage.Application.ItemType itemType)
+        => !(itemType == RenriVel.Storage.Application.ItemType.Event
+             && account?.Configuration is RenriVel.Protocols.Gdata.GdataCalendarAccountConfiguration { DisableHTMLSupportForEvents: true });
+
     private static bool SameUsername(string? a, string? b)
         => !string.IsNullOrWhiteSpace(a) && string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 }
