@@ -152,7 +152,6 @@ namespace RenriVel.UI.Forms
 			{
 				dataSource.AddRange(rules);
 
-				ConfugureDataGrid();
 				
 				comboBox_MatchType.AutoSize = true;
 				tableLayoutPanel1.ColumnStyles[1].SizeType = SizeType.AutoSize;

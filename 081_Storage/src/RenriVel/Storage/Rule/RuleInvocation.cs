@@ -16,6 +16,14 @@ namespace RenriVel.Storage.Rule
         /// <summary>
         /// The rule runs on the server (server-side rules of an account).
         /// </summary>
-        Server = 0x20
+        Server = 0x20,
+        /// <summary>
+        /// The rule applies to mail messages.
+        /// </summary>
+        Mail = 0x40,
+        /// <summary>
+        /// The rule applies to instant messages.
+        /// </summary>
+        IM = 0x80
     }
 }

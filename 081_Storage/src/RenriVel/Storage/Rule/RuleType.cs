@@ -9,6 +9,10 @@ namespace RenriVel.Storage.Rule
         None,
         Composed,
         Blacklist,
-        Whitelist
+        Whitelist,
+        /// <summary>
+        /// A rule that is not run; it is not offered for manual execution.
+        /// </summary>
+        Offline
     }
 }

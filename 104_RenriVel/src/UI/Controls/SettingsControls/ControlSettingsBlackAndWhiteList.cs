@@ -212,7 +212,7 @@ namespace RenriVel.UI.Controls.SettingsControls
                 rule.Active = true;
                 // The Sieve code and the stored XML are updated together so both describe the same
                 // sender list.
-                rule.SetSieveCode(payload.ToSieve(Accounts.Rules.SieveConversionOptions.IncludeRuleFields), UIRule.SieveCodeVersion);
+                rule.SetSieveCode(payload.ToSieve(), UIRule.SieveCodeVersion);
                 rule.ComposeRuleXml = payload.Serialize();
             }
             else
@@ -220,9 +220,9 @@ namespace RenriVel.UI.Controls.SettingsControls
                 Program.MailFilterManager.UserRules.CreateRule(
                     RenriVel.Resources.UI_base.Blacklist,
                     true,
-                    Storage.Rule.RuleInvocation.Local,
-                    payload.ToSieve(Accounts.Rules.SieveConversionOptions.IncludeRuleFields),
-                    Storage.Rule.RuleScope.ClientSide,
+                    Storage.Rule.RuleInvocation.OnReceive,
+                    payload.ToSieve(),
+                    Storage.Rule.RuleScope.AllAccounts,
                     null,
                     Storage.Rule.RuleType.Blacklist,
                     payload.Serialize(),
@@ -324,10 +324,10 @@ namespace RenriVel.UI.Controls.SettingsControls
             // The local whitelist tab or a missing rule gives an empty grid.
             var resultItems = items != null ? items.ToList() : new List<UIItem>();
             
-            // Entries with MatchType.Email come first because true sorts before false when
+            // Entries with MatchType.ExactMatch come first because true sorts before false when
             // descending. Each group is then ordered by address.
             dataGrid_Words.SetDataSource(new BindableList<UIItem>(resultItems
-                .OrderByDescending(i => i.Address.MatchType == MatchType.Email)
+                .OrderByDescending(i => i.Address.MatchType == MatchType.ExactMatch)
                 .ThenBy(i => i.Address.Address).ToList()));
 
             EnableButtons();
@@ -448,25 +448,25 @@ namespace RenriVel.UI.Controls.SettingsControls
 
             if (stripButtonAccounts.SelectedAccount != null)
             {
-                // Server lists accept only MatchType.Address by default. The account types below
+                // Server lists accept only MatchType.Domain by default. The account types below
                 // also accept Email: SmarterMail and Exchange only on the whitelist, IceWarp on
                 // both tabs.
                 var config = new RuleFromAddressUIConfiguration()
                 {
-                    AllowedMatchType = new[] { MatchType.Address },
+                    AllowedMatchType = new[] { MatchType.Domain },
                 };
 
                 if (stripButtonAccounts.SelectedAccount is Protocols.SmarterMail.SmarterMailSettingsAccount && tabSwitcher.CurrentPanel == tabWhiteList)
                 {
-                    config.AllowedMatchType = config.AllowedMatchType.Concat([MatchType.Email]);
+                    config.AllowedMatchType = config.AllowedMatchType.Concat([MatchType.ExactMatch]);
                 }
                 else if (stripButtonAccounts.SelectedAccount is Protocols.Exchange.ExchangeAccount && tabSwitcher.CurrentPanel == tabWhiteList)
                 {
-                    config.AllowedMatchType = config.AllowedMatchType.Concat([MatchType.Email]);
+                    config.AllowedMatchType = config.AllowedMatchType.Concat([MatchType.ExactMatch]);
                 }
                 else if (stripButtonAccounts.SelectedAccount is Protocols.IceWarp.Settings.IceWarpSettingsAccount)
                 {
-                    config.AllowedMatchType = config.AllowedMatchType.Concat([MatchType.Email]);
+                    config.AllowedMatchType = config.AllowedMatchType.Concat([MatchType.ExactMatch]);
                 }
 
                 using var wizard = new wizardRuleFormAddressSelector(dataGrid_Words.DataSource.OfType<UIItem>().Select(i => i.OriginalAddress).ToArray(), config);
