@@ -193,6 +193,8 @@ namespace RenriVel.UI.Forms
 
 			if (string.IsNullOrWhiteSpace(instruction))
 				return;
+			if (!RenriVel.UI.AI.AISettingsUtils.TryGetChatService(Program.AIServiceManager, this, out IChatAIService chatService))
+				return;
 
 			controlWaiting.Visible = true;
 			textbox_Instructions.ReadOnly = true;
@@ -242,7 +244,7 @@ namespace RenriVel.UI.Forms
 			{
 				try
 				{
-					await foreach (string? message in AI.GenerateContent(instruction, instructionType, length, tone, language, generateCancellationTokenSource.Token))
+					await foreach (string? message in chatService.TextTransformAsync(instructionType, length, tone, instruction, language, null, generateCancellationTokenSource.Token))
 					{
 						this.SafeInvoke(() =>
 						{

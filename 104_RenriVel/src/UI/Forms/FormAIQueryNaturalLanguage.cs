@@ -81,7 +81,7 @@ namespace RenriVel.UI.Forms
 					this.searchItemType,
 					this.GetAvailableTags(),
 					this.chatService != null
-						? this.chatService.Context
+						? new OpenAINaturalLanguageContext(this.chatService, this.preferredAccount)
 						: new OpenAINaturalLanguageContext(this, this.preferredAccount),
 					cancellationToken
 				).ConfigureAwait(false);

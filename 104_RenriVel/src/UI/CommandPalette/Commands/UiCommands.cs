@@ -40,6 +40,13 @@ namespace RenriVel.UI.CommandPalette.Commands
 
         public static CommandPaletteUiCommand OpenRules() => new(mainForm => RenriVel.UI.Forms.formRuleManager.ShowRules(null, false));
 
+        /// <summary>A new rule, local (null account) or on the account's server, in the rule editor.</summary>
+        public static CommandPaletteUiCommand CreateCustomRule(RenriVel.Accounts.Rules.IServerRulesAccount? account) => new(mainForm =>
+        {
+            using var form = new RenriVel.UI.Forms.FormEditRule(rule: null, account: account);
+            form.ShowDialog(mainForm);
+        });
+
         /// <summary>Starts the program on the profile (the profile in use only comes to the front).</summary>
         public static CommandPaletteUiCommand LaunchProfile(RenriVel.Common.UI.Profiles.StartupProfile profile) => new(mainForm => ProfileManager.LaunchProfile(mainForm, profile, string.Empty));
     }
@@ -99,6 +106,14 @@ namespace RenriVel.UI.CommandPalette.Commands
         public static CommandPaletteUiCommand Snooze(System.DateTime? until) => ViewCommand(FormMainCommand.Snooze, until);
 
         public static CommandPaletteUiCommand RunQuickAction(IQuickAction quickAction) => ViewCommand(FormMainCommand.QuickAction, quickAction);
+
+        /// <summary>Applies the rule to the mail folder selected in the view, in the apply-rule window.</summary>
+        public static CommandPaletteUiCommand ExecuteRule(RenriVel.Accounts.Rules.IRule rule) => new(mainForm =>
+        {
+            var folder = mainForm.GetCurrentlySelectedFolderOfType(FolderType.Mail);
+            using var form = new RenriVel.UI.Forms.formApplyRule(folder != null ? new[] { folder } : null, rule, folder?.Account, null);
+            form.ShowDialog(mainForm);
+        });
 
         public static CommandPaletteUiCommand ReplyWithPrompt(bool replyAll, bool fromContextMenu)
             => ViewCommand(replyAll ? FormMainCommand.ReplyAllWithPrompt : FormMainCommand.ReplyWithPrompt);

@@ -548,7 +548,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			var jsBuilder = StringBuilderCache.Acquire(16);
 			// The script is looked up in this assembly first and then in the assembly holding
 			// WebBrowserJsUtils.
-			using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(path) ?? typeof(WebBrowserJsUtils).Assembly.GetManifestResourceStream(path).EnsureNotNull())
+			using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(path) ?? typeof(RenriVel.HtmlOperations.WebBrowserJsUtils).Assembly.GetManifestResourceStream(path).EnsureNotNull())
 			using (var reader = new StreamReader(stream))
 			{
 				jsBuilder.AppendReaderContent(reader);

@@ -79,12 +79,12 @@ namespace RenriVel.UI.CommandPalette.Entries.MultiStep
 
             /// <summary>
             /// Builds a fresh image list per option from the cached avatar at 128 by 128,
-            /// registered as the Font32 size.
+            /// registered as the 32 by 32 size.
             /// </summary>
             private static ImageList GetAccountImage(IServerRulesAccount account)
             {
                 ImageList imageList = new ImageList();
-                imageList.AddImage(AccountAvatarCache.GetAccountImage(account, new Size(128, 128)), ImageListSize.Font32);
+                imageList.AddImage(AccountAvatarCache.GetAccountImage(account, new Size(128, 128)), ImageListSize.Size32x32);
 
                 return imageList;
             }
