@@ -330,7 +330,7 @@ public partial class FormEditRule : BorderlessBaseForm
 			}
 
 			selectedItems.Clear();
-			selectedItems.AddRange(selectedNames);
+			selectedItems.UnionWith(selectedNames);
 			ReloadSource();
 			Invalidate();
 		}
@@ -339,7 +339,7 @@ public partial class FormEditRule : BorderlessBaseForm
 		{
 			var sharedNames = GetSharedCategoryNames(accounts, parentType);
 			var sharedCategories = RenriVel.UI.Categories.CommonOperations
-				.GetUICategories(parentType, [], accounts)
+				.GetUICategories(parentType, Array.Empty<string>(), accounts)
 				.ToList()
 				.Where(c => c.Type != RenriVel.UI.Categories.UICategory.UICategoryType.Regular || c.CategoryName is not null && sharedNames.Contains(c.CategoryName))
 				.ToList();
@@ -397,17 +397,12 @@ public partial class FormEditRule : BorderlessBaseForm
 			}
 
 			selectedItems.Remove(null);
-			int index = selectedItems.FindIndex(item => item?.Equals(transientCategory.Id, StringComparison.OrdinalIgnoreCase) == true);
-			if (index >= 0)
-			{
-				selectedItems.RemoveAt(index);
-			}
-			else
+			if (selectedItems.RemoveWhere(item => item?.Equals(transientCategory.Id, StringComparison.OrdinalIgnoreCase) == true) == 0)
 			{
 				selectedItems.Add(transientCategory.Id);
 			}
 
-			OnSelectionChanged(EventArgs.Empty);
+			OnSelectionChanged();
 		}
 
 		private void AddCustomCategory()
@@ -432,7 +427,7 @@ public partial class FormEditRule : BorderlessBaseForm
 
 			transientCategoryNames.Add(customTagName);
 			ReloadSource();
-			OnSelectionChanged(EventArgs.Empty);
+			OnSelectionChanged();
 		}
 	}
 }
