@@ -12,7 +12,7 @@ namespace RenriVel.UI.Categories
     /// Wrapper class for ICategory with checkbox.
     /// Used in search ToolStripCategoryFilter control and in MailForm ToolStripCategories control.
     /// </summary>
-    public class UICategory
+    public class UICategory : IUICheckableItem
     {
         /// <summary>
         /// Indicates a source for category which is specific for account.
@@ -122,6 +122,13 @@ namespace RenriVel.UI.Categories
         {
             get { return Category == null ? null : Category.Name; }
         }
+
+        // As a check list item the category is told apart by its name; special entries have none.
+        string IUICheckableItem.Id => CategoryName;
+
+        UICheckState IUICheckableItem.State { get => (UICheckState)CheckState; set => CheckState = (CheckState)value; }
+
+        bool IUICheckableItem.Enabled => true;
        
         /// <summary>
         /// ICategory.Equals or UICategory.Equals can be used for comparing.

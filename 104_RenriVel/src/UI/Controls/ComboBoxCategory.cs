@@ -203,7 +203,7 @@ public class ComboBoxCategory : ComboBoxCheckBoxMultiselect
                 continue;
             if (listed.Any(item => string.Equals(item.Id, category.CategoryName, StringComparison.OrdinalIgnoreCase)))
                 continue;
-            listed.Add(new CategoryCheckItem(category.CategoryName, category.DisplayName));
+            listed.Add(category);
         }
 
         hiddenSelectedItems.Clear();
@@ -233,6 +233,79 @@ public class ComboBoxCategory : ComboBoxCheckBoxMultiselect
             applyingSelection = false;
         }
         SyncVisibleList();
+    }
+
+    /// <summary>
+    /// Lists <paramref name="categories"/> as given (special entries included; they stand for null
+    /// among the selected names) for <paramref name="itemType"/>, with <paramref name="selected"/>
+    /// selected.
+    /// </summary>
+    public void SetUICategoriesAsSource(IEnumerable<UICategory> categories, IEnumerable<string?> selected, ItemType itemType)
+    {
+        hiddenSelectedItems.Clear();
+        applyingSelection = true;
+        try
+        {
+            items.Clear();
+            foreach (var category in categories.Where(category => category.IsVisibleInUI))
+                items.Add(category);
+            SelectedItems = selected;
+            DataGrid.Invalidate();
+        }
+        finally
+        {
+            applyingSelection = false;
+        }
+        SyncVisibleList();
+    }
+
+    /// <summary>
+    /// Whether categories show their full names (as stored) rather than their translated names.
+    /// </summary>
+    [DefaultValue(false)]
+    public bool UseCategoryFullNames { get; set; }
+
+    protected override string GetItemText(IUICheckableItem item) =>
+        UseCategoryFullNames && item is UICategory { CategoryName: { } name } ? name : base.GetItemText(item);
+
+    /// <summary>
+    /// The image drawn before an item's name in the box: the category's colour, none for special entries.
+    /// </summary>
+    protected virtual System.Drawing.Image? GetItemImage(IUICheckableItem item) =>
+        item is UICategory { Type: UICategory.UICategoryType.Regular } category ? category.GetCategoryImage(new System.Drawing.Size(Font.Height - 4, Font.Height - 4)) : null;
+
+    /// <summary>
+    /// Draws the selected entries in the box, each with its image, then the selected names that are not listed.
+    /// </summary>
+    protected virtual void OnOwnerDraw(ComboBoxOwnerDrawEventArgs e)
+    {
+        int x = e.Bounds.Left + Padding.Left;
+        var selected = items.Where(item => selectedItems.Contains(item.Id)).Select(item => (item, text: GetItemText(item)))
+            .Concat(hiddenSelectedItems.Select(name => ((IUICheckableItem)null, text: name)));
+        foreach (var (item, text) in selected)
+        {
+            if (x >= e.Bounds.Right)
+                break;
+            using (var image = item != null ? GetItemImage(item) : null)
+            {
+                if (image != null)
+                {
+                    e.Graphics.DrawImage(image, x, e.Bounds.Top + (e.Bounds.Height - image.Height) / 2);
+                    x += image.Width + 2;
+                }
+            }
+            var textBounds = new System.Drawing.Rectangle(x, e.Bounds.Top, Math.Max(0, e.Bounds.Right - x), e.Bounds.Height);
+            TextRenderer.DrawText(e.Graphics, text, Font, textBounds, ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPadding);
+            x += TextRenderer.MeasureText(e.Graphics, text, Font, textBounds.Size, TextFormatFlags.NoPadding).Width + 6;
+        }
+    }
+
+    protected override void BasePaint(PaintEventArgs e)
+    {
+        if (selectedItems.Count == 0 && hiddenSelectedItems.Count == 0)
+            base.BasePaint(e);
+        else
+            OnOwnerDraw(new ComboBoxOwnerDrawEventArgs(e.Graphics, clientAreaRectangle, buttonPushed));
     }
 
     /// <summary>

@@ -31,25 +31,7 @@ public class ComboBoxCheckBoxMultiselect : ComboBoxWithDataGrid
     public bool Selected
     {
       get => control.selectedItems.Contains(item.Id);
-      set
-      {
-        bool changed;
-        if (value)
-        {
-          changed = control.selectedItems.Add(item.Id);
-        }
-        else
-        {
-          changed = control.selectedItems.Remove(item.Id);
-        }
-
-        // Adding an id already present or removing one that is absent changes nothing, so no
-        // SelectionChanged is raised in that case.
-        if (changed)
-        {
-          control.OnSelectionChanged();
-        }
-      }
+      set => control.SetItemSelected(item, value);
     }
 
     public string DisplayName => item.DisplayName;
@@ -204,6 +186,32 @@ public class ComboBoxCheckBoxMultiselect : ComboBoxWithDataGrid
     }
   }
 
+  /// <summary>
+  /// Ticks or clears <paramref name="item"/>; adding an id already present or removing one that is
+  /// absent changes nothing, so no SelectionChanged is raised in that case.
+  /// </summary>
+  protected void SetItemSelected(IUICheckableItem item, bool value)
+  {
+    if (value ? selectedItems.Add(item.Id) : selectedItems.Remove(item.Id))
+    {
+      DataGrid.Invalidate();
+      OnSelectionChanged();
+    }
+  }
+
+  /// <summary>
+  /// Called when the list closes on a click on an item's name; toggles that item.
+  /// </summary>
+  protected virtual void OnDropDownClosed(IUICheckableItem selectedItem)
+  {
+    SetItemSelected(selectedItem, !selectedItems.Contains(selectedItem.Id));
+  }
+
+  /// <summary>
+  /// The text of an item in the list and in the box.
+  /// </summary>
+  protected virtual string GetItemText(IUICheckableItem item) => item.DisplayName;
+
   public event EventHandler<EventArgs>? SelectionChanged;
   /// <summary>
   /// Builds the text from the ids sorted with SelectedItemsComparer, the default string order when
@@ -215,7 +223,7 @@ public class ComboBoxCheckBoxMultiselect : ComboBoxWithDataGrid
     changingSelection = true;
     Text = string.Join(", ", selectedItems
                              .OrderBy(s => s, selectedItemsComparer)
-                             .Select(id => items.FirstOrDefault(i => i.Id == id)?.DisplayName ?? id));
+                             .Select(id => items.FirstOrDefault(i => i.Id == id) is { } item ? GetItemText(item) : id));
     changingSelection = false;
     Invalidate(false);
 
@@ -243,42 +251,41 @@ public class ComboBoxCheckBoxMultiselect : ComboBoxWithDataGrid
       ContentVerticalAlign = VerticalAlignment.Stretch
     };
 
-    column.SetBindingCheckBox<UICheckableItemProxy>(item => item.Selected,
-                                                    item => item.Enabled,
-                                                    (item, value) => item.Selected = Equals(value, true));
+    column.SetBindingCheckBox<IUICheckableItem>(item => selectedItems.Contains(item.Id),
+                                                item => item.Enabled,
+                                                (item, value) => SetItemSelected(item, Equals(value, true)));
     DataGrid.Columns.Add(column);
 
     column = new DataGridColumn("item", string.Empty, 200);
-    column.SetBinding<UICheckableItemProxy>(item => item.DisplayName);
+    column.SetBinding<IUICheckableItem>(item => GetItemText(item));
     DataGrid.Columns.Add(column);
 
     DataGrid.EndUpdate();
   }
 
   /// <summary>
-  /// Enter toggles the focused item instead of committing a choice.
+  /// Enter hands the focused item to OnDropDownClosed (which toggles it) instead of committing a choice.
   /// </summary>
   protected override void OnBeforeDropDownClosedByKeyboard(KeyEventArgs e)
   {
     if (e.KeyCode == Keys.Enter)
     {
-      var proxy = DataGrid.FocusedItem as UICheckableItemProxy;
-      if (proxy is not null)
+      if (DataGrid.FocusedItem is IUICheckableItem item)
       {
-        proxy.Selected = !proxy.Selected;
+        OnDropDownClosed(item);
       }
     }
   }
 
   private void DataGrid_CellClicked(object? sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs e)
   {
-    // Clicking the name toggles the item directly.
+    // Clicking the name closes the list and hands the item to OnDropDownClosed, which toggles it.
     if (e.Column?.Name == "item")
     {
-      var proxy = e.BoundObject as UICheckableItemProxy;
-      if (proxy is not null)
+      if (e.BoundObject is IUICheckableItem item)
       {
-        proxy.Selected = !proxy.Selected;
+        HideDropDown(ToolStripDropDownCloseReason.ItemClicked);
+        OnDropDownClosed(item);
         return;
       }
     }
