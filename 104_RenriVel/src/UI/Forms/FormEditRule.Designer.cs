@@ -243,6 +243,45 @@ public partial class FormEditRule : BorderlessBaseForm
 		public MatchType MatchType { get; set; }
 	}
 
+	/// <summary>
+	/// Text box for the header words of a rule ("Header: value" entries, split on the separators),
+	/// with a button inside that edits the entries in the word list form in its header mode.
+	/// </summary>
+	private sealed class ControlTextBoxHeaderWords : ControlTextBoxWithControl
+	{
+		private readonly ControlToolStripButton editButton;
+
+		public ControlTextBoxHeaderWords()
+		{
+			editButton = new ControlToolStripButton
+			{
+				ImageList = RenriVel.MultiResImageResources.Edit,
+				Style = ButtonDisplayStyle.Image,
+				TabStop = false,
+				CanUseNativeControl = false,
+				Cursor = Cursors.Default
+			};
+			editButton.Click += (_, _) =>
+			{
+				using var formWords = new wizardRuleFormWordSelector(Text.Split(SeparatorChars).Select(s => s.Trim()).Where(s => s.Length > 0).ToArray(), true);
+				if (formWords.ShowDialog(FindForm()) == DialogResult.OK)
+				{
+					Text = string.Join(SeparatorWithSpace, formWords.Words);
+				}
+			};
+			Controls.Add(editButton);
+			ContainedControl = editButton;
+		}
+
+		/// <summary>
+		/// Sets the padding of the edit button inside the box.
+		/// </summary>
+		public void ApplyButtonPadding(Padding padding)
+		{
+			editButton.Padding = padding;
+		}
+	}
+
 	private sealed class RuleAddressSelector : wizardRuleFormAddressSelector
 	{
 		private readonly MatchType matchType;
