@@ -120,4 +120,16 @@ public static class HtmlUtils
 		}
 		return builder.ToString().Trim();
 	}
+
+	/// <summary>
+	/// The HTML document without its scripts and style sheets (script, style and stylesheet link
+	/// elements), as a new UTF-8 stream at its start; the given stream is read, not closed.
+	/// </summary>
+	public static System.IO.Stream RemoveCleanupStyles(System.IO.Stream html)
+	{
+		var document = new AngleSharp.Html.Parser.HtmlParser().ParseDocument(html);
+		foreach (var element in document.QuerySelectorAll("script, style, link[rel~=stylesheet]").ToArray())
+			element.Remove();
+		return new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(document.DocumentElement.OuterHtml));
+	}
 }

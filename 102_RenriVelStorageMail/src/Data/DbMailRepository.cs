@@ -534,6 +534,9 @@ namespace RenriVel.Storage.Mail.Data
                 case AttachmentNameQuery nameQuery:
                     return ConvertQuery(new FieldQuery<string>("contentDisposition", nameQuery.Value, QueryMatchType.MatchContains)) is RewrittenCondition name
                         ? $"\"id\" IN (SELECT \"messageId\" FROM MimeParts WHERE {name.Where})" : base.FindCallback(query, context);
+                case ConversationExistsCondition existsQuery:
+                    return ConvertQuery(existsQuery.Condition) is RewrittenCondition message
+                        ? $"\"conversationId\" IN (SELECT \"conversationId\" FROM Mails WHERE {message.Where})" : base.FindCallback(query, context);
             }
 
             return base.FindCallback(query, context);

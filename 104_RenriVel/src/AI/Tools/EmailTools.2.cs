@@ -448,11 +448,11 @@ internal static partial class EmailTools
             // The account ID is included in the IDs when several accounts are involved or when the
             // search was not by account ID; a null account ID produces IDs without an account
             // part.
-            string accountId = foldersPerAccount.Count > 1 || location.AccountIds == null ? ItemIdUtils.GetAccountId(result.Item1.Folder.Account) : null;
+            string accountId = foldersPerAccount.Count > 1 || location.AccountIds == null ? ItemIdUtils.GetAccountId(result.Item2[0].Account) : null;
             // One result is produced per conversation item, so one conversation can yield several
             // results, one per folder that holds it; limit counts conversations, not these
             // results.
-            foreach (var item in result.Item1.ConversationItems)
+            foreach (var item in result.Item2.Where(f => result.Item1.Folders.Contains(f.dataObject.Oid)).Select(f => new ConversationItem(f, result.Item1)))
             {
                 string conversationItemId = ItemIdUtils.GetConversationItemId(accountId, result.Item1.ConversationId.Id, item.Folder.dataObject.Oid);
                 yield return new ConversationSearchResultDto
@@ -576,5 +576,55 @@ internal static partial class EmailTools
         var foldersPerAccount = accountIds.Select(id => utils.ValidateAndGetEmailAccount(id)).Distinct()
             .ToDictionary(account => account, account => account.FolderCache.Folders.Where(f => f.Type.HasFlag(FolderType.Mail)).ToList());
         return (foldersPerAccount.Values.SelectMany(f => f).ToList(), foldersPerAccount);
+    }
+
+    /// <summary>
+    /// Merges the accounts' conversation streams, each already in the order of
+    /// <paramref name="order"/>, into one stream in that order. The conversations are compared by
+    /// the values of their properties named like the sort fields; the first stream wins ties.
+    /// </summary>
+    private static IEnumerable<(IConversationRepositoryItem c, List<Folder> Value)> AppendParallelMerge(
+        this IEnumerable<IEnumerable<(IConversationRepositoryItem c, List<Folder> Value)>> sources, OrderModifier order, CancellationToken cancellationToken)
+    {
+        static IComparable GetSortValue(IConversationRepositoryItem item, SortField field)
+        {
+            object value = item.GetType().GetProperty(field.Fields[0], System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase)?.GetValue(item);
+            return value as IComparable ?? (value is System.Collections.IEnumerable list ? string.Join(",", list.Cast<object>()) : null);
+        }
+
+        int Compare((IConversationRepositoryItem c, List<Folder> Value) x, (IConversationRepositoryItem c, List<Folder> Value) y)
+        {
+            foreach (var field in order.Fields)
+            {
+                int result = field.CompareValues(GetSortValue(x.c, field), GetSortValue(y.c, field));
+                if (result != 0)
+                    return result;
+            }
+            return 0;
+        }
+
+        var enumerators = sources.Select(source => source.GetEnumerator()).ToList();
+        try
+        {
+            var heads = enumerators.Where(e => e.MoveNext()).ToList();
+            while (heads.Count > 0)
+            {
+                cancellationToken.ThrowIfCancellationRequested();
+                var next = heads[0];
+                foreach (var head in heads.Skip(1))
+                {
+                    if (Compare(head.Current, next.Current) < 0)
+                        next = head;
+                }
+                yield return next.Current;
+                if (!next.MoveNext())
+                    heads.Remove(next);
+            }
+        }
+        finally
+        {
+            foreach (var enumerator in enumerators)
+                enumerator.Dispose();
+        }
     }
 }
