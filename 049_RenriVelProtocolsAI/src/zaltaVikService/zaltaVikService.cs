@@ -73,6 +73,17 @@ public class zaltaVikService : IChatAIService
         }
     }
 
+    /// <summary>An error response of the chat pipeline, handled as <see cref="HandleExceptionsInResponse(HttpResponseMessage, CancellationToken)"/>.</summary>
+    public static async Task HandleExceptionsInResponse(PipelineResponse response, CancellationToken cancellationToken)
+    {
+        using var message = new HttpResponseMessage((HttpStatusCode)response.Status) { ReasonPhrase = response.ReasonPhrase, Content = new ByteArrayContent(response.Content.ToArray()) };
+        message.Content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/json");
+        await HandleExceptionsInResponse(message, cancellationToken).ConfigureAwait(false);
+    }
+
+    /// <summary>The models the assistant may offer: an account without the add-on is refused.</summary>
+    public Task<Model[]> GetAvailableModelsAsync(CancellationToken cancellationToken = default) => RefuseAsync<Model[]>(cancellationToken);
+
     public IAsyncEnumerable<string> TextTransformAsync(AIInstruction instructionType, TextLength length, Tone tone, string message,
         string codeLanguage, AIPersonalization personalization, CancellationToken cancellationToken)
         => RefuseStreamAsync(cancellationToken);

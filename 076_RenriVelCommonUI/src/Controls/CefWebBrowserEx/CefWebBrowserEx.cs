@@ -109,6 +109,9 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
 
     public event EventHandler<EventArgs> ZoomChanged;
 
+    /// <summary>Command keys pressed in the browser, offered to a listener first; a handled key stops there.</summary>
+    public event EventHandler<KeyEventArgs> ProcessCommandKeys;
+
     /// <summary>
     /// Process messages that no registered delegate took.
     /// </summary>
@@ -937,6 +940,13 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
         }
 
         frame.SendProcessMessage(CefProcessId.Renderer, message);
+    }
+
+    protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+    {
+        var e = new KeyEventArgs(keyData);
+        ProcessCommandKeys?.Invoke(this, e);
+        return e.Handled || base.ProcessCmdKey(ref msg, keyData);
     }
 
     private void WithMainFrame(Action<CefFrame> action)

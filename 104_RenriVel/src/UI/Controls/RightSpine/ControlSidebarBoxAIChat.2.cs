@@ -339,7 +339,7 @@ namespace RenriVel.UI.Controls.RightSpine
 						ReportCustomAIEndpointInvalidErrorStatus();
 					break;
 
-				case AIChatEngineErrorKind.ServiceError when error.ServiceException is ServiceException serviceException:
+				case AIChatEngineErrorKind.ServiceError when error.ServiceException is { } serviceException:
 					if (error.IsCurrentSession)
 					{
 						webBrowser.ExecuteJavaScript($$$"""{ addErrorResponse("{{{messageId}}}", "", "{{{JsUtils.JavaScriptStringEncode(Program.LicensingManager.Source.GetAIErrorMessage(serviceException))}}}"); }""");

@@ -97,7 +97,7 @@ namespace RenriVel.UI.Controls.RightSpine
                 {
                     ExecuteScriptFile("RenriVel.UI.Controls.RightSpine.ControlSidebarBoxAIChat.ComposerScripts.js", "text_composer", editorPrompt.WebBrowser);
                     editorPrompt.WebBrowser.ExecuteJavaScript("clearContent();");
-                    editorPrompt.WebBrowser.InsertNewStyle("body {\r\n\tmargin-left: 4px;\r\n\tmargin-right: 4px;\r\n}", "composer_body_margin");
+                    editorPrompt.WebBrowser.InsertStyle("body {\r\n\tmargin-left: 4px;\r\n\tmargin-right: 4px;\r\n}", "composer_body_margin");
                     MailCss.AppendCss(editorPrompt.WebBrowser, MailCssType.ChatEditor);
                     editorPrompt.WebBrowser.RegisterFunctionCallback("composerHeightChanged");
                     // The composer script needs the send-on-Enter setting, because it decides
@@ -280,7 +280,7 @@ namespace RenriVel.UI.Controls.RightSpine
                 if (!AppLinkUtils.TryExecuteAppLink(this, uri, out object? result)
                     && result is LocalAttachmentId id && validationUtils.TryGetAttachmentPath(id, out string copyPath))
                 {
-                    global::RenriVel.UI.Attachments.CommonOperations.OpenAttachment(this, null, new LocalUserAttachment(copyPath), null);
+                    global::RenriVel.UI.Attachments.CommonOperations.OpenAttachment(this, null, new AttachmentComposer(AttachmentType.Local, Path.GetFileName(copyPath), null, copyPath, null, null), null);
                 }
             }
             else

@@ -238,7 +238,7 @@ namespace RenriVel.UI.Controls.RightSpine
 #pragma warning disable CA1416 // This call site is reachable on all platforms. 'ControlBalloonDetail' is unsupported on: 'ios', 'maccatalyst', 'tvos'
 			// The stored contact is shown when found, otherwise the bare address; the address is
 			// also passed as extra information in both cases.
-			this.SafeBeginInvokeShowBalloon<ControlSidebarContactDetails>((object?)contact ?? email,
+			this.SafeBeginInvokeShowBalloon<RenriVel.UI.Controls.DetailControls.ControlSidebarContactDetails>((object?)contact ?? email,
 #pragma warning restore CA1416 // This call site is reachable on all platforms. 'ControlBalloonDetail' is unsupported on: 'ios', 'maccatalyst', 'tvos'
 				this.webBrowser,
 				linkRect,
@@ -731,7 +731,7 @@ namespace RenriVel.UI.Controls.RightSpine
 					// from index 1 on.
 					messageArguments.SetString(i + 1, args[i]);
 				}
-				this.webBrowser.SendMessageToRenderProcess(message, frame, null);
+				frame.SendProcessMessage(CefProcessId.Renderer, message);
 			}
 		}
 
@@ -807,7 +807,14 @@ namespace RenriVel.UI.Controls.RightSpine
 
 		private static RenriVel.UI.Folders.FolderCount GetFolderCountByKind(RenriVel.Storage.Application.Folder folder, bool useConversations, RenriVel.UI.Folders.FolderCountKind kind)
 		{
-			return RenriVel.UI.Folders.CommonOperations.GetMailCount(folder, kind, useConversations, RenriVel.Program.AccountManager);
+			// Counted as the folder tree counts: conversations or messages, all or the unseen ones.
+			return kind switch
+			{
+				RenriVel.UI.Folders.FolderCountKind.All => RenriVel.UI.Folders.FolderCount.All(useConversations ? folder.ConversationItems.Count : folder.MailItems.GetCount(null)),
+				RenriVel.UI.Folders.FolderCountKind.Unread => RenriVel.UI.Folders.FolderCount.Unread(useConversations ? folder.ConversationItems.CountUnseen : folder.MailItems.CountUnseen),
+				RenriVel.UI.Folders.FolderCountKind.Recent => RenriVel.UI.Folders.FolderCount.Recent(folder.MailItems.CountRecent),
+				_ => RenriVel.UI.Folders.FolderCount.None
+			};
 		}
 
 	}

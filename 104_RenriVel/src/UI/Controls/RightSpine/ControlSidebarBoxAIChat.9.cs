@@ -28,7 +28,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			{
 				if (validationUtils.TryGetAttachmentPath(localAttachmentId1, out var attachmentPath))
 				{
-					attachment = new LocalUserAttachment(attachmentPath);
+					attachment = new AttachmentComposer(AttachmentType.Local, Path.GetFileName(attachmentPath), null, attachmentPath, null, null);
 				}
 			}
 			else if (item is AppLinks.MailAttachmentId mailAttachmentId1)

@@ -53,6 +53,8 @@ public partial class ControlSidebarBoxAIChat : ControlSidebarBox, IAIChatContext
     private readonly BalloonManager balloonManager;
     private readonly System.Windows.Forms.Timer balloonPointerTimer;
     private readonly ContactsCache contactsCache;
+    // Images in the composer that stand for referenced emails, by their source, with the reference text sent instead.
+    private readonly Dictionary<string, string> chatInlineImages = new();
 
     // Browser initialization state
     private bool browserInitialized;

@@ -38,6 +38,34 @@ namespace RenriVel.Storage.Application.Prompt
             }
         }
 
+        /// <summary>
+        /// Stores a new prompt after the others; it is saved now and whenever it changes.
+        /// </summary>
+        public StoredPrompt Add(string name, string body)
+        {
+            StoredPrompt prompt;
+            lock (this.promptsLock)
+            {
+                int priority = this.prompts.Count == 0 ? 0 : this.prompts.Max(p => p.Priority) + 1;
+                prompt = new StoredPrompt(Guid.NewGuid(), priority, name, body, DateTime.UtcNow, DateTime.UtcNow, Save);
+                this.prompts.Add(prompt);
+            }
+            Save();
+            return prompt;
+        }
+
+        /// <summary>
+        /// Deletes a stored prompt.
+        /// </summary>
+        public void Remove(StoredPrompt prompt)
+        {
+            lock (this.promptsLock)
+            {
+                this.prompts.Remove(prompt);
+            }
+            Save();
+        }
+
         private void Load()
         {
             string json = this.store.GetValue(PromptsKey, string.Empty);
