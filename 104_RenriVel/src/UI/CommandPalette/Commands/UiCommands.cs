@@ -47,6 +47,13 @@ namespace RenriVel.UI.CommandPalette.Commands
             form.ShowDialog(mainForm);
         });
 
+        /// <summary>A new rule from a template of the rule library, in the rule editor.</summary>
+        public static CommandPaletteUiCommand CreateRuleFromLibrary() => new(mainForm =>
+        {
+            using var form = new RenriVel.UI.Forms.FormRuleLibrary();
+            form.ShowDialog(mainForm);
+        });
+
         /// <summary>Starts the program on the profile (the profile in use only comes to the front).</summary>
         public static CommandPaletteUiCommand LaunchProfile(RenriVel.Common.UI.Profiles.StartupProfile profile) => new(mainForm => ProfileManager.LaunchProfile(mainForm, profile, string.Empty));
     }
