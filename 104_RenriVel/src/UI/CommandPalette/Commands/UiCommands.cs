@@ -54,6 +54,17 @@ namespace RenriVel.UI.CommandPalette.Commands
             form.ShowDialog(mainForm);
         });
 
+        /// <summary>A new rule described in words, turned into a rule by the AI service, in the rule editor.</summary>
+        public static CommandPaletteUiCommand CreateRuleFromNaturalLanguagePrompt() => new(mainForm =>
+        {
+            using var form = new RenriVel.UI.Forms.FormAIRuleNaturalLanguage();
+            if (form.ShowDialog(mainForm) == System.Windows.Forms.DialogResult.OK && !string.IsNullOrWhiteSpace(form.Result?.UiRuleXml))
+            {
+                using var editForm = new RenriVel.UI.Forms.FormEditRule(RenriVel.Filters.UserRules.UIRule.Deserialize(form.Result.UiRuleXml), null);
+                editForm.ShowDialog(mainForm);
+            }
+        });
+
         /// <summary>Starts the program on the profile (the profile in use only comes to the front).</summary>
         public static CommandPaletteUiCommand LaunchProfile(RenriVel.Common.UI.Profiles.StartupProfile profile) => new(mainForm => ProfileManager.LaunchProfile(mainForm, profile, string.Empty));
     }
