@@ -464,7 +464,7 @@ namespace RenriVel.UI.Controls.SettingsControls
                 {
                     config.AllowedMatchType = config.AllowedMatchType.Concat([MatchType.ExactMatch]);
                 }
-                else if (stripButtonAccounts.SelectedAccount is Protocols.IceWarp.Settings.IceWarpSettingsAccount)
+                else if (stripButtonAccounts.SelectedAccount is Protocols.ZaltaVex.Settings.ZaltaVexSettingsAccount)
                 {
                     config.AllowedMatchType = config.AllowedMatchType.Concat([MatchType.ExactMatch]);
                 }
