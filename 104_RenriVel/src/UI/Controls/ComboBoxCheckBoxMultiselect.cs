@@ -14,36 +14,6 @@ namespace RenriVel.UI.Controls;
 public class ComboBoxCheckBoxMultiselect : ComboBoxWithDataGrid
 {
   /// <summary>
-  /// Wraps a source item so its Selected state is read from and written to the owning control's id
-  /// set rather than the item itself.
-  /// </summary>
-  private class UICheckableItemProxy : IUICheckableItem
-  {
-    private readonly ComboBoxCheckBoxMultiselect control;
-    private readonly IUICheckableItem item;
-
-    public UICheckableItemProxy(ComboBoxCheckBoxMultiselect control, IUICheckableItem item)
-    {
-      this.control = control;
-      this.item = item;
-    }
-
-    public bool Selected
-    {
-      get => control.selectedItems.Contains(item.Id);
-      set => control.SetItemSelected(item, value);
-    }
-
-    public string DisplayName => item.DisplayName;
-
-    public UICheckState State { get => item.State; set => item.State = value; }
-
-    public string Id => item.Id;
-
-    public bool Enabled => item.Enabled;
-  }
-
-  /// <summary>
   /// Treats two items as equal when their Id strings match, ignoring other fields.
   /// </summary>
   private class Comparer : EqualityComparer<IUICheckableItem>
@@ -86,8 +56,7 @@ public class ComboBoxCheckBoxMultiselect : ComboBoxWithDataGrid
     this.items.Clear();
     foreach (var item in items)
     {
-      var newItem = new UICheckableItemProxy(this, item);
-      this.items.Add(newItem);
+      this.items.Add(item);
     }
 
     // Runs after the items are rebuilt so the recomputed text can look up display names from the
@@ -296,7 +265,7 @@ public class ComboBoxCheckBoxMultiselect : ComboBoxWithDataGrid
     {
       preventClose = true;
       DataGrid.FocusedItem = null;
-      DataGrid.SelectedItems = Array.Empty<UICheckableItemProxy>();
+      DataGrid.SelectedItems = Array.Empty<IUICheckableItem>();
     }
   }
 
