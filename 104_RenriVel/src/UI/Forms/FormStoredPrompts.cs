@@ -112,7 +112,7 @@ public class FormStoredPrompts : BorderlessBaseForm
 	private void AddPrompt()
 	{
 		StoreShownPrompt();
-		var prompt = Program.StoredPrompts.Add(Resources.UI.Forms.AddStoredPrompt, string.Empty);
+		var prompt = Program.StoredPrompts.Add(Resources.UI.Forms.NewPrompt, string.Empty);
 		ReloadList(prompt);
 		textName.Focus();
 		textName.SelectAll();
