@@ -134,4 +134,16 @@ public static class HtmlUtils
 		document.Head!.InsertBefore(style, document.Head.FirstChild);
 		return AngleSharp.FormatExtensions.ToHtml(document);
 	}
+
+	/// <summary>
+	/// The HTML document without its scripts and style sheets (script, style and stylesheet link
+	/// elements), as a new UTF-8 stream at its start; the given stream is read, not closed.
+	/// </summary>
+	public static System.IO.Stream RemoveCleanupStyles(System.IO.Stream html)
+	{
+		var document = new AngleSharp.Html.Parser.HtmlParser().ParseDocument(html);
+		foreach (var element in document.QuerySelectorAll("script, style, link[rel~=stylesheet]").ToArray())
+			element.Remove();
+		return new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(document.DocumentElement.OuterHtml));
+	}
 }

@@ -40,6 +40,31 @@ namespace RenriVel.UI.CommandPalette.Commands
 
         public static CommandPaletteUiCommand OpenRules() => new(mainForm => RenriVel.UI.Forms.formRuleManager.ShowRules(null, false));
 
+        /// <summary>A new rule, local (null account) or on the account's server, in the rule editor.</summary>
+        public static CommandPaletteUiCommand CreateCustomRule(RenriVel.Accounts.Rules.IServerRulesAccount? account) => new(mainForm =>
+        {
+            using var form = new RenriVel.UI.Forms.FormEditRule(rule: null, account: account);
+            form.ShowDialog(mainForm);
+        });
+
+        /// <summary>A new rule from a template of the rule library, in the rule editor.</summary>
+        public static CommandPaletteUiCommand CreateRuleFromLibrary() => new(mainForm =>
+        {
+            using var form = new RenriVel.UI.Forms.FormRuleLibrary();
+            form.ShowDialog(mainForm);
+        });
+
+        /// <summary>A new rule described in words, turned into a rule by the AI service, in the rule editor.</summary>
+        public static CommandPaletteUiCommand CreateRuleFromNaturalLanguagePrompt() => new(mainForm =>
+        {
+            using var form = new RenriVel.UI.Forms.FormAIRuleNaturalLanguage();
+            if (form.ShowDialog(mainForm) == System.Windows.Forms.DialogResult.OK && !string.IsNullOrWhiteSpace(form.Result?.UiRuleXml))
+            {
+                using var editForm = new RenriVel.UI.Forms.FormEditRule(RenriVel.Filters.UserRules.UIRule.Deserialize(form.Result.UiRuleXml), null);
+                editForm.ShowDialog(mainForm);
+            }
+        });
+
         /// <summary>Starts the program on the profile (the profile in use only comes to the front).</summary>
         public static CommandPaletteUiCommand LaunchProfile(RenriVel.Common.UI.Profiles.StartupProfile profile) => new(mainForm => ProfileManager.LaunchProfile(mainForm, profile, string.Empty));
     }
@@ -99,6 +124,14 @@ namespace RenriVel.UI.CommandPalette.Commands
         public static CommandPaletteUiCommand Snooze(System.DateTime? until) => ViewCommand(FormMainCommand.Snooze, until);
 
         public static CommandPaletteUiCommand RunQuickAction(IQuickAction quickAction) => ViewCommand(FormMainCommand.QuickAction, quickAction);
+
+        /// <summary>Applies the rule to the mail folder selected in the view, in the apply-rule window.</summary>
+        public static CommandPaletteUiCommand ExecuteRule(RenriVel.Accounts.Rules.IRule rule) => new(mainForm =>
+        {
+            var folder = mainForm.GetCurrentlySelectedFolderOfType(FolderType.Mail);
+            using var form = new RenriVel.UI.Forms.formApplyRule(folder != null ? new[] { folder } : null, rule, folder?.Account, null);
+            form.ShowDialog(mainForm);
+        });
 
         public static CommandPaletteUiCommand ReplyWithPrompt(bool replyAll, bool fromContextMenu)
             => ViewCommand(replyAll ? FormMainCommand.ReplyAllWithPrompt : FormMainCommand.ReplyWithPrompt);
