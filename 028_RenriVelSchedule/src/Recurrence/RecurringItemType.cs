@@ -21,5 +21,9 @@ namespace RenriVel.Schedule.Recurrence
         /// Modified story of a recurring scheduling object.
         /// </summary>
         Overridden,
+        /// <summary>
+        /// Occurrence removed from its recurring scheduling object.
+        /// </summary>
+        RemovedOccurrence,
     }
     }

@@ -312,7 +312,7 @@ namespace RenriVel.UI.Controls.Freebusy
 			}
 			int num = 0;
 			int num2 = 0;
-			using (formSelectContact formSelectContact = new formSelectContact(formSelectContact.SelectContactType.ChooseEmail, multipleChoice: true))
+			using (formSelectContact formSelectContact = new formSelectContact(formSelectContact.SelectContactType.ChooseEmail, multiSelect: true))
 			{
 				if (formSelectContact.ShowDialog() == DialogResult.OK)
 				{
