@@ -282,6 +282,18 @@ public interface IColorTheme
     [Group(ThemeGroup.MessageList)]
     bool UseMessagesUnreadColorsByDefault { get; }
 
+    [Description("Specifies if each message shows the colors of its categories")]
+    [Group(ThemeGroup.MessageList)]
+    bool ShowCategoryColorsPerMessage { get; }
+
+    [Description("Specifies if a border is drawn around the boxes of the right sidebar")]
+    [Group(ThemeGroup.Sidebar)]
+    bool ShowBorderAroundRightSidebarBox { get; }
+
+    [Description("Color of the border around the boxes of the right sidebar")]
+    [Group(ThemeGroup.Sidebar)]
+    Color SidebarBorder { get; }
+
     #endregion
 
     #region MessageDetail section

@@ -335,6 +335,18 @@ namespace RenriVel.Common.UI.Themes
             set;
         }
         /// <summary>
+        /// Gets or sets whether each message shows the colors of its categories.
+        /// </summary>
+        public Boolean ShowCategoryColorsPerMessage { get; set; }
+        /// <summary>
+        /// Gets or sets whether a border is drawn around the boxes of the right sidebar.
+        /// </summary>
+        public Boolean ShowBorderAroundRightSidebarBox { get; set; }
+        /// <summary>
+        /// Gets or sets the border color of the boxes of the right sidebar.
+        /// </summary>
+        public Color SidebarBorder { get; set; }
+        /// <summary>
         /// Gets or sets the mail subject color.
         /// </summary>
         public Color MailSubject

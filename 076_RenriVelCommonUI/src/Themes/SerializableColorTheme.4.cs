@@ -88,6 +88,9 @@ public partial class SerializableColorTheme : IColorTheme, IXmlSerializable
         // This is a flag, not a color. It is copied with the colors so the saved theme keeps the
         // same behavior.
         UseMessagesUnreadColorsByDefault = theme.UseMessagesUnreadColorsByDefault;
+        ShowCategoryColorsPerMessage = theme.ShowCategoryColorsPerMessage;
+        ShowBorderAroundRightSidebarBox = theme.ShowBorderAroundRightSidebarBox;
+        SidebarBorder = theme.SidebarBorder;
 
         // Messages details panel colors
         MailSubject = theme.MailSubject;

@@ -210,6 +210,15 @@ public partial class SerializableColorTheme : IColorTheme, IXmlSerializable
                         // well.
                         UseMessagesUnreadColorsByDefault = ToBoolean(reader.ReadElementContentAsString());
                         break;
+                    case nameof(ShowCategoryColorsPerMessage):
+                        ShowCategoryColorsPerMessage = ToBoolean(reader.ReadElementContentAsString());
+                        break;
+                    case nameof(ShowBorderAroundRightSidebarBox):
+                        ShowBorderAroundRightSidebarBox = ToBoolean(reader.ReadElementContentAsString());
+                        break;
+                    case nameof(SidebarBorder):
+                        SidebarBorder = CommonPaintUtils.ColorFromHtml(reader.ReadElementContentAsString().Trim());
+                        break;
                     case nameof(MailSubject):
                         MailSubject = CommonPaintUtils.ColorFromHtml(reader.ReadElementContentAsString().Trim());
                         break;

@@ -263,6 +263,18 @@ namespace RenriVel.Common.UI.Themes
             writer.WriteString(UseMessagesUnreadColorsByDefault.ToString());
             writer.WriteEndElement();
 
+            writer.WriteStartElement("ShowCategoryColorsPerMessage");
+            writer.WriteString(ShowCategoryColorsPerMessage.ToString());
+            writer.WriteEndElement();
+
+            writer.WriteStartElement("ShowBorderAroundRightSidebarBox");
+            writer.WriteString(ShowBorderAroundRightSidebarBox.ToString());
+            writer.WriteEndElement();
+
+            writer.WriteStartElement("SidebarBorder");
+            writer.WriteString(RenriVel.Utils.ColorExtensions.ToHtml(SidebarBorder));
+            writer.WriteEndElement();
+
             writer.WriteStartElement("CategoryTabRecentCountBadgeForeground");
             writer.WriteAttributeString("description", "Text color for a badge with recent messages count in a mail category");
             writer.WriteString(RenriVel.Utils.ColorExtensions.ToHtml(CategoryTabRecentCountBadgeForeground));

@@ -722,6 +722,15 @@ public sealed class SystemColorTheme : IColorTheme
     }
 
     /// <inheritdoc />
+    public bool ShowCategoryColorsPerMessage => false;
+
+    /// <inheritdoc />
+    public bool ShowBorderAroundRightSidebarBox => true;
+
+    /// <inheritdoc />
+    public System.Drawing.Color SidebarBorder => System.Drawing.SystemColors.ControlDark;
+
+    /// <inheritdoc />
     public System.Drawing.Color WidgetHeaderStart
     {
         get

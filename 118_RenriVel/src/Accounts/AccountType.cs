@@ -25,5 +25,9 @@ public enum AccountType
     // An Exchange account (counted by the licence's account count restriction).
     Exchange = 1 << 23,
     // The "Local Folders" account.
-    Local = 1 << 24
+    Local = 1 << 24,
+    // An Exchange ActiveSync (AirSync) account.
+    ExchangeActiveSync = 1 << 25,
+    // A mail account without a folder tree of its own: its folders are shown in the shared tree.
+    SharesFolders = 1 << 26
 }

@@ -133,6 +133,23 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 			set { moreButtonAlignment = value; PerformLayout(); }
 		}
 
+		private bool forcedIconsOnly;
+
+		/// <summary>
+		/// Whether the buttons that have an image show the image only, without their text.
+		/// </summary>
+		public bool ForcedIconsOnly
+		{
+			get => forcedIconsOnly;
+			set
+			{
+				forcedIconsOnly = value;
+				foreach (ToolStripItem item in items)
+					item.ResetPreferredSize();
+				PerformLayout();
+			}
+		}
+
 		protected override Size DefaultSize => new Size(200, 30);
 
 		#region More button

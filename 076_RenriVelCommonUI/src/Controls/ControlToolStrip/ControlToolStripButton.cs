@@ -422,12 +422,12 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 
 		private bool ShowsImage => style != ButtonDisplayStyle.Text && (imageList != null || image != null);
 
-		private bool ShowsText => style != ButtonDisplayStyle.Image && !string.IsNullOrEmpty(Text);
+		private bool ShowsText => style != ButtonDisplayStyle.Image && !string.IsNullOrEmpty(Text) && !(ShowsImage && ToolStrip?.ForcedIconsOnly == true);
 
 		protected override Size GetPreferredSizeInternal(Size proposedSize)
 		{
 			Size imageSz = ShowsImage ? GetImageSizeForPreferredHeight() : Size.Empty;
-			Size textSz = ShowsText ? TextRenderer.MeasureText(Text, Font, Size.Empty, TextFormatFlags.SingleLine | (UseMnemonic ? 0 : TextFormatFlags.NoPrefix)) : Size.Empty;
+			Size textSz = cachedTextSize = ShowsText ? TextRenderer.MeasureText(Text, Font, Size.Empty, TextFormatFlags.SingleLine | (UseMnemonic ? 0 : TextFormatFlags.NoPrefix)) : Size.Empty;
 			int gap = ShowsImage && ShowsText ? ScaleUtils.Scale(this, 4) : 0;
 			int arrow = IsDropDownArrowVisible() ? ArrowRectangle.Width : 0;
 			int textHeight = IgnoreFontHeightForPreferredSize ? 0 : textSz.Height;
@@ -441,6 +441,9 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 				Padding.Horizontal + inset.Horizontal + imageSz.Width + gap + textSz.Width + arrow,
 				Padding.Vertical + inset.Vertical + Math.Max(imageSz.Height, textHeight));
 		}
+
+		/// <summary>The size of the text measured for the last preferred size.</summary>
+		protected Size cachedTextSize;
 
 		protected override Padding DefaultPadding => new Padding(4);
 
@@ -627,7 +630,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 				TextFormatFlags flags = TextFormatFlags.SingleLine | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis
 					| (UseMnemonic ? 0 : TextFormatFlags.NoPrefix)
 					| (TextAlignment == HorizontalAlignment.Left ? TextFormatFlags.Left : TextAlignment == HorizontalAlignment.Right ? TextFormatFlags.Right : TextFormatFlags.HorizontalCenter);
-				TextRenderer.DrawText(g, Text, Font, content, fore, flags);
+				DrawText(Text, e, fore, ref content, flags, content.Width);
 			}
 
 			if (Focused && ShowFocusCues)
@@ -636,6 +639,12 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 			}
 
 			base.OnPaint(e);
+		}
+
+		/// <summary>Draws the button's text into its rectangle; derived buttons may change the flags.</summary>
+		protected virtual void DrawText(string text, PaintEventArgs e, Color foreColor, ref Rectangle textRect, TextFormatFlags flagsToUse, int textWidth)
+		{
+			TextRenderer.DrawText(e.Graphics, text, Font, textRect, foreColor, flagsToUse);
 		}
 
 		private static GraphicsPath RoundedRectangle(Rectangle r, int radius)

@@ -220,6 +220,15 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		public Color EditingTextBoxForeColor { get => editingTextBoxForeColor; set => SetColor(ref editingTextBoxForeColor, value, nameof(EditingTextBoxForeColor)); }
 		public Color EditingTextBoxBackColor { get => editingTextBoxBackColor; set => SetColor(ref editingTextBoxBackColor, value, nameof(EditingTextBoxBackColor)); }
 
+		private TreeViewUseTintedColorFor useTintedColorFor;
+
+		/// <summary>Which parts of the nodes take their tinted (folder) colour; the tree is drawn again on a change.</summary>
+		public TreeViewUseTintedColorFor UseTintedColorFor
+		{
+			get => useTintedColorFor;
+			set { useTintedColorFor = value; Invalidate(); }
+		}
+
 		private void SetColor(ref Color field, Color value, string name)
 		{
 			if (field != value)

@@ -166,10 +166,10 @@ namespace RenriVel.UI.Themes
 				{
 					( (ToolStrip)control ).Renderer = theme.ToolStripRenderer;
 				}
-				else if ( control is controlNavigation )
+				else if ( control is RenriVel.UI.Controls.controlNavigation )
 				{
-					( (controlNavigation)control ).BackColor = theme.CalendarColors.MainNavigationBackground;
-					( (controlNavigation)control ).ForeColor = theme.CalendarColors.MainNavigationForeground;
+					( (RenriVel.UI.Controls.controlNavigation)control ).BackColor = theme.CalendarColors.MainNavigationBackground;
+					( (RenriVel.UI.Controls.controlNavigation)control ).ForeColor = theme.CalendarColors.MainNavigationForeground;
 				}
 				else if ( control is controlCalendar )
 				{

@@ -131,8 +131,9 @@ namespace RenriVel.Accounts.Mail
 					case "Archive":
 						return AccountType.Mail;
 					default:
-						// Other accounts with their own folder tree also get calendar support.
-						return base.AccountType | (MailConfiguration.UseSeparateFolderTree ? AccountType.Calendar : 0);
+						// Other accounts with their own folder tree also get calendar support; the
+						// others share the fallback folder tree.
+						return base.AccountType | (MailConfiguration.UseSeparateFolderTree ? AccountType.Calendar : AccountType.SharesFolders);
 				}
 			}
 		}

@@ -290,7 +290,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         this.httpClient = null;
     }
 
-    public override AccountType AccountType => AccountType.Mail | AccountType.Contact | AccountType.Calendar;
+    public override AccountType AccountType => AccountType.Mail | AccountType.Contact | AccountType.Calendar | AccountType.ExchangeActiveSync;
 
     public override void Synchronize(SynchronizationPriority priority)
     {

@@ -487,7 +487,7 @@ namespace RenriVel.UI.Controls.Folders
                     if (contextMenuFolder != null && contextMenuFolder.Type.HasFlag(FolderType.Event) && RenriVel.Program.Settings.UseFolderColorForSelectedOption == Settings.UseFolderColorFor.None && Common.UI.MessageBox.Show(this, RenriVel.Resources.UI.Controls_base.FolderColorDisabledDialogText, Resources.UI.Controls_base.FolderColorDisabledDialogTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                     {
                         RenriVel.Program.Settings.UseFolderColorForSelectedOption = Settings.UseFolderColorFor.IconAndText;
-                        treeView.UseTintedColorFor = Common.UI.Controls.ControlTreeView.TreeViewUseTintedColorFor.EventsNotes;
+                        treeView.UseTintedColorFor = Common.UI.Controls.ControlTreeView.TreeViewUseTintedColorFor.IconAndText;
                     }
                 }
             }
