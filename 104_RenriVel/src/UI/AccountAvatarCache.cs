@@ -61,6 +61,11 @@ namespace RenriVel.UI
 			return GetImage(configuration, size, (configuration?.AvatarType, configuration?.Avatar));
 		}
 
+		public static Image GetAccountImage(AccountConfiguration configuration, Size size)
+		{
+			return GetImage(configuration, size, GetAvatar(configuration));
+		}
+
 		/// <summary>
 		/// The account's picture in the standard sizes, or null without an account.
 		/// </summary>

@@ -820,6 +820,20 @@ namespace RenriVel.Storage.Application
 		public void GetQuotaInformationAsync(CancellationToken cancellationToken, Action<CompletionEventArgs, Accounts.Quota.QuotaInformation[]> completed)
 			=> ((IQuotaSynchronizer)FolderSynchronizer).GetQuotaInformationAsync(this, cancellationToken, completed);
 
+		/// <summary>The deleted mail of the folder that the server can still recover.</summary>
+		public System.Threading.Tasks.Task<List<RenriVel.Storage.Mail.RecoveredMail>> GetItemsForRecovery(CancellationToken cancellationToken)
+			=> ((IRecoverEmailsSynchronizer)FolderSynchronizer).GetItemsForRecovery(this, cancellationToken);
+
+		public System.Threading.Tasks.Task RecoverItems(List<RenriVel.Storage.Mail.RecoveredMail> list, Folder destinationFolder, CancellationToken cancellationToken)
+			=> ((IRecoverEmailsSynchronizer)FolderSynchronizer).RecoverItems(this, list, destinationFolder, cancellationToken);
+
+		public System.Threading.Tasks.Task DeleteRecoveryItems(List<RenriVel.Storage.Mail.RecoveredMail> list, CancellationToken cancellationToken)
+			=> ((IRecoverEmailsSynchronizer)FolderSynchronizer).DeleteRecoveryItems(this, list, cancellationToken);
+
+		/// <summary>True when mail of this stored folder still waits to be classified.</summary>
+		public bool ExistMailClassificationsForProcessing()
+			=> IsPhysical && ItemRepositories.MailRepository?.GetCount(BooleanQuery.MatchAll(new FolderIdQuery(dataObject.Oid), new RenriVel.Mail.Classification.Query.MailClassificationQuery(RenriVel.Mail.Classification.MailClassification.Missing))) > 0;
+
 		/// <summary>True for a stored folder or a category (label) folder.</summary>
 		public bool IsPhysicalOrCategory => IsPhysical || AssociatedCategoryName != null;
 

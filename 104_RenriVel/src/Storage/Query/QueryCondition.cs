@@ -27,6 +27,12 @@ namespace RenriVel.Storage.Query
         }
 
         /// <summary>
+        /// Whether the stored mail matches the condition, asked of its folder's mail repository.
+        /// </summary>
+        public bool Match(RenriVel.Storage.Application.Mail.MailItem item)
+            => item.Folder?.ItemRepositories.MailRepository?.GetCount(BooleanQuery.MatchAll(new OidQuery(item.Oid), this)) > 0;
+
+        /// <summary>
         /// Determines whether the text holds an unescaped wildcard ('*' or '?'); a backslash
         /// escapes the next character.
         /// </summary>

@@ -377,7 +377,7 @@ namespace RenriVel.UI.Forms
             this.combo_Advanced_Standard_Where.SelectedIndex = 0;
             this.combo_Advanced_Standard_Time.SelectedIndex = 0;
 
-            this.formSelectFolder = new formSelectFolder(null, FolderType.Mail, true, true, false);
+            this.formSelectFolder = new formSelectFolder(new formSelectFolder.FormSelectFolderOptions { FolderType = FolderType.Mail, Checkboxes = true, CheckSubfolders = true, DefaultTypeOnly = true, ShowArchive = false });
             this.text_Advanced_Folders.Text = Resources.UI.Forms.AllFolders;
         }
 
