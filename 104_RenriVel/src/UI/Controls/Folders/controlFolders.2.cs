@@ -354,16 +354,11 @@ public partial class controlFolders : ControlFoldersBase
     { }
 
     /// <summary>
-    /// Non-physical folders without a node fall back to an account group node that has the same
-    /// display name.
+    /// The node of the folder; account group nodes stand for no folder, so they are not found here.
     /// </summary>
     public override FolderTreeNode GetNodeFromFolder(Folder folder)
     {
-        var ret = folder is not null && folderToNode.TryGetValue(folder, out var node) ? node : null;
-        if (ret is null && folder is not null && !folder.IsPhysicalOrCategory)
-            // Check if the query folder display by name contains an account group node
-            return accountGroupToNode.FirstOrDefault(kv => kv.Key == folder.DisplayName).Value;
-        return ret;
+        return folder is not null && folderToNode.TryGetValue(folder, out var node) ? node : null;
     }
 
     private Folder FindNearestParent(Folder folder)

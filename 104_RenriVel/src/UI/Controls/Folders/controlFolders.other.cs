@@ -75,17 +75,11 @@ namespace RenriVel.UI.Controls.Folders
             {
                 foreach (Common.UI.Controls.ControlTreeView.TreeNode node in categoryRootNode.Nodes)
                 {
-                    // Category nodes are checked first, then account groups, and the base lookup
+                    // Category nodes are checked first, and the base lookup
                     // runs last. The first match wins.
                     if (node is FolderTreeNode f && f.VirtualPath == path)
                         return (FolderTreeNode)node;
                 }
-            }
-
-            foreach (AccountGroupTreeNode node in accountGroupToNode.Values)
-            {
-                if (node.VirtualPath == path)
-                    return node;
             }
 
             return base.GetNodeFromVirtualPath(path);
