@@ -321,7 +321,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 
                 this.SafeBeginInvoke(() =>
                 {
-                    AttachmentShortcutManager.OpenAttachmentShortcut(fileName);
+                    UIUtils.OpenFile(fileName);
                 }
                 );
             }
