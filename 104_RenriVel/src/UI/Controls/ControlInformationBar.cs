@@ -77,6 +77,8 @@ public partial class ControlInformationBar : UserControl
     private void DoAction(ActionRestultKind action)
     {
         ActionResultEventArgs e = new ActionResultEventArgs(action, this.questionChallenge);
+        if (action == ActionRestultKind.Action1)
+            (this.CurrentState as ControlInformationBarMessageQuestionState)?.Action?.Invoke();
         OnActionNeeded(e);
 
         // Unless a handler sets Cancel, the question bar is hidden. That also resets the stored
@@ -224,8 +226,25 @@ public partial class ControlInformationBar : UserControl
         SetQuestionBar(actionText, text, actionBehind, imageList, null);
     }
 
+    /// <summary>The question bar shown by SetQuestionBar(text, action), with the time it was shown; null otherwise.</summary>
+    public object CurrentState { get; private set; }
+
+    public class ControlInformationBarMessageQuestionState
+    {
+        public Action Action { get; set; }
+        public DateTime? DisplayedAt { get; set; }
+    }
+
+    /// <summary>Shows the question text with a link that runs the action.</summary>
+    public void SetQuestionBar(string text, Action action)
+    {
+        SetQuestionBar(RenriVel.Resources.Classification.ShowUnclassifiedMessages, text);
+        this.CurrentState = new ControlInformationBarMessageQuestionState { Action = action, DisplayedAt = DateTime.UtcNow };
+    }
+
     public void SetQuestionBar(string actionText, string text, string actionBehind, RenriVel.Common.UI.ImageList.ImageList imageList, object challenge)
     {
+        this.CurrentState = null;
         // The challenge is stored even when the bar is being hidden, so DoAction always passes
         // whatever the latest call supplied.
         this.questionChallenge = challenge;

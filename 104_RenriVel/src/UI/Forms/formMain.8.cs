@@ -943,14 +943,13 @@ namespace RenriVel.UI.Forms
                                 mailClassificationChangedSubscribedFolders.Add(currentFolder);
                                 currentFolder.MailClassificationChanged += this.Folder_MailClassificationChanged;
 
-                                var uiStateService = currentFolder.Account.UIState;
-                                var key = uiStateService.GetMailClassificationKeyForQuestionBar(currentFolder);
+                                var key = RenriVel.Resources.Classification.SomeMessagesNotClassified;
 
                                 Marshalling.SafeBeginInvoke(this.formMain, delegate
                                 {
                                     this.formMain.controlInformationBar3.SetQuestionBar(key, delegate
                                     {
-                                        this.formMain.UnClassifiedMail_Click(this.formMain.menuItem_AccountFolders_UnClassified, null);
+                                        this.formMain.UnClassifiedMail_Click(null, null);
                                     });
 
                                     // The new time is stored both on the handler and on the bar's
@@ -958,7 +957,7 @@ namespace RenriVel.UI.Forms
                                     // shown.
                                     var time = this.controlInformationBar3DisplayedAt = DateTime.UtcNow;
 
-                                    var messageState = this.formMain.controlInformationBar3.CurrentState as RenriVel.Common.UI.Controls.ControlInformationBar.ControlInformationBarMessageQuestionState;
+                                    var messageState = this.formMain.controlInformationBar3.CurrentState as RenriVel.UI.Controls.ControlInformationBar.ControlInformationBarMessageQuestionState;
                                     if (messageState != null)
                                     {
                                         messageState.DisplayedAt = time;

@@ -997,6 +997,28 @@ public partial class formMain
 	}
 
 	/// <summary>
+	/// The link of the mail classification question bar: filters the mail view to the selected
+	/// folder's mail that still waits to be classified, as RefreshFilter filters by a query.
+	/// </summary>
+	internal void UnClassifiedMail_Click(object sender, EventArgs e)
+	{
+		if (activeViewControl is not IItemsViewControl itemsView || currentlySelectedFolder == null)
+			return;
+
+		var condition = new RenriVel.Mail.Classification.Query.MailClassificationQuery(RenriVel.Mail.Classification.MailClassification.Missing);
+		filterQuery = condition;
+		lastFilteredFolder = currentlySelectedFolder;
+		searchedViewControl = activeViewControl;
+		activeFilterFolder = currentlySelectedFolder is RenriVel.Storage.Filter.IFilterableViewProvider filterable ? filterable.CreateFilteredViewProvider(condition) : currentlySelectedFolder;
+		itemsView.SetSearch(string.Empty, activeFilterFolder, currentlySelectedFolder, currentlySelectedFolder);
+		updateButtonsEnabledState();
+	}
+
+	/// <summary>Starts the background classification of the folder's unclassified mail (shown in the operations queue).</summary>
+	internal System.Threading.Tasks.Task addMailMessageClassificationProcessingRequestAsync(Folder folder)
+		=> RenriVel.Accounts.AccountUtils.GetBindingAccount<RenriVel.Accounts.Mail.MailAccount>(folder.Account)?.ClassifyMailsAsync(folder) ?? System.Threading.Tasks.Task.CompletedTask;
+
+	/// <summary>
 	/// Ends the filter: the searched view shows its folder again and the search text is cleared.
 	/// </summary>
 	internal void ResetFilter()
