@@ -48,5 +48,22 @@ namespace RenriVel.UI.AI
 		/// </summary>
 		public static bool CanSummarizeMessage(RenriVel.Accounts.Mail.MailAccount? account, bool forButton, bool isSpamOrTrash)
 			=> AIEnabled && account != null && !isSpamOrTrash && (!forButton || Program.Settings.ShowAISummarizeButton);
+
+		/// <summary>The analyses asked for a message of the account: those whose settings are on.</summary>
+		public static EmailAnalysisConfiguration GetEmailAnalysisConfiguration(RenriVel.Accounts.Mail.MailAccount? account)
+			=> new EmailAnalysisConfiguration(
+				(IsContextualRepliesEnabled(account) ? EmailAnalysisTypes.QuickReplySuggestions : EmailAnalysisTypes.None)
+				| (IsTaskDetectionEnabled(account) ? EmailAnalysisTypes.TaskDetection : EmailAnalysisTypes.None)
+				| (IsEventDetectionEnabled(account) ? EmailAnalysisTypes.EventDetection : EmailAnalysisTypes.None));
+	}
+
+	/// <summary>The analysis types asked for a message; the cached analysis is found by them and the message id.</summary>
+	public sealed class EmailAnalysisConfiguration
+	{
+		public EmailAnalysisConfiguration(EmailAnalysisTypes analysisTypes) => AnalysisTypes = analysisTypes;
+
+		public EmailAnalysisTypes AnalysisTypes { get; }
+
+		public string BuildCacheKey(string messageId) => AICache.BuildEmailAnalysisKey(messageId, AnalysisTypes);
 	}
 }

@@ -63,6 +63,9 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 		public event EventHandler? CurrentMailChanged;
 		protected void OnCurrentMailChanged(object sender, EventArgs e) => CurrentMailChanged?.Invoke(sender, e);
 		[DefaultValue(false)]
+		/// <summary>Whether the header names the folder of the mail (the balloon detail).</summary>
+		public bool ShowFolderInHeader { get; set; }
+
 		public bool ExpandDraft { get; set; } = false;
 		[DefaultValue(false)]
 		public bool ExpandSent { get; set; } = false;

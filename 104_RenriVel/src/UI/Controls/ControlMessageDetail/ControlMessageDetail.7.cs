@@ -752,7 +752,9 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 
         public virtual bool ZoomReset()
         {
-            return this.WebBrowser.ZoomOriginal();
+            int old = this.WebBrowser.Zoom;
+            this.WebBrowser.Zoom = defaultZoom;
+            return this.WebBrowser.Zoom != old;
         }
 
         /// <summary>

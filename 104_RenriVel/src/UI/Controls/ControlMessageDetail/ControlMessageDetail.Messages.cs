@@ -49,6 +49,20 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             set => webBrowser.Zoom = value;
         }
 
+        private int defaultZoom = 100;
+
+        /// <summary>Zoom in percent the page is shown at and that ZoomReset goes back to.</summary>
+        [System.ComponentModel.DefaultValue(100)]
+        public int DefaultZoom
+        {
+            get => defaultZoom;
+            set
+            {
+                defaultZoom = value;
+                webBrowser.Zoom = value;
+            }
+        }
+
         /// <summary>Where the message header is shown.</summary>
         public MessageHeaderLocation HeaderLocation
         {

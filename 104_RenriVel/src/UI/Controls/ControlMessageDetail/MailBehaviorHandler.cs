@@ -63,6 +63,14 @@ internal class MailBehaviorHandler : MessageBehaviorHandlerBase<MailDisplayInfo>
             writeAddresses(htmlWriter, envelope.CC);
             htmlWriter.WriteLine("</div>");
         }
+
+        // The balloon detail names the folder of the mail under the recipients.
+        if (parentControl is ControlMailDetail { ShowFolderInHeader: true } && info.MailItem?.Folder != null)
+        {
+            htmlWriter.Write("<div class='folder'>");
+            HTMLConversion.WriteAsHtmlEscapedString(htmlWriter, string.Format("{0} {1}", RenriVel.Resources.UI.Forms.Folder, info.MailItem.Folder.DisplayPath));
+            htmlWriter.WriteLine("</div>");
+        }
     }
 
     private static void writeAddresses(TextWriter htmlWriter, IEnumerable<MailAddress> addresses)
