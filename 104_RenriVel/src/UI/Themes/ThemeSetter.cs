@@ -312,16 +312,11 @@ namespace RenriVel.UI.Themes
 				{
 					controlButtonTransparent.ApplyColors( theme.SummarizeButtonColors );
 				}
-				else if ( control is ControlDatePicker controlDatePicker )
+				else if ( control is RenriVel.Common.UI.Controls.DateTimePicker.DateTimePicker controlDatePicker )
 				{
 					// The date picker background is made opaque, because on Windows a transparent
-					// text-box colour would not draw properly.
+					// text-box colour would not draw properly. The built picker draws no separator.
 					controlDatePicker.BackColor = CommonPaintUtils.EnsureOpaqueOnWindows( theme.TextBoxBackground );
-					controlDatePicker.SeparatorColor = theme.DarkLine;
-				}
-				else if ( control is ControlCommandPaletteTextBox commandPaletteTextBox )
-				{
-					commandPaletteTextBox.ApplyTheme( theme );
 				}
 			}
 		}
