@@ -136,5 +136,43 @@ namespace RenriVel.UI.Mail
             header.FilterContextMenu = messages.GetFilterContextMenu();
             header.ContextMenuStrip = messages.GetColumnHeaderContextMenu();
         }
+
+        /// <summary>
+        /// Asks what the add-note quick action does with a note the item already has: append, overwrite
+        /// or keep it (null when cancelled). rememberAction: the choice is kept for the items that
+        /// follow (offered when more remain); applyToCurrent: keeping the note finishes this item.
+        /// </summary>
+        public static RenriVel.QuickActions.AddNoteActionExistingNote? PromptForExistingNoteAction(System.Windows.Forms.IWin32Window owner, int count, string title, bool openForm, bool moreRemaining, out bool applyToCurrent, out bool rememberAction)
+        {
+            var choices = new[] { RenriVel.QuickActions.AddNoteActionExistingNote.Append, RenriVel.QuickActions.AddNoteActionExistingNote.Overwrite, RenriVel.QuickActions.AddNoteActionExistingNote.Ignore };
+            var dialog = new RenriVel.Common.UI.TaskDialog.TaskDialog
+            {
+                WindowTitle = Resources.UI.Forms.RuleActionAddNote,
+                MainInstruction = string.IsNullOrEmpty(title) ? Resources.UI.Forms.RuleActionAddNote : title,
+                Content = count == 1 ? "The item already has a note." : string.Format("{0} items already have a note.", count),
+                MainIcon = System.Windows.Forms.MessageBoxIcon.Question,
+                Buttons = new[]
+                {
+                    new RenriVel.Common.UI.TaskDialog.TaskDialogButton(100, RenriVel.QuickActions.Resources.Base.AddNoteExistingAppend),
+                    new RenriVel.Common.UI.TaskDialog.TaskDialogButton(101, RenriVel.QuickActions.Resources.Base.AddNoteExistingOverwrite),
+                    new RenriVel.Common.UI.TaskDialog.TaskDialogButton(102, RenriVel.QuickActions.Resources.Base.AddNoteExistingIgnore),
+                },
+                CommonButtons = RenriVel.Common.UI.TaskDialog.TaskDialogCommonButtons.Cancel,
+                DefaultButton = 100,
+                VerificationText = moreRemaining ? "Do this for the remaining items" : null,
+            };
+
+            int result = dialog.Show(owner);
+            rememberAction = moreRemaining && dialog.VerificationFlagChecked;
+            if (result < 100 || result > 102)
+            {
+                applyToCurrent = false;
+                return null;
+            }
+
+            var chosen = choices[result - 100];
+            applyToCurrent = chosen == RenriVel.QuickActions.AddNoteActionExistingNote.Ignore;
+            return chosen;
+        }
     }
 }

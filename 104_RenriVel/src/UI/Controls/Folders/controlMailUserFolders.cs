@@ -1889,7 +1889,8 @@ public class controlMailUserFolders : controlMailFolders {
 		bool showExpandCollapseArrows = Program.AccountManager.AllAccounts
 			.Where(a => a.AccountType.HasFlag(AccountType.SharesFolders))
 			.OfType<IBindableAccount>()
-			.Any(a => a.BindingAccount is MSGraphAccount
+			// An MSGraph account binds no accounts here (not an IBindingAccount), so it is checked as an IAccount.
+			.Any(a => (IAccount)a.BindingAccount is MSGraphAccount
 				   or CalDavAccount
 				   or ExchangeAccount
 				   or IMAPAccount);
