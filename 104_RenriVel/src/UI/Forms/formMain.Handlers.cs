@@ -1014,6 +1014,30 @@ public partial class formMain
 		updateButtonsEnabledState();
 	}
 
+	/// <summary>
+	/// Brands with ApplicationFeatures.InjectWelcomeMail greet a new profile: a welcome message is
+	/// imported into the local inbox while that inbox holds no mail.
+	/// </summary>
+	private void InjectWelcomeMail()
+	{
+		Folder inbox = Program.AccountManager.DefaultLocalAccount?.GetSpecialFolder(SpecialFolderType.Inbox);
+		if (inbox == null || inbox.MailItems.Count > 0)
+			return;
+
+		string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "welcome.eml");
+		System.IO.File.WriteAllText(file, string.Format(
+			"From: {0} <welcome@localhost>\r\nSubject: Welcome to {0}\r\nDate: {1}\r\nMIME-Version: 1.0\r\nContent-Type: text/plain; charset=utf-8\r\n\r\nWelcome to {0}. Add your mail accounts from the File menu to start.\r\n",
+			BrandingUtils.ShortBrandName, DateTime.UtcNow.ToString("r")));
+		try
+		{
+			RenriVel.UI.DataObjects.MailDataObject.Import(inbox, [file]);
+		}
+		finally
+		{
+			System.IO.File.Delete(file);
+		}
+	}
+
 	/// <summary>Starts the background classification of the folder's unclassified mail (shown in the operations queue).</summary>
 	internal System.Threading.Tasks.Task addMailMessageClassificationProcessingRequestAsync(Folder folder)
 		=> RenriVel.Accounts.AccountUtils.GetBindingAccount<RenriVel.Accounts.Mail.MailAccount>(folder.Account)?.ClassifyMailsAsync(folder) ?? System.Threading.Tasks.Task.CompletedTask;
