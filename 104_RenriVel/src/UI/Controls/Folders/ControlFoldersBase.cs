@@ -340,7 +340,7 @@ namespace RenriVel.UI.Controls.Folders
 			get { return this.treeView.SelectedNode != null ? this.GetNodeSettingsKey(this.treeView.SelectedNode) : null; }
 			set
 			{
-				var node = value != null ? this.GetNodeFromVirtualPath(value) : null;
+				var node = value != null ? this.GetGroupNodeFromVirtualPath(value) ?? this.GetNodeFromVirtualPath(value) : null;
 				if (node != null)
 				{
 					this.ExpandToNode(node);
@@ -805,6 +805,11 @@ namespace RenriVel.UI.Controls.Folders
 			}
 			return false;
 		}
+
+		/// <summary>
+		/// A group node (no folder node) whose settings key is the virtual path; the base tree has none.
+		/// </summary>
+		protected virtual TreeNode GetGroupNodeFromVirtualPath(string path) => null;
 
 		/// <summary>
 		/// The node whose settings key is the given virtual path, if it is loaded.

@@ -75,7 +75,8 @@ namespace RenriVel.UI.Controls.Folders
             {
                 foreach (Common.UI.Controls.ControlTreeView.TreeNode node in categoryRootNode.Nodes)
                 {
-                    // Category nodes are checked first, and the base lookup
+                    // Category nodes are checked first, then account groups
+                    // (GetGroupNodeFromVirtualPath, for the selection), and the base lookup
                     // runs last. The first match wins.
                     if (node is FolderTreeNode f && f.VirtualPath == path)
                         return (FolderTreeNode)node;
@@ -83,6 +84,20 @@ namespace RenriVel.UI.Controls.Folders
             }
 
             return base.GetNodeFromVirtualPath(path);
+        }
+
+        /// <summary>
+        /// Account group nodes are no folder nodes; a selected group is found again by its settings key.
+        /// </summary>
+        protected override Common.UI.Controls.ControlTreeView.TreeNode? GetGroupNodeFromVirtualPath(string path)
+        {
+            foreach (AccountGroupTreeNode node in accountGroupToNode.Values)
+            {
+                if (node.SettingsKey == path)
+                    return node;
+            }
+
+            return base.GetGroupNodeFromVirtualPath(path);
         }
 
         /// <summary>
