@@ -33,6 +33,39 @@ namespace RenriVel.UI.Mail
 			this.passphraseCallback = passphraseCallback;
 		}
 
+		/// <summary>
+		/// The "pgp" link of the message view: the OpenPGP public keys the mail carries (its
+		/// application/pgp-keys parts) are added to the key store once the user agrees.
+		/// </summary>
+		public static void ManagePGPPublicKeys(System.Windows.Forms.IWin32Window owner, IMail mail, SecurityManager securityManager)
+		{
+			var certificates = new List<Certificate>();
+			var parts = new Stack<IMimePart>();
+			parts.Push(mail.MimeStructure);
+			while (parts.Count > 0)
+			{
+				IMimePart part = parts.Pop();
+				foreach (IMimePart subpart in part.Subparts)
+					parts.Push(subpart);
+				if (string.Equals(part.ContentType.MediaType, "application/pgp-keys", StringComparison.OrdinalIgnoreCase))
+				{
+					using (Stream stream = part.ContentStream)
+						certificates.AddRange(Certificate.ManyFromPGP(stream, CancellationToken.None));
+				}
+			}
+
+			if (certificates.Count == 0)
+				return;
+
+			string names = string.Join(Environment.NewLine, certificates.Select(c => c.FriendlyName));
+			if (RenriVel.Common.UI.MessageBox.Show(owner, names, RenriVel.Resources.UI_base.PGPKeyImport, System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Question) != System.Windows.Forms.DialogResult.OK)
+				return;
+
+			foreach (Certificate certificate in certificates)
+				securityManager.AddCertificate(certificate);
+			RenriVel.Common.UI.MessageBox.Show(owner, string.Join(Environment.NewLine, certificates.Select(c => string.Format(RenriVel.Resources.UI.Security.PGPKeyImportedSuccessfully, c.FriendlyName))), RenriVel.Resources.UI_base.PGPKeyImport, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+		}
+
 		public static bool IsPgpMime(IMail mail)
 		{
 			return PgpMimeDecoder.IsPgpMimeSigned(mail.MimeStructure)

@@ -260,7 +260,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
             {
                 if (this.currentMessageInfo?.Mail is MailItem mail)
                 {
-                    PGPMimeDecoder.ManagePGPPublicKeys(this, mail, Program.AccountManager, Program.Settings, Program.SecurityManager);
+                    PgpMimeDecoder.ManagePGPPublicKeys(this, mail, Program.SecurityManager);
                 }
             });
         }
