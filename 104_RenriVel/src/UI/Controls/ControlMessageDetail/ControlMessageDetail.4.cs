@@ -24,6 +24,7 @@ using System.Drawing.Text;
 using System.Net.Http;
 using Xilium.CefGlue;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using Mail_base = RenriVel.Mail.Resources.Mail_base;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail;
 
@@ -226,7 +227,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
             this.SafeBeginInvoke(() =>
             {
                 string fileName = uri.LocalPath;
-                VCardUI.ImportVCard(this, fileName, Program.ContactSources).ContinueWith(t =>
+                VCardUI.ImportVCard(fileName).ContinueWith(t =>
                     {
                         if (t.Exception == null)
                         {
@@ -238,7 +239,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
                                 {
                                     this.SafeBeginInvoke(() =>
                                     {
-                                        DialogUtils.ShowContactsDialog(this, contactList, GetDialogOwner());
+                                        DialogUtils.ShowContactsDialog(contactList, GetDialogOwner());
                                     });
                                 }
                             }
@@ -249,7 +250,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
                         }
                         else
                         {
-                            RenriVel.ErrorReporter.ErrorReportHandler.Report(this, Mail_base.ImportContacts, t.Exception);
+                            Program.ErrorReporterFactory.Create().ReportException(t.Exception, RenriVel.ErrorReporter.ReporterMode.ShowForm);
                         }
                     });
             });
