@@ -203,11 +203,11 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
            {
                try
                {
-                   Uri? itipUri = this.currentMessageInfo?.MessageUri;
+                   IMail? itipMail = this.currentMessageInfo?.Mail;
 
-                   if (itipUri != null)
+                   if (itipMail != null)
                    {
-                       this.ShowEventDialog(itipUri, uri);
+                       this.ShowEventDialog(itipMail, uri);
                    }
                }
                catch

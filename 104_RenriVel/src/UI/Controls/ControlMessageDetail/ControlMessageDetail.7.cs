@@ -740,6 +740,28 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             return !this.SafeInvokeRequired();
         }
 
+        /// <summary>
+        /// The itip link of an invitation names the uid of the scheduling message (its last
+        /// segment): the event of the mail's iTIP part with that uid is opened in the event window
+        /// when the calendar holds it.
+        /// </summary>
+        private void ShowEventDialog(IMail mail, Uri itipUri)
+        {
+            string uid = Uri.UnescapeDataString(itipUri.Segments[itipUri.Segments.Length - 1]);
+            MailAccount account = (mail as MailItem)?.GetMailAccount();
+            foreach (IMimePart part in RenriVel.Schedule.Imip.ImipProcessor.FindImipPartsByHeader(mail.MimeStructure))
+            {
+                foreach (RenriVel.Schedule.Itip.ItipMessage message in RenriVel.Schedule.Imip.ImipProcessor.ProcessMessage(part, mail, account))
+                {
+                    if (string.Equals(message.Uid, uid, StringComparison.OrdinalIgnoreCase) && message.MasterItem?.MatchingObject is RenriVel.Schedule.Event.IEvent evnt)
+                    {
+                        formEvent.ShowEventForm(evnt);
+                        return;
+                    }
+                }
+            }
+        }
+
         public virtual bool ZoomIn()
         {
             return this.WebBrowser.ZoomIn();
