@@ -6,7 +6,7 @@ namespace RenriVel.Storage
 	/// Defines meta information for a folder.
 	/// </summary>
 	[Flags]
-	public enum FolderFlags
+	public enum FolderFlags : long
 	{
 		/// <summary>
 		/// The folder can not contain sub folders.
@@ -147,6 +147,17 @@ namespace RenriVel.Storage
 		/// <summary>
 		/// A folder shared to the user by another user (left out of the all-contacts view).
 		/// </summary>
-		IsSharedFolder=4194304
+		IsSharedFolder=4194304,
+
+		/// <summary>
+		/// A contact folder whose contacts are put together from other data; their details are
+		/// loaded before a contact is shown.
+		/// </summary>
+		SmartContactFolder=2147483648,
+
+		/// <summary>
+		/// A folder of leads: contacts that are not yet the user's own (no search highlighting).
+		/// </summary>
+		Leads=4294967296
 	}
 }

@@ -38,4 +38,20 @@ internal static class FormLicensesInfo
 			source.ConfirmFreeVersion();
 		}
 	}
+
+	/// <summary>
+	/// Tells how long the licence still runs (the message names the remaining days), with optional
+	/// further text and details.
+	/// </summary>
+	public static void ShowLicenseInfo(IWin32Window owner, string message, int daysLeft, string? content, string? details)
+	{
+		new Common.UI.TaskDialog.TaskDialog
+		{
+			WindowTitle = BrandingUtils.BrandFullName,
+			MainInstruction = message,
+			Content = content,
+			ExpandedInformation = details,
+			MainIcon = MessageBoxIcon.Information
+		}.Show(owner);
+	}
 }

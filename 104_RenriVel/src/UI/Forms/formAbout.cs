@@ -277,7 +277,7 @@ internal class formAbout : BorderlessBaseForm
       {
         if (account is ZaltaVexSettingsAccount zaltaVexAccount)
         {
-          zaltaVexAccount.GetKeyAsync(CancellationToken.None).GetAwaiter().GetResult();
+          zaltaVexAccount.GetKey();
 
           using FormInputBox inputBox = new FormInputBox("Application Activation Key", "Activation Key", ((ZaltaVexSettingsAccountConfiguration)zaltaVexAccount.Configuration).LicenseKey, false);
           inputBox.ShowDialog(this);

@@ -178,7 +178,7 @@ namespace RenriVel.UI.Forms
                 }
                 text_General_Description.LoadDocument(descriptionToLoad,
                     descriptionToLoad.Contains("<style>", StringComparison.OrdinalIgnoreCase) ?
-                    controlMessageEditor.CssAppendType.CssOverrideHTMLStyles : controlMessageEditor.CssAppendType.AddCssIfMissing);
+                    RenriVel.UI.Controls.controlMessageEditor.CssAppendType.CssOverrideHTMLStyles : RenriVel.UI.Controls.controlMessageEditor.CssAppendType.AddCssIfMissing);
                 // Cleared after loading so a second BrowserCreated does not load it again; the
                 // Modified handler is attached only after the load so the initial content does not
                 // mark the event as changed.
