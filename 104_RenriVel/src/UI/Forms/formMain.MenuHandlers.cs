@@ -511,7 +511,7 @@ namespace RenriVel.UI.Forms
 
             // All nodes are loaded first so that Contacts is complete before filtering. Without
             // this, unloaded contacts would not be offered.
-            folders.EnsureAllNodesLoaded();
+            folders.ForceLoadNodes();
 
             // The match is a case-insensitive substring test in the current culture, capped at 10
             // results. Empty text matches every contact, so the first 10 are returned.

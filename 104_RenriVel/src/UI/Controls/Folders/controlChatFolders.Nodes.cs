@@ -120,6 +120,24 @@ public partial class controlChatFolders
 		return null;
 	}
 
+	/// <summary>The contacts that have a node in the tree.</summary>
+	internal IEnumerable<ContactItem> Contacts => userToNodes.Keys;
+
+	/// <summary>
+	/// Selects the node stored under the settings key <paramref name="key"/> (a new window's
+	/// start node), loading the nodes first; nothing is selected when no node has the key.
+	/// </summary>
+	internal void OpenNode(string key)
+	{
+		ForceLoadNodes();
+		FolderTreeNode node = GetNodeFromVirtualPath(key);
+		if (node != null)
+		{
+			ExpandToNode(node);
+			treeView.SelectedNode = node;
+		}
+	}
+
 	/// <summary>
 	/// Selects the node of <paramref name="contact"/>, when it has one in the tree.
 	/// </summary>
