@@ -25,11 +25,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
 		private bool detached;
 
-		/// <summary>
-		/// Never assigned in the code shown, so it keeps its default of false and setPadding takes
-		/// the no-border branch.
-		/// </summary>
-		private readonly bool paintBorder;
+		private bool paintBorder;
 		/// <summary>
 		/// Kept as one delegate instance so the handler removed from the old parent in
 		/// OnParentChanged is the same one that was added.
@@ -162,6 +158,22 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				padding = value;
 
 				setPadding();
+			}
+		}
+
+		/// <summary>
+		/// Whether a 1-pixel border in the theme's SidebarBorder colour is painted on the left,
+		/// right and bottom; the spines set it from the theme's ShowBorderAround...SidebarBox.
+		/// </summary>
+		[DefaultValue(false)]
+		public bool PaintBorder
+		{
+			get { return paintBorder; }
+			set
+			{
+				paintBorder = value;
+				setPadding();
+				Invalidate();
 			}
 		}
 
@@ -423,6 +435,25 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		#endregion
 
 		#region Protected Instance Methods
+
+		/// <summary>
+		/// Paints the border on the left, right and bottom (where setPadding leaves room for it)
+		/// in the theme's SidebarBorder colour.
+		/// </summary>
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			base.OnPaint(e);
+
+			if (paintBorder)
+			{
+				using (Pen pen = new Pen(ThemeManager.Instance.ActiveTheme.SidebarBorder))
+				{
+					e.Graphics.DrawLine(pen, 0, 0, 0, Height - 1);
+					e.Graphics.DrawLine(pen, Width - 1, 0, Width - 1, Height - 1);
+					e.Graphics.DrawLine(pen, 0, Height - 1, Width - 1, Height - 1);
+				}
+			}
+		}
 
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
