@@ -760,7 +760,7 @@ public partial class controlFolders : ControlFoldersBase
                 treeView.EndUpdate();
             }
         }
-        else if (!e.Folder.dataObject.Flags.HasFlag(RenriVelFolderDataObjectFlags.HideSubfolders) && ShouldTraverseSubfolders(e.Folder))
+        else if (!e.Folder.dataObject.Flags.HasFlag(FolderFlags.Hidden) && ShouldTraverseSubfolders(e.Folder))
         {
             foreach (var subfolder in e.Folder.Subfolders)
                 NewFolderEvent(this, new FolderEventArgs(subfolder));
