@@ -300,7 +300,7 @@ namespace RenriVel.UI.Themes
 						SetThemeForControl( c, theme );
 					}
 				}
-				else if ( control is ControlFreebusy controlFreebusy )
+				else if ( control is ControlFreebusyDataGrid controlFreebusy )
 				{
 					controlFreebusy.ColumnHeaderBackColor = theme.CalendarColors.AllAttendeesFreebusyBackground;
 				}

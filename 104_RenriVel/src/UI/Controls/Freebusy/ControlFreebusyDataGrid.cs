@@ -85,6 +85,13 @@ namespace RenriVel.UI.Controls.Freebusy
 
 		public ControlDataGrid DataGrid => controlDataGridInvitations;
 
+		/// <summary>The background of the attendee grid's column header.</summary>
+		public Color ColumnHeaderBackColor
+		{
+			get { return controlDataGridInvitations.HeaderBackColor1; }
+			set { controlDataGridInvitations.HeaderBackColor1 = controlDataGridInvitations.HeaderBackColor2 = controlDataGridInvitations.HeaderBackColor3 = value; }
+		}
+
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public bool ReadOnly
 		{
