@@ -114,6 +114,9 @@ public class zaltaVikService : IChatAIService
         string sender, string[] recipients, EmailAnalysisType[] analysis, CancellationToken cancellationToken)
         => RefuseAsync<AnalyzeEmailResponse>(cancellationToken);
 
+    /// <summary>Reports the user's AI activity to the service (after a service error); the stand-in has no service to tell.</summary>
+    public Task LogUserActivityAsync(CancellationToken cancellationToken) => CheckTokenAsync(cancellationToken);
+
     public void Dispose()
     {
         httpClient.Dispose();

@@ -329,6 +329,10 @@ namespace RenriVel.UI.Controls.RightSpine
 			}
 		}
 
+		// hands the activity report after a service error to the zaltaVik service, when it is the chat service
+		Task LogUserActivityAsync() =>
+			(Program.AIServiceManager.GetChatService() as RenriVel.Protocols.AI.zaltaVikService.zaltaVikService)?.LogUserActivityAsync(CancellationToken.None) ?? Task.CompletedTask;
+
 		// maps engine error to browser command
 		void ReportEngineError(string messageId, AIChatEngineError error)
 		{
