@@ -48,7 +48,7 @@ internal class RalroVanOptionsControl : OptionsControl
 
   private void button_DelegationEdit_Click(object sender, EventArgs e)
   {
-    using (FormDelegation formDelegation = new FormDelegation(this.account, true))
+    using (FormDelegation formDelegation = new FormDelegation(this.account))
       ((Form) formDelegation).ShowDialog((IWin32Window) this);
   }
 
