@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace RenriVel.Accounts.AutoDiscover
+{
+    /// <summary>
+    /// The desktop's list of known mail services: providers.xml in the configuration files folder, which the
+    /// configuration file updater replaces and then hands to <see cref="ReloadProvidersXml"/>.
+    /// </summary>
+    internal static class DesktopAutoDiscover
+    {
+        private static readonly object providersLock = new object();
+        private static XmlProviderServices.ServiceProvidersXml serviceProviders = XmlProviderServices.EmptyProviderXml;
+
+        /// <summary>Reads the providers.xml kept in the configuration files folder, when there is one.</summary>
+        static DesktopAutoDiscover()
+        {
+            string path = Path.Combine(RenriVel.Updates.ConfigFilesUpdater.ConfigFilesPath ?? ".", "providers.xml");
+            if (File.Exists(path))
+            {
+                ReloadProvidersXml(path);
+            }
+        }
+
+        /// <summary>The known services read last; an empty list until a providers.xml was read.</summary>
+        public static XmlProviderServices.ServiceProvidersXml ServiceProviders
+        {
+            get
+            {
+                lock (providersLock)
+                {
+                    return serviceProviders;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads the known services from the given providers.xml. A file that cannot be read or is not a provider
+        /// list leaves the list read before in place.
+        /// </summary>
+        public static void ReloadProvidersXml(string path)
+        {
+            XmlProviderServices.ServiceProvidersXml? loaded = null;
+            try
+            {
+                using var reader = new StreamReader(path);
+                loaded = new XmlSerializer(typeof(XmlProviderServices.ServiceProvidersXml)).Deserialize(reader) as XmlProviderServices.ServiceProvidersXml;
+            }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
+            catch (XmlException) { }
+            catch (InvalidOperationException) { }
+
+            if (loaded?.Provider != null)
+            {
+                lock (providersLock)
+                {
+                    serviceProviders = loaded;
+                }
+            }
+        }
+    }
+}
