@@ -1,3 +1,7 @@
+using RenriVel.UI.DataObjects;
+using RenriVel.Storage.Application.Task;
+using System.Drawing;
+using System.Collections.Generic;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Recurrence;
@@ -166,5 +170,131 @@ namespace RenriVel.UI.Controls.Tasks
 
             return base.GetDefaultSortOrder(columnName);
         }
-    }
+    
+
+        private void controlTasks_DragDrop(object sender, DragEventArgs e)
+        {
+            if (ScheduleDataObject.IsScheduleDataObject(e.Data))
+            {
+                // Ctrl-drops are ignored here, matching the Ctrl check in UpdateDragDropEffect.
+                if ((e.KeyState & 8) == 8)
+                {
+                    return;
+                }
+                else
+                {
+                    bool allTasks = true;
+
+                    object firstSelectedObject = null;
+
+                    foreach (IScheduleObject obj in ScheduleDataObject.GetScheduleObjects(e.Data))
+                    {
+                        if (obj is TaskItem)
+                        {
+                            if (firstSelectedObject == null)
+                                firstSelectedObject = obj;
+                            if (((TaskItem)obj).Folder != FolderNew)
+                            {
+                                allTasks = false;
+                                break;
+                            }
+                        }
+                    }
+
+                    // Dropping regroups tasks by copying the grouped value of the task under the
+                    // cursor onto each dragged task. This happens only when all dragged tasks are
+                    // from this folder and groups are on.
+                    if (allTasks && this.DataGrid.UseGroups)
+                    {
+                        // The event coordinates are screen based and must be converted to grid
+                        // client coordinates before hit testing. Dropping onto empty space finds
+                        // no item and changes nothing.
+                        TaskItem itemOnLocation = (TaskItem)this.DataGrid.GetItem(this.DataGrid.PointToClient(new Point(e.X, e.Y)), true);
+
+                        if (itemOnLocation != null)
+                        {
+                            if (DataGrid.SortColumn.Name == "Location")
+                            {
+                                foreach (IScheduleObject obj in ScheduleDataObject.GetScheduleObjects(e.Data))
+                                {
+                                    if (obj is TaskItem)
+                                    {
+                                        ((TaskItem)obj).Location = itemOnLocation.Location;
+                                    }
+                                }
+                            }
+                            else if (DataGrid.SortColumn.Name == "Category")
+                            {
+                                // Dragged tasks are collected so their categories are replaced in
+                                // one SetCategories call. Other categorizable objects get the
+                                // target's categories appended one by one.
+                                List<RenriVel.Storage.Application.ICategorizableItem> items = new List<RenriVel.Storage.Application.ICategorizableItem>();
+                                foreach (IScheduleObject obj in ScheduleDataObject.GetScheduleObjects(e.Data))
+                                {
+                                    if (obj is TaskItem)
+                                    {
+                                        items.Add(((TaskItem)obj));
+                                    }
+                                    else
+                                    {
+                                        foreach (string category in itemOnLocation.CategoryNames)
+                                        {
+                                            ((RenriVel.Storage.Application.ICategorizableItem)obj).CategoryNames.Add(category);
+                                        }
+                                    }
+                                }
+
+                                if (items.Count > 0)
+                                {
+                                    Categories.CommonOperations.SetCategories(items, itemOnLocation.CategoryNames);
+                                }
+                            }
+                            else if (DataGrid.SortColumn.Name == "Start")
+                            {
+                                foreach (IScheduleObject obj in ScheduleDataObject.GetScheduleObjects(e.Data))
+                                {
+                                    // Only the calendar date is taken from the target; the dragged
+                                    // task keeps its time of day. The move is skipped when the
+                                    // target starts on or after the dragged task's due time, so a
+                                    // start never passes its due. For example, a start of 3rd
+                                    // 09:15 dropped on a task starting on the 5th becomes 5th
+                                    // 09:15. The new value has whole seconds only.
+                                    if (obj is TaskItem && itemOnLocation.Start < ((TaskItem)obj).End)
+                                    {
+                                        ((TaskItem)obj).Start = new DateTime(
+                                            itemOnLocation.Start.Year,
+                                            itemOnLocation.Start.Month,
+                                            itemOnLocation.Start.Day,
+                                            ((TaskItem)obj).Start.Hour,
+                                            ((TaskItem)obj).Start.Minute,
+                                            ((TaskItem)obj).Start.Second);
+                                    }
+                                }
+                            }
+                            else if (DataGrid.SortColumn.Name == "Due")
+                            {
+                                foreach (IScheduleObject obj in ScheduleDataObject.GetScheduleObjects(e.Data))
+                                {
+                                    // The date of the due value comes from the target, and the
+                                    // time of day is kept. The update is skipped when the target's
+                                    // due is not after the dragged task's start, so due never
+                                    // falls before start.
+                                    if (obj is TaskItem && itemOnLocation.End > ((TaskItem)obj).Start)
+                                    {
+                                        ((TaskItem)obj).End = new DateTime(
+                                            itemOnLocation.End.Year,
+                                            itemOnLocation.End.Month,
+                                            itemOnLocation.End.Day,
+                                            ((TaskItem)obj).End.Hour,
+                                            ((TaskItem)obj).End.Minute,
+                                            ((TaskItem)obj).End.Second);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+}
 }

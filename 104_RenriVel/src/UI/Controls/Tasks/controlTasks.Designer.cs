@@ -701,6 +701,7 @@ namespace RenriVel.UI.Controls.Tasks
             this.GroupHeaderContextMenuStrip = this.menuStripContextGroupHeader;
             this.Name = "controlTasks";
             this.NoDataContextMenuStrip = this.menuStripNoDataLocationContext;
+            this.DragDrop += new System.Windows.Forms.DragEventHandler(this.controlTasks_DragDrop);
             this.Controls.SetChildIndex(this.controlDataGrid, 0);
             this.Controls.SetChildIndex(this.controlWaiting1, 0);
             this.Controls.SetChildIndex(this.taskSavedPopup, 0);
