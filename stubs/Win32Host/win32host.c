@@ -1,0 +1,49 @@
+/* Win32Host: a plain stand-in for the Windows API (user32, gdi32, kernel32, dwmapi, uxtheme...) under Mono on
+ * Linux, where those libraries do not exist. RenriVel.exe.config maps the Windows DLL names here (dllmap); the
+ * build of 104_RenriVel compiles this file with gcc on Linux into the output folder.
+ * Only the entry points the program's start calls are here, each with a neutral answer: a 96 DPI desktop,
+ * window calls that do nothing and answer as Windows does when there is nothing to do. */
+#include <dlfcn.h>
+#include <stdint.h>
+
+typedef void *HANDLE;
+
+/* Under Mono an HDC is a libgdiplus Graphics (Graphics.GetHdc gives it, Graphics.FromHdc takes it). */
+static void *gdi_call(const char *lib, const char *name)
+{
+    void *h = dlopen(lib, RTLD_NOW | RTLD_GLOBAL);
+    return h ? dlsym(h, name) : 0;
+}
+
+/* user32 */
+HANDLE GetDC(HANDLE hwnd)
+{
+    static void *display;
+    void *(*open_display)(const char *) = gdi_call("libX11.so.6", "XOpenDisplay");
+    unsigned long (*default_root)(void *) = gdi_call("libX11.so.6", "XDefaultRootWindow");
+    int (*from_drawable)(unsigned long, void *, HANDLE *) = gdi_call("libgdiplus.so.0", "GdipCreateFromXDrawable_linux");
+    HANDLE graphics = 0;
+    if (!open_display || !default_root || !from_drawable)
+        return 0;
+    if (!display)
+        display = open_display(0);
+    if (!display)
+        return 0;
+    from_drawable(hwnd ? (unsigned long)(uintptr_t)hwnd : default_root(display), display, &graphics);
+    return graphics;
+}
+
+/* gdi32 */
+enum { HORZRES = 8, VERTRES = 10, BITSPIXEL = 12, LOGPIXELSX = 88, LOGPIXELSY = 90,
+       DESKTOPVERTRES = 117, DESKTOPHORZRES = 118 };
+
+int GetDeviceCaps(HANDLE hdc, int index)
+{
+    switch (index) {
+    case LOGPIXELSX: case LOGPIXELSY: return 96;
+    case HORZRES: case DESKTOPHORZRES: return 1400;
+    case VERTRES: case DESKTOPVERTRES: return 900;
+    case BITSPIXEL: return 24;
+    default: return 0;
+    }
+}
