@@ -20,7 +20,7 @@ public partial class DbTemplateRepository : DbRepository<ITemplateRepositoryItem
 	private SqliteCommand? loadOidsCommand;
 
 	public DbTemplateRepository(DataStore dataStore, string dbLocation)
-		: base(dataStore, dbLocation, IndexTableName, null, new[] { "templates" })
+		: base(dataStore, dbLocation, IndexTableName, null, new[] { "templates" }, Array.Empty<string>())
 	{
 	}
 
