@@ -334,8 +334,8 @@ namespace RenriVel.Storage.Application
 
 		public char Delimiter => dataObject.Delimiter;
 
-		/// <summary>The folder path within its account, with <see cref="Delimiter"/> as separator.</summary>
-		public string Path => dataObject.Path;
+		/// <summary>The full path of the folder, "/&lt;account&gt;" followed by its path within the account (see <see cref="GetFolder(string)"/>).</summary>
+		public string Path => account?.Configuration?.ConfigurationUID is string accountUid ? "/" + accountUid + dataObject.Path : dataObject.Path;
 
 		public FolderFlags Flags
 		{
@@ -735,13 +735,13 @@ namespace RenriVel.Storage.Application
 			get
 			{
 				var accountFolder = AccountFolder;
-				if (accountFolder == this || string.IsNullOrEmpty(Path))
+				if (accountFolder == this || string.IsNullOrEmpty(dataObject.Path))
 					return DisplayName;
-				return accountFolder.DisplayName + "/" + Path.TrimStart(Delimiter).Replace(Delimiter, '/');
+				return accountFolder.DisplayName + "/" + dataObject.Path.TrimStart(Delimiter).Replace(Delimiter, '/');
 			}
 		}
 
-		public string DisplayPathWithoutRoot => string.IsNullOrEmpty(Path) ? DisplayName : Path.TrimStart(Delimiter).Replace(Delimiter, '/');
+		public string DisplayPathWithoutRoot => string.IsNullOrEmpty(dataObject.Path) ? DisplayName : dataObject.Path.TrimStart(Delimiter).Replace(Delimiter, '/');
 
 		/// <summary>The special role of this folder within its account; a folder without an account of its own (such as a global folder) keeps the type it was given.</summary>
 		public SpecialFolderType SpecialType
