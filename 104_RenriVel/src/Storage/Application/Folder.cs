@@ -593,10 +593,10 @@ namespace RenriVel.Storage.Application
 
 		#region Account and hierarchy
 
-		/// <summary>The account this folder belongs to.</summary>
+		/// <summary>The account this folder belongs to (a filtered folder: the account of the folder it was filtered from).</summary>
 		public IAccountWithFolder Account
 		{
-			get => account ?? parentFolder?.Account;
+			get => account ?? parentFolder?.Account ?? FilterParent?.Account;
 			internal set => account = value;
 		}
 
