@@ -593,15 +593,15 @@ namespace RenriVel.Storage.Application
 
 		#region Account and hierarchy
 
-		/// <summary>The account this folder belongs to (a filtered folder: the account of the folder it was filtered from).</summary>
+		/// <summary>The account this folder belongs to.</summary>
 		public IAccountWithFolder Account
 		{
-			get => account ?? parentFolder?.Account ?? FilterParent?.Account;
+			get => account ?? parentFolder?.Account;
 			internal set => account = value;
 		}
 
-		/// <summary>The repositories of the account this folder belongs to.</summary>
-		public IItemRepositories ItemRepositories => Account?.ItemRepositories;
+		/// <summary>The repositories of the account this folder belongs to; a folder of no account (a search folder over several accounts) has the dummy ones.</summary>
+		public IItemRepositories ItemRepositories => Account?.ItemRepositories ?? DummyItemRepositories.Value;
 
 		/// <summary>The root folder of the account this folder belongs to.</summary>
 		public Folder AccountFolder => Account?.FolderCache?.AccountFolder ?? this;
