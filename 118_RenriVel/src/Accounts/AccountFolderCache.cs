@@ -104,7 +104,10 @@ namespace RenriVel.Accounts
 				{
 					if (allItemFolder == null)
 					{
-						var search = new SearchFolder(FolderType.Mail | FolderType.Contact | FolderType.Event | FolderType.Task | FolderType.Note);
+						// The item types of the account, whose repositories exist (see ItemRepositories).
+						var accountType = account.AccountType;
+						var search = new SearchFolder((accountType.HasFlag(AccountType.Mail) ? FolderType.Mail : 0) | (accountType.HasFlag(AccountType.Contact) || accountType.HasFlag(AccountType.Chat) ? FolderType.Contact : 0) |
+							(accountType.HasFlag(AccountType.Calendar) ? FolderType.Event | FolderType.Task : 0) | (accountType.HasFlag(AccountType.Note) ? FolderType.Note : 0));
 						search.Account = account;
 						foreach (var folder in foldersByOid.Values.ToList())
 							search.AddMonitoredFolder(folder);
