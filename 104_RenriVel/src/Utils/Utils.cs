@@ -45,6 +45,9 @@ namespace RenriVel.Utils
         /// </summary>
         public static string GetCurentUserSID()
         {
+            // Mono does not implement WindowsIdentity.User: there is no SID there.
+            if (Type.GetType("Mono.Runtime") != null)
+                return null;
             using (WindowsIdentity identity = WindowsIdentity.GetCurrent())
                 return identity.User?.Value;
         }
