@@ -42,8 +42,8 @@ public abstract class AvatarManager
 		this.logger = optionalLogger;
 
 		this.HttpClient = new HttpClient();
-		string version = typeof(AvatarManager).Assembly.GetName().Version?.ToString() ?? "1.0";
-		this.HttpClient.DefaultRequestHeaders.UserAgent.ParseAdd($"{userAgentProductPart}/{version}");
+		// The product part is the product token, name/version (BrandingUtils.UserAgent).
+		this.HttpClient.DefaultRequestHeaders.UserAgent.ParseAdd(userAgentProductPart);
 		this.HttpClient.Timeout = TimeSpan.FromSeconds(30);
 	}
 
