@@ -1000,7 +1000,7 @@ namespace RenriVel.Common.UI
                     if (sourceControl != null && shouldScale())
                     {
                         Size preferredSize = containedControl.GetPreferredSize(proposedSize);
-                        var factor = (float)sourceControl.DeviceDpi / containedControl.DeviceDpi;
+                        var factor = DpiFactor(sourceControl, containedControl);
                         return new Size((int)(preferredSize.Width * factor), (int)(preferredSize.Height * factor));
                     }
                 }
@@ -1008,6 +1008,12 @@ namespace RenriVel.Common.UI
             }
             return base.GetPreferredSize(proposedSize);
         }
+
+        /// <summary>
+        /// Control.DeviceDpi is read in a method of its own: Mono's WinForms lacks it, and a method naming it
+        /// does not load there (GetPreferredSize lays out every popup).
+        /// </summary>
+        private static float DpiFactor(Control source, Control contained) => (float)source.DeviceDpi / contained.DeviceDpi;
 
         /// <summary>
         /// A ContainerControl with its own AutoScaleMode scales itself, so the popup doesn't scale
