@@ -21,6 +21,10 @@ namespace RenriVel.Common.UI.Controls
 
         protected override void OnLayout(LayoutEventArgs levent)
         {
+            // With ColumnCount 0 .NET adds the columns the controls' cells and spans need; Mono's table layout
+            // refuses a span past its last column instead, so under Mono the panel is given those columns first.
+            if (ColumnCount == 0 && System.Type.GetType("Mono.Runtime") != null && Controls.Count > 0)
+                ColumnCount = System.Linq.Enumerable.Max(System.Linq.Enumerable.Cast<Control>(Controls), c => GetColumn(c) + GetColumnSpan(c));
             base.OnLayout(levent);
             DidLayout?.Invoke(this, levent);
         }
