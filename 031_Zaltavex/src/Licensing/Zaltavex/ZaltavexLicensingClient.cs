@@ -82,9 +82,13 @@ public class ZaltavexLicensingClient
         BaseUrl = baseUrl ?? ZALTAVEX_BASE_URL;
         ProxyUrls = proxyUrls;
 
-        // Load public key for verifying server response
+        // Load public key for verifying server response; without it the provider keeps a key pair of
+        // its own, with which no server response verifies.
         this.rsa = new RSACryptoServiceProvider();
-        this.rsa.FromXmlString(publicKeyXmlString);
+        if (publicKeyXmlString != null)
+        {
+            this.rsa.FromXmlString(publicKeyXmlString);
+        }
     }
 
     private async Task<HttpResponseMessage> MakeRequestWithRetryAsync(string baseUrl, string path, HttpMethod method,
