@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Microsoft.Data.Sqlite;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
@@ -19,7 +20,7 @@ namespace RenriVel.Storage.Mail.Data
     /// MIME parts in MimeParts (structure, header and content bytes), category names and reply
     /// reminders. Dates are kept as ticks; addresses and message ids in their encoded form.
     /// </summary>
-    public class DbMailRepository : DbItemRepository<IMailRepositoryItem>, IMailRepository
+    public class DbMailRepository : DbItemRepository<IMailRepositoryItem>, IMailRepository, IRepository<IConversationRepositoryItem>
     {
         private const string Columns = "\"id\", \"folder\", \"uniqueId\", \"versionId\", \"syncFlags\", \"syncFolder\", \"flags\", \"size\", \"operationsPerformed\", \"editTime\", \"account\", \"date\", \"receivedDate\", \"replyDate\", \"forwardDate\", \"downloadState\", \"conversationId\", \"sendAfter\", \"showAfterDate\", \"classification\", \"subject\", \"from\", \"sender\", \"replyTo\", \"to\", \"cc\", \"bcc\", \"inReplyTo\", \"references\", \"messageId\", \"importance\"";
         private const string PartColumns = "\"id\", \"partName\", \"contentType\", \"contentId\", \"contentDescription\", \"contentTransferEncoding\", \"contentMD5\", \"contentDisposition\", \"contentLanguage\", \"contentLocation\", \"synchronizationKey\", \"contentIsEncoded\", \"contentLength\", \"isHeaderDownloaded\", \"isContentDownloaded\"";
@@ -507,6 +508,82 @@ namespace RenriVel.Storage.Mail.Data
                 last.ShowAfterDate, last.Oid, (last.Flags & (MailFlags.HasBeenRead | MailFlags.Snoozed)) != 0, last.ReceivedDate, string.Empty,
                 false, default, default, false, MailSyncState.Unknown);
         }
+
+        #endregion
+
+        #region Conversations
+
+        // The conversations are not stored: each is composed from its messages (FindConversation)
+        // and is known by the oid of its last message. A condition selects the conversations that
+        // have a message matching it; the order compares the conversations' properties named like
+        // the sort fields. Conversations are changed through their messages.
+
+        private IEnumerable<ConversationId> FindConversationIds(QueryCondition? condition)
+            => Find(condition).Select(mail => mail.ConversationId).Where(conversationId => conversationId != null).Distinct()!;
+
+        IEnumerable<IConversationRepositoryItem> IRepository<IConversationRepositoryItem>.Find(QueryCondition? condition, OrderModifier? order, int? limit)
+        {
+            var conversations = FindConversationIds(condition).Select(FindConversation).Where(conversation => conversation != null);
+            if (order != null && order.Fields.Length > 0)
+                conversations = conversations.OrderBy(conversation => conversation, Comparer<IConversationRepositoryItem?>.Create((x, y) => CompareConversations(x!, y!, order)));
+            return (limit != null ? conversations.Take(limit.Value) : conversations)!;
+        }
+
+        /// <summary>
+        /// Compares by the properties named like the sort fields (case aside); a list by its items
+        /// joined with commas, and a field without such a property not at all.
+        /// </summary>
+        private static int CompareConversations(IConversationRepositoryItem x, IConversationRepositoryItem y, OrderModifier order)
+        {
+            static IComparable? GetSortValue(object? value)
+                => value as IComparable ?? (value is System.Collections.IEnumerable list ? string.Join(",", list.Cast<object>()) : null);
+
+            foreach (var field in order.Fields)
+            {
+                var property = typeof(IConversationRepositoryItem).GetProperty(field.Fields[0], System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
+                if (property == null)
+                    continue;
+                int result = field.CompareValues(GetSortValue(property.GetValue(x))!, GetSortValue(property.GetValue(y))!);
+                if (result != 0)
+                    return result;
+            }
+            return 0;
+        }
+
+        IConversationRepositoryItem IRepository<IConversationRepositoryItem>.FindByOid(ulong oid)
+            => (FindByOid(oid)?.ConversationId is ConversationId conversationId ? FindConversation(conversationId) : null)!;
+
+        IConversationRepositoryItem IRepository<IConversationRepositoryItem>.Revert(ulong oid)
+            => ((IRepository<IConversationRepositoryItem>)this).FindByOid(oid);
+
+        IConversationRepositoryItem[] IRepository<IConversationRepositoryItem>.FindByOids(IList<ulong> oids)
+            => oids.Select(((IRepository<IConversationRepositoryItem>)this).FindByOid).ToArray();
+
+        void IRepository<IConversationRepositoryItem>.FindByOids(IList<ulong> oids, IConversationRepositoryItem[] items)
+        {
+            for (int i = 0; i < oids.Count; i++)
+                items[i] = ((IRepository<IConversationRepositoryItem>)this).FindByOid(oids[i]);
+        }
+
+        ulong IRepository<IConversationRepositoryItem>.GetCount(QueryCondition? query) => (ulong)FindConversationIds(query).Count();
+
+        IDictionary<string, string> IRepository<IConversationRepositoryItem>.GetStatistics(CancellationToken cancellationToken) => GetStatistics(cancellationToken);
+
+        IEnumerable<IConversationRepositoryItem> IRepository<IConversationRepositoryItem>.Add<ST>(object? senderContext, IEnumerable<ST> items) => throw new NotSupportedException();
+        void IRepository<IConversationRepositoryItem>.Remove<ST>(object? senderContext, IEnumerable<ST> items) => throw new NotSupportedException();
+        void IRepository<IConversationRepositoryItem>.Modify<ST>(object? senderContext, IEnumerable<ST> items, IReadOnlyList<string> propertyNames) => throw new NotSupportedException();
+        List<SortKey> IRepository<IConversationRepositoryItem>.FindOids(QueryCondition? condition, CancellationToken cancellationToken, params SortField[] sortKeys) => throw new NotSupportedException();
+        List<SortKey> IRepository<IConversationRepositoryItem>.FindOids(QueryCondition? condition, OrderModifier? order, int? limit, CancellationToken cancellationToken, params SortField[] sortKeys) => throw new NotSupportedException();
+        void IRepository<IConversationRepositoryItem>.IterateOids(Action<SortKey> callback, QueryCondition? condition, params SortField[] sortKeys) => throw new NotSupportedException();
+        void IRepository<IConversationRepositoryItem>.IterateRecordIds(Action<RecordIds> callback, QueryCondition? condition) => throw new NotSupportedException();
+        ulong IRepository<IConversationRepositoryItem>.GetMax(string propertyName, QueryCondition? query) => throw new NotSupportedException();
+        ulong IRepository<IConversationRepositoryItem>.GetMin(string propertyName, QueryCondition? query) => throw new NotSupportedException();
+
+        event EventHandler<ItemEventArgs<IConversationRepositoryItem>> IRepository<IConversationRepositoryItem>.AddedItems { add => throw new NotSupportedException(); remove => throw new NotSupportedException(); }
+        event EventHandler<ItemEventArgs<IConversationRepositoryItem>> IRepository<IConversationRepositoryItem>.RemovingItems { add => throw new NotSupportedException(); remove => throw new NotSupportedException(); }
+        event EventHandler<ItemEventArgs<IConversationRepositoryItem>> IRepository<IConversationRepositoryItem>.RemovedItems { add => throw new NotSupportedException(); remove => throw new NotSupportedException(); }
+        event EventHandler<ItemPropertyChangedEventArgs<IConversationRepositoryItem>> IRepository<IConversationRepositoryItem>.ModifyingItems { add => throw new NotSupportedException(); remove => throw new NotSupportedException(); }
+        event EventHandler<ItemPropertyChangedEventArgs<IConversationRepositoryItem>> IRepository<IConversationRepositoryItem>.ModifiedItems { add => throw new NotSupportedException(); remove => throw new NotSupportedException(); }
 
         #endregion
 
