@@ -606,18 +606,31 @@ namespace RenriVel.Storage.Mail.Data
                 case HasReplyNotificationWithReplyDateQuery:
                     return "\"messageId\" IN (SELECT \"messageId\" FROM ReplyNotifications WHERE \"notifyWhenReplied\" IS NOT NULL)";
                 case BodyQuery bodyQuery:
-                    return ConvertQuery(new FieldQuery<string>("content", bodyQuery.Value, bodyQuery.Match)) is RewrittenCondition body
+                    return ConvertText(new FieldQuery<string>("content", bodyQuery.Value, bodyQuery.Match)) is RewrittenCondition body
                         ? $"\"id\" IN (SELECT \"messageId\" FROM MimeParts WHERE {body.Where})" : base.FindCallback(query, context);
                 case AttachmentNameQuery nameQuery:
-                    return ConvertQuery(new FieldQuery<string>("contentDisposition", nameQuery.Value, QueryMatchType.MatchContains)) is RewrittenCondition name
+                    return ConvertText(new FieldQuery<string>("contentDisposition", nameQuery.Value, QueryMatchType.MatchContains)) is RewrittenCondition name
                         ? $"\"id\" IN (SELECT \"messageId\" FROM MimeParts WHERE {name.Where})" : base.FindCallback(query, context);
                 case ConversationExistsCondition existsQuery:
-                    return ConvertQuery(existsQuery.Condition) is RewrittenCondition message
-                        ? $"\"conversationId\" IN (SELECT \"conversationId\" FROM Mails WHERE {message.Where})" : base.FindCallback(query, context);
+                    return $"\"conversationId\" IN (SELECT \"conversationId\" FROM Mails {ConvertQueryToString(existsQuery.Condition, FindCallback!, context)})";
+                case FieldQuery<string> textQuery when textQuery.Match is QueryMatchType.MatchExact or QueryMatchType.MatchStartsWith or QueryMatchType.MatchContains or QueryMatchType.MatchNotContains:
+                    return ConvertText(textQuery);
             }
 
             return base.FindCallback(query, context);
         }
+
+        /// <summary>
+        /// The mail store keeps no full-text index: a full-text match of a text column is made with
+        /// LIKE (a phrase or words contained, a start, or not contained).
+        /// </summary>
+        private RewrittenCondition ConvertText(FieldQuery<string> query) => query.Match switch
+        {
+            QueryMatchType.MatchExact or QueryMatchType.MatchContains => ConvertQuery(new FieldQuery<string>(query.Name, query.Value, QueryMatchType.Contains)),
+            QueryMatchType.MatchStartsWith => ConvertQuery(new FieldQuery<string>(query.Name, query.Value, QueryMatchType.StartsWith)),
+            QueryMatchType.MatchNotContains => $"NOT {ConvertQuery(new FieldQuery<string>(query.Name, query.Value, QueryMatchType.Contains)).Where}",
+            _ => ConvertQuery(query)
+        };
 
         private RewrittenCondition ConvertAddressQuery(MailAddressType type, string value, bool phrase)
         {
@@ -628,7 +641,7 @@ namespace RenriVel.Storage.Mail.Data
             if ((type & MailAddressType.To) != 0) columns.Add("to");
             if ((type & MailAddressType.Cc) != 0) columns.Add("cc");
             if ((type & MailAddressType.Bcc) != 0) columns.Add("bcc");
-            var conditions = columns.Select(c => ConvertQuery(new FieldQuery<string>(c, value, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)).Where);
+            var conditions = columns.Select(c => ConvertText(new FieldQuery<string>(c, value, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)).Where);
             return "(" + string.Join(" OR ", conditions) + ")";
         }
 
