@@ -34,7 +34,7 @@ public class App : IDisposable, IHostedService, IAttachmentIndexer
 	/// <summary>
 	/// Fires once. OnActivity restarts it, so the service stops after 120 s with no client call.
 	/// </summary>
-	private readonly System.Timers.Timer idleTimer = new(TimeSpan.FromSeconds(IdleTimeSec))
+	private readonly System.Timers.Timer idleTimer = new(TimeSpan.FromSeconds(IdleTimeSec).TotalMilliseconds)
 	{
 		AutoReset = false,
 		Enabled = false,
@@ -200,7 +200,7 @@ public class App : IDisposable, IHostedService, IAttachmentIndexer
 		// The finished signal is not tied to an id, so after each wait the status is looked up
 		// again.
 		bool keepWaiting = false;
-		var status = ExtractionStatus.Error;
+		var status = ExtractionStatus.Failed;
 		do
 		{
 			Extraction? e;
@@ -212,7 +212,7 @@ public class App : IDisposable, IHostedService, IAttachmentIndexer
 					status = e.Status;
 				else
 					status = pendingExtractions.FirstOrDefault(p => p.Id == extractionId)?.Status
-						?? ExtractionStatus.NotFound;
+						?? ExtractionStatus.Invalid;
 			}
 
 			switch (status)
@@ -231,23 +231,23 @@ public class App : IDisposable, IHostedService, IAttachmentIndexer
 						return new(status);
 					}
 					break;
-				case ExtractionStatus.Done:
+				case ExtractionStatus.Extracted:
 					var result = e! with
 					{
 						ResultMmFileName = resultMmFileName,
 					};
 					bool success = TryPublish(result, out uint size);
 					// Removed whether or not publishing worked, so a repeated request for this id
-					// gets NotFound.
+					// gets Invalid.
 					using (extractionsLock.EnterScope())
 						processingExtractions.Remove(extractionId);
 					if (!success)
-						return new(ExtractionStatus.Error);
-					return new(ExtractionStatus.Done, size);
+						return new(ExtractionStatus.Failed);
+					return new(ExtractionStatus.Extracted, size);
 
 				case ExtractionStatus.Pending:
-				case ExtractionStatus.NotFound:
-				case ExtractionStatus.Error:
+				case ExtractionStatus.Invalid:
+				case ExtractionStatus.Failed:
 					return new(status);
 			}
 		} while (keepWaiting);
@@ -352,13 +352,13 @@ public class App : IDisposable, IHostedService, IAttachmentIndexer
 					bool success = TryExtract(extraction, out var text);
 					var resultExtraction = extraction with
 					{
-						Status = success ? ExtractionStatus.Done : ExtractionStatus.Error,
+						Status = success ? ExtractionStatus.Extracted : ExtractionStatus.Failed,
 						Text = text,
 					};
 					using (extractionsLock.EnterScope())
 						processingExtractions[resultExtraction.Id] = resultExtraction;
-					// Released only after the result is stored, so a woken waiter finds Done or
-					// Error.
+					// Released only after the result is stored, so a woken waiter finds Extracted or
+					// Failed.
 					newFinishedExtractions.Release();
 				}
 			} while (!cancellationToken.IsCancellationRequested);
@@ -379,7 +379,7 @@ public class App : IDisposable, IHostedService, IAttachmentIndexer
 		contentLength = 0;
 
 		// Counts UTF-8 bytes, not chars: 10 chars with one 'é' are 11 bytes. Text is non-null here
-		// because Done is only set when extraction returned text.
+		// because Extracted is only set when extraction returned text.
 		int byteLength = System.Text.Encoding.UTF8.GetByteCount(extraction.Text!);
 
 		MemoryMappedFile mmFile;
@@ -449,9 +449,9 @@ public class App : IDisposable, IHostedService, IAttachmentIndexer
 					return Stream.Null;
 				return attachment.ContentStream ?? Stream.Null;
 
-			case Storage.Application.ItemType.Calendar:
-			case Storage.Application.ItemType.CalendarEvent:
-			case Storage.Application.ItemType.ContactGroup:
+			case Storage.Application.ItemType.Event:
+			case Storage.Application.ItemType.Task:
+			case Storage.Application.ItemType.Note:
 			case Storage.Application.ItemType.Contact:
 				// For these types the attachment id is a numeric oid.
 				if (!ulong.TryParse(iaItem.OriginalAttachmentId, out ulong id))

@@ -14,7 +14,7 @@ public record Extraction(
 	string? ResultMmFileName = null)
 {
 	/// <summary>
-	/// Done, Error and any other status count as finished.
+	/// Extracted, Failed and any other status count as finished.
 	/// </summary>
 	public bool IsInProgress => Status is ExtractionStatus.Pending or ExtractionStatus.Processing;
 }

@@ -84,7 +84,7 @@ public class Program
             // Disposing flushes the sinks, so events written just before exit still reach the
             // file.
             if (rootLogger != null)
-                await rootLogger.DisposeAsync();
+                rootLogger.Dispose();
         }
     }
 

@@ -81,7 +81,7 @@ public class RepositoryCache : IDisposable
         if (idxAttachmentRepos.TryGetValue(accountPath, out RepositoryCacheItem<DbIndexedAttachmentRepository>? item))
             return item.Payload;
 
-        DbIndexedAttachmentRepository attachmentRepository = new(dataStore, accountPath);
+        DbIndexedAttachmentRepository attachmentRepository = new(dataStore, accountPath, dataStore.CreateSingleFileDatabaseContext(System.IO.Path.Combine(dataStore.Location, accountPath), ItemRepositories.SingleFileDatabaseName));
         Add(idxAttachmentRepos, accountPath, (attachmentRepository, default(AccountType)));
         return attachmentRepository;
     }
