@@ -29,7 +29,8 @@ public class Program
 
     public static void Main(string[] args)
     {
-        System.Diagnostics.Debugger.Launch();
+        // Mono has no debugger to launch and throws NotImplementedException here.
+        try { System.Diagnostics.Debugger.Launch(); } catch (NotImplementedException) { }
 
         client = ExternalItemIndexerClient.CreateExternalItemIndexerClient(new ExternalItemIndexerClientConfig(new List<string>(args), null, false, null, 1000));
 
