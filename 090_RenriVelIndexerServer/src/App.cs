@@ -302,9 +302,9 @@ public class App : IDisposable, IHostedService, IAttachmentIndexer
 		string extension = Path.GetExtension(iaItem.Name);
 		try
 		{
-			// The factory hands back the same stream on each call, and that stream is disposed
-			// when this method returns.
-			text = extractor.ExtractText(extension, () => content, item);
+			// Each extractor disposes the stream it reads, so the factory reads the content anew on
+			// each call.
+			text = extractor.ExtractText(extension, () => ReadContentForExtraction(extraction.AccountDbPath, extraction.AccountType, iaItem), item);
 		}
 		catch (Exception e)
 		{
