@@ -24,7 +24,7 @@ namespace RenriVel.Storage.Security.Data
 		/// The db location.
 		/// </param>
 		public DbSecurityProfileRepository(DataStore dataStore, string dbLocation)
-			: base(dataStore, dbLocation, "security_profiles.SecurityProfileItems", new[] { "security_profiles" })
+			: base(dataStore, dbLocation, "security_profiles.SecurityProfileItems", null, new[] { "security_profiles" }, Array.Empty<string>())
 		{
             // The insert command is built and prepared once, here, and reused by every Store call
             // until Dispose.
@@ -64,10 +64,9 @@ namespace RenriVel.Storage.Security.Data
 		/// and a NULL key length becomes 0.
 		/// </summary>
 		/// <summary>
-		/// The store keeps no schema version of its own: it opens with the constructor that skips
-		/// the schema check, so nothing asks for this.
+		/// The schema version that DbSecurityProfileRepository.initial.sql creates.
 		/// </summary>
-		public override int HighestSupportedVersion => throw new NotSupportedException();
+		public override int HighestSupportedVersion => 1;
 
 		/// <summary>
 		/// Profiles found in the cache are taken from there; the others are read by id and cached.
