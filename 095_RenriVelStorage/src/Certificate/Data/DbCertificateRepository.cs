@@ -133,13 +133,13 @@ namespace RenriVel.Storage.Certificate.Data
 		{
 			if (query is SerialNumberQuery serialQuery)
 			{
-				return (RewrittenCondition)$"\"id\" IN (SELECT \"parentId\" FROM SerialNumbers WHERE " +
-					$"\"{serialQuery.Name}\"{GetQueryOperator(serialQuery)}{GetQueryOperand(serialQuery)})";
+				return (RewrittenCondition)($"\"id\" IN (SELECT \"parentId\" FROM SerialNumbers WHERE " +
+					$"\"{serialQuery.Name}\"{GetQueryOperator(serialQuery)}{GetQueryOperand(serialQuery)})");
 			}
 			else if (query is EmailQuery emailQuery)
 			{
-				return (RewrittenCondition)$"\"id\" IN (SELECT \"parentId\" FROM CertificateEmails WHERE " +
-					$"\"{emailQuery.Name}\"{GetQueryOperator(emailQuery)}{GetQueryOperand(emailQuery)})";
+				return (RewrittenCondition)($"\"id\" IN (SELECT \"parentId\" FROM CertificateEmails WHERE " +
+					$"\"{emailQuery.Name}\"{GetQueryOperator(emailQuery)}{GetQueryOperand(emailQuery)})");
 			}
 			else if (query is UploadedUnverifiedQuery)
 			{
