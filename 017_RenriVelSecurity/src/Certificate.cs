@@ -215,7 +215,7 @@ namespace RenriVel.Security
         public CertificateObjectFlags Flags
         {
             get => dataObject.Flags;
-            set => dataObject.Flags = value;
+            set { dataObject.Flags = value; repository?.ModifyItem(dataObject, "flags"); }
         }
 
         public string Subject => dataObject.Subject;
@@ -237,7 +237,7 @@ namespace RenriVel.Security
         public string EncryptedPassword
         {
             get => dataObject.EncryptedPassword;
-            set => dataObject.EncryptedPassword = value;
+            set { dataObject.EncryptedPassword = value; repository?.ModifyItem(dataObject, "password"); }
         }
 
         public string FriendlyName => !string.IsNullOrEmpty(dataObject.FriendlyName) ? dataObject.FriendlyName : FriendlySubjectName;

@@ -88,7 +88,8 @@ namespace RenriVel.Storage.Certificate.Data
 			{
 				foreach (var certificateItem in certificateItems)
 				{
-					using var transaction = databaseConnection.BeginTransaction(true);
+					// Modify already holds the connection's transaction (SQLite has no nested one).
+					IDbTransaction? transaction = null;
 					foreach (var propertyName in propertyNames)
 					{
 						switch (propertyName)
@@ -108,7 +109,6 @@ namespace RenriVel.Storage.Certificate.Data
 								throw new System.NotSupportedException();
 						}
 					}
-					transaction.Commit();
 				}
 			}
 		}
