@@ -323,15 +323,12 @@ namespace RenriVel.Security
         private void SetUploaded(string providerName, DateTime? value)
         {
             var status = dataObject.UploadStatus.FirstOrDefault(s => s.ProviderName == providerName);
-            if (value == null)
-            {
-                if (status != null)
-                    dataObject.UploadStatus.Remove(status);
-            }
-            else if (status == null)
-                dataObject.UploadStatus.Add(new CertificateUploadStatus(providerName, value.Value, null));
-            else
-                status.Uploaded = value.Value;
+            // The stored statuses are values: a changed one is replaced, so the repository writes it.
+            if (status != null)
+                dataObject.UploadStatus.Remove(status);
+            if (value != null)
+                dataObject.UploadStatus.Add(new CertificateUploadStatus(providerName, value.Value, status?.Verified));
+            repository?.ModifyItem(dataObject, "uploadStatus");
         }
 
         private void SetVerified(string providerName, DateTime? value)
@@ -343,7 +340,11 @@ namespace RenriVel.Security
                     dataObject.UploadStatus.Add(new CertificateUploadStatus(providerName, value.Value, value));
             }
             else
-                status.Verified = value;
+            {
+                dataObject.UploadStatus.Remove(status);
+                dataObject.UploadStatus.Add(new CertificateUploadStatus(providerName, status.Uploaded, value));
+            }
+            repository?.ModifyItem(dataObject, "uploadStatus");
         }
 
         public DateTime? UploadedToKeybook
