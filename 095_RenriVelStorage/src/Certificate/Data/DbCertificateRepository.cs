@@ -88,7 +88,8 @@ namespace RenriVel.Storage.Certificate.Data
 			{
 				foreach (var certificateItem in certificateItems)
 				{
-					using var transaction = databaseConnection.BeginTransaction(true);
+					// Modify already holds the connection's transaction (SQLite has no nested one).
+					IDbTransaction? transaction = null;
 					foreach (var propertyName in propertyNames)
 					{
 						switch (propertyName)
@@ -108,7 +109,6 @@ namespace RenriVel.Storage.Certificate.Data
 								throw new System.NotSupportedException();
 						}
 					}
-					transaction.Commit();
 				}
 			}
 		}
@@ -133,13 +133,13 @@ namespace RenriVel.Storage.Certificate.Data
 		{
 			if (query is SerialNumberQuery serialQuery)
 			{
-				return (RewrittenCondition)$"\"id\" IN (SELECT \"parentId\" FROM SerialNumbers WHERE " +
-					$"\"{serialQuery.Name}\"{GetQueryOperator(serialQuery)}{GetQueryOperand(serialQuery)})";
+				return (RewrittenCondition)($"\"id\" IN (SELECT \"parentId\" FROM SerialNumbers WHERE " +
+					$"\"{serialQuery.Name}\"{GetQueryOperator(serialQuery)}{GetQueryOperand(serialQuery)})");
 			}
 			else if (query is EmailQuery emailQuery)
 			{
-				return (RewrittenCondition)$"\"id\" IN (SELECT \"parentId\" FROM CertificateEmails WHERE " +
-					$"\"{emailQuery.Name}\"{GetQueryOperator(emailQuery)}{GetQueryOperand(emailQuery)})";
+				return (RewrittenCondition)($"\"id\" IN (SELECT \"parentId\" FROM CertificateEmails WHERE " +
+					$"\"{emailQuery.Name}\"{GetQueryOperator(emailQuery)}{GetQueryOperand(emailQuery)})");
 			}
 			else if (query is UploadedUnverifiedQuery)
 			{
