@@ -47,10 +47,13 @@ namespace RenriVel.Schedule.Recurrence
 
 		/// <summary>
 		/// Works out the start of the first occurrence and the end of the last one (MaxValue for an
-		/// endless rule) and raises <see cref="BoundariesChanged"/> with them.
+		/// endless rule) and raises <see cref="BoundariesChanged"/> with them; a rule without
+		/// recurrence leaves the item's own start and end alone.
 		/// </summary>
 		public void CalculateRuleBoundaries()
 		{
+			if (Frequency == RecurrenceFrequency.NoRecurrence)
+				return;
 			DateTime first = RecurrenceStart;
 			DateTime last = RecurrenceStart;
 			bool any = false;
