@@ -157,6 +157,14 @@ namespace RenriVel.VObject
             if (line[index] != ':')
                 throw new FormatException();
 
+            // A vNote attachment is inline base64 data or a URI, as NoteConvert reads it back.
+            if (name == "ATTACH" && note is Note)
+            {
+                string value = ReadUnfoldedLine();
+                return new XProperty(name, parameters, encoding is not null && (encoding.Equals("BASE64", StringComparison.OrdinalIgnoreCase) || encoding.Equals("B", StringComparison.OrdinalIgnoreCase))
+                    ? new Values.Binary(Convert.FromBase64String(value.Replace(" ", string.Empty))) : new Values.Uri(Unescape(value)));
+            }
+
             string text = ReadValueText(encoding, charset);
             return note is Journal
                 ? CreateJournalProperty(name, parameters, text)

@@ -1,0 +1,79 @@
+using RenriVel.Attachments;
+using RenriVel.Note;
+using RenriVel.Storage.Application.Note;
+using RenriVel.VObject;
+using Xunit;
+
+namespace RenriVel.Tests;
+
+// Job N1: a vNote file is imported as VNoteImport does (NoteReader, NoteConvert, NoteItem) and a note is written
+// back as the VJOURNAL that CalDAV stores.
+public class NoteTests
+{
+    const string Text =
+        "BEGIN:VNOTE\r\nVERSION:1.1\r\nUID:n1@example.org\r\nSUMMARY:Shopping\r\nBODY:milk < 2 l\r\nCATEGORIES:Home,home,Errands\r\n" +
+        "ATTACH;ENCODING=BASE64;VALUE=BINARY;X-FILENAME=list.txt;FMTTYPE=text/plain:aGVsbG8=\r\n" +
+        "ATTACH;VALUE=URI;X-SIZE=42:http://example.org/docs/report.pdf\r\nEND:VNOTE\r\n";
+
+    static List<NoteComposer> Import(string text)
+    {
+        var notes = new List<NoteComposer>();
+        using var reader = new NoteReader(new StringReader(text));
+        while (!reader.EndOfStream)
+        {
+            try
+            {
+                var note = new RenriVel.VObject.Note();
+                reader.LoadNote(note);
+                notes.Add(NoteConvert.CreatePayloadFromVObject(note, null, null));
+            }
+            catch (FormatException)
+            {
+                reader.Recover();
+            }
+        }
+        return notes;
+    }
+
+    [Fact]
+    public void VNoteIsImportedAndWrittenBackAsJournal()
+    {
+        var composer = Assert.Single(Import(Text));
+        var item = new NoteItem(composer, false);
+        Assert.Equal("n1@example.org", item.Uid);
+        Assert.Equal("Shopping", item.Title);
+        Assert.Contains("milk &lt; 2 l", item.Body);
+        Assert.Equal(2, composer.CategoryNames.Count());
+
+        var attachments = composer.Attachments.ToList();
+        Assert.Equal(2, attachments.Count);
+        Assert.Equal(AttachmentType.Local, attachments[0].AttachmentType);
+        Assert.Equal("list.txt", attachments[0].Filename);
+        Assert.Equal("text/plain", attachments[0].ContentType);
+        Assert.Equal("report.pdf", attachments[1].Filename);
+        Assert.Equal(42, attachments[1].Size);
+
+        // A note with no stored vNote (made in the program) is written as a new VJOURNAL.
+        composer.vNote = null;
+        var calendar = new Calendar();
+        calendar.Components.Add(NoteConvert.CreatevJournalFromNoteItem(composer));
+        var written = calendar.Compose();
+        Assert.True(written.Contains("BEGIN:VJOURNAL"), written);
+        Assert.Contains("SUMMARY:Shopping", written);
+        Assert.Contains("UID:n1@example.org", written);
+        Assert.Equal(2, written.Split(new[] { "ATTACH" }, StringSplitOptions.None).Length - 1);
+        Assert.Contains("X-FILENAME=list.txt", written);
+    }
+
+    [Fact]
+    public void BrokenNoteIsSkippedAndUnnamedAttachmentsAreNumbered()
+    {
+        var notes = Import("BEGIN:VNOTE\r\nSUMMARY\r\nEND:VNOTE\r\n" +
+                           "BEGIN:VNOTE\r\nSUMMARY:Second\r\nATTACH;ENCODING=BASE64;VALUE=BINARY;FMTTYPE=text/plain:aGk=\r\nEND:VNOTE\r\n");
+        var note = Assert.Single(notes);
+        Assert.Equal("Second", note.Title);
+        Assert.StartsWith("urn:uuid:", note.Uid);
+        var attachment = Assert.Single(note.Attachments);
+        Assert.Equal("Attachment 1", attachment.Filename);
+    }
+}
