@@ -56,4 +56,14 @@ public class EventRecurrenceTests
             daily.Recurrence.GenerateOccurrences(window, null, 100, true).ToArray());
         Assert.Equal(2, daily.Recurrence.GenerateOccurrences(Year2026, 2).Count);
     }
+
+    [Fact]
+    public void SingleEventKeepsItsStartAndEnd()
+    {
+        var single = Read("");
+
+        Assert.Equal(RecurringItemType.Single, single.Type);
+        Assert.Equal(new DateTime(2026, 1, 5, 9, 0, 0), single.Start);
+        Assert.Equal(new DateTime(2026, 1, 5, 10, 0, 0), single.End);
+    }
 }
