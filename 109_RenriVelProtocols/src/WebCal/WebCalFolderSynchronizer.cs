@@ -32,7 +32,7 @@ namespace RenriVel.Protocols.WebCal
 			// can be created; the folder is returned as it is.
 			if (folder.Type != FolderType.Event
 			    || folder.ParentFolder.Type != FolderType.Root
-				|| !(folder.dataObject.UniqueId is String)
+				|| folder.dataObject.UniqueId?.IsString != true
 				|| !Uri.IsWellFormedUriString((String)folder.dataObject.UniqueId, UriKind.Absolute))
 			{
  				ThrowNotSupportedException();
