@@ -57,7 +57,7 @@ namespace RenriVel.Accounts
             // is put in front of the path. An account bound to A, which is in turn bound to B,
             // yields B/A/self. The walk stops at an AccountManager, at a parent without
             // configuration, or at a parent that is not itself bindable.
-            for (var bindable = account as IBindableAccount; bindable?.BindingAccount is { Configuration: not null } and not AccountManager; bindable = bindable.BindingAccount as IBindableAccount)
+            for (var bindable = account as IBindableAccount; bindable?.BindingAccount is not AccountManager and { Configuration: not null }; bindable = bindable.BindingAccount as IBindableAccount)
             {
                 dataPath = Path.Combine(bindable.BindingAccount.Configuration.ConfigurationUID, dataPath);
             }
