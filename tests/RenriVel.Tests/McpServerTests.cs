@@ -15,7 +15,7 @@ namespace RenriVel.Tests;
 public class McpServerTests
 {
     [Fact]
-    public async Task AgentSeesOnlyTheEnabledToolsUnderTheirSnakeCaseNames()
+    public async Task AgentSeesOnlyTheEnabledToolsUnderSnakeCaseNamesAndGetsToolErrorsBack()
     {
         var location = Path.Combine(Path.GetTempPath(), "renrivel-mcp-" + Guid.NewGuid().ToString("N"));
         using var dataStore = new DataStore(location, DataStoreOptions.None);
@@ -47,6 +47,10 @@ public class McpServerTests
 
             var search = tools.Single(t => t.Name == "search_emails");
             Assert.True(search.JsonSchema.GetProperty("properties").TryGetProperty("sort_by", out _));
+
+            var refused = await client.CallToolAsync("get_attachment", new Dictionary<string, object?> { ["attachment_id"] = "bogus" });
+            Assert.True(refused.IsError);
+            Assert.Contains("attachment", ((TextContentBlock)refused.Content.Single()).Text, StringComparison.OrdinalIgnoreCase);
         }
         finally
         {
