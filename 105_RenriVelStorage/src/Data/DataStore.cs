@@ -223,7 +223,7 @@ namespace RenriVel.Storage.Data
             // can collide between them.
             csb.Cache = privateConnection ? SqliteCacheMode.Private : SqliteCacheMode.Shared;
 
-            SqliteConnection connection = new SqliteConnection(csb.ToString());
+            SqliteConnection connection = new DataStoreConnection(csb.ToString());
 
             // Functions must be registered before Open. The deterministic ones may be used in
             // indexes and constant-folded, so their C# bodies must always return the same output
