@@ -91,7 +91,7 @@ namespace RenriVel.Security
 
             byte[] serialized = secretKeyRing != null ? secretKeyRing.GetEncoded() : publicKeyRing.GetEncoded();
             dataObject = new CertificateRepositoryItem(
-                flags, serialized, emails, new List<string> { masterKey.KeyId.ToString("X16") },
+                flags, serialized, emails, pgpPublicKeyList.Select(k => k.KeyId.ToString("X")).ToList(),
                 userIds.FirstOrDefault() ?? string.Empty, userIds.FirstOrDefault() ?? string.Empty, fingerprint,
                 userIds.FirstOrDefault() ?? string.Empty, notBefore, notAfter, null!, new List<CertificateUploadStatus>());
         }

@@ -29,5 +29,8 @@ public class RewrittenCondition
     {
     }
 
+    /// <summary>The WHERE expression, so a condition joined to more text with + gives that SQL.</summary>
+    public override string? ToString() => Where;
+
     public static implicit operator RewrittenCondition(string where) => where == null ? null! : new RewrittenCondition((IReadOnlyList<string>?)null, where);
 }

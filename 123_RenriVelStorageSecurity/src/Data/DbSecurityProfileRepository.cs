@@ -24,7 +24,7 @@ namespace RenriVel.Storage.Security.Data
 		/// The db location.
 		/// </param>
 		public DbSecurityProfileRepository(DataStore dataStore, string dbLocation)
-			: base(dataStore, dbLocation, "security_profiles.SecurityProfileItems", new[] { "security_profiles" })
+			: base(dataStore, dbLocation, "security_profiles.SecurityProfileItems", null, new[] { "security_profiles" }, System.Array.Empty<string>())
 		{
             // The insert command is built and prepared once, here, and reused by every Store call
             // until Dispose.
@@ -63,11 +63,7 @@ namespace RenriVel.Storage.Security.Data
 		/// narrowed. A NULL thumbprint becomes null, a NULL text column becomes an empty string,
 		/// and a NULL key length becomes 0.
 		/// </summary>
-		/// <summary>
-		/// The store keeps no schema version of its own: it opens with the constructor that skips
-		/// the schema check, so nothing asks for this.
-		/// </summary>
-		public override int HighestSupportedVersion => throw new NotSupportedException();
+		public override int HighestSupportedVersion => 1;
 
 		/// <summary>
 		/// Profiles found in the cache are taken from there; the others are read by id and cached.
