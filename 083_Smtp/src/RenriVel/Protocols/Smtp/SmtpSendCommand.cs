@@ -981,7 +981,7 @@ namespace RenriVel.Protocols.Smtp
                     account?.LoggingWriter?.WriteLine("SMTP C: >>> RAW DATA START");
                 }
 
-                using (var data = new MailView(mail).GetStream(0))
+                using (var data = new MailView(mail).GetStream(StreamOptions.FilterBcc))
                 {
                     uploadedBytes = CopyMessageData(status, uploadedBytes, totalBytes, logData, data);
 
