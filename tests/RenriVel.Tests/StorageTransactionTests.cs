@@ -1,0 +1,57 @@
+using RenriVel.Storage.Category.Data;
+using RenriVel.Storage.Data;
+using Xunit;
+
+namespace RenriVel.Tests;
+
+// Storage: DbRepository.Modify runs a repository's Update in its transaction, and many Updates (categories,
+// notes, rules ...) open one of their own inside it; a folder's Add runs its cached commands (Transaction = null)
+// in the transaction of DbRepository.Add. Both write, and what they write is read back after a restart.
+public class StorageTransactionTests
+{
+    [Fact]
+    public void ACategoryModifiedInANestedTransactionAndAnAddedFolderSurviveARestart()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-tx-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            ulong categoryOid, folderOid;
+            using (var dataStore = new DataStore(location, DataStoreOptions.None))
+            {
+                using (var categories = new DbCategoryRepository(dataStore, ""))
+                {
+                    var category = categories.Add(this, new[] { new CategoryRepositoryItem(default, "Work", 0x123456, 1, 0) }).Single();
+                    categoryOid = category.Oid;
+                    category.Name = "Office";
+                    categories.ModifyItem(this, category, new[] { "name" });
+
+                    // An inner failure rolls the whole Modify back: nothing of it is committed.
+                    category.Name = "Lost";
+                    Assert.Throws<NotSupportedException>(() => categories.ModifyItem(this, category, new[] { "name", "unknown" }));
+                }
+
+                using (var folders = new DbFolderRepository(dataStore, "account1", null!))
+                {
+                    folderOid = folders.Add(this, new[] { new FolderRepositoryItem(0, "Inbox", '/', "Inbox", default, null!, null!, 0, 0, null!, null!, null) }).Single().Oid;
+                }
+            }
+
+            using (var dataStore = new DataStore(location, DataStoreOptions.None))
+            {
+                using (var categories = new DbCategoryRepository(dataStore, ""))
+                {
+                    Assert.Equal("Office", categories.FindByOid(categoryOid).Name);
+                }
+
+                using (var folders = new DbFolderRepository(dataStore, "account1", null!))
+                {
+                    Assert.Equal("Inbox", folders.FindByOid(folderOid).Name);
+                }
+            }
+        }
+        finally
+        {
+            Directory.Delete(location, true);
+        }
+    }
+}
