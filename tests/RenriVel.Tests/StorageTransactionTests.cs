@@ -30,6 +30,8 @@ public class StorageTransactionTests
                     Assert.Throws<NotSupportedException>(() => categories.ModifyItem(this, category, new[] { "name", "unknown" }));
                 }
 
+                // The account's folder is made by its ItemRepositories before its repositories open.
+                Directory.CreateDirectory(Path.Combine(location, "account1"));
                 using (var folders = new DbFolderRepository(dataStore, "account1", null!))
                 {
                     folderOid = folders.Add(this, new[] { new FolderRepositoryItem(0, "Inbox", '/', "Inbox", default, null!, null!, 0, 0, null!, null!, null) }).Single().Oid;
