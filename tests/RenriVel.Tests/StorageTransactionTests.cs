@@ -1,3 +1,4 @@
+using Microsoft.Data.Sqlite;
 using RenriVel.Storage.Category.Data;
 using RenriVel.Storage.Data;
 using Xunit;
@@ -53,6 +54,64 @@ public class StorageTransactionTests
         }
         finally
         {
+            Directory.Delete(location, true);
+        }
+    }
+
+    [Fact]
+    public void ARolledBackInnerTransactionKeepsTheOuterWorkAndTheOuterOneStaysPending()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-tx-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            // Opening a store registers SQLite's provider.
+            new DataStore(location, DataStoreOptions.None).Dispose();
+            using var connection = new DataStoreConnection("Data Source=" + Path.Combine(location, "nested.dat"));
+            connection.Open();
+            using (var command = connection.CreateCommand())
+            {
+                command.CommandText = "CREATE TABLE T (v INTEGER)";
+                command.ExecuteNonQuery();
+            }
+
+            void Insert(int value)
+            {
+                using var command = connection.CreateCommand();
+                command.CommandText = "INSERT INTO T (v) VALUES (@v)";
+                command.Parameters.AddWithValue("@v", value);
+                command.ExecuteNonQuery();
+            }
+
+            using (var outer = connection.BeginTransaction(true))
+            {
+                Insert(1);
+                using (var inner = connection.BeginTransaction(true))
+                {
+                    Insert(2);
+                    inner.Rollback();
+                }
+                using (var inner = connection.BeginTransaction(true))
+                {
+                    Insert(3);
+                    inner.Commit();
+                }
+                using (connection.BeginTransaction(true))
+                {
+                    Insert(4);
+                }
+                Insert(5);
+                outer.Commit();
+            }
+
+            using (var command = connection.CreateCommand())
+            {
+                command.CommandText = "SELECT group_concat(v) FROM (SELECT v FROM T ORDER BY v)";
+                Assert.Equal("1,3,5", command.ExecuteScalar());
+            }
+        }
+        finally
+        {
+            SqliteConnection.ClearAllPools();
             Directory.Delete(location, true);
         }
     }

@@ -88,8 +88,7 @@ namespace RenriVel.Storage.Certificate.Data
 			{
 				foreach (var certificateItem in certificateItems)
 				{
-					// Modify already holds the connection's transaction (SQLite has no nested one).
-					IDbTransaction? transaction = null;
+					using var transaction = databaseConnection.BeginTransaction(true);
 					foreach (var propertyName in propertyNames)
 					{
 						switch (propertyName)
@@ -109,6 +108,7 @@ namespace RenriVel.Storage.Certificate.Data
 								throw new System.NotSupportedException();
 						}
 					}
+					transaction.Commit();
 				}
 			}
 		}
