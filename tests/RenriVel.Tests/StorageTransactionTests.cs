@@ -1,22 +1,23 @@
 using Microsoft.Data.Sqlite;
 using RenriVel.Storage.Category.Data;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.Note.Data;
 using Xunit;
 
 namespace RenriVel.Tests;
 
 // Storage: DbRepository.Modify runs a repository's Update in its transaction, and many Updates (categories,
-// notes, rules ...) open one of their own inside it; a folder's Add runs its cached commands (Transaction = null)
-// in the transaction of DbRepository.Add. Both write, and what they write is read back after a restart.
+// notes, rules ...) open one of their own inside it; a folder's and a note's Add run their cached commands
+// (Transaction = null) in the transaction of DbRepository.Add. Both write, and what they write is read back after a restart.
 public class StorageTransactionTests
 {
     [Fact]
-    public void ACategoryModifiedInANestedTransactionAndAnAddedFolderSurviveARestart()
+    public void ACategoryAndANoteModifiedInNestedTransactionsAndAnAddedFolderSurviveARestart()
     {
         var location = Path.Combine(Path.GetTempPath(), "renrivel-tx-" + Guid.NewGuid().ToString("N"));
         try
         {
-            ulong categoryOid, folderOid;
+            ulong categoryOid, folderOid, noteOid;
             using (var dataStore = new DataStore(location, DataStoreOptions.None))
             {
                 using (var categories = new DbCategoryRepository(dataStore, ""))
@@ -37,6 +38,14 @@ public class StorageTransactionTests
                 {
                     folderOid = folders.Add(this, new[] { new FolderRepositoryItem(0, "Inbox", '/', "Inbox", default, null!, null!, 0, 0, null!, null!, null) }).Single().Oid;
                 }
+
+                using (var notes = new DbNoteRepository(dataStore, "account1", null!))
+                {
+                    var note = notes.Add(this, new[] { new NoteRepositoryItem(0) { FolderId = folderOid, Uid = Guid.NewGuid().ToString(), PrivacyClass = "PUBLIC", Title = "Idea", Body = "Text", Created = DateTime.UtcNow, LastModified = DateTime.UtcNow } }).Single();
+                    noteOid = note.Oid;
+                    note.Title = "Plan";
+                    notes.ModifyItem(this, note, new[] { "title" });
+                }
             }
 
             using (var dataStore = new DataStore(location, DataStoreOptions.None))
@@ -49,6 +58,11 @@ public class StorageTransactionTests
                 using (var folders = new DbFolderRepository(dataStore, "account1", null!))
                 {
                     Assert.Equal("Inbox", folders.FindByOid(folderOid).Name);
+                }
+
+                using (var notes = new DbNoteRepository(dataStore, "account1", null!))
+                {
+                    Assert.Equal("Plan", notes.FindByOid(noteOid).Title);
                 }
             }
         }
