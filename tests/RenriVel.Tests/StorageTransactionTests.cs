@@ -1,4 +1,12 @@
+using System.Globalization;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using Microsoft.Data.Sqlite;
+using RenriVel.Accounts;
+using RenriVel.Protocols.WebCal;
+using RenriVel.Storage;
+using RenriVel.Storage.Application;
 using RenriVel.Storage.Category.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Note.Data;
@@ -121,6 +129,48 @@ public class StorageTransactionTests
             {
                 command.CommandText = "SELECT group_concat(v) FROM (SELECT v FROM T ORDER BY v)";
                 Assert.Equal("1,3,5", command.ExecuteScalar());
+            }
+        }
+        finally
+        {
+            SqliteConnection.ClearAllPools();
+            Directory.Delete(location, true);
+        }
+    }
+
+    // The account's interaction controller: no user here, every member answers its type's default.
+    sealed class SilentController : RealProxy
+    {
+        public SilentController() : base(typeof(IInteractionController)) { }
+
+        public override IMessage Invoke(IMessage msg)
+        {
+            var call = (IMethodCallMessage)msg;
+            var type = ((MethodInfo)call.MethodBase).ReturnType;
+            object? value = type == typeof(CultureInfo) ? CultureInfo.InvariantCulture : type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
+            return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
+        }
+    }
+
+    [Fact]
+    public void AWebCalAccountOpensAndItsSubscribedFeedFolderIsStoredAndCached()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-tx-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            using (var dataStore = new DataStore(location, DataStoreOptions.None))
+            {
+                // As InternetCalendars subscribes a feed: an event folder under the account folder, named by its URL.
+                var controller = (IInteractionController)new SilentController().GetTransparentProxy();
+                var account = new WebCalAccount(dataStore, null!, new WebCalAccountConfiguration("Feeds", true, 0) { ConfigurationUID = "webcal1" }, controller);
+                var feed = new Folder(account, FolderType.Event, "Holidays", '/', (FolderFlags)4352);
+                feed.dataObject.UniqueId = "http://127.0.0.1:1/holidays.ics";
+                var folder = account.FolderCache.AccountFolder.CreateFolder(feed);
+
+                Assert.NotEqual(0UL, folder.dataObject.Oid);
+                Assert.Same(folder, account.FolderCache.GetFolder(folder.dataObject));
+                using var folders = new DbFolderRepository(dataStore, "webcal1", null!);
+                Assert.Equal("http://127.0.0.1:1/holidays.ics", folders.FindByOid(folder.dataObject.Oid).UniqueId?.ToString());
             }
         }
         finally

@@ -199,7 +199,8 @@ namespace RenriVel.Accounts
 					return new FolderCreatedResult(existing, true);
 
 				newFolder.Account = account;
-				folderRepository.Add(senderContext, new[] { data });
+				// The stored copy carries the new Oid (the argument keeps 0); AddedItems cached its folder.
+				data = folderRepository.Add(senderContext, new[] { data }).Single();
 				return new FolderCreatedResult(Add(data, newFolder), false);
 			}
 		}
