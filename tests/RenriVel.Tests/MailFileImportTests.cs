@@ -1,0 +1,69 @@
+using RenriVel.Import.Eml;
+using RenriVel.Import.Mbox;
+using RenriVel.Storage;
+using RenriVel.Storage.Application.Mail;
+using Xunit;
+
+namespace RenriVel.Tests;
+
+// Job I5: an mbox file and a folder of .eml files become messages, with the Mozilla status flags kept.
+public class MailFileImportTests
+{
+    private static string Mail(string subject, string status) =>
+        "From: a@example.org\r\nTo: b@example.org\r\nSubject: " + subject + "\r\nDate: Sun, 13 Dec 2026 09:15:00 +0100\r\n" +
+        (status == null ? "" : "X-Mozilla-Status: " + status + "\r\n") + "\r\nbody of " + subject + "\r\n";
+
+    [Fact]
+    public void MboxMessagesAreImportedWithFlagsAndExpungedOnesSkipped()
+    {
+        var file = Path.GetTempFileName();
+        try
+        {
+            File.WriteAllText(file,
+                "From a@example.org Sun Dec 13 09:15:00 2026\n" + Mail("first", "0005") +
+                "From a@example.org Sun Dec 13 09:16:00 2026\n" + Mail("gone", "0009") +
+                "From a@example.org Sun Dec 13 09:17:00 2026\n" + Mail("third", null));
+            var importer = new MboxImport(file);
+            Assert.Equal(3, importer.GetCountEstimate());
+
+            var target = new ImportRecorder();
+            importer.Import(CancellationToken.None, target, target);
+
+            var mails = target.In("Inbox").Cast<MailItem>().ToList();
+            Assert.Equal(new[] { "first", "third" }, mails.Select(m => m.Envelope.Subject));
+            Assert.Equal(MailFlags.HasBeenRead | MailFlags.Flagged, mails[0].Flags & (MailFlags.HasBeenRead | MailFlags.Flagged));
+            Assert.Equal((MailFlags)0, mails[1].Flags & MailFlags.HasBeenRead);
+            Assert.Empty(target.Warnings);
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+
+    [Fact]
+    public void EmlFolderTreeKeepsItsSubfolders()
+    {
+        var root = Path.Combine(Path.GetTempPath(), "renrivel-eml-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            Directory.CreateDirectory(Path.Combine(root, "Work"));
+            File.WriteAllText(Path.Combine(root, "top.eml"), Mail("top", "1000"));
+            File.WriteAllText(Path.Combine(root, "Work", "inner.eml"), Mail("inner", null));
+            File.WriteAllText(Path.Combine(root, "Work", "notes.txt"), "not a message");
+
+            var target = new ImportRecorder();
+            new EmlImport(root, true).Import(CancellationToken.None, target, target);
+
+            var top = Assert.IsType<MailItem>(Assert.Single(target.In("Mail:")));
+            Assert.Equal("top", top.Envelope.Subject);
+            Assert.True((top.Flags & MailFlags.Forwarded) != 0);
+            Assert.Equal("inner", Assert.IsType<MailItem>(Assert.Single(target.In("Mail:Work"))).Envelope.Subject);
+            Assert.Equal((2L, 2L), target.Reports.Last());
+        }
+        finally
+        {
+            Directory.Delete(root, true);
+        }
+    }
+}
