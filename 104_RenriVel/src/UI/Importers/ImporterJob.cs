@@ -205,12 +205,11 @@ namespace RenriVel.UI.Importers
                 // worker range. A total of zero makes the float result infinite or NaN before the
                 // cast.
                 int progress = Math.Min((int)(alreadyDone / (float) total * 100.0f), 100);
-                if (progress != this.lastProgress || customMessage != this.lastCustomMessage)
+                if (progress != this.lastProgress || (customMessage ?? string.Empty) != this.lastCustomMessage)
                 {
                     worker.ReportProgress(progress, customMessage);
                     this.lastProgress = progress;
-                    // A null message is stored as empty, so a null followed by an empty message
-                    // counts as no change.
+                    // A null message is stored as empty, so null and empty messages count as the same.
                     this.lastCustomMessage = customMessage ?? string.Empty;
                 }
             }
