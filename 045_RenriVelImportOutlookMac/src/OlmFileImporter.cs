@@ -175,7 +175,7 @@ namespace RenriVel.Import.OutlookMac
                     {
                         // basePath grows by one name per level. Union also removes duplicate
                         // names, so a subfolder named like an ancestor adds no new segment.
-                        ImportFolder(cancellationToken, target, progress, subFolder, basePath.Union(new[] { subFolder.DisplayName }).ToArray(), cachedSubFolder);
+                        ImportFolder(cancellationToken, target, progress, subFolder, basePath.Concat(new[] { subFolder.DisplayName }).ToArray(), cachedSubFolder);
                     }
                     // Cancellation is checked only between subfolders, never while a folder's
                     // items are being imported.

@@ -536,6 +536,42 @@ namespace RenriVel.Storage.Data
          }
       }
 
+      /// <summary>
+      /// A deferred transaction begun in SQL: the repositories' prepared commands carry no
+      /// transaction object, and Microsoft.Data.Sqlite refuses such a command while the connection
+      /// holds one begun through BeginTransaction. Rolled back on dispose unless committed.
+      /// </summary>
+      private sealed class SqlTransaction : IDisposable
+      {
+         private SqliteConnection? connection;
+
+         public SqlTransaction(SqliteConnection connection)
+         {
+            Execute(connection, "BEGIN;");
+            this.connection = connection;
+         }
+
+         public void Commit()
+         {
+            Execute(this.connection!, "COMMIT;");
+            this.connection = null;
+         }
+
+         public void Dispose()
+         {
+            if (this.connection != null)
+               Execute(this.connection, "ROLLBACK;");
+            this.connection = null;
+         }
+
+         private static void Execute(SqliteConnection connection, string sql)
+         {
+            using var command = connection.CreateCommand();
+            command.CommandText = sql;
+            command.ExecuteNonQuery();
+         }
+      }
+
       protected void ThrowIfDisposed()
       {
          // This boolean is thread safe (a 32-bit boolean var).
@@ -931,7 +967,7 @@ namespace RenriVel.Storage.Data
             using (this.databaseLock.WriteLock())
             {
                this.ThrowIfDisposed();
-               using (var transaction = this.databaseConnection.BeginTransaction(true))
+               using (var transaction = new SqlTransaction(this.databaseConnection))
                {
                   if (Tracing.DbTrace.TraceVerbose)
                   {
@@ -1152,7 +1188,7 @@ namespace RenriVel.Storage.Data
                using (this.databaseLock.WriteLock())
                {
                   this.ThrowIfDisposed();
-                  using (var transaction = this.databaseConnection.BeginTransaction(true))
+                  using (var transaction = new SqlTransaction(this.databaseConnection))
                   {
                      if (Tracing.DbTrace.TraceVerbose)
                      {
@@ -1251,7 +1287,7 @@ namespace RenriVel.Storage.Data
             using (this.databaseLock.WriteLock())
             {
                this.ThrowIfDisposed();
-               using (var transaction = this.databaseConnection.BeginTransaction(true))
+               using (var transaction = new SqlTransaction(this.databaseConnection))
                {
                   if (Tracing.DbTrace.TraceVerbose)
                   {
@@ -1412,7 +1448,7 @@ namespace RenriVel.Storage.Data
             using (this.databaseLock.WriteLock())
             {
                this.ThrowIfDisposed();
-               using (var transaction = this.databaseConnection.BeginTransaction(true))
+               using (var transaction = new SqlTransaction(this.databaseConnection))
                {
                   if (Tracing.DbTrace.TraceVerbose)
                   {

@@ -84,7 +84,7 @@ namespace RenriVel.Accounts
 						{
 							var root = new Folder(account, FolderType.Root, account?.Configuration?.ConfigurationUID ?? string.Empty);
 							root.dataObject.Path = string.Empty;
-							folderRepository.Add(this, new[] { root.dataObject });
+							root.dataObject = folderRepository.Add(this, new[] { root.dataObject }).First();
 							accountFolder = Add(root.dataObject, root);
 						}
 					}
@@ -196,8 +196,8 @@ namespace RenriVel.Accounts
 					return new FolderCreatedResult(existing, true);
 
 				newFolder.Account = account;
-				folderRepository.Add(senderContext, new[] { data });
-				return new FolderCreatedResult(Add(data, newFolder), false);
+				newFolder.dataObject = folderRepository.Add(senderContext, new[] { data }).First();
+				return new FolderCreatedResult(Add(newFolder.dataObject, newFolder), false);
 			}
 		}
 

@@ -76,7 +76,7 @@ namespace RenriVel.Import.Thunderbird {
 				}
 				// The chain maps the child's progress into the overall range, e.g. alreadyDone 200
 				// of 1000 with 50 here reports 200 to 250.
-				folder.GetImporter().Import(cancellationToken, new ImportTargetFolder(targetFolder), new ImportProgressChain(progress, alreadyDone, this.totalCount, totalCount));
+				folder.GetImporter()?.Import(cancellationToken, new ImportTargetFolder(targetFolder), new ImportProgressChain(progress, alreadyDone, this.totalCount, totalCount));
 
 				// Advances by the counted estimate, not by what the child actually imported, so
 				// later folders start from a predictable offset.
