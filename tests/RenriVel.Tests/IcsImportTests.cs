@@ -1,12 +1,14 @@
 using RenriVel.Import.Ics;
+using RenriVel.Note;
 using RenriVel.Storage.Application.Event;
+using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.Task;
 using Xunit;
 
 namespace RenriVel.Tests;
 
 // Job I10: an .ics file's events and tasks are imported; an exception joins its series once, and an exception
-// whose series is not in the file becomes a plain event.
+// whose series is not in the file becomes a plain event. A vNote file's notes become notes.
 public class IcsImportTests
 {
     [Fact]
@@ -39,6 +41,29 @@ public class IcsImportTests
             Assert.NotNull(events[0].Recurrence);
             Assert.Equal(events[0].ComponentUid, events[1].ComponentUid);
             Assert.Equal(DateTime.MinValue, events[2].RecurrenceIdUtc);
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+
+    [Fact]
+    public void VNoteFileGivesOneNoteForEachNote()
+    {
+        var file = Path.GetTempFileName();
+        try
+        {
+            File.WriteAllText(file,
+                "BEGIN:VNOTE\r\nVERSION:1.1\r\nSUMMARY:Shopping\r\nBODY:milk\\nbread\r\nEND:VNOTE\r\n" +
+                "BEGIN:VNOTE\r\nVERSION:1.1\r\nSUMMARY:Call\r\nBODY:Anna at five\r\nEND:VNOTE\r\n");
+            var target = new ImportRecorder();
+            new VNoteImport(new[] { file }).Import(CancellationToken.None, target, target);
+
+            Assert.Empty(target.Warnings);
+            var notes = target.In("Note:").Cast<INote>().ToList();
+            Assert.Equal(new[] { "Shopping", "Call" }, notes.Select(n => n.Title));
+            Assert.Equal("milk<br>bread", notes[0].Body); // note bodies are kept as HTML
         }
         finally
         {
