@@ -630,7 +630,8 @@ namespace RenriVel.Storage.Application
 			{
 				if (!HasPhysicalDataObject)
 					return Enumerable.Empty<Folder>();
-				return RegisteredFolders().Where(f => f.dataObject.ParentFolderId == dataObject.Oid && f != this).ToList();
+				// Oids are per store, so an account's subfolders come from its own folder cache.
+				return (Account?.FolderCache?.Folders ?? RegisteredFolders()).Where(f => f.dataObject.ParentFolderId == dataObject.Oid && f != this).ToList();
 			}
 		}
 
