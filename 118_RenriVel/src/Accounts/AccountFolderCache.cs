@@ -80,11 +80,15 @@ namespace RenriVel.Accounts
 					if (accountFolder == null)
 					{
 						accountFolder = foldersByOid.Values.FirstOrDefault(f => f.dataObject.ParentFolderId == 0 && (f.dataObject.Path == null || f.dataObject.Path.Length == 0));
+						// Over the stand-in repository of a data file that failed to open, nothing can be
+						// stored: the account has no root folder.
+						if (accountFolder == null && folderRepository is DummyRepository<IFolder>)
+							return null;
 						if (accountFolder == null)
 						{
 							var root = new Folder(account, FolderType.Root, account?.Configuration?.ConfigurationUID ?? string.Empty);
 							root.dataObject.Path = string.Empty;
-							folderRepository.Add(this, new[] { root.dataObject });
+							root.dataObject = folderRepository.Add(this, new[] { root.dataObject }).First();
 							accountFolder = Add(root.dataObject, root);
 						}
 					}
