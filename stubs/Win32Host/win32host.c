@@ -47,3 +47,12 @@ int GetDeviceCaps(HANDLE hdc, int index)
     default: return 0;
     }
 }
+
+/* shlwapi */
+typedef int32_t HRESULT;
+
+/* No program is associated with anything here: HRESULT_FROM_WIN32(ERROR_NO_ASSOCIATION). */
+HRESULT AssocQueryStringW(int flags, int str, const uint16_t *assoc, const uint16_t *extra, uint16_t *out, uint32_t *out_len)
+{
+    return (HRESULT)0x80070483;
+}
