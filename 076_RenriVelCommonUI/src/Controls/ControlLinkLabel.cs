@@ -64,6 +64,11 @@ namespace RenriVel.Common.UI.Controls.ControlLinkLabel
 				}
 			}
 		}
+		// Mono's X11 window creation refuses a null caption, which Windows takes: an unset Text goes as an empty one.
+		protected override CreateParams CreateParams
+		{
+			get { CreateParams cp = base.CreateParams; cp.Caption ??= ""; return cp; }
+		}
 		Color invertedColor;
 	    LinkSelectionBehavior linkSelectionBehavior;
 
