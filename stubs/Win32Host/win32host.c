@@ -56,3 +56,16 @@ HRESULT AssocQueryStringW(int flags, int str, const uint16_t *assoc, const uint1
 {
     return (HRESULT)0x80070483;
 }
+
+/* imm32 */
+
+/* No input method editor here: a window has no input context. */
+HANDLE ImmGetContext(HANDLE hwnd)
+{
+    return 0;
+}
+
+HANDLE ImmAssociateContext(HANDLE hwnd, HANDLE himc)
+{
+    return 0;
+}
