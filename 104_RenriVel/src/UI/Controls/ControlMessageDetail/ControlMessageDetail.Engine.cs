@@ -58,6 +58,14 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
                 }
             };
             Controls.Add(webBrowser);
+            // The header row above the page (derived views put their header controls in it) and the
+            // progress bar shown over the page while a message loads.
+            header = new controlHeader();
+            tableLayout_Header = new RenriVel.Common.UI.Controls.TableLayoutPanelEx { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 1 };
+            progressBar = new ControlProgressBar();
+            Controls.Add(tableLayout_Header);
+            Controls.Add(progressBar);
+            progressBar.BringToFront();
             UpdateMarkInterval();
         }
 
