@@ -33,6 +33,12 @@ HANDLE GetDC(HANDLE hwnd)
     return graphics;
 }
 
+/* No input information here: the call fails (the caller then counts no idle time). */
+int GetLastInputInfo(void *plii)
+{
+    return 0;
+}
+
 /* gdi32 */
 enum { HORZRES = 8, VERTRES = 10, BITSPIXEL = 12, LOGPIXELSX = 88, LOGPIXELSY = 90,
        DESKTOPVERTRES = 117, DESKTOPHORZRES = 118 };

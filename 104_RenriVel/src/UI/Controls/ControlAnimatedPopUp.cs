@@ -143,7 +143,7 @@ namespace RenriVel.UI.Controls
         // Keeps the popup centred and 20 logical units above the bottom edge while the parent
         // resizes during an animation.
         Location = new Point(Parent.ClientRectangle.X + ((Parent.ClientSize.Width - Width) / 2),
-                             Parent.Height - Height - Parent.LogicalToDeviceUnits(20));
+                             Parent.Height - Height - ScaleUtils.Scale(Parent, 20));
       }
     }
 
@@ -208,7 +208,7 @@ namespace RenriVel.UI.Controls
       }
 
       // Handle the case when the window is too narrow to keep a margin of 50 on both sides.
-      if (w > Parent.ClientSize.Width - (2 * Parent.LogicalToDeviceUnits(50)))
+      if (w > Parent.ClientSize.Width - (2 * ScaleUtils.Scale(Parent, 50)))
       {
         w = Parent.ClientSize.Width;
       }
@@ -288,8 +288,8 @@ namespace RenriVel.UI.Controls
       // are kept so a running animation is not disturbed.
       Bounds = new Rectangle(Parent.ClientRectangle.X + ((Parent.ClientSize.Width - controlDesiredSize.Width) / 2),
                              resetHeight ? UpperAligned
-                                              ? Parent.LogicalToDeviceUnits(20) + Margin.Top
-                                              : Parent.Height - Parent.LogicalToDeviceUnits(20) - Margin.Bottom
+                                              ? ScaleUtils.Scale(Parent, 20) + Margin.Top
+                                              : Parent.Height - ScaleUtils.Scale(Parent, 20) - Margin.Bottom
                                          : Top,
                              controlDesiredSize.Width,
                              resetHeight ? 0 : Height);
