@@ -348,16 +348,13 @@ namespace RenriVel.UI.Controls.Mail
 				bool multiline,
 				bool all)
 			{
-				if (kind == ColumnConfigKind.ConversationsSend ||
-					kind == ColumnConfigKind.ConversationsSendMultiline ||
-					kind == ColumnConfigKind.ConversationsSendSearch ||
-					kind == ColumnConfigKind.ConversationsSendSearchMultiline)
+				if (kind == ColumnConfigKind.Conversations ||
+					kind == ColumnConfigKind.ConversationsOutgoing ||
+					kind == ColumnConfigKind.ConversationsWithFolder ||
+					kind == ColumnConfigKind.ConversationsWithFolderOutgoing)
 				{
-					// Despite its name, send is true only for the multiline variants, so the
-					// sender/recipient and date columns follow the line mode rather than the send
-					// kind.
-					var send = kind == ColumnConfigKind.ConversationsSendMultiline || kind == ColumnConfigKind.ConversationsSendSearchMultiline;
-					var search = kind == ColumnConfigKind.ConversationsSendSearch || kind == ColumnConfigKind.ConversationsSendSearchMultiline;
+					var send = kind == ColumnConfigKind.ConversationsOutgoing || kind == ColumnConfigKind.ConversationsWithFolderOutgoing;
+					var search = kind == ColumnConfigKind.ConversationsWithFolder || kind == ColumnConfigKind.ConversationsWithFolderOutgoing;
 
 					var columns = new List<ColumnItem>();
 					ColumnItem primarySortColumn = null;
