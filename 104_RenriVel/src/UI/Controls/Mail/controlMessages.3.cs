@@ -629,13 +629,13 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 
 		public override ColumnConfig? GetColumnConfig(ColumnConfigKind kind, bool multiline, bool all)
 		{
-			// Default layouts exist only for the full and sent kinds, with or without accounts.
+			// Default layouts exist only for the mail and outgoing mail kinds, with or without folders.
 			// Any other kind returns null.
-			if ((kind == ColumnConfigKind.Full) || (kind == ColumnConfigKind.FullWithAccounts) ||
-				(kind == ColumnConfigKind.Sent) || (kind == ColumnConfigKind.SentWithAccounts))
+			if ((kind == ColumnConfigKind.Mail) || (kind == ColumnConfigKind.MailsWithFolder) ||
+				(kind == ColumnConfigKind.MailOutgoing) || (kind == ColumnConfigKind.MailsWithFolderOutgoing))
 			{
-				var sent = kind is ColumnConfigKind.Sent or ColumnConfigKind.SentWithAccounts;
-				var accounts = kind is ColumnConfigKind.FullWithAccounts or ColumnConfigKind.SentWithAccounts;
+				var sent = kind is ColumnConfigKind.MailOutgoing or ColumnConfigKind.MailsWithFolderOutgoing;
+				var accounts = kind is ColumnConfigKind.MailsWithFolder or ColumnConfigKind.MailsWithFolderOutgoing;
 
 				var columns = new List<ColumnItem>();
 				ColumnItem? receivedColumn = null;
