@@ -23,6 +23,15 @@ namespace RenriVel.UI.Controls
             // tableLayout
             // 
             resources.ApplyResources(this.tableLayout, "tableLayout");
+            // Its six columns (the layout resource the first commit lacks): the tool strip's takes the spare width.
+            this.tableLayout.ColumnCount = 6;
+            this.tableLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this.tableLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            this.tableLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this.tableLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this.tableLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this.tableLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this.tableLayout.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayout.Controls.Add(this.button_SelectAll, 0, 0);
             this.tableLayout.Controls.Add(this.controlToolStrip, 1, 0);
             this.tableLayout.Controls.Add(this.button_Select, 4, 0);
