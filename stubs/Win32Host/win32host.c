@@ -33,6 +33,12 @@ HANDLE GetDC(HANDLE hwnd)
     return graphics;
 }
 
+/* No input information here: the call fails (the caller then counts no idle time). */
+int GetLastInputInfo(void *plii)
+{
+    return 0;
+}
+
 /* gdi32 */
 enum { HORZRES = 8, VERTRES = 10, BITSPIXEL = 12, LOGPIXELSX = 88, LOGPIXELSY = 90,
        DESKTOPVERTRES = 117, DESKTOPHORZRES = 118 };
@@ -46,4 +52,26 @@ int GetDeviceCaps(HANDLE hdc, int index)
     case BITSPIXEL: return 24;
     default: return 0;
     }
+}
+
+/* shlwapi */
+typedef int32_t HRESULT;
+
+/* No program is associated with anything here: HRESULT_FROM_WIN32(ERROR_NO_ASSOCIATION). */
+HRESULT AssocQueryStringW(int flags, int str, const uint16_t *assoc, const uint16_t *extra, uint16_t *out, uint32_t *out_len)
+{
+    return (HRESULT)0x80070483;
+}
+
+/* imm32 */
+
+/* No input method editor here: a window has no input context. */
+HANDLE ImmGetContext(HANDLE hwnd)
+{
+    return 0;
+}
+
+HANDLE ImmAssociateContext(HANDLE hwnd, HANDLE himc)
+{
+    return 0;
 }
