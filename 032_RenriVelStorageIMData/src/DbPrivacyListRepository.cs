@@ -19,7 +19,7 @@ namespace RenriVel.Storage.IM.Data
         private readonly IDbCommand addPrivacyItemCommand;
         private readonly IDbCommand loadPrivacyItemsCommand;
 
-        public DbPrivacyListRepository(RenriVel.Storage.Data.DataStore dataStore, string dbLocation) : base(dataStore, dbLocation, "privacylists.privacyLists", new string[] { "privacylists" })
+        public DbPrivacyListRepository(RenriVel.Storage.Data.DataStore dataStore, string dbLocation) : base(dataStore, dbLocation, "privacylists.privacyLists", null, new string[] { "privacylists" }, Array.Empty<string>())
         {
             this.addCommand = this.databaseConnection.CreateCommand();
             // The trailing SELECT @id returns the key this method was given, so Store gets back
@@ -53,10 +53,9 @@ namespace RenriVel.Storage.IM.Data
         }
 
         /// <summary>
-        /// The store keeps no schema version of its own: it opens with the constructor that skips
-        /// the schema check, so nothing asks for this.
+        /// The schema version that DbPrivacyListRepository.initial.sql creates.
         /// </summary>
-        public override int HighestSupportedVersion => throw new NotSupportedException();
+        public override int HighestSupportedVersion => 1;
 
         /// <summary>
         /// Lists found in the cache are taken from there; the others are read by id and cached. An

@@ -611,6 +611,10 @@ namespace RenriVel.Storage.Mail.Data
                 case AttachmentNameQuery nameQuery:
                     return ConvertText(new FieldQuery<string>("contentDisposition", nameQuery.Value, QueryMatchType.MatchContains)) is RewrittenCondition name
                         ? $"\"id\" IN (SELECT \"messageId\" FROM MimeParts WHERE {name.Where})" : base.FindCallback(query, context);
+                case AttachmentContentQuery contentQuery:
+                    // The stored content of the message's attachment parts (the mail store has no "attachmentContent" column).
+                    return ConvertText(new FieldQuery<string>("content", contentQuery.Value, contentQuery.Match)) is RewrittenCondition attachmentContent
+                        ? $"\"id\" IN (SELECT \"messageId\" FROM MimeParts WHERE \"contentDisposition\" LIKE 'attachment%' AND {attachmentContent.Where})" : base.FindCallback(query, context);
                 case ConversationExistsCondition existsQuery:
                     return $"\"conversationId\" IN (SELECT \"conversationId\" FROM Mails {ConvertQueryToString(existsQuery.Condition, FindCallback!, context)})";
                 case FieldQuery<string> textQuery when textQuery.Match is QueryMatchType.MatchExact or QueryMatchType.MatchStartsWith or QueryMatchType.MatchContains or QueryMatchType.MatchNotContains:
