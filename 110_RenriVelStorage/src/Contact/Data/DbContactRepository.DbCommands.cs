@@ -133,12 +133,12 @@ public partial class DbContactRepository
             "\"listUnsubscribe\", \"listHelp\", \"comment\", \"description\", \"organization\", \"title\", \"prefix\", \"assistantsName\", \"assistantsPhone\", " +
             "\"managersName\", \"managersPhone\", \"referredBy\", \"spouse\", \"children\", \"anniversary\", \"hobbies\", \"department\", \"created\", \"updated\", " +
             "\"profession\", \"office\", \"bankAccount\", \"userPreferenceMessage\", \"userPreferenceCall\", \"userPreferenceVideo\", \"userPreferenceMail\", " +
-            "\"class\", \"componentUid\", \"avatarHash\", \"anniversaryDay\", \"lastSend\", \"sendCount\") VALUES (@id, @uniqueId, @versionId, " +
+            "\"class\", \"componentUid\", \"avatarHash\", \"birthdayDay\", \"anniversaryDay\", \"lastSend\", \"sendCount\") VALUES (@id, @uniqueId, @versionId, " +
             "@syncFlags, @folder, @syncFolder, @type, @flags, @gender, @birthday, @salutation, @firstName, @middleName, @lastName, @suffix, @displayName, " +
             "@nickName, @initials, @fileAs, @listSubscribe, @listUnsubscribe, @listHelp, @comment, @description, @organization, @title, @prefix, " +
             "@assistantsName, @assistantsPhone, @managersName, @managersPhone, @referredBy, @spouse, @children, @anniversary, @hobbies, @department, " +
             "@created, @updated, @profession, @office, @bankAccount, @userPreferenceMessage, @userPreferenceCall, @userPreferenceVideo, " +
-            "@userPreferenceMail, @class, @componentUid, @avatarHash, @anniversaryDay, @lastSend, @sendCount); " +
+            "@userPreferenceMail, @class, @componentUid, @avatarHash, @birthDay, @anniversaryDay, @lastSend, @sendCount); " +
             "INSERT INTO NameIndex (rowid, \"firstName\", \"middleName\", \"lastName\", \"displayName\", \"nickName\", \"prefix\", \"fileAs\", \"organization\", \"title\") " +
             "VALUES (@id, @firstName, @middleName, @lastName, @displayName, @nickName, @prefix, @fileAs, @organization, @title); " +
             "INSERT INTO CommentIndex (ROWID, plainTextComment) VALUES (@id, @plainTextComment)",
@@ -224,10 +224,10 @@ public partial class DbContactRepository
     private void UpdateContactSendCount(IDbTransaction transaction, ulong id, int value) => UpdateContactColumn(transaction, "sendCount", id, value);
 
     /// <summary>
-    /// The birthday; its day of the year has no column of its own ("birthDay" names the birthday column, SQLite names being case-insensitive).
+    /// The birthday and its day of the year (null when not set, in "birthdayDay", the column the day-of-year queries read) in one statement.
     /// </summary>
     private void UpdateContactBirthday(IDbTransaction transaction, ulong id, DateTime birthday, long? birthDay)
-        => ExecuteDbCommand(transaction, "UPDATE \"ContactItems\" SET \"birthday\"=@birthday WHERE id=@id",
+        => ExecuteDbCommand(transaction, "UPDATE \"ContactItems\" SET \"birthday\"=@birthday, \"birthdayDay\"=@birthDay WHERE id=@id",
             ("@id", id), ("@birthday", birthday), ("@birthDay", birthDay));
 
     private void UpdateContactName(IDbTransaction transaction, ulong id, string salutation, string firstName, string middleName, string lastName,
