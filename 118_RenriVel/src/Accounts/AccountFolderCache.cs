@@ -84,8 +84,8 @@ namespace RenriVel.Accounts
 						{
 							var root = new Folder(account, FolderType.Root, account?.Configuration?.ConfigurationUID ?? string.Empty);
 							root.dataObject.Path = string.Empty;
-							folderRepository.Add(this, new[] { root.dataObject });
-							accountFolder = Add(root.dataObject, root);
+							// The repository stores a copy that carries the database oid and path.
+							accountFolder = Add(folderRepository.Add(this, new[] { root.dataObject }).First());
 						}
 					}
 					return accountFolder;
@@ -199,8 +199,7 @@ namespace RenriVel.Accounts
 					return new FolderCreatedResult(existing, true);
 
 				newFolder.Account = account;
-				folderRepository.Add(senderContext, new[] { data });
-				return new FolderCreatedResult(Add(data, newFolder), false);
+				return new FolderCreatedResult(Add(folderRepository.Add(senderContext, new[] { data }).First()), false);
 			}
 		}
 
