@@ -97,7 +97,7 @@ namespace RenriVel.Storage.Mail.Data
 			this.contentTransferEncoding = mimePart.ContentTransferEncoding;
 			this.contentMD5 = mimePart.ContentMD5;
             this.contentDisposition = mimePart.ContentDisposition;
-            this.contentLanguage = new List<string>(mimePart.ContentLanguage).ToArray();
+            this.contentLanguage = new List<string>(mimePart.ContentLanguage ?? Array.Empty<string>()).ToArray();
 			this.contentLocation = mimePart.ContentLocation;
 			this.contentLength = mimePart.ContentLength;
 
