@@ -64,8 +64,8 @@ namespace RenriVel.Protocols.Pop3 {
 			Dictionary<string, string> uids = new Dictionary<string, string>();
 
 			try {
-				Connect(status);
 				try {
+					Connect(status);
 
 					if (Connected != null) {
 						Connected(this, EventArgs.Empty);
@@ -444,9 +444,9 @@ namespace RenriVel.Protocols.Pop3 {
 		//Function ReadLine
 
 		private void EndConnection() {
-			netStream.Close();
-			wrStream.Close();
-			server.Close();
+			netStream?.Close();
+			wrStream?.Close();
+			server?.Close();
 		}
 		//Function EndConnection
 
