@@ -5,6 +5,10 @@ using RenriVel.Mail;
 using RenriVel.Protocols;
 using RenriVel.Protocols.Imap;
 using RenriVel.Protocols.Smtp;
+using RenriVel.Protocols.Discovery;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using Xunit;
 
 namespace RenriVel.Tests;
@@ -91,5 +95,62 @@ public class AutoDiscoverTests
         using (var server = new LoopbackHttp(LoopbackHttp.Reply("200 OK", "text/xml",
             "<Autodiscover xmlns=\"http://schemas.microsoft.com/exchange/autodiscover/responseschema/2006\"><Response><Error><ErrorCode>500</ErrorCode><Message>Invalid mailbox</Message></Error></Response></Autodiscover>")))
             Assert.Equal(AutoDiscoverStatus.NotFound, (await Discover(server)).Status);
+    }
+
+    // A scripted IMAP server on the loopback: LOGIN gets the given reply, every other command OK.
+    static async Task ServeImapAsync(TcpListener listener, string loginReply, List<string> received)
+    {
+        using var client = await listener.AcceptTcpClientAsync();
+        var stream = client.GetStream();
+        var reader = new StreamReader(stream, Encoding.ASCII);
+        var writer = new StreamWriter(stream, Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true };
+        await writer.WriteLineAsync("* OK Dovecot ready.");
+        string? line;
+        while ((line = await reader.ReadLineAsync()) != null)
+        {
+            received.Add(line);
+            var parts = line.Split(' ');
+            var verb = parts[1].ToUpperInvariant();
+            if (verb == "CAPABILITY")
+                await writer.WriteLineAsync("* CAPABILITY IMAP4rev1");
+            await writer.WriteLineAsync(parts[0] + " " + (verb == "LOGIN" ? loginReply : "OK done"));
+            if (verb == "LOGOUT" || (verb == "LOGIN" && !loginReply.StartsWith("OK")))
+                break;
+        }
+    }
+
+    static async Task<(ConfigurationTestResult result, ImapAccountConfiguration configuration)> TestImapLogin(string loginReply, List<string> received)
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        try
+        {
+            var server = ServeImapAsync(listener, loginReply, received);
+            var configuration = new ImapAccountConfiguration("anna@example.org",
+                new CredentialsConfiguration(SecretType.Password, "anna", Sensitive.From("secret word"), true), true, 0,
+                "localhost", ((IPEndPoint)listener.LocalEndpoint).Port, TlsType.NoTls, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection());
+            var tester = ConfigurationTesterFactory.GetConfigurationTester(configuration, new MailAddress("anna@example.org"), "RenriVel", "9.0", new DummyInteractionController())!;
+            tester.Timeout = 8000;
+            var result = await tester.TestConfigurationAsync(configuration, CancellationToken.None, _ => { });
+            await Task.WhenAny(server, Task.Delay(5000));
+            return (result, configuration);
+        }
+        finally
+        {
+            listener.Stop();
+        }
+    }
+
+    [Fact]
+    public async Task ConnectionTestLogsInOrReportsRefusedCredentials()
+    {
+        var received = new List<string>();
+        var (result, configuration) = await TestImapLogin("OK LOGIN completed", received);
+        Assert.Equal(ConfigurationTestResultCode.Ok, result.Code);
+        Assert.Contains(received, l => l.EndsWith("LOGIN \"anna\" \"secret word\""));
+        Assert.Equal(ImapServerType.Dovecot, configuration.ServerType);
+
+        (result, _) = await TestImapLogin("NO [AUTHENTICATIONFAILED] Authentication failed.", new List<string>());
+        Assert.Equal(ConfigurationTestResultCode.InvalidCredentials, result.Code);
     }
 }
