@@ -113,7 +113,8 @@ public class DbMailClassificationsRepository : DbRepository<IClassificationRuleR
         // Pattern and source identify a rule; only its classification changes.
         foreach (var item in items)
         {
-            using var transaction = databaseConnection.BeginTransaction(true);
+            // Modify already holds the connection's transaction (SQLite has no nested one).
+            IDbTransaction? transaction = null;
             foreach (var propertyName in propertyNames)
             {
                 switch (propertyName)
@@ -125,7 +126,6 @@ public class DbMailClassificationsRepository : DbRepository<IClassificationRuleR
                         throw new NotSupportedException();
                 }
             }
-            transaction.Commit();
         }
     }
 
