@@ -38,6 +38,8 @@ public class Forwarding : IXmlSerializable
                     // Only Address children are collected. Other nodes inside Addresses are passed
                     // over one node at a time.
                     case "Addresses":
+                        // An empty list comes as <Addresses/> (as WriteXml writes it), which has no end element.
+                        if (reader.IsEmptyElement) { reader.Read(); break; }
                         reader.ReadStartElement();
                         while (reader.NodeType != XmlNodeType.EndElement && reader.NodeType != XmlNodeType.None)
                         {
