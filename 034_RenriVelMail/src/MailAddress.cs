@@ -9,6 +9,7 @@ namespace RenriVel.Mail;
 /// encoded form is what goes into a header (RFC 2047 encoded words for non-ASCII names).
 /// </summary>
 [Serializable]
+[System.Text.Json.Serialization.JsonConverter(typeof(Json.MailAddressJsonConverter))]
 public sealed class MailAddress : IEquatable<MailAddress>
 {
     private readonly string name = string.Empty;

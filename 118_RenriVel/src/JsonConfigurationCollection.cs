@@ -96,7 +96,7 @@ public class JsonConfigurationCollection<T> : IList<T>, INotifyCollectionChanged
                 store.DeleteValue(ids.TryGetValue(old, out var oldId) ? oldId.ToString() : string.Empty);
                 ids.Remove(old);
                 items.RemoveAt(index);
-                Attach(value, Guid.NewGuid(), index);
+                Attach(value, KeyOf(value), index);
                 Save(value);
                 SaveOrder();
             }
@@ -115,7 +115,7 @@ public class JsonConfigurationCollection<T> : IList<T>, INotifyCollectionChanged
     {
         lock (items)
         {
-            Attach(item, Guid.NewGuid(), index);
+            Attach(item, KeyOf(item), index);
             Save(item);
             SaveOrder();
         }
@@ -204,8 +204,13 @@ public class JsonConfigurationCollection<T> : IList<T>, INotifyCollectionChanged
         SaveOrder();
     }
 
+    // A configuration is stored under its ConfigurationUID, which is not part of its JSON: reading it back
+    // gives the configuration its UID again (its data folder and the bindings to it go by that UID).
+    private static Guid KeyOf(T item) => Guid.TryParse(item.ConfigurationUID, out var id) ? id : Guid.NewGuid();
+
     private void Attach(T item, Guid id, int index = -1)
     {
+        if (item is AccountConfiguration configuration) configuration.ConfigurationUID = id.ToString();
         if (index < 0) items.Add(item); else items.Insert(index, item);
         ids[item] = id;
         if (useObjectProxies) item.PropertyChanged += Item_PropertyChanged;

@@ -1,0 +1,66 @@
+using System.Text;
+using RenriVel.Accounts;
+using RenriVel.Accounts.Mail;
+using RenriVel.Mail;
+using RenriVel.Protocols;
+using RenriVel.Protocols.Pop3;
+using RenriVel.Security;
+using RenriVel.Storage.Data;
+using Xunit;
+
+namespace RenriVel.Tests;
+
+public class AccountPersistenceTests
+{
+    [Fact]
+    public void AccountsAreKeptInOrderWithTheirIdentityPasswordChangesAndRemovals()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-accounts-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            using (var dataStore = new DataStore(location, DataStoreOptions.None))
+            {
+                var settings = new RenriVel.Settings.Settings(dataStore);
+                var passwords = new MasterPasswordManager(settings);
+                AccountConfigurationCollection Open() => new(dataStore, passwords, "AccountsJson", DesktopAccountManager.SerializerContext);
+
+                string mailUid;
+                using (var accounts = Open())
+                {
+                    var mail = new MailAccountConfiguration("anna@example.org", "Anna Gray", "anna@example.org", AuthenticationSource.Stored,
+                        new CredentialsConfiguration(SecretType.Password, "anna@example.org", Sensitive.From("horse battery"), true), true, true, 0);
+                    mailUid = mail.ConfigurationUID;
+                    accounts.Add(new Pop3AccountConfiguration("Old box", "anna", "secret", true, true, 0, "pop.example.org", 110, TlsType.NoTls,
+                        CredentialsModelTypes.UseAccountDefaults, leaveMessagesOnServer: true, deleteMessageInDays: 0, removeWhenDeleted: false, new NotificationSettingCollection()));
+                    accounts.Insert(0, mail);
+                }
+
+                using (var accounts = Open())
+                {
+                    Assert.Equal(2, accounts.Count);
+                    var mail = Assert.IsType<MailAccountConfiguration>(accounts[0]);
+                    Assert.Equal((mailUid, "horse battery"), (mail.ConfigurationUID, mail.Credentials.RevealPassword()));
+                    Assert.Equal(("anna@example.org", "Anna Gray"), (mail.EmailAddress.Address, mail.EmailAddress.Name));
+                    Assert.Equal("pop.example.org", Assert.IsType<Pop3AccountConfiguration>(accounts[1]).Host);
+
+                    // An edit in the accounts dialog is saved as it is made; a removed account stays removed.
+                    mail.EmailAddress = new MailAddress("Anna Gray", "anna.gray@example.org");
+                    accounts.RemoveAt(1);
+                }
+
+                using (var accounts = Open())
+                    Assert.Equal("anna.gray@example.org", Assert.IsType<MailAccountConfiguration>(Assert.Single(accounts)).EmailAddress.Address);
+
+                settings.Dispose();
+            }
+
+            // The stored password is not kept as plain text.
+            foreach (var file in Directory.GetFiles(location, "*", SearchOption.AllDirectories))
+                Assert.DoesNotContain("horse battery", Encoding.UTF8.GetString(File.ReadAllBytes(file)));
+        }
+        finally
+        {
+            Directory.Delete(location, true);
+        }
+    }
+}
