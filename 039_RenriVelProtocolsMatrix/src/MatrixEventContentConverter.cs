@@ -16,7 +16,8 @@ internal class MatrixEventContentConverter : JsonConverter<MessageEvent>
 	/// <summary>
 	/// Maps Matrix event types to their corresponding content deserialization type info.
 	/// </summary>
-	private static readonly IReadOnlyDictionary<string, JsonTypeInfo[]> MsgTypeContentMappings =
+	private static IReadOnlyDictionary<string, JsonTypeInfo[]>? msgTypeContentMappings;
+	private static IReadOnlyDictionary<string, JsonTypeInfo[]> MsgTypeContentMappings => msgTypeContentMappings ??=
 		new Dictionary<string, JsonTypeInfo[]>(StringComparer.Ordinal)
 		{
 			// Key verification events (inside to_device encrypted events)
@@ -32,7 +33,8 @@ internal class MatrixEventContentConverter : JsonConverter<MessageEvent>
 	/// Keyed by event type. Each array is tried in order and the first type that deserializes wins,
 	/// so for m.room.encrypted the megolm shape is tried before the to_device shape.
 	/// </summary>
-	private static readonly IReadOnlyDictionary<string, JsonTypeInfo[]> ContentTypeMappings =
+	private static IReadOnlyDictionary<string, JsonTypeInfo[]>? contentTypeMappings;
+	private static IReadOnlyDictionary<string, JsonTypeInfo[]> ContentTypeMappings => contentTypeMappings ??=
 		new Dictionary<string, JsonTypeInfo[]>(StringComparer.Ordinal)
 		{
 			["m.room.message"] = [MatrixJsonSourceGenerationContext.Default.MessageContent],
