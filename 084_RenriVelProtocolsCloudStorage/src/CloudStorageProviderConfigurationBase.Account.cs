@@ -13,7 +13,7 @@ namespace RenriVel.Protocols.CloudStorage
     public abstract partial class CloudStorageProviderConfigurationBase
     {
         private Dictionary<string, object> transientData;
-        private Accounts.CredentialsConfiguration credentials;
+        private Accounts.CredentialsConfiguration credentials = new();
         private string providerRootPath;
 
         public abstract string AccountName { get; set; }
