@@ -1,7 +1,7 @@
 using RenriVel.Storage.Data;
 using Xunit;
 
-// The backup tool's form runs on Mono's X11 WinForms, which is not safe beside other tests' threads.
+// The program's static services and Mono's X11 WinForms are shared by the whole test process.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace RenriVel.Tests;
@@ -27,6 +27,17 @@ public class DbBackupTests
         return value;
     }
 
+    // The backup tool runs as it is started, "RenriVel.exe /dbbackup ..." (the program's own build), in a process of its own: its form
+    // then has Mono's WinForms to itself, away from the threads the other tests leave behind.
+    private static int RunBackupTool(string[] args)
+    {
+        var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../104_RenriVel/bin/Debug/net48/RenriVel.exe");
+        var start = new System.Diagnostics.ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\""))) { UseShellExecute = false };
+        using var process = System.Diagnostics.Process.Start(start)!;
+        Assert.True(process.WaitForExit(120000), "the backup tool did not finish");
+        return process.ExitCode;
+    }
+
     [Fact]
     public void BackupThenRestoreBringsBackTheProfileAsItWas()
     {
@@ -37,11 +48,11 @@ public class DbBackupTests
         {
             AddMessageIdIn(profile, change: false);
 
-            Assert.Equal(0, DbBackup.Program.Main(new[] { "/dbbackup", "-backup" }.Concat(common).ToArray()));
+            Assert.Equal(0, RunBackupTool(new[] { "/dbbackup", "-backup" }.Concat(common).ToArray()));
             Assert.Single(Directory.GetFiles(backups, "*.zip"));
 
             AddMessageIdIn(profile, change: true);
-            Assert.Equal(0, DbBackup.Program.Main(new[] { "/dbbackup", "-restore" }.Concat(common).ToArray()));
+            Assert.Equal(0, RunBackupTool(new[] { "/dbbackup", "-restore" }.Concat(common).ToArray()));
 
             Assert.False(AddMessageIdIn(profile));
         }
