@@ -98,6 +98,35 @@ namespace RenriVel.Common.UI
         }
 
         /// <summary>
+        /// Draws a joined popup's border and, on the edge facing the source, the line that spans the source's width
+        /// (the whole width when its bounds are unknown), inset one pixel from each end. A transparent colour draws nothing.
+        /// </summary>
+        public static void DrawConnectedPopupFrame(Graphics graphics, Rectangle client, Color borderColor, Color separatorColor, bool popupAbove, Rectangle sourceBounds)
+        {
+            if (borderColor.A == 0)
+            {
+                return;
+            }
+
+            using (Pen pen = new Pen(borderColor))
+            {
+                graphics.DrawRectangle(pen, client.Left, client.Top, client.Width - 1, client.Height - 1);
+            }
+
+            if (separatorColor.A == 0)
+            {
+                return;
+            }
+
+            Rectangle line = sourceBounds.IsEmpty ? client : sourceBounds;
+            int y = popupAbove ? client.Bottom - 1 : client.Top;
+            using (Pen pen = new Pen(separatorColor))
+            {
+                graphics.DrawLine(pen, line.Left + 1, y, line.Right - 2, y);
+            }
+        }
+
+        /// <summary>
         /// Gives a popup tree view its default look again (no joined border).
         /// </summary>
         public static void ConfigureDefaultTreeView(ControlTreeView treeView)

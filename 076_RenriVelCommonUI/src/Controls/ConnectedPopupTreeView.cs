@@ -38,29 +38,9 @@ namespace RenriVel.Common.UI.Controls
 		{
 			base.OnPaint(e);
 
-			if (!connectedPopup || borderColor.A == 0)
+			if (connectedPopup)
 			{
-				return;
-			}
-
-			Rectangle client = ClientRectangle;
-			using (Pen pen = new Pen(borderColor))
-			{
-				e.Graphics.DrawRectangle(pen, client.Left, client.Top, client.Width - 1, client.Height - 1);
-			}
-
-			if (separatorColor.A == 0)
-			{
-				return;
-			}
-
-			// The line on the edge facing the source spans the source's width (the whole width
-			// when its bounds are unknown), inset one pixel from each end.
-			Rectangle line = sourceBounds.IsEmpty ? client : sourceBounds;
-			int y = popupAbove ? client.Bottom - 1 : client.Top;
-			using (Pen pen = new Pen(separatorColor))
-			{
-				e.Graphics.DrawLine(pen, line.Left + 1, y, line.Right - 2, y);
+				ConnectedPopupControlUtils.DrawConnectedPopupFrame(e.Graphics, ClientRectangle, borderColor, separatorColor, popupAbove, sourceBounds);
 			}
 		}
 	}
