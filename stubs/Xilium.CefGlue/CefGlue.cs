@@ -1,11 +1,14 @@
 // Stand-in for Xilium.CefGlue, the .NET binding of the Chromium Embedded Framework (an HTML
 // renderer), which no package registry serves and which cannot run here. It declares the types and
 // members the code calls. The value containers (lists, dictionaries, process messages) hold their
-// values in memory; everything that needs Chromium (browsers, frames, V8) is a plain stand-in:
-// no browser is ever created, so the handlers below are never called by a renderer.
+// values in memory. No rendering engine is written: a browser holds, for each frame, the document
+// it loaded (a URL through the client's resource handlers, or data: HTML) as a DOM with a
+// JavaScript engine over it (HeldDocument), answers the frame, host, script and process-message
+// calls from that document, writes its text as a PDF, and the control paints its text.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Jint;
 
 namespace Xilium.CefGlue
 {
@@ -326,31 +329,105 @@ namespace Xilium.CefGlue
     /// <summary>
     /// A browser instance; never created here (Chromium cannot run).
     /// </summary>
-    public sealed class CefBrowser : IDisposable
+    /// <summary>
+    /// Where the render-process side of the application is found: the handler that answers the
+    /// process messages sent to the renderer and hears of new script contexts.
+    /// </summary>
+    public abstract class CefApp : CefBaseRefCounted
     {
-        private CefBrowser()
+        protected virtual CefRenderProcessHandler GetRenderProcessHandler() => null;
+
+        internal CefRenderProcessHandler RenderProcessHandler => GetRenderProcessHandler();
+    }
+
+    public sealed class CefMainArgs
+    {
+        public CefMainArgs(string[] args)
+        {
+            Args = args;
+        }
+
+        public string[] Args { get; }
+    }
+
+    public sealed class CefSettings
+    {
+        public bool MultiThreadedMessageLoop { get; set; }
+
+        public string Locale { get; set; }
+    }
+
+    /// <summary>
+    /// Keeps the application (its render-process handler); browsers created before Initialize
+    /// run their pages without one, so no process message reaches a renderer.
+    /// </summary>
+    public static class CefRuntime
+    {
+        internal static CefRenderProcessHandler RenderProcessHandler { get; private set; }
+
+        public static void Load()
         {
         }
 
-        public int Identifier => 0;
+        public static void Initialize(CefMainArgs args, CefSettings settings, CefApp application, IntPtr windowsSandboxInfo)
+        {
+            RenderProcessHandler = application?.RenderProcessHandler;
+        }
 
-        public bool IsLoading => false;
+        public static void Shutdown()
+        {
+        }
+    }
+
+    /// <summary>
+    /// A browser: its frames (the main one and those of the page's iframes), created by the
+    /// WindowsForms control when its window is created. Work a renderer would do later (events,
+    /// process messages) is posted to the control's thread.
+    /// </summary>
+    public sealed class CefBrowser : IDisposable
+    {
+        private static int lastIdentifier;
+        private static long lastFrameIdentifier;
+        private readonly List<CefFrame> frames = new();
+
+        internal CefBrowser(WindowsForms.CefWebBrowser control, WindowsForms.CefWebClient client)
+        {
+            Control = control;
+            Client = client;
+            Identifier = System.Threading.Interlocked.Increment(ref lastIdentifier);
+            Host = new CefBrowserHost(this);
+            MainFrame = AddFrame(null, string.Empty);
+        }
+
+        internal WindowsForms.CefWebBrowser Control { get; }
+
+        internal WindowsForms.CefWebClient Client { get; }
+
+        internal CefBrowserHost Host { get; }
+
+        internal CefFrame MainFrame { get; }
+
+        internal bool Closed { get; set; }
+
+        public int Identifier { get; }
+
+        public bool IsLoading => frames.Any(f => f.Loading);
 
         public bool CanGoBack => false;
 
         public bool CanGoForward => false;
 
-        public CefBrowserHost GetHost() => null;
+        public CefBrowserHost GetHost() => Host;
 
-        public CefFrame GetMainFrame() => null;
+        public CefFrame GetMainFrame() => MainFrame;
 
-        public CefFrame GetFocusedFrame() => null;
+        public CefFrame GetFocusedFrame() => MainFrame;
 
-        public CefFrame GetFrame(string name) => null;
+        public CefFrame GetFrame(string name) => frames.FirstOrDefault(f => f.Name == name);
 
-        public CefFrame GetFrame(long identifier) => null;
+        public CefFrame GetFrame(long identifier) => frames.FirstOrDefault(f => f.Identifier == identifier);
 
-        public long[] GetFrameIdentifiers() => new long[0];
+        public long[] GetFrameIdentifiers() => frames.Select(f => f.Identifier).ToArray();
 
         public bool IsSame(CefBrowser other) => ReferenceEquals(this, other);
 
@@ -362,9 +439,7 @@ namespace Xilium.CefGlue
         {
         }
 
-        public void Reload()
-        {
-        }
+        public void Reload() => MainFrame.LoadUrl(MainFrame.Url);
 
         public void StopLoad()
         {
@@ -373,42 +448,309 @@ namespace Xilium.CefGlue
         public void Dispose()
         {
         }
+
+        internal CefFrame AddFrame(CefFrame parent, string name)
+        {
+            var frame = new CefFrame(this, parent, name, System.Threading.Interlocked.Increment(ref lastFrameIdentifier));
+            frames.Add(frame);
+            return frame;
+        }
+
+        internal void RemoveFrame(CefFrame frame)
+        {
+            frames.Remove(frame);
+            frame.Detached = true;
+            if (frame.Document != null)
+            {
+                foreach (CefFrame child in frame.Document.ChildFrames.Values.ToList())
+                {
+                    RemoveFrame(child);
+                }
+
+                CefRuntime.RenderProcessHandler?.ContextReleased(this, frame, new CefV8Context(frame));
+            }
+        }
+
+        internal void Post(Action action)
+        {
+            if (Control.IsHandleCreated && !Control.IsDisposed)
+            {
+                Control.BeginInvoke(action);
+            }
+        }
+
+        /// <summary>
+        /// Loads <paramref name="url"/> into <paramref name="frame"/> as CEF does: the request
+        /// handler may cancel the navigation; data: and about: documents are read at once, other
+        /// URLs through the resource handler the client gives for them (on a worker thread, as
+        /// CEF's IO thread does), file: URLs from the disk.
+        /// </summary>
+        internal void Load(CefFrame frame, string url)
+        {
+            url ??= "about:blank";
+            var request = new CefRequest { Url = url };
+            CefRequestHandler requestHandler = Client?.RequestHandler;
+            if (requestHandler != null && requestHandler.BeforeBrowse(this, frame, request))
+            {
+                return;
+            }
+
+            int generation = ++frame.LoadGeneration;
+            frame.Loading = true;
+            Post(() => Control.OnLoadStart(new WindowsForms.LoadStartEventArgs(frame, CefTransitionType.Explicit)));
+
+            if (url.StartsWith("about:", StringComparison.OrdinalIgnoreCase) || url.StartsWith("data:", StringComparison.OrdinalIgnoreCase))
+            {
+                Loaded(frame, generation, request.Url, ReadDataUrl(url, out string mimeType), mimeType, 200);
+                return;
+            }
+
+            bool disableDefault = false;
+            CefResourceRequestHandler resourceRequestHandler = requestHandler?.ResourceRequestHandler(this, frame, request, true, false, null, ref disableDefault);
+            if (resourceRequestHandler != null && resourceRequestHandler.BeforeResourceLoad(this, frame, request, new CefCallback()) == CefReturnValue.Cancel)
+            {
+                Failed(frame, generation, request.Url, CefErrorCode.Aborted);
+                return;
+            }
+
+            CefResourceHandler resourceHandler = resourceRequestHandler?.ResourceHandler(this, frame, request);
+            if (resourceHandler == null)
+            {
+                if (Uri.TryCreate(request.Url, UriKind.Absolute, out Uri uri) && uri.IsFile && System.IO.File.Exists(uri.LocalPath))
+                {
+                    Loaded(frame, generation, request.Url, System.IO.File.ReadAllBytes(uri.LocalPath), "text/html", 200);
+                }
+                else
+                {
+                    Failed(frame, generation, request.Url, CefErrorCode.Failed);
+                }
+
+                return;
+            }
+
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                var response = new CefResponse { Status = 200, MimeType = "text/html" };
+                byte[] data = resourceHandler.Fetch(request, response, out CefUrlRequestStatus status);
+                resourceRequestHandler.ResourceLoadComplete(this, frame, request, response, status, data?.Length ?? 0);
+                Post(() =>
+                {
+                    if (data == null)
+                    {
+                        Failed(frame, generation, request.Url, CefErrorCode.Failed);
+                    }
+                    else
+                    {
+                        Loaded(frame, generation, request.Url, data, response.MimeType, response.Status);
+                    }
+                });
+            });
+        }
+
+        private static byte[] ReadDataUrl(string url, out string mimeType)
+        {
+            mimeType = "text/html";
+            int comma = url.IndexOf(',');
+            if (!url.StartsWith("data:", StringComparison.OrdinalIgnoreCase) || comma < 0)
+            {
+                return new byte[0];
+            }
+
+            string[] header = url.Substring(5, comma - 5).Split(';');
+            if (header[0].Length > 0)
+            {
+                mimeType = header[0];
+            }
+
+            string payload = url.Substring(comma + 1);
+            return header.Contains("base64", StringComparer.OrdinalIgnoreCase)
+                ? Convert.FromBase64String(payload)
+                : System.Text.Encoding.UTF8.GetBytes(Uri.UnescapeDataString(payload));
+        }
+
+        private void Loaded(CefFrame frame, int generation, string url, byte[] data, string mimeType, int status)
+        {
+            if (generation != frame.LoadGeneration || frame.Detached || Closed)
+            {
+                return;
+            }
+
+            if (mimeType != null && mimeType.StartsWith("text/plain", StringComparison.OrdinalIgnoreCase))
+            {
+                data = System.Text.Encoding.UTF8.GetBytes("<html><body><pre>" + System.Net.WebUtility.HtmlEncode(System.Text.Encoding.UTF8.GetString(data)) + "</pre></body></html>");
+            }
+
+            if (frame.Document != null)
+            {
+                foreach (CefFrame child in frame.Document.ChildFrames.Values.ToList())
+                {
+                    RemoveFrame(child);
+                }
+
+                CefRuntime.RenderProcessHandler?.ContextReleased(this, frame, new CefV8Context(frame));
+            }
+
+            frame.Url = url;
+            frame.Document = HeldDocument.Load(new System.IO.MemoryStream(data), url, message =>
+                Post(() => Control.OnConsoleMessage(new WindowsForms.ConsoleMessageEventArgs(message, url, 0))));
+            CefRuntime.RenderProcessHandler?.ContextCreated(this, frame, new CefV8Context(frame));
+            SyncChildFrames(frame);
+            frame.Loading = false;
+            Post(() =>
+            {
+                if (frame.IsMain)
+                {
+                    Control.OnAddressChanged(new WindowsForms.AddressChangedEventArgs(frame, url));
+                    Control.OnTitleChanged(new WindowsForms.TitleChangedEventArgs(frame.Document?.Document.Title ?? string.Empty));
+                }
+
+                Control.OnLoadEnd(new WindowsForms.LoadEndEventArgs(frame, status));
+            });
+            Control.Invalidate();
+        }
+
+        private void Failed(CefFrame frame, int generation, string url, CefErrorCode error)
+        {
+            if (generation != frame.LoadGeneration)
+            {
+                return;
+            }
+
+            frame.Loading = false;
+            Post(() => Control.OnLoadError(new WindowsForms.LoadErrorEventArgs(frame, error, error.ToString(), url)));
+        }
+
+        /// <summary>
+        /// Gives each iframe of the frame's page a child frame loading its source, and lets go of
+        /// the child frames whose iframe left the page.
+        /// </summary>
+        internal void SyncChildFrames(CefFrame frame)
+        {
+            HeldDocument document = frame.Document;
+            if (document == null || Closed)
+            {
+                return;
+            }
+
+            foreach (KeyValuePair<AngleSharp.Dom.IElement, CefFrame> child in document.ChildFrames.ToList())
+            {
+                if (!document.Document.Contains(child.Key))
+                {
+                    document.ChildFrames.Remove(child.Key);
+                    RemoveFrame(child.Value);
+                }
+            }
+
+            foreach (AngleSharp.Dom.IElement element in document.Document.QuerySelectorAll("iframe, frame"))
+            {
+                string source = element.GetAttribute("src");
+                if (string.IsNullOrEmpty(source))
+                {
+                    source = "about:blank";
+                }
+                else if (!Uri.TryCreate(source, UriKind.Absolute, out _) && Uri.TryCreate(frame.Url, UriKind.Absolute, out Uri baseUri) && Uri.TryCreate(baseUri, source, out Uri absolute))
+                {
+                    source = absolute.ToString();
+                }
+
+                if (document.ChildFrames.TryGetValue(element, out CefFrame existing))
+                {
+                    if (existing.RequestedUrl == source)
+                    {
+                        continue;
+                    }
+                }
+                else
+                {
+                    existing = AddFrame(frame, element.GetAttribute("name") ?? string.Empty);
+                    document.ChildFrames[element] = existing;
+                }
+
+                existing.RequestedUrl = source;
+                existing.LoadUrl(source);
+            }
+        }
     }
 
     public sealed class CefBrowserHost : IDisposable
     {
-        private CefBrowserHost()
+        private double zoomLevel;
+
+        internal CefBrowserHost(CefBrowser browser)
         {
+            Browser = browser;
         }
 
-        public CefBrowser GetBrowser() => null;
+        private CefBrowser Browser { get; }
 
-        public IntPtr GetWindowHandle() => IntPtr.Zero;
+        public CefBrowser GetBrowser() => Browser;
+
+        public IntPtr GetWindowHandle() => Browser.Control.IsHandleCreated ? Browser.Control.Handle : IntPtr.Zero;
 
         public void CloseBrowser(bool forceClose = false)
         {
+            Browser.Closed = true;
         }
 
         public void SetFocus(bool focus)
         {
+            if (focus && Browser.Control.CanFocus)
+            {
+                Browser.Control.Focus();
+            }
         }
 
-        public double GetZoomLevel() => 0;
+        public double GetZoomLevel() => zoomLevel;
 
         public void SetZoomLevel(double level)
         {
+            zoomLevel = level;
+            Browser.Control.Invalidate();
         }
 
+        /// <summary>
+        /// Prints the page's text on the default printer.
+        /// </summary>
         public void Print()
         {
+            string text = Browser.MainFrame.Document?.GetText() ?? string.Empty;
+            using var document = new System.Drawing.Printing.PrintDocument();
+            int position = 0;
+            document.PrintPage += (sender, e) =>
+            {
+                using var font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 10);
+                e.Graphics.MeasureString(text.Substring(position), font, e.MarginBounds.Size, System.Drawing.StringFormat.GenericTypographic, out int fitted, out _);
+                e.Graphics.DrawString(text.Substring(position, fitted), font, System.Drawing.Brushes.Black, e.MarginBounds, System.Drawing.StringFormat.GenericTypographic);
+                position += Math.Max(1, fitted);
+                e.HasMorePages = position < text.Length;
+            };
+            document.Print();
         }
 
+        /// <summary>
+        /// Writes the page's text as a PDF file at <paramref name="path"/>; the callback hears
+        /// whether it was written.
+        /// </summary>
         public void PrintToPdf(string path, CefPdfPrintSettings settings, CefPdfPrintCallback callback)
         {
+            bool ok;
+            try
+            {
+                PlainPdf.Write(path, Browser.MainFrame.Document?.GetText() ?? string.Empty, settings?.Landscape == true);
+                ok = true;
+            }
+            catch (Exception e) when (e is System.IO.IOException || e is UnauthorizedAccessException)
+            {
+                ok = false;
+            }
+
+            Browser.Post(() => callback?.Finished(path, ok));
         }
 
         public void PrintWithSettings(CefDictionaryValue settings, CefPrintCallback callback)
         {
+            Print();
+            Browser.Post(() => callback?.Finished(true));
         }
 
         public void Find(string searchText, bool forward, bool matchCase, bool findNext)
@@ -445,10 +787,12 @@ namespace Xilium.CefGlue
 
         public void WasResized()
         {
+            Browser.Control.Invalidate();
         }
 
         public void Invalidate(int type)
         {
+            Browser.Control.Invalidate();
         }
 
         public void Dispose()
@@ -456,42 +800,80 @@ namespace Xilium.CefGlue
         }
     }
 
+    /// <summary>
+    /// A frame: the document it loaded (see HeldDocument), its scripts and its messages to and from
+    /// the render-process handler.
+    /// </summary>
     public sealed class CefFrame : IDisposable
     {
-        private CefFrame()
+        internal CefFrame(CefBrowser browser, CefFrame parent, string name, long identifier)
         {
+            Browser = browser;
+            Parent = parent;
+            Name = name;
+            Identifier = identifier;
         }
 
-        public bool IsValid => false;
+        internal HeldDocument Document { get; set; }
 
-        public bool IsMain => false;
+        internal bool Loading { get; set; }
 
-        public bool IsFocused => false;
+        internal int LoadGeneration { get; set; }
 
-        public string Name => string.Empty;
+        internal bool Detached { get; set; }
 
-        public string Url => string.Empty;
+        internal string RequestedUrl { get; set; }
 
-        public long Identifier => 0;
+        public bool IsValid => !Detached && !Browser.Closed;
 
-        public CefBrowser Browser => null;
+        public bool IsMain => Parent == null;
 
-        public CefFrame Parent => null;
+        public bool IsFocused => IsMain;
 
-        public CefV8Context V8Context => null;
+        public string Name { get; }
 
-        public CefV8Context GetV8Context() => null;
+        public string Url { get; internal set; } = string.Empty;
 
+        public long Identifier { get; }
+
+        public CefBrowser Browser { get; }
+
+        public CefFrame Parent { get; }
+
+        public CefV8Context V8Context => new(this);
+
+        public CefV8Context GetV8Context() => new(this);
+
+        /// <summary>
+        /// Runs the script in the page; an error it throws goes to the render-process handler as
+        /// an uncaught exception.
+        /// </summary>
         public void ExecuteJavaScript(string code, string url, int line)
         {
+            var context = new CefV8Context(this);
+            if (!context.TryEval(code, url, line, out _, out CefV8Exception exception) && exception != null)
+            {
+                CefRuntime.RenderProcessHandler?.UncaughtException(Browser, this, context, exception, new CefV8StackTrace());
+            }
         }
 
-        public void LoadUrl(string url)
-        {
-        }
+        public void LoadUrl(string url) => Browser.Load(this, url);
 
+        /// <summary>
+        /// Hands a copy of the message to the other side: to the render-process handler or to the
+        /// browser's client, later on the control's thread, as the other process would get it.
+        /// </summary>
         public void SendProcessMessage(CefProcessId target, CefProcessMessage message)
         {
+            CefProcessMessage copy = message.Copy();
+            if (target == CefProcessId.Renderer)
+            {
+                Browser.Post(() => CefRuntime.RenderProcessHandler?.ProcessMessageReceived(Browser, this, CefProcessId.Browser, copy));
+            }
+            else
+            {
+                Browser.Post(() => Browser.Client?.ProcessMessageReceived(Browser, this, CefProcessId.Renderer, copy));
+            }
         }
 
         public void Undo()
@@ -512,6 +894,15 @@ namespace Xilium.CefGlue
 
         public void Paste()
         {
+            if (Document != null && Document.DesignMode && System.Windows.Forms.Clipboard.ContainsText())
+            {
+                foreach (char c in System.Windows.Forms.Clipboard.GetText())
+                {
+                    Document.Type(c);
+                }
+
+                Browser.Control.Invalidate();
+            }
         }
 
         public void Delete()
@@ -610,14 +1001,24 @@ namespace Xilium.CefGlue
         public double PaperHeight { get; set; }
     }
 
+    /// <summary>
+    /// Tells a waiting request that it may go on (Continue) or must stop (Cancel).
+    /// </summary>
     public class CefCallback : CefBaseRefCounted
     {
+        internal System.Threading.ManualResetEventSlim Signal { get; } = new(false);
+
+        internal bool Cancelled { get; private set; }
+
         public void Continue()
         {
+            Signal.Set();
         }
 
         public void Cancel()
         {
+            Cancelled = true;
+            Signal.Set();
         }
     }
 
@@ -650,21 +1051,34 @@ namespace Xilium.CefGlue
         }
     }
 
+    /// <summary>
+    /// Tells a waiting read how many bytes it got (negative: the read failed).
+    /// </summary>
     public class CefResourceReadCallback : CefBaseRefCounted
     {
+        internal System.Threading.ManualResetEventSlim Signal { get; } = new(false);
+
+        internal int BytesRead { get; private set; }
+
         public void Continue(int bytesRead)
         {
+            BytesRead = bytesRead;
+            Signal.Set();
         }
     }
 
     public abstract class CefPdfPrintCallback
     {
         protected abstract void OnPdfPrintFinished(string path, bool ok);
+
+        internal void Finished(string path, bool ok) => OnPdfPrintFinished(path, ok);
     }
 
     public abstract class CefPrintCallback
     {
         protected abstract void OnPrintFinished(bool ok);
+
+        internal void Finished(bool ok) => OnPrintFinished(ok);
     }
 
     public sealed class CefCookieManager : IDisposable
@@ -743,8 +1157,14 @@ namespace Xilium.CefGlue
     /// <summary>
     /// Serves one resource request; the renderer would call these members, so here they are never called.
     /// </summary>
+    /// <summary>
+    /// Serves one resource request: asked to process it, then for its headers, then read until
+    /// it has no more data, as CEF asks.
+    /// </summary>
     public class CefResourceHandler : CefBaseRefCounted
     {
+        private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
+
         protected virtual bool ProcessRequest(CefRequest request, CefCallback callback) => false;
 
         protected virtual void GetResponseHeaders(CefResponse response, ref long responseLength, ref string redirectUrl)
@@ -760,111 +1180,267 @@ namespace Xilium.CefGlue
         protected virtual void Cancel()
         {
         }
+
+        /// <summary>
+        /// The whole response body; null when the request was refused or cancelled.
+        /// </summary>
+        internal byte[] Fetch(CefRequest request, CefResponse response, out CefUrlRequestStatus status)
+        {
+            status = CefUrlRequestStatus.Failed;
+            try
+            {
+                var processed = new CefCallback();
+                if (!ProcessRequest(request, processed) || !processed.Signal.Wait(Wait) || processed.Cancelled)
+                {
+                    return null;
+                }
+
+                long length = -1;
+                string redirectUrl = null;
+                GetResponseHeaders(response, ref length, ref redirectUrl);
+                using var body = new System.IO.MemoryStream();
+                while (true)
+                {
+                    var chunk = new System.IO.MemoryStream();
+                    var readCallback = new CefResourceReadCallback();
+                    if (!Read(chunk, 65536, out int bytesRead, readCallback))
+                    {
+                        break;
+                    }
+
+                    if (bytesRead == 0)
+                    {
+                        if (!readCallback.Signal.Wait(Wait) || readCallback.BytesRead <= 0)
+                        {
+                            break;
+                        }
+                    }
+
+                    byte[] data = chunk.ToArray();
+                    body.Write(data, 0, data.Length);
+                }
+
+                status = CefUrlRequestStatus.Success;
+                return body.ToArray();
+            }
+            finally
+            {
+                Dispose();
+            }
+        }
     }
 
     /// <summary>
-    /// A V8 (JavaScript) value in the renderer process; never created here.
+    /// A JavaScript value of a page (a value of its engine).
     /// </summary>
     public sealed class CefV8Value : IDisposable
     {
-        private CefV8Value()
+        internal CefV8Value(Jint.Native.JsValue value)
         {
+            Value = value ?? Jint.Native.JsValue.Undefined;
         }
 
-        public static CefV8Value CreateFunction(string name, CefV8Handler handler) => new();
+        internal Jint.Native.JsValue Value { get; }
 
-        public static CefV8Value CreateBool(bool value) => new();
+        private static Jint.Engine CurrentEngine => CefV8Context.GetCurrentContext()?.Frame.Document?.Engine;
 
-        public static CefV8Value CreateInt(int value) => new();
+        /// <summary>
+        /// A function of the current context that hands its calls to <paramref name="handler"/>.
+        /// </summary>
+        public static CefV8Value CreateFunction(string name, CefV8Handler handler)
+        {
+            Jint.Engine engine = CurrentEngine;
+            if (engine == null)
+            {
+                return null;
+            }
 
-        public static CefV8Value CreateDouble(double value) => new();
+            return new CefV8Value(new Jint.Runtime.Interop.ClrFunction(engine, name, (thisObject, arguments) =>
+            {
+                if (!handler.Run(name, new CefV8Value(thisObject), arguments.Select(a => new CefV8Value(a)).ToArray(), out CefV8Value returnValue, out string exception))
+                {
+                    return Jint.Native.JsValue.Undefined;
+                }
 
-        public static CefV8Value CreateString(string value) => new();
+                if (exception != null)
+                {
+                    throw new Jint.Runtime.JavaScriptException(engine.Intrinsics.Error, exception);
+                }
 
-        public static CefV8Value CreateNull() => new();
+                return returnValue?.Value ?? Jint.Native.JsValue.Undefined;
+            }));
+        }
 
-        public static CefV8Value CreateUndefined() => new();
+        public static CefV8Value CreateBool(bool value) => new(value ? Jint.Native.JsBoolean.True : Jint.Native.JsBoolean.False);
 
-        public static CefV8Value CreateObject() => new();
+        public static CefV8Value CreateInt(int value) => new(Jint.Native.JsNumber.Create(value));
 
-        public static CefV8Value CreateArray(int length) => new();
+        public static CefV8Value CreateDouble(double value) => new(Jint.Native.JsNumber.Create(value));
 
-        public bool IsValid => false;
+        public static CefV8Value CreateString(string value) => new(new Jint.Native.JsString(value ?? string.Empty));
 
-        public bool IsUndefined => true;
+        public static CefV8Value CreateNull() => new(Jint.Native.JsValue.Null);
 
-        public bool IsNull => false;
+        public static CefV8Value CreateUndefined() => new(Jint.Native.JsValue.Undefined);
 
-        public bool IsBool => false;
+        public static CefV8Value CreateObject() => CurrentEngine is Jint.Engine engine ? new(new Jint.Native.JsObject(engine)) : null;
 
-        public bool IsInt => false;
+        public static CefV8Value CreateArray(int length) => CurrentEngine is Jint.Engine engine ? new(new Jint.Native.JsArray(engine, (uint)length, (uint)length)) : null;
 
-        public bool IsUInt => false;
+        public bool IsValid => true;
 
-        public bool IsDouble => false;
+        public bool IsUndefined => Value.IsUndefined();
 
-        public bool IsString => false;
+        public bool IsNull => Value.IsNull();
 
-        public bool IsArray => false;
+        public bool IsBool => Value.IsBoolean();
 
-        public bool IsObject => false;
+        public bool IsInt => Value.IsNumber() && Value.AsNumber() is double d && d == Math.Floor(d) && d >= int.MinValue && d <= int.MaxValue;
 
-        public bool IsFunction => false;
+        public bool IsUInt => Value.IsNumber() && Value.AsNumber() is double d && d == Math.Floor(d) && d >= 0 && d <= uint.MaxValue;
 
-        public bool GetBoolValue() => false;
+        public bool IsDouble => Value.IsNumber();
 
-        public int GetIntValue() => 0;
+        public bool IsString => Value.IsString();
 
-        public uint GetUIntValue() => 0;
+        public bool IsArray => Value.IsArray();
 
-        public double GetDoubleValue() => 0;
+        public bool IsObject => Value.IsObject();
 
-        public string GetStringValue() => string.Empty;
+        public bool IsFunction => Value is Jint.Native.Function.Function;
 
-        public int GetArrayLength() => 0;
+        public bool GetBoolValue() => Value.IsBoolean() && Value.AsBoolean();
 
-        public CefV8Value GetValue(string key) => null;
+        public int GetIntValue() => Value.IsNumber() ? (int)Value.AsNumber() : 0;
 
-        public CefV8Value GetValue(int index) => null;
+        public uint GetUIntValue() => Value.IsNumber() ? (uint)Value.AsNumber() : 0;
 
-        public bool SetValue(string key, CefV8Value value, CefV8PropertyAttribute attribute) => false;
+        public double GetDoubleValue() => Value.IsNumber() ? Value.AsNumber() : 0;
 
-        public bool SetValue(int index, CefV8Value value) => false;
+        public string GetStringValue() => Value.IsString() ? Value.AsString() : string.Empty;
 
-        public bool HasValue(string key) => false;
+        public int GetArrayLength() => Value.IsArray() ? (int)Value.AsArray().Length : 0;
 
-        public CefV8Value ExecuteFunction(CefV8Value obj, CefV8Value[] arguments) => null;
+        public CefV8Value GetValue(string key) => Value.IsObject() ? new CefV8Value(Value.AsObject().Get(key)) : null;
+
+        public CefV8Value GetValue(int index) => Value.IsObject() ? new CefV8Value(Value.AsObject().Get(index.ToString(System.Globalization.CultureInfo.InvariantCulture))) : null;
+
+        public bool SetValue(string key, CefV8Value value, CefV8PropertyAttribute attribute) => Value.IsObject() && Value.AsObject().Set(key, value?.Value ?? Jint.Native.JsValue.Undefined);
+
+        public bool SetValue(int index, CefV8Value value) => Value.IsObject() && Value.AsObject().Set(index.ToString(System.Globalization.CultureInfo.InvariantCulture), value?.Value ?? Jint.Native.JsValue.Undefined);
+
+        public bool HasValue(string key) => Value.IsObject() && Value.AsObject().HasProperty(key);
+
+        public CefV8Value ExecuteFunction(CefV8Value obj, CefV8Value[] arguments)
+        {
+            Jint.Engine engine = CurrentEngine;
+            if (engine == null || !IsFunction)
+            {
+                return null;
+            }
+
+            try
+            {
+                return new CefV8Value(engine.Call(Value, obj?.Value ?? Jint.Native.JsValue.Undefined, arguments.Select(a => a.Value).ToArray()));
+            }
+            catch (Jint.Runtime.JavaScriptException)
+            {
+                return null;
+            }
+        }
 
         public void Dispose()
         {
         }
     }
 
+    /// <summary>
+    /// The script context of a frame's page.
+    /// </summary>
     public sealed class CefV8Context : IDisposable
     {
-        private CefV8Context()
+        [ThreadStatic]
+        private static CefV8Context current;
+
+        private CefV8Context previous;
+
+        internal CefV8Context(CefFrame frame)
         {
+            Frame = frame;
         }
 
-        public static CefV8Context GetCurrentContext() => null;
+        internal CefFrame Frame { get; }
 
-        public bool IsValid => false;
+        public static CefV8Context GetCurrentContext() => current;
 
-        public bool Enter() => false;
+        public bool IsValid => Frame.IsValid && Frame.Document != null;
 
-        public bool Exit() => false;
+        public bool Enter()
+        {
+            if (!IsValid)
+            {
+                return false;
+            }
 
-        public CefV8Value GetGlobal() => null;
+            previous = current;
+            current = this;
+            return true;
+        }
 
-        public CefFrame GetFrame() => null;
+        public bool Exit()
+        {
+            if (current != this)
+            {
+                return false;
+            }
 
-        public CefBrowser GetBrowser() => null;
+            current = previous;
+            return true;
+        }
 
+        public CefV8Value GetGlobal() => IsValid ? new CefV8Value(Frame.Document.Engine.Global) : null;
+
+        public CefFrame GetFrame() => Frame;
+
+        public CefBrowser GetBrowser() => Frame.Browser;
+
+        /// <summary>
+        /// Evaluates <paramref name="code"/> in the page; false with the exception when it threw.
+        /// The page's iframes are loaded afterwards, as the script may have added some.
+        /// </summary>
         public bool TryEval(string code, string scriptUrl, int startLine, out CefV8Value returnValue, out CefV8Exception exception)
         {
             returnValue = null;
             exception = null;
-            return false;
+            if (!IsValid)
+            {
+                return false;
+            }
+
+            CefV8Context outer = current;
+            current = this;
+            try
+            {
+                returnValue = new CefV8Value(Frame.Document.Engine.Evaluate(code ?? string.Empty, string.IsNullOrEmpty(scriptUrl) ? "script" : scriptUrl));
+                return true;
+            }
+            catch (Jint.Runtime.JavaScriptException e)
+            {
+                exception = new CefV8Exception(e.Message, scriptUrl, e.Location.Start.Line + startLine);
+                return false;
+            }
+            catch (Exception e)
+            {
+                // A page's script never throws into the host: whatever failed is the script's error.
+                exception = new CefV8Exception(e.Message, scriptUrl, startLine);
+                return false;
+            }
+            finally
+            {
+                current = outer;
+                Frame.Browser.SyncChildFrames(Frame);
+                Frame.Browser.Control.Invalidate();
+            }
         }
 
         public void Dispose()
@@ -874,17 +1450,20 @@ namespace Xilium.CefGlue
 
     public sealed class CefV8Exception
     {
-        private CefV8Exception()
+        internal CefV8Exception(string message, string scriptResourceName, int lineNumber)
         {
+            Message = message ?? string.Empty;
+            ScriptResourceName = scriptResourceName ?? string.Empty;
+            LineNumber = lineNumber;
         }
 
-        public string Message => string.Empty;
+        public string Message { get; }
 
         public string SourceLine => string.Empty;
 
-        public string ScriptResourceName => string.Empty;
+        public string ScriptResourceName { get; }
 
-        public int LineNumber => 0;
+        public int LineNumber { get; }
 
         public int StartColumn => 0;
 
@@ -910,13 +1489,16 @@ namespace Xilium.CefGlue
         }
     }
 
+    /// <summary>
+    /// The stack of a script error; the engine here keeps none, so it has no frames.
+    /// </summary>
     public sealed class CefV8StackTrace : IDisposable
     {
-        private CefV8StackTrace()
+        internal CefV8StackTrace()
         {
         }
 
-        public static CefV8StackTrace GetCurrent(int frameLimit) => null;
+        public static CefV8StackTrace GetCurrent(int frameLimit) => new();
 
         public int FrameCount => 0;
 
@@ -930,6 +1512,8 @@ namespace Xilium.CefGlue
     public abstract class CefV8Handler : CefBaseRefCounted
     {
         protected abstract bool Execute(string name, CefV8Value obj, CefV8Value[] arguments, out CefV8Value returnValue, out string exception);
+
+        internal bool Run(string name, CefV8Value obj, CefV8Value[] arguments, out CefV8Value returnValue, out string exception) => Execute(name, obj, arguments, out returnValue, out exception);
     }
 
     public abstract class CefFocusHandler : CefBaseRefCounted
@@ -964,6 +1548,14 @@ namespace Xilium.CefGlue
         }
 
         protected virtual bool OnProcessMessageReceived(CefBrowser browser, CefFrame frame, CefProcessId sourceProcess, CefProcessMessage message) => false;
+
+        internal void ContextCreated(CefBrowser browser, CefFrame frame, CefV8Context context) => OnContextCreated(browser, frame, context);
+
+        internal void ContextReleased(CefBrowser browser, CefFrame frame, CefV8Context context) => OnContextReleased(browser, frame, context);
+
+        internal void UncaughtException(CefBrowser browser, CefFrame frame, CefV8Context context, CefV8Exception exception, CefV8StackTrace stackTrace) => OnUncaughtException(browser, frame, context, exception, stackTrace);
+
+        internal bool ProcessMessageReceived(CefBrowser browser, CefFrame frame, CefProcessId sourceProcess, CefProcessMessage message) => OnProcessMessageReceived(browser, frame, sourceProcess, message);
     }
 
     public abstract class CefRequestContextHandler : CefBaseRefCounted
@@ -983,6 +1575,12 @@ namespace Xilium.CefGlue
         protected virtual void OnProtocolExecution(CefBrowser browser, CefFrame frame, CefRequest request, ref bool allowOsExecution)
         {
         }
+
+        internal CefResourceHandler ResourceHandler(CefBrowser browser, CefFrame frame, CefRequest request) => GetResourceHandler(browser, frame, request);
+
+        internal CefReturnValue BeforeResourceLoad(CefBrowser browser, CefFrame frame, CefRequest request, CefCallback callback) => OnBeforeResourceLoad(browser, frame, request, callback);
+
+        internal void ResourceLoadComplete(CefBrowser browser, CefFrame frame, CefRequest request, CefResponse response, CefUrlRequestStatus status, long receivedContentLength) => OnResourceLoadComplete(browser, frame, request, response, status, receivedContentLength);
     }
 
     public abstract class CefRequestHandler : CefBaseRefCounted
@@ -992,6 +1590,10 @@ namespace Xilium.CefGlue
         protected virtual CefResourceRequestHandler GetResourceRequestHandler(CefBrowser browser, CefFrame frame, CefRequest request, bool isNavigation, bool isDownload, string requestInitiator, ref bool disableDefaultHandling) => null;
 
         protected virtual bool GetAuthCredentials(CefBrowser browser, string originUrl, bool isProxy, string host, int port, string realm, string scheme, CefAuthCallback callback) => false;
+
+        internal bool BeforeBrowse(CefBrowser browser, CefFrame frame, CefRequest request) => OnBeforeBrowse(browser, frame, request, false, false);
+
+        internal CefResourceRequestHandler ResourceRequestHandler(CefBrowser browser, CefFrame frame, CefRequest request, bool isNavigation, bool isDownload, string requestInitiator, ref bool disableDefaultHandling) => GetResourceRequestHandler(browser, frame, request, isNavigation, isDownload, requestInitiator, ref disableDefaultHandling);
     }
 
     public abstract class CefContextMenuHandler : CefBaseRefCounted

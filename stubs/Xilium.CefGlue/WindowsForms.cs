@@ -1,9 +1,11 @@
 // Stand-in for Xilium.CefGlue.WindowsForms, the Windows Forms host control of the Chromium
-// Embedded Framework, which no package registry serves and which cannot run here. The control is
-// a plain Windows Forms control that never creates a browser: Browser stays null and the browser
-// events are never raised. Only the members the code calls are declared.
+// Embedded Framework, which no package registry serves and which cannot run here. The control
+// creates a stand-in browser (CefGlue.cs) when its window is created, raises the browser events
+// from its frames' loads, and paints the text of the document it holds; while the document is in
+// design mode, typed keys go into it. Only the members the code calls are declared.
 using System;
 using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace Xilium.CefGlue.WindowsForms
@@ -31,9 +33,11 @@ namespace Xilium.CefGlue.WindowsForms
 
     public class CefWebBrowser : Control
     {
+        private int scrollTop;
+
         public CefWebBrowser()
         {
-            SetStyle(ControlStyles.ContainerControl | ControlStyles.ResizeRedraw | ControlStyles.AllPaintingInWmPaint, true);
+            SetStyle(ControlStyles.ContainerControl | ControlStyles.ResizeRedraw | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.Selectable, true);
         }
 
         [DefaultValue(null)]
@@ -43,7 +47,7 @@ namespace Xilium.CefGlue.WindowsForms
         public CefBrowserSettings BrowserSettings { get; set; } = new();
 
         /// <summary>
-        /// The browser; always null here, as no browser is created.
+        /// The browser; null until the control's window is created.
         /// </summary>
         [Browsable(false)]
         public CefBrowser Browser { get; private set; }
@@ -84,6 +88,87 @@ namespace Xilium.CefGlue.WindowsForms
         protected internal virtual void OnAddressChanged(AddressChangedEventArgs e) => AddressChanged?.Invoke(this, e);
 
         protected internal virtual void OnConsoleMessage(ConsoleMessageEventArgs e) => ConsoleMessage?.Invoke(this, e);
+
+        /// <summary>
+        /// Creates the browser with its main frame loading StartUrl (about:blank without one);
+        /// the browser is handed on once the control's message loop runs, as CEF does.
+        /// </summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            if (Browser != null || DesignMode)
+            {
+                return;
+            }
+
+            var browser = new CefBrowser(this, CreateWebClient());
+            browser.MainFrame.LoadUrl(string.IsNullOrEmpty(StartUrl) ? "about:blank" : StartUrl);
+            browser.Post(() => OnBrowserAfterCreated(browser));
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Browser != null)
+            {
+                Browser.Closed = true;
+            }
+
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Paints the page's text from the top, scrolled by the wheel.
+        /// </summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            string text = Browser?.MainFrame.Document?.GetText();
+            if (string.IsNullOrEmpty(text))
+            {
+                return;
+            }
+
+            Rectangle bounds = new Rectangle(4, 4 - scrollTop, Math.Max(1, ClientSize.Width - 8), int.MaxValue / 2);
+            TextRenderer.DrawText(e.Graphics, text, Font, bounds, ForeColor, TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix | TextFormatFlags.ExpandTabs);
+        }
+
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            string text = Browser?.MainFrame.Document?.GetText() ?? string.Empty;
+            int height = TextRenderer.MeasureText(text, Font, new Size(Math.Max(1, ClientSize.Width - 8), int.MaxValue), TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix | TextFormatFlags.ExpandTabs).Height;
+            scrollTop = Math.Max(0, Math.Min(height - ClientSize.Height / 2, scrollTop - e.Delta / 2));
+            Invalidate();
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            Focus();
+        }
+
+        protected override bool IsInputKey(Keys keyData)
+        {
+            Keys key = keyData & Keys.KeyCode;
+            return (Browser?.MainFrame.Document?.DesignMode == true && (key == Keys.Enter || key == Keys.Back || key == Keys.Tab)) || base.IsInputKey(keyData);
+        }
+
+        /// <summary>
+        /// Types the character into the page while it is in design mode.
+        /// </summary>
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            base.OnKeyPress(e);
+            HeldDocument document = Browser?.MainFrame.Document;
+            if (e.Handled || document == null || !document.DesignMode || (e.KeyChar < ' ' && e.KeyChar != '\b' && e.KeyChar != '\r' && e.KeyChar != '\t'))
+            {
+                return;
+            }
+
+            document.Type(e.KeyChar == '\t' ? ' ' : e.KeyChar);
+            e.Handled = true;
+            Invalidate();
+        }
     }
 
     public class CefWebClient : CefBaseRefCounted
@@ -106,6 +191,10 @@ namespace Xilium.CefGlue.WindowsForms
         protected virtual CefTouchActionHandler GetTouchActionHandler() => null;
 
         protected virtual bool OnProcessMessageReceived(CefBrowser browser, CefFrame frame, CefProcessId sourceProcess, CefProcessMessage message) => false;
+
+        internal CefRequestHandler RequestHandler => GetRequestHandler();
+
+        internal bool ProcessMessageReceived(CefBrowser browser, CefFrame frame, CefProcessId sourceProcess, CefProcessMessage message) => OnProcessMessageReceived(browser, frame, sourceProcess, message);
     }
 
     public sealed class LoadStartEventArgs : EventArgs

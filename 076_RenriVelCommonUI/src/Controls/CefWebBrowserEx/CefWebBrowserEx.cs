@@ -265,7 +265,7 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
 
     /// <summary>
     /// Evaluates a script in the page; <paramref name="callback"/> gets the reply message, whose
-    /// argument 1 holds the result.
+    /// argument 0 holds the result.
     /// </summary>
     public void EvaluateJavaScript(string javaScript, Action<CefProcessMessage> callback)
     {
@@ -279,8 +279,9 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
         WithMainFrame(frame =>
         {
             using var message = CefProcessMessage.Create(CefMessages.EvalJSString);
-            message.Arguments.SetString(0, guid);
-            message.Arguments.SetString(1, javaScript);
+            // The id goes after the script, so the result is argument 0, as for several scripts.
+            message.Arguments.SetString(0, javaScript);
+            message.Arguments.SetString(1, guid);
             frame.SendProcessMessage(CefProcessId.Renderer, message);
         });
     }
@@ -538,8 +539,8 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
         }
 
         using var message = CefProcessMessage.Create(CefMessages.EvalJSString);
-        message.Arguments.SetString(0, guid);
-        message.Arguments.SetString(1, "window.getSelection ? window.getSelection().toString() : '';");
+        message.Arguments.SetString(0, "window.getSelection ? window.getSelection().toString() : '';");
+        message.Arguments.SetString(1, guid);
         frame.SendProcessMessage(CefProcessId.Renderer, message);
     }
 
