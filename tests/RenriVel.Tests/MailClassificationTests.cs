@@ -79,4 +79,21 @@ public class MailClassificationTests
         Assert.Equal(new[] { MailClassification.Personal, MailClassification.Promotions, MailClassification.Social, MailClassification.Updates,
             MailClassification.Forums, MailClassification.None, MailClassification.Missing }, tabs);
     }
+
+    [Fact]
+    public void ShippedRulesClassifyListAndAutomaticMailAndLeaveOtherMailAlone()
+    {
+        var classifier = new SimpleMailClassifier(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, RenriVel.Settings.ConfigFile.MailClassifierConfigJson));
+        MailClassification Classify(string extraHeaders, bool sent = false)
+        {
+            var headers = new MailHeaderDictionary(new MemoryStream(Encoding.ASCII.GetBytes("From: a@example.org\r\nSubject: Hi\r\n" + extraHeaders + "\r\n")));
+            return classifier.Classify(new MailEnvelope(headers), headers, sent);
+        }
+
+        Assert.Equal(MailClassification.Forums, Classify("List-Post: <mailto:dev@lists.example.org>\r\nList-Unsubscribe: <mailto:leave@lists.example.org>\r\n"));
+        Assert.Equal(MailClassification.Promotions, Classify("List-Unsubscribe: <https://shop.example/leave>\r\n"));
+        Assert.Equal(MailClassification.Updates, Classify("Auto-Submitted: auto-generated\r\n"));
+        Assert.Equal(MailClassification.None, Classify(""));
+        Assert.Equal(MailClassification.None, Classify("List-Unsubscribe: <https://shop.example/leave>\r\n", sent: true));
+    }
 }

@@ -598,6 +598,11 @@ namespace RenriVel.UI.Forms
 				(menuItem_Actions_CopyToFolder, FormMainCommand.CopyToFolder),
 				(menuItem_Actions_MarkAsRead, FormMainCommand.MarkAsRead),
 				(menuItem_Actions_MarkAsUnread, FormMainCommand.MarkAsUnread));
+
+			// Quick action lists the quick actions as the toolbar's drop-down does; its items are taken over from there.
+			stripButton_QuickActions_DropDownOpening(stripButton_QuickActions, EventArgs.Empty);
+			menuItem_Actions_QuickAction.DropDownItems.Clear();
+			menuItem_Actions_QuickAction.DropDownItems.AddRange(stripButton_QuickActions.DropDown.Items.Cast<System.Windows.Forms.ToolStripItem>().ToArray());
 		}
 
 		#endregion

@@ -57,6 +57,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
                     BrowserHasBeenRecreated?.Invoke(this, EventArgs.Empty);
                 }
             };
+            webBrowser.ResourceHandler += webBrowser_ResourceHandler;
             Controls.Add(webBrowser);
             // The header row above the page (derived views put their header controls in it) and the
             // progress bar shown over the page while a message loads.
@@ -67,6 +68,46 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             Controls.Add(progressBar);
             progressBar.BringToFront();
             UpdateMarkInterval();
+        }
+
+        /// <summary>
+        /// Serves the frame of a shown message (msg://&lt;messageId&gt;/): the best body of the mail
+        /// registered under that id.
+        /// </summary>
+        private void webBrowser_ResourceHandler(object? sender, ResourceHandlerEventArgs e)
+        {
+            string? messageId = CommonMailDetailUtils.GetMessageIdFromUrl(e.Request.Url);
+            if (tryGetMail(messageId, out MailDisplayInfo? info) && ((InternetProtocol.IDisplayInformationSource)info!).TryGetDisplayInformation(out IDisplayInformation display))
+            {
+                e.Handler = new MessageBodyHandler(display);
+            }
+        }
+
+        /// <summary>A message body as the browser reads it: its text in UTF-8, as its media type.</summary>
+        private sealed class MessageBodyHandler : BaseProtocol
+        {
+            private readonly string mediaType;
+
+            public MessageBodyHandler(IDisplayInformation display)
+            {
+                mediaType = display.MediaType;
+                using var reader = new StreamReader(display.ContentStream, RenriVel.Mail.CharsetEncoding.GetEncoding(display.CharSet));
+                stream = new MemoryStream(Encoding.UTF8.GetBytes(reader.ReadToEnd()));
+            }
+
+            protected override bool ProcessRequest(Xilium.CefGlue.CefRequest request, Xilium.CefGlue.CefCallback callback)
+            {
+                callback.Continue();
+                return true;
+            }
+
+            protected override void GetResponseHeaders(Xilium.CefGlue.CefResponse response, ref long responseLength, ref string redirectUrl)
+            {
+                responseLength = stream.Length;
+                response.SetMimeType(mediaType);
+                response.SetStatus(200);
+                response.SetStatusText("OK");
+            }
         }
 
         /// <summary>Whether the unread messages of a conversation are shown expanded.</summary>
