@@ -994,6 +994,33 @@ public partial class formMain
 		}
 
 		updateButtonsEnabledState();
+
+		if (Program.Settings.SearchUseServerSearch && controlSearchHeader.SearchedItemType == ItemType.Mail && source is Folder folder
+			&& folder.MailItems.ItemSynchronizer is RenriVel.Storage.Synchronization.IMailSearchSynchronizer serverSearch)
+		{
+			_ = SearchOnServerAsync(serverSearch, folder, condition, text);
+		}
+	}
+
+	/// <summary>The most matches a server search brings into the view.</summary>
+	private const int ServerSearchLimit = 200;
+
+	/// <summary>
+	/// With the server search on, the server's matches in the searched folder join the filter when
+	/// they come (while the search is still the same): the filter then holds the local matches and
+	/// the server's.
+	/// </summary>
+	private async System.Threading.Tasks.Task SearchOnServerAsync(RenriVel.Storage.Synchronization.IMailSearchSynchronizer serverSearch, Folder folder,
+		RenriVel.Storage.Query.QueryCondition condition, string text)
+	{
+		var found = await serverSearch.SearchForIdsAsync(new[] { folder }, condition, ServerSearchLimit, true, System.Threading.CancellationToken.None);
+		if (found.Count == 0 || !ReferenceEquals(filterQuery, condition) || activeViewControl is not IItemsViewControl itemsView || IsDisposed)
+			return;
+
+		filterQuery = RenriVel.Storage.Query.BooleanQuery.MatchAny(new[] { condition }.Concat(found).ToArray());
+		activeFilterFolder = folder is RenriVel.Storage.Filter.IFilterableViewProvider filterable ? filterable.CreateFilteredViewProvider(filterQuery) : folder;
+		itemsView.SetSearch(text, activeFilterFolder, currentlySelectedFolder, folder);
+		updateButtonsEnabledState();
 	}
 
 	/// <summary>
