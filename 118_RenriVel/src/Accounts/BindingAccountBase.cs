@@ -341,6 +341,13 @@ namespace RenriVel.Accounts
         /// </summary>
         protected virtual void UninitializeStorage(bool deleteRepositories)
         {
+            // The folders leave while the repositories are open: the account's search folders
+            // still read them as the folders go.
+            if (folderCache is not null)
+            {
+                folderCache.Dispose();
+            }
+
             if (itemRepositories is not null)
             {
                 itemRepositories.Close();
@@ -361,11 +368,6 @@ namespace RenriVel.Accounts
 
                     itemRepositories.Delete();
                 }
-            }
-
-            if (folderCache is not null)
-            {
-                folderCache.Dispose();
             }
         }
 
