@@ -14,6 +14,7 @@ using RenriVel.Protocols.OnlineMeeting.Meetn;
 using RenriVel.Protocols.OnlineMeeting.MicrosoftTeams;
 using RenriVel.Protocols.OnlineMeeting.NextcloudTalk;
 using RenriVel.Protocols.OnlineMeeting.SmarterMail;
+using RenriVel.Protocols.OnlineMeeting.Vivomeetings;
 using RenriVel.Protocols.OnlineMeeting.Webex;
 using RenriVel.Protocols.OnlineMeeting.Zoom;
 using RenriVel.Schedule.OnlineMeeting;
@@ -153,7 +154,20 @@ public partial class OnlineMeetingManager : IOnlineMeetingManager, IDisposable
 
     public IEnumerable<IOnlineMeetingAccountConfiguration> GetNewConfigurations()
     {
-        yield break;
+        // One fresh configuration of each provider, with its own id; the settings page lists them under Add and
+        // registers the one picked.
+        yield return New<GoToMeetingAccountConfiguration>();
+        yield return New<KMeetAccountConfiguration>();
+        yield return New<MeetnAccountConfiguration>();
+        yield return New<MicrosoftTeamsAccountConfiguration>();
+        yield return New<NextCloudTalkAccountConfiguration>();
+        yield return New<SmarterMailAccountConfiguration>();
+        yield return New<VivomeetingsAccountConfiguration>();
+        yield return New<WebexAccountConfiguration>();
+        yield return New<ZoomAccountConfiguration>();
+
+        static T New<T>() where T : OnlineMeetingProviderConfigurationBase, new() =>
+            new T { ConfigurationUID = Guid.NewGuid().ToString(), CreationTime = DateTime.UtcNow };
     }
 
     public void Dispose()
@@ -181,6 +195,7 @@ public partial class OnlineMeetingManager : IOnlineMeetingManager, IDisposable
     [JsonSerializable(typeof(MicrosoftTeamsAccountConfiguration))]
     [JsonSerializable(typeof(NextCloudTalkAccountConfiguration))]
     [JsonSerializable(typeof(SmarterMailAccountConfiguration))]
+    [JsonSerializable(typeof(VivomeetingsAccountConfiguration))]
     [JsonSerializable(typeof(WebexAccountConfiguration))]
     [JsonSerializable(typeof(ZoomAccountConfiguration))]
     [JsonSerializable(typeof(OnlineMeetingProperties))]
@@ -198,6 +213,7 @@ public partial class OnlineMeetingManager : IOnlineMeetingManager, IDisposable
                 "RenriVel.Protocols.OnlineMeeting.MicrosoftTeams.MicrosoftTeamsAccountConfiguration" => Create_MicrosoftTeamsAccountConfiguration(options),
                 "RenriVel.Protocols.OnlineMeeting.NextcloudTalk.NextCloudTalkAccountConfiguration" => Create_NextCloudTalkAccountConfiguration(options),
                 "RenriVel.Protocols.OnlineMeeting.SmarterMail.SmarterMailAccountConfiguration" => Create_SmarterMailAccountConfiguration(options),
+                "RenriVel.Protocols.OnlineMeeting.Vivomeetings.VivomeetingsAccountConfiguration" => Create_VivomeetingsAccountConfiguration(options),
                 "RenriVel.Protocols.OnlineMeeting.Webex.WebexAccountConfiguration" => Create_WebexAccountConfiguration(options),
                 "RenriVel.Protocols.OnlineMeeting.Zoom.ZoomAccountConfiguration" => Create_ZoomAccountConfiguration(options),
                 _ => null

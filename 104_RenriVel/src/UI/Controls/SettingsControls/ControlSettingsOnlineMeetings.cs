@@ -279,7 +279,16 @@ public class ControlSettingsOnlineMeetings : ControlSettingsBase
 	private void menuItem_Add_Custom_Click(object? sender, EventArgs e)
 	{
 		using FormAddCloudStorageProvider formAddCloudStorageProvider = new FormAddCloudStorageProvider();
-		formAddCloudStorageProvider.ShowDialog();
+		// Of the providers the form offers, Nextcloud (index 2) holds meetings: its Talk on the
+		// server typed.
+		if (formAddCloudStorageProvider.ShowDialog() != DialogResult.OK || formAddCloudStorageProvider.comboBoxProvider.SelectedIndex != 2)
+		{
+			return;
+		}
+		NextCloudTalkAccountConfiguration configuration = new NextCloudTalkAccountConfiguration { ConfigurationUID = Guid.NewGuid().ToString(), CreationTime = DateTime.UtcNow, ServerRoot = formAddCloudStorageProvider.textServerHost.Text };
+		newConfigurations.Add(configuration);
+		Program.OnlineMeetingManager.OnlineMeetingProvidersConfigurations.Add(configuration);
+		ReloadOnlineMeetingProviders();
 	}
 
 	private void controlButton_Remove_Click(object? sender, EventArgs e)
