@@ -4762,6 +4762,24 @@ namespace RenriVel.Settings
             set => this.store.SetValue("WeatherLocationData", value);
         }
 
+        /// <summary>
+        /// The weather service the forecast and the place search ask (its address; empty: none is reached).
+        /// </summary>
+        public string WeatherServiceUrl
+        {
+            get => this.store.GetValue("WeatherServiceUrl", string.Empty);
+            set => this.store.SetValue("WeatherServiceUrl", value);
+        }
+
+        /// <summary>
+        /// The product's server the holiday calendars are asked of (its address; empty: none is reached).
+        /// </summary>
+        public string RemoteServerUrl
+        {
+            get => this.store.GetValue("RemoteServerUrl", string.Empty);
+            set => this.store.SetValue("RemoteServerUrl", value);
+        }
+
         public bool MessageTemplateFirstUseShown
         {
             get => this.store.GetValue("MessageTemplateFirstUseShown", false);

@@ -3,11 +3,18 @@ using System.Collections.Generic;
 using Microsoft.Kiota.Abstractions.Serialization;
 #pragma warning disable CS0618
 namespace RenriVel.Licensing.Client.Generated.Models {
-    // A public holiday the calendar endpoints return for a location.
-    // Only the type is used by the request builders; it carries no fields of its own yet.
+    // A holiday calendar the calendar endpoints return for a location: its names and the address to subscribe to.
     [global::System.CodeDom.Compiler.GeneratedCode("Kiota", "1.19.0")]
     #pragma warning disable CS1591
     public class Holiday : IParsable {
+        /// <summary>The englishName property</summary>
+        public string? EnglishName { get; set; }
+        /// <summary>The localizedName property</summary>
+        public string? LocalizedName { get; set; }
+        /// <summary>The locationGeoId property</summary>
+        public int? LocationGeoId { get; set; }
+        /// <summary>The url property</summary>
+        public string? Url { get; set; }
         /// <summary>
         /// Creates a new instance of the appropriate class based on discriminator value
         /// </summary>
@@ -23,6 +30,10 @@ namespace RenriVel.Licensing.Client.Generated.Models {
         /// <returns>A IDictionary&lt;string, Action&lt;IParseNode&gt;&gt;</returns>
         public virtual IDictionary<string, Action<IParseNode>> GetFieldDeserializers() {
             return new Dictionary<string, Action<IParseNode>> {
+                {"englishName", n => { EnglishName = n.GetStringValue(); } },
+                {"localizedName", n => { LocalizedName = n.GetStringValue(); } },
+                {"locationGeoId", n => { LocationGeoId = n.GetIntValue(); } },
+                {"url", n => { Url = n.GetStringValue(); } },
             };
         }
         /// <summary>
@@ -31,6 +42,10 @@ namespace RenriVel.Licensing.Client.Generated.Models {
         /// <param name="writer">Serialization writer to use to serialize this model</param>
         public virtual void Serialize(ISerializationWriter writer) {
             if(writer == null) throw new ArgumentNullException(nameof(writer));
+            writer.WriteStringValue("englishName", EnglishName);
+            writer.WriteStringValue("localizedName", LocalizedName);
+            writer.WriteIntValue("locationGeoId", LocationGeoId);
+            writer.WriteStringValue("url", Url);
         }
     }
 }

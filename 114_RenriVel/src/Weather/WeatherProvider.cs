@@ -1,8 +1,11 @@
-// Stand-in for the weather service (a cloud service, AccuWeather, that this build does not reach):
-// the location search finds no place and there is no forecast. The chosen location is kept in the
-// settings, and the service's icon codes map to the program's weather icons.
+// The weather provider: the place search and the forecast are asked of the weather service whose address the
+// setting WeatherServiceUrl holds (the service itself cannot be reached here: a local one stands in for it, see
+// README); the chosen location is kept in the settings, and the service's icon codes map to the program's
+// weather icons.
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
+using System.Net.Http.Json;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
@@ -13,17 +16,50 @@ namespace RenriVel.Weather;
 public sealed class WeatherProvider : IWeatherProvider
 {
     private readonly RenriVel.Settings.Settings settings;
+    private readonly HttpClient httpClient = new HttpClient();
 
     public WeatherProvider(RenriVel.Settings.Settings settings)
     {
         this.settings = settings;
     }
 
-    public Task<List<CityDto>> CityLookupAsync(string city, CancellationToken cancellation) =>
-        Task.FromResult(new List<CityDto>());
+    /// <summary>
+    /// The places whose name the service matches; none when no service is set or it does not answer.
+    /// </summary>
+    public async Task<List<CityDto>> CityLookupAsync(string city, CancellationToken cancellation)
+    {
+        if (!Uri.TryCreate(settings.WeatherServiceUrl, UriKind.Absolute, out var service))
+            return new List<CityDto>();
+        try
+        {
+            return await httpClient.GetFromJsonAsync(new Uri(service, "locations?q=" + Uri.EscapeDataString(city)),
+                WeatherJsonSourceGenerationContext.Default.ListCityDto, cancellation).ConfigureAwait(false) ?? new List<CityDto>();
+        }
+        catch (Exception e) when (e is HttpRequestException or JsonException)
+        {
+            return new List<CityDto>();
+        }
+    }
 
-    public Task<WeatherForecastDto?> GetWeatherAsync(CancellationToken cancellationToken) =>
-        Task.FromResult<WeatherForecastDto?>(null);
+    /// <summary>
+    /// The daily forecast of the stored location; null when no location is stored, no service is set or it
+    /// does not answer.
+    /// </summary>
+    public async Task<WeatherForecastDto?> GetWeatherAsync(CancellationToken cancellationToken)
+    {
+        var city = GetStoredWeatherLocation();
+        if (city == null || !Uri.TryCreate(settings.WeatherServiceUrl, UriKind.Absolute, out var service))
+            return null;
+        try
+        {
+            return await httpClient.GetFromJsonAsync(new Uri(service, "forecast/" + Uri.EscapeDataString(city.Key)),
+                WeatherJsonSourceGenerationContext.Default.WeatherForecastDto, cancellationToken).ConfigureAwait(false);
+        }
+        catch (Exception e) when (e is HttpRequestException or JsonException)
+        {
+            return null;
+        }
+    }
 
     public void StoreWeatherLocation(CityDto city)
     {
@@ -69,5 +105,6 @@ public sealed class WeatherProvider : IWeatherProvider
 
     public void Dispose()
     {
+        httpClient.Dispose();
     }
 }
