@@ -1,7 +1,9 @@
 // Stand-in for the Sharp.Xmpp library (no registry serves it): a small XMPP client over System.Xml.
 // Real work: TCP (or TLS from the start), STARTTLS when offered, SASL PLAIN, resource binding, session, roster
 // get/set, subscriptions, presence, chat messages and chat states, carbons, vcard-temp, software version,
-// service discovery and in-band registration (XEP-0077). Message archives and file transfer are plain stand-ins.
+// service discovery and in-band registration (XEP-0077), message archive queries (XEP-0313) and file transfer:
+// offers (XEP-0096) over in-band bytestreams (XEP-0047) both ways, HTTP upload (XEP-0363) with an out-of-band link
+// (XEP-0066) when the server has an upload service, and incoming links of that kind.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -30,7 +32,12 @@ namespace Sharp.Xmpp.Client
             NsRoster = "jabber:iq:roster", NsVCard = "vcard-temp", NsDiscoInfo = "http://jabber.org/protocol/disco#info",
             NsChatStates = "http://jabber.org/protocol/chatstates", NsCarbons = "urn:xmpp:carbons:2",
             NsForward = "urn:xmpp:forward:0", NsRegister = "jabber:iq:register", NsData = "jabber:x:data",
-            NsVersion = "jabber:iq:version", NsVCardUpdate = "vcard-temp:x:update", NsDelay = "urn:xmpp:delay";
+            NsVersion = "jabber:iq:version", NsVCardUpdate = "vcard-temp:x:update", NsDelay = "urn:xmpp:delay",
+            NsDiscoItems = "http://jabber.org/protocol/disco#items", NsMam = "urn:xmpp:mam:2", NsRsm = "http://jabber.org/protocol/rsm",
+            NsSi = "http://jabber.org/protocol/si", NsSiFile = "http://jabber.org/protocol/si/profile/file-transfer",
+            NsFeatureNeg = "http://jabber.org/protocol/feature-neg", NsIbb = "http://jabber.org/protocol/ibb",
+            NsOob = "jabber:x:oob", NsUpload = "urn:xmpp:http:upload:0", NsStanzas = "urn:ietf:params:xml:ns:xmpp-stanzas";
+        const int IbbBlockSize = 4096;
 
         readonly string hostname, domain;
         readonly NetworkCredential credential;
@@ -43,6 +50,14 @@ namespace Sharp.Xmpp.Client
         readonly object writeLock = new();
         readonly HashSet<string> serverFeatures = new();
         readonly Dictionary<Jid, RosterItem> roster = new();
+        // Archive queries under way, by query id: the messages the archive has sent for each so far.
+        readonly ConcurrentDictionary<string, List<Im.Message>> archiveQueries = new();
+        // File offers received and not yet answered, by stream id: the offer's iq.
+        readonly ConcurrentDictionary<string, XmlElement> offers = new();
+        // Transfers under way, by stream id: the incoming ones write to their file, the outgoing ones stop on cancel.
+        readonly ConcurrentDictionary<string, (FileTransfer transfer, Stream file, CancellationTokenSource cancel)> transfers = new();
+        string uploadService;
+        long uploadMaxSize;
         TcpClient tcp;
         Stream stream;
         XmlReader reader;
@@ -141,15 +156,40 @@ namespace Sharp.Xmpp.Client
             readThread.Start();
             if (!skipExtensions && Authenticated)
             {
-                try
+                // The server's features, and those it offers on the account (the message archive, XEP-0313).
+                foreach (var entity in new[] { domain, Jid.GetBareJid().ToString() })
                 {
-                    var info = IqRequest("get", domain, "<query xmlns='" + NsDiscoInfo + "'/>", cancellationToken);
-                    foreach (XmlElement f in info.GetElementsByTagName("feature", NsDiscoInfo))
-                        serverFeatures.Add(f.GetAttribute("var"));
+                    try
+                    {
+                        var info = IqRequest("get", entity, "<query xmlns='" + NsDiscoInfo + "'/>", cancellationToken);
+                        foreach (XmlElement f in info.GetElementsByTagName("feature", NsDiscoInfo))
+                            serverFeatures.Add(f.GetAttribute("var"));
+                    }
+                    catch (XmppException) { }
                 }
-                catch (XmppException) { }
+                FindUploadService(cancellationToken);
                 ExtensionsLoaded = true;
             }
+        }
+
+        /// <summary>The server's HTTP upload service (XEP-0363), among the items of its service discovery, and its size limit.</summary>
+        void FindUploadService(CancellationToken cancellationToken)
+        {
+            try
+            {
+                var items = IqRequest("get", domain, "<query xmlns='" + NsDiscoItems + "'/>", cancellationToken);
+                foreach (XmlElement item in items.GetElementsByTagName("item", NsDiscoItems))
+                {
+                    var info = IqRequest("get", item.GetAttribute("jid"), "<query xmlns='" + NsDiscoInfo + "'/>", cancellationToken);
+                    if (!info.GetElementsByTagName("feature", NsDiscoInfo).OfType<XmlElement>().Any(f => f.GetAttribute("var") == NsUpload))
+                        continue;
+                    uploadService = item.GetAttribute("jid");
+                    var size = info.GetElementsByTagName("field", NsData).OfType<XmlElement>().FirstOrDefault(f => f.GetAttribute("var") == "max-file-size");
+                    long.TryParse(size?["value", NsData]?.InnerText, out uploadMaxSize);
+                    return;
+                }
+            }
+            catch (XmppException) { }
         }
 
         void StartTls()
@@ -275,6 +315,10 @@ namespace Sharp.Xmpp.Client
                             UpdateRoster(item);
                         Write(IqXml("result", null, e.GetAttribute("id"), ""));
                     }
+                    else if (type == "set" && e["si", NsSi]?["file", NsSiFile] is XmlElement file)
+                        OnFileOffer(e, e["si", NsSi], file);
+                    else if (type == "set" && e.ChildNodes.OfType<XmlElement>().FirstOrDefault(c => c.NamespaceURI == NsIbb) is XmlElement ibb)
+                        OnInBandData(e, ibb);
                     else if (type == "get" || type == "set")
                     {
                         if (e["query", NsVersion] != null)
@@ -357,6 +401,18 @@ namespace Sharp.Xmpp.Client
 
         void OnMessage(XmlElement e)
         {
+            var archived = e["result", NsMam];
+            if (archived != null)
+            {
+                // A message of an archive query: kept for the query, not raised as a new message.
+                var forwarded = archived["forwarded", NsForward];
+                if (archiveQueries.TryGetValue(archived.GetAttribute("queryid"), out var found) && forwarded?["message", NsClient] is XmlElement original)
+                {
+                    var m = ToMessage(original, forwarded["delay", NsDelay]);
+                    lock (found) found.Add(m);
+                }
+                return;
+            }
             var carbon = e["received", NsCarbons] ?? e["sent", NsCarbons];
             if (carbon != null)
             {
@@ -372,6 +428,12 @@ namespace Sharp.Xmpp.Client
             }
             var message = ToMessage(e);
             if (message.From == null) return;
+            if (message.TransferRequest != null)
+            {
+                // A file offered as a link (XEP-0066).
+                FileTransferRequest?.Invoke(message.TransferRequest);
+                return;
+            }
             var state = e.ChildNodes.OfType<XmlElement>().FirstOrDefault(c => c.NamespaceURI == NsChatStates);
             if (state != null && Enum.TryParse<ChatState>(state.LocalName, true, out var chatState))
                 ChatStateChanged?.Invoke(this, new ChatStateChangedEventArgs(message.From, chatState));
@@ -379,7 +441,7 @@ namespace Sharp.Xmpp.Client
                 Message?.Invoke(this, new MessageEventArgs(message.From, message));
         }
 
-        static Im.Message ToMessage(XmlElement e)
+        static Im.Message ToMessage(XmlElement e, XmlElement delay = null)
         {
             Enum.TryParse<Im.MessageType>(e.GetAttribute("type"), true, out var type);
             var m = new Im.Message(JidOf(e, "to"), e["body"]?.InnerText, e["subject"]?.InnerText, e["thread"]?.InnerText, type)
@@ -387,9 +449,13 @@ namespace Sharp.Xmpp.Client
                 From = JidOf(e, "from"),
                 Id = e.GetAttribute("id"),
             };
-            var delay = e["delay", NsDelay];
+            delay ??= e["delay", NsDelay];
             if (delay != null && DateTime.TryParse(delay.GetAttribute("stamp"), null, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out var stamp))
                 m.Timestamp = stamp.ToLocalTime();
+            var oob = e["x", NsOob];
+            if (oob != null && Uri.TryCreate(oob["url", NsOob]?.InnerText, UriKind.Absolute, out var url))
+                m.TransferRequest = new SITransferRequest(new FileTransfer(m.From, m.To, Path.GetFileName(Uri.UnescapeDataString(url.AbsolutePath)), 0, m.Id, oob["desc", NsOob]?.InnerText), url)
+                { TransferTime = m.Timestamp };
             return m;
         }
 
@@ -576,27 +642,193 @@ namespace Sharp.Xmpp.Client
             _ => DataFieldType.TextSingle
         };
 
-        // Message archive (XEP-0313): plain stand-in, the archive is not queried.
-        public Task<ArchivedMessagesResult> RequestArchivedMessages(string node, Jid archive, Jid with, string queryId, DateTime? end, DateTime? start, string after, CancellationToken cancellationToken = default) =>
-            Task.FromResult(new ArchivedMessagesResult());
+        /// <summary>
+        /// XEP-0313: one page of the archive (up to 50 messages, oldest first), of the chat with <paramref name="with"/>
+        /// between the dates given, the newest page before the message <paramref name="lastMessageId"/> (the first of
+        /// the page read before; the last page when null), with the ids of its first and last message and the count of
+        /// messages the query matches.
+        /// </summary>
+        public Task<ArchivedMessagesResult> RequestArchivedMessages(string node, Jid archive, Jid with, string queryId, DateTime? end, DateTime? start, string lastMessageId, CancellationToken cancellationToken = default) => Task.Run(() =>
+        {
+            queryId ??= NewId();
+            var messages = new List<Im.Message>();
+            archiveQueries[queryId] = messages;
+            try
+            {
+                string Field(string name, string value) => value == null ? "" : "<field var='" + name + "'><value>" + Esc(value) + "</value></field>";
+                string Stamp(DateTime? d) => d?.ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss'Z'");
+                var iq = IqRequest("set", archive, "<query xmlns='" + NsMam + "' queryid='" + Esc(queryId) + "'" + (node != null ? " node='" + Esc(node) + "'" : "") + ">" +
+                    "<x xmlns='" + NsData + "' type='submit'><field var='FORM_TYPE' type='hidden'><value>" + NsMam + "</value></field>" +
+                    Field("with", with?.GetBareJid()) + Field("start", Stamp(start)) + Field("end", Stamp(end)) + "</x>" +
+                    "<set xmlns='" + NsRsm + "'><max>50</max><before>" + Esc(lastMessageId) + "</before></set></query>", cancellationToken);
+                var set = iq["fin", NsMam]?["set", NsRsm];
+                int.TryParse(set?["count", NsRsm]?.InnerText, out var count);
+                lock (messages)
+                    return new ArchivedMessagesResult { Messages = messages.ToList(), First = set?["first", NsRsm]?.InnerText, Last = set?["last", NsRsm]?.InnerText, Count = count };
+            }
+            finally { archiveQueries.TryRemove(queryId, out _); }
+        }, cancellationToken);
 
-        // File transfer (XEP-0096 and HTTP upload): plain stand-ins, no transfer is made.
-        public bool IsHttpFileTransfer(long size) => false;
+        /// <summary>Whether a file of this size goes through the server's HTTP upload service (XEP-0363).</summary>
+        public bool IsHttpFileTransfer(long size) => uploadService != null && (uploadMaxSize <= 0 || size <= uploadMaxSize);
 
+        /// <summary>
+        /// Sends a file: uploaded to the server's HTTP upload service and offered as a link (XEP-0066) when it has one,
+        /// else offered to <paramref name="to"/> (XEP-0096) and sent over in-band bytestreams (XEP-0047). The callback
+        /// tells whether the transfer started (the offer was accepted); progress and abort events follow. Returns the
+        /// id the callback names.
+        /// </summary>
         public string InitiateFileTransfer(Jid to, Stream stream, string path, string description, string transferDescription, Action<bool, string, FileTransfer> callback)
         {
             var id = NewId();
-            callback?.Invoke(false, id, new FileTransfer(Jid, to, Path.GetFileName(path), stream?.Length ?? 0, id, description));
+            var transfer = new FileTransfer(Jid, to, Path.GetFileName(path), stream.Length, NewId(), description);
+            var cancel = new CancellationTokenSource();
+            var http = IsHttpFileTransfer(stream.Length);
+            Task.Run(async () =>
+            {
+                bool started = false;
+                try
+                {
+                    if (http)
+                    {
+                        var slot = IqRequest("get", uploadService, "<request xmlns='" + NsUpload + "' filename='" + Esc(transfer.Name) + "' size='" + transfer.Size +
+                            "' content-type='application/octet-stream'/>")["slot", NsUpload];
+                        var put = slot?["put", NsUpload];
+                        var get = slot?["get", NsUpload]?.GetAttribute("url");
+                        if (put == null || string.IsNullOrEmpty(get))
+                            throw new XmppException("bad-request", slot);
+                        transfers[transfer.SessionId] = (transfer, null, cancel);
+                        started = true;
+                        callback?.Invoke(true, id, transfer);
+                        var client = httpClientFactory?.Invoke() ?? new HttpClient();
+                        using var request = new HttpRequestMessage(HttpMethod.Put, put.GetAttribute("url")) { Content = new StreamContent(stream) };
+                        request.Content.Headers.ContentLength = transfer.Size;
+                        request.Content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+                        foreach (XmlElement header in put.GetElementsByTagName("header", NsUpload))
+                            request.Headers.TryAddWithoutValidation(header.GetAttribute("name"), header.InnerText);
+                        using (var response = await client.SendAsync(request, cancel.Token).ConfigureAwait(false))
+                            response.EnsureSuccessStatusCode();
+                        Write("<message to='" + Esc(to.GetBareJid()) + "' type='chat' id='" + NewId() + "'><body>" +
+                            Esc(string.Format(transferDescription ?? "{0}", description) + " " + get) + "</body><x xmlns='" + NsOob + "'><url>" + Esc(get) + "</url>" +
+                            (string.IsNullOrEmpty(description) ? "" : "<desc>" + Esc(description) + "</desc>") + "</x></message>");
+                        transfer.Transferred = transfer.Size;
+                        transfers.TryRemove(transfer.SessionId, out _);
+                        FileTransferProgress?.Invoke(this, new FileTransferProgressEventArgs(transfer));
+                        return;
+                    }
+                    IqRequest("set", to, "<si xmlns='" + NsSi + "' id='" + transfer.SessionId + "' profile='" + NsSiFile + "'>" +
+                        "<file xmlns='" + NsSiFile + "' name='" + Esc(transfer.Name) + "' size='" + transfer.Size + "'>" +
+                        (string.IsNullOrEmpty(description) ? "" : "<desc>" + Esc(description) + "</desc>") + "</file>" +
+                        "<feature xmlns='" + NsFeatureNeg + "'><x xmlns='" + NsData + "' type='form'><field var='stream-method' type='list-single'>" +
+                        "<option><value>" + NsIbb + "</value></option></field></x></feature></si>");
+                    transfers[transfer.SessionId] = (transfer, null, cancel);
+                    started = true;
+                    callback?.Invoke(true, id, transfer);
+                    IqRequest("set", to, "<open xmlns='" + NsIbb + "' block-size='" + IbbBlockSize + "' sid='" + transfer.SessionId + "' stanza='iq'/>");
+                    var block = new byte[IbbBlockSize];
+                    int n;
+                    for (int seq = 0; (n = stream.Read(block, 0, block.Length)) > 0; seq = (seq + 1) % 65536)
+                    {
+                        cancel.Token.ThrowIfCancellationRequested();
+                        IqRequest("set", to, "<data xmlns='" + NsIbb + "' seq='" + seq + "' sid='" + transfer.SessionId + "'>" + Convert.ToBase64String(block, 0, n) + "</data>");
+                        transfer.Transferred += n;
+                        FileTransferProgress?.Invoke(this, new FileTransferProgressEventArgs(transfer));
+                    }
+                    transfers.TryRemove(transfer.SessionId, out _);
+                    IqRequest("set", to, "<close xmlns='" + NsIbb + "' sid='" + transfer.SessionId + "'/>");
+                }
+                catch (Exception ex) when (ex is XmppException or IOException or TimeoutException or HttpRequestException or OperationCanceledException or AggregateException)
+                {
+                    log?.Invoke("File transfer " + transfer.SessionId + " failed: " + ex.Message);
+                    if (!started)
+                        callback?.Invoke(false, id, transfer);
+                    else if (transfers.TryRemove(transfer.SessionId, out _))
+                    {
+                        if (!http)
+                            try { Write(IqXml("set", to, NewId(), "<close xmlns='" + NsIbb + "' sid='" + transfer.SessionId + "'/>")); } catch (IOException) { }
+                        FileTransferAborted?.Invoke(this, new FileTransferAbortedEventArgs(transfer));
+                    }
+                }
+            });
             return id;
         }
 
-        public void AcceptFileTransfer(string path, SITransferRequest transfer, CancellationToken cancellationToken = default) =>
-            FileTransferAborted?.Invoke(this, new FileTransferAbortedEventArgs(transfer.TransferDetails));
+        /// <summary>A file offer (XEP-0096) that offers in-band bytestreams is raised as a request; others are refused.</summary>
+        void OnFileOffer(XmlElement iq, XmlElement si, XmlElement file)
+        {
+            var methods = si.GetElementsByTagName("value", NsData).OfType<XmlElement>().Select(v => v.InnerText);
+            long.TryParse(file.GetAttribute("size"), out var size);
+            var from = JidOf(iq, "from");
+            if (FileTransferRequest == null || from == null || !methods.Contains(NsIbb))
+            {
+                Write(IqError(iq, "cancel", "bad-request"));
+                return;
+            }
+            var sid = si.GetAttribute("id");
+            offers[sid] = iq;
+            FileTransferRequest(new SITransferRequest(new FileTransfer(from, Jid, file.GetAttribute("name"), size, sid, file["desc", NsSiFile]?.InnerText)));
+        }
 
-        public void DeclineFileTransfer(SITransferRequest transfer) { }
+        /// <summary>In-band bytestreams (XEP-0047) of an accepted offer: opened, written to its file block by block, closed.</summary>
+        void OnInBandData(XmlElement iq, XmlElement ibb)
+        {
+            if (!transfers.TryGetValue(ibb.GetAttribute("sid"), out var t) || t.file == null)
+            {
+                Write(IqError(iq, "cancel", "item-not-found"));
+                return;
+            }
+            if (ibb.LocalName == "data")
+            {
+                var data = Convert.FromBase64String(ibb.InnerText);
+                t.file.Write(data, 0, data.Length);
+                t.transfer.Transferred += data.Length;
+            }
+            Write(IqXml("result", iq.GetAttribute("from"), iq.GetAttribute("id"), ""));
+            var complete = t.transfer.Transferred >= t.transfer.Size;
+            if (complete || ibb.LocalName == "close")
+                t.file.Dispose();
+            if (ibb.LocalName == "data")
+                FileTransferProgress?.Invoke(this, new FileTransferProgressEventArgs(t.transfer));
+            else if (ibb.LocalName == "close" && transfers.TryRemove(t.transfer.SessionId, out _) && !complete)
+                FileTransferAborted?.Invoke(this, new FileTransferAbortedEventArgs(t.transfer));
+        }
 
-        public void CancelFileTransfer(FileTransfer transfer) =>
+        static string IqError(XmlElement iq, string type, string condition, string text = null) =>
+            "<iq type='error' id='" + Esc(iq.GetAttribute("id")) + "' to='" + Esc(iq.GetAttribute("from")) + "'><error type='" + type + "'><" + condition + " xmlns='" + NsStanzas + "'/>" +
+            (text != null ? "<text xmlns='" + NsStanzas + "'>" + Esc(text) + "</text>" : "") + "</error></iq>";
+
+        /// <summary>Accepts an offer: the file is written to <paramref name="path"/> as its bytestream comes in.</summary>
+        public void AcceptFileTransfer(string path, SITransferRequest transfer, CancellationToken cancellationToken = default)
+        {
+            var details = transfer.TransferDetails;
+            if (!offers.TryRemove(details.SessionId, out var iq))
+            {
+                FileTransferAborted?.Invoke(this, new FileTransferAbortedEventArgs(details));
+                return;
+            }
+            transfers[details.SessionId] = (details, File.Create(path), null);
+            cancellationToken.Register(() => CancelFileTransfer(details));
+            Write(IqXml("result", iq.GetAttribute("from"), iq.GetAttribute("id"), "<si xmlns='" + NsSi + "'><feature xmlns='" + NsFeatureNeg + "'>" +
+                "<x xmlns='" + NsData + "' type='submit'><field var='stream-method'><value>" + NsIbb + "</value></field></x></feature></si>"));
+        }
+
+        public void DeclineFileTransfer(SITransferRequest transfer)
+        {
+            if (offers.TryRemove(transfer.TransferDetails.SessionId, out var iq))
+                Write(IqError(iq, "cancel", "forbidden", "Offer Declined"));
+        }
+
+        /// <summary>Stops a transfer under way: the other side is told to close the bytestream.</summary>
+        public void CancelFileTransfer(FileTransfer transfer)
+        {
+            if (!transfers.TryRemove(transfer.SessionId, out var t))
+                return;
+            t.cancel?.Cancel();
+            t.file?.Dispose();
+            var peer = transfer.From == Jid ? transfer.To : transfer.From;
+            try { Write(IqXml("set", peer, NewId(), "<close xmlns='" + NsIbb + "' sid='" + transfer.SessionId + "'/>")); } catch (IOException) { }
             FileTransferAborted?.Invoke(this, new FileTransferAbortedEventArgs(transfer));
+        }
 
         public void Dispose()
         {
