@@ -29,7 +29,7 @@ public class ChatReactionTests
     static MessageReactionContent On(string messageId, string emoji) =>
         new() { RelatesTo = new RelatesTo { RelType = "m.annotation", EventId = messageId, Key = emoji } };
 
-    [Fact(Skip = "The Slack emoji data (emoji.json, read by SlackEmojiParser.Instance as an embedded resource) is not in the first commit: every reaction lookup throws")]
+    [Fact]
     public void ReactionsAreCountedOncePerEventWithTheirToneAndRemovedByEventId()
     {
         var cache = new ReactionsCache();
