@@ -6,9 +6,12 @@ using System.Text;
 using System.Windows.Forms;
 
 using RenriVel.Accounts;
+using RenriVel.Protocols.Pop3;
 using RenriVel.Resources.UI;
 using RenriVel.UI;
-using RenriVel.UI.Controls;
+using RenriVel.Common.UI.Controls;
+using OptionsControl = RenriVel.Common.UI.OptionsControl;
+using TextBoxEx = RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx;
 
 namespace RenriVel.Pop3
 {
@@ -71,7 +74,7 @@ namespace RenriVel.Pop3
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Pop3OptionsControl));
-            this.group_Servers_OutgoingServer = new RenriVel.UI.Controls.SeparatorBox();
+            this.group_Servers_OutgoingServer = new RenriVel.Common.UI.Controls.SeparatorBox();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.text_Port = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
             this.combo_Security = new System.Windows.Forms.ComboBox();
@@ -79,14 +82,14 @@ namespace RenriVel.Pop3
             this.label_Port = new System.Windows.Forms.Label();
             this.label_Host = new System.Windows.Forms.Label();
             this.text_Host = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
-            this.group_Advanced_POP3 = new RenriVel.UI.Controls.SeparatorBox();
+            this.group_Advanced_POP3 = new RenriVel.Common.UI.Controls.SeparatorBox();
             this.flowLayoutPanel_Advanced_RemoveFromServer = new System.Windows.Forms.FlowLayoutPanel();
             this.check_RemoveFromServer = new System.Windows.Forms.CheckBox();
             this.numeric_RemoveFromServer = new System.Windows.Forms.NumericUpDown();
             this.label_Advanced_Days = new System.Windows.Forms.Label();
             this.check_RemoveWhenDeleted = new System.Windows.Forms.CheckBox();
             this.check_LeaveACopy = new System.Windows.Forms.CheckBox();
-            this.group_Server_Authentication = new RenriVel.UI.Controls.SeparatorBox();
+            this.group_Server_Authentication = new RenriVel.Common.UI.Controls.SeparatorBox();
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
             this.label_LoginName = new System.Windows.Forms.Label();
             this.label_Password = new System.Windows.Forms.Label();

@@ -2,13 +2,18 @@ using System;
 using System.Windows.Forms;
 
 using RenriVel.Accounts;
-using RenriVel.Pop3.Db;
+using RenriVel.Accounts.Mail;
+using RenriVel.Protocols.Pop3;
 using RenriVel.Resources.UI;
 using RenriVel.UI;
+using RenriVel.UI.Controls;
+using RenriVel.Common.UI;
+using OptionsControl = RenriVel.Common.UI.OptionsControl;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.Pop3
 {
-    public partial class Pop3OptionsControl : OptionsControl
+    public partial class Pop3OptionsControl : OptionsControl, IAccountConfigurationSource
     {
         public Pop3OptionsControl(Pop3Account account)
         {
@@ -40,13 +45,13 @@ namespace RenriVel.Pop3
                 this.check_RemoveFromServer.Checked = true;
             }
 
-            IMailAccountConfiguration emailAccount;
+            MailAccountConfiguration emailAccount;
             OAuthHelper oauthHelper;
             // If the binding account's provider has an OAuth helper, its sign-in cannot be shared.
             // Identity credentials are disabled and separate credentials are selected, so saving
             // stores UseAccountDefaults.
             if (account.POP3Configuration.AccountCredentialsModel == CredentialsModelTypes.UseBindingAccount
-                && (emailAccount = account.BindingAccount.Configuration as IMailAccountConfiguration) != null
+                && (emailAccount = account.BindingAccount.Configuration as MailAccountConfiguration) != null
                 && OAuthHelper.TryCreate(emailAccount.ProviderName, out oauthHelper))
             {
                 this.radio_UseIdentityCredentials.Enabled = false;
@@ -91,12 +96,12 @@ namespace RenriVel.Pop3
         /// </summary>
         private void Configuration_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            Marshaling.SafeBeginInvoke(this, new MethodInvoker(() =>
+            this.SafeBeginInvoke(new MethodInvoker(() =>
                                                         {
                                                             if (e.PropertyName.Equals("Username"))
-                                                                this.text_LoginName.Text = this.account.Configuration.Username;
+                                                                this.text_LoginName.Text = this.account.POP3Configuration.Username;
                                                             else if (e.PropertyName.Equals("Password"))
-                                                                this.text_Password.Text = this.account.Configuration.Password;
+                                                                this.text_Password.Text = this.account.POP3Configuration.Password;
                                                         }));
         }
 
@@ -158,18 +163,22 @@ namespace RenriVel.Pop3
                     account.GoOffline(OfflineReason.ConfigurationChanged);
                     account.Unload();
                     account.Load();
-                    if (wasOnline && AccountManager.Instance.Online)
+                    if (wasOnline && Program.AccountManager.IsOnline)
                         account.GoOnline();
                 }
             }
         }
 
         /// <summary>
-        /// This builds a separate account from the current form values without changing the edited
-        /// account. It has the same port precondition as Close and an empty notification list, and
-        /// it copies Priority and EnableLog.
+        /// This builds a separate configuration from the current form values without changing the
+        /// edited account. It has the same port precondition as Close and an empty notification list,
+        /// and it copies Priority and EnableLog.
         /// </summary>
-        public override IAccount GetDummyAccount()
+        public IAccountConfiguration AccountConfiguration => GetDummyConfiguration();
+
+        public event EventHandler AccountChanged;
+
+        private IAccountConfiguration GetDummyConfiguration()
         {
             int port = Convert.ToInt32(this.text_Port.Text);
 
@@ -177,7 +186,7 @@ namespace RenriVel.Pop3
 
             CredentialsModelTypes accountCredentialsModel = this.radio_UseIdentityCredentials.Checked ? CredentialsModelTypes.UseBindingAccount : CredentialsModelTypes.UseAccountDefaults;
 
-            var account = new Pop3Account(
+            var account =
                                             new Pop3AccountConfiguration(string.Empty,
                                                                         this.text_LoginName.Text,
                                                                         this.text_Password.Text,
@@ -191,12 +200,9 @@ namespace RenriVel.Pop3
                                                                         check_LeaveACopy.Checked,
                                                                         check_RemoveFromServer.Checked ? (int)numeric_RemoveFromServer.Value : -1,
                                                                         check_RemoveWhenDeleted.Checked,
-                                                                        new NotificationSettingCollection()))
+                                                                        new NotificationSettingCollection())
             {
-                Configuration =
-                {
-                    EnableLog = this.account.Configuration.EnableLog
-                }
+                EnableLog = this.account.Configuration.EnableLog
             };
 
             return account;
@@ -206,12 +212,9 @@ namespace RenriVel.Pop3
         /// This loads another account's settings into the form. Here an off value of 0 or less
         /// shows the spinner at 1.
         /// </summary>
-        public override void ApplyChanges(IAccount account)
+        public void ApplyChanges(IAccountConfiguration configuration)
         {
-            base.ApplyChanges(account);
-
-            Pop3Account pop3Account = (Pop3Account)account;
-            IPop3AccountConfiguration pop3Configuration = pop3Account.POP3Configuration;
+            Pop3AccountConfiguration pop3Configuration = (Pop3AccountConfiguration)configuration;
 
             this.text_Host.Text = pop3Configuration.Host;
             this.text_Port.Text = pop3Configuration.Port.ToString();
@@ -246,7 +249,7 @@ namespace RenriVel.Pop3
             this.text_LoginName.Text = pop3Configuration.Username;
             this.text_Password.Text = pop3Configuration.Password;
 
-            this.check_EnableService.Checked = account.Configuration.Enabled;
+            this.check_EnableService.Checked = configuration.Enabled;
 
             this.refreshEnabled();
         }
@@ -352,19 +355,18 @@ namespace RenriVel.Pop3
                 // The service cannot be turned off while its binding mail account is the default
                 // local account. The box is set back on under updatingEnabled so this handler does
                 // not run again for that change.
-                if (!check_EnableService.Checked && (AccountUtils.GetBindingMailAccount(this.account) == AccountManager.Instance.DefaultLocalAccount))
+                if (!check_EnableService.Checked && (this.account.BindingAccount == Program.AccountManager.DefaultLocalAccount))
                 {
                     updatingEnabled = true;
                     check_EnableService.Checked = true;
                     updatingEnabled = false;
 
-                    MessageBox.Show(this, string.Format(Forms.ThisServiceIsRequiredByDefaultMailAccount, AccountUtils.AccountTypeToString(this.account.AccountType)),
-                                    string.Format(Forms.CannotDisableService, AccountUtils.AccountTypeToString(this.account.AccountType)));
+                    MessageBox.Show(this, string.Format(Forms.ThisServiceIsRequiredByDefaultMailAccount, DesktopAccountUtils.AccountTypeToString(this.account.AccountType)),
+                                    string.Format(Forms.CannotDisableService, DesktopAccountUtils.AccountTypeToString(this.account.AccountType)));
                 }
                 else
                 {
                     refreshEnabled();
-                    OnIsEnabledChanged(new IsEnabledChangedEventArgs(check_EnableService.Checked));
                 }
             }
 
@@ -385,7 +387,7 @@ namespace RenriVel.Pop3
         /// The setter goes through check_EnableService_CheckedChanged, so the same rule about the
         /// default local account applies.
         /// </summary>
-        public override bool IsEnabled
+        public bool IsEnabled
         {
             get { return check_EnableService.Checked; }
             set { check_EnableService.Checked = value; }
@@ -415,6 +417,8 @@ namespace RenriVel.Pop3
         {
             OnChanged(e);
         }
+
+        private void OnChanged(EventArgs e) => OnValueChanged(this, e);
 
     }
 }

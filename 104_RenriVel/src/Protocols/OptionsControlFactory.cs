@@ -35,6 +35,10 @@ namespace RenriVel.Protocols
                     return new SlackOptionsControl((SlackAccountConfiguration)slackAccount.Configuration, slackAccount);
                 case CalDavAccount calDavAccount:
                     return new CalDavOptionsControl((CalDavAccountConfiguration)calDavAccount.Configuration, calDavAccount);
+                case RenriVel.Protocols.Pop3.Pop3Account pop3Account:
+                    return new RenriVel.Pop3.Pop3OptionsControl(pop3Account);
+                case RenriVel.Protocols.Imap.ImapAccount imapAccount:
+                    return new RenriVel.Protocols.Imap.ImapOptionsControl(imapAccount, hideCredentials);
                 case GdataCalendarAccount gdataCalendarAccount:
                     return new GDataCalendarOptionsControl((GdataCalendarAccountConfiguration)gdataCalendarAccount.Configuration);
                 case AccountBase accountBase:

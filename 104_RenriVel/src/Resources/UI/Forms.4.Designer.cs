@@ -1224,5 +1224,17 @@ namespace RenriVel.Resources.UI {
                 return ResourceManager.GetString("MoveToCustomFolder", resourceCulture);
             }
         }
+            
+        internal static string ThisServiceIsRequiredByDefaultMailAccount {
+            get {
+                return ResourceManager.GetString("ThisServiceIsRequiredByDefaultMailAccount", resourceCulture);
+            }
+        }
+        
+        internal static string CannotDisableService {
+            get {
+                return ResourceManager.GetString("CannotDisableService", resourceCulture);
+            }
+        }
     }
 }
