@@ -1201,7 +1201,8 @@ public partial class formMain
 	{
 		using (var form = new FormProfileManager())
 		{
-			form.ShowDialog(this);
+			if (form.ShowDialog(this) == DialogResult.OK)
+				ProfileManager.LaunchProfile(this, form.SelectedProfile, string.Empty);
 		}
 	}
 

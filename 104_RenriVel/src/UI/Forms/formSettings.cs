@@ -21,12 +21,14 @@ public class formSettings : BorderlessBaseForm
 	private static readonly (string Name, Func<ControlSettingsBase> Create)[] pageTypes =
 	[
 		("General", () => new ControlSettingsGeneral()),
+		("Profiles", () => new ControlSettingsProfiles()),
 		("Layout", () => new ControlSettingsLayout()),
 		("ListsAppearance", () => new ControlSettingsListsAppearance()),
 		("Themes", () => new ControlSettingsThemes()),
 		("ToolbarCustomize", () => new ControlSettingsToolbarCustomize()),
 		("Read", () => new ControlSettingsRead()),
 		("Conversations", () => new ControlSettingsConversations()),
+		("Compose", () => new ControlSettingsCompose()),
 		("Send", () => new ControlSettingsSend()),
 		("RepliesForwards", () => new ControlSettingsRepliesForwards()),
 		("TemplatesSignatures", () => new ControlSettingsTemplatesSignatures()),
@@ -41,8 +43,11 @@ public class formSettings : BorderlessBaseForm
 		("Tasks", () => new ControlSettingsTasks()),
 		("Contacts", () => new ControlSettingsContacts()),
 		("Notes", () => new ControlSettingsNotes()),
+		("IM", () => new ControlSettingsIM()),
 		("Reminders", () => new ControlSettingsReminders()),
+		("NotificationsGeneral", () => new ControlSettingsNotifications(null)),
 		("NotificationsMail", () => new ControlSettingsNotificationsMail()),
+		("NotificationsChat", () => new ControlSettingsNotifications(ControlNotificationAccountSelector.AccountSelectorType.Chat)),
 		("OnlineMeetings", () => new ControlSettingsOnlineMeetings()),
 		("Weather", () => new ControlSettingsWeather()),
 		("Widgets", () => new ControlSettingsWidgets()),
@@ -139,14 +144,12 @@ public class formSettings : BorderlessBaseForm
 	}
 
 	/// <summary>
-	/// Chat notifications have no page of their own here; the general page is shown and the account
-	/// is selected wherever a page offers a notification account selector.
+	/// Shows the chat notifications page with the settings of <paramref name="account"/>.
 	/// </summary>
 	public void SetNotificationsChatAccount(IAccount account)
 	{
 		SwitchToTabPanel("tabNotificationsChat");
-		if (listPages.SelectedItem is string name)
-			SelectNotificationsAccount(GetPage(name), account);
+		SelectNotificationsAccount(GetPage("NotificationsChat"), account);
 	}
 
 	private static void SelectNotificationsAccount(Control page, IAccount account)
