@@ -267,6 +267,15 @@ public class RenriVelApplication : MarshalByRefObject, IRenriVelApplication, IDi
 			{
 				AppLinks.AppLinkUtils.TryExecuteAppLink(null, uri, out _);
 			}
+			// The links the program is registered for (Integration: /url "%1").
+			else if (uri.Scheme.Equals("mailto", StringComparison.OrdinalIgnoreCase))
+			{
+				NewMessage(uriString);
+			}
+			else if (uri.Scheme.Equals("webcal", StringComparison.OrdinalIgnoreCase) || uri.Scheme.Equals("webcals", StringComparison.OrdinalIgnoreCase))
+			{
+				GetMainInvokeControl()?.SafeBeginInvoke(() => Subscribe(uriString));
+			}
 		}
 	}
 

@@ -136,6 +136,13 @@ namespace RenriVel
                 }
             }
 
+            // A link handed over bare (mailto:someone@example.com) is a link, not a file.
+            if (options.Url == null && options.Files.Count == 1 && IsLink(options.Files[0]))
+            {
+                options.Url = options.Files[0];
+                options.Files.Clear();
+            }
+
             if (options.Url != null)
             {
                 string url = options.Url;
@@ -154,6 +161,13 @@ namespace RenriVel
 
             options.NoSplashRequested |= options.NoUI || options.AtLogOn;
             return options;
+        }
+
+        private static bool IsLink(string argument)
+        {
+            return argument.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase)
+                || argument.StartsWith("webcal:", StringComparison.OrdinalIgnoreCase)
+                || argument.StartsWith("webcals:", StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>
