@@ -193,6 +193,24 @@ namespace RenriVel.UI.Forms
     /// <param name="e">An <see cref="EventArgs"/> that contains the event data.</param>
     private void stripButton_Ok_Click(object sender, EventArgs e)
     {
+      // The chosen provider, on the local folder and server given, joins the cloud storage
+      // providers; adding it asks for its credentials.
+      Protocols.CloudStorage.CloudStorageProviderConfigurationBase configuration = comboBoxProvider.SelectedIndex switch
+      {
+        0 => new Protocols.CloudStorage.DropBox.DropboxAccountConfiguration(),
+        1 => new Protocols.CloudStorage.GoogleDrive.GoogleDriveAccountConfiguration(),
+        2 => new Protocols.CloudStorage.NextCloud.NextCloudAccountConfiguration { ServerHost = textServerHost.Text },
+        3 => new Protocols.CloudStorage.OneDrive.OneDriveAccountConfiguration(),
+        4 => new Protocols.CloudStorage.OwnCloud.OwnCloudAccountConfiguration { ServerHost = textServerHost.Text },
+        5 => new Protocols.CloudStorage.IceWarp.IceWarpAccountConfiguration { ServerHost = textServerHost.Text },
+        6 => new Protocols.CloudStorage.LeitzCloud.LeitzCloudAccountConfiguration(),
+        _ => new Protocols.CloudStorage.VBoxxCloud.VboxxCloudAccountConfiguration(),
+      };
+      configuration.ProviderRootPath = textLocalPath.Text;
+      configuration.ConfigurationUID = Guid.NewGuid().ToString();
+      configuration.AcquireCredentialsOnProviderAdd = true;
+      Program.CloudStorageManager.CloudStorageProvidersConfigurations.Add(configuration);
+
       DialogResult = DialogResult.OK;
     }
     #endregion
