@@ -90,6 +90,11 @@ public abstract class BindingAccountConfiguration : AccountConfiguration, IBindi
         set { newMailNotification = value; OnPropertyChanged(nameof(NewMailNotification)); }
     }
 
+    /// <summary>
+    /// Saved with the binding account (each with its type name) and read back into this list.
+    /// </summary>
+    [System.Text.Json.Serialization.JsonInclude]
+    [System.Text.Json.Serialization.JsonObjectCreationHandling(System.Text.Json.Serialization.JsonObjectCreationHandling.Populate)]
     public IBindableList<IAccountConfiguration> AccountConfigurations => accountConfigurations;
 
     /// <summary>
