@@ -63,4 +63,38 @@ public class AccountPersistenceTests
             Directory.Delete(location, true);
         }
     }
+
+    [Fact]
+    public void SubAccountsAreSavedWithTheirBindingAccount()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-subaccounts-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            using var dataStore = new DataStore(location, DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            var passwords = new MasterPasswordManager(settings);
+            AccountConfigurationCollection Open() => new(dataStore, passwords, "AccountsJson", DesktopAccountManager.SerializerContext);
+
+            using (var accounts = Open())
+            {
+                var mail = new MailAccountConfiguration("bo@example.org", "Bo", "bo@example.org", AuthenticationSource.Stored,
+                    CredentialsConfiguration.None, true, true, 0);
+                mail.AccountConfigurations.Add(new RenriVel.Protocols.Imap.ImapAccountConfiguration("IMAP",
+                    new CredentialsConfiguration(SecretType.Password, "bo", Sensitive.From("pw"), true), true, 0, "imap.example.org", 993,
+                    TlsType.UseTlsOnSpecialPort, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection()));
+                accounts.Add(mail);
+            }
+
+            using (var accounts = Open())
+            {
+                var mail = Assert.IsType<MailAccountConfiguration>(Assert.Single(accounts));
+                var imap = Assert.IsType<RenriVel.Protocols.Imap.ImapAccountConfiguration>(Assert.Single(mail.AccountConfigurations));
+                Assert.Equal(("imap.example.org", 993, "pw"), (imap.Host, imap.Port, imap.Credentials.RevealPassword()));
+            }
+        }
+        finally
+        {
+            Directory.Delete(location, true);
+        }
+    }
 }

@@ -24,13 +24,16 @@ public abstract class BindingAccountConfiguration : AccountConfiguration, IBindi
 
     /// <summary>Used by the JSON serializer.</summary>
     protected BindingAccountConfiguration()
-    { }
+    {
+        accountConfigurations.CollectionChanged += AccountConfigurations_CollectionChanged;
+    }
 
     protected BindingAccountConfiguration(string accountName, string personName, string address, AuthenticationSource authentication, CredentialsConfiguration credentials, bool enabled, int priority)
         : base(accountName, credentials, enabled, priority)
     {
         emailAddress = new MailAddress(personName, address);
         this.authentication = authentication;
+        accountConfigurations.CollectionChanged += AccountConfigurations_CollectionChanged;
     }
 
     public MailAddress EmailAddress
@@ -90,12 +93,40 @@ public abstract class BindingAccountConfiguration : AccountConfiguration, IBindi
         set { newMailNotification = value; OnPropertyChanged(nameof(NewMailNotification)); }
     }
 
+    [System.Text.Json.Serialization.JsonIgnore]
+    public IBindableList<IAccountConfiguration> AccountConfigurations => accountConfigurations;
+
     /// <summary>
-    /// Saved with the binding account (each with its type name) and read back into this list.
+    /// The sub-account configurations as they are saved with the binding account, each with its type
+    /// name; reading them back fills <see cref="AccountConfigurations"/>.
     /// </summary>
     [System.Text.Json.Serialization.JsonInclude]
-    [System.Text.Json.Serialization.JsonObjectCreationHandling(System.Text.Json.Serialization.JsonObjectCreationHandling.Populate)]
-    public IBindableList<IAccountConfiguration> AccountConfigurations => accountConfigurations;
+    [System.Text.Json.Serialization.JsonPropertyName("AccountConfigurations")]
+    [System.Text.Json.Serialization.JsonConverter(typeof(Json.SubAccountConfigurationsConverter))]
+    public IAccountConfiguration[] SavedAccountConfigurations
+    {
+        get => accountConfigurations.ToArray();
+        set
+        {
+            accountConfigurations.Clear();
+            foreach (var configuration in value ?? Array.Empty<IAccountConfiguration>())
+                accountConfigurations.Add(configuration);
+        }
+    }
+
+    /// <summary>
+    /// A change of a sub-account's configuration is a change of this one, so it is saved with it.
+    /// </summary>
+    private void AccountConfigurations_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs<IAccountConfiguration> e)
+    {
+        foreach (var configuration in e.OldItems ?? Array.Empty<IAccountConfiguration>())
+            configuration.PropertyChanged -= SubAccount_PropertyChanged;
+        foreach (var configuration in e.NewItems ?? Array.Empty<IAccountConfiguration>())
+            configuration.PropertyChanged += SubAccount_PropertyChanged;
+        OnPropertyChanged(nameof(AccountConfigurations));
+    }
+
+    private void SubAccount_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e) => OnPropertyChanged(nameof(AccountConfigurations));
 
     /// <summary>
     /// A binding account offers what its sub-accounts offer together.
