@@ -7,7 +7,8 @@ using RenriVel.DbRepair;
 namespace DbRepair
 {
     /// <summary>
-    /// Entry of the database repair tool; the macOS wrapper calls it.
+    /// Entry of the database repair tool; RenriVel.exe calls it for its /dbrepair switch and the
+    /// macOS wrapper calls it too.
     /// Arguments: -databasedir &lt;dir&gt; (required: the data store to repair), -quick (quick
     /// corruption check instead of the full integrity check), -checkall (check every data file
     /// for corruption), -rebuildall (rebuild every data file), -rebuildfti (also rebuild the

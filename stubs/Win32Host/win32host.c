@@ -75,3 +75,19 @@ HANDLE ImmAssociateContext(HANDLE hwnd, HANDLE himc)
 {
     return 0;
 }
+
+/* kernel32 */
+#include <string.h>
+
+/* Paths here have no short (8.3) form: the long path is the path itself. As on Windows, the length
+ * copied is answered, or the size needed (with the terminator) when the buffer is too small. */
+uint32_t GetLongPathName(const char *path, char *out, uint32_t out_len)
+{
+    size_t len = path ? strlen(path) : 0;
+    if (!path)
+        return 0;
+    if (len + 1 > out_len)
+        return (uint32_t)(len + 1);
+    memcpy(out, path, len + 1);
+    return (uint32_t)len;
+}

@@ -43,7 +43,8 @@ public class DbBackupTests
     {
         var root = Path.Combine(Path.GetTempPath(), "renrivel-backup-" + Guid.NewGuid().ToString("N"));
         string profile = Path.Combine(root, "profile"), backups = Path.Combine(root, "backups");
-        string[] common = { "-databasedir", profile, "-backupdir", backups, "-localMutex", "-instanceString", Path.GetFileName(root) };
+        // As the program starts it: silent (the form hidden), and without -instanceString the tool names its instance itself.
+        string[] common = { "-databasedir", profile, "-backupdir", backups, "-localMutex", "-silence" };
         try
         {
             AddMessageIdIn(profile, change: false);

@@ -53,6 +53,7 @@ namespace DbBackup
 		private bool preventExecuteRenriVel;
 		private FolderBrowserDialog folderDialog;
 		private Mutex? applicationMutex;
+		private bool loadStarted;
 		private const string RenriVelRelativePath = "RenriVel.exe";
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.NotifyIcon notifyIcon;
@@ -243,6 +244,14 @@ namespace DbBackup
 
 		private void MainForm_Load(object sender, EventArgs e)
 		{
+			// Hiding the form from the taskbar recreates its window, which raises Load once more
+			// under Mono; the operation is started by the first Load only.
+			if (this.loadStarted)
+			{
+				return;
+			}
+
+			this.loadStarted = true;
 			this.Text = this.toolTitle;
 
 			if (this.silent)
@@ -263,7 +272,7 @@ namespace DbBackup
 				{
 					try
 					{
-						IRenriVelApplication? renriVelApplication = InterProcessClient.ConnectToPreviousInstance();
+						IRenriVelApplication? renriVelApplication = InterProcessClient.ConnectToPreviousInstance(this.databaseDirectory);
 						if (renriVelApplication == null)
 						{
 							this.ResultCode = ResultCode.RemotingError;

@@ -451,6 +451,7 @@ namespace RenriVel.UI.Backup
                                 .AddIf(true, "-backup")
                                 .AddIf(silent, "-silence")
                                 .AddIf(executeRenriVel, "-executeClient")
+                                .Concat(this.GetProfileArguments())
                                 .ToArray();
 
             return arguments;
@@ -463,9 +464,26 @@ namespace RenriVel.UI.Backup
                                 .AddIf(true, "-restore")
                                 .AddIf(silent, "-silence")
                                 .AddIf(executeRenriVel, "-executeClient")
+                                .Concat(this.GetProfileArguments())
                                 .ToArray();
 
             return arguments;
+        }
+
+        /// <summary>
+        /// The running profile, the backup folder and the instance the tool checks for: the tool
+        /// works on the profile this program has open, not on the default one.
+        /// </summary>
+        private List<string> GetProfileArguments()
+        {
+            return new List<string>()
+                .AddIf(true, "-databasedir")
+                .AddIf(true, "\"" + Path.GetFullPath(Program.DbLocation).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + "\"")
+                .AddIf(true, "-backupdir")
+                .AddIf(true, "\"" + this.BackupTargetDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + "\"")
+                .AddIf(Program.InstanceString != null, "-instanceString")
+                .AddIf(Program.InstanceString != null, Program.InstanceString)
+                .AddIf(Program.Startup?.LocalMutex == true, "-localMutex");
         }
 
         private DaysOfTheWeek GetDayOfWeek()

@@ -43,11 +43,10 @@ public partial class wizardImport
 	{
 		var actions = new BindableList<ImportAction>();
 		if (OperatingSystem.IsWindows())
-		{
 			actions.Add(new ImportAction(ImportGroup.Application, ImportType.Outlook, "Microsoft Outlook"));
-			actions.Add(new ImportAction(ImportGroup.Application, ImportType.OutlookExpress, "Outlook Express"));
-			actions.Add(new ImportAction(ImportGroup.Application, ImportType.WindowsAddressBook, "Windows Address Book"));
-		}
+		// Their importers read the files (.dbx, .wab), which can be brought from another machine.
+		actions.Add(new ImportAction(ImportGroup.Application, ImportType.OutlookExpress, "Outlook Express"));
+		actions.Add(new ImportAction(ImportGroup.Application, ImportType.WindowsAddressBook, "Windows Address Book"));
 		if (OperatingSystem.IsMacOS())
 			actions.Add(new ImportAction(ImportGroup.Application, ImportType.MailApp, "Apple Mail"));
 		actions.Add(new ImportAction(ImportGroup.Application, ImportType.Thunderbird, "Mozilla Thunderbird"));
