@@ -24,4 +24,10 @@ public interface IAttachmentIndexer
     ExtractionResult GetTextExtractionResult(Guid extractionId, string resultMmFileName);
 
     int NotifyAccountDeleted(string accountDbPath);
+
+    /// <summary>Ends the server with an access violation (for trying the client's recovery).</summary>
+    int Crash();
+
+    /// <summary>Keeps the pipe call busy for a while before answering (for trying timeouts).</summary>
+    int Block();
 }

@@ -17,4 +17,9 @@ public interface IExternalItemIndexerClient : IDisposable
     string ExtractText(string accountDbPath, AccountType accountType, ulong indexedAttachmentItemId);
 
     InvocationStatus NotifyAccountDeleted(string accountDbPath);
+
+    InvocationStatus Crash();
+
+    /// <summary>Blocks the server for a while, waiting for it without a timeout or with the standard one.</summary>
+    InvocationStatus Block(bool withTimeout);
 }

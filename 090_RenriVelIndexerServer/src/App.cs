@@ -22,6 +22,7 @@ public class App : IDisposable, IHostedService, IAttachmentIndexer
 	private const int TimeToPipeResponseMs = 300;
 	private const int WaitForRunningExtractionMs = 300;
 	private const int NewPendingExtractionTimeoutMs = 500;
+	private const int BlockTimeMs = 10000;
 
 	private readonly ILogger<App> logger;
 	private readonly IHostApplicationLifetime lifetime;
@@ -152,6 +153,27 @@ public class App : IDisposable, IHostedService, IAttachmentIndexer
 			accountNames.GetName(accountId));
 		repositoryCache.Invalidate(accountDbPath);
 		return 0;
+	}
+
+	/// <summary>
+	/// The access violation happens on a thread of its own, where nothing catches it, so the
+	/// process ends as on a real fault.
+	/// </summary>
+	public int Crash()
+	{
+		logger.LogWarning("[{Activity}] Crash requested by client.", OnActivity());
+		var thread = new Thread(() => System.Runtime.InteropServices.Marshal.WriteInt32(IntPtr.Zero, 0));
+		thread.Start();
+		thread.Join();
+		return 0;
+	}
+
+	/// <inheritdoc />
+	public int Block()
+	{
+		int activity = OnActivity();
+		Thread.Sleep(BlockTimeMs);
+		return activity;
 	}
 
 	// cancellation token is disposed by StopAsync

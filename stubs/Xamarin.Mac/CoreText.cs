@@ -2,7 +2,8 @@
 // common UI part (076, CommonTextUtils.GetTextExtents) uses to measure where each character of a line
 // ends. It does the real work with GDI+ here: a CTLine lays its text out in the CTFont's System.Drawing
 // font (typographic measuring, trailing spaces counted, tabs advancing to the next multiple of the
-// paragraph style's DefaultTabInterval) and gives one run with a glyph per character.
+// paragraph style's DefaultTabInterval) and gives one run with a glyph per character. Foundation's
+// NSAttributedString.Create reads a document's text for the attachment indexer (see there).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -190,12 +191,64 @@ namespace Foundation
 {
     public class NSAttributedString : NSObject, IDisposable
     {
-        /// <summary>No document reader stands here: reading a document (the indexer's text extraction) gives none.</summary>
+        /// <summary>
+        /// Reads a document's text as macOS does for the indexer, the format told by its content: RTF
+        /// (through HTML, with RtfPipe), HTML, Word (.docx, DocumentFormat.OpenXml), OpenDocument text
+        /// (its content.xml) or plain text in a Unicode or the UTF-8 encoding. Other binary data gives none.
+        /// </summary>
         public static NSAttributedString? Create(NSData data, NSAttributedStringDocumentAttributes options, out NSDictionary? resultDocumentAttributes, out NSError? error)
         {
             resultDocumentAttributes = null;
             error = null;
-            return null;
+            byte[] bytes = data.ToArray();
+            string? text;
+            if (bytes.Length > 4 && bytes[0] == 'P' && bytes[1] == 'K' && bytes[2] == 3 && bytes[3] == 4)
+            {
+                text = ReadZippedDocument(bytes);
+            }
+            else if (Array.IndexOf(bytes, (byte)0) >= 0 && !(bytes.Length > 1 && (bytes[0] == 0xFF && bytes[1] == 0xFE || bytes[0] == 0xFE && bytes[1] == 0xFF)))
+            {
+                text = null;
+            }
+            else
+            {
+                using var reader = new System.IO.StreamReader(new System.IO.MemoryStream(bytes), System.Text.Encoding.UTF8, true);
+                text = reader.ReadToEnd();
+                string start = text.TrimStart();
+                if (start.StartsWith("{\\rtf", StringComparison.Ordinal))
+                {
+                    text = RenriVel.HtmlConversion.HtmlConversion.MakePlainText(RtfPipe.Rtf.ToHtml(text));
+                }
+                else if (start.StartsWith("<", StringComparison.Ordinal) && start.IndexOf("<html", StringComparison.OrdinalIgnoreCase) >= 0)
+                {
+                    text = RenriVel.HtmlConversion.HtmlConversion.MakePlainText(text);
+                }
+            }
+
+            return text == null ? null : new NSAttributedString(text, null!);
+        }
+
+        /// <summary>A Word document's body text, or an OpenDocument text's paragraphs; null for other archives.</summary>
+        private static string? ReadZippedDocument(byte[] bytes)
+        {
+            using var archive = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(bytes), System.IO.Compression.ZipArchiveMode.Read);
+            if (archive.GetEntry("word/document.xml") != null)
+            {
+                using var document = DocumentFormat.OpenXml.Packaging.WordprocessingDocument.Open(new System.IO.MemoryStream(bytes), false);
+                return string.Join("\n", document.MainDocumentPart?.Document?.Body?.Elements<DocumentFormat.OpenXml.Wordprocessing.Paragraph>().Select(p => p.InnerText)
+                    ?? Enumerable.Empty<string>());
+            }
+
+            var content = archive.GetEntry("content.xml");
+            if (content == null)
+            {
+                return null;
+            }
+
+            using var stream = content.Open();
+            var xml = System.Xml.Linq.XDocument.Load(stream);
+            System.Xml.Linq.XNamespace textNamespace = "urn:oasis:names:tc:opendocument:xmlns:text:1.0";
+            return string.Join("\n", xml.Descendants(textNamespace + "p").Concat(xml.Descendants(textNamespace + "h")).Select(p => p.Value));
         }
 
         public void Dispose()

@@ -1,11 +1,12 @@
 // Stand-in for the text reading parts of Xamarin.Mac (Foundation's NSAttributedString and NSUrl,
 // PdfKit's PdfDocument, CoreFoundation's CFArray/CFString, the autorelease pool), which cannot run
-// here: the attachment text extractor (009 ItemIndexer) uses them for rich documents and PDFs. Here
-// they read no text (Create and Text give null), so the extractor goes on with its own readers
-// (mail, vCard, iCalendar, notes) or falls back to the file name; an autorelease pool has nothing
-// to release.
+// here: the attachment text extractor (009 ItemIndexer) uses them for rich documents and PDFs. A PDF's
+// text is read with the PdfPig package; documents (CoreText.cs, NSAttributedString.Create) with the
+// RtfPipe and DocumentFormat.OpenXml packages and the program's HTML-to-text conversion. SearchKit's
+// term lists (CFArray/CFString over MacLib) have no stand-in; an autorelease pool has nothing to release.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Foundation
 {
@@ -38,11 +39,23 @@ namespace PdfKit
 {
     public sealed class PdfDocument : IDisposable
     {
+        private readonly byte[] data;
+
         public PdfDocument(Foundation.NSData data)
         {
+            this.data = data.ToArray();
         }
 
-        public string? Text => null;
+        /// <summary>The text of every page, a page a line; null when the document has none.</summary>
+        public string? Text
+        {
+            get
+            {
+                using var document = UglyToad.PdfPig.PdfDocument.Open(this.data);
+                string text = string.Join("\n", document.GetPages().Select(page => page.Text));
+                return string.IsNullOrWhiteSpace(text) ? null : text;
+            }
+        }
 
         public void Dispose()
         {

@@ -31,6 +31,10 @@ public class AttachmentIndexerClient : NamedPipeIpcClient, IAttachmentIndexer
 
     public int NotifyAccountDeleted(string accountDbPath) =>
         int.Parse(this.Invoke(nameof(NotifyAccountDeleted), accountDbPath)!);
+
+    public int Crash() => int.Parse(this.Invoke(nameof(Crash))!);
+
+    public int Block() => int.Parse(this.Invoke(nameof(Block))!);
 }
 
 internal record StartTextExtractionRequest(string AccountDbPath, AccountType AccountType, ulong IndexedAttachmentItemId);

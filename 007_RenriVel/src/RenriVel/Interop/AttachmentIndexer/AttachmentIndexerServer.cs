@@ -35,6 +35,10 @@ public class AttachmentIndexerServer : NamedPipeIpcServiceEndpoint<IAttachmentIn
                 return Task.FromResult(JsonSerializer.Serialize(Instance.GetTextExtractionResult(poll.ExtractionId, poll.ResultMmFileName)));
             case nameof(IAttachmentIndexer.NotifyAccountDeleted):
                 return Task.FromResult(Instance.NotifyAccountDeleted(data ?? throw new InvalidOperationException(ErrClientNoValidData)).ToString());
+            case nameof(IAttachmentIndexer.Crash):
+                return Task.FromResult(Instance.Crash().ToString());
+            case nameof(IAttachmentIndexer.Block):
+                return Task.FromResult(Instance.Block().ToString());
             default:
                 throw new InvalidOperationException("Unknown method " + method);
         }

@@ -68,6 +68,19 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
     }
 
     /// <inheritdoc />
+    public InvocationStatus Crash()
+    {
+        return TryInvoke(c => c.Crash(), out _, false);
+    }
+
+    /// <inheritdoc />
+    public InvocationStatus Block(bool withTimeout)
+    {
+        // A negative timeout gives the call no cancellation: it waits as long as the server blocks.
+        return TryInvoke(c => c.Block(), out _, false, withTimeout ? 0 : -1);
+    }
+
+    /// <inheritdoc />
     public InvocationStatus Close()
     {
         // With no live server there is nothing to ask to shut down, but the client is still marked

@@ -104,8 +104,7 @@ public class Program
     }
 
     /// <summary>
-    /// Returns false for commands that have no server case here. Only ping and close call the
-    /// client.
+    /// Returns false for commands that have no server case here.
     /// </summary>
     static bool ProcessServerCommands(Command? command, string[] commandWords)
     {
@@ -123,6 +122,15 @@ public class Program
                 break;
             case "close":
                 invocationStatus = client!.Close();
+                break;
+            case "crash":
+                invocationStatus = client!.Crash();
+                break;
+            case "block":
+                invocationStatus = client!.Block(false);
+                break;
+            case "block2":
+                invocationStatus = client!.Block(true);
                 break;
             default:
                 return false;
