@@ -153,4 +153,18 @@ public class AutoDiscoverTests
         (result, _) = await TestImapLogin("NO [AUTHENTICATIONFAILED] Authentication failed.", new List<string>());
         Assert.Equal(ConfigurationTestResultCode.InvalidCredentials, result.Code);
     }
+
+    [Fact]
+    public async Task GraphEntryBecomesTheAccountsFirstServerAndSmtpIsLeftOut()
+    {
+        using var server = new LoopbackHttp(Xml(
+            "<Action>settings</Action>" +
+            "<Protocol><Type>SMTP</Type><Server>smtp.example.org</Server><Port>587</Port></Protocol>" +
+            "<Protocol><Type>MSGraph</Type><DomainRequired>on</DomainRequired></Protocol>"));
+
+        var account = Assert.IsType<MailAccountConfiguration>((await Discover(server)).Identity);
+
+        var graph = Assert.IsType<RenriVel.Protocols.MSGraph.MSGraphAccountConfiguration>(Assert.Single(account.AccountConfigurations));
+        Assert.Equal(("anna@example.org", account.ConfigurationUID), (graph.Credentials.Username, graph.BindingConfigurationUID));
+    }
 }

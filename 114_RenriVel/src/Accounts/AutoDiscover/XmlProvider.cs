@@ -89,6 +89,8 @@ namespace RenriVel.Accounts.AutoDiscover
             IBindableAccountConfiguration exprConfiguration = null;
             IBindableAccountConfiguration oabExprConfiguration = null;
             IBindableAccountConfiguration smtpConfiguration = null;
+            IBindableAccountConfiguration graphConfiguration = null;
+            IBindableAccountConfiguration smarterMailSettings = null;
             List<IBindableAccountConfiguration> types = new List<IBindableAccountConfiguration>();
 			bool usePOPLogin = false;
 
@@ -244,6 +246,10 @@ namespace RenriVel.Accounts.AutoDiscover
                         configuration = new AirSyncAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, false), true, protocol.Server, 0);
                         break;
 
+                    case "MSGraph":
+                        graphConfiguration = new RenriVel.Protocols.MSGraph.MSGraphAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.OAuthRefreshToken, loginName, Sensitive.None, false), true, 0, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection());
+                        break;
+
                     case "EXCH":
                         // Exchange configurations always log in with the full e-mail address,
                         // whatever LoginName says.
@@ -274,10 +280,21 @@ namespace RenriVel.Accounts.AutoDiscover
 						break;
 				}
 
+				// The SmarterMail server's own APIs (settings the mail protocols lack) at the entry's server.
+				if (protocol.Type != null && protocol.Type.StartsWith("X-SMARTERMAIL-EXT-APIS", StringComparison.OrdinalIgnoreCase) && !string.IsNullOrWhiteSpace(protocol.Server))
+					smarterMailSettings = new RenriVel.Protocols.SmarterMail.SmarterMailSettingsAccountConfiguration { ServerRoot = protocol.Server, Credentials = new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, false) };
+
 				if (configuration is not null) configurations.Add(configuration);
             }
 
-            if (exprConfiguration != null || exchangeConfiguration != null)
+            // Graph is preferred over Exchange and the mail servers: with it, SMTP and the other
+            // entries are left out.
+            if (graphConfiguration != null)
+            {
+                configurations.Insert(0, graphConfiguration);
+                smtpConfiguration = null;
+            }
+            else if (exprConfiguration != null || exchangeConfiguration != null)
             {
                 // EXCH is preferred when the request is internal or when no EXPR entry exists;
                 // otherwise EXPR is used. The matching OAB entry is always placed right after it.
@@ -312,6 +329,7 @@ namespace RenriVel.Accounts.AutoDiscover
                 }
 
                 foreach (var item in types) configurations.Add(item);
+                if (smarterMailSettings != null) configurations.Add(smarterMailSettings);
             }
 
             if (configurations.Count > 0)
