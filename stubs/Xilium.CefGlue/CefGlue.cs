@@ -2,7 +2,8 @@
 // renderer), which no package registry serves and which cannot run here. It declares the types and
 // members the code calls. The value containers (lists, dictionaries, process messages) hold their
 // values in memory; everything that needs Chromium (browsers, frames, V8) is a plain stand-in:
-// no browser is ever created, so the handlers below are never called by a renderer.
+// no browser is ever created, so no renderer calls the handlers below (the stand-in control in
+// WindowsForms.cs only asks the request handler before each address it follows).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -988,6 +989,8 @@ namespace Xilium.CefGlue
     public abstract class CefRequestHandler : CefBaseRefCounted
     {
         protected virtual bool OnBeforeBrowse(CefBrowser browser, CefFrame frame, CefRequest request, bool userGesture, bool isRedirect) => false;
+
+        internal bool BeforeBrowse(CefBrowser browser, CefFrame frame, CefRequest request, bool userGesture, bool isRedirect) => OnBeforeBrowse(browser, frame, request, userGesture, isRedirect);
 
         protected virtual CefResourceRequestHandler GetResourceRequestHandler(CefBrowser browser, CefFrame frame, CefRequest request, bool isNavigation, bool isDownload, string requestInitiator, ref bool disableDefaultHandling) => null;
 

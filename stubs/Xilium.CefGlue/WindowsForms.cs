@@ -1,9 +1,13 @@
 // Stand-in for Xilium.CefGlue.WindowsForms, the Windows Forms host control of the Chromium
 // Embedded Framework, which no package registry serves and which cannot run here. The control is
 // a plain Windows Forms control that never creates a browser: Browser stays null and the browser
-// events are never raised. Only the members the code calls are declared.
+// events are never raised. An address given as StartUrl is only followed: each address (and each
+// HTTP redirect) is offered to the web client's request handler (OnBeforeBrowse, which may cancel
+// it), and the page it ends on is shown as plain text. Only the members the code calls are declared.
 using System;
 using System.ComponentModel;
+using System.Drawing;
+using System.Net.Http;
 using System.Windows.Forms;
 
 namespace Xilium.CefGlue.WindowsForms
@@ -36,8 +40,75 @@ namespace Xilium.CefGlue.WindowsForms
             SetStyle(ControlStyles.ContainerControl | ControlStyles.ResizeRedraw | ControlStyles.AllPaintingInWmPaint, true);
         }
 
+        private static readonly HttpClient pageClient = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+        private CefWebClient webClient;
+        private string startUrl;
+
+        /// <summary>
+        /// The address to open; once the control has its window, setting it follows the address.
+        /// </summary>
         [DefaultValue(null)]
-        public string StartUrl { get; set; }
+        public string StartUrl
+        {
+            get => startUrl;
+            set
+            {
+                startUrl = value;
+                if (IsHandleCreated && value != null)
+                    Navigate(value);
+            }
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            if (startUrl != null)
+                Navigate(startUrl);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, ForeColor, TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix);
+        }
+
+        /// <summary>
+        /// Follows the address and its HTTP redirects, asking the request handler before each one;
+        /// an address the handler cancels, or one of another scheme than HTTP, ends the navigation.
+        /// </summary>
+        private async void Navigate(string url)
+        {
+            var requestHandler = (webClient ??= CreateWebClient())?.RequestHandler;
+            bool isRedirect = false;
+            for (int hop = 0; hop < 20; hop++)
+            {
+                var request = CefRequest.Create();
+                request.Url = url;
+                if (requestHandler != null && requestHandler.BeforeBrowse(null, null, request, true, isRedirect))
+                    return;
+                if (!Uri.TryCreate(url, UriKind.Absolute, out var uri) || (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps))
+                    return;
+
+                try
+                {
+                    using var response = await pageClient.GetAsync(uri);
+                    int status = (int)response.StatusCode;
+                    if (status >= 300 && status < 400 && response.Headers.Location != null)
+                    {
+                        url = new Uri(uri, response.Headers.Location).AbsoluteUri;
+                        isRedirect = true;
+                        continue;
+                    }
+                    Text = await response.Content.ReadAsStringAsync();
+                }
+                catch (HttpRequestException ex)
+                {
+                    Text = url + Environment.NewLine + ex.Message;
+                }
+                Invalidate();
+                return;
+            }
+        }
 
         [Browsable(false)]
         public CefBrowserSettings BrowserSettings { get; set; } = new();
@@ -94,6 +165,8 @@ namespace Xilium.CefGlue.WindowsForms
         }
 
         protected CefWebBrowser Core { get; }
+
+        internal CefRequestHandler RequestHandler => GetRequestHandler();
 
         protected virtual CefFocusHandler GetFocusHandler() => null;
 

@@ -74,4 +74,17 @@ public sealed class OAuthHelper : OAuthHelperBase
 	static readonly bool s_UseOldOutlookComFlow = Utils.RegistrySettings.GetValue<int>("UseOldOutlookComFlow", 0) == 1;
 	protected override bool UseOldOutlookComFlow => s_UseOldOutlookComFlow;
 	protected override string ApplicationProtocol => BrandingUtils.ApplicationUriScheme;
+
+	/// <summary>
+	/// The registry value OAuthServiceUri, when set, names the address (scheme, host and port) at which the
+	/// providers' sign-in service is reached; each provider's authorization and token paths stay as they are.
+	/// </summary>
+	public override Uri LoginUri => AtSignInService(base.LoginUri);
+	public override Uri TokenUri => AtSignInService(base.TokenUri);
+
+	private static Uri AtSignInService(Uri uri)
+	{
+		string service = Utils.RegistrySettings.GetValue<string>("OAuthServiceUri", null);
+		return Uri.TryCreate(service, UriKind.Absolute, out var serviceUri) ? new Uri(serviceUri, uri.PathAndQuery) : uri;
+	}
 }

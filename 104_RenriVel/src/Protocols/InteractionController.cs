@@ -261,21 +261,14 @@ namespace RenriVel.Protocols
         }
 
         /// <summary>
-        /// The server refused the password: the user is asked for it again (also when forced);
+        /// The server refused the password or the sign-in ran out (also when forced): the
+        /// credentials ask again, the password through <see cref="RequestLogin"/> or the provider's
+        /// sign-in through <see cref="GetOAuthResponse"/>, in their login queue on a pool thread;
         /// false when the user cancelled.
         /// </summary>
         public bool ReacquireCredentials(Credentials credentials, string serverMessage, CancellationToken cancellationToken, bool forceLogin = false)
         {
-            var configuration = credentials.AccountConfiguration;
-            var (result, userName, password, savePassword, _) = RequestLogin(configuration.AccountName, credentials.UserName,
-                credentials.Password, configuration.Credentials.SaveSecret, serverMessage, false, cancellationToken).GetAwaiter().GetResult();
-            if (result != UIResult.OK)
-            {
-                return false;
-            }
-
-            credentials.UpdateStoredPassword(Sensitive.From(password), savePassword);
-            return true;
+            return credentials.ReacquireCredentials(drain => ThreadPool.QueueUserWorkItem(_ => drain()), cancellationToken, serverMessage, forceLogin);
         }
 
         public Task<(UIResult, string, string, bool, AccountManager)> RequestLogin(string accountName, string username, string password,
@@ -297,27 +290,89 @@ namespace RenriVel.Protocols
         }
 
         /// <summary>
-        /// Sign-in with a provider's account (OAuth) needs the provider's application keys and
-        /// sign-in service, which this build does not have: no helper is made and every sign-in is
-        /// answered as cancelled.
+        /// The sign-in form waiting for the provider's answer, and the answer handed in from outside
+        /// (<see cref="ProcessOAuthUri"/>) while it waits.
         /// </summary>
+        private static FormOAuthAuthentication pendingOAuthForm;
+        private static Uri externalOAuthResultUri;
+
         public bool TryCreateOAuthHelper(string providerName, [NotNullWhen(true)] out OAuthHelperBase oauthHelper)
         {
-            oauthHelper = null;
-            return false;
-        }
-
-        public Task<(UIResult, OAuthResult)> GetOAuthResponse(IAccountConfiguration accountConfiguration, Uri loginUri, Uri redirectUri, CancellationToken cancellationToken)
-        {
-            return Task.FromResult((UIResult.Cancel, (OAuthResult)null));
+            bool created = OAuthHelper.TryCreate(providerName, out var helper);
+            oauthHelper = helper;
+            return created;
         }
 
         /// <summary>
-        /// Stand-in: the sign-in callback address opened from outside. Sign-in is answered as
-        /// cancelled above and never waits for a callback, so there is no sign-in to hand it to.
+        /// Opens the provider's sign-in page in the sign-in form, which ends when the page goes to
+        /// the redirect address; that address's parameters are the answer.
+        /// </summary>
+        public Task<(UIResult, OAuthResult)> GetOAuthResponse(IAccountConfiguration accountConfiguration, Uri loginUri, Uri redirectUri, CancellationToken cancellationToken)
+        {
+            Uri resultUri = Marshalling.SafeInvoke(InvokeControl, () =>
+            {
+                if (cancellationToken.IsCancellationRequested)
+                {
+                    return null;
+                }
+
+                using var form = new FormOAuthAuthentication(loginUri, redirectUri);
+                externalOAuthResultUri = null;
+                pendingOAuthForm = form;
+                try
+                {
+                    return form.ShowDialog(Owner) == DialogResult.OK ? form.OAuthResultUri ?? externalOAuthResultUri : null;
+                }
+                finally
+                {
+                    pendingOAuthForm = null;
+                }
+            });
+            return Task.FromResult(resultUri == null ? (UIResult.Cancel, (OAuthResult)null) : (UIResult.OK, ReadOAuthResult(resultUri)));
+        }
+
+        /// <summary>
+        /// The answer in the redirect address: an authorization code, or the token itself, in its
+        /// query or fragment; an error parameter or neither of the two is a failed sign-in.
+        /// </summary>
+        internal static OAuthResult ReadOAuthResult(Uri uri)
+        {
+            var parameters = System.Web.HttpUtility.ParseQueryString(uri.Query);
+            if (uri.Fragment.Length > 1)
+            {
+                parameters.Add(System.Web.HttpUtility.ParseQueryString(uri.Fragment.Substring(1)));
+            }
+
+            string code = parameters["code"], accessToken = parameters["access_token"];
+            return new OAuthResult
+            {
+                OriginalUri = uri,
+                IsSuccess = parameters["error"] == null && (!string.IsNullOrEmpty(code) || !string.IsNullOrEmpty(accessToken)),
+                Code = code,
+                AccessToken = accessToken,
+                RefreshToken = parameters["refresh_token"],
+                Expires = int.TryParse(parameters["expires_in"], NumberStyles.Integer, CultureInfo.InvariantCulture, out int seconds) ? DateTime.UtcNow.AddSeconds(seconds) : DateTime.MinValue,
+                Email = parameters["email"],
+            };
+        }
+
+        /// <summary>
+        /// The sign-in callback address opened from outside (the provider's page sent the browser to
+        /// the program's own address): it is the answer of the sign-in form that waits, if any.
         /// </summary>
         public static void ProcessOAuthUri(Uri uri)
         {
+            var form = pendingOAuthForm;
+            if (form == null)
+            {
+                return;
+            }
+
+            Marshalling.SafeBeginInvoke(form, () =>
+            {
+                externalOAuthResultUri = uri;
+                form.DialogResult = DialogResult.OK;
+            });
         }
 
         /// <summary>

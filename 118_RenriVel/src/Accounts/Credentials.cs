@@ -363,7 +363,7 @@ namespace RenriVel.Accounts
                     {
                         var parameters = BuildRefreshTokenParameters(outcome.Code, redirectURI.OriginalString, codeVerifier);
                         // This blocks inside an async method until the token request finishes. A
-                        // successful exchange returns UIResult.Retry, not OK.
+                        // successful exchange returns UIResult.Retry, which the login drain counts as OK.
                         result = RefreshAccessToken(parameters, cancellationToken);
                     }
                 }
@@ -465,7 +465,7 @@ namespace RenriVel.Accounts
                     {
                         credentials.lastAccessTokenRefresh = DateTime.MinValue;
                         var oauthResult = await credentials.ProcessOAuthLogin(loginRequest.CancellationToken);
-                        if (oauthResult == UIResult.OK)
+                        if (oauthResult == UIResult.OK || oauthResult == UIResult.Retry)
                             loginRequest.Result = UIResult.OK;
                         else
                         {

@@ -137,7 +137,7 @@ namespace RenriVel.Accounts
             return false;
         }
 
-        public Uri LoginUri
+        public virtual Uri LoginUri
         {
             get
             {
@@ -374,7 +374,7 @@ namespace RenriVel.Accounts
             });
         }
 
-        public Uri TokenUri
+        public virtual Uri TokenUri
         {
             get
             {

@@ -20,8 +20,20 @@ namespace RenriVel.Accounts.Mail;
 /// detected and saved.
 /// </summary>
 [Serializable]
-public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAccountWithArchivingConfiguration, IOAuthConfiguration, IAccountConfigurationWithAdvancedParameters
+public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAccountWithArchivingConfiguration, IOAuthConfiguration, IAccountConfigurationWithOAuth, IAccountConfigurationWithAdvancedParameters
 {
+    // A mail account whose provider signs in with OAuth (ProviderName): the tokens are refreshed at the provider's
+    // token address (Credentials), so the configuration refreshes none itself and keeps no login address of its own.
+    string[] global::RenriVel.Accounts.IAccountConfigurationWithOAuth.GrantedScopes { get; set; } = [];
+    Uri? global::RenriVel.Accounts.IAccountConfigurationWithOAuth.LoginUri => null;
+    bool global::RenriVel.Accounts.IAccountConfigurationWithOAuth.OAuthAccessTokenDoesNotExpire => false;
+    bool global::RenriVel.Accounts.IAccountConfigurationWithOAuth.TryRefreshAccessToken(IDictionary<string, string> parameters, IInteractionController controller, System.Threading.CancellationToken cancellationToken,
+        [System.Diagnostics.CodeAnalysis.NotNullWhen(true)] out OAuthResult? oauthResult)
+    {
+        oauthResult = default;
+        return false;
+    }
+
     bool global::RenriVel.Accounts.IAccountConfiguration.ContactProviderEnabled { get => false; set { } }
     int? global::RenriVel.Sync.IEmSyncEntity.EmSyncPayloadFormatVersion
     {

@@ -383,6 +383,10 @@ namespace RenriVel.Accounts.AutoDiscover
 					accountConfiguration.Credentials = accountConfiguration.Credentials with { Username = previousUsername };
                 }
 
+				// A Graph account signs in with the Microsoft provider's sign-in.
+				if (graphConfiguration != null)
+					accountConfiguration.ProviderName = "MSGraph";
+
 				return AutoDiscoverResult.CreateSuccess(accountConfiguration);
 			}
 
