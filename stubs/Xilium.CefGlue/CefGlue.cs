@@ -485,6 +485,33 @@ namespace Xilium.CefGlue
         /// URLs through the resource handler the client gives for them (on a worker thread, as
         /// CEF's IO thread does), file: URLs from the disk.
         /// </summary>
+        private static readonly System.Net.Http.HttpClient httpClient = new(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false });
+
+        /// <summary>
+        /// Fetches an HTTP address; a redirect is loaded anew, so the request handler is asked again before it is
+        /// followed (the sign-in form cancels at its redirect address).
+        /// </summary>
+        private async void LoadHttp(CefFrame frame, int generation, Uri uri)
+        {
+            try
+            {
+                using var response = await httpClient.GetAsync(uri);
+                int status = (int)response.StatusCode;
+                if (status >= 300 && status < 400 && response.Headers.Location != null)
+                {
+                    Post(() => Load(frame, new Uri(uri, response.Headers.Location).AbsoluteUri));
+                    return;
+                }
+
+                byte[] data = await response.Content.ReadAsByteArrayAsync();
+                Post(() => Loaded(frame, generation, uri.AbsoluteUri, data, response.Content.Headers.ContentType?.MediaType ?? "text/html", status));
+            }
+            catch (System.Net.Http.HttpRequestException)
+            {
+                Post(() => Failed(frame, generation, uri.AbsoluteUri, CefErrorCode.Failed));
+            }
+        }
+
         internal void Load(CefFrame frame, string url)
         {
             url ??= "about:blank";
@@ -519,6 +546,10 @@ namespace Xilium.CefGlue
                 if (Uri.TryCreate(request.Url, UriKind.Absolute, out Uri uri) && uri.IsFile && System.IO.File.Exists(uri.LocalPath))
                 {
                     Loaded(frame, generation, request.Url, System.IO.File.ReadAllBytes(uri.LocalPath), "text/html", 200);
+                }
+                else if (uri != null && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+                {
+                    LoadHttp(frame, generation, uri);
                 }
                 else
                 {
