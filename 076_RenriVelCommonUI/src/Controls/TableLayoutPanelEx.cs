@@ -16,6 +16,30 @@ namespace RenriVel.Common.UI.Controls
         [DefaultValue(true)]
         public bool ShowInAutomationContentView { get; set; } = true;
 
+        /// <summary>
+        /// The layout settings; under Mono, whose table refuses settings read from a layout resource (only .NET takes
+        /// them), the settings' column and row styles are taken over (the cells come from the designer code).
+        /// </summary>
+        public new TableLayoutSettings LayoutSettings
+        {
+            get => base.LayoutSettings;
+            set
+            {
+                if (System.Type.GetType("Mono.Runtime") == null)
+                {
+                    base.LayoutSettings = value;
+                    return;
+                }
+
+                ColumnStyles.Clear();
+                foreach (ColumnStyle style in value.ColumnStyles)
+                    ColumnStyles.Add(new ColumnStyle(style.SizeType, style.Width));
+                RowStyles.Clear();
+                foreach (RowStyle style in value.RowStyles)
+                    RowStyles.Add(new RowStyle(style.SizeType, style.Height));
+            }
+        }
+
         /// <summary>Raised after the panel has laid out its controls.</summary>
         public event LayoutEventHandler DidLayout;
 
