@@ -128,7 +128,7 @@ namespace Xilium.CefGlue.WindowsForms
                 return;
             }
 
-            Rectangle bounds = new Rectangle(4, 4 - scrollTop, Math.Max(1, ClientSize.Width - 8), int.MaxValue / 2);
+            Rectangle bounds = new Rectangle(4, 4 - scrollTop, Math.Max(1, ClientSize.Width - 8), scrollTop + ClientSize.Height);
             TextRenderer.DrawText(e.Graphics, text, Font, bounds, ForeColor, TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix | TextFormatFlags.ExpandTabs);
         }
 
@@ -136,7 +136,7 @@ namespace Xilium.CefGlue.WindowsForms
         {
             base.OnMouseWheel(e);
             string text = Browser?.MainFrame.Document?.GetText() ?? string.Empty;
-            int height = TextRenderer.MeasureText(text, Font, new Size(Math.Max(1, ClientSize.Width - 8), int.MaxValue), TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix | TextFormatFlags.ExpandTabs).Height;
+            int height = TextRenderer.MeasureText(text, Font, new Size(Math.Max(1, ClientSize.Width - 8), 100000), TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix | TextFormatFlags.ExpandTabs).Height;
             scrollTop = Math.Max(0, Math.Min(height - ClientSize.Height / 2, scrollTop - e.Delta / 2));
             Invalidate();
         }

@@ -223,7 +223,10 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             sb.Append("document.body.innerHTML = \"<div id='messages'></div>\"; var isLoaded = true; ");
             InsertMessagesInternal(allMessages.Skip(first).Take(shownCount), first, false, scrollToTop, sb);
             sb.AppendLine(ChangeDynamicMessageLoadingCount(0, 0));
-            webBrowser.ExecuteJavaScript(sb.ToString());
+            // The page is loaded anew (the view shows the browser once its main frame has loaded), then filled.
+            string script = sb.ToString();
+            webBrowser.SetDocumentHtml("<html><head></head><body><div id='messages'></div></body></html>");
+            ExecuteJavaScriptAfterLoad(() => webBrowser.ExecuteJavaScript(script));
         }
 
         /// <summary>
