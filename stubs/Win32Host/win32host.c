@@ -78,6 +78,14 @@ HANDLE ImmAssociateContext(HANDLE hwnd, HANDLE himc)
 
 /* kernel32 */
 #include <string.h>
+#include <unistd.h>
+#include <sys/syscall.h>
+
+/* The calling thread's id: the kernel's id of the thread, as Windows answers its own. */
+int GetCurrentThreadId(void)
+{
+    return (int)syscall(SYS_gettid);
+}
 
 /* Paths here have no short (8.3) form: the long path is the path itself. As on Windows, the length
  * copied is answered, or the size needed (with the terminator) when the buffer is too small. */
