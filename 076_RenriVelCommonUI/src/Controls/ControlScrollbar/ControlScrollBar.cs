@@ -19,6 +19,8 @@ namespace RenriVel.Common.UI.Controls.ControlScrollbar
         protected ControlScrollBar(ScrollBar inner)
         {
             this.inner = inner;
+            // The views lay it over their own painting with a transparent background.
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             inner.Dock = DockStyle.Fill;
             inner.Scroll += (s, e) => OnScroll(e);
             inner.ValueChanged += (s, e) => OnValueChanged(e);

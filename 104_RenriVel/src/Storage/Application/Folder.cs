@@ -597,10 +597,13 @@ namespace RenriVel.Storage.Application
 
 		#region Account and hierarchy
 
-		/// <summary>The account this folder belongs to.</summary>
+		/// <summary>
+		/// The account this folder belongs to; a filtered folder belongs to the account of the folder
+		/// it filters, and a folder of no account (one over several accounts) to the dummy account.
+		/// </summary>
 		public IAccountWithFolder Account
 		{
-			get => account ?? parentFolder?.Account;
+			get => account ?? parentFolder?.Account ?? FilterParent?.Account ?? DummyAccount.Value;
 			internal set => account = value;
 		}
 

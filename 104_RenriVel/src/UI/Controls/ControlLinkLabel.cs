@@ -43,6 +43,11 @@ namespace RenriVel.UI.Controls
 		private Font fontUnderlined;
 		private Point lastClickLocation;
 		private string text = null;
+		// Mono's X11 window creation refuses a null caption, which Windows takes: an unset Text goes as an empty one.
+		protected override CreateParams CreateParams
+		{
+			get { CreateParams cp = base.CreateParams; cp.Caption ??= ""; return cp; }
+		}
 		private Color invertedColor;
 		private LinkSelectionBehavior linkSelectionBehavior = LinkSelectionBehavior.SelectLinkWithLeftLink;
 		/// <summary>

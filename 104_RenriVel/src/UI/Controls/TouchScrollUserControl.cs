@@ -55,10 +55,13 @@ namespace RenriVel.Common.UI.Controls
 
 		public TouchScrollUserControl()
 		{
+			// No layout yet: the derived control lays the bars out once its own constructor ran.
+			SuspendLayout();
 			VScrollBar = new ControlVScrollBar { Visible = false };
 			HScrollBar = new ControlHScrollBar { Visible = false };
 			Controls.Add(VScrollBar);
 			Controls.Add(HScrollBar);
+			ResumeLayout(false);
 
 			timerTouchScroll = new Timer { Interval = 30 };
 			timerTouchScroll.Tick += timerTouchScroll_Tick;

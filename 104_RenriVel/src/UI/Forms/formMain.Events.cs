@@ -95,5 +95,31 @@ namespace RenriVel.UI.Forms
 		{
 			ShortcutManager.ApplyShortcuts(this, e.ShortcutsChanged);
 		}
+
+		/// <summary>The module shortcuts of <see cref="CustomShortcutList"/> and the module each opens.</summary>
+		private static readonly (string Name, DisplayItemType Type)[] layoutShortcuts =
+		{
+			("LayoutMail", DisplayItemType.Mail), ("LayoutEvent", DisplayItemType.Event), ("LayoutContact", DisplayItemType.Contact),
+			("LayoutTask", DisplayItemType.Task), ("LayoutNotes", DisplayItemType.Note), ("LayoutAttachments", DisplayItemType.IndexedAttachment),
+			("LayoutWidgets", DisplayItemType.Widget), ("LayoutChat", DisplayItemType.Chat)
+		};
+
+		/// <summary>
+		/// A module shortcut, as the user bound it, opens its module as its button in the left
+		/// spine's selector does.
+		/// </summary>
+		protected override bool ProcessCmdKey(ref System.Windows.Forms.Message msg, System.Windows.Forms.Keys keyData)
+		{
+			foreach (var (name, type) in layoutShortcuts)
+			{
+				if (keyData == ShortcutManager.GetCustomShortcut(GetType(), name) &&
+					displayTypeToSidebarInfo.TryGetValue(type, out var info) && info.IsVisible)
+				{
+					leftSpine1_BoxActivated(info, EventArgs.Empty);
+					return true;
+				}
+			}
+			return base.ProcessCmdKey(ref msg, keyData);
+		}
 	}
 }

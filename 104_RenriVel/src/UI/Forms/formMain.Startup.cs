@@ -69,6 +69,14 @@ namespace RenriVel.UI.Forms
 			categoriesMenuPart = new MarkButtonCategoriesHelper(stripButton_Mark);
 			categoriesMenuPart.CategoryChanged += stripButton_Category_CategoriesChanged;
 
+			// The contact list views carry their pictures, which the list button takes over from the
+			// chosen one (setContactListButton).
+			stripButton_List.ImageList = global::RenriVel.MultiResImageResources.List;
+			menuItem_List_Phone.ImageList = global::RenriVel.MultiResImageResources.PhoneOutline;
+			menuItem_List_ByCompany.ImageList = global::RenriVel.MultiResImageResources.Company;
+			menuItem_List_ByLocation.ImageList = MultiResImageResources.Location;
+			menuItem_List_Custom.ImageList = global::RenriVel.MultiResImageResources.CustomView;
+
 			mailFolderSelectHandler = new MailFolderSelectHandler(this);
 			eventFolderSelectHandler = new EventFolderSelectHandler(this);
 			taskFolderSelectHandler = new TaskFolderSelectHandler(this);

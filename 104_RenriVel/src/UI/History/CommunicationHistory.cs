@@ -120,9 +120,13 @@ namespace RenriVel.UI.History
 		// Starts a new load for the owner with the current filters; the previous batches are dropped.
 		private void reload()
 		{
+			// The new load starts from an empty list, which the control shows on ListEmpty (it may
+			// come before the control's OnLoad); the collection update events are for batches.
 			clearLoaded();
-			replaceItems();
+			var old = items;
+			items = createItemsView();
 			ListEmpty?.Invoke(this, EventArgs.Empty);
+			old?.Dispose();
 
 			if (owner == null || DesignMode)
 			{

@@ -422,11 +422,12 @@ namespace RenriVel.UI.Controls.Calendar
         private global::RenriVel.Common.UI.Themes.CalendarColors.ICalendarColors calendarColors;
 
         /// <summary>
-        /// The theme colours the calendar paints with; a change repaints.
+        /// The theme colours the calendar paints with (the active theme's until the theme setter
+        /// gives others); a change repaints.
         /// </summary>
         public global::RenriVel.Common.UI.Themes.CalendarColors.ICalendarColors CalendarColors
         {
-            get => calendarColors;
+            get => calendarColors ?? global::RenriVel.Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(this).CalendarColors;
             set
             {
                 calendarColors = value;

@@ -353,11 +353,19 @@ public partial class ControlContacts : ControlContactsNonGenericParent, RenriVel
         {
             // Each view kind comes as a pair, either short and multiline or two attachment
             // variants. These flags fold each pair into one test.
-            bool isAllContactsConfig = kind == ColumnConfigKind.AllContactsShort || kind == ColumnConfigKind.AllContactsMultiline;
-            bool isMyContactsConfig = kind == ColumnConfigKind.MyContactsShort || kind == ColumnConfigKind.MyContactsMultiline;
-            bool isCompanyConfig = kind == ColumnConfigKind.CompanyContactsShort || kind == ColumnConfigKind.CompanyContactsMultiline;
-            bool isFriendsConfig = kind == ColumnConfigKind.FriendsContactsShort || kind == ColumnConfigKind.FriendsContactsMultiline;
-            bool isRecipientConfig = kind == ColumnConfigKind.RecipientsShort || kind == ColumnConfigKind.RecipientsMultiline;
+            // The contact module's views (ColumnDefaultConfigPair.Contacts*) take the list of the
+            // same columns: address book and people as all contacts, by company as my contacts,
+            // by location as company contacts, custom as friends and the phone list as recipients.
+            bool isAllContactsConfig = kind == ColumnConfigKind.AllContactsShort || kind == ColumnConfigKind.AllContactsMultiline ||
+                kind is ColumnConfigKind.ContactsAddressBook or ColumnConfigKind.ContactsAddressBookWithFolder or ColumnConfigKind.ContactsPeople or ColumnConfigKind.ContactsPeopleWithFolder;
+            bool isMyContactsConfig = kind == ColumnConfigKind.MyContactsShort || kind == ColumnConfigKind.MyContactsMultiline ||
+                kind is ColumnConfigKind.ContactsByCompany or ColumnConfigKind.ContactsByCompanyWithFolder;
+            bool isCompanyConfig = kind == ColumnConfigKind.CompanyContactsShort || kind == ColumnConfigKind.CompanyContactsMultiline ||
+                kind is ColumnConfigKind.ContactsByLocation or ColumnConfigKind.ContactsByLocationWithFolder;
+            bool isFriendsConfig = kind == ColumnConfigKind.FriendsContactsShort || kind == ColumnConfigKind.FriendsContactsMultiline ||
+                kind is ColumnConfigKind.ContactsCustom or ColumnConfigKind.ContactsCustomWithFolder;
+            bool isRecipientConfig = kind == ColumnConfigKind.RecipientsShort || kind == ColumnConfigKind.RecipientsMultiline ||
+                kind is ColumnConfigKind.ContactsPhoneList or ColumnConfigKind.ContactsPhoneListWithFolder;
             // Unlike the other pairs, the attachment flag combines AttachmentContacts with
             // AttachmentContactsShort.
             bool isAttachmentConfig = kind == ColumnConfigKind.AttachmentContacts || kind == ColumnConfigKind.AttachmentContactsShort;

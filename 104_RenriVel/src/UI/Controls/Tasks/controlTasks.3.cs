@@ -158,7 +158,10 @@ namespace RenriVel.UI.Controls.Tasks
             {
                 if (kind == ColumnConfigKind.Mini || kind == ColumnConfigKind.CalendarAgenda ||
                     kind == ColumnConfigKind.CalendarTaskPreview || kind == ColumnConfigKind.CalendarAgendaRightSplitter ||
-                    kind == ColumnConfigKind.CalendarAgendaLeftSplitter || kind == ColumnConfigKind.Widget)
+                    kind == ColumnConfigKind.CalendarAgendaLeftSplitter || kind == ColumnConfigKind.Widget ||
+                    // The task module's own views (ColumnDefaultConfigPair.Tasks*) list the same columns.
+                    kind is ColumnConfigKind.TasksAll or ColumnConfigKind.TasksAllWithFolder or ColumnConfigKind.TasksUpcoming
+                        or ColumnConfigKind.TasksUpcomingWithFolder or ColumnConfigKind.TasksCompleted or ColumnConfigKind.TasksCompletedWithFolder)
                 {
                     var columnConfig = new List<ColumnItem>();
 
