@@ -11,7 +11,7 @@ namespace RenriVel.Protocols.Common
     /// (SMTP, POP3, settings accounts): the online state with its changes, the command queue the
     /// account's work runs on while online, the credentials and the protocol log.
     /// </summary>
-    public abstract class AccountBase : IAccount
+    public abstract class AccountBase : IBindableAccount
     {
         private readonly object onlineLock = new object();
         private bool online;

@@ -243,7 +243,8 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				{
 					foreach (IAccount account in GetAccountFromTreeNode(node))
 					{
-						if (accountInfos.ContainsKey(account))
+						// A box may give null for a node of no account (the attachment folders do).
+						if (account == null || accountInfos.ContainsKey(account))
 							continue;
 						var info = CreateAccountInfo(account);
 						var accountFolder = GetAccountFolder(account);
