@@ -575,10 +575,17 @@ namespace RenriVel.UI.Controls.Folders
 		}
 
 		/// <summary>
-		/// Loads the nodes of one account; the kinds of tree add their own nodes.
+		/// Loads the nodes of one account; the kinds of tree add their own nodes. The accounts a
+		/// binding account holds (IMAP, POP3, CalDAV ...) bring their own folders.
 		/// </summary>
 		protected virtual void LoadNodes(IAccount account, bool initialLoad)
 		{
+			if (account is IBindingAccount binding)
+			{
+				foreach (IAccount subAccount in binding.Accounts)
+					this.LoadNodes(subAccount, initialLoad);
+				binding.Accounts.CollectionChanged += this.Accounts_CollectionChanged;
+			}
 		}
 
 		/// <summary>
