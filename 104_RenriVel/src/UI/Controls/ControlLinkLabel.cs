@@ -102,7 +102,8 @@ namespace RenriVel.UI.Controls
 		{
 			get
 			{
-				return text;
+				// Never null, as Control.Text: the window is created with it as its caption.
+				return text ?? string.Empty;
 			}
 			set 
 			{

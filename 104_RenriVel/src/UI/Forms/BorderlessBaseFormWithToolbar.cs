@@ -38,7 +38,8 @@ public class BorderlessBaseFormWithToolbar : Common.UI.Forms.BorderlessFormWithT
 	{
 		panel_Content = new Panel { Name = "panel_Content", Dock = DockStyle.Fill };
 		stripButton_ActionButton = new Common.UI.Controls.ControlToolStrip.ControlToolStripButton { Name = "stripButton_ActionButton" };
-		toolStrip_Left.Items.Add(stripButton_ActionButton);
+		// The first item of the centre toolbar: the forms' designers order it among their own buttons there.
+		toolStrip_Center.Items.Add(stripButton_ActionButton);
 		Controls.Add(panel_Content);
 		// The fill panel comes first in z-order so that it takes the room the toolbar row leaves.
 		panel_Content.BringToFront();
