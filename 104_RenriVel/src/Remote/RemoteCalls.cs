@@ -1,7 +1,7 @@
 // The product's server (licences, trials, updates, invitations, holiday calendars, translation keys). The
 // licence calls are a stand-in that always refuses (no licence is found, no key activates, no trial starts);
-// the holiday calendars are asked of the server whose address the setting RemoteServerUrl holds, through its
-// generated client (012); the other calls find nothing.
+// the holiday calendars and the translation key are asked of the server whose address the setting
+// RemoteServerUrl holds, through its generated client (012); the other calls find nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -59,7 +59,23 @@ namespace RenriVel.Remote
 
         public bool ActivateFreeTrial(string applicationName, string guid, string hwGuid, string version) => false;
 
-        public Task<string> GetTranslationApiKeyAsync(string guid, string hwGuid, string applicationName, CancellationToken cancellationToken) =>
-            Task.FromResult<string>(null);
+        /// <summary>
+        /// The key of the translation service, as the server at RemoteServerUrl hands it out; null while
+        /// no server is set.
+        /// </summary>
+        public async Task<string> GetTranslationApiKeyAsync(string guid, string hwGuid, string applicationName, CancellationToken cancellationToken)
+        {
+            if (!Uri.TryCreate(settings.RemoteServerUrl, UriKind.Absolute, out var server))
+                return null;
+            using var httpClient = new System.Net.Http.HttpClient();
+            using var adapter = new HttpClientRequestAdapter(new AnonymousAuthenticationProvider(), httpClient: httpClient) { BaseUrl = server.ToString().TrimEnd('/') };
+            var apiKey = await new GeneratedClient(adapter).Api.Translation.ApiKey.GetAsync(request =>
+            {
+                request.QueryParameters.Guid = guid;
+                request.QueryParameters.HwGuid = hwGuid;
+                request.QueryParameters.ApplicationName = applicationName;
+            }, cancellationToken).ConfigureAwait(false);
+            return apiKey?.Key;
+        }
     }
 }
