@@ -52,6 +52,17 @@ namespace RenriVel.Import.GalleFen
 
         public GalleFenSchemaVariant Variant { get; }
 
+        /// <summary>The ids of the address books that hold contacts, in order.</summary>
+        public List<long> GetLocalContactAccountIds()
+        {
+            using var command = CreateCommand("SELECT DISTINCT LocalContactAccountId FROM LocalContacts ORDER BY LocalContactAccountId");
+            using var reader = command.ExecuteReader();
+            var ids = new List<long>();
+            while (reader.Read())
+                ids.Add(reader.GetInt64(0));
+            return ids;
+        }
+
         public long GetLocalContactCount(long localContactAccountId)
         {
             using var command = CreateCommand("SELECT COUNT(*) FROM LocalContacts WHERE LocalContactAccountId = $account", ("$account", localContactAccountId));

@@ -52,6 +52,7 @@ public partial class wizardImport
 		actions.Add(new ImportAction(ImportGroup.Application, ImportType.Thunderbird, "Mozilla Thunderbird"));
 		actions.Add(new ImportAction(ImportGroup.Application, ImportType.Postbox, "Postbox"));
 		actions.Add(new ImportAction(ImportGroup.Application, ImportType.TheBat, "The Bat!"));
+		actions.Add(new ImportAction(ImportGroup.Application, ImportType.GalleFen, "GalleFen"));
 		actions.Add(new ImportAction(ImportGroup.File, ImportType.pst, "Outlook data file (.pst)"));
 		actions.Add(new ImportAction(ImportGroup.File, ImportType.olm, "Outlook for Mac data file (.olm)"));
 		actions.Add(new ImportAction(ImportGroup.File, ImportType.rwz, "Outlook rules (.rwz)"));
@@ -104,6 +105,19 @@ public partial class wizardImport
 				break;
 			case ImportType.MailApp:
 				accountImporter = new MailAppImporter();
+				break;
+			case ImportType.GalleFen:
+				// Its data is one database file, which the user picks.
+				using (var dialog = new OpenFileDialog { Title = Resources.Importers.General.GalleFenSelectImportSource })
+				{
+					if (dialog.ShowDialog(this) != DialogResult.OK)
+					{
+						e.Cancel = true;
+						return;
+					}
+
+					accountImporter = new RenriVel.Import.GalleFen.GalleFenImporter(dialog.FileName);
+				}
 				break;
 			case ImportType.OutlookExpress:
 				e.Page = wizardOutlookExpressPage1;
