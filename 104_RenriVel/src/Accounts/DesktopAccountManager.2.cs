@@ -67,6 +67,7 @@ public sealed partial class DesktopAccountManager : AccountManager
 	[JsonSerializable(typeof(WebCalAccountConfiguration))]
 	[JsonSerializable(typeof(Protocols.OnlineMeeting.SmarterMail.SmarterMailAccountConfiguration))]
 	[JsonSerializable(typeof(Protocols.Matrix.MatrixAccountConfiguration))]
+	[JsonSerializable(typeof(Protocols.RalroVan.RalroVanAccountConfiguration))]
 	[JsonSerializable(typeof(RenriVel.Contact.UnsupportedFields), TypeInfoPropertyName = "ContactUnsupportedFields")]
 	[JsonSerializable(typeof(Schedule.Event.UnsupportedFields), TypeInfoPropertyName = "EventUnsupportedFields")]
 	[JsonSerializable(typeof(Schedule.Task.UnsupportedFields), TypeInfoPropertyName = "TaskUnsupportedFields")]
@@ -126,6 +127,7 @@ public sealed partial class DesktopAccountManager : AccountManager
 				"RenriVel.Protocols.MDaemon.MDaemonSettingsAccountConfiguration" => Create_MDaemonSettingsAccountConfiguration(options),
 				"RenriVel.Protocols.MSGraph.MSGraphAccountConfiguration" => Create_MSGraphAccountConfiguration(options),
 				"RenriVel.Protocols.Matrix.MatrixAccountConfiguration" => Create_MatrixAccountConfiguration(options),
+				"RenriVel.Protocols.RalroVan.RalroVanAccountConfiguration" => Create_RalroVanAccountConfiguration(options),
 				_ => null
 			};
 		}

@@ -26,6 +26,12 @@ namespace RenriVel.Protocols.AirSync
 		private static class FolderClass
 		{
 			public const int Generic = 1;
+			public const int Inbox = 2;
+			public const int Drafts = 3;
+			public const int DeletedItems = 4;
+			public const int SentItems = 5;
+			public const int Outbox = 6;
+			public const int UserCreatedMail = 12;
 			public const int Tasks = 7;
 			public const int Calendar = 8;
 			public const int Contacts = 9;
@@ -41,11 +47,11 @@ namespace RenriVel.Protocols.AirSync
 		private string syncKey;
 
 		/// <summary>
-		/// For m.hotmail.com the base receives FolderType.None instead of the contacts, calendar
+		/// For m.hotmail.com the base receives only the mail instead of the mail, contacts, calendar
 		/// and tasks set.
 		/// </summary>
 		public AirSyncFolderSynchronizer(AirSyncAccount account)
-			: base(account, account.AirSyncConfiguration.Server == "m.hotmail.com" ? FolderType.None : FolderType.Contact | FolderType.Event | FolderType.Task)
+			: base(account, account.AirSyncConfiguration.Server == "m.hotmail.com" ? FolderType.Mail : FolderType.Mail | FolderType.Contact | FolderType.Event | FolderType.Task)
 		{
 		}
 
@@ -317,12 +323,20 @@ namespace RenriVel.Protocols.AirSync
 							case FolderClass.UserCreatedTasks:
 								syncFolderType = FolderType.Task;
 								break;
+							case FolderClass.Inbox:
+							case FolderClass.Drafts:
+							case FolderClass.DeletedItems:
+							case FolderClass.SentItems:
+							case FolderClass.Outbox:
+							case FolderClass.UserCreatedMail:
+								syncFolderType = FolderType.Mail;
+								break;
 							case FolderClass.Generic:
-								// Generic folders may hold any of the three kinds.
-								syncFolderType = FolderType.Contact | FolderType.Event | FolderType.Task;
+								// Generic folders may hold any of the four kinds.
+								syncFolderType = FolderType.Mail | FolderType.Contact | FolderType.Event | FolderType.Task;
 								break;
 							default:
-								// Mail and other folder types are skipped entirely.
+								// Other folder types (journal, notes, recipient information) are skipped entirely.
 								continue;
 						}
 
@@ -349,6 +363,18 @@ namespace RenriVel.Protocols.AirSync
 									break;
 								case FolderClass.Contacts:
 									((AirSyncAccount)account).ChangeSpecialFolder(SpecialFolderType.DefaultContacts, "/" + folder.Name);
+									break;
+								case FolderClass.Inbox:
+									((AirSyncAccount)account).ChangeSpecialFolder(SpecialFolderType.Inbox, "/" + folder.Name);
+									break;
+								case FolderClass.Drafts:
+									((AirSyncAccount)account).ChangeSpecialFolder(SpecialFolderType.Draft, "/" + folder.Name);
+									break;
+								case FolderClass.DeletedItems:
+									((AirSyncAccount)account).ChangeSpecialFolder(SpecialFolderType.Trash, "/" + folder.Name);
+									break;
+								case FolderClass.SentItems:
+									((AirSyncAccount)account).ChangeSpecialFolder(SpecialFolderType.Sent, "/" + folder.Name);
 									break;
 							}
 						}

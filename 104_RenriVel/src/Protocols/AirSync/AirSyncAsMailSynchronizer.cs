@@ -27,15 +27,19 @@ namespace RenriVel.Protocols.AirSync {
             : base(account) {}
 
         protected override bool ShouldUpload(Folder folder, MailItem item) {
-            if(item.Type == MailType.Draft && folder.SpecialType == SpecialFolderType.Draft)
+            // Items the server holds go up as changes (their read and flag state).
+            if(item.DataObject.UniqueId != null) {
+                return true;
+            }
+
+            if(item.IsDraft && folder.SpecialType == SpecialFolderType.Draft)
             {
                 return false;
             }
 
             // Sent-type items placed in the Sent folder are only removed from the local list and
             // are not uploaded.
-            if(item.Type == MailType.Sent || item.Type == MailType.Receipt ||
-               item.Type == MailType.Outbox) {
+            if(!item.IsIncoming) {
                 if(folder.SpecialType == SpecialFolderType.Sent) {
                     folder.MailItems.Remove(item);
                     return false;
@@ -46,11 +50,11 @@ namespace RenriVel.Protocols.AirSync {
             throw new MailExceptions.OperationException(new NotSupportedException().Message);
         }
 
-        protected override XmlSerializer CreateApplicationDataSerializer() {
-            return new XmlSerializer(typeof(Email));
+        protected override IXmlSerializable CreateApplicationData() {
+            return new SerializedApplicationData(typeof(Email));
         }
 
-        protected override object ConvertApplicationData(
+        protected override IXmlSerializable ConvertApplicationData(
             MailItem item, Func<MailItem, IEnumerable<MailItem>> getChildren, Version version) {
             // Only existing server items can be changed. Null is returned for new items.
             if(item.DataObject.UniqueId == null) {
@@ -76,24 +80,24 @@ namespace RenriVel.Protocols.AirSync {
             } else {
                 asItem.LastVerbExecuted = -1;
             }
-            return asItem;
+            return new SerializedApplicationData(asItem);
         }
 
         protected override IEnumerable<MailItem> ConvertApplicationData(
             string serverId, object applicationData, CancellationToken cancellationToken) {
             Email email = (Email)applicationData;
-            if(email.MIMEData != null) {
+            string mime = email.MIMEData ?? (email.Body?.Type == 4 ? email.Body.Data : null);
+            if(mime != null) {
                 MailItem item = new MailItem(
-                    new MailParser(Encoding.UTF8.GetBytes(email.MIMEData)),
-                    account, MailType.Undefined, email.DateReceived, serverId,
-                    String.Empty, null);
+                    new MailParser(Encoding.UTF8.GetBytes(mime)),
+                    account.Configuration.ConfigurationUID, email.DateReceived, serverId);
                 UpdateApplicationData(item, applicationData);
 
                 yield return item;
             }
         }
 
-        protected override void UpdateApplicationData(MailItem item, object applicationData) {
+        protected void UpdateApplicationData(MailItem item, object applicationData) {
             Email email = (Email)applicationData;
             item.BeginUpdate();
             item.Flagged = email.Flag != null;
@@ -113,6 +117,16 @@ namespace RenriVel.Protocols.AirSync {
         }
 
         protected override void WriteSyncOptions(XmlWriter xmlWriter, Version protocolVersion) {
+            // From 12.0 on the whole message comes as MIME in the AirSyncBase body of type 4.
+            if(protocolVersion.Major >= 12) {
+                xmlWriter.WriteStartElement("Options", "AirSync:");
+                xmlWriter.WriteElementString("MIMESupport", "AirSync:", "2");
+                xmlWriter.WriteStartElement("BodyPreference", "AirSyncBase:");
+                xmlWriter.WriteElementString("Type", "AirSyncBase:", "4");
+                xmlWriter.WriteEndElement();
+                xmlWriter.WriteEndElement();
+                return;
+            }
             base.WriteSyncOptions(xmlWriter, protocolVersion);
             xmlWriter.WriteStartElement("Options");
             xmlWriter.WriteElementString("MIMESupport", "2");

@@ -8,6 +8,7 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Utils;
 
@@ -22,11 +23,14 @@ namespace RenriVel.Protocols.AirSync
             get { return "Email"; }
         }
 
-        protected override bool SupportsPartialUpdates
+        protected virtual bool SupportsPartialUpdates
         {
             get { return true; }
         }
 
+#if AIRSYNC_RAW_MIME_SEND
+        // The raw-MIME SendMail of an older request API (ContentType, SaveInSent, a request stream), kept out of the
+        // build: the account sends through its folder synchronizer's SendMail (ComposeMail), on the current requests.
         /// <summary>
         /// Defaults to true when the setting is absent.
         /// </summary>
@@ -70,10 +74,11 @@ namespace RenriVel.Protocols.AirSync
                 }
             }, completed, RenriVel.Resources.Protocols.Common.SendEmailError);
         }
+#endif
         /// <summary>
         /// Mail folders are never synchronized at background priority.
         /// </summary>
-        protected override bool ShouldSynchronize(Folder folder, SynchronizationPriority priority)
+        protected override bool ShouldSynchronize(Folder folder, SynchronizationPriority priority, bool fast)
         {
             return priority != SynchronizationPriority.Background;
         }

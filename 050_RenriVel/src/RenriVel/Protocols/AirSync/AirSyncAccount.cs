@@ -46,6 +46,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
     private readonly AirSyncContactSynchronizer contactSynchronizer;
     private readonly AirSyncCalendarSynchronizer calendarSynchronizer;
     private readonly AirSyncTaskSynchronizer taskSynchronizer;
+    private readonly AirSyncMailSynchronizer mailSynchronizer;
 
     private Task accountSyncTask = Task.CompletedTask;
 
@@ -102,6 +103,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         this.contactSynchronizer = new AirSyncContactSynchronizer(this);
         this.calendarSynchronizer = new AirSyncCalendarSynchronizer(this);
         this.taskSynchronizer = new AirSyncTaskSynchronizer(this);
+        this.mailSynchronizer = new AirSyncAsMailSynchronizer(this);
     }
 
     public override IFolderSynchronizer GetFolderSynchronizer(Folder folder)
@@ -125,6 +127,9 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         if (resourceType == FolderType.Task)
             synchronizer = this.taskSynchronizer as IItemSynchronizer<T>;
 
+        if (resourceType == FolderType.Mail)
+            synchronizer = this.mailSynchronizer as IItemSynchronizer<T>;
+
         return synchronizer is not null;
     }
 
@@ -143,6 +148,10 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         SpecialFolderType.DefaultContacts => AirSyncConfiguration.ContactsPath,
         SpecialFolderType.DefaultCalendar => AirSyncConfiguration.CalendarPath,
         SpecialFolderType.DefaultTasks => AirSyncConfiguration.TasksPath,
+        SpecialFolderType.Inbox => AirSyncConfiguration.InboxPath,
+        SpecialFolderType.Sent => AirSyncConfiguration.SentPath,
+        SpecialFolderType.Draft => AirSyncConfiguration.DraftsPath,
+        SpecialFolderType.Trash => AirSyncConfiguration.TrashPath,
         _ => null
     };
 
@@ -194,6 +203,16 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
                 if (create)
                     return CreateSpecialFolder(pathName, base.AccountFolder.Delimiter, FolderType.Task);
                 break;
+
+            case SpecialFolderType.Inbox:
+            case SpecialFolderType.Sent:
+            case SpecialFolderType.Draft:
+            case SpecialFolderType.Trash:
+                if (folder != null && (folder.Type & FolderType.Mail) != 0)
+                    return folder;
+                if (create)
+                    return CreateSpecialFolder(pathName, base.AccountFolder.Delimiter, FolderType.Mail);
+                break;
         }
 
         return null;
@@ -203,7 +222,8 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
 
     public override SpecialFolderType GetSpecialFolderType(Folder folder)
     {
-        if (IsDisposed)
+        // While the account folder itself is being made, it has no special folders yet.
+        if (IsDisposed || AccountFolder is null)
             return SpecialFolderType.Undefined;
 
         string pathName = folder.Path;
@@ -220,7 +240,8 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         pathName = pathName.Substring(accountFolderPath.Length - 1);
 
         // Check each configured special folder path
-        foreach (SpecialFolderType type in new[] { SpecialFolderType.DefaultContacts, SpecialFolderType.DefaultCalendar, SpecialFolderType.DefaultTasks })
+        foreach (SpecialFolderType type in new[] { SpecialFolderType.DefaultContacts, SpecialFolderType.DefaultCalendar, SpecialFolderType.DefaultTasks,
+            SpecialFolderType.Inbox, SpecialFolderType.Sent, SpecialFolderType.Draft, SpecialFolderType.Trash })
         {
             string? configured = this.GetSpecialFolderAccountPath(type);
             if (pathName.Equals(configured, StringComparison.OrdinalIgnoreCase))
@@ -250,6 +271,18 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
             case SpecialFolderType.DefaultTasks:
                 AirSyncConfiguration.TasksPath = newPath;
                 break;
+            case SpecialFolderType.Inbox:
+                AirSyncConfiguration.InboxPath = newPath;
+                break;
+            case SpecialFolderType.Sent:
+                AirSyncConfiguration.SentPath = newPath;
+                break;
+            case SpecialFolderType.Draft:
+                AirSyncConfiguration.DraftsPath = newPath;
+                break;
+            case SpecialFolderType.Trash:
+                AirSyncConfiguration.TrashPath = newPath;
+                break;
         }
 
         string rootPath = base.AccountFolder.Path;
@@ -274,6 +307,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         this.contactSynchronizer.GoOnline();
         this.calendarSynchronizer.GoOnline();
         this.taskSynchronizer.GoOnline();
+        this.mailSynchronizer.GoOnline();
         this.folderSynchronizer.GoOnlinePost();
 
         if (Controller.AutoSynchronize)
@@ -282,6 +316,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
 
     protected override void GoOfflineInt(OfflineReason reason)
     {
+        this.mailSynchronizer.GoOffline();
         this.taskSynchronizer.GoOffline();
         this.calendarSynchronizer.GoOffline();
         this.contactSynchronizer.GoOffline();

@@ -50,6 +50,19 @@ namespace RenriVel.Protocols.AirSync
 			return ((string)item.DataObject.UniqueId, null);
 		}
 
+		/// <summary>The Options of a Sync that gets changes: from 12.0 on, the bodies as plain text.</summary>
+		protected virtual void WriteSyncOptions(XmlWriter writer, Version version)
+		{
+			if (version.Major >= 12)
+			{
+				writer.WriteStartElement("Options", "AirSync:");
+				writer.WriteStartElement("BodyPreference", "AirSyncBase:");
+				writer.WriteElementString("Type", "AirSyncBase:", "1");
+				writer.WriteEndElement();
+				writer.WriteEndElement();
+			}
+		}
+
 		/// <summary>Further commands written after an item's Add or Change.</summary>
 		protected virtual void WriteAdditionalUploadCommands(TItem item, XmlWriter xmlWriter, Version version)
 		{
@@ -332,14 +345,7 @@ namespace RenriVel.Protocols.AirSync
 					if (getChanges)
 					{
 						writer.WriteElementString("WindowSize", "AirSync:", WindowSize.ToString());
-						if (version.Major >= 12)
-						{
-							writer.WriteStartElement("Options", "AirSync:");
-							writer.WriteStartElement("BodyPreference", "AirSyncBase:");
-							writer.WriteElementString("Type", "AirSyncBase:", "1");
-							writer.WriteEndElement();
-							writer.WriteEndElement();
-						}
+						WriteSyncOptions(writer, version);
 					}
 					if (writeCommands != null)
 					{

@@ -15,6 +15,9 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
         /// </summary>
         [XmlElement(ElementName="Body", Namespace="Email:")]
         public string BodyOld;
+        /// <summary>The body from protocol 12.0 on; of Type 4 it holds the whole message as MIME.</summary>
+        [XmlElement(ElementName="Body", Namespace="AirSyncBase:")]
+        public Body Body;
         [XmlElement(ElementName="Cc", Namespace="Email:")]
         public string Cc;
         [XmlElement(ElementName="Flag", Namespace="Email:")]

@@ -1,0 +1,76 @@
+using System.Xml;
+using RenriVel.Accounts;
+using RenriVel.Protocols;
+using RenriVel.Protocols.AirSync;
+using RenriVel.Protocols.AirSync.Protocol;
+using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Data;
+using WbXml;
+using Xunit;
+
+namespace RenriVel.Tests;
+
+// Job A1: an ActiveSync account's mail folders come down through its mail synchronizer: the Sync asks for whole
+// messages as MIME, and each Email the server sends becomes a message with its server id and read state.
+public class ActiveSyncMailTests
+{
+    sealed class MailSynchronizer : AirSyncAsMailSynchronizer
+    {
+        public MailSynchronizer(AirSyncAccount account) : base(account) { }
+        public void Options(XmlWriter writer) => WriteSyncOptions(writer, new Version(14, 0));
+        public MailItem Read(XmlReader reader, string serverId)
+        {
+            var applicationData = CreateApplicationData();
+            applicationData.ReadXml(reader);
+            return ConvertApplicationData(serverId, ((SerializedApplicationData)applicationData).Value, CancellationToken.None).Single();
+        }
+    }
+
+    [Fact]
+    public void SyncAsksForMimeAndAnEmailBecomesAnUnreadMessage()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-eas-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            using var dataStore = new DataStore(location, DataStoreOptions.None);
+            var configuration = new AirSyncAccountConfiguration("Work", new CredentialsConfiguration(SecretType.Password, "anna", Sensitive.From("secret"), true), true, "eas.example.org");
+            using var account = new AirSyncAccount(dataStore, null!, null, configuration, new DummyInteractionController());
+            var synchronizer = new MailSynchronizer(account);
+
+            var request = new StringWriter();
+            using (var writer = XmlWriter.Create(request, new XmlWriterSettings { OmitXmlDeclaration = true }))
+            {
+                writer.WriteStartElement("Collection", "AirSync:");
+                synchronizer.Options(writer);
+                writer.WriteEndElement();
+            }
+            Assert.Contains("<MIMESupport>2</MIMESupport>", request.ToString());
+            Assert.Contains("<Type>4</Type>", request.ToString());
+
+            // The ApplicationData of an Add as the server sends it, in WBXML.
+            var wbxml = new MemoryStream();
+            using (var writer = new WbXmlWriter(wbxml, ActiveSyncCodePages.CodePages, false))
+            {
+                writer.WriteStartElement("ApplicationData", "AirSync:");
+                writer.WriteElementString("Read", "Email:", "0");
+                writer.WriteStartElement("Body", "AirSyncBase:");
+                writer.WriteElementString("Type", "AirSyncBase:", "4");
+                writer.WriteElementString("Data", "AirSyncBase:", "From: rene@example.org\r\nTo: anna@example.org\r\nSubject: Quarterly plan\r\n\r\nSee you.\r\n");
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+                writer.Flush();
+            }
+            wbxml.Position = 0;
+            var reader = new WbXmlReader(wbxml, ActiveSyncCodePages.CodePages);
+            reader.MoveToContent();
+
+            var mail = synchronizer.Read(reader, "5:12");
+            Assert.Equal(("Quarterly plan", true), (mail.Subject, mail.IsUnread));
+            Assert.Equal("5:12", mail.DataObject.UniqueId.ToString());
+        }
+        finally
+        {
+            Directory.Delete(location, true);
+        }
+    }
+}
