@@ -63,4 +63,31 @@ public class AccountPersistenceTests
             Directory.Delete(location, true);
         }
     }
+
+    [Fact]
+    public void ARalroVanAccountIsReadBackAsOne()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-accounts-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            using var dataStore = new DataStore(location, DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            var passwords = new MasterPasswordManager(settings);
+            AccountConfigurationCollection Open() => new(dataStore, passwords, "AccountsJson", DesktopAccountManager.SerializerContext);
+
+            using (var accounts = Open())
+                accounts.Add(new RenriVel.Protocols.RalroVan.RalroVanAccountConfiguration("Office", CredentialsConfiguration.FromUsername("anna"), true, 0)
+                    { ServerUrl = "http://127.0.0.1:8090/api/", UserAddressSet = new[] { "anna@example.org" } });
+
+            using (var accounts = Open())
+            {
+                var office = Assert.IsType<RenriVel.Protocols.RalroVan.RalroVanAccountConfiguration>(Assert.Single(accounts));
+                Assert.Equal(("http://127.0.0.1:8090/api/", "anna@example.org"), (office.ServerUrl, office.UserAddressSet.Single()));
+            }
+        }
+        finally
+        {
+            Directory.Delete(location, true);
+        }
+    }
 }
