@@ -3768,6 +3768,10 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// </summary>
         private void drawText(Graphics gr, string text, Rectangle rect, Color color, TextBlock block)
         {
+            // Mono draws TextBoxControl text in whole lines only, and its line is taller than a block's Font.Height:
+            // there the rectangle gets a full line's height, else the text box showed no text.
+            if (Type.GetType("Mono.Runtime") != null)
+                rect.Height = Math.Max(rect.Height, lineHeight);
             TextRendererEx.DrawText(gr, maskText(text), getFont(block), rect, color, formatFlags);
         }
 
