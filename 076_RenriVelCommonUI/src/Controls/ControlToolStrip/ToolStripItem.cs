@@ -22,6 +22,9 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor, true);
 			BackColor = Color.Transparent;
 			TabStop = false;
+			// An item is as big as its content: the strip lays it out at its preferred size, also when the code
+			// makes it without a size of its own (a user control would otherwise keep its 150x150 start).
+			AutoSizeMode = AutoSizeMode.GrowAndShrink;
 		}
 
 		/// <summary>

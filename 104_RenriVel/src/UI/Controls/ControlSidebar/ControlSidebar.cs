@@ -334,8 +334,8 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			box.ExpandChanged += SidebarBox_ExpandChanged;
 			boxInfoDict[info] = box;
 			Controls.Add(box);
-			// The selector stays docked below the boxes.
-			Controls.SetChildIndex(sidebarBoxesSelector, 0);
+			// The box is docked last (front of the z-order), so it fills what the selector leaves.
+			box.BringToFront();
 			sidebarBoxes.Add(box);
 			BoxCreated?.Invoke(box, EventArgs.Empty);
 			return box;
@@ -509,8 +509,8 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			detachedForms.Remove(box);
 			form.Controls.Remove(box);
 			Controls.Add(box);
-			// The selector stays docked below the boxes.
-			Controls.SetChildIndex(sidebarBoxesSelector, 0);
+			// The box is docked last (front of the z-order), so it fills what the selector leaves.
+			box.BringToFront();
 			box.Detached = false;
 			UpdateBoxesVisibility();
 			if (closeWindow)
