@@ -27,14 +27,14 @@ public class SingleLineLabel : Label
         rect.Inflate(new Size(-Padding.Left, -Padding.Right));
 
         // Calls the base Label's non-public flag builder by reflection, so painting starts from
-        // the flags Label itself would draw with.
-        var flags = (TextFormatFlags)typeof(Label).InvokeMember(
-                        "CreateTextFormatFlags",
-                        BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.InvokeMethod,
-                        null,
-                        this,
-                        Array.Empty<object>())
-                    .EnsureNotNull();
+        // the flags Label itself would draw with. Mono's Label has no such builder: there the
+        // label's own flags are used, aligned as TextAlign says.
+        var labelFlags = typeof(Label).GetMethod("CreateTextFormatFlags", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+        var flags = labelFlags != null
+            ? (TextFormatFlags)labelFlags.Invoke(this, Array.Empty<object>()).EnsureNotNull()
+            : CreateTextFormatFlags(AutoEllipsis, UseMnemonic) | TextFormatFlags.VerticalCenter
+              | (TextAlign is ContentAlignment.TopRight or ContentAlignment.MiddleRight or ContentAlignment.BottomRight ? TextFormatFlags.Right
+                 : TextAlign is ContentAlignment.TopCenter or ContentAlignment.MiddleCenter or ContentAlignment.BottomCenter ? TextFormatFlags.HorizontalCenter : TextFormatFlags.Left);
 
         // Remove word wrap and text box control flags
         flags &= ~(TextFormatFlags.WordBreak | TextFormatFlags.TextBoxControl);
