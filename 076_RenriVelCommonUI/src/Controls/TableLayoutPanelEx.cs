@@ -16,6 +16,31 @@ namespace RenriVel.Common.UI.Controls
         [DefaultValue(true)]
         public bool ShowInAutomationContentView { get; set; } = true;
 
+        /// <summary>
+        /// The column and row styles of a layout resource. Mono's panel takes only settings it deserialized itself and
+        /// refuses those its type converter makes from a layout resource, so under Mono their styles are copied in
+        /// (the cells come from the designer code's Controls.Add and spans).
+        /// </summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public new TableLayoutSettings LayoutSettings
+        {
+            get { return base.LayoutSettings; }
+            set
+            {
+                if (System.Type.GetType("Mono.Runtime") == null)
+                {
+                    base.LayoutSettings = value;
+                    return;
+                }
+                ColumnStyles.Clear();
+                foreach (ColumnStyle style in value.ColumnStyles)
+                    ColumnStyles.Add(new ColumnStyle(style.SizeType, style.Width));
+                RowStyles.Clear();
+                foreach (RowStyle style in value.RowStyles)
+                    RowStyles.Add(new RowStyle(style.SizeType, style.Height));
+            }
+        }
+
         /// <summary>Raised after the panel has laid out its controls.</summary>
         public event LayoutEventHandler DidLayout;
 
