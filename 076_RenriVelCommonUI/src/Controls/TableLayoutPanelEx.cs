@@ -17,14 +17,12 @@ namespace RenriVel.Common.UI.Controls
         public bool ShowInAutomationContentView { get; set; } = true;
 
         /// <summary>
-        /// The column and row styles of a layout resource. Mono's panel takes only settings it deserialized itself and
-        /// refuses those its type converter makes from a layout resource, so under Mono their styles are copied in
-        /// (the cells come from the designer code's Controls.Add and spans).
+        /// The layout settings; under Mono, whose table refuses settings read from a layout resource (only .NET takes
+        /// them), the settings' column and row styles are taken over (the cells come from the designer code).
         /// </summary>
-        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public new TableLayoutSettings LayoutSettings
         {
-            get { return base.LayoutSettings; }
+            get => base.LayoutSettings;
             set
             {
                 if (System.Type.GetType("Mono.Runtime") == null)
@@ -32,6 +30,7 @@ namespace RenriVel.Common.UI.Controls
                     base.LayoutSettings = value;
                     return;
                 }
+
                 ColumnStyles.Clear();
                 foreach (ColumnStyle style in value.ColumnStyles)
                     ColumnStyles.Add(new ColumnStyle(style.SizeType, style.Width));

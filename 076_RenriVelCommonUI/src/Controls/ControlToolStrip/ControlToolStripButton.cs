@@ -82,10 +82,13 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 			set { style = value; OnAppearanceChanged(); }
 		}
 
+		/// <summary>
+		/// The button's images; the designer code adds images to it without making one, so it is made when first asked for.
+		/// </summary>
 		[DefaultValue(null)]
 		public RenriVel.Common.UI.ImageList.ImageList? ImageList
 		{
-			get => imageList;
+			get => imageList ??= new RenriVel.Common.UI.ImageList.ImageList();
 			set { imageList = value; OnAppearanceChanged(); }
 		}
 
