@@ -24,7 +24,7 @@ namespace RenriVel.UI.Controls
 		private bool useSystemDropDownPaint;
 		private bool editable;
 		protected ControlTextBox editTextBox;
-		private string text;
+		private string text = string.Empty;
 		private IContainer components;
 		protected PopupWindowHelperEx popupHelper;
 
