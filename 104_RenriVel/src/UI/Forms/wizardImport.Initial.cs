@@ -43,16 +43,16 @@ public partial class wizardImport
 	{
 		var actions = new BindableList<ImportAction>();
 		if (OperatingSystem.IsWindows())
-		{
 			actions.Add(new ImportAction(ImportGroup.Application, ImportType.Outlook, "Microsoft Outlook"));
-			actions.Add(new ImportAction(ImportGroup.Application, ImportType.OutlookExpress, "Outlook Express"));
-			actions.Add(new ImportAction(ImportGroup.Application, ImportType.WindowsAddressBook, "Windows Address Book"));
-		}
+		// Their importers read the files (.dbx, .wab), which can be brought from another machine.
+		actions.Add(new ImportAction(ImportGroup.Application, ImportType.OutlookExpress, "Outlook Express"));
+		actions.Add(new ImportAction(ImportGroup.Application, ImportType.WindowsAddressBook, "Windows Address Book"));
 		if (OperatingSystem.IsMacOS())
 			actions.Add(new ImportAction(ImportGroup.Application, ImportType.MailApp, "Apple Mail"));
 		actions.Add(new ImportAction(ImportGroup.Application, ImportType.Thunderbird, "Mozilla Thunderbird"));
 		actions.Add(new ImportAction(ImportGroup.Application, ImportType.Postbox, "Postbox"));
 		actions.Add(new ImportAction(ImportGroup.Application, ImportType.TheBat, "The Bat!"));
+		actions.Add(new ImportAction(ImportGroup.Application, ImportType.GalleFen, "GalleFen"));
 		actions.Add(new ImportAction(ImportGroup.File, ImportType.pst, "Outlook data file (.pst)"));
 		actions.Add(new ImportAction(ImportGroup.File, ImportType.olm, "Outlook for Mac data file (.olm)"));
 		actions.Add(new ImportAction(ImportGroup.File, ImportType.rwz, "Outlook rules (.rwz)"));
@@ -105,6 +105,19 @@ public partial class wizardImport
 				break;
 			case ImportType.MailApp:
 				accountImporter = new MailAppImporter();
+				break;
+			case ImportType.GalleFen:
+				// Its data is one database file, which the user picks.
+				using (var dialog = new OpenFileDialog { Title = Resources.Importers.General.GalleFenSelectImportSource })
+				{
+					if (dialog.ShowDialog(this) != DialogResult.OK)
+					{
+						e.Cancel = true;
+						return;
+					}
+
+					accountImporter = new RenriVel.Import.GalleFen.GalleFenImporter(dialog.FileName);
+				}
 				break;
 			case ImportType.OutlookExpress:
 				e.Page = wizardOutlookExpressPage1;
