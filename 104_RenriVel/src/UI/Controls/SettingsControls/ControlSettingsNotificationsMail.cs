@@ -96,7 +96,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 
 				this.LoadGroupingSettings();
 
-				INotificationHandler mailNotificationHandler = Notifier.Instance.GetHandler<MailNotificationHandler>().EnsureNotNull();
+				INotificationHandler mailNotificationHandler = Notifier.Instance.GetHandler<NewMailNotificationHandler>().EnsureNotNull();
 				INotificationHandler unsnoozedMailNotificationHandler = Notifier.Instance.GetHandler<UnsnoozedMailNotificationHandler>().EnsureNotNull();
 				INotificationHandler watchForReplyNotificationHandler = Notifier.Instance.GetHandler<WatchForReplyNotificationHandler>().EnsureNotNull();
 
@@ -174,7 +174,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 		/// </summary>
 		public override void SaveSettingsInternal()
 		{
-			INotificationHandler mailNotificationHandler = Notifier.Instance.GetHandler<MailNotificationHandler>().EnsureNotNull();
+			INotificationHandler mailNotificationHandler = Notifier.Instance.GetHandler<NewMailNotificationHandler>().EnsureNotNull();
 			INotificationHandler unsnoozedMailNotificationHandler = Notifier.Instance.GetHandler<UnsnoozedMailNotificationHandler>().EnsureNotNull();
 			INotificationHandler watchForReplyNotificationHandler = Notifier.Instance.GetHandler<WatchForReplyNotificationHandler>().EnsureNotNull();
 
@@ -252,7 +252,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 
 		private void notificationBasicsIncomingMail_BeforeSoundFileChanged(object sender, ControlNotificationSettingsBasics.SoundPathEventArgs e)
 		{
-			INotificationHandler mailHandler = Notifier.Instance.GetHandler<MailNotificationHandler>().EnsureNotNull();
+			INotificationHandler mailHandler = Notifier.Instance.GetHandler<NewMailNotificationHandler>().EnsureNotNull();
 
 			// The path is fixed against the handler's default first, then the change is vetoed if
 			// the result fails the validity check.
@@ -505,7 +505,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			// if this is the first time we are doing something, get defaults
 
 			// incoming mail settings
-			INotificationHandler? mailHandler = Notifier.Instance.GetHandler<MailNotificationHandler>();
+			INotificationHandler? mailHandler = Notifier.Instance.GetHandler<NewMailNotificationHandler>();
 			var notificationSetting = mailHandler?.IsCompatibleAccount(account) == true ? NotificationSettingsControlUtils.GetAccountNotificationSettings(mailHandler, account) : null;
 
 			INotificationHandler? newMailHandler = Notifier.Instance.GetHandler<UnsnoozedMailNotificationHandler>();
@@ -560,7 +560,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 
 		private AccountNotificationSettings GetCurrentDefaultSettings()
 		{
-			var mailSetting = NotificationSettingsControlUtils.GetDefaultNotificationSettings(Notifier.Instance.GetHandler<MailNotificationHandler>().EnsureNotNull());
+			var mailSetting = NotificationSettingsControlUtils.GetDefaultNotificationSettings(Notifier.Instance.GetHandler<NewMailNotificationHandler>().EnsureNotNull());
 			var unsnoozedMailSetting = NotificationSettingsControlUtils.GetDefaultNotificationSettings(Notifier.Instance.GetHandler<UnsnoozedMailNotificationHandler>().EnsureNotNull());
             var classificationBlacklist = BaseCommonOperations.GetDefaultMailNotificationClassificationBlacklist(Program.Settings);
 
