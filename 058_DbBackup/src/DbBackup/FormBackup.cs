@@ -53,7 +53,6 @@ namespace DbBackup
 		private bool preventExecuteRenriVel;
 		private FolderBrowserDialog folderDialog;
 		private Mutex? applicationMutex;
-		private bool loadStarted;
 		private const string RenriVelRelativePath = "RenriVel.exe";
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.NotifyIcon notifyIcon;
@@ -93,6 +92,9 @@ namespace DbBackup
 			}
 
 			this.silent = args.ContainsKey("-silence");
+			// Taken out of the taskbar before its window exists: changing it on a shown form recreates the
+			// window, which under Mono raises Load again and leaves the worker without a window to invoke.
+			this.ShowInTaskbar = !this.silent;
 			if (args.ContainsKey("-executeClient"))
 			{
 				this.executeRenriVel = true;
@@ -244,14 +246,6 @@ namespace DbBackup
 
 		private void MainForm_Load(object sender, EventArgs e)
 		{
-			// Hiding the form from the taskbar recreates its window, which raises Load once more
-			// under Mono; the operation is started by the first Load only.
-			if (this.loadStarted)
-			{
-				return;
-			}
-
-			this.loadStarted = true;
 			this.Text = this.toolTitle;
 
 			if (this.silent)
@@ -361,6 +355,9 @@ namespace DbBackup
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
 			base.OnFormClosed(e);
+			// The tray icon leaves with the window; under Mono one still shown when the process ends is
+			// taken down by its finalizer after the display connection is gone, which ends the tool with an error.
+			this.notifyIcon.Visible = false;
 			if (this.executeRenriVel && !this.preventExecuteRenriVel)
 			{
 				this.ExecuteRenriVel();

@@ -16,6 +16,34 @@ namespace RenriVel.Common.UI.Controls
         [DefaultValue(true)]
         public bool ShowInAutomationContentView { get; set; } = true;
 
+        /// <summary>
+        /// The settings a layout resource gives. Mono's converter makes settings that its table refuses to take
+        /// ("cannot be set directly"); their column and row styles are taken over instead (the cells are given
+        /// by the designer code).
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public new TableLayoutSettings LayoutSettings
+        {
+            get => base.LayoutSettings;
+            set
+            {
+                try
+                {
+                    base.LayoutSettings = value;
+                }
+                catch (System.NotSupportedException)
+                {
+                    ColumnStyles.Clear();
+                    foreach (ColumnStyle style in value.ColumnStyles)
+                        ColumnStyles.Add(new ColumnStyle(style.SizeType, style.Width));
+                    RowStyles.Clear();
+                    foreach (RowStyle style in value.RowStyles)
+                        RowStyles.Add(new RowStyle(style.SizeType, style.Height));
+                }
+            }
+        }
+
         /// <summary>Raised after the panel has laid out its controls.</summary>
         public event LayoutEventHandler DidLayout;
 

@@ -114,6 +114,8 @@ public partial class wizardInitial
         }
         else
         {
+            if (wizardType == WizardType.MigrationWithWhatsNew)
+                LoadMigrationAccounts();
             ApplyFlow(wizardType switch
             {
                 WizardType.WhatsNew => WizardInitialFlowKind.WhatsNew,
@@ -411,6 +413,51 @@ public partial class wizardInitial
 
     #region Migration
 
+    /// <summary>
+    /// Lists the accounts of the former version's data, each checked for migration. Declining the former data's
+    /// password leaves the list empty, and a new account is set up instead.
+    /// </summary>
+    private void LoadMigrationAccounts()
+    {
+        var check = new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn(string.Empty, 25) { UseFixedWidth = true };
+        check.SetBindingCheckBox<wizardImport.UIAccount>(account => account.Import, null, (account, value) => account.Import = object.Equals(value, true));
+        check.EditStyle = RenriVel.Common.UI.Controls.ControlDataGrid.EditStyleType.OnClick;
+        check.EditMode = RenriVel.Common.UI.Controls.ControlDataGrid.EditModeType.Editable;
+        var name = new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn(string.Empty, 100);
+        name.SetBinding<wizardImport.UIAccount>(account => account.DisplayName, null);
+        controlDataGrid_Migration_Accounts.Columns.Add(check);
+        controlDataGrid_Migration_Accounts.Columns.Add(name);
+        try
+        {
+            using var importer = new RenriVel.Import.Version6.Version6Importer(Program.MailClassifier);
+            controlDataGrid_Migration_Accounts.SetDataSource(new RenriVel.Collections.BindableList<wizardImport.UIAccount>(
+                importer.GetV6Accounts().Select(account => new wizardImport.UIAccount(account.DisplayName, account) { Import = true }).ToList()));
+        }
+        catch (OperationCanceledException)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Migrates the checked accounts with the chosen options; the data of the accounts not checked is matched to
+    /// accounts that exist already.
+    /// </summary>
+    private bool MigrateAccounts()
+    {
+        var accounts = controlDataGrid_Migration_Accounts.DataSource.Cast<wizardImport.UIAccount>().ToList();
+        using var importer = new RenriVel.Import.Version6.Version6Importer(Program.MailClassifier,
+            RenriVel.Import.Version6.Version6Importer.GetV6DatabaseLocation(), check_Migration_ImportSettings.Checked,
+            check_Migration_ImportRules.Checked, true, true, true, true, false);
+        importer.SetSelectedAccountsForImport(accounts.Where(a => a.Import).Select(a => a.Data), accounts.Where(a => !a.Import).Select(a => a.Data));
+        if (!importer.CheckAndAskForRulesToBeSkipped())
+            return false;
+
+        var job = new RenriVel.UI.Importers.ImporterJob(Resources.UI_base.Import, importer, null);
+        using (var progress = new formProgress(job.Name, job.ImportDataWorker, true))
+            progress.ShowDialog(this);
+        return true;
+    }
+
     private void migrationWizardPage_CloseFromNext(object sender, PageEventArgs e)
     {
         // With accounts of an earlier version to bring over, their page comes next; else a new
@@ -427,6 +474,12 @@ public partial class wizardInitial
 
     private void accountsMigrationWizardPage_CloseFromNext(object sender, PageEventArgs e)
     {
+        if (!MigrateAccounts())
+        {
+            e.Cancel = true;
+            return;
+        }
+
         // The migrated accounts are in place; what remains are the preferences and Finish.
         if (NextPageAfter(accountsMigrationWizardPage) == null)
         {
