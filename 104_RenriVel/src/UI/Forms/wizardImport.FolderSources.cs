@@ -49,7 +49,7 @@ public partial class wizardImport
 
 	private void wizardOutlookExpressPage1_ShowFromNext(object sender, EventArgs e)
 	{
-		table_Express_SourceFolder.Enabled = radio_Express_UseFolder.Checked;
+		text_Express_SourcePath.Enabled = button_Express_ChooseSourceFolder.Enabled = radio_Express_UseFolder.Checked;
 	}
 
 	private void wizardOutlookExpressPage1_CloseFromBack(object sender, PageEventArgs e)

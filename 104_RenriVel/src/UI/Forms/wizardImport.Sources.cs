@@ -76,7 +76,7 @@ public partial class wizardImport
 	/// <summary>The source folder is typed or browsed only when it is not detected.</summary>
 	private void radio_Express_UseFolder_CheckedChanged(object sender, System.EventArgs e)
 	{
-		table_Express_SourceFolder.Enabled = radio_Express_UseFolder.Checked;
+		text_Express_SourcePath.Enabled = button_Express_ChooseSourceFolder.Enabled = radio_Express_UseFolder.Checked;
 	}
 
 	/// <summary>The address book file is typed or browsed only when it is not detected.</summary>
