@@ -17,30 +17,27 @@ namespace RenriVel.Common.UI.Controls
         public bool ShowInAutomationContentView { get; set; } = true;
 
         /// <summary>
-        /// The settings a layout resource gives. Mono's converter makes settings that its table refuses to take
-        /// ("cannot be set directly"); their column and row styles are taken over instead (the cells are given
-        /// by the designer code).
+        /// The column and row styles of a layout resource. Mono's panel takes only settings it deserialized itself and
+        /// refuses those its type converter makes from a layout resource, so under Mono their styles are copied in
+        /// (the cells come from the designer code's Controls.Add and spans).
         /// </summary>
-        [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public new TableLayoutSettings LayoutSettings
         {
-            get => base.LayoutSettings;
+            get { return base.LayoutSettings; }
             set
             {
-                try
+                if (System.Type.GetType("Mono.Runtime") == null)
                 {
                     base.LayoutSettings = value;
+                    return;
                 }
-                catch (System.NotSupportedException)
-                {
-                    ColumnStyles.Clear();
-                    foreach (ColumnStyle style in value.ColumnStyles)
-                        ColumnStyles.Add(new ColumnStyle(style.SizeType, style.Width));
-                    RowStyles.Clear();
-                    foreach (RowStyle style in value.RowStyles)
-                        RowStyles.Add(new RowStyle(style.SizeType, style.Height));
-                }
+                ColumnStyles.Clear();
+                foreach (ColumnStyle style in value.ColumnStyles)
+                    ColumnStyles.Add(new ColumnStyle(style.SizeType, style.Width));
+                RowStyles.Clear();
+                foreach (RowStyle style in value.RowStyles)
+                    RowStyles.Add(new RowStyle(style.SizeType, style.Height));
             }
         }
 

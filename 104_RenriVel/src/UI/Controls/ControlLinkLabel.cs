@@ -43,6 +43,11 @@ namespace RenriVel.UI.Controls
 		private Font fontUnderlined;
 		private Point lastClickLocation;
 		private string text = null;
+		// Mono's X11 window creation refuses a null caption, which Windows takes: an unset Text goes as an empty one.
+		protected override CreateParams CreateParams
+		{
+			get { CreateParams cp = base.CreateParams; cp.Caption ??= ""; return cp; }
+		}
 		private Color invertedColor;
 		private LinkSelectionBehavior linkSelectionBehavior = LinkSelectionBehavior.SelectLinkWithLeftLink;
 		/// <summary>
@@ -102,7 +107,8 @@ namespace RenriVel.UI.Controls
 		{
 			get
 			{
-				return text;
+				// Never null, as Control.Text: the window is created with it as its caption.
+				return text ?? string.Empty;
 			}
 			set 
 			{

@@ -69,6 +69,14 @@ namespace RenriVel.UI.Forms
 			categoriesMenuPart = new MarkButtonCategoriesHelper(stripButton_Mark);
 			categoriesMenuPart.CategoryChanged += stripButton_Category_CategoriesChanged;
 
+			// The contact list views carry their pictures, which the list button takes over from the
+			// chosen one (setContactListButton).
+			stripButton_List.ImageList = global::RenriVel.MultiResImageResources.List;
+			menuItem_List_Phone.ImageList = global::RenriVel.MultiResImageResources.PhoneOutline;
+			menuItem_List_ByCompany.ImageList = global::RenriVel.MultiResImageResources.Company;
+			menuItem_List_ByLocation.ImageList = MultiResImageResources.Location;
+			menuItem_List_Custom.ImageList = global::RenriVel.MultiResImageResources.CustomView;
+
 			mailFolderSelectHandler = new MailFolderSelectHandler(this);
 			eventFolderSelectHandler = new EventFolderSelectHandler(this);
 			taskFolderSelectHandler = new TaskFolderSelectHandler(this);
@@ -598,6 +606,11 @@ namespace RenriVel.UI.Forms
 				(menuItem_Actions_CopyToFolder, FormMainCommand.CopyToFolder),
 				(menuItem_Actions_MarkAsRead, FormMainCommand.MarkAsRead),
 				(menuItem_Actions_MarkAsUnread, FormMainCommand.MarkAsUnread));
+
+			// Quick action lists the quick actions as the toolbar's drop-down does; its items are taken over from there.
+			stripButton_QuickActions_DropDownOpening(stripButton_QuickActions, EventArgs.Empty);
+			menuItem_Actions_QuickAction.DropDownItems.Clear();
+			menuItem_Actions_QuickAction.DropDownItems.AddRange(stripButton_QuickActions.DropDown.Items.Cast<System.Windows.Forms.ToolStripItem>().ToArray());
 		}
 
 		#endregion
