@@ -41,6 +41,8 @@ namespace RenriVel.Protocols
                     return new RenriVel.Protocols.Imap.ImapOptionsControl(imapAccount, hideCredentials);
                 case GdataCalendarAccount gdataCalendarAccount:
                     return new GDataCalendarOptionsControl((GdataCalendarAccountConfiguration)gdataCalendarAccount.Configuration);
+                case GdataAccount gdataAccount:
+                    return new GdataOptionsControl(gdataAccount);
                 case AccountBase accountBase:
                     return accountBase.CreateOptionsControl();
                 default:

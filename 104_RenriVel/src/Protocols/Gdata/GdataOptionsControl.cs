@@ -4,11 +4,15 @@ namespace RenriVel.Protocols.Gdata
     using System.Windows.Forms;
 
     using RenriVel.Accounts;
+    using RenriVel.Accounts.Mail;
+    using RenriVel.Common.UI;
+    using RenriVel.UI.Controls;
+    using OptionsControl = RenriVel.Common.UI.OptionsControl;
 
     /// <summary>
     /// Holds main account options
     /// </summary>
-    class GdataOptionsControl : OptionsControl
+    class GdataOptionsControl : OptionsControl, IAccountConfigurationSource
     {
         /// <summary>
         /// The account whose settings this page edits.
@@ -41,7 +45,7 @@ namespace RenriVel.Protocols.Gdata
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GdataOptionsControl));
-            this.group_Server_Authentication = new RenriVel.UI.Controls.SeparatorBox();
+            this.group_Server_Authentication = new RenriVel.Common.UI.Controls.SeparatorBox();
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
             this.label_LoginName = new System.Windows.Forms.Label();
             this.label_Password = new System.Windows.Forms.Label();
@@ -148,12 +152,12 @@ namespace RenriVel.Protocols.Gdata
 
         #region View
 
-        private UI.Controls.SeparatorBox group_Server_Authentication;
+        private RenriVel.Common.UI.Controls.SeparatorBox group_Server_Authentication;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel2;
         private System.Windows.Forms.Label label_LoginName;
         private System.Windows.Forms.Label label_Password;
-        private UI.Controls.TextBoxEx text_Password;
-        private UI.Controls.TextBoxEx text_LoginName;
+        private RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx text_Password;
+        private RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx text_LoginName;
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
         private System.Windows.Forms.RadioButton radio_UseIdentityCredentials;
         private System.Windows.Forms.RadioButton radio_UseAccountCredentials;
@@ -184,15 +188,15 @@ namespace RenriVel.Protocols.Gdata
                     this.radio_UseAccountCredentials.Checked = true;
                     break;
             }
-            this.text_LoginName.Text = account.Configuration.Username;
-            this.text_Password.Text = account.Configuration.Password;
+            this.text_LoginName.Text = account.GdataConfiguration.Username;
+            this.text_Password.Text = account.GdataConfiguration.Password;
 
             // The login group is hidden only when credentials come from the binding account and
             // OAuthHelper.TryCreate accepts that account's provider name.
             if ((account.GdataConfiguration.AccountCredentialsModel == CredentialsModelTypes.UseBindingAccount) &&
                 (account.BindingAccount != null))
             {
-                IMailAccountConfiguration mac = account.BindingAccount.Configuration as IMailAccountConfiguration;
+                MailAccountConfiguration mac = account.BindingAccount.Configuration as MailAccountConfiguration;
                 if (mac != null)
                 {
                     OAuthHelper helper;
@@ -215,12 +219,12 @@ namespace RenriVel.Protocols.Gdata
         /// </summary>
         private void Configuration_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            RenriVel.UI.Marshaling.SafeBeginInvoke(this, new MethodInvoker(() =>
+            this.SafeBeginInvoke(new MethodInvoker(() =>
             {
                 if (e.PropertyName.Equals("Username"))
-                    text_LoginName.Text = this.account.Configuration.Username;
+                    text_LoginName.Text = this.account.GdataConfiguration.Username;
                 else if (e.PropertyName.Equals("Password"))
-                    text_Password.Text = this.account.Configuration.Password;
+                    text_Password.Text = this.account.GdataConfiguration.Password;
             }));
         }
         #endregion
@@ -236,6 +240,12 @@ namespace RenriVel.Protocols.Gdata
             this.account.Configuration.PropertyChanged -= Configuration_PropertyChanged;
 
             if (result == DialogResult.OK)
+                Apply();
+        }
+
+        public override bool Modified
+        {
+            get
             {
                 CredentialsModelTypes credentialsModel =
                     radio_UseIdentityCredentials.Checked ?
@@ -250,9 +260,23 @@ namespace RenriVel.Protocols.Gdata
                      this.account.GdataConfiguration.Password != this.text_Password.Text ||
                      this.account.GdataConfiguration.PasswordIsSet != !string.IsNullOrEmpty(this.text_Password.Text) ||
                      this.account.Configuration.Enabled != this.check_EnableService.Checked;
+                return changed;
+            }
+        }
+
+        /// <summary>
+        /// Writes the inputs into the account's configuration and reloads the account.
+        /// </summary>
+        public override void Apply()
+        {
+            {
+                CredentialsModelTypes credentialsModel =
+                    radio_UseIdentityCredentials.Checked ?
+                    CredentialsModelTypes.UseBindingAccount :
+                    CredentialsModelTypes.UseAccountDefaults;
 
                 // With nothing changed, the account is neither written nor reloaded.
-                if (!changed)
+                if (!Modified)
                     return;
 
                 // All configuration values must be written before the offline/unload/load sequence
@@ -274,48 +298,50 @@ namespace RenriVel.Protocols.Gdata
                 this.account.Load();
 
                 // Stays offline when the account manager as a whole is offline.
-                if (reopen && AccountManager.Instance.Online)
+                if (reopen && Program.AccountManager.IsOnline)
                     this.account.GoOnline();
             }
         }
 
         /// <summary>
-        /// Builds an unsaved account from the current inputs and leaves the edited account
-        /// untouched. Priority and EnableLog come from the edited account.
+        /// Builds an unsaved configuration of the edited account's kind from the current inputs and
+        /// leaves the edited account untouched. Priority and EnableLog come from the edited account.
         /// </summary>
-        public override IAccount GetDummyAccount()
+        public IAccountConfiguration AccountConfiguration => GetDummyAccount();
+
+        public event EventHandler AccountChanged;
+
+        private IAccountConfiguration GetDummyAccount()
         {
             CredentialsModelTypes credentialsModel =
                     radio_UseIdentityCredentials.Checked ?
                     CredentialsModelTypes.UseBindingAccount :
                     CredentialsModelTypes.UseAccountDefaults;
 
-            GdataAccountConfiguration configuration = new GdataAccountConfiguration(
+            // Contacts and settings accounts share this page; each configuration kind takes the
+            // same (name, user name, enabled, priority) arguments.
+            GdataAccountConfiguration configuration = (GdataAccountConfiguration)Activator.CreateInstance(account.GdataConfiguration.GetType(),
                     string.Empty,
                     text_LoginName.Text,
-                    text_Password.Text,
-                    !string.IsNullOrEmpty(this.text_Password.Text),
                     this.check_EnableService.Checked,
-                    account.Priority);
+                    account.Configuration.Priority);
+            configuration.Password = text_Password.Text;
+            configuration.PasswordIsSet = !string.IsNullOrEmpty(this.text_Password.Text);
 
-            GdataAccount dummyAccount = new GdataAccount(configuration);
             // The constructor takes no credentials model, so it is set afterwards.
-            dummyAccount.GdataConfiguration.AccountCredentialsModel = credentialsModel;
-            dummyAccount.GdataConfiguration.EnableLog = account.Configuration.EnableLog;
+            configuration.AccountCredentialsModel = credentialsModel;
+            configuration.EnableLog = account.Configuration.EnableLog;
 
-            return dummyAccount;
+            return configuration;
         }
 
         /// <summary>
         /// Loads another account's settings into the controls. The cast throws InvalidCastException
-        /// for anything but a GdataAccount.
+        /// for anything but a Gdata account's configuration.
         /// </summary>
-        public override void ApplyChanges(IAccount account)
+        public void ApplyChanges(IAccountConfiguration account)
         {
-            base.ApplyChanges(account);
-
-            GdataAccount imapAccount = (GdataAccount)account;
-            GdataAccountConfiguration configuration = imapAccount.GdataConfiguration;
+            GdataAccountConfiguration configuration = (GdataAccountConfiguration)account;
 
             switch (configuration.AccountCredentialsModel)
             {
@@ -326,10 +352,10 @@ namespace RenriVel.Protocols.Gdata
                     this.radio_UseAccountCredentials.Checked = true;
                     break;
             }
-            this.text_LoginName.Text = account.Configuration.Username;
-            this.text_Password.Text = account.Configuration.Password;
+            this.text_LoginName.Text = configuration.Username;
+            this.text_Password.Text = configuration.Password;
 
-            this.check_EnableService.Checked = account.Configuration.Enabled;
+            this.check_EnableService.Checked = configuration.Enabled;
         }
         #endregion
 
@@ -347,12 +373,11 @@ namespace RenriVel.Protocols.Gdata
         }
 
         /// <summary>
-        /// IsEnabledChanged is raised before Changed.
+        /// Login and password can be changed only while the service is enabled.
         /// </summary>
         private void check_EnableService_CheckedChanged(object sender, EventArgs e)
         {
             this.group_Server_Authentication.Enabled = this.check_EnableService.Checked;
-            this.OnIsEnabledChanged(new IsEnabledChangedEventArgs(this.check_EnableService.Checked));
             this.OnChanged(e);
         }
         #endregion
@@ -361,7 +386,7 @@ namespace RenriVel.Protocols.Gdata
         /// The setter goes through the check box, so the usual events fire whenever the value
         /// actually changes.
         /// </summary>
-        public override bool IsEnabled { get { return this.check_EnableService.Checked; } set { this.check_EnableService.Checked = value; } }
+        public bool IsEnabled { get { return this.check_EnableService.Checked; } set { this.check_EnableService.Checked = value; } }
 
         #region Validation
 
@@ -375,5 +400,7 @@ namespace RenriVel.Protocols.Gdata
         {
             this.OnChanged(e);
         }
+
+        private void OnChanged(EventArgs e) => OnValueChanged(this, e);
     }
 }

@@ -137,6 +137,10 @@ namespace RenriVel.UI.History
 			var providers = new List<BaseHistoryProvider<ICommunicationItem>>();
 			if ((typeFilter & CommunicationHistoryFilterOut.Email) == 0)
 				providers.Add(new EmailHistoryProvider(Program.AccountManager));
+			if ((typeFilter & CommunicationHistoryFilterOut.Call) == 0)
+				providers.Add(new SkypeCallsProvider());
+			if ((typeFilter & CommunicationHistoryFilterOut.IM) == 0)
+				providers.Add(new SkypeChatProvider());
 
 			provider.Request = new HistoryRequest<ICommunicationItem>(this, providers, owner, textFilter,
 				(typeFilter & CommunicationHistoryFilterOut.Outgoing) == 0, (typeFilter & CommunicationHistoryFilterOut.Incoming) == 0,

@@ -32,10 +32,10 @@ namespace RenriVel.UI.Notifications
         /// <returns>
         /// True if the object is supported, false otherwise
         /// </returns>
-        public virtual bool IsCompatibleObject(object o)
+        public virtual bool IsCompatibleObject(Notification n)
         {
             // Handles only account lookup results.
-            return o is AccountLookupInfo;
+            return n.Item is AccountLookupInfo;
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace RenriVel.UI.Notifications
         /// <summary>
         /// Returns null whenever a form already exists, so only one lookup prompt shows at a time.
         /// </summary>
-        public FormGenericNotification ChooseForm(IEnumerable<FormGenericNotification> frms, object notification)
+        public FormGenericNotification ChooseForm(IEnumerable<FormGenericNotification> frms, Notification notification)
         {
             foreach (FormGenericNotification item in frms)
             {
@@ -175,7 +175,7 @@ namespace RenriVel.UI.Notifications
         {
             // Choosing No turns off popups for this handler for good, so the prompt does not come
             // back.
-            UINotificationSetting settings = new UINotificationSetting(this);
+            UINotificationSetting settings = new UINotificationSetting(this, null, null, null);
             settings.ShowPopup = false;
             settings.SaveSetting();
         }
@@ -203,6 +203,36 @@ namespace RenriVel.UI.Notifications
         {
             // Always forces the popup; the sound and tray icon stay off.
             return true;
+        }
+
+        public bool IsForcedPopup => ShouldForcePopup(null);
+
+        /// <summary>
+        /// The system notification asks the same question as the popup form: its yes and no do
+        /// what the form's buttons do.
+        /// </summary>
+        public IEnumerable<NotificationVisual> GetVisual(Notification n)
+        {
+            var info = n.Item as AccountLookupInfo;
+            yield return NotificationVisual.WithYesNo(string.Format(Resources.UI.Notifications.AccountFoundTitle, info?.ServiceName),
+                string.Format(Resources.UI.Notifications.AccountMessage, BrandingUtils.BrandName, info?.MailAddress, info?.ServiceName));
+        }
+
+        public void PerformAction(Notification n, string action, string data = null, string itemId = null, string param = null)
+        {
+            var e = new AccountLookupInfoEventArgs(n?.Item as AccountLookupInfo);
+            if (action == "yes" && e.Info != null)
+                form_YesClicked(this, e);
+            else if (action == "no")
+                form_NoClicked(this, e);
+
+            if (n != null)
+                OnNotificationHandled(new NotificationEventArgs(this, n));
+        }
+
+        public void PerformAction(string itemId, string action, string data = null, string param = null)
+        {
+            PerformAction((Notification)null, action, data, itemId, param);
         }
 
         protected virtual void OnNotificationHandled(NotificationEventArgs e)

@@ -12,7 +12,20 @@ namespace RenriVel.UI.History.Provider.Modules
 {
     public class SkypeCallsProvider : BaseHistoryProvider<ICommunicationItem>
     {
-        public override IEnumerable<ICollectionView<ICommunicationItem>> Load(HistoryRequest<ICommunicationItem> request, CancellationToken token)
+        /// <summary>
+        /// Runs the Skype queries on a worker thread; cancelling the enumeration stops them.
+        /// </summary>
+        public override IAsyncEnumerable<ICollectionView<ICommunicationItem>> LoadAsync(HistoryRequest<ICommunicationItem> request) => LoadAsyncInternal(request);
+
+        private async IAsyncEnumerable<ICollectionView<ICommunicationItem>> LoadAsyncInternal(HistoryRequest<ICommunicationItem> request, [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken token = default)
+        {
+            foreach (var view in await System.Threading.Tasks.Task.Run(() => Load(request, token).ToList(), token).ConfigureAwait(false))
+            {
+                yield return view;
+            }
+        }
+
+        public IEnumerable<ICollectionView<ICommunicationItem>> Load(HistoryRequest<ICommunicationItem> request, CancellationToken token)
         {
             // When the listener is not attached, the sequence is empty and no call view is shown.
             if (SkypeListener.Instance.Attached)
@@ -35,12 +48,12 @@ namespace RenriVel.UI.History.Provider.Modules
                             }
 
                             //Only call over ended call
-                            if (item.Status == CallStatus.csEnded)
+                            if (item.Status == CallStatus.Finished)
                             {
                                 // Only incoming peer-to-peer and phone-network calls count as
                                 // incoming; every other call type is treated as outgoing.
-                                bool isIncoming = item.Type == CallType.cltIncomingP2P ||
-                                    item.Type == CallType.cltIncomingPSTN;
+                                bool isIncoming = item.Type == CallType.IncomingP2p ||
+                                    item.Type == CallType.IncomingPstn;
                                 result.Add(new SkypeCallItem(item, isIncoming));
                             }
                         }
@@ -54,7 +67,7 @@ namespace RenriVel.UI.History.Provider.Modules
                 }
 
                 var data = new ListCollectionView<SkypeCallItem>(result,
-                    request.Dispatcher, m => new SortKey(m, m.Date),
+                    request.Dispatcher, m => new SortKey(m, new IComparable[] { m.Date }),
                     m =>
                     {
                         // Returns false only when the summary contains the filter text and the

@@ -12,7 +12,20 @@ namespace RenriVel.UI.History.Provider.Modules
 {
     public class SkypeChatProvider : BaseHistoryProvider<ICommunicationItem>
     {
-        public override IEnumerable<ICollectionView<ICommunicationItem>> Load(HistoryRequest<ICommunicationItem> request, CancellationToken token)
+        /// <summary>
+        /// Runs the Skype queries on a worker thread; cancelling the enumeration stops them.
+        /// </summary>
+        public override IAsyncEnumerable<ICollectionView<ICommunicationItem>> LoadAsync(HistoryRequest<ICommunicationItem> request) => LoadAsyncInternal(request);
+
+        private async IAsyncEnumerable<ICollectionView<ICommunicationItem>> LoadAsyncInternal(HistoryRequest<ICommunicationItem> request, [System.Runtime.CompilerServices.EnumeratorCancellation] CancellationToken token = default)
+        {
+            foreach (var view in await System.Threading.Tasks.Task.Run(() => Load(request, token).ToList(), token).ConfigureAwait(false))
+            {
+                yield return view;
+            }
+        }
+
+        public IEnumerable<ICollectionView<ICommunicationItem>> Load(HistoryRequest<ICommunicationItem> request, CancellationToken token)
         {
             if (SkypeListener.Instance.Attached)
             {
@@ -27,8 +40,9 @@ namespace RenriVel.UI.History.Provider.Modules
                         foreach (ChatMessage item in list)
                         {
                             // Messages with an empty body and sidebar-moderator messages never
-                            // enter the history.
-                            if (item.Body != String.Empty && item.Type != ChatMessageType.chtmSidebarModerator)
+                            // enter the history; NSkype names no sidebar-moderator type and reads
+                            // it, as every type it does not name, as Unknown.
+                            if (item.Body != String.Empty && item.Type != ChatMessageType.Unknown)
                             {
                                 // A message sent from the contact's own account name is incoming;
                                 // any other sender in that chat counts as outgoing.
@@ -52,7 +66,7 @@ namespace RenriVel.UI.History.Provider.Modules
                 }
 
                 var data = new ListCollectionView<SkypeChatItem>(result,
-                    request.Dispatcher, m => new SortKey(m, m.Date),
+                    request.Dispatcher, m => new SortKey(m, new IComparable[] { m.Date }),
                     m =>
                     {
                         // Returns false only when the body contains the filter text and the
