@@ -130,12 +130,6 @@ namespace RenriVel.UI.Controls
 			}
 		}
 
-		// Mono's X11 window creation refuses a null caption, which Windows takes: an unset Text goes as an empty one.
-		protected override CreateParams CreateParams
-		{
-			get { CreateParams cp = base.CreateParams; cp.Caption ??= ""; return cp; }
-		}
-
 		public bool DrawingEnabled
 		{
 			get
