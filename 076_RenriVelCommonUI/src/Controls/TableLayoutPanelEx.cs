@@ -17,12 +17,14 @@ namespace RenriVel.Common.UI.Controls
         public bool ShowInAutomationContentView { get; set; } = true;
 
         /// <summary>
-        /// The layout settings; under Mono, whose table refuses settings read from a layout resource (only .NET takes
-        /// them), the settings' column and row styles are taken over (the cells come from the designer code).
+        /// The column and row styles of a layout resource. Mono's panel takes only settings it deserialized itself and
+        /// refuses those its type converter makes from a layout resource, so under Mono their styles are copied in
+        /// (the cells come from the designer code's Controls.Add and spans).
         /// </summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public new TableLayoutSettings LayoutSettings
         {
-            get => base.LayoutSettings;
+            get { return base.LayoutSettings; }
             set
             {
                 if (System.Type.GetType("Mono.Runtime") == null)
@@ -30,7 +32,6 @@ namespace RenriVel.Common.UI.Controls
                     base.LayoutSettings = value;
                     return;
                 }
-
                 ColumnStyles.Clear();
                 foreach (ColumnStyle style in value.ColumnStyles)
                     ColumnStyles.Add(new ColumnStyle(style.SizeType, style.Width));

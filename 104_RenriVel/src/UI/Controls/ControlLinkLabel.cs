@@ -107,7 +107,8 @@ namespace RenriVel.UI.Controls
 		{
 			get
 			{
-				return text;
+				// Never null, as Control.Text: the window is created with it as its caption.
+				return text ?? string.Empty;
 			}
 			set 
 			{
@@ -128,12 +129,6 @@ namespace RenriVel.UI.Controls
                         Invalidate();
 				}
 			}
-		}
-
-		// Mono's X11 window creation refuses a null caption, which Windows takes: an unset Text goes as an empty one.
-		protected override CreateParams CreateParams
-		{
-			get { CreateParams cp = base.CreateParams; cp.Caption ??= ""; return cp; }
 		}
 
 		public bool DrawingEnabled
