@@ -107,8 +107,7 @@ namespace RenriVel.UI.Controls
 		{
 			get
 			{
-				// Never null, as Control.Text: the window is created with it as its caption.
-				return text ?? string.Empty;
+				return text;
 			}
 			set 
 			{
@@ -129,12 +128,6 @@ namespace RenriVel.UI.Controls
                         Invalidate();
 				}
 			}
-		}
-
-		// Mono's X11 window creation refuses a null caption, which Windows takes: an unset Text goes as an empty one.
-		protected override CreateParams CreateParams
-		{
-			get { CreateParams cp = base.CreateParams; cp.Caption ??= ""; return cp; }
 		}
 
 		public bool DrawingEnabled
