@@ -91,3 +91,11 @@ uint32_t GetLongPathName(const char *path, char *out, uint32_t out_len)
     memcpy(out, path, len + 1);
     return (uint32_t)len;
 }
+
+/* The id of the calling thread, as the system knows it (ThemeForm keeps the one that made the window). */
+#include <unistd.h>
+#include <sys/syscall.h>
+uint32_t GetCurrentThreadId(void)
+{
+    return (uint32_t)syscall(SYS_gettid);
+}
