@@ -481,7 +481,9 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 			if (e.Button == MouseButtons.Left)
 			{
 				state |= ButtonState.MouseDown;
-				mouseDownOnArrow = IsDropDownArrowVisible() && (!dropDownSplit || ArrowRectangle.Contains(e.Location));
+				// A button with a drop-down opens it on a click also when its arrow is hidden (the menu and
+				// "More" buttons); only a split button keeps its body for its own click.
+				mouseDownOnArrow = (HasDropDownItems || DropDownOpening != null) && (!dropDownSplit || ArrowRectangle.Contains(e.Location));
 				Invalidate();
 			}
 

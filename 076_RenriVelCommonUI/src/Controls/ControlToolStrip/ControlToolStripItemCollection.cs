@@ -43,6 +43,17 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 
 		protected override void InsertItem(int index, ToolStripItem item)
 		{
+			// Designer code adds an item's control before the item, and the strip lists a control it is given:
+			// the item then moves to the place it is added at instead of standing twice.
+			int oldIndex = IndexOf(item);
+			if (oldIndex >= 0)
+			{
+				base.RemoveItem(oldIndex);
+				if (oldIndex < index)
+				{
+					index--;
+				}
+			}
 			base.InsertItem(index, item);
 			item.Owner = owner;
 			owner.Controls.Add(item);
