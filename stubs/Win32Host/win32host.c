@@ -81,7 +81,8 @@ HANDLE ImmAssociateContext(HANDLE hwnd, HANDLE himc)
 #include <unistd.h>
 #include <sys/syscall.h>
 
-/* The calling thread's id: the kernel's id of the thread, as Windows answers its own. */
+/* The calling thread's id: the kernel's id of the thread, as Windows answers its own (ThemeForm keeps the one
+ * that made the window). */
 int GetCurrentThreadId(void)
 {
     return (int)syscall(SYS_gettid);
@@ -100,10 +101,3 @@ uint32_t GetLongPathName(const char *path, char *out, uint32_t out_len)
     return (uint32_t)len;
 }
 
-/* The id of the calling thread, as the system knows it (ThemeForm keeps the one that made the window). */
-#include <unistd.h>
-#include <sys/syscall.h>
-uint32_t GetCurrentThreadId(void)
-{
-    return (uint32_t)syscall(SYS_gettid);
-}
