@@ -81,7 +81,8 @@ HANDLE ImmAssociateContext(HANDLE hwnd, HANDLE himc)
 #include <unistd.h>
 #include <sys/syscall.h>
 
-/* The calling thread's id: the kernel's id of the thread, as Windows answers its own. */
+/* The calling thread's id: the kernel's id of the thread, as Windows answers its own (ThemeForm keeps the one
+ * that made the window). */
 int GetCurrentThreadId(void)
 {
     return (int)syscall(SYS_gettid);
@@ -99,3 +100,4 @@ uint32_t GetLongPathName(const char *path, char *out, uint32_t out_len)
     memcpy(out, path, len + 1);
     return (uint32_t)len;
 }
+

@@ -120,9 +120,13 @@ namespace RenriVel.UI.History
 		// Starts a new load for the owner with the current filters; the previous batches are dropped.
 		private void reload()
 		{
+			// The new load starts from an empty list, which the control shows on ListEmpty (it may
+			// come before the control's OnLoad); the collection update events are for batches.
 			clearLoaded();
-			replaceItems();
+			var old = items;
+			items = createItemsView();
 			ListEmpty?.Invoke(this, EventArgs.Empty);
+			old?.Dispose();
 
 			if (owner == null || DesignMode)
 			{
@@ -133,6 +137,10 @@ namespace RenriVel.UI.History
 			var providers = new List<BaseHistoryProvider<ICommunicationItem>>();
 			if ((typeFilter & CommunicationHistoryFilterOut.Email) == 0)
 				providers.Add(new EmailHistoryProvider(Program.AccountManager));
+			if ((typeFilter & CommunicationHistoryFilterOut.Call) == 0)
+				providers.Add(new SkypeCallsProvider());
+			if ((typeFilter & CommunicationHistoryFilterOut.IM) == 0)
+				providers.Add(new SkypeChatProvider());
 
 			provider.Request = new HistoryRequest<ICommunicationItem>(this, providers, owner, textFilter,
 				(typeFilter & CommunicationHistoryFilterOut.Outgoing) == 0, (typeFilter & CommunicationHistoryFilterOut.Incoming) == 0,
