@@ -88,6 +88,14 @@ int GetCurrentThreadId(void)
     return (int)syscall(SYS_gettid);
 }
 
+/* No Windows code page information here: the call fails, as Windows does for a code page it does not know, and
+ * the caller (System.Text.Encoding.CodePages) falls back to its default. The name is reached from other
+ * assemblies once kernel32 is mapped to this library. */
+int GetCPInfoExW(unsigned int code_page, uint32_t flags, void *info)
+{
+    return 0;
+}
+
 /* Paths here have no short (8.3) form: the long path is the path itself. As on Windows, the length
  * copied is answered, or the size needed (with the terminator) when the buffer is too small. */
 uint32_t GetLongPathName(const char *path, char *out, uint32_t out_len)
