@@ -1,6 +1,7 @@
 // Stand-in for the EWS Managed API (Microsoft.Exchange.WebServices.Data), which no package registry serves here:
-// the item and folder objects. They hold their properties in memory; Bind/Load/Save/Update/Delete and the other
-// operations that need the Exchange server fail as an unreachable server (ServiceRequestException).
+// the item and folder objects. They hold their properties in memory; Bind/Load/Save/Update/Delete/Move/Copy and
+// sending go to the mailbox the stand-in keeps in place of the server (ServerMailbox.cs). Meeting responses still
+// fail as an unreachable server (ServiceRequestException).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +14,7 @@ namespace Microsoft.Exchange.WebServices.Data
     {
         readonly Dictionary<PropertyDefinitionBase, object> properties = new Dictionary<PropertyDefinitionBase, object>();
         protected ServiceObject(ExchangeService service) { Service = service; }
-        public ExchangeService Service { get; }
+        public ExchangeService Service { get; private set; }
         public bool IsNew => Id == null;
         public object this[PropertyDefinitionBase propertyDefinition] => properties.TryGetValue(propertyDefinition, out var value) ? value : throw new ServiceObjectPropertyException("The property has not been loaded.", propertyDefinition);
         public bool TryGetProperty(PropertyDefinitionBase propertyDefinition, out object propertyValue) => properties.TryGetValue(propertyDefinition, out propertyValue);
@@ -27,16 +28,43 @@ namespace Microsoft.Exchange.WebServices.Data
         internal IEnumerable<KeyValuePair<PropertyDefinitionBase, object>> Properties => properties;
         internal abstract ServiceId GetId();
         ServiceId Id => GetId();
-        public void Load() => throw ExchangeService.Unreachable();
-        public void Load(PropertySet propertySet) => throw ExchangeService.Unreachable();
+        public void Load() => Load(PropertySet.FirstClassProperties);
+        public void Load(PropertySet propertySet)
+        {
+            if (this is Item item && !Service.Mailbox.TryLoad(item))
+                throw ServerMailbox.Error(ServiceError.ErrorItemNotFound, "The specified object was not found in the store.");
+        }
+
+        /// <summary>A copy of the object for the service (its properties copied; the values they hold are shared).</summary>
+        internal ServiceObject CloneFor(ExchangeService service)
+        {
+            var copy = (ServiceObject)MemberwiseClone();
+            copy.Service = service;
+            typeof(ServiceObject).GetField(nameof(properties), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(copy, new Dictionary<PropertyDefinitionBase, object>(properties));
+            return copy;
+        }
+
+        /// <summary>Takes every property of the other object of the same kind, keeping its own service.</summary>
+        internal void CopyFrom(ServiceObject other)
+        {
+            for (var type = other.GetType(); type != null && type != typeof(object); type = type.BaseType)
+                foreach (var field in type.GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
+                    if (field.DeclaringType.IsInstanceOfType(this) && field.Name != "<Service>k__BackingField" && !field.IsInitOnly)
+                        field.SetValue(this, field.GetValue(other));
+            foreach (var pair in other.properties)
+                properties[pair.Key] = pair.Value;
+        }
     }
 
     public class Item : ServiceObject
     {
         public Item(ExchangeService service) : base(service) { }
         internal override ServiceId GetId() => Id;
-        public static Item Bind(ExchangeService service, ItemId id, PropertySet propertySet) => throw ExchangeService.Unreachable();
-        public static Item Bind(ExchangeService service, ItemId id) => throw ExchangeService.Unreachable();
+        public static Item Bind(ExchangeService service, ItemId id, PropertySet propertySet) => service.Mailbox.BindItem(service, id);
+        public static Item Bind(ExchangeService service, ItemId id) => service.Mailbox.BindItem(service, id);
+        internal static T Bind<T>(ExchangeService service, ItemId id) where T : Item =>
+            service.Mailbox.BindItem(service, id) as T ?? throw ServerMailbox.Error(ServiceError.ErrorItemNotFound, "The item is not of the type asked for.");
         public ItemId Id { get; internal set; }
         public FolderId ParentFolderId { get; internal set; }
         public string ItemClass { get; set; }
@@ -61,15 +89,16 @@ namespace Microsoft.Exchange.WebServices.Data
         public ExtendedPropertyCollection ExtendedProperties => new ExtendedPropertyCollection(Properties
             .Where(p => p.Key is ExtendedPropertyDefinition && p.Value != null)
             .Select(p => new ExtendedProperty((ExtendedPropertyDefinition)p.Key, p.Value)).ToList());
-        public void Save() => throw ExchangeService.Unreachable();
-        public void Save(FolderId parentFolderId) => throw ExchangeService.Unreachable();
-        public void Save(WellKnownFolderName parentFolderName) => throw ExchangeService.Unreachable();
-        public void Update(ConflictResolutionMode conflictResolutionMode) => throw ExchangeService.Unreachable();
-        public void Update(ConflictResolutionMode conflictResolutionMode, bool suppressReadReceipts) => throw ExchangeService.Unreachable();
-        public void Delete(DeleteMode deleteMode) => throw ExchangeService.Unreachable();
-        public void Delete(DeleteMode deleteMode, bool suppressReadReceipts) => throw ExchangeService.Unreachable();
-        public Item Move(FolderId destinationFolderId) => throw ExchangeService.Unreachable();
-        public Item Copy(FolderId destinationFolderId) => throw ExchangeService.Unreachable();
+        /// <summary>A new item goes into the folder of its kind (Drafts for a message).</summary>
+        public void Save() => Save(this switch { Appointment => WellKnownFolderName.Calendar, Task => WellKnownFolderName.Tasks, Contact or ContactGroup => WellKnownFolderName.Contacts, _ => WellKnownFolderName.Drafts });
+        public void Save(FolderId parentFolderId) => Service.Mailbox.SaveItem(this, parentFolderId);
+        public void Save(WellKnownFolderName parentFolderName) => Save(new FolderId(parentFolderName));
+        public void Update(ConflictResolutionMode conflictResolutionMode) => Service.Mailbox.UpdateItem(this);
+        public void Update(ConflictResolutionMode conflictResolutionMode, bool suppressReadReceipts) => Service.Mailbox.UpdateItem(this);
+        public void Delete(DeleteMode deleteMode) => Service.Mailbox.DeleteItem(Id, deleteMode);
+        public void Delete(DeleteMode deleteMode, bool suppressReadReceipts) => Service.Mailbox.DeleteItem(Id, deleteMode);
+        public Item Move(FolderId destinationFolderId) => Service.Mailbox.MoveItem(Service, Id, destinationFolderId);
+        public Item Copy(FolderId destinationFolderId) => Service.Mailbox.CopyItem(Service, Id, destinationFolderId);
     }
 
     /// <summary>An extended (MAPI) property an item holds, with its value.</summary>
@@ -93,8 +122,8 @@ namespace Microsoft.Exchange.WebServices.Data
     public class EmailMessage : Item
     {
         public EmailMessage(ExchangeService service) : base(service) { }
-        public static new EmailMessage Bind(ExchangeService service, ItemId id, PropertySet propertySet) => throw ExchangeService.Unreachable();
-        public static new EmailMessage Bind(ExchangeService service, ItemId id) => throw ExchangeService.Unreachable();
+        public static new EmailMessage Bind(ExchangeService service, ItemId id, PropertySet propertySet) => Bind<EmailMessage>(service, id);
+        public static new EmailMessage Bind(ExchangeService service, ItemId id) => Bind<EmailMessage>(service, id);
         public EmailAddress From { get; set; }
         public EmailAddress Sender { get; set; }
         public EmailAddressCollection ToRecipients { get; } = new EmailAddressCollection();
@@ -105,8 +134,14 @@ namespace Microsoft.Exchange.WebServices.Data
         public string InternetMessageId { get; set; }
         public string InReplyTo { get; set; }
         public string References { get; set; }
-        public void Send() => throw ExchangeService.Unreachable();
-        public void SendAndSaveCopy() => throw ExchangeService.Unreachable();
+        /// <summary>The message goes out; the mailbox keeps nothing of it.</summary>
+        public void Send() => DateTimeSent = DateTime.UtcNow;
+        /// <summary>The message goes out and a copy stays in Sent Items.</summary>
+        public void SendAndSaveCopy()
+        {
+            DateTimeSent = DateTime.UtcNow;
+            Save(WellKnownFolderName.SentItems);
+        }
     }
 
     public class MeetingMessage : EmailMessage
@@ -118,8 +153,8 @@ namespace Microsoft.Exchange.WebServices.Data
     public class MeetingRequest : MeetingMessage
     {
         public MeetingRequest(ExchangeService service) : base(service) { }
-        public static new MeetingRequest Bind(ExchangeService service, ItemId id, PropertySet propertySet) => throw ExchangeService.Unreachable();
-        public static new MeetingRequest Bind(ExchangeService service, ItemId id) => throw ExchangeService.Unreachable();
+        public static new MeetingRequest Bind(ExchangeService service, ItemId id, PropertySet propertySet) => Bind<MeetingRequest>(service, id);
+        public static new MeetingRequest Bind(ExchangeService service, ItemId id) => Bind<MeetingRequest>(service, id);
         public CalendarActionResults Accept(bool sendResponse) => throw ExchangeService.Unreachable();
         public CalendarActionResults AcceptTentatively(bool sendResponse) => throw ExchangeService.Unreachable();
         public CalendarActionResults Decline(bool sendResponse) => throw ExchangeService.Unreachable();
@@ -134,8 +169,8 @@ namespace Microsoft.Exchange.WebServices.Data
     public class Appointment : Item
     {
         public Appointment(ExchangeService service) : base(service) { }
-        public static new Appointment Bind(ExchangeService service, ItemId id, PropertySet propertySet) => throw ExchangeService.Unreachable();
-        public static new Appointment Bind(ExchangeService service, ItemId id) => throw ExchangeService.Unreachable();
+        public static new Appointment Bind(ExchangeService service, ItemId id, PropertySet propertySet) => Bind<Appointment>(service, id);
+        public static new Appointment Bind(ExchangeService service, ItemId id) => Bind<Appointment>(service, id);
         public static Appointment BindToOccurrence(ExchangeService service, ItemId recurringMasterId, int occurenceIndex, PropertySet propertySet) => throw ExchangeService.Unreachable();
         public DateTime Start { get; set; }
         public DateTime End { get; set; }
@@ -159,10 +194,10 @@ namespace Microsoft.Exchange.WebServices.Data
         public Recurrence Recurrence { get; set; }
         public OccurrenceInfoCollection ModifiedOccurrences { get; internal set; }
         public DeletedOccurrenceInfoCollection DeletedOccurrences { get; internal set; }
-        public void Save(SendInvitationsMode sendInvitationsMode) => throw ExchangeService.Unreachable();
-        public void Save(FolderId destinationFolderId, SendInvitationsMode sendInvitationsMode) => throw ExchangeService.Unreachable();
-        public void Update(ConflictResolutionMode conflictResolutionMode, SendInvitationsOrCancellationsMode sendInvitationsOrCancellationsMode) => throw ExchangeService.Unreachable();
-        public void Delete(DeleteMode deleteMode, SendCancellationsMode sendCancellationsMode) => throw ExchangeService.Unreachable();
+        public void Save(SendInvitationsMode sendInvitationsMode) => Save(WellKnownFolderName.Calendar);
+        public void Save(FolderId destinationFolderId, SendInvitationsMode sendInvitationsMode) => Save(destinationFolderId);
+        public void Update(ConflictResolutionMode conflictResolutionMode, SendInvitationsOrCancellationsMode sendInvitationsOrCancellationsMode) => Update(conflictResolutionMode);
+        public void Delete(DeleteMode deleteMode, SendCancellationsMode sendCancellationsMode) => Delete(deleteMode);
         public CalendarActionResults Accept(bool sendResponse) => throw ExchangeService.Unreachable();
         public CalendarActionResults AcceptTentatively(bool sendResponse) => throw ExchangeService.Unreachable();
         public CalendarActionResults Decline(bool sendResponse) => throw ExchangeService.Unreachable();
@@ -171,8 +206,8 @@ namespace Microsoft.Exchange.WebServices.Data
     public class Task : Item
     {
         public Task(ExchangeService service) : base(service) { }
-        public static new Task Bind(ExchangeService service, ItemId id, PropertySet propertySet) => throw ExchangeService.Unreachable();
-        public static new Task Bind(ExchangeService service, ItemId id) => throw ExchangeService.Unreachable();
+        public static new Task Bind(ExchangeService service, ItemId id, PropertySet propertySet) => Bind<Task>(service, id);
+        public static new Task Bind(ExchangeService service, ItemId id) => Bind<Task>(service, id);
         public DateTime? StartDate { get; set; }
         public DateTime? DueDate { get; set; }
         public DateTime? CompleteDate { get; set; }
@@ -181,14 +216,14 @@ namespace Microsoft.Exchange.WebServices.Data
         public bool IsRecurring { get; internal set; }
         public bool IsComplete { get; internal set; }
         public Recurrence Recurrence { get; set; }
-        public void Delete(DeleteMode deleteMode, AffectedTaskOccurrence affectedTaskOccurrences) => throw ExchangeService.Unreachable();
+        public void Delete(DeleteMode deleteMode, AffectedTaskOccurrence affectedTaskOccurrences) => Delete(deleteMode);
     }
 
     public class Contact : Item
     {
         public Contact(ExchangeService service) : base(service) { }
-        public static new Contact Bind(ExchangeService service, ItemId id, PropertySet propertySet) => throw ExchangeService.Unreachable();
-        public static new Contact Bind(ExchangeService service, ItemId id) => throw ExchangeService.Unreachable();
+        public static new Contact Bind(ExchangeService service, ItemId id, PropertySet propertySet) => Bind<Contact>(service, id);
+        public static new Contact Bind(ExchangeService service, ItemId id) => Bind<Contact>(service, id);
         public string DisplayName { get; set; }
         public string FileAs { get; set; }
         public string GivenName { get; set; }
@@ -238,8 +273,8 @@ namespace Microsoft.Exchange.WebServices.Data
     public class ContactGroup : Item
     {
         public ContactGroup(ExchangeService service) : base(service) { }
-        public static new ContactGroup Bind(ExchangeService service, ItemId id, PropertySet propertySet) => throw ExchangeService.Unreachable();
-        public static new ContactGroup Bind(ExchangeService service, ItemId id) => throw ExchangeService.Unreachable();
+        public static new ContactGroup Bind(ExchangeService service, ItemId id, PropertySet propertySet) => Bind<ContactGroup>(service, id);
+        public static new ContactGroup Bind(ExchangeService service, ItemId id) => Bind<ContactGroup>(service, id);
         public string DisplayName { get; set; }
         public string FileAs { get; set; }
         public GroupMemberCollection Members { get; } = new GroupMemberCollection();
@@ -254,18 +289,18 @@ namespace Microsoft.Exchange.WebServices.Data
     {
         public Folder(ExchangeService service) : base(service) { }
         internal override ServiceId GetId() => Id;
-        public static Folder Bind(ExchangeService service, FolderId id, PropertySet propertySet) => throw ExchangeService.Unreachable();
-        public static Folder Bind(ExchangeService service, FolderId id) => throw ExchangeService.Unreachable();
-        public static Folder Bind(ExchangeService service, WellKnownFolderName name, PropertySet propertySet) => throw ExchangeService.Unreachable();
-        public static Folder Bind(ExchangeService service, WellKnownFolderName name) => throw ExchangeService.Unreachable();
+        public static Folder Bind(ExchangeService service, FolderId id, PropertySet propertySet) => service.Mailbox.BindFolder(service, id);
+        public static Folder Bind(ExchangeService service, FolderId id) => service.Mailbox.BindFolder(service, id);
+        public static Folder Bind(ExchangeService service, WellKnownFolderName name, PropertySet propertySet) => Bind(service, new FolderId(name));
+        public static Folder Bind(ExchangeService service, WellKnownFolderName name) => Bind(service, new FolderId(name));
         public FolderId Id { get; internal set; }
         public FolderId ParentFolderId { get; internal set; }
         public string DisplayName { get; set; }
         public string FolderClass { get; set; }
         public int ChildFolderCount { get; internal set; }
         public int TotalCount { get; internal set; }
-        public void Save(FolderId parentFolderId) => throw ExchangeService.Unreachable();
-        public void Update() => throw ExchangeService.Unreachable();
+        public void Save(FolderId parentFolderId) => Service.Mailbox.SaveFolder(this, parentFolderId);
+        public void Update() => Service.Mailbox.UpdateFolder(this);
     }
 
     public class UserConfiguration
@@ -278,13 +313,19 @@ namespace Microsoft.Exchange.WebServices.Data
         public byte[] XmlData { get; set; }
         public byte[] BinaryData { get; set; }
         public IDictionary Dictionary { get; } = new Hashtable();
-        public static UserConfiguration Bind(ExchangeService service, string name, FolderId parentFolderId, UserConfigurationProperties properties) => throw ExchangeService.Unreachable();
-        public static UserConfiguration Bind(ExchangeService service, string name, WellKnownFolderName parentFolderName, UserConfigurationProperties properties) => throw ExchangeService.Unreachable();
-        public void Save(string name, FolderId parentFolderId) => throw ExchangeService.Unreachable();
-        public void Save(string name, WellKnownFolderName parentFolderName) => throw ExchangeService.Unreachable();
-        public void Update() => throw ExchangeService.Unreachable();
-        public void Delete() => throw ExchangeService.Unreachable();
-        public void Load(UserConfigurationProperties properties) => throw ExchangeService.Unreachable();
+        public static UserConfiguration Bind(ExchangeService service, string name, FolderId parentFolderId, UserConfigurationProperties properties) =>
+            new UserConfiguration(service, properties) { Name = name, ParentFolderId = parentFolderId, XmlData = service.Mailbox.BindUserConfiguration(name, parentFolderId) };
+        public static UserConfiguration Bind(ExchangeService service, string name, WellKnownFolderName parentFolderName, UserConfigurationProperties properties) => Bind(service, name, new FolderId(parentFolderName), properties);
+        public void Save(string name, FolderId parentFolderId)
+        {
+            Service.Mailbox.SaveUserConfiguration(name, parentFolderId, XmlData);
+            Name = name;
+            ParentFolderId = parentFolderId;
+        }
+        public void Save(string name, WellKnownFolderName parentFolderName) => Save(name, new FolderId(parentFolderName));
+        public void Update() => Service.Mailbox.SaveUserConfiguration(Name, ParentFolderId, XmlData);
+        public void Delete() => Service.Mailbox.DeleteUserConfiguration(Name, ParentFolderId);
+        public void Load(UserConfigurationProperties properties) => XmlData = Service.Mailbox.BindUserConfiguration(Name, ParentFolderId);
     }
 
     public class MimeContent
@@ -330,7 +371,8 @@ namespace Microsoft.Exchange.WebServices.Data
         public int Size { get; internal set; }
         public bool IsInline { get; set; }
         public DateTime LastModifiedTime { get; internal set; }
-        public void Load() => throw ExchangeService.Unreachable();
+        /// <summary>The attachment came with its item, whole.</summary>
+        public void Load() { }
     }
 
     public sealed class FileAttachment : Attachment
@@ -339,14 +381,25 @@ namespace Microsoft.Exchange.WebServices.Data
         public Stream ContentStream { get; internal set; }
         public byte[] Content { get; internal set; }
         public bool IsContactPhoto { get; set; }
-        public void Load(Stream stream) => throw ExchangeService.Unreachable();
-        public void Load(string fileName) => throw ExchangeService.Unreachable();
+        public void Load(Stream stream)
+        {
+            var content = Content ?? ReadAll(ContentStream);
+            stream.Write(content, 0, content.Length);
+        }
+        public void Load(string fileName) => File.WriteAllBytes(fileName, Content ?? ReadAll(ContentStream));
+        static byte[] ReadAll(Stream stream)
+        {
+            using var copy = new MemoryStream();
+            stream.Position = 0;
+            stream.CopyTo(copy);
+            return copy.ToArray();
+        }
     }
 
     public sealed class ItemAttachment : Attachment
     {
         public Item Item { get; internal set; }
-        public void Load(params PropertyDefinitionBase[] additionalProperties) => throw ExchangeService.Unreachable();
-        public void Load(BodyType bodyType, params PropertyDefinitionBase[] additionalProperties) => throw ExchangeService.Unreachable();
+        public void Load(params PropertyDefinitionBase[] additionalProperties) { }
+        public void Load(BodyType bodyType, params PropertyDefinitionBase[] additionalProperties) { }
     }
 }

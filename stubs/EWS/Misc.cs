@@ -350,6 +350,7 @@ namespace Microsoft.Exchange.WebServices.Data
         public TChange this[int index] => changes[index];
         public string SyncState { get; internal set; }
         public bool MoreChangesAvailable { get; internal set; }
+        internal void Add(TChange change) => changes.Add(change);
         public IEnumerator<TChange> GetEnumerator() => changes.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -371,6 +372,7 @@ namespace Microsoft.Exchange.WebServices.Data
         readonly List<TResponse> responses = new List<TResponse>();
         public int Count => responses.Count;
         public TResponse this[int index] => responses[index];
+        internal void Add(TResponse response) => responses.Add(response);
         public ServiceResult OverallResult => responses.Any(r => r.Result == ServiceResult.Error) ? ServiceResult.Error : responses.Any(r => r.Result == ServiceResult.Warning) ? ServiceResult.Warning : ServiceResult.Success;
         public IEnumerator<TResponse> GetEnumerator() => responses.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

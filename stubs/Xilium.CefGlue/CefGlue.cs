@@ -495,7 +495,7 @@ namespace Xilium.CefGlue
         {
             try
             {
-                using var response = await httpClient.GetAsync(uri);
+                using var response = await httpClient.GetAsync(uri).ConfigureAwait(false);
                 int status = (int)response.StatusCode;
                 if (status >= 300 && status < 400 && response.Headers.Location != null)
                 {
@@ -503,7 +503,7 @@ namespace Xilium.CefGlue
                     return;
                 }
 
-                byte[] data = await response.Content.ReadAsByteArrayAsync();
+                byte[] data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                 Post(() => Loaded(frame, generation, uri.AbsoluteUri, data, response.Content.Headers.ContentType?.MediaType ?? "text/html", status));
             }
             catch (System.Net.Http.HttpRequestException)

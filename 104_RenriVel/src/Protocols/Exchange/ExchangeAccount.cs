@@ -618,11 +618,14 @@ namespace RenriVel.Protocols.Exchange
 			{
 				if (exchangeService == null)
 				{
-					// Without serverInfo the version cannot be chosen, so the first access throws
+					// The server tells its version with its first answer: the mailbox root is asked for
+					// with the newest version this client speaks; without an answer the access throws
 					// instead of guessing.
 					if (serverInfo == null)
 					{
-						throw new RenriVel.Accounts.ConnectionException(this, "Couldn't get server version.");
+						ExchangeService probe = GetExchangeService(ExchangeVersion.Exchange2013);
+						Microsoft.Exchange.WebServices.Data.Folder.Bind(probe, WellKnownFolderName.MsgFolderRoot);
+						serverInfo = probe.ServerInfo ?? throw new RenriVel.Accounts.ConnectionException(this, "Couldn't get server version.");
 					}
 					#region version switch
 					// The service version comes from serverInfo.VersionString: null or
