@@ -51,13 +51,14 @@ namespace RenriVel.Common.UI.Controls
         /// <summary>
         /// The icon in several sizes. Setting it also gives the item a 16x16 <see cref="ToolStripItem.Image"/>
         /// so the menu reserves room for it; the renderer then draws the list's image of the real size.
+        /// Designer code fills it in place (ImageList.AddImage), so an item without one gets an empty list.
         /// </summary>
         [DefaultValue(null)]
         public RenriVel.Common.UI.ImageList.ImageList ImageList
         {
             get
             {
-                return imageList;
+                return imageList ??= new RenriVel.Common.UI.ImageList.ImageList();
             }
             set
             {

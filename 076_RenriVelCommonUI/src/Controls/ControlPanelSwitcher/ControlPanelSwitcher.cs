@@ -114,6 +114,10 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
                 currentPanel = panel;
                 foreach (SwitchPanel p in Panels)
                 {
+                    // The panel takes its place before it shows, so that its controls load at their real size
+                    // (a hidden panel was not laid out and kept its starting size).
+                    if (p == panel)
+                        p.Bounds = DisplayRectangle;
                     p.Visible = p == panel;
                 }
             }
