@@ -19,6 +19,23 @@ namespace RenriVel.Protocols.Imap
 {
 	internal partial class ImapFolderSynchronizer
 	{
+		/// <summary>
+		/// The folders of the server under the home folder: a LIST run (<see cref="ListOperation"/>)
+		/// on a connection of the account.
+		/// </summary>
+		protected override Folder[] GetFolderList(IListFoldersProgress progress, Folder homeFolder, CancellationToken cancellationToken)
+		{
+			var context = ConnectionContext.CreateContextAsync(ImapAccount).GetAwaiter().GetResult();
+			try
+			{
+				return new ListOperation(this, context, progress, homeFolder, cancellationToken).ExecuteAsync().GetAwaiter().GetResult();
+			}
+			finally
+			{
+				context.Dispose();
+			}
+		}
+
 		private sealed partial class ListOperation
 		{
 			/// <summary>
