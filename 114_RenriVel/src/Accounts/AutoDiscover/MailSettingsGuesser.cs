@@ -186,6 +186,13 @@ namespace RenriVel.Accounts.AutoDiscover
                                 await status.MoveNextAsync();
                                 break;
                             }
+                            // A candidate that could not be reached or refused the connection
+                            // otherwise (the testers' Socket and Failed) is passed over too.
+                            default:
+                            {
+                                await status.MoveNextAsync();
+                                break;
+                            }
                         }
                     }
                 }
