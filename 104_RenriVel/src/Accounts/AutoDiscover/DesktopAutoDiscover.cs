@@ -24,6 +24,25 @@ namespace RenriVel.Accounts.AutoDiscover
             }
         }
 
+        /// <summary>
+        /// The providers the account wizard's search asks, in order: whether the domain exists, the
+        /// known services, then the common server names of the domain tried in turn.
+        /// </summary>
+        public static Provider[] Providers { get; } = { new DomainVerifier(), new KnownServicesProvider(), new MailSettingsProvider() };
+
+        /// <summary>The known services of providers.xml (<see cref="ServiceProviders"/>).</summary>
+        private sealed class KnownServicesProvider : XmlProviderServices
+        {
+            public KnownServicesProvider() : base(null, null)
+            {
+            }
+
+            public override ServiceProvidersXml GetServiceProviders(string overridenFile = null) => ServiceProviders;
+
+            // No tracking-pixel list of its own: the current one stays.
+            protected override Stream GetTrackingPixelProvidersStream(string overridenFile = null) => null;
+        }
+
         /// <summary>The known services read last; an empty list until a providers.xml was read.</summary>
         public static XmlProviderServices.ServiceProvidersXml ServiceProviders
         {

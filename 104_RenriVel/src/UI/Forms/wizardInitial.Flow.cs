@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using RenriVel.Accounts;
+using RenriVel.Accounts.AutoDiscover;
 using RenriVel.Accounts.Mail;
 using RenriVel.Protocols.CalDav;
 using RenriVel.Security;
@@ -12,11 +13,15 @@ using RenriVel.Protocols.Exchange;
 using RenriVel.Protocols.Imap;
 using RenriVel.Protocols.Jabber;
 using RenriVel.Protocols.Matrix;
+using RenriVel.Protocols.IceWarp.Chat;
 using RenriVel.Protocols.Pop3;
+using RenriVel.Protocols.RocketChat;
+using RenriVel.Protocols.Slack;
 using RenriVel.Protocols.Smtp;
 using RenriVel.Protocols.Teams;
 using RenriVel.UI.Controls;
 using RenriVel.UI.Controls.WizardInitialControls;
+using RenriVel.UI.Controls.WizardControls;
 using RenriVel.UI.Wizard;
 
 namespace RenriVel.UI.Forms;
@@ -33,6 +38,7 @@ public partial class wizardInitial
     private const int Pop3Port = 110;
     private const int Pop3sPort = 995;
     private const int SmtpSubmissionPort = 587;
+    private const int SmtpsPort = 465;
     /// <summary>Size of the account icons in pixels; cast to ContentAlignment (0x20) it centres the what's-new pictures.</summary>
     private const int ACCOUNT_ICON_SIZE = 32;
 
@@ -63,6 +69,7 @@ public partial class wizardInitial
         this.wizardType = wizardType;
         this.accountPagesOnly = accountPagesOnly;
         InitializeComponent();
+        FillAccountOptions();
 
         pagesByKey = new Dictionary<WizardInitialPageKey, WizardPage>
         {
@@ -264,8 +271,21 @@ public partial class wizardInitial
             return;
         try
         {
+            // A POP3 account keeps its mail in a folder tree of its own or in the local folders.
+            if (accountConfiguration is MailAccountConfiguration pop3Mail && pop3Mail.AccountConfigurations.OfType<Pop3AccountConfiguration>().Any())
+                pop3Mail.UseSeparateFolderTree = radioButton_Finish_Pop3SeparateTree.Checked;
+            foreach (var imap in SubConfigurations<ImapAccountConfiguration>())
+                imap.LimitedSyncEnabled = comboBoxLimitedTimeSync.SelectedIndex > 0;
             Program.AccountManager.Add(accountConfiguration);
             accountAdded = true;
+            // What is kept offline is a setting of the IMAP account's folders, from its root down.
+            foreach (var imap in SubConfigurations<ImapAccountConfiguration>())
+            {
+                if (Program.AccountManager.GetAccountById(imap.ConfigurationUID) is IAccountWithFolder { FolderCache.AccountFolder: { } root })
+                    root.OfflineSynchronizationMode = checkSynchronize.Checked
+                        ? (RenriVel.Storage.Application.OfflineSynchronizationMode)(comboBoxOfflineSync.SelectedIndex + 1)
+                        : RenriVel.Storage.Application.OfflineSynchronizationMode.None;
+            }
             if (includeInEmSync && EmSyncOptionsControl.CanIncludeInEmSync(accountConfiguration))
                 EmSyncOptionsControl.ApplyChanges(accountConfiguration, Program.AccountManager.EmSyncSynchronizer, false, true, false, () => true);
         }
@@ -522,8 +542,62 @@ public partial class wizardInitial
 
     private void accountTypeWizardPage_CloseFromNext(object sender, PageEventArgs e)
     {
-        // Without a chosen flow, the address typed in autodiscover is set up by hand as mail.
+        // The open panel and the option picked in it tell the kind of account; without a search
+        // run, the address typed in autodiscover is set up by hand as mail.
+        var panelKind = expandablePanelMail.Expanded ? WizardInitialAccountPanelKind.Mail
+            : expandablePanelChat.Expanded ? WizardInitialAccountPanelKind.Chat
+            : expandablePanelCalendar.Expanded ? WizardInitialAccountPanelKind.Calendar
+            : expandablePanelContacts.Expanded ? WizardInitialAccountPanelKind.Contacts
+            : WizardInitialAccountPanelKind.Unknown;
+        if (accountFlowKind == null && panelKind != WizardInitialAccountPanelKind.Unknown)
+        {
+            var panel = (ControlExpandablePanelOptions)expandablePanelContainer_AccountType.ExpandablePanels.Cast<Control>().First(p => ((ControlExpandablePanel)p).Expanded);
+            var choice = panel.Options.FocusedItem?.Tag as WizardInitialAccountChoiceKind? ?? WizardInitialAccountChoiceKind.Default;
+            accountFlowKind = WizardInitialFlowModel.GetPredictedAccountFlowKind(new WizardInitialAccountPreviewSelection(panelKind, choice, false));
+        }
+        if (accountFlowKind == null)
+            TakeAutodiscoverAddress();
         MoveToFlow(accountTypeWizardPage, e, accountFlowKind ?? WizardInitialFlowKind.Mail);
+    }
+
+    /// <summary>
+    /// The option cards of the account type panels: each panel offers the kinds of account its
+    /// flows set up (see <see cref="WizardInitialFlowModel.GetPredictedAccountFlowKind"/>).
+    /// </summary>
+    private void FillAccountOptions()
+    {
+        void fill(ControlExpandablePanelOptions panel, RenriVel.Common.UI.ImageList.ImageList images, params (string Text, WizardInitialAccountChoiceKind Choice)[] options)
+        {
+            var image = images.GetSuitableImageForSize(new System.Drawing.Size(ACCOUNT_ICON_SIZE, ACCOUNT_ICON_SIZE));
+            panel.Options.SetItemList(new RenriVel.Collections.BindableList<ControlItemCardsWithImage.ImageWithTag>(
+                options.Select(o => new ControlItemCardsWithImage.ImageWithTag(image, o.Text, o.Choice)).ToList()));
+        }
+
+        fill(expandablePanelMail, global::RenriVel.MultiResImageResources.Mail, ("IMAP or POP3", WizardInitialAccountChoiceKind.Default),
+            ("Exchange", WizardInitialAccountChoiceKind.Exchange), ("Open-Xchange", WizardInitialAccountChoiceKind.Ox));
+        fill(expandablePanelChat, global::RenriVel.MultiResImageResources.Chat, ("Jabber (XMPP)", WizardInitialAccountChoiceKind.Jabber),
+            ("Slack", WizardInitialAccountChoiceKind.Slack), ("Teams", WizardInitialAccountChoiceKind.Teams), ("Rocket.Chat", WizardInitialAccountChoiceKind.RocketChat),
+            ("TeamChat", WizardInitialAccountChoiceKind.TeamChat), ("Matrix", WizardInitialAccountChoiceKind.Matrix));
+        fill(expandablePanelCalendar, global::RenriVel.MultiResImageResources.Month, ("CalDAV", WizardInitialAccountChoiceKind.Default),
+            ("Open-Xchange", WizardInitialAccountChoiceKind.Ox));
+        fill(expandablePanelContacts, global::RenriVel.MultiResImageResources.UserOutline, ("CardDAV", WizardInitialAccountChoiceKind.Default),
+            ("Open-Xchange", WizardInitialAccountChoiceKind.Ox));
+    }
+
+    /// <summary>The address and password typed in the search panel fill the identity page.</summary>
+    private void TakeAutodiscoverAddress()
+    {
+        if (!string.IsNullOrWhiteSpace(expandablePanelAutodiscover.EmailAddress))
+        {
+            text_Identity_Email.Text = expandablePanelAutodiscover.EmailAddress.Trim();
+            text_Identity_Password.Text = expandablePanelAutodiscover.Password;
+        }
+    }
+
+    /// <summary>The server configurations of one protocol the account being set up holds.</summary>
+    private IEnumerable<T> SubConfigurations<T>() where T : IAccountConfiguration
+    {
+        return accountConfiguration is IBindingAccountConfiguration binding ? binding.AccountConfigurations.OfType<T>().ToList() : Enumerable.Empty<T>();
     }
 
     private void expandablePanel_OptionDoubleClicked(object sender, EventArgs e)
@@ -531,25 +605,99 @@ public partial class wizardInitial
         wizard.Next();
     }
 
-    private void expandablePanelAutodiscover_StartAutodiscover(object sender, EventArgs e)
+    private async void expandablePanelAutodiscover_StartAutodiscover(object sender, EventArgs e)
     {
-        // The address's domain tells the server settings: they fill the incoming and outgoing
-        // pages, and without a known SMTP server the outgoing page is asked for.
+        // The address's settings are searched for by the desktop's providers (the domain, the
+        // known services, the common server names tried with the password). What is found goes
+        // on to the account details, and without an outgoing server the outgoing page is asked
+        // for; when nothing is found the servers are entered by hand, starting from the domain.
         autodiscoverCancellation?.Cancel();
-        autodiscoverCancellation = new CancellationTokenSource();
-        string address = text_Identity_Email.Text.Trim();
+        string address = expandablePanelAutodiscover.EmailAddress.Trim();
         string domain = DomainOf(address);
         if (domain.Length == 0)
         {
-            Warn(text_Identity_Email, "Enter an e-mail address.");
+            expandablePanelAutodiscover.Running = false;
+            Warn(expandablePanelAutodiscover, "Enter an e-mail address.");
             return;
         }
-        text_Incoming_Server.Text = "imap." + domain;
-        text_Incoming_UserName.Text = address;
-        text_Outgoing_OutgoingServer.Text = "smtp." + domain;
-        text_Outgoing_OutgoingUserName.Text = address;
-        radio_Incoming_IMAP.Checked = true;
-        accountFlowKind = WizardInitialFlowKind.Mail;
+        TakeAutodiscoverAddress();
+        var cancellation = autodiscoverCancellation = new CancellationTokenSource();
+        AutoDiscoverResult result;
+        try
+        {
+            (result, _) = await new AutoDiscover().PerformAutodiscoveryAsync(new global::RenriVel.Mail.MailAddress(address), DesktopAutoDiscover.Providers,
+                progress => expandablePanelAutodiscover.Status = progress.SimpleStatus, cancellation.Token, true,
+                new AutodiscoverController(this, expandablePanelAutodiscover.Password), Program.InteractionController);
+        }
+        finally
+        {
+            expandablePanelAutodiscover.Running = false;
+        }
+        if (cancellation.IsCancellationRequested)
+        {
+            expandablePanelAutodiscover.Status = string.Empty;
+            return;
+        }
+
+        if (result.Status == AutoDiscoverStatus.OK && result.Identity != null)
+        {
+            expandablePanelAutodiscover.Status = string.Empty;
+            ApplyChanges(result.Identity);
+            if (string.IsNullOrWhiteSpace(text_AccountDetails_UserName.Text))
+                text_AccountDetails_UserName.Text = address.Substring(0, address.IndexOf('@'));
+            accountFlowKind = WizardInitialFlowModel.GetPredictedAccountFlowKind(new WizardInitialAccountPreviewSelection(
+                WizardInitialAccountPanelKind.Autodiscover, WizardInitialAccountChoiceKind.Default, !SubConfigurations<SmtpAccountConfiguration>().Any()));
+        }
+        else
+        {
+            expandablePanelAutodiscover.Status = "No settings were found; enter the servers by hand.";
+            text_Incoming_Server.Text = "imap." + domain;
+            text_Incoming_UserName.Text = address;
+            text_Outgoing_OutgoingServer.Text = "smtp." + domain;
+            text_Outgoing_OutgoingUserName.Text = address;
+            radio_Incoming_IMAP.Checked = true;
+            accountFlowKind = WizardInitialFlowKind.Mail;
+        }
+        wizard.Next();
+    }
+
+    /// <summary>
+    /// The wizard's answers to autodiscovery's questions: the password typed beside the address is
+    /// given once for the user name asked about; a server that would get it is named to the user
+    /// first.
+    /// </summary>
+    private sealed class AutodiscoverController : IAutoDiscoverController
+    {
+        private readonly IWin32Window owner;
+        private readonly string password;
+        private bool passwordGiven;
+
+        public AutodiscoverController(IWin32Window owner, string password)
+        {
+            this.owner = owner;
+            this.password = password ?? string.Empty;
+        }
+
+        public (bool authenticated, string newUsername, string newPassword, bool savePassword) OnRequestCredentials(string initialUsername, bool initialSavePassword, CancellationToken cancellationToken)
+        {
+            bool give = !passwordGiven && password.Length > 0;
+            passwordGiven = true;
+            return (give, initialUsername, give ? password : string.Empty, initialSavePassword);
+        }
+
+        public bool OnRetryWithDifferentCredentials(CancellationToken cancellationToken) => false;
+
+        public (IAutoDiscoverController.SendCredentialsResult result, bool rememberChoice) OnSendCredentialsPrompt(string host, CancellationToken cancellationToken)
+        {
+            return MessageBox.Show(owner, $"The server {host} asks for your password. Send it?", Application.ProductName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question) switch
+            {
+                DialogResult.Yes => (IAutoDiscoverController.SendCredentialsResult.Yes, false),
+                DialogResult.No => (IAutoDiscoverController.SendCredentialsResult.No, false),
+                _ => (IAutoDiscoverController.SendCredentialsResult.Cancel, false)
+            };
+        }
+
+        public AutoDiscoverProgress GetProgressRunning(Provider provider) => new AutoDiscoverProgress(provider, provider.Name, provider.Name);
     }
 
     private void expandablePanelAutodiscover_StopAutodiscover(object sender, EventArgs e)
@@ -560,6 +708,7 @@ public partial class wizardInitial
     private void expandablePanelAutodiscover_ManualConfiguration(object sender, EventArgs e)
     {
         autodiscoverCancellation?.Cancel();
+        TakeAutodiscoverAddress();
         accountFlowKind = WizardInitialFlowKind.Mail;
         wizard.Next();
     }
@@ -677,6 +826,14 @@ public partial class wizardInitial
             e.Cancel = true;
             return;
         }
+        // After a search that found no outgoing server, the one entered joins the account found.
+        if (accountFlowKind is WizardInitialFlowKind.AutodiscoverWithoutSmtp or WizardInitialFlowKind.MailSpecificProviderWithoutSmtp
+            && accountConfiguration is MailAccountConfiguration found)
+        {
+            if (!SubConfigurations<SmtpAccountConfiguration>().Any())
+                AddBoundConfiguration(CreateSmtpConfiguration(found.AccountName));
+            return;
+        }
         ApplyChanges(CreateMailAccountConfiguration());
     }
 
@@ -702,20 +859,29 @@ public partial class wizardInitial
             : new ImapAccountConfiguration(name, incomingCredentials, true, 0, incomingHost, incomingPort, incomingTls,
                 CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection());
 
-        bool anonymous = check_Outgoing_WithoutAuthentification.Checked;
-        var (outgoingHost, outgoingPort) = SplitHost(text_Outgoing_OutgoingServer.Text, SmtpSubmissionPort);
-        var outgoing = new SmtpAccountConfiguration(name,
-            anonymous ? CredentialsConfiguration.None : new CredentialsConfiguration(SecretType.Password, text_Outgoing_OutgoingUserName.Text.Trim(),
-                Sensitive.From(text_Outgoing_Password.Text), text_Outgoing_Password.Text.Length > 0),
-            true, 0, outgoingHost, outgoingPort,
-            outgoingPort == SmtpSubmissionPort ? TlsType.UseTlsIfAvailable : TlsType.UseTlsOnSpecialPort,
-            anonymous ? CredentialsModelTypes.Anonymous : CredentialsModelTypes.UseAccountDefaults);
+        var outgoing = CreateSmtpConfiguration(name);
 
         incoming.BindingConfigurationUID = mail.ConfigurationUID;
         outgoing.BindingConfigurationUID = mail.ConfigurationUID;
         mail.AccountConfigurations.Add(incoming);
         mail.AccountConfigurations.Add(outgoing);
         return mail;
+    }
+
+    /// <summary>
+    /// The outgoing (SMTP) server of the outgoing page; implicit TLS only on the SMTPS port, else
+    /// STARTTLS when the server offers it.
+    /// </summary>
+    private SmtpAccountConfiguration CreateSmtpConfiguration(string name)
+    {
+        bool anonymous = check_Outgoing_WithoutAuthentification.Checked;
+        var (outgoingHost, outgoingPort) = SplitHost(text_Outgoing_OutgoingServer.Text, SmtpSubmissionPort);
+        return new SmtpAccountConfiguration(name,
+            anonymous ? CredentialsConfiguration.None : new CredentialsConfiguration(SecretType.Password, text_Outgoing_OutgoingUserName.Text.Trim(),
+                Sensitive.From(text_Outgoing_Password.Text), text_Outgoing_Password.Text.Length > 0),
+            true, 0, outgoingHost, outgoingPort,
+            outgoingPort == SmtpsPort ? TlsType.UseTlsOnSpecialPort : TlsType.UseTlsIfAvailable,
+            anonymous ? CredentialsModelTypes.Anonymous : CredentialsModelTypes.UseAccountDefaults);
     }
 
     /// <summary>"host:port" or a plain host with the default port.</summary>
@@ -788,6 +954,9 @@ public partial class wizardInitial
         }
         if (accountConfiguration != null)
         {
+            // The account's servers carry its name too (the folder list shows it on their folders).
+            foreach (var server in SubConfigurations<IAccountConfiguration>())
+                server.AccountName = text_AccountDetails_AccountName.Text.Trim();
             accountConfiguration.AccountName = text_AccountDetails_AccountName.Text.Trim();
             if (accountConfiguration is MailAccountConfiguration mail)
                 mail.EmailAddress = new global::RenriVel.Mail.MailAddress(text_AccountDetails_UserName.Text.Trim(), mail.EmailAddress.Address);
@@ -1009,8 +1178,13 @@ public partial class wizardInitial
 
     private void carDavOnlyWizardPage_CloseFromNext(object sender, PageEventArgs e)
     {
-        if (!calDavCarDavPanel_cardDavOnlyWizardPage_cardDavOnly.IsValid())
+        var panel = calDavCarDavPanel_cardDavOnlyWizardPage_cardDavOnly;
+        if (!panel.IsValid())
+        {
             e.Cancel = true;
+            return;
+        }
+        AddBoundConfiguration(CreateCalDavConfiguration(panel, text_Identity_Email.Text.Trim()));
     }
 
     private void oxAppSuiteWizardPage_ShowFromNext(object sender, EventArgs e)
@@ -1139,7 +1313,10 @@ public partial class wizardInitial
         {
             Warn(controlTextBoxSlackAccountName, "Enter a name for the account.");
             e.Cancel = true;
+            return;
         }
+        // The workspace is signed in to (OAuth) when the account first goes online, as Teams is.
+        ApplyChanges(new SlackAccountConfiguration(controlTextBoxSlackAccountName.Text.Trim(), CredentialsConfiguration.None));
     }
 
     private void TeamsWizardPage_CloseFromNext(object sender, PageEventArgs e)
@@ -1176,7 +1353,13 @@ public partial class wizardInitial
         {
             Warn(textBox_rocketchat_serverUrl, "Enter the server address, such as https://chat.example.com.");
             e.Cancel = true;
+            return;
         }
+        ApplyChanges(new RocketChatAccountConfiguration(textBox_rocketchat_accountName.Text.Trim(),
+            new CredentialsConfiguration(SecretType.Password, textBox_rocketchat_userName.Text.Trim(), Sensitive.From(textBox_rocketchat_pass.Text), true), true, 0)
+        {
+            BaseUrl = textBox_rocketchat_serverUrl.Text.Trim()
+        });
     }
 
     private void textBox_teamchat_TextChanged(object sender, EventArgs e)
@@ -1190,7 +1373,10 @@ public partial class wizardInitial
         {
             Warn(textBox_teamchat_serverUrl, "Enter the server address, such as https://chat.example.com.");
             e.Cancel = true;
+            return;
         }
+        ApplyChanges(new IceWarpChatAccountConfiguration(textBox_teamchat_accountName.Text.Trim(), textBox_teamchat_serverUrl.Text.Trim(),
+            new CredentialsConfiguration(SecretType.Password, textBox_teamchat_userName.Text.Trim(), Sensitive.From(textBox_teamchat_pass.Text), true), true, 0));
     }
 
     #endregion

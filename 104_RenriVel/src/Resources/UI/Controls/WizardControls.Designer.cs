@@ -5,5 +5,9 @@ namespace RenriVel.Resources.UI.Controls {
 		}
 
 		public static string ManualConfiguration => "Set up manually";
+
+		public static string EmailAddress => "E-mail address";
+
+		public static string Password => "Password";
 	}
 }
