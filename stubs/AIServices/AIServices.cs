@@ -25,23 +25,16 @@ namespace AIServices
 {
     public sealed class AIServices : IDisposable
     {
-        private readonly HttpListener listener = new HttpListener();
+        private readonly TcpListener listener;
 
         /// <summary>Starts on 127.0.0.1 at the port (0: a free one).</summary>
         public AIServices(int port = 0)
         {
-            if (port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-
-            Root = new Uri($"http://127.0.0.1:{port}/");
-            listener.Prefixes.Add(Root.AbsoluteUri);
+            listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
-            listener.BeginGetContext(OnRequest, null);
+            Root = new Uri($"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/");
+            // Its own thread answers the requests one by one, so no request waits for the thread pool.
+            new System.Threading.Thread(Serve) { IsBackground = true, Name = "AIServices" }.Start();
         }
 
         public Uri Root { get; }
@@ -56,46 +49,123 @@ namespace AIServices
             System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
         }
 
-        private void OnRequest(IAsyncResult result)
+        private void Serve()
         {
-            HttpListenerContext context;
-            try
+            while (true)
             {
-                context = listener.EndGetContext(result);
-                listener.BeginGetContext(OnRequest, null);
-            }
-            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
-            {
-                return;
-            }
-
-            try
-            {
-                string body;
-                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
-                    body = reader.ReadToEnd();
-                string path = context.Request.Url.AbsolutePath;
-                if (path.EndsWith("/prompt-catalog", StringComparison.Ordinal))
+                TcpClient client;
+                try
                 {
-                    using var catalog = typeof(AIServices).Assembly.GetManifestResourceStream("prompt-catalog.json");
-                    Answer(context, 200, "application/json", new StreamReader(catalog).ReadToEnd());
+                    client = listener.AcceptTcpClient();
                 }
-                else if (path.EndsWith("/chat/completions", StringComparison.Ordinal))
-                    ChatCompletion(context, body);
-                else if (path.EndsWith("/languages", StringComparison.Ordinal))
-                    Languages(context);
-                else if (path.EndsWith("/translate", StringComparison.Ordinal))
-                    Translate(context, body);
-                else
-                    Answer(context, 404, "text/plain", "not found");
-            }
-            catch (Exception e)
-            {
-                Answer(context, 400, "application/json", new JsonObject { ["error"] = new JsonObject { ["message"] = e.Message, ["code"] = "bad_request" } }.ToJsonString());
+                catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException)
+                {
+                    return;
+                }
+
+                using (client)
+                {
+                    try
+                    {
+                        OnRequest(client.GetStream());
+                    }
+                    catch (IOException)
+                    {
+                    }
+                }
             }
         }
 
-        private void ChatCompletion(HttpListenerContext context, string body)
+        /// <summary>One HTTP/1.1 request (request line, headers, a body of Content-Length bytes), one answer.</summary>
+        private void OnRequest(NetworkStream stream)
+        {
+            var head = new StringBuilder();
+            while (!head.ToString().EndsWith("\r\n\r\n", StringComparison.Ordinal))
+            {
+                int b = stream.ReadByte();
+                if (b < 0)
+                    return;
+                head.Append((char)b);
+            }
+
+            var lines = head.ToString().Split(new[] { "\r\n" }, StringSplitOptions.None);
+            var target = new Uri(Root, lines[0].Split(' ')[1]);
+            int length = lines.Where(l => l.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
+                .Select(l => int.Parse(l.Substring(15).Trim(), CultureInfo.InvariantCulture)).FirstOrDefault();
+            var bytes = new byte[length];
+            for (int read = 0; read < length;)
+            {
+                int n = stream.Read(bytes, read, length - read);
+                if (n <= 0)
+                    return;
+                read += n;
+            }
+
+            if (lines.Any(l => l.StartsWith("Transfer-Encoding:", StringComparison.OrdinalIgnoreCase) && l.IndexOf("chunked", StringComparison.OrdinalIgnoreCase) >= 0))
+                bytes = ReadChunked(stream);
+            string body = Encoding.UTF8.GetString(bytes);
+            var (status, contentType, answer) = Dispatch(target, body);
+            var answerBytes = Encoding.UTF8.GetBytes(answer);
+            var header = Encoding.ASCII.GetBytes($"HTTP/1.1 {status} {(status == 200 ? "OK" : "Error")}\r\nContent-Type: {contentType}; charset=utf-8\r\nContent-Length: {answerBytes.Length}\r\nConnection: close\r\n\r\n");
+            stream.Write(header, 0, header.Length);
+            stream.Write(answerBytes, 0, answerBytes.Length);
+            stream.Flush();
+        }
+
+        /// <summary>A chunked body: hexadecimal sizes on lines of their own, each followed by its bytes, up to a size of 0.</summary>
+        private static byte[] ReadChunked(NetworkStream stream)
+        {
+            string ReadLine()
+            {
+                var line = new StringBuilder();
+                int b;
+                while ((b = stream.ReadByte()) >= 0 && b != '\n')
+                    if (b != '\r')
+                        line.Append((char)b);
+                return line.ToString();
+            }
+
+            var body = new MemoryStream();
+            int size;
+            while ((size = int.Parse(ReadLine().Split(';')[0].Trim(), NumberStyles.HexNumber, CultureInfo.InvariantCulture)) > 0)
+            {
+                var chunk = new byte[size];
+                for (int read = 0; read < size;)
+                    read += stream.Read(chunk, read, size - read);
+                body.Write(chunk, 0, size);
+                ReadLine();
+            }
+
+            ReadLine();
+            return body.ToArray();
+        }
+
+        private (int Status, string ContentType, string Body) Dispatch(Uri target, string body)
+        {
+            try
+            {
+                string path = target.AbsolutePath;
+                if (path.EndsWith("/prompt-catalog", StringComparison.Ordinal))
+                {
+                    using var catalog = typeof(AIServices).Assembly.GetManifestResourceStream("prompt-catalog.json");
+                    return (200, "application/json", new StreamReader(catalog).ReadToEnd());
+                }
+
+                if (path.EndsWith("/chat/completions", StringComparison.Ordinal))
+                    return ChatCompletion(body);
+                if (path.EndsWith("/languages", StringComparison.Ordinal))
+                    return Languages();
+                if (path.EndsWith("/translate", StringComparison.Ordinal))
+                    return Translate(target, body);
+                return (404, "text/plain", "not found");
+            }
+            catch (Exception e)
+            {
+                return (400, "application/json", new JsonObject { ["error"] = new JsonObject { ["message"] = e.Message, ["code"] = "bad_request" } }.ToJsonString());
+            }
+        }
+
+        private (int, string, string) ChatCompletion(string body)
         {
             lock (ChatRequests)
                 ChatRequests.Add(body);
@@ -118,11 +188,11 @@ namespace AIServices
                 foreach (var piece in Pieces(content))
                     events.Append("data: ").Append(new JsonObject { ["choices"] = new JsonArray(new JsonObject { ["index"] = 0, ["delta"] = new JsonObject { ["content"] = piece } }) }.ToJsonString()).Append("\n\n");
                 events.Append("data: [DONE]\n\n");
-                Answer(context, 200, "text/event-stream", events.ToString());
+                return (200, "text/event-stream", events.ToString());
             }
             else
             {
-                Answer(context, 200, "application/json", new JsonObject
+                return (200, "application/json", new JsonObject
                 {
                     ["id"] = "chatcmpl-" + Guid.NewGuid().ToString("N"),
                     ["object"] = "chat.completion",
@@ -181,36 +251,26 @@ namespace AIServices
                 yield return text.Substring(i, Math.Min(16, text.Length - i));
         }
 
-        private static void Languages(HttpListenerContext context)
+        private static (int, string, string) Languages()
         {
             var translation = new JsonObject();
             foreach (var culture in CultureInfo.GetCultures(CultureTypes.NeutralCultures).Where(c => c.TwoLetterISOLanguageName.Length == 2).GroupBy(c => c.TwoLetterISOLanguageName).Select(g => g.First()))
                 translation[culture.TwoLetterISOLanguageName] = new JsonObject { ["name"] = culture.EnglishName, ["nativeName"] = culture.NativeName, ["dir"] = culture.TextInfo.IsRightToLeft ? "rtl" : "ltr" };
-            Answer(context, 200, "application/json", new JsonObject { ["translation"] = translation }.ToJsonString());
+            return (200, "application/json", new JsonObject { ["translation"] = translation }.ToJsonString());
         }
 
-        private static void Translate(HttpListenerContext context, string body)
+        private static (int, string, string) Translate(Uri target, string body)
         {
-            string to = context.Request.QueryString["to"] ?? throw new InvalidOperationException("The target language is missing.");
+            string to = System.Web.HttpUtility.ParseQueryString(target.Query)["to"] ?? throw new InvalidOperationException("The target language is missing.");
             var answer = new JsonArray();
             foreach (var item in JsonNode.Parse(body)!.AsArray())
                 answer.Add(new JsonObject { ["translations"] = new JsonArray(new JsonObject { ["to"] = to, ["text"] = "[" + to + "] " + (string)item!["Text"]! }) });
-            Answer(context, 200, "application/json", answer.ToJsonString());
-        }
-
-        private static void Answer(HttpListenerContext context, int status, string contentType, string body)
-        {
-            var bytes = Encoding.UTF8.GetBytes(body);
-            context.Response.StatusCode = status;
-            context.Response.ContentType = contentType + "; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            return (200, "application/json", answer.ToJsonString());
         }
 
         public void Dispose()
         {
-            listener.Close();
+            listener.Stop();
         }
     }
 }

@@ -16,7 +16,7 @@ public class AIServicesTests
     public async Task ReplyWithAIComposesFromTheServedCatalogAndStreamsTheAnswer()
     {
         using var services = new AIServices.AIServices();
-        var catalog = new PromptCatalogProvider(new HttpClient(), () => new Uri(services.Root, "api/prompt-catalog"));
+        var catalog = new PromptCatalogProvider(new HttpClient(new HttpClientHandler { UseProxy = false }), () => new Uri(services.Root, "api/prompt-catalog"));
         var factory = new ChatAIServiceFactory(new RenriVel.Protocols.DummyInteractionController(), new RenriVel.AI.DesktopClientAIIdentityProvider(), catalog);
         using var service = (IDisposable)factory.Create(new AIServiceConfiguration(AIServiceKind.ThirdParty,
             new ThirdPartyAIProviderOptions(new Uri(services.Root, "v1/"), "sk-local", "stand-in", null)));
@@ -36,7 +36,7 @@ public class AIServicesTests
         using var services = new AIServices.AIServices();
         string? url = new Uri(services.Root, "translator").ToString();
         var facade = new TranslatorServiceFacade();
-        facade.AddTranslatorService(new AzureTranslatorService(new HttpClient(), () => url, _ => Task.FromResult<string?>(null)));
+        facade.AddTranslatorService(new AzureTranslatorService(new HttpClient(new HttpClientHandler { UseProxy = false }), () => url, _ => Task.FromResult<string?>(null)));
         var helper = new TranslateHelper(new TranslateHelperLoader(), facade);
 
         using var translated = await helper.TranslateAsync(() => new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<p>Guten Tag</p>")), "de", "en", CancellationToken.None);
