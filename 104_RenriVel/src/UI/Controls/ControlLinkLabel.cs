@@ -107,8 +107,7 @@ namespace RenriVel.UI.Controls
 		{
 			get
 			{
-				// Never null, as Control.Text: the window is created with it as its caption.
-				return text ?? string.Empty;
+				return text;
 			}
 			set 
 			{
