@@ -128,7 +128,7 @@ namespace RenriVel.Protocols.Common
                         QueryCondition q = new BooleanQuery(
                                 true,
                                 GetBaseFolderQuery(homeFolder),
-                                new NotQuery(new FieldQuery<string>("uniqueId", null)));
+                                new NotQuery(new EmptyUniqueIdQuery()));
 
                         IList<SortKey> keys = account.ItemRepositories.FolderRepository.FindOids(q, CancellationToken.None, new SortField("uniqueId", SortField.SortOrder.Ascending));
                         foreach (var key in keys)
@@ -461,7 +461,7 @@ namespace RenriVel.Protocols.Common
                                 GetBaseFolderQuery(homeFolder),
                                 new BooleanQuery(
                                     false,
-                                    new FieldQuery<string>("uniqueId", null),
+                                    new EmptyUniqueIdQuery(),
                                     new FieldQuery<string>("syncFlags", "1"))))));
                 }
 
@@ -546,7 +546,7 @@ namespace RenriVel.Protocols.Common
                 new BooleanQuery(
                     true,
                     GetBaseFolderQuery(homeFolder),
-                    new FieldQuery<string>("uniqueId", null),
+                    new EmptyUniqueIdQuery(),
                     new FlagsQuery((ulong)FolderFlags.Deleted)));
 
             var folders = account.ItemRepositories.FolderRepository.Find(query);
