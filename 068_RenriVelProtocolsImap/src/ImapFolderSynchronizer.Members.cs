@@ -127,20 +127,6 @@ internal partial class ImapFolderSynchronizer
         ((IFolderSynchronizer)this).SynchronizeSubfolders(folder, priority, null!);
     }
 
-    /// <summary>The folders below the home folder on the server, listed by a ListOperation on a connection of the account.</summary>
-    protected override Folder[] GetFolderList(IListFoldersProgress progress, Folder homeFolder, CancellationToken cancellationToken)
-    {
-        var context = ConnectionContext.CreateContextAsync(ImapAccount).GetAwaiter().GetResult();
-        try
-        {
-            return new ListOperation(this, context, progress, homeFolder, cancellationToken).ExecuteAsync().GetAwaiter().GetResult();
-        }
-        finally
-        {
-            context.Dispose();
-        }
-    }
-
     protected override RenriVel.Commands.Command CreateRequestCommand(Action<WorkerStatus, CancellationToken> action, CancellationToken cancellationToken, string errorFormat, params object?[] errorParams)
     {
         return new ImapActionCommand(ImapAccount, action, cancellationToken, true, errorFormat, errorParams!);
