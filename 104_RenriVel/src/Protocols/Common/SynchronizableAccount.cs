@@ -136,12 +136,12 @@ namespace RenriVel.Protocols.Common
         /// <typeparam name="T">Typ elementów.</typeparam>
         /// <param name="folder">Folder danych, dla którego należy pobrać synchronizer.</param>
         /// <param name="resourceType">Typ zasobu dla elementów.</param>
-        /// <returns>Obiekt klasy IItemSynchronizer.</returns>
+        /// <returns>Obiekt klasy IItemSynchronizer; null when the protocol has none for the type (the items, e.g. the
+        /// indexed attachments, then stay local).</returns>
         public virtual IItemSynchronizer<T> GetItemSynchronizer<T>(Folder folder, FolderType resourceType)
         {
-            if (TryGetItemSynchronizer<T>(folder, resourceType, out var synchronizer))
-                return synchronizer;
-            throw new NotSupportedException($"{ProtocolName} has no synchronizer of {typeof(T).Name} for {resourceType} folders.");
+            TryGetItemSynchronizer<T>(folder, resourceType, out var synchronizer);
+            return synchronizer;
         }
 
         /// <summary>

@@ -165,7 +165,7 @@ namespace RenriVel.Storage.AttachmentIndexer
                     // Only mails carrying the HasAttachments flag are queued. Others have no
                     // attachments to index.
                     var mails = e.Items
-                        .Where(m => m.Flags.HasFlag(ItemFlags.HasAttachments))
+                        .Where(m => m.Flags.HasFlag(MailFlags.HasAttachments))
                         .Select(i => i.Oid)
                         .ToArray();
 
@@ -180,7 +180,7 @@ namespace RenriVel.Storage.AttachmentIndexer
                 (sender, e) =>
                 {
                     var mails = e.Items
-                        .Where(m => m.Flags.HasFlag(ItemFlags.HasAttachments))
+                        .Where(m => m.Flags.HasFlag(MailFlags.HasAttachments))
                         .Select(i => i.Oid)
                         .ToArray();
 
