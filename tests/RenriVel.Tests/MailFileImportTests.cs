@@ -67,3 +67,38 @@ public class MailFileImportTests
         }
     }
 }
+
+// Job I5 into a folder of a real store: each imported message is a conversation of its own but for a reply,
+// which joins the conversation of the message it answers.
+public class MailImportConversationTests
+{
+    [Fact]
+    public void ImportedMessagesGetConversationsAndAReplyJoinsItsOriginal()
+    {
+        var root = Path.Combine(Path.GetTempPath(), "renrivel-conv-" + Guid.NewGuid().ToString("N"));
+        var controller = new RenriVel.Protocols.DummyInteractionController();
+        try
+        {
+            Directory.CreateDirectory(root);
+            string Mail(string id, string subject, string inReplyTo = null) =>
+                "From a@example.org Sun Dec 13 09:15:00 2026\nFrom: a@example.org\nSubject: " + subject + "\nMessage-ID: <" + id + "@example.org>\n" +
+                (inReplyTo == null ? "" : "In-Reply-To: <" + inReplyTo + "@example.org>\n") + "\nbody\n";
+            File.WriteAllText(Path.Combine(root, "in.mbox"), Mail("a", "question") + Mail("b", "other") + Mail("c", "Re: question", "a"));
+
+            using var account = new RenriVel.Accounts.DataFileAccount(new RenriVel.Accounts.DataFileAccountConfiguration(
+                Path.Combine(root, "box.emdf"), "box", 0) { AllowBlankFileCreation = true }, null, controller);
+            var folder = account.FolderCache.AccountFolder.CreateFolder(RenriVel.Storage.Application.FolderType.Mail, "Imported");
+            new MboxImport(Path.Combine(root, "in.mbox")).Import(CancellationToken.None, new RenriVel.Import.ImportTargetFolder(folder), new ImportRecorder());
+
+            var conversations = folder.MailItems.ToDictionary(m => m.Envelope.Subject, m => m.ConversationId.Id);
+            Assert.Equal(conversations["question"], conversations["Re: question"]);
+            Assert.NotEqual(conversations["question"], conversations["other"]);
+            Assert.DoesNotContain(conversations.Values, string.IsNullOrEmpty);
+        }
+        finally
+        {
+            controller.Dispose();
+            Directory.Delete(root, true);
+        }
+    }
+}

@@ -91,6 +91,9 @@ namespace RenriVel.Storage.Mail.Data
             var classification = item.Classification;
             if (classification == MailClassification.None && mailClassifier != null && item.Structure != null)
                 classification = mailClassifier.Classify(envelope, item.Structure.Headers, false);
+            // A conversation id without a value (a message new to the store) gets one here.
+            if (item.ConversationId is ConversationId conversationId && string.IsNullOrEmpty(conversationId.Id))
+                item.ConversationId = new ConversationId(FindReferencedConversation(envelope) ?? Guid.NewGuid().ToString(), conversationId.Kind);
 
             Execute("INSERT INTO Mails (" + Columns + ") VALUES (@id, @folder, @uniqueId, @versionId, @syncFlags, @syncFolder, @flags, @size, @operationsPerformed, @editTime, @account, @date, @receivedDate, @replyDate, @forwardDate, @downloadState, @conversationId, @sendAfter, @showAfterDate, @classification, @subject, @from, @sender, @replyTo, @to, @cc, @bcc, @inReplyTo, @references, @messageId, @importance)",
                 ("@id", oid), ("@folder", item.FolderId), ("@uniqueId", item.UniqueId?.Value), ("@versionId", item.VersionId?.Value),
@@ -118,6 +121,22 @@ namespace RenriVel.Storage.Mail.Data
                 item.OperationsPerformed, item.EditTime, item.AccountId, item.FolderId, item.UniqueId, item.VersionId, item.SynchronizationFlags,
                 item.OldFolderId, item.ReceivedDate, item.ReplyDate, item.ForwardDate, item.DownloadState, item.ConversationId, item.SendAfter,
                 item.CategoryNames, item.ShowAfterDate, classification);
+        }
+
+        /// <summary>
+        /// The conversation of the last message the envelope answers or refers to (In-Reply-To, References) that
+        /// this store holds; null when it holds none.
+        /// </summary>
+        private string? FindReferencedConversation(IMailEnvelope envelope)
+        {
+            var referenced = (envelope.References ?? new MessageIdCollection()).Concat(envelope.InReplyTo ?? new MessageIdCollection()).Reverse();
+            foreach (var messageId in referenced.Select(id => id.ToString()).Where(id => !string.IsNullOrEmpty(id)))
+            {
+                using var command = CreateCommand("SELECT \"conversationId\" FROM Mails WHERE \"messageId\"=@messageId AND \"conversationId\"<>''", ("@messageId", messageId));
+                if (command.ExecuteScalar() is string conversationId)
+                    return ConversationId.FromString(conversationId).Id;
+            }
+            return null;
         }
 
         private void StoreMimePart(ulong messageId, DbMimePart part)
