@@ -43,7 +43,7 @@ public partial class wizardImport
 				combo_Csv_Encoding.Items.Add(info.DisplayName);
 		}
 
-		csvTargetFolder ??= Program.AccountManager.LocalFolders.Subfolders.FirstOrDefault(f => f.Type.HasFlag(FolderType.Contact));
+		csvTargetFolder ??= defaultLocalFolder(FolderType.Contact);
 		textBox_Csv_TargetFolder.Text = csvTargetFolder?.DisplayName ?? string.Empty;
 		check_Csv_SemicolonDelimiter.Enabled = !check_Csv_AutoDetectDelimiter.Checked;
 	}

@@ -32,8 +32,12 @@ public partial class wizardImport
 	private Folder wabTargetFolder;
 	private Folder vNoteTargetFolder;
 
-	/// <summary>The first local folder of the type, the default target of a page.</summary>
+	/// <summary>
+	/// The first local folder of the type, the default target of a page: one of that type alone before one that
+	/// holds every type (Trash).
+	/// </summary>
 	private static Folder defaultLocalFolder(FolderType type) =>
+		Program.AccountManager.LocalFolders.Subfolders.FirstOrDefault(f => f.Type == type) ??
 		Program.AccountManager.LocalFolders.Subfolders.FirstOrDefault(f => f.Type.HasFlag(type));
 
 	/// <summary>
