@@ -41,6 +41,7 @@ public partial class wizardImport
 			// Nothing chosen lets the importer detect the encoding from the file.
 			foreach (var info in Encoding.GetEncodings().OrderBy(i => i.DisplayName))
 				combo_Csv_Encoding.Items.Add(info.DisplayName);
+			combo_Csv_Encoding.SelectedIndex = -1;
 		}
 
 		csvTargetFolder ??= defaultLocalFolder(FolderType.Contact);
@@ -73,7 +74,7 @@ public partial class wizardImport
 
 		if (combo_Csv_Encoding.SelectedIndex >= 0)
 		{
-			var name = combo_Csv_Encoding.Items[combo_Csv_Encoding.SelectedIndex];
+			var name = (string)combo_Csv_Encoding.Items[combo_Csv_Encoding.SelectedIndex];
 			csvImport.Encoding = Encoding.GetEncodings().First(i => i.DisplayName == name).GetEncoding();
 		}
 
@@ -167,7 +168,7 @@ public partial class wizardImport
 		dataGrid_Csv_ImportContacts.BeginUpdate();
 		dataGrid_Csv_ImportContacts.Columns.Clear();
 		for (int i = 0; i < csvFile.FieldCount; i++)
-			dataGrid_Csv_ImportContacts.Columns.Add(new DataGridColumn(i.ToString(), getCsvColumnCaption(i), 120) { Tag = i });
+			dataGrid_Csv_ImportContacts.Columns.Add(new DataGridColumn(i.ToString(), getCsvColumnCaption(i), 120) { Tag = i, UseCustomBinding = true });
 		dataGrid_Csv_ImportContacts.SetDataSource(new BindableList<List<string>>(csvFile.CurrentRecords));
 		dataGrid_Csv_ImportContacts.EndUpdate();
 	}
