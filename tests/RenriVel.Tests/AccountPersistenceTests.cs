@@ -124,4 +124,35 @@ public class AccountPersistenceTests
             Directory.Delete(location, true);
         }
     }
+
+    [Fact]
+    public void ACalDavAccountIsReadBackWithTheFieldsItsServerLacks()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-accounts-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            using var dataStore = new DataStore(location, DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            var passwords = new MasterPasswordManager(settings);
+            AccountConfigurationCollection Open() => new(dataStore, passwords, "AccountsJson", DesktopAccountManager.SerializerContext);
+
+            using (var accounts = Open())
+                accounts.Add(new RenriVel.Protocols.CalDav.CalDavAccountConfiguration("Radicale",
+                    new CredentialsConfiguration(SecretType.Password, "alice", Sensitive.From("secret"), true), true, "http://127.0.0.1:5232/alice/",
+                    CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection(), 0)
+                    { UnsupportedTaskFields = RenriVel.Schedule.Task.UnsupportedFields.Attendees });
+
+            using (var accounts = Open())
+            {
+                var calDav = Assert.IsType<RenriVel.Protocols.CalDav.CalDavAccountConfiguration>(Assert.Single(accounts));
+                Assert.Equal(("http://127.0.0.1:5232/alice/", "secret"), (calDav.Host, calDav.Credentials.RevealPassword()));
+                Assert.Equal(RenriVel.Schedule.Task.UnsupportedFields.Attendees, calDav.UnsupportedTaskFields);
+                Assert.Null(calDav.UnsupportedEventFields);
+            }
+        }
+        finally
+        {
+            Directory.Delete(location, true);
+        }
+    }
 }

@@ -33,7 +33,7 @@ public sealed partial class DesktopAccountManager : AccountManager
 	/// GetAccountTypeInfo needs its own attribute here, because the Create_ methods it calls come
 	/// from these attributes. Removing an attribute breaks the build rather than failing at
 	/// runtime. The three UnsupportedFields types share the simple name UnsupportedFields, so each
-	/// one gets its own TypeInfoPropertyName to keep the generated property names apart.
+	/// one (and its nullable form, which the CalDAV configuration holds) gets its own TypeInfoPropertyName to keep the generated property names apart.
 	/// </summary>
 	[JsonSerializable(typeof(IAccountConfiguration))]
 	[JsonSerializable(typeof(Protocols.DravaNor.DravaNorAccountConfiguration))]
@@ -71,6 +71,9 @@ public sealed partial class DesktopAccountManager : AccountManager
 	[JsonSerializable(typeof(RenriVel.Contact.UnsupportedFields), TypeInfoPropertyName = "ContactUnsupportedFields")]
 	[JsonSerializable(typeof(Schedule.Event.UnsupportedFields), TypeInfoPropertyName = "EventUnsupportedFields")]
 	[JsonSerializable(typeof(Schedule.Task.UnsupportedFields), TypeInfoPropertyName = "TaskUnsupportedFields")]
+	[JsonSerializable(typeof(RenriVel.Contact.UnsupportedFields?), TypeInfoPropertyName = "NullableContactUnsupportedFields")]
+	[JsonSerializable(typeof(Schedule.Event.UnsupportedFields?), TypeInfoPropertyName = "NullableEventUnsupportedFields")]
+	[JsonSerializable(typeof(Schedule.Task.UnsupportedFields?), TypeInfoPropertyName = "NullableTaskUnsupportedFields")]
 	private partial class AccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext
 	{
 		// Maps a stored configuration type name to metadata built with the caller's options. The
