@@ -74,14 +74,17 @@ public class AccountPersistenceTests
             using var settings = new RenriVel.Settings.Settings(dataStore);
             var passwords = new MasterPasswordManager(settings);
             AccountConfigurationCollection Open() => new(dataStore, passwords, "AccountsJson", DesktopAccountManager.SerializerContext);
+            string imapUid;
 
             using (var accounts = Open())
             {
                 var mail = new MailAccountConfiguration("bo@example.org", "Bo", "bo@example.org", AuthenticationSource.Stored,
                     CredentialsConfiguration.None, true, true, 0);
-                mail.AccountConfigurations.Add(new RenriVel.Protocols.Imap.ImapAccountConfiguration("IMAP",
+                var imapConfiguration = new RenriVel.Protocols.Imap.ImapAccountConfiguration("IMAP",
                     new CredentialsConfiguration(SecretType.Password, "bo", Sensitive.From("pw"), true), true, 0, "imap.example.org", 993,
-                    TlsType.UseTlsOnSpecialPort, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection()));
+                    TlsType.UseTlsOnSpecialPort, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection());
+                imapUid = imapConfiguration.ConfigurationUID;
+                mail.AccountConfigurations.Add(imapConfiguration);
                 accounts.Add(mail);
             }
 
@@ -90,6 +93,8 @@ public class AccountPersistenceTests
                 var mail = Assert.IsType<MailAccountConfiguration>(Assert.Single(accounts));
                 var imap = Assert.IsType<RenriVel.Protocols.Imap.ImapAccountConfiguration>(Assert.Single(mail.AccountConfigurations));
                 Assert.Equal(("imap.example.org", 993, "pw"), (imap.Host, imap.Port, imap.Credentials.RevealPassword()));
+                // The sub-account keeps its UID, which names its data folder.
+                Assert.Equal(imapUid, imap.ConfigurationUID);
             }
         }
         finally

@@ -139,8 +139,10 @@ namespace RenriVel.Storage.Application
 			}
 			allItems?.AddMonitoredFolder(folder);
 			allEnabledItems?.AddMonitoredFolder(folder);
-			if (!folder.IsSpamOrTrashFolder())
-				allNonJunkItems?.AddMonitoredFolder(folder);
+			// Asked only when the aggregate exists: an account's folders register while the account is
+			// still being made, before it can tell its special folders.
+			if (allNonJunkItems != null && !folder.IsSpamOrTrashFolder())
+				allNonJunkItems.AddMonitoredFolder(folder);
 			NewFolder?.Invoke(null, new FolderEventArgs(folder));
 		}
 
@@ -377,9 +379,14 @@ namespace RenriVel.Storage.Application
 		/// <summary>The kinds of items the folder holds.</summary>
 		public FolderType Type => (FolderType)GetProperty<long>("type", (long)FolderType.Mail);
 
+		/// <summary>
+		/// The folder's own display name, else its name; an account's root folder, which is named by the
+		/// account's configuration UID, shows the account's name.
+		/// </summary>
 		public string DisplayName
 		{
-			get => dataObject.DisplayName ?? Name;
+			get => dataObject.DisplayName ?? (Account?.Configuration is { } configuration && Name == configuration.ConfigurationUID
+				? configuration.GetLocalizedAccountName() : Name);
 			set
 			{
 				dataObject.DisplayName = value;
@@ -619,8 +626,9 @@ namespace RenriVel.Storage.Application
 			{
 				if (parentFolder != null)
 					return parentFolder;
+				// Oids are per store: the parent is looked up in the account's own folder cache first.
 				if (HasPhysicalDataObject && dataObject.ParentFolderId != 0)
-					return GetFolderObjectByOid(dataObject.ParentFolderId);
+					return account?.FolderCache?.GetFolder(dataObject.ParentFolderId) ?? GetFolderObjectByOid(dataObject.ParentFolderId);
 				return null;
 			}
 			internal set => parentFolder = value;
@@ -1161,7 +1169,9 @@ namespace RenriVel.Storage.Application
 			if (ReferenceEquals(this, obj))
 				return true;
 			return obj is Folder other && HasPhysicalDataObject && other.HasPhysicalDataObject
-				&& other.dataObject.Oid == dataObject.Oid && IsPhysical && other.IsPhysical;
+				&& other.dataObject.Oid == dataObject.Oid && IsPhysical && other.IsPhysical
+				// Each account numbers the folders of its own database from 1.
+				&& Equals(other.Account, Account);
 		}
 
 		public override int GetHashCode() => HasPhysicalDataObject && IsPhysical ? dataObject.Oid.GetHashCode() : base.GetHashCode();
