@@ -377,9 +377,18 @@ namespace RenriVel.Storage.Application
 		/// <summary>The kinds of items the folder holds.</summary>
 		public FolderType Type => (FolderType)GetProperty<long>("type", (long)FolderType.Mail);
 
+		/// <summary>
+		/// The name shown: the one given, else for an account's root the account's name, for a
+		/// folder over several folders its special role (Inbox, Unread ...) or the folder it filters,
+		/// else the stored name.
+		/// </summary>
 		public string DisplayName
 		{
-			get => dataObject.DisplayName ?? Name;
+			get => dataObject.DisplayName
+				?? (HasPhysicalDataObject && dataObject.ParentFolderId == 0 && account?.Configuration?.AccountName is { Length: > 0 } accountName ? accountName : null)
+				?? (!HasPhysicalDataObject && specialType is SpecialFolderType type ? type.ToString() : null)
+				?? (!HasPhysicalDataObject ? FilterParent?.DisplayName : null)
+				?? Name;
 			set
 			{
 				dataObject.DisplayName = value;
@@ -619,8 +628,9 @@ namespace RenriVel.Storage.Application
 			{
 				if (parentFolder != null)
 					return parentFolder;
+				// Stored ids count per account: the parent is looked up in the folder's own account first.
 				if (HasPhysicalDataObject && dataObject.ParentFolderId != 0)
-					return GetFolderObjectByOid(dataObject.ParentFolderId);
+					return account?.FolderCache?.GetFolder(dataObject.ParentFolderId) ?? GetFolderObjectByOid(dataObject.ParentFolderId);
 				return null;
 			}
 			internal set => parentFolder = value;
@@ -1160,8 +1170,9 @@ namespace RenriVel.Storage.Application
 		{
 			if (ReferenceEquals(this, obj))
 				return true;
+			// Stored ids count per account, so two accounts' folders of one id differ.
 			return obj is Folder other && HasPhysicalDataObject && other.HasPhysicalDataObject
-				&& other.dataObject.Oid == dataObject.Oid && IsPhysical && other.IsPhysical;
+				&& other.dataObject.Oid == dataObject.Oid && IsPhysical && other.IsPhysical && ReferenceEquals(other.account, account);
 		}
 
 		public override int GetHashCode() => HasPhysicalDataObject && IsPhysical ? dataObject.Oid.GetHashCode() : base.GetHashCode();
