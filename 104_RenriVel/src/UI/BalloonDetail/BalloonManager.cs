@@ -136,7 +136,7 @@ namespace RenriVel.UI.BalloonDetail
 
         /// <summary>
         /// Private Control.CreateControl(bool) is looked up by reflection so the handle can be
-        /// created without showing the form; when it is not found, a show and hide is used instead.
+        /// created without showing the form; when it is not found (Mono), the window handle is made instead.
         /// </summary>
         private readonly MethodInfo? createControlMethod = typeof(Control).GetMethod("CreateControl", BindingFlags.NonPublic | BindingFlags.Instance, null, [typeof(bool)], null);
 
@@ -340,9 +340,9 @@ namespace RenriVel.UI.BalloonDetail
 				}
 				else
 				{
-					currentBalloon.Visible = true;
-					currentBalloon.CreateControl();
-					currentBalloon.Visible = false;
+					// Without CreateControl(bool) (Mono) the window is made without being shown:
+					// a show and hide would raise the form's hidden event, which drops the balloon.
+					_ = currentBalloon.Handle;
 				}
 				// Starts transparent so it can fade in, unless fading is turned off.
 				currentBalloon.Opacity = ShowWithoutFading ? 1 : 0;
