@@ -380,13 +380,17 @@ namespace RenriVel.Storage.Application
 		public FolderType Type => (FolderType)GetProperty<long>("type", (long)FolderType.Mail);
 
 		/// <summary>
-		/// The folder's own display name, else its name; an account's root folder, which is named by the
-		/// account's configuration UID, shows the account's name.
+		/// The name shown: the one given, else for an account's root folder, which is named by the account's
+		/// configuration UID, the account's name, for a folder over several folders its special role (Inbox,
+		/// Unread ...) or the folder it filters, else the stored name.
 		/// </summary>
 		public string DisplayName
 		{
-			get => dataObject.DisplayName ?? (Account?.Configuration is { } configuration && Name == configuration.ConfigurationUID
-				? configuration.GetLocalizedAccountName() : Name);
+			get => dataObject.DisplayName
+				?? (Account?.Configuration is { } configuration && Name == configuration.ConfigurationUID ? configuration.GetLocalizedAccountName() : null)
+				?? (!HasPhysicalDataObject && specialType is SpecialFolderType type ? type.ToString() : null)
+				?? (!HasPhysicalDataObject ? FilterParent?.DisplayName : null)
+				?? Name;
 			set
 			{
 				dataObject.DisplayName = value;
@@ -1168,6 +1172,7 @@ namespace RenriVel.Storage.Application
 		{
 			if (ReferenceEquals(this, obj))
 				return true;
+			// Stored ids count per account, so two accounts' folders of one id differ.
 			return obj is Folder other && HasPhysicalDataObject && other.HasPhysicalDataObject
 				&& other.dataObject.Oid == dataObject.Oid && IsPhysical && other.IsPhysical
 				// Each account numbers the folders of its own database from 1.
