@@ -336,14 +336,14 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
                     imapConfiguration.Capabilities = this.capabilities;
                 }
 
-                // StartTls and StartTlsOptional both demand the STARTTLS capability. If it is
-                // missing, the attempt fails here before any upgrade or sign-in is tried.
-                if (imapConfiguration.SSL == TlsType.UseTlsAlways || imapConfiguration.SSL == TlsType.UseTlsIfAvailable)
+                // A required STARTTLS demands the capability, as the account's connection does. If it
+                // is missing, the attempt fails here before any upgrade or sign-in is tried.
+                if (imapConfiguration.SSL == TlsType.UseTlsAlways)
                     if (!Capabilities.CanStartTls)
                         throw new RenriVel.Accounts.ConnectionException(null, Resources.Discovery.CanTStartSecuredCommunication);
-                // Ssl is already encrypted from connect, and Optional never upgrades. All other
+                // Ssl is already encrypted from connect, and NoTls never upgrades. All other
                 // modes try STARTTLS when the server advertises it.
-                if (imapConfiguration.SSL != TlsType.UseTlsIfAvailable && imapConfiguration.SSL != TlsType.UseTlsOnSpecialPort)
+                if (imapConfiguration.SSL != TlsType.NoTls && imapConfiguration.SSL != TlsType.UseTlsOnSpecialPort)
                 {
                     // STARTTLS.
                     if (Capabilities.CanStartTls)

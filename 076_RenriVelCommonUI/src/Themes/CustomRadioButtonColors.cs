@@ -29,24 +29,25 @@ public class CustomRadioButtonStateColors : IRadioButtonStateColors
 }
 
 /// <summary>
-/// Radio button colours of a theme. Every state object exists from construction, so a theme can
-/// fill the states in with nested object initializers. In a theme file each state is an element
+/// Radio button colours of a theme. Every state object exists from construction, holding the light
+/// default colours (as the check box colours do), so a theme can fill the states in with nested
+/// object initializers. In a theme file each state is an element
 /// named after its property, holding the four colours as HTML text (the form the check box
 /// colours use).
 /// </summary>
 public class CustomRadioButtonColors : IRadioButtonColors, IXmlSerializable
 {
-    public IRadioButtonStateColors CheckedColors { get; set; } = new CustomRadioButtonStateColors();
+    public IRadioButtonStateColors CheckedColors { get; set; } = new CustomRadioButtonStateColors { Background = Color.White, Border = Color.Transparent, BorderShadow = Color.Transparent, InnerBorder = Color.FromArgb(0, 118, 247) };
 
-    public IRadioButtonStateColors CheckedHoverColors { get; set; } = new CustomRadioButtonStateColors();
+    public IRadioButtonStateColors CheckedHoverColors { get; set; } = new CustomRadioButtonStateColors { Background = Color.White, Border = Color.Transparent, BorderShadow = Color.Transparent, InnerBorder = Color.FromArgb(0, 92, 192) };
 
-    public IRadioButtonStateColors UncheckedColors { get; set; } = new CustomRadioButtonStateColors();
+    public IRadioButtonStateColors UncheckedColors { get; set; } = new CustomRadioButtonStateColors { Background = Color.White, Border = Color.FromArgb(219, 219, 219), BorderShadow = Color.FromArgb(229, 229, 229), InnerBorder = Color.Transparent };
 
-    public IRadioButtonStateColors UncheckedHoverColors { get; set; } = new CustomRadioButtonStateColors();
+    public IRadioButtonStateColors UncheckedHoverColors { get; set; } = new CustomRadioButtonStateColors { Background = Color.White, Border = Color.FromArgb(0, 92, 192), BorderShadow = Color.FromArgb(229, 229, 229), InnerBorder = Color.Transparent };
 
-    public IRadioButtonStateColors DisabledCheckedColors { get; set; } = new CustomRadioButtonStateColors();
+    public IRadioButtonStateColors DisabledCheckedColors { get; set; } = new CustomRadioButtonStateColors { Background = Color.FromArgb(188, 188, 188), Border = Color.FromArgb(214, 214, 214), BorderShadow = Color.Transparent, InnerBorder = Color.FromArgb(237, 237, 237) };
 
-    public IRadioButtonStateColors DisabledUncheckedColors { get; set; } = new CustomRadioButtonStateColors();
+    public IRadioButtonStateColors DisabledUncheckedColors { get; set; } = new CustomRadioButtonStateColors { Background = Color.FromArgb(237, 237, 237), Border = Color.FromArgb(219, 219, 219), BorderShadow = Color.FromArgb(237, 237, 237), InnerBorder = Color.Transparent };
 
     /// <summary>
     /// Copies every state of <paramref name="other"/> into new state objects of this one.

@@ -1,6 +1,6 @@
 // The application's own images (Properties.Resources of the main project): window icons, empty-folder
 // pictures, theme screenshots, what's-new pictures and small button images. The first commit holds no
-// image resources, so each is a blank, transparent placeholder of its size.
+// image resources, so each is a blank, transparent placeholder of its size (the green button faces a plain fill).
 using System.Drawing;
 using System.Drawing.Imaging;
 
@@ -10,6 +10,15 @@ namespace RenriVel.Properties
     {
         /// <summary>A new transparent bitmap of the given size (the caller owns it).</summary>
         private static Bitmap Blank(int width, int height) => new Bitmap(width, height, PixelFormat.Format32bppArgb);
+
+        /// <summary>A new bitmap of the given size filled with one colour (the caller owns it).</summary>
+        private static Bitmap Filled(int width, int height, Color color)
+        {
+            var bitmap = Blank(width, height);
+            using (var graphics = Graphics.FromImage(bitmap))
+                graphics.Clear(color);
+            return bitmap;
+        }
 
         /// <summary>A new transparent 16 by 16 icon (the caller owns it).</summary>
         private static Icon BlankIcon()
@@ -43,8 +52,9 @@ namespace RenriVel.Properties
         internal static Bitmap arrow_outgoing => Blank(16, 16);
         internal static Bitmap attachment_history => Blank(16, 16);
         internal static Bitmap btnBlue => Blank(80, 24);
-        internal static Bitmap btnGreen => Blank(80, 24);
-        internal static Bitmap btnGreenDisabled => Blank(80, 24);
+        // The faces of the green push buttons, under their white text: plain fills of their colour.
+        internal static Bitmap btnGreen => Filled(80, 24, Color.FromArgb(46, 160, 67));
+        internal static Bitmap btnGreenDisabled => Filled(80, 24, Color.FromArgb(160, 160, 160));
         internal static Bitmap buttonShareEmail => Blank(32, 32);
         internal static Bitmap buttonShareFacebook => Blank(32, 32);
         internal static Bitmap buttonShareTwitter => Blank(32, 32);
