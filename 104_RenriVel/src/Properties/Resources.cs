@@ -52,9 +52,10 @@ namespace RenriVel.Properties
         internal static Bitmap arrow_outgoing => Blank(16, 16);
         internal static Bitmap attachment_history => Blank(16, 16);
         internal static Bitmap btnBlue => Blank(80, 24);
-        // The faces of the green push buttons, under their white text: plain fills of their colour.
-        internal static Bitmap btnGreen => Filled(80, 24, Color.FromArgb(46, 160, 67));
-        internal static Bitmap btnGreenDisabled => Filled(80, 24, Color.FromArgb(160, 160, 160));
+        // The faces of the green push buttons, under their white text: plain fills of their colour, wide enough for the
+        // stretched middle of a wide button (ControlButtonAutoSize).
+        internal static Bitmap btnGreen => Filled(300, 24, Color.FromArgb(46, 160, 67));
+        internal static Bitmap btnGreenDisabled => Filled(300, 24, Color.FromArgb(160, 160, 160));
         internal static Bitmap buttonShareEmail => Blank(32, 32);
         internal static Bitmap buttonShareFacebook => Blank(32, 32);
         internal static Bitmap buttonShareTwitter => Blank(32, 32);
