@@ -19,6 +19,7 @@ namespace RenriVel.UI.Controls
 				// items.
 				return new ControlToolStripMoreButton()
 				{
+					Text = "»",
 					DropDownArrowVisible = false
 				};
 			}

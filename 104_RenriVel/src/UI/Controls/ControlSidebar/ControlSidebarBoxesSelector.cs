@@ -277,6 +277,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		{
 			return new ControlSidebarBoxInfoButton()
 			{
+				Text = "»",
 				ImageList = ImageResources.Dots,
 				Margin = new Padding(0)
 			};

@@ -352,6 +352,9 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			base.Dispose(disposing);
 		}
 
+		// The folder tree stands inside the composite panel, above the date selector.
+		public override ControlFoldersBase ControlFolders => ((CalendarCompositePanel)ContainedControl).ControlFolders;
+
 		protected override void OnDropMailOnHeader(IEnumerable<IMail> mails)
 		{
 			base.OnDropMailOnHeader(mails);

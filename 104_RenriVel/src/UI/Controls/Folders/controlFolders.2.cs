@@ -134,6 +134,9 @@ public partial class controlFolders : ControlFoldersBase
                         }
                         f = f.ParentFolder;
                     } while (f is not null);
+
+                    // Expanding an ancestor loads its nodes and may already have selected the folder.
+                    n = FindFolderNode(value);
                 }
                 else
                 {

@@ -87,19 +87,19 @@ namespace RenriVel.UI.Controls.Folders
         protected override bool ShouldShowAsParent(Folder folder)
         {
             // Both the root and "/Local Folders" are hidden as parents when no account carries the
-            // Local flag.
+            // Mail flag (a mail account keeps its notes in Local Folders, as the task tree has it).
             if (folder.Path == "")
-                if (!Program.AccountManager.Accounts.Any(acc => (acc.AccountType & AccountType.Local) > 0)) return false;
+                if (!Program.AccountManager.Accounts.Any(acc => (acc.AccountType & AccountType.Mail) > 0)) return false;
 
             if (folder.Path == "/Local Folders")
-                if (!Program.AccountManager.Accounts.Any(acc => (acc.AccountType & AccountType.Local) > 0)) return false;
+                if (!Program.AccountManager.Accounts.Any(acc => (acc.AccountType & AccountType.Mail) > 0)) return false;
 
             return base.ShouldShowAsParent(folder);
         }
         protected override bool ShouldDisplayFolder(Folder folder)
         {
             if (folder.Path == "/Local Folders")
-                if (!Program.AccountManager.Accounts.Any(acc => (acc.AccountType & AccountType.Local) > 0)) return false;
+                if (!Program.AccountManager.Accounts.Any(acc => (acc.AccountType & AccountType.Mail) > 0)) return false;
 
             return base.ShouldDisplayFolder(folder);
         }
@@ -112,13 +112,13 @@ namespace RenriVel.UI.Controls.Folders
                 // #129334 - Get notes folder from local account and resync it.
                 if (e.Action == Collections.NotifyCollectionChangedAction.Add)
                 {
-                    // Counts local accounts after the add; when this is the first one and it came
+                    // Counts mail accounts after the add; when this is the first one and it came
                     // in this change, the whole tree is reloaded with Local Folders expanded
                     // instead of inserting nodes one by one.
-                    int noAccountCount = Program.AccountManager.Accounts.Count(acc => (acc.AccountType & AccountType.Local) > 0);
+                    int noAccountCount = Program.AccountManager.Accounts.Count(acc => (acc.AccountType & AccountType.Mail) > 0);
                     // A null NewItems counts as zero added, which falls through to the base
                     // handler.
-                    int countAdd = e.NewItems?.Count(acc => (acc.AccountType & AccountType.Local) > 0) ?? 0;
+                    int countAdd = e.NewItems?.Count(acc => (acc.AccountType & AccountType.Mail) > 0) ?? 0;
                     // Before nodes are loaded there is nothing to reload, so the base handler
                     // runs.
                     if (noAccountCount == 1 && countAdd == 1 && nodesLoaded)

@@ -590,7 +590,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
             {
                 // The content needs a minimum width only in the side-by-side layout, where the
                 // list's right edge bounds it.
-                if (!this.controlMessageDetail.Visible || this.panelMessages.Dock != DockStyle.Right)
+                if (!this.controlMessageDetail.Visible || this.panelMessages.Dock != DockStyle.Left)
                 {
                     return 0;
                 }
@@ -686,14 +686,14 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                 else
                 {
                     this.splitterMail.MinSize = this.splitterMinSizeWidth;
-                    if (this.panelMessages.Dock != DockStyle.Right)
+                    if (this.panelMessages.Dock != DockStyle.Left)
                     {
                         var prop = this.controlMessageDetail.Visible ? (float)this.panelMessages.Height / this.Height : 0.5f;
                         var width = (int)(this.Width * prop);
                         this.panelMessages.Width = width;
                     }
 
-                    this.splitterMail.Dock = this.panelMessages.Dock = DockStyle.Right;
+                    this.splitterMail.Dock = this.panelMessages.Dock = DockStyle.Left;
                     this.splitterMail.Visible = this.controlMessageDetail.Visible = true;
                 }
             }
@@ -2015,7 +2015,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                 using var pen = new Pen(line);
                 e.Graphics.DrawLine(pen, 0, 0, this.splitterMail.Width, 0);
             }
-            else if (this.splitterMail.Dock == DockStyle.Right)
+            else if (this.splitterMail.Dock == DockStyle.Left)
             {
                 using var pen = new Pen(line);
                 e.Graphics.DrawLine(pen, 0, 0, 0, this.splitterMail.Height);
