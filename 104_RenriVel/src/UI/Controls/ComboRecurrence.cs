@@ -249,13 +249,13 @@ namespace RenriVel.UI.Controls
 
         private void EnsureDropDownScaled()
         {
-            int dpi = DeviceDpi;
+            int dpi = this.GetDeviceDpi();
             DropDownPanel dropDownPanel = DropDownPanel.EnsureNotNull();
             // Rescaling is skipped only when the last pass ran at this DPI and both the panel and
             // the editor already report it; a change in any of them forces a full pass.
             if (dropDownScaled && dropDownScaledDpi == dpi &&
-                dropDownPanel.DeviceDpi == dpi &&
-                controlRecurrence.DeviceDpi == dpi)
+                dropDownPanel.GetDeviceDpi() == dpi &&
+                controlRecurrence.GetDeviceDpi() == dpi)
             {
                 return;
             }
@@ -269,7 +269,7 @@ namespace RenriVel.UI.Controls
             {
                 // The editor's DPI is read before SetDropDownDeviceDpi changes it, because that
                 // old value is the base of the scale factor.
-                int oldDpi = controlRecurrence.DeviceDpi;
+                int oldDpi = controlRecurrence.GetDeviceDpi();
                 SetDropDownDeviceDpi(dpi);
                 // The first pass takes the box font and lets the editor scale itself as new; later
                 // passes scale bounds and fonts by the DPI ratio, so fonts are never scaled twice
@@ -303,7 +303,7 @@ namespace RenriVel.UI.Controls
 
         private void SetDropDownDeviceDpi(int dpi)
         {
-            if (popupHelper.DeviceDpi != dpi)
+            if (popupHelper.GetDeviceDpi() != dpi)
             {
                 CommonUIUtils.ChangeDeviceDpi(popupHelper, dpi);
             }
@@ -313,7 +313,7 @@ namespace RenriVel.UI.Controls
 
         private static void SetDeviceDpiRecursive(Control control, int dpi)
         {
-            if (control.DeviceDpi != dpi)
+            if (control.GetDeviceDpi() != dpi)
             {
                 CommonUIUtils.ChangeDeviceDpi(control, dpi);
             }

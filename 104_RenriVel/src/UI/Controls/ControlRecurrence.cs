@@ -193,12 +193,12 @@ namespace RenriVel.UI.Controls
 			RecurrenceFrequency frequency = SelectedFrequency;
 			if (loadedRule == null || loadedRule.Frequency != frequency)
 			{
-				rule.ByDay = null!;
-				rule.ByMonthDay = null!;
-				rule.ByMonth = null!;
-				rule.BySetpos = null!;
-				rule.ByYearDay = null!;
-				rule.ByWeekNo = null!;
+				rule.ByDay = [];
+				rule.ByMonthDay = [];
+				rule.ByMonth = [];
+				rule.BySetpos = [];
+				rule.ByYearDay = [];
+				rule.ByWeekNo = [];
 			}
 			else if (!ReferenceEquals(rule, loadedRule))
 			{

@@ -148,6 +148,11 @@ public class BorderlessBaseFormWithToolbar : Common.UI.Forms.BorderlessFormWithT
 	{
 		try
 		{
+			// The designers put the caption row in front of the content panel; docked after it, the row would lie over
+			// the content. A content panel that holds the form's controls is docked last, in what the rows leave.
+			if (panel_Content.Controls.Count > 0)
+				panel_Content.BringToFront();
+
 			base.OnLoad(e);
 
 			// Apply toolbar alignment override (applies to all forms except the main form)

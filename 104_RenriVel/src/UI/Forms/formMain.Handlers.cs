@@ -456,22 +456,22 @@ public partial class formMain
 
 	private void menuItem_New_Event_Click(object sender, EventArgs e)
 	{
-		formEvent.ShowEventForm(this, GetCurrentlySelectedFolderOfType(FolderType.Event), DateTime.Now, false);
+		UIUtils.ShowNewEvent(this, false);
 	}
 
 	private void menuItem_File_New_Task_Click(object sender, EventArgs e)
 	{
-		formTask.ShowTaskForm(GetCurrentlySelectedFolderOfType(FolderType.Task), DateTime.Now);
+		formTask.ShowTaskForm(GetCurrentlySelectedFolderOfType(FolderType.Task) ?? UIUtils.GetDefaultFolderTaskCreate(), DateTime.Now);
 	}
 
 	private void menuItem_New_Contact_Click(object sender, EventArgs e)
 	{
-		CommonOperations.ShowNewContact(this, GetCurrentlySelectedFolderOfType(FolderType.Contact));
+		UIUtils.ShowNewContact(this, GetCurrentlySelectedFolderOfType(FolderType.Contact));
 	}
 
 	private void menuItem_New_DistributionList_Click(object sender, EventArgs e)
 	{
-		CommonOperations.ShowNewDistributionList(this, GetCurrentlySelectedFolderOfType(FolderType.Contact));
+		CommonOperations.ShowNewDistributionList(this, GetCurrentlySelectedFolderOfType(FolderType.Contact) ?? UIUtils.GetDefaultFolderContact());
 	}
 
 	#endregion

@@ -711,11 +711,11 @@ public partial class formTask : AccountHeaderFormWithToolbar
 
         if (numeric_General_Percent.Value == 100)
         {
-            // At 100% the status becomes the one at index 2. Status handlers keep the percentage
+            // At 100% the status becomes the one at index 4 (complete). Status handlers keep the percentage
             // and status in step, and the early returns skip nothing that follows.
-            if (combo_General_Status.SelectedIndex != 2)
+            if (combo_General_Status.SelectedIndex != 4)
             {
-                combo_General_Status.SelectedIndex = 2;
+                combo_General_Status.SelectedIndex = 4;
                 return;
             }
         }
@@ -736,11 +736,11 @@ public partial class formTask : AccountHeaderFormWithToolbar
 
         switch (combo_General_Status.SelectedIndex)
         {
-            case 2:
+            case 4:
                 numeric_General_Percent.Value = 100;
                 break;
             case 1:
-                // Going back from the index-2 status lowers a 100% value to 50%, so the two
+                // Going back from the index-4 status lowers a 100% value to 50%, so the two
                 // settings no longer disagree.
                 if (numeric_General_Percent.Value == 100)
                 {

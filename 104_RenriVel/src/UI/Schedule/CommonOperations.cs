@@ -11,10 +11,13 @@ namespace RenriVel.UI.Schedule
 	public static partial class CommonOperations
 	{
 		/// <summary>
-		/// The short text of a recurrence that the recurrence box shows, e.g. "Occurs every 2 Weeks".
+		/// The short text of a recurrence that the recurrence box shows, e.g. "Occurs every 2 Weeks"; none for a rule
+		/// without recurrence.
 		/// </summary>
 		public static string GetRecurrencePreviewString(RenriVel.Schedule.Recurrence.IRecurrenceRule rule)
 		{
+			if (rule.Frequency == RenriVel.Schedule.Recurrence.RecurrenceFrequency.NoRecurrence)
+				return null;
 			return RenriVel.Utils.RecurrenceUtils.RecurrenceText(rule.Frequency, rule.Interval);
 		}
 

@@ -43,13 +43,13 @@ namespace RenriVel.UI.Controls.Folders
             System.Action syncFont,
             System.Action<int, int> scaleFonts = null)
         {
-            int dpi = sourceControl.DeviceDpi;
+            int dpi = sourceControl.GetDeviceDpi();
             // Skipped only when the last run used this DPI and neither control has drifted from it
             // since.
             if (dropDownScaled &&
                 dropDownScaledDpi == dpi &&
-                panelDropDown.DeviceDpi == dpi &&
-                controlFolders.DeviceDpi == dpi)
+                panelDropDown.GetDeviceDpi() == dpi &&
+                controlFolders.GetDeviceDpi() == dpi)
                 return;
 
             panelDropDown.SuspendLayout();
@@ -58,7 +58,7 @@ namespace RenriVel.UI.Controls.Folders
             {
                 // Read before the DPI change below, because bounds and fonts scale by the old to
                 // new ratio.
-                int oldDpi = controlFolders.DeviceDpi;
+                int oldDpi = controlFolders.GetDeviceDpi();
 
                 SetDropDownDeviceDpi(dpi);
 
@@ -94,7 +94,7 @@ namespace RenriVel.UI.Controls.Folders
 
         private void SetDropDownDeviceDpi(int dpi)
         {
-            if (popupHelper.DeviceDpi != dpi)
+            if (popupHelper.GetDeviceDpi() != dpi)
                 CommonUIUtils.ChangeDeviceDpi(popupHelper, dpi);
 
             SetDeviceDpiRecursive(panelDropDown, dpi);
@@ -102,7 +102,7 @@ namespace RenriVel.UI.Controls.Folders
 
         private static void SetDeviceDpiRecursive(System.Windows.Forms.Control control, int dpi)
         {
-            if (control.DeviceDpi != dpi)
+            if (control.GetDeviceDpi() != dpi)
                 CommonUIUtils.ChangeDeviceDpi(control, dpi);
 
             foreach (System.Windows.Forms.Control childControl in control.Controls)
