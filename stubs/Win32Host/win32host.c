@@ -33,6 +33,30 @@ HANDLE GetDC(HANDLE hwnd)
     return graphics;
 }
 
+/* The deepest mapped X window under the screen point: under Mono a control's handle is its X window. */
+typedef struct { int32_t x, y; } POINT;
+
+HANDLE WindowFromPoint(POINT p)
+{
+    static void *display;
+    void *(*open_display)(const char *) = gdi_call("libX11.so.6", "XOpenDisplay");
+    unsigned long (*default_root)(void *) = gdi_call("libX11.so.6", "XDefaultRootWindow");
+    int (*translate)(void *, unsigned long, unsigned long, int, int, int *, int *, unsigned long *) =
+        gdi_call("libX11.so.6", "XTranslateCoordinates");
+    unsigned long root, window, child = 0;
+    int x, y;
+    if (!open_display || !default_root || !translate)
+        return 0;
+    if (!display)
+        display = open_display(0);
+    if (!display)
+        return 0;
+    root = window = default_root(display);
+    while (translate(display, root, window, p.x, p.y, &x, &y, &child) && child)
+        window = child;
+    return window == root ? 0 : (HANDLE)(uintptr_t)window;
+}
+
 /* No input information here: the call fails (the caller then counts no idle time). */
 int GetLastInputInfo(void *plii)
 {

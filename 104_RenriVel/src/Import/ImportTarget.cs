@@ -24,6 +24,8 @@ namespace RenriVel.Import
 			{
 				if (folder == null)
 					break;
+				if (string.IsNullOrEmpty(name))
+					continue;
 
 				Storage.Application.Folder existing = null;
 				foreach (var subfolder in folder.Subfolders)

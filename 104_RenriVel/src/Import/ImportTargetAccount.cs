@@ -28,9 +28,10 @@ namespace RenriVel.Import
 			return new ImportQueue(GetTargetFolder(type, sourcePath), 1000, 1000 * 1000, 100);
 		}
 
+		/// <summary>The account's special folder of the type, made when missing; null for a folder of no special type.</summary>
 		public Folder GetTargetFolder(SpecialFolderType specialFolderType)
 		{
-			return account.GetSpecialFolder(specialFolderType, true);
+			return specialFolderType == SpecialFolderType.Undefined ? null : account.GetSpecialFolder(specialFolderType, true);
 		}
 
 		public Folder GetTargetFolder(FolderType type, params string[] sourcePath)

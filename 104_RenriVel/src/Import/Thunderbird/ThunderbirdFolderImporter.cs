@@ -53,9 +53,9 @@ namespace RenriVel.Import.Thunderbird {
 				if (targetFolder == null) {
 					// The two address books of the profile go to collected contacts and the
 					// recipients history instead of ordinary folders.
-					if (string.Equals(folder.FolderPath, $"{folder.Account.Profile.Path}\\abook.mab", System.StringComparison.OrdinalIgnoreCase)) {
+					if (string.Equals(folder.FolderPath, System.IO.Path.Combine(folder.Account.Profile.Path, "abook.mab"), System.StringComparison.OrdinalIgnoreCase)) {
 						targetFolder = target.GetTargetFolder(SpecialFolderType.DefaultContacts);
-					} else if (string.Equals(folder.FolderPath, $"{folder.Account.Profile.Path}\\history.mab", System.StringComparison.OrdinalIgnoreCase)) {
+					} else if (string.Equals(folder.FolderPath, System.IO.Path.Combine(folder.Account.Profile.Path, "history.mab"), System.StringComparison.OrdinalIgnoreCase)) {
 						targetFolder = Program.AccountManager.RecipientsHistoryFolder;
 					}
 				}

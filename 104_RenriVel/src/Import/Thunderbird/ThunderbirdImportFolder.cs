@@ -104,17 +104,17 @@ namespace RenriVel.Import.Thunderbird
 		{
 			get
 			{
-				// Matching is whole-path, case-insensitive and uses a backslash separator, so a
+				// Matching is whole-path, case-insensitive and uses the system's separator, so a
 				// nested folder with one of these names stays None.
-				if (string.Equals(FolderPath, $@"{Account.AccountData.Directory}\INBOX", StringComparison.OrdinalIgnoreCase))
+				if (string.Equals(FolderPath, System.IO.Path.Combine(Account.AccountData.Directory, "INBOX"), StringComparison.OrdinalIgnoreCase))
 					return SpecialFolderType.Inbox;
-				if (string.Equals(FolderPath, $@"{Account.AccountData.Directory}\Sent", StringComparison.OrdinalIgnoreCase))
+				if (string.Equals(FolderPath, System.IO.Path.Combine(Account.AccountData.Directory, "Sent"), StringComparison.OrdinalIgnoreCase))
 					return SpecialFolderType.Sent;
-				if (string.Equals(FolderPath, $@"{Account.AccountData.Directory}\Trash", StringComparison.OrdinalIgnoreCase))
+				if (string.Equals(FolderPath, System.IO.Path.Combine(Account.AccountData.Directory, "Trash"), StringComparison.OrdinalIgnoreCase))
 					return SpecialFolderType.Trash;
-				if (string.Equals(FolderPath, $@"{Account.AccountData.Directory}\Unsent Messages", StringComparison.OrdinalIgnoreCase))
+				if (string.Equals(FolderPath, System.IO.Path.Combine(Account.AccountData.Directory, "Unsent Messages"), StringComparison.OrdinalIgnoreCase))
 					return SpecialFolderType.Outbox;
-				if (string.Equals(FolderPath, $@"{Account.AccountData.Directory}\Drafts", StringComparison.OrdinalIgnoreCase))
+				if (string.Equals(FolderPath, System.IO.Path.Combine(Account.AccountData.Directory, "Drafts"), StringComparison.OrdinalIgnoreCase))
 					return SpecialFolderType.Draft;
 
 				return SpecialFolderType.Undefined;

@@ -220,6 +220,7 @@ namespace RenriVel.UI.Forms
 
 		private void wizardImportPage_ShowFromNext(object sender, EventArgs e)
 		{
+			setImportMigrationHeader();
 			// Load the folders for the first time
 			refreshFolders();
 
@@ -714,7 +715,7 @@ namespace RenriVel.UI.Forms
 				// The new data file defaults to the PST's name and folder, for example
 				// C:\Mail\archive.pst gives C:\Mail\archive.emdf. An empty PST path gives just
 				// ".emdf".
-				text_WindowsMailSelectFolder_NewDataFile.Text = Path.Combine(Path.GetDirectoryName(text_PstImportSelectSource_PstFileLocation.Text) ?? string.Empty, Path.GetFileNameWithoutExtension(text_PstImportSelectSource_PstFileLocation.Text) + ".emdf");
+				text_WindowsMailSelectFolder_NewDataFile.Text = Path.Combine((text_PstImportSelectSource_PstFileLocation.Text.Length == 0 ? null : Path.GetDirectoryName(text_PstImportSelectSource_PstFileLocation.Text)) ?? string.Empty, Path.GetFileNameWithoutExtension(text_PstImportSelectSource_PstFileLocation.Text) + ".emdf");
 			}
 		}
 	}
