@@ -42,7 +42,7 @@ namespace RenriVel.UI.Controls.Calendar
 
         private WeekCalendarView weekCalendarView;
         private MonthCalendarView monthCalendarView;
-        private ViewType actualViewType = ViewType.Week;
+        private ViewType actualViewType = ViewType.Default; // the first view type set (the designer's Week) activates its view
 
         private readonly IWeatherProvider weatherProvider = Program.WeatherProvider;
         private readonly object weatherLocker = new object();

@@ -1515,7 +1515,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
-        /// Font of an item's row: the handler's font when CellNeedFont is handled, else the grid's.
+        /// Font of an item's row: the grid's (CellNeedFont is a cell's, asked with its column).
         /// </summary>
         public Font GetFontForBoundObject(object boundObject)
         {
@@ -1524,15 +1524,6 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
         private Font getFontForBoundObject(object boundObject)
         {
-            if (boundObject != null && CellNeedFont != null)
-            {
-                DataGridCellNeedFontEventArgs args = new DataGridCellNeedFontEventArgs(-1, null, boundObject, Font);
-                CellNeedFont(this, args);
-                if (args.Font != null)
-                {
-                    return args.Font;
-                }
-            }
             return Font;
         }
 
@@ -2322,7 +2313,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 drawBackground(g, rowBounds, args.IsFocused, args.IsSelected, usingOdd, args.RowIndex);
             }
-            if (args.BoundObject == null)
+            // The add-item row (-1) has no multi-line cells (getMultilineCellBounds takes shown rows only).
+            if (args.BoundObject == null || args.RowIndex < 0)
             {
                 return;
             }

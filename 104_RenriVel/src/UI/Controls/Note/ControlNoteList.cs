@@ -1306,9 +1306,10 @@ namespace RenriVel.UI.Controls.Note
 
             public override ColumnConfig? GetColumnConfig(ColumnConfigKind kind, bool multiline, bool all)
             {
-                // Only the phone and tablet row views get a config here; every other kind returns
-                // null.
-                if (kind != ColumnConfigKind.RowViewPhone && kind != ColumnConfigKind.RowViewTablet)
+                // The phone and tablet row views and the note module's own views (ColumnDefaultConfigPair.Notes)
+                // get a config here; every other kind returns null.
+                if (kind != ColumnConfigKind.RowViewPhone && kind != ColumnConfigKind.RowViewTablet
+                    && kind != ColumnConfigKind.Notes && kind != ColumnConfigKind.NotesWithFolder)
                     return null;
 
                 const string sortColumn = ColumnNameLastModified;
@@ -1331,7 +1332,7 @@ namespace RenriVel.UI.Controls.Note
                 }
 
                 //folder
-                if (kind == ColumnConfigKind.RowViewTablet || all)
+                if (kind == ColumnConfigKind.RowViewTablet || kind == ColumnConfigKind.NotesWithFolder || all)
                 {
                     columns.Add(new ColumnItem(ColumnNameFolder, 150));
                 }
