@@ -23,6 +23,7 @@ public class AccountList : IReadOnlyList<IAccount>, INotifyCollectionChanged<IAc
     private readonly List<IAccount> accounts = new();
     private readonly HashSet<IAccountConfiguration> keepStoredData = new();
     private bool disposed;
+    private bool online;
 
     public AccountList(DataStore localDataStore, DataStore? roamingDataStore, IEnumerable<IAccountConfiguration> configurations,
         IBindingAccount bindingAccount, IInteractionController interactionController)
@@ -87,16 +88,13 @@ public class AccountList : IReadOnlyList<IAccount>, INotifyCollectionChanged<IAc
     /// </summary>
     public void SetOnlineState(bool toOnline, OfflineReason offlineReason, IComparer<IAccount> comparer)
     {
+        online = toOnline;
         // A stable sort, so accounts the comparer holds equal keep the list order.
         foreach (var account in this.OrderBy(a => a, comparer).ToList())
         {
             if (toOnline)
             {
-                if (!account.Configuration.Enabled) continue;
-
-                var e = new StateChangeEventArgs(account, true);
-                OnlineChanging?.Invoke(this, e);
-                if (e.AllowChange) account.GoOnline();
+                TakeOnline(account);
             }
             else
             {
@@ -104,6 +102,16 @@ public class AccountList : IReadOnlyList<IAccount>, INotifyCollectionChanged<IAc
                 account.GoOffline(offlineReason);
             }
         }
+    }
+
+    /// <summary>An enabled account goes online unless an OnlineChanging handler refuses it.</summary>
+    private void TakeOnline(IAccount account)
+    {
+        if (!account.Configuration.Enabled) return;
+
+        var e = new StateChangeEventArgs(account, true);
+        OnlineChanging?.Invoke(this, e);
+        if (e.AllowChange) account.GoOnline();
     }
 
     private void Configurations_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs<IAccountConfiguration> e)
@@ -138,6 +146,10 @@ public class AccountList : IReadOnlyList<IAccount>, INotifyCollectionChanged<IAc
             CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs<IAccount>(NotifyCollectionChangedAction.Remove, removed));
         if (added.Count > 0)
             CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs<IAccount>(NotifyCollectionChangedAction.Add, added));
+        // An account added while the list is online (a new account of the wizard) goes online as the others did.
+        if (online)
+            foreach (var account in added)
+                TakeOnline(account);
 
         // Handlers run first, so they can still reach the account before it is torn down.
         foreach (var account in removed)
