@@ -1225,7 +1225,7 @@ public partial class wizardInitial
 
     private void updateJabberPages(object sender, EventArgs e)
     {
-        if (!((RadioButton)sender).Checked)
+        if (sender is RadioButton { Checked: false })
             return;
         ApplyFlow(rb_Jabber_RegisterNewAccount.Checked ? WizardInitialFlowKind.JabberNew : WizardInitialFlowKind.JabberExisting);
     }
