@@ -112,10 +112,18 @@ namespace RenriVel.Pop3
             this.account.Configuration.PropertyChanged -= this.Configuration_PropertyChanged;
 
             if (result == DialogResult.OK)
+                Apply();
+        }
+
+        // The settings window asks each page whether it changed (to ask to save) and has it apply
+        // its changes (Apply, OK), as it does the other accounts' pages.
+        public override bool Modified
+        {
+            get
             {
-                // Convert.ToInt32 throws on empty or non-numeric text, so the port must already
-                // have passed ValidateInput.
-                int port = Convert.ToInt32(this.text_Port.Text);
+                // A port that is no number yet is a change (ValidateInput stops it before it is applied).
+                if (!int.TryParse(this.text_Port.Text, out int port))
+                    return true;
 
                 TlsType ssl = this.IndexToTlsType(this.combo_Security.SelectedIndex);
 
@@ -137,9 +145,16 @@ namespace RenriVel.Pop3
                            || this.account.POP3Configuration.Password != this.text_Password.Text
                            || this.account.POP3Configuration.PasswordIsSet != !string.IsNullOrEmpty(this.text_Password.Text)
                            || this.account.Configuration.Enabled != this.check_EnableService.Checked;
+                return changes;
+            }
+        }
 
-                if (changes)
+        public override void Apply()
+        {
+                if (this.Modified)
                 {
+                    int port = Convert.ToInt32(this.text_Port.Text);
+                    CredentialsModelTypes accountCredentialsModel = this.radio_UseIdentityCredentials.Checked ? CredentialsModelTypes.UseBindingAccount : CredentialsModelTypes.UseAccountDefaults;
                     account.POP3Configuration.Host = this.text_Host.Text;
                     account.POP3Configuration.Port = port;
                     account.POP3Configuration.SSL = this.IndexToTlsType(this.combo_Security.SelectedIndex);
@@ -165,8 +180,8 @@ namespace RenriVel.Pop3
                     account.Load();
                     if (wasOnline && Program.AccountManager.IsOnline)
                         account.GoOnline();
+                    this.wasEnabled = account.Configuration.Enabled;
                 }
-            }
         }
 
         /// <summary>

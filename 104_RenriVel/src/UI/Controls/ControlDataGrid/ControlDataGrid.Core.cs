@@ -2064,9 +2064,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         {
             DataGridMultiLineContentPosition position1 = column1.MultiLineContentPosition;
             DataGridMultiLineContentPosition position2 = column2.MultiLineContentPosition;
+            // Columns without a place come first: the multiline layout takes the last column of
+            // the list, or one before a higher line, as the last on its line.
             if (position1 == null || position2 == null)
             {
-                return (position1 == null ? 1 : 0) - (position2 == null ? 1 : 0);
+                return (position2 == null ? 1 : 0) - (position1 == null ? 1 : 0);
             }
             int result = position1.RowIndex.CompareTo(position2.RowIndex);
             return result != 0 ? result : column1.DisplayIndex.CompareTo(column2.DisplayIndex);
