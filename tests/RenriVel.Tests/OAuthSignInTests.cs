@@ -13,27 +13,39 @@ namespace RenriVel.Tests;
 [Collection(nameof(OAuthSignInTests))]
 public class OAuthSignInTests
 {
-    // In one Mono process with the other tests' windows the sign-in form at times never takes its page's answer
-    // (it passes run alone: dotnet test --filter OAuthSignInTests), so the shared run leaves it out.
-    [Fact(Skip = "Mono Windows Forms shared with other tests; run alone with --filter OAuthSignInTests")]
+    [Fact]
     public void SignInFormTakesTheProvidersAnswerAndItsCodeBecomesTheAccessToken()
     {
         using var service = new SignInService.SignInService();
         RegistrySettings.SetValue("OAuthServiceUri", service.Root.AbsoluteUri);
         // A UI thread of its own, as the program's: the sign-in form opens on it.
+        // A window that cannot be made there (no display) fails the test: the thread ends and is not waited for.
         Form invokeForm = null!;
+        Exception? uiFailure = null;
         var ready = new ManualResetEventSlim();
         var ui = new Thread(() =>
         {
-            invokeForm = new Form();
-            _ = invokeForm.Handle;
-            Marshalling.InvokeForm = invokeForm;
-            ready.Set();
+            try
+            {
+                invokeForm = new Form();
+                _ = invokeForm.Handle;
+                Marshalling.InvokeForm = invokeForm;
+            }
+            catch (Exception e)
+            {
+                uiFailure = e;
+                return;
+            }
+            finally
+            {
+                ready.Set();
+            }
             Application.Run();
         }) { IsBackground = true };
         ui.SetApartmentState(ApartmentState.STA);
         ui.Start();
         ready.Wait();
+        Assert.Null(uiFailure);
         using var controller = new InteractionController();
         // The sign-in log is written where the program's settings say; here it is kept in memory.
         typeof(Credentials).GetField("authLog", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!
