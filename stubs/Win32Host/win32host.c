@@ -33,6 +33,31 @@ HANDLE GetDC(HANDLE hwnd)
     return graphics;
 }
 
+/* The window under a screen point: the deepest X window there (Mono's window handles are X windows, and
+ * Control.FromChildHandle finds the control of one); none without a display. */
+typedef struct { int32_t x, y; } POINT;
+
+HANDLE WindowFromPoint(POINT pt)
+{
+    static void *display;
+    void *(*open_display)(const char *) = gdi_call("libX11.so.6", "XOpenDisplay");
+    unsigned long (*default_root)(void *) = gdi_call("libX11.so.6", "XDefaultRootWindow");
+    int (*translate)(void *, unsigned long, unsigned long, int, int, int *, int *, unsigned long *) =
+        gdi_call("libX11.so.6", "XTranslateCoordinates");
+    unsigned long root, window, child = 0;
+    int x, y;
+    if (!open_display || !default_root || !translate)
+        return 0;
+    if (!display)
+        display = open_display(0);
+    if (!display)
+        return 0;
+    root = window = default_root(display);
+    while (translate(display, root, window, pt.x, pt.y, &x, &y, &child) && child)
+        window = child;
+    return window == root ? 0 : (HANDLE)(uintptr_t)window;
+}
+
 /* No input information here: the call fails (the caller then counts no idle time). */
 int GetLastInputInfo(void *plii)
 {

@@ -14,6 +14,8 @@ public class FormPopup : LayeredBaseForm
 	{
 		ShowInTaskbar = false;
 		StartPosition = FormStartPosition.Manual;
+		// Its content is all of it (ContentRectangle, the balloons' window region): no system frame.
+		FormBorderStyle = FormBorderStyle.None;
 	}
 
 	/// <summary>Why the pop-up was closed last.</summary>

@@ -48,6 +48,11 @@ public partial class controlChatFolders
 		ChatSpecialFolderType.DirectMessages => Controls_base.ChatNodeMessages,
 		ChatSpecialFolderType.Multichat => Controls_base.ChatNodeMultichat,
 		ChatSpecialFolderType.Stars => Controls_base.ChatNodeStars,
+		ChatSpecialFolderType.SpamInvitations => Controls_base.ChatNodeSpamInvitations,
+		ChatSpecialFolderType.WaitingInvitations => Controls_base.ChatNodeWaitingInvitations,
+		ChatSpecialFolderType.Invited => Controls_base.ChatNodeInvited,
+		ChatSpecialFolderType.Questions => Controls_base.ChatNodeQuestions,
+		ChatSpecialFolderType.NonHuman => Controls_base.ChatNodeNonHuman,
 		_ => type.ToString()
 	};
 
