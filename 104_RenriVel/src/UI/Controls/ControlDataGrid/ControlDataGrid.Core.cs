@@ -1464,12 +1464,18 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
-        /// Text of a date shown in a column: the column's DateTimeFormat, else the grid's general
+        /// Text of a date shown in a column: the column's DateTimeFormat ("[smart]" and "[smart2]":
+        /// DateTimeUtils' short forms by the date's distance from today), else the grid's general
         /// date format; DateTime.MinValue shows nothing.
         /// </summary>
         public string GetDateTimeCellText(DataGridColumn column, DateTime dateTime)
         {
-            return dateTime == DateTime.MinValue ? string.Empty : dateTime.ToString(column?.DateTimeFormat ?? "g");
+            return dateTime == DateTime.MinValue ? string.Empty : column?.DateTimeFormat switch
+            {
+                "[smart]" => global::RenriVel.DateTimeUtils.DateTimeToString(dateTime),
+                "[smart2]" => global::RenriVel.DateTimeUtils.DateTimeToString2(dateTime),
+                var format => dateTime.ToString(format ?? "g")
+            };
         }
 
         /// <summary>
