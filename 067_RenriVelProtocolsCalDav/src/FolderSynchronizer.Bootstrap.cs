@@ -187,7 +187,7 @@ namespace RenriVel.Protocols.CalDav
             if (!baseUri.AbsolutePath.StartsWith("/.well-known/") && baseUri.AbsolutePath != "/")
                 properties.Add(new PropertyDefinition("DAV:", "resourcetype"));
             var command = new PropfindCommand(baseUri, 0, properties.ToArray());
-            using (MultiStatusResponse multiStatusResponse = (MultiStatusResponse)account.Connector.RunCommand(account, command, cancellationToken))
+            using (MultiStatusResponse multiStatusResponse = (MultiStatusResponse)account.Connector.RunCommand(account, command, cancellationToken, false))
             {
                 if (multiStatusResponse.Success)
                 {
@@ -234,7 +234,7 @@ namespace RenriVel.Protocols.CalDav
             if (kerio && configuration.PrincipalUri == null)
             {
                 command = new PropfindCommand(baseUri, 0, new PropertyDefinition("DAV:", "owner"));
-                using (MultiStatusResponse multiStatusResponse = (MultiStatusResponse)account.Connector.RunCommand(account, command, cancellationToken))
+                using (MultiStatusResponse multiStatusResponse = (MultiStatusResponse)account.Connector.RunCommand(account, command, cancellationToken, false))
                 {
                     if (multiStatusResponse.Success && multiStatusResponse.Items.TryGetValue(baseUri.ToString(), out var item) &&
                         item.Properties.TryGetValue("owner", out var property) && property.PropertyStatus.Status == HttpStatusCode.OK)
@@ -278,7 +278,7 @@ namespace RenriVel.Protocols.CalDav
             ICommand command = configuration.PrincipalUri != null
                 ? new PropfindCommand(Synchronizer.GetAbsolutePath(account, configuration.PrincipalUri), 0, properties)
                 : new PrincipalMatchCommand(baseUri, new PrincipalReference(PrincipalReferenceType.Owner), properties);
-            using (MultiStatusResponse multiStatusResponse = (MultiStatusResponse)account.Connector.RunCommand(account, command, cancellationToken))
+            using (MultiStatusResponse multiStatusResponse = (MultiStatusResponse)account.Connector.RunCommand(account, command, cancellationToken, false))
             {
                 if (configuration.PrincipalUri != null)
                 {
@@ -459,7 +459,7 @@ namespace RenriVel.Protocols.CalDav
                 ICommand command = new PropfindCommand(Synchronizer.GetAbsolutePath(account, account.CalDavConfiguration.ScheduleInboxUri), 0,
                     new PropertyDefinition("urn:ietf:params:xml:ns:caldav", "schedule-default-calendar-URL"),
                     new PropertyDefinition("http://calendarserver.org/ns/", "schedule-default-tasks-URL"));
-                using (MultiStatusResponse multiStatusResponse = (MultiStatusResponse)account.Connector.RunCommand(account, command, cancellationToken))
+                using (MultiStatusResponse multiStatusResponse = (MultiStatusResponse)account.Connector.RunCommand(account, command, cancellationToken, false))
                 {
                     if (!multiStatusResponse.Success || multiStatusResponse.Items.Count != 1)
                         return;

@@ -43,8 +43,8 @@ namespace RenriVel.Protocols.Common
         /// <summary>The name the queue and the protocol log go by.</summary>
         public virtual string ProtocolName => AccountType.ToString();
 
-        /// <summary>A disabled binding account disables this account too.</summary>
-        public virtual bool Enabled => (BindingAccount == null || BindingAccount.Configuration.Enabled) && Configuration.Enabled;
+        /// <summary>A disabled binding account disables this account too (the account manager, which binds the top-level accounts, has no configuration).</summary>
+        public virtual bool Enabled => (BindingAccount == null || BindingAccount is AccountManager || BindingAccount.Configuration.Enabled) && Configuration.Enabled;
 
         /// <summary>
         /// The credentials: those of the binding account when the configuration says to use them,
