@@ -1260,7 +1260,7 @@ public partial class wizardInitial
             return;
         }
         ApplyChanges(CreateJabberConfiguration(text_JabberSelectExisting_UserName.Text.Trim(), text_JabberSelectExisting_ServerHost.Text.Trim(),
-            text_JabberUseExisting_Password.Text, true));
+            text_JabberUseExisting_Password.Text, false));
     }
 
     private IAccountConfiguration CreateJabberConfiguration(string user, string server, string password, bool useSsl)
