@@ -476,6 +476,9 @@ namespace RenriVel.Protocols.Jabber
 
 			var archiveStartTime = this.LastArchiveMessageFetched(user);
 			var request = new ArchiveFetchRequest(user, archiveStartTime.DateTimeFrom, archiveStartTime.LastMessageId, requestId);
+			// The first read of a chat's archive starts its fetch status, which the read then updates.
+			if (!this.JabberConfiguration.ArchiveStatus.ContainsKey(request.Im.Uin))
+				this.JabberConfiguration.ArchiveStatus[request.Im.Uin] = archiveStartTime;
 			var result = await this.JabberClient.RequestArchivedMessages(null, null, request.Im.Uin, request.QueryId, request.EndDate, request.StartDate, request.LastMessageId, cancellationToken).ConfigureAwait(false);
 			var messages = result.Messages.Select(m =>
 			{

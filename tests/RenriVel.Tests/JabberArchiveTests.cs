@@ -1,0 +1,125 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using RenriVel.Accounts;
+using RenriVel.Commands;
+using RenriVel.Contact;
+using RenriVel.Protocols;
+using RenriVel.Protocols.Jabber;
+using RenriVel.Storage.Data;
+using RenriVel.Storage.Synchronization;
+using Xunit;
+
+namespace RenriVel.Tests;
+
+// Chat job: a Jabber account signs in to a loopback XMPP server (SASL PLAIN, resource binding, no TLS offered) and
+// reads its chat with a contact from the server's message archive (XEP-0313): the archived message comes back as an
+// incoming message of that contact.
+public class JabberArchiveTests
+{
+    [Fact]
+    public void ASignedInAccountReadsTheArchiveOfAChat()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var requests = new List<string>();
+        var server = Task.Run(() => Serve(listener, requests));
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-xmpp-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            using var dataStore = new DataStore(location, DataStoreOptions.None);
+            SynchronizationQueueSource.Factory ??= new DefaultSynchronizationQueueFactory();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var configuration = new JabberAccountConfiguration("alice@renrivel.test",
+                new CredentialsConfiguration(SecretType.Password, "alice", Sensitive.From("secret"), true),
+                true, "127.0.0.1", port, "renrivel.test", false, default, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection(), 0)
+                { ConfigurationUID = "xmpp-alice" };
+            using var account = new JabberAccount(dataStore, null!, null!, configuration, new DummyInteractionController());
+            var online = new ManualResetEventSlim();
+            account.InitialSyncCompleted += (s, e) => online.Set();
+            account.GoOnline();
+            Assert.True(online.Wait(TimeSpan.FromSeconds(20)));
+
+            var bob = new ContactIM("Bob", IMType.Jabber, "bob@renrivel.test", string.Empty, "bob@renrivel.test", string.Empty);
+            var composer = new ContactComposer(ContactType.Contact, Gender.Unknown, DateTime.MinValue,
+                new ContactName("", "", "", "", "", "", "Bob", "", ""), "Bob", "", "", "", null, null, null, null, null, "", "", "", "", null, null,
+                null, null, "", "", "", "", "", "", "", DateTime.MinValue, "", "", DateTime.MinValue, DateTime.MinValue, "", "", "", "", "", "", "", ContactClass.None);
+            composer.InstantMessengers.Add(bob);
+            account.ContactsFolder.ContactItems.Add(new RenriVel.Storage.Application.Contact.ContactItem(composer));
+            IMChatArchiveLoadedEventArgs? loaded = null;
+            account.ArchiveMessagesLoaded += (s, e) => loaded = e;
+            account.GetArchivedMessages(bob, "r1", CancellationToken.None).Wait(TimeSpan.FromSeconds(20));
+
+            var message = Assert.Single(loaded!.Messages);
+            Assert.Equal("Hello from the archive", message.Message);
+            Assert.True(message.Flags.HasFlag(RenriVel.IM.IMFlags.Incoming));
+            Assert.Equal("bob@renrivel.test", message.UserUIN);
+            string query;
+            lock (requests) query = requests.Single(r => r.Contains("urn:xmpp:mam:2"));
+            Assert.Contains("<value>bob@renrivel.test</value>", query);
+            lock (requests) Assert.Contains(requests, r => r.StartsWith("<auth") && r.Contains(Convert.ToBase64String(Encoding.UTF8.GetBytes("\0alice\0secret"))));
+        }
+        finally
+        {
+            listener.Stop();
+            Directory.Delete(location, true);
+        }
+    }
+
+    // Answers the client's stanzas one at a time: the stream and sign-in, the archive query with one archived message,
+    // the server's name, and an empty result for any other request.
+    static void Serve(TcpListener listener, List<string> requests)
+    {
+        using var client = listener.AcceptTcpClient();
+        var stream = client.GetStream();
+        var buffer = new StringBuilder();
+        var bytes = new byte[8192];
+        var stanza = new Regex(@"^\s*(?:<\?xml[^>]*\?>\s*)?(<stream:stream[^>]*>|<(\w+)\b[^>]*/>|<(\w+)\b[^>]*>.*?</\3>)", RegexOptions.Singleline);
+        bool bound = false;
+        void Send(string xml) { var b = Encoding.UTF8.GetBytes(xml); stream.Write(b, 0, b.Length); }
+        while (true)
+        {
+            int n;
+            try { n = stream.Read(bytes, 0, bytes.Length); } catch (IOException) { return; }
+            if (n == 0) return;
+            buffer.Append(Encoding.UTF8.GetString(bytes, 0, n));
+            Match m;
+            while ((m = stanza.Match(buffer.ToString())).Success)
+            {
+                string s = m.Groups[1].Value;
+                buffer.Remove(0, m.Length);
+                lock (requests) requests.Add(s);
+                string id = Regex.Match(s, "\\bid=['\"]([^'\"]*)").Groups[1].Value;
+                if (s.StartsWith("<stream:stream"))
+                    Send("<?xml version='1.0'?><stream:stream xmlns='jabber:client' xmlns:stream='http://etherx.jabber.org/streams' id='s1' from='renrivel.test' version='1.0'><stream:features>" +
+                        (bound ? "<bind xmlns='urn:ietf:params:xml:ns:xmpp-bind'/>" : "<mechanisms xmlns='urn:ietf:params:xml:ns:xmpp-sasl'><mechanism>PLAIN</mechanism></mechanisms>") + "</stream:features>");
+                else if (s.StartsWith("<auth"))
+                {
+                    bound = true;
+                    Send("<success xmlns='urn:ietf:params:xml:ns:xmpp-sasl'/>");
+                }
+                else if (!s.StartsWith("<iq") || s.Contains("type='result'") || s.Contains("type=\"result\""))
+                    continue;
+                else if (s.Contains("urn:ietf:params:xml:ns:xmpp-bind"))
+                    Send($"<iq type='result' id='{id}'><bind xmlns='urn:ietf:params:xml:ns:xmpp-bind'><jid>alice@renrivel.test/desk</jid></bind></iq>");
+                else if (s.Contains("urn:xmpp:mam:2"))
+                {
+                    string queryId = Regex.Match(s, "queryid=['\"]([^'\"]*)").Groups[1].Value;
+                    Send($"<message to='alice@renrivel.test/desk'><result xmlns='urn:xmpp:mam:2' queryid='{queryId}' id='a1'><forwarded xmlns='urn:xmpp:forward:0'>" +
+                        "<delay xmlns='urn:xmpp:delay' stamp='2026-12-01T10:00:00Z'/><message xmlns='jabber:client' from='bob@renrivel.test/home' to='alice@renrivel.test' type='chat' id='m1'>" +
+                        "<body>Hello from the archive</body></message></forwarded></result></message>");
+                    Send($"<iq type='result' id='{id}'><fin xmlns='urn:xmpp:mam:2' complete='true'><set xmlns='http://jabber.org/protocol/rsm'><first>a1</first><last>a1</last><count>1</count></set></fin></iq>");
+                }
+                else if (s.Contains("jabber:iq:version"))
+                    Send($"<iq type='result' id='{id}'><query xmlns='jabber:iq:version'><name>Prosody</name><version>0.12</version></query></iq>");
+                else if (s.Contains("disco#info"))
+                    Send($"<iq type='result' id='{id}'><query xmlns='http://jabber.org/protocol/disco#info'><feature var='http://jabber.org/protocol/disco#info'/><feature var='jabber:iq:version'/><feature var='urn:xmpp:mam:2'/></query></iq>");
+                else if (s.Contains("jabber:iq:roster"))
+                    Send($"<iq type='result' id='{id}'><query xmlns='jabber:iq:roster'/></iq>");
+                else
+                    Send($"<iq type='result' id='{id}'/>");
+            }
+        }
+    }
+}
