@@ -1515,7 +1515,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
-        /// Font of an item's row: the handler's font when CellNeedFont is handled, else the grid's.
+        /// Font of an item's row: the grid's (CellNeedFont is a cell's, asked with its column).
         /// </summary>
         public Font GetFontForBoundObject(object boundObject)
         {
@@ -1524,15 +1524,6 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
         private Font getFontForBoundObject(object boundObject)
         {
-            if (boundObject != null && CellNeedFont != null)
-            {
-                DataGridCellNeedFontEventArgs args = new DataGridCellNeedFontEventArgs(-1, null, boundObject, Font);
-                CellNeedFont(this, args);
-                if (args.Font != null)
-                {
-                    return args.Font;
-                }
-            }
             return Font;
         }
 
@@ -2064,9 +2055,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         {
             DataGridMultiLineContentPosition position1 = column1.MultiLineContentPosition;
             DataGridMultiLineContentPosition position2 = column2.MultiLineContentPosition;
+            // Columns without a place come first: the multiline layout takes the last column of
+            // the list, or one before a higher line, as the last on its line.
             if (position1 == null || position2 == null)
             {
-                return (position1 == null ? 1 : 0) - (position2 == null ? 1 : 0);
+                return (position2 == null ? 1 : 0) - (position1 == null ? 1 : 0);
             }
             int result = position1.RowIndex.CompareTo(position2.RowIndex);
             return result != 0 ? result : column1.DisplayIndex.CompareTo(column2.DisplayIndex);
@@ -2322,7 +2315,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 drawBackground(g, rowBounds, args.IsFocused, args.IsSelected, usingOdd, args.RowIndex);
             }
-            if (args.BoundObject == null)
+            // The add-item row (-1) has no multi-line cells (getMultilineCellBounds takes shown rows only).
+            if (args.BoundObject == null || args.RowIndex < 0)
             {
                 return;
             }
