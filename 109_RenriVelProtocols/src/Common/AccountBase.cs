@@ -281,13 +281,20 @@ namespace RenriVel.Protocols.Common
             if (disposed)
                 return;
             disposed = true;
+            ISynchronizationQueue? stoppedQueue;
             lock (onlineLock)
             {
-                queue?.Dispose();
+                stoppedQueue = queue;
                 queue = null;
+                online = false;
+            }
+            // The queue's thread is waited for outside the lock: its command may still ask for the online state
+            // (an account whose GoOnline threw is disposed while online, with its queue running).
+            stoppedQueue?.Dispose();
+            lock (onlineLock)
+            {
                 loggingWriter?.Dispose();
                 loggingWriter = null;
-                online = false;
             }
             GC.SuppressFinalize(this);
         }
