@@ -2,8 +2,9 @@
 // written against: Google.Apis.Authentication.IAuthenticator, Google.Apis.Requests.ServiceRequest<T> with
 // Fetch/BeginFetch/EndFetch, the RequestError of a failed request, Google.Apis.Logging.ILogger, Utilities.FormatString and
 // the JsonReader type the logger filters on. No registry serves this library (the served Google.Apis 1.x is a different,
-// incompatible generation), and the Google service cannot be reached here: every request ends in a
-// GoogleApiRequestException that says so, which the synchronizers handle like any failed request.
+// incompatible generation), and Google's servers cannot be reached here: a request runs against the account this
+// process keeps in their place (Server.cs), as the user its bearer token names; its errors come as the service's
+// (GoogleApiRequestException with the HTTP status and reason).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -88,8 +89,8 @@ namespace Google.Apis.Requests
     }
 
     /// <summary>
-    /// A request of a service, run by <see cref="Fetch"/> (or its asynchronous pair). The Google service is not reachable
-    /// here, so running a request fails with a <see cref="GoogleApiRequestException"/>.
+    /// A request of a service, run by <see cref="Fetch"/> (or its asynchronous pair) against the signed-in user's account
+    /// kept in place of the server (<see cref="GoogleServer"/>).
     /// </summary>
     public abstract class ServiceRequest<TResponse>
     {
@@ -109,15 +110,25 @@ namespace Google.Apis.Requests
 
         public TResponse Fetch()
         {
+            GoogleServer server = GoogleServer.For(Service);
+            lock (server)
+            {
+                return GoogleServer.Copy(Execute(server));
+            }
+        }
+
+        /// <summary>The request's work on the user's account; a method the account does not serve fails as unavailable.</summary>
+        protected internal virtual TResponse Execute(GoogleServer server)
+        {
             throw new GoogleApiRequestException(Service.Name,
-                string.Format(CultureInfo.InvariantCulture, "The Google API request {0} cannot be sent: the Google API client is not available in this build.", MethodName))
+                string.Format(CultureInfo.InvariantCulture, "The Google API request {0} is not served here.", MethodName))
             {
                 HttpStatusCode = HttpStatusCode.ServiceUnavailable,
                 RequestError = new RequestError
                 {
                     Code = (int)HttpStatusCode.ServiceUnavailable,
-                    Message = "The Google API client is not available in this build.",
-                    Errors = { new SingleError { Domain = "global", Reason = "backendError", Message = "The Google API client is not available in this build." } }
+                    Message = "The Google API request is not served here.",
+                    Errors = { new SingleError { Domain = "global", Reason = "backendError", Message = "The Google API request is not served here." } }
                 }
             };
         }
