@@ -243,7 +243,8 @@ public class ItemRepositories : IItemRepositories, ILiveBackupCapable, IDisposab
             taskRepository = new ItemWithAttachmentRepositoryAdapter<IScheduleRepositoryItem>(new DbTaskRepository(dataStore, accountPath, singleFileDatabaseContext, timeZoneRepository), attachmentRepository, AttachmentsItemType.Task);
         }
 
-        if (accountType.HasFlag(AccountType.Contact) || accountType.HasFlag(AccountType.Chat))
+        // A calendar account takes contacts as well (AccountUtils.SupportsItemType puts it in the contact views).
+        if (accountType.HasFlag(AccountType.Contact) || accountType.HasFlag(AccountType.Chat) || accountType.HasFlag(AccountType.Calendar))
             contactRepository = new ItemWithAttachmentRepositoryAdapter<IContactRepositoryItem>(new DbContactRepository(dataStore, accountPath, singleFileDatabaseContext), attachmentRepository, AttachmentsItemType.Contact);
 
         if (accountType.HasFlag(AccountType.Mail))
