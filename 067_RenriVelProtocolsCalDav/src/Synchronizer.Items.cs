@@ -527,9 +527,10 @@ namespace RenriVel.Protocols.CalDav
                         {
                             continue;
                         }
-                        if (responseItem.Properties.TryGetValue("getetag", out ProtocolCommands.Property etag) && etag.PropertyStatus.Status == HttpStatusCode.OK)
+                        // The reply's reader keeps the etag in a field of its own, not among the properties.
+                        if (responseItem.Etag != null)
                         {
-                            serverItems[new Uri(folderUri, responseItem.Uri)] = etag.Value;
+                            serverItems[new Uri(folderUri, responseItem.Uri)] = responseItem.Etag;
                         }
                     }
                 }

@@ -74,4 +74,21 @@ public class CalDavMultiStatusTests
         Assert.Throws<FormatException>(() => Propfind(LoopbackHttp.Reply("207 Multi-Status", "text/xml",
             "<D:multistatus xmlns:D=\"DAV:\"><D:response><D:status>HTTP/1.1 200 OK</D:status></D:response></D:multistatus>")));
     }
+
+    // Radicale (Debian) answers in the default namespace, with an empty resourcetype for an item: the item sync takes
+    // the .ics as an item with its etag (kept in Etag, not among the properties), and the calendar as a collection.
+    [Fact]
+    public void RadicaleItemListingNamesTheItemAndItsEtag()
+    {
+        const string reply = "<?xml version='1.0' encoding='utf-8'?>\n<multistatus xmlns=\"DAV:\" xmlns:C=\"urn:ietf:params:xml:ns:caldav\">" +
+            "<response><href>/cal/</href><propstat><prop><getetag>\"c1\"</getetag><resourcetype><C:calendar /><collection /></resourcetype></prop>" +
+            "<status>HTTP/1.1 200 OK</status></propstat></response><response><href>/cal/srv1.ics</href><propstat><prop><getetag>\"e9\"</getetag>" +
+            "<resourcetype /></prop><status>HTTP/1.1 200 OK</status></propstat></response></multistatus>";
+        using var response = Propfind(LoopbackHttp.Reply("207 Multi-Status", "text/xml; charset=utf-8", reply));
+
+        var items = response.Items.Values.Where(i => !RenriVel.Protocols.CalDav.CalDavXml.GetResourceTypes(i.Properties["resourcetype"].Value).Contains("collection"));
+        var item = Assert.Single(items);
+        Assert.EndsWith("/cal/srv1.ics", item.Uri.OriginalString);
+        Assert.Equal("\"e9\"", item.Etag);
+    }
 }
