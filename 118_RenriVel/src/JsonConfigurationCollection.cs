@@ -26,6 +26,7 @@ public class JsonConfigurationCollection<T> : IList<T>, INotifyCollectionChanged
     private readonly KeyValueStore store;
     private readonly JsonSerializerOptions options;
     private readonly bool useObjectProxies;
+    private readonly IMasterPasswordManager masterPasswordManager;
     private readonly List<T> items = new();
     private readonly Dictionary<T, Guid> ids = new(new IdentityComparer());
 
@@ -38,6 +39,9 @@ public class JsonConfigurationCollection<T> : IList<T>, INotifyCollectionChanged
         IAccountJsonSerializerContext serializerContext, KeyValuePair<Guid, T>[]? rawConfigurations = default, bool useObjectProxies = false)
     {
         this.useObjectProxies = useObjectProxies;
+        // The secrets are stored under the master password's key: a new key saves them again under it.
+        this.masterPasswordManager = masterPasswordManager;
+        masterPasswordManager.MasterPasswordChanged += MasterPasswordManager_MasterPasswordChanged;
         options = new JsonSerializerOptions
         {
             IgnoreReadOnlyProperties = true,
@@ -185,8 +189,14 @@ public class JsonConfigurationCollection<T> : IList<T>, INotifyCollectionChanged
 
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
+    private void MasterPasswordManager_MasterPasswordChanged(MasterPasswordChangedEventArgs e)
+    {
+        lock (items) SaveAll();
+    }
+
     public void Dispose()
     {
+        masterPasswordManager.MasterPasswordChanged -= MasterPasswordManager_MasterPasswordChanged;
         lock (items)
         {
             foreach (var item in items) Detach(item);

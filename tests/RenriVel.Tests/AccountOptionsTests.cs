@@ -37,6 +37,9 @@ public class AccountOptionsTests
             {
                 Field(page, "text_Host").Text = "pop.renrivel.test";
                 Field(page, "text_Port").Text = "1110";
+                Assert.True(page.Modified);
+                page.Apply(); // the accounts dialog's Apply
+                Assert.False(page.Modified);
                 page.Close(DialogResult.OK);
             }
             Assert.Equal(("pop.renrivel.test", 1110), (configuration.Host, configuration.Port));

@@ -1,3 +1,5 @@
+using RenriVel.Accounts;
+using RenriVel.Protocols;
 using RenriVel.Security;
 using RenriVel.Storage.Data;
 using Xunit;
@@ -21,7 +23,14 @@ public class MasterPasswordTests
 
             var changes = new List<MasterPasswordChange>();
             manager.MasterPasswordChanged += args => changes.Add(args.ChangeType);
-            manager.UpdateMasterPasswordIfChanged(true, "correct horse");
+            AccountConfigurationCollection Accounts(MasterPasswordManager key) =>
+                new(dataStore, key, "AccountsJson", RenriVel.Accounts.DesktopAccountManager.SerializerContext);
+            using (var accounts = Accounts(manager))
+            {
+                accounts.Add(new RenriVel.Protocols.Imap.ImapAccountConfiguration("IMAP", new CredentialsConfiguration(SecretType.Password, "alice",
+                    Sensitive.From("secret"), true), true, 0, "127.0.0.1", 143, TlsType.NoTls, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection()));
+                manager.UpdateMasterPasswordIfChanged(true, "correct horse");
+            }
             Assert.Null(manager.IsMasterPasswordChanged(true, "correct horse"));
             Assert.Equal(MasterPasswordChange.Updated, manager.IsMasterPasswordChanged(true, "other"));
 
@@ -32,6 +41,8 @@ public class MasterPasswordTests
             Assert.False(atStart.VerifyAndStorePassword("wrong"));
             Assert.True(atStart.VerifyAndStorePassword("correct horse"));
             Assert.Equal("proxy-secret", atStart.Decrypt(settings.NetworkProxyPassword));
+            using (var accounts = Accounts(atStart))
+                Assert.Equal("secret", Assert.Single(accounts).Credentials.RevealPassword());
 
             atStart.UpdateMasterPasswordIfChanged(false, "");
             Assert.Equal(MasterPasswordChange.Set, Assert.Single(changes));

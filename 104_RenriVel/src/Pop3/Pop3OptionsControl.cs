@@ -139,7 +139,7 @@ namespace RenriVel.Pop3
                            || this.account.POP3Configuration.RemoveWhenDeleted != this.check_RemoveWhenDeleted.Checked
                            || (this.account.POP3Configuration.DeleteMessageInDays == 0 && this.check_RemoveFromServer.Checked)
                            || (this.account.POP3Configuration.DeleteMessageInDays > 0 && !this.check_RemoveFromServer.Checked)
-                           || (this.account.POP3Configuration.DeleteMessageInDays != (int)this.numeric_RemoveFromServer.Value)
+                           || (this.check_RemoveFromServer.Checked && this.account.POP3Configuration.DeleteMessageInDays != (int)this.numeric_RemoveFromServer.Value)
                            || this.account.POP3Configuration.AccountCredentialsModel != accountCredentialsModel
                            || this.account.POP3Configuration.Username != this.text_LoginName.Text
                            || this.account.POP3Configuration.Password != this.text_Password.Text

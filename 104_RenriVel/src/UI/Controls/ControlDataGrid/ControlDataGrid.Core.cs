@@ -1515,7 +1515,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
-        /// Font of an item's row: the handler's font when CellNeedFont is handled, else the grid's.
+        /// Font of an item's row: the handler's font when CellNeedFont is handled (asked for the
+        /// first column, as the handlers tell the columns apart), else the grid's.
         /// </summary>
         public Font GetFontForBoundObject(object boundObject)
         {
@@ -1526,7 +1527,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         {
             if (boundObject != null && CellNeedFont != null)
             {
-                DataGridCellNeedFontEventArgs args = new DataGridCellNeedFontEventArgs(-1, null, boundObject, Font);
+                DataGridCellNeedFontEventArgs args = new DataGridCellNeedFontEventArgs(-1, columns.Count > 0 ? columns[0] : null, boundObject, Font);
                 CellNeedFont(this, args);
                 if (args.Font != null)
                 {
@@ -1549,7 +1550,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
             if (boundObject != null && CellNeedForegroundColor != null)
             {
-                DataGridCellNeedColorEventArgs args = new DataGridCellNeedColorEventArgs(-1, null, boundObject, ForeColor);
+                DataGridCellNeedColorEventArgs args = new DataGridCellNeedColorEventArgs(-1, columns.Count > 0 ? columns[0] : null, boundObject, ForeColor);
                 CellNeedForegroundColor(this, args);
                 return args.Color;
             }

@@ -291,11 +291,11 @@ namespace RenriVel.UI.Controls.SettingsControls
 
         private void dataGrid_Themes_List_CellNeedFont(object sender, DataGridCellNeedFontEventArgs e)
         {
-            if (e.Column?.Name == "name")
+            if (e.Column.Name == "name")
             {
                 e.Font = fontThemeName;
             }
-            else if (e.Column?.Name == "author")
+            else if (e.Column.Name == "author")
             {
                 e.Font = fontThemeAuthor;
             }
