@@ -1464,12 +1464,18 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
-        /// Text of a date shown in a column: the column's DateTimeFormat, else the grid's general
+        /// Text of a date shown in a column: the column's DateTimeFormat ("[smart]" and "[smart2]":
+        /// DateTimeUtils' short forms by the date's distance from today), else the grid's general
         /// date format; DateTime.MinValue shows nothing.
         /// </summary>
         public string GetDateTimeCellText(DataGridColumn column, DateTime dateTime)
         {
-            return dateTime == DateTime.MinValue ? string.Empty : dateTime.ToString(column?.DateTimeFormat ?? "g");
+            return dateTime == DateTime.MinValue ? string.Empty : column?.DateTimeFormat switch
+            {
+                "[smart]" => global::RenriVel.DateTimeUtils.DateTimeToString(dateTime),
+                "[smart2]" => global::RenriVel.DateTimeUtils.DateTimeToString2(dateTime),
+                var format => dateTime.ToString(format ?? "g")
+            };
         }
 
         /// <summary>
@@ -1515,8 +1521,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
-        /// Font of an item's row: the handler's font when CellNeedFont is handled (asked for the
-        /// first column, as the handlers tell the columns apart), else the grid's.
+        /// Font of an item's row: the grid's (CellNeedFont is a cell's, asked with its column).
         /// </summary>
         public Font GetFontForBoundObject(object boundObject)
         {
@@ -1525,15 +1530,6 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
         private Font getFontForBoundObject(object boundObject)
         {
-            if (boundObject != null && CellNeedFont != null)
-            {
-                DataGridCellNeedFontEventArgs args = new DataGridCellNeedFontEventArgs(-1, columns.Count > 0 ? columns[0] : null, boundObject, Font);
-                CellNeedFont(this, args);
-                if (args.Font != null)
-                {
-                    return args.Font;
-                }
-            }
             return Font;
         }
 
@@ -2325,7 +2321,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 drawBackground(g, rowBounds, args.IsFocused, args.IsSelected, usingOdd, args.RowIndex);
             }
-            if (args.BoundObject == null)
+            // The add-item row (-1) has no multi-line cells (getMultilineCellBounds takes shown rows only).
+            if (args.BoundObject == null || args.RowIndex < 0)
             {
                 return;
             }
