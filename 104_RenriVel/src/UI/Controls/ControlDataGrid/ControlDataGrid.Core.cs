@@ -1546,7 +1546,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
             if (boundObject != null && CellNeedForegroundColor != null)
             {
-                DataGridCellNeedColorEventArgs args = new DataGridCellNeedColorEventArgs(-1, null, boundObject, ForeColor);
+                DataGridCellNeedColorEventArgs args = new DataGridCellNeedColorEventArgs(-1, columns.Count > 0 ? columns[0] : null, boundObject, ForeColor);
                 CellNeedForegroundColor(this, args);
                 return args.Color;
             }
