@@ -42,6 +42,29 @@ public class MailFileImportTests
     }
 
     [Fact]
+    public void AMessageWithAnAttachmentIsMarkedSo()
+    {
+        var file = Path.GetTempFileName();
+        try
+        {
+            File.WriteAllText(file, "From a@example.org Sun Dec 13 09:15:00 2026\n" + Mail("plain", null) +
+                "From a@example.org Sun Dec 13 09:16:00 2026\nFrom: a@example.org\nSubject: report\nMIME-Version: 1.0\n" +
+                "Content-Type: multipart/mixed; boundary=\"b\"\n\n--b\nContent-Type: text/plain\n\nsee attached\n--b\n" +
+                "Content-Type: application/pdf; name=\"r.pdf\"\nContent-Disposition: attachment; filename=\"r.pdf\"\n" +
+                "Content-Transfer-Encoding: base64\n\nJVBERi0xLjQK\n--b--\n");
+            var target = new ImportRecorder();
+            new MboxImport(file).Import(CancellationToken.None, target, target);
+
+            var mails = target.In("Inbox").Cast<MailItem>().ToList();
+            Assert.Equal(new[] { false, true }, mails.Select(m => m.HasAttachments));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+
+    [Fact]
     public void EmlFolderTreeKeepsItsSubfolders()
     {
         var root = Path.Combine(Path.GetTempPath(), "renrivel-eml-" + Guid.NewGuid().ToString("N"));

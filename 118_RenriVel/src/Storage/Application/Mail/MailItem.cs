@@ -42,12 +42,14 @@ namespace RenriVel.Storage.Application.Mail
 
 		/// <summary>
 		/// A new message not stored yet, from a composed or parsed mail: fully downloaded, shown from
-		/// its received date, with no flags; adding it to a folder's items stores it.
+		/// its received date, flagged HasAttachments when its parts hold attachments (as the list and
+		/// the attachment indexer read it); adding it to a folder's items stores it.
 		/// </summary>
 		public MailItem(IMail mail, string accountId, DateTime receivedDate, long operationsPerformed, TimeSpan editTime, DateTime sendAfter,
 			UniqueId uniqueId, VersionId versionId, IEnumerable<string> categoryNames, MailClassification classification = MailClassification.None)
 		{
-			dataObject = new MailRepositoryItem(0, mail.Envelope, mail.MimeStructure, MailFlags.None, mail.Size, operationsPerformed, editTime,
+			dataObject = new MailRepositoryItem(0, mail.Envelope, mail.MimeStructure,
+				mail.MimeStructure != null && new MailView(mail).Attachments.Count > 0 ? MailFlags.HasAttachments : MailFlags.None, mail.Size, operationsPerformed, editTime,
 				accountId, 0, uniqueId, versionId, 0, 0, receivedDate, DateTime.MinValue, DateTime.MinValue, MailDownloadState.FullyDownloaded,
 				null, sendAfter, categoryNames ?? Enumerable.Empty<string>(), receivedDate, classification);
 		}
