@@ -1225,7 +1225,7 @@ public partial class wizardInitial
 
     private void updateJabberPages(object sender, EventArgs e)
     {
-        if (!((RadioButton)sender).Checked)
+        if (sender is RadioButton { Checked: false })
             return;
         ApplyFlow(rb_Jabber_RegisterNewAccount.Checked ? WizardInitialFlowKind.JabberNew : WizardInitialFlowKind.JabberExisting);
     }
@@ -1260,7 +1260,7 @@ public partial class wizardInitial
             return;
         }
         ApplyChanges(CreateJabberConfiguration(text_JabberSelectExisting_UserName.Text.Trim(), text_JabberSelectExisting_ServerHost.Text.Trim(),
-            text_JabberUseExisting_Password.Text, true));
+            text_JabberUseExisting_Password.Text, false));
     }
 
     private IAccountConfiguration CreateJabberConfiguration(string user, string server, string password, bool useSsl)
