@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -28,7 +30,22 @@ namespace RenriVel.Accounts.AutoDiscover
         /// The providers the account wizard's search asks, in order: whether the domain exists, the
         /// known services, then the common server names of the domain tried in turn.
         /// </summary>
-        public static Provider[] Providers { get; } = { new DomainVerifier(), new KnownServicesProvider(), new MailSettingsProvider() };
+        public static Provider[] Providers { get; } = { new DomainVerifier(), new KnownServicesProvider(), new ServerAutodiscover(), new MailSettingsProvider() };
+
+        /// <summary>
+        /// The mail domain's own discovery endpoints (an Exchange server's autodiscover.xml). A desktop here has no
+        /// directory service, so there is no service connection point to ask, and no location set for a domain.
+        /// </summary>
+        private sealed class ServerAutodiscover : XmlProviderAutodiscover
+        {
+            public ServerAutodiscover() : base(null, null)
+            {
+            }
+
+            protected override IEnumerable<Uri> GetCustomLocation(string host) => Enumerable.Empty<Uri>();
+
+            protected override IEnumerable<Uri> GetScpUris(string domainName, string ldapPath, int maxHops) => Enumerable.Empty<Uri>();
+        }
 
         /// <summary>The known services of providers.xml (<see cref="ServiceProviders"/>).</summary>
         private sealed class KnownServicesProvider : XmlProviderServices

@@ -456,7 +456,7 @@ namespace RenriVel.UI.Forms
             controlButtonAutodiscover.ForeColor = System.Drawing.SystemColors.ControlLightLight;
             controlButtonAutodiscover.Name = "controlButtonAutodiscover";
             controlButtonAutodiscover.Type = UI.Controls.controlButton.ButtonType.PushAndHighlight;
-            controlButtonAutodiscover.Click += expandablePanelAutodiscover_StopAutodiscover;
+            controlButtonAutodiscover.Click += controlButtonAutodiscover_Click;
             //
             // label_Exchange_ServerProblem
             //

@@ -1086,13 +1086,50 @@ public partial class wizardInitial
         label_Exchange_ServerProblem.Visible = false;
     }
 
+    private async void controlButtonAutodiscover_Click(object sender, EventArgs e)
+    {
+        // The Exchange server is searched for by the desktop's providers from the address and password: the one
+        // found fills the server under Advanced settings, else the user is told to name it there.
+        string address = text_Exchange_Email.Text.Trim();
+        if (DomainOf(address).Length == 0)
+        {
+            Warn(text_Exchange_Email, "Enter the e-mail address.");
+            return;
+        }
+        controlButtonAutodiscover.Enabled = false;
+        AutoDiscoverResult result;
+        try
+        {
+            (result, _) = await new AutoDiscover().PerformAutodiscoveryAsync(new global::RenriVel.Mail.MailAddress(address), DesktopAutoDiscover.Providers,
+                _ => { }, CancellationToken.None, true, new AutodiscoverController(this, text_Exchange_Password.Text), Program.InteractionController);
+        }
+        finally
+        {
+            controlButtonAutodiscover.Enabled = true;
+        }
+        var exchange = result.Identity as ExchangeAccountConfiguration
+            ?? (result.Identity as IBindingAccountConfiguration)?.AccountConfigurations.OfType<ExchangeAccountConfiguration>().FirstOrDefault();
+        if (result.Status == AutoDiscoverStatus.OK && exchange != null)
+            text_Exchange_Server.Text = exchange.Server;
+        label_Exchange_ServerProblem.Visible = exchange == null;
+        label_ExchangeServer.Visible = text_Exchange_Server.Visible = true;
+    }
+
     private void exchangeWizardPage_CloseFromNext(object sender, PageEventArgs e)
     {
         string address = text_Exchange_Email.Text.Trim();
-        string server = string.IsNullOrWhiteSpace(text_Exchange_Server.Text) ? "outlook.office365.com" : text_Exchange_Server.Text.Trim();
+        string server = text_Exchange_Server.Text.Trim();
         if (DomainOf(address).Length == 0 || !IsFilled(text_Exchange_Username))
         {
             Warn(text_Exchange_Email, "Enter the e-mail address and user name.");
+            e.Cancel = true;
+            return;
+        }
+        if (server.Length == 0)
+        {
+            // No server found or named: the user is told to name it under Advanced settings.
+            label_Exchange_ServerProblem.Visible = label_ExchangeServer.Visible = text_Exchange_Server.Visible = true;
+            text_Exchange_Server.Focus();
             e.Cancel = true;
             return;
         }
