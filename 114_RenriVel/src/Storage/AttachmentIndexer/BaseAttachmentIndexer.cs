@@ -270,8 +270,10 @@ namespace RenriVel.Storage.AttachmentIndexer
                     // again, not lost.
                     foreach (var itemsToBeAdded in ProcessQueue(indexedQueue, account, indexedAttachmentRepository))
                     {
-                        if (itemsToBeAdded.Items.Any())
-                            indexedAttachmentItems.AddRange(itemsToBeAdded.Items.ToList());
+                        // Each record is stored in its parent item's folder, where the account's
+                        // all-items search finds it; a search folder cannot store items.
+                        foreach (var byFolder in itemsToBeAdded.Items.GroupBy(i => i.DataObject.ParentItemFolderId))
+                            (account.FolderCache.GetFolder(byFolder.Key)?.IndexedAttachmentItems ?? indexedAttachmentItems).AddRange(byFolder.ToList());
                         itemsAreIndexed = true;
 
                         foreach (var type in itemsToBeAdded.QueueItems)

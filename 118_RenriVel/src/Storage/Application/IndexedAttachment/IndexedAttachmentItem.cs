@@ -29,10 +29,54 @@ namespace RenriVel.Storage.Application.IndexedAttachment
 		public static IndexedAttachmentItem CreatePlaceholder() => new IndexedAttachmentItem();
 
 		/// <summary>
-		/// The attachment this record was made from (a mail's MIME part or an item's attachment); set
-		/// only on the records made by the CreateCollectionFrom methods, for the indexer to read.
+		/// The attachment this record was made from (a mail's MIME part or an item's attachment), for the
+		/// indexer to read: set on the records made by the CreateCollectionFrom methods, found again in
+		/// the stored parent item for a record loaded from the store.
 		/// </summary>
-		public RenriVel.Attachments.IAttachmentBase? Attachment { get; private set; }
+		public RenriVel.Attachments.IAttachmentBase? Attachment
+		{
+			get => attachment ??= FindAttachment();
+			private set => attachment = value;
+		}
+
+		private RenriVel.Attachments.IAttachmentBase? attachment;
+
+		/// <summary>The parent's MIME part at the record's path (a mail), or its attachment of the record's oid.</summary>
+		private RenriVel.Attachments.IAttachmentBase? FindAttachment()
+		{
+			if (dataObject == null || Folder?.Account is not RenriVel.Accounts.IAccountWithFolder account)
+				return null;
+			var repositories = account.ItemRepositories;
+			switch (ParentItemType)
+			{
+				case ItemType.Mail:
+					var mail = repositories.MailRepository?.FindByOid(ParentItemId);
+					var mailFolder = mail == null ? null : account.FolderCache.GetFolder(mail.FolderId);
+					return mailFolder == null ? null : System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<RenriVel.Mail.MimePartAttachment>(
+						new RenriVel.Mail.MailView(new Mail.MailItem(mailFolder, mail)).Attachments), a => a.Path == OriginalAttachmentId);
+				case ItemType.Event:
+					var e = repositories.EventRepository?.FindByOid(ParentItemId);
+					var eventFolder = e == null ? null : account.FolderCache.GetFolder(e.FolderId);
+					return eventFolder == null ? null : ByOid(new Event.EventItem(eventFolder, e));
+				case ItemType.Task:
+					var t = repositories.TaskRepository?.FindByOid(ParentItemId);
+					var taskFolder = t == null ? null : account.FolderCache.GetFolder(t.FolderId);
+					return taskFolder == null ? null : ByOid(new Task.TaskItem(taskFolder, t));
+				case ItemType.Contact:
+					var c = repositories.ContactRepository?.FindByOid(ParentItemId);
+					var contactFolder = c == null ? null : account.FolderCache.GetFolder(c.FolderId);
+					return contactFolder == null ? null : ByOid(new Contact.ContactItem(contactFolder, c));
+				case ItemType.Note:
+					var n = repositories.NoteRepository?.FindByOid(ParentItemId);
+					var noteFolder = n == null ? null : account.FolderCache.GetFolder(n.FolderId);
+					return noteFolder == null ? null : ByOid(new Note.NoteItem(noteFolder, n));
+				default:
+					return null;
+			}
+		}
+
+		private RenriVel.Attachments.IAttachmentBase? ByOid(RenriVel.Attachments.IAttachmentsItem item)
+			=> System.Linq.Enumerable.FirstOrDefault(item.Attachments, a => a.Oid.ToString() == OriginalAttachmentId);
 
 		/// <summary>New records for the attachments of the stored mail oid of account; none when it is gone.</summary>
 		public static System.Collections.Generic.IEnumerable<IndexedAttachmentItem> CreateCollectionFromMail(RenriVel.Accounts.IAccountWithFolder account, ulong oid)
