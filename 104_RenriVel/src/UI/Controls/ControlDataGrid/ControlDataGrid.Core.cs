@@ -1464,12 +1464,18 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
-        /// Text of a date shown in a column: the column's DateTimeFormat, else the grid's general
+        /// Text of a date shown in a column: the column's DateTimeFormat ("[smart]" and "[smart2]":
+        /// DateTimeUtils' short forms by the date's distance from today), else the grid's general
         /// date format; DateTime.MinValue shows nothing.
         /// </summary>
         public string GetDateTimeCellText(DataGridColumn column, DateTime dateTime)
         {
-            return dateTime == DateTime.MinValue ? string.Empty : dateTime.ToString(column?.DateTimeFormat ?? "g");
+            return dateTime == DateTime.MinValue ? string.Empty : column?.DateTimeFormat switch
+            {
+                "[smart]" => global::RenriVel.DateTimeUtils.DateTimeToString(dateTime),
+                "[smart2]" => global::RenriVel.DateTimeUtils.DateTimeToString2(dateTime),
+                var format => dateTime.ToString(format ?? "g")
+            };
         }
 
         /// <summary>
@@ -1515,7 +1521,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
-        /// Font of an item's row: the handler's font when CellNeedFont is handled, else the grid's.
+        /// Font of an item's row: the grid's (CellNeedFont is a cell's, asked with its column).
         /// </summary>
         public Font GetFontForBoundObject(object boundObject)
         {
@@ -1524,15 +1530,6 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
         private Font getFontForBoundObject(object boundObject)
         {
-            if (boundObject != null && CellNeedFont != null)
-            {
-                DataGridCellNeedFontEventArgs args = new DataGridCellNeedFontEventArgs(-1, null, boundObject, Font);
-                CellNeedFont(this, args);
-                if (args.Font != null)
-                {
-                    return args.Font;
-                }
-            }
             return Font;
         }
 
@@ -1549,7 +1546,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
             if (boundObject != null && CellNeedForegroundColor != null)
             {
-                DataGridCellNeedColorEventArgs args = new DataGridCellNeedColorEventArgs(-1, null, boundObject, ForeColor);
+                DataGridCellNeedColorEventArgs args = new DataGridCellNeedColorEventArgs(-1, columns.Count > 0 ? columns[0] : null, boundObject, ForeColor);
                 CellNeedForegroundColor(this, args);
                 return args.Color;
             }
@@ -2064,9 +2061,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         {
             DataGridMultiLineContentPosition position1 = column1.MultiLineContentPosition;
             DataGridMultiLineContentPosition position2 = column2.MultiLineContentPosition;
+            // Columns without a place come first: the multiline layout takes the last column of
+            // the list, or one before a higher line, as the last on its line.
             if (position1 == null || position2 == null)
             {
-                return (position1 == null ? 1 : 0) - (position2 == null ? 1 : 0);
+                return (position2 == null ? 1 : 0) - (position1 == null ? 1 : 0);
             }
             int result = position1.RowIndex.CompareTo(position2.RowIndex);
             return result != 0 ? result : column1.DisplayIndex.CompareTo(column2.DisplayIndex);
@@ -2322,7 +2321,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 drawBackground(g, rowBounds, args.IsFocused, args.IsSelected, usingOdd, args.RowIndex);
             }
-            if (args.BoundObject == null)
+            // The add-item row (-1) has no multi-line cells (getMultilineCellBounds takes shown rows only).
+            if (args.BoundObject == null || args.RowIndex < 0)
             {
                 return;
             }
