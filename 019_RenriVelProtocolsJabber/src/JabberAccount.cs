@@ -99,6 +99,12 @@ namespace RenriVel.Protocols.Jabber
 			: base(localDataStore, roamingDataStore, bindingAccount, configuration, controller)
 		{
 			this.rosterSynchronizer = new RosterSynchronizer(this);
+			// The roster is kept in the account folder, which the synchronizer works on only once it has an id.
+			if (this.AccountFolder is { dataObject.UniqueId: null })
+			{
+				this.AccountFolder.dataObject.UniqueId = Guid.NewGuid().ToString();
+				this.ItemRepositories.FolderRepository.Modify(null, new RenriVel.Storage.Data.IFolder[] { this.AccountFolder.dataObject }, ["uniqueId"]);
+			}
 			this.onlineStatuses = new Dictionary<Jid, ExtendedOnlineStatus>();
 			this.outgoingTransfers = new ConcurrentDictionary<HashSet<string>, XmppImFileTransfer>();
 			this.executingTransfers = new ConcurrentDictionary<string, (CancellationTokenSource transferCTS, XmppImFileTransfer transfer)>();

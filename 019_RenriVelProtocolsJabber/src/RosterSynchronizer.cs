@@ -63,8 +63,9 @@ namespace RenriVel.Protocols.Jabber
 
 		protected override bool ShouldSynchronize(Storage.Application.Folder folder, SynchronizationPriority priority, bool fast)
 		{
-			// Roster synchronization runs only at high priority; the fast flag is ignored.
-			return priority == SynchronizationPriority.Foreground;
+			// The roster is read whenever it is asked for (at sign-in, on a roster push or an approved subscription,
+			// all at background priority), without the background time limit; the fast flag is ignored.
+			return true;
 		}
 
 		protected override void Synchronize(IItemSynchronizeContext<ContactItem> synchronizeContext, Storage.Application.Folder folder,

@@ -14,7 +14,7 @@ using Xunit;
 namespace RenriVel.Tests;
 
 // Chat job: a Jabber account signs in to a loopback XMPP server (SASL PLAIN, resource binding, no TLS offered) and
-// reads its chat with a contact from the server's message archive (XEP-0313): the archived message comes back as an
+// reads its chat with the contact its roster brings in from the server's message archive (XEP-0313): the archived message comes back as an
 // incoming message of that contact.
 public class JabberArchiveTests
 {
@@ -41,12 +41,12 @@ public class JabberArchiveTests
             account.GoOnline();
             Assert.True(online.Wait(TimeSpan.FromSeconds(20)));
 
-            var bob = new ContactIM("Bob", IMType.Jabber, "bob@renrivel.test", string.Empty, "bob@renrivel.test", string.Empty);
-            var composer = new ContactComposer(ContactType.Contact, Gender.Unknown, DateTime.MinValue,
-                new ContactName("", "", "", "", "", "", "Bob", "", ""), "Bob", "", "", "", null, null, null, null, null, "", "", "", "", null, null,
-                null, null, "", "", "", "", "", "", "", DateTime.MinValue, "", "", DateTime.MinValue, DateTime.MinValue, "", "", "", "", "", "", "", ContactClass.None);
-            composer.InstantMessengers.Add(bob);
-            account.ContactsFolder.ContactItems.Add(new RenriVel.Storage.Application.Contact.ContactItem(composer));
+            // The roster brings the contact in.
+            RenriVel.Storage.Application.Contact.ContactItem? contact = null;
+            for (int i = 0; i < 100 && contact == null; i++, Thread.Sleep(100))
+                contact = account.ContactsFolder.ContactItems.FindItemsByUin("bob@renrivel.test").FirstOrDefault();
+            Assert.NotNull(contact);
+            var bob = contact!.PrimaryIM!;
             IMChatArchiveLoadedEventArgs? loaded = null;
             account.ArchiveMessagesLoaded += (s, e) => loaded = e;
             account.GetArchivedMessages(bob, "r1", CancellationToken.None).Wait(TimeSpan.FromSeconds(20));
@@ -116,7 +116,7 @@ public class JabberArchiveTests
                 else if (s.Contains("disco#info"))
                     Send($"<iq type='result' id='{id}'><query xmlns='http://jabber.org/protocol/disco#info'><feature var='http://jabber.org/protocol/disco#info'/><feature var='jabber:iq:version'/><feature var='urn:xmpp:mam:2'/></query></iq>");
                 else if (s.Contains("jabber:iq:roster"))
-                    Send($"<iq type='result' id='{id}'><query xmlns='jabber:iq:roster'/></iq>");
+                    Send($"<iq type='result' id='{id}'><query xmlns='jabber:iq:roster'><item jid='bob@renrivel.test' name='Bob' subscription='both'/></query></iq>");
                 else
                     Send($"<iq type='result' id='{id}'/>");
             }
