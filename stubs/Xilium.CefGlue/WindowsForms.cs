@@ -47,10 +47,26 @@ namespace Xilium.CefGlue.WindowsForms
         public CefBrowserSettings BrowserSettings { get; set; } = new();
 
         /// <summary>
-        /// The browser; null until the control's window is created.
+        /// The browser; null until the control's window is created. A control kept hidden (the
+        /// views hide the page until it has loaded, the composer its editor until the recipients
+        /// are given) gets its window when its browser is first asked for, once its parent has one.
         /// </summary>
         [Browsable(false)]
-        public CefBrowser Browser { get; private set; }
+        public CefBrowser Browser
+        {
+            get
+            {
+                if (browser == null && !IsHandleCreated && !Visible && !DesignMode && Parent != null && Parent.IsHandleCreated)
+                {
+                    CreateHandle();
+                }
+
+                return browser;
+            }
+            private set => browser = value;
+        }
+
+        private CefBrowser browser;
 
         public event EventHandler BrowserCreated;
 

@@ -1345,6 +1345,7 @@ namespace RenriVel.UI.Controls
 								if (cancellationToken.IsCancellationRequested)
 									return;
 								try { newItemsView = behaviourHandler.CreateView(newFolder, this, cancellationToken, sortFields.ToArray()); }
+								catch (OperationCanceledException) when (cancellationToken.IsCancellationRequested) { }
 								catch (Exception ex)
 								{
 									// Extra context is attached to the exception before

@@ -426,7 +426,7 @@ namespace RenriVel.UI.Controls
             // leaveOpen is true so that disposing the writer would not close the stream that is
             // handed on to MsgProtocol. The Flush is required; without it, buffered characters
             // would be missing from the stream.
-            var writer = new StreamWriter(stream, null, -1, true);
+            var writer = new StreamWriter(stream, new System.Text.UTF8Encoding(false), 1024, true);
             writer.Write(html);
             writer.Flush();
 

@@ -169,7 +169,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         controlMessageEditor.WebBrowser.CapitalizeFirstLetter = Program.Settings.CapitalizeFirstLetters;
         controlMessageEditor.WebBrowser.AutomaticLists = Program.Settings.AutomaticLists;
 
-        ((RenriVel.Common.UI.Controls.ControlLinkLabel.ControlLinkLabel)textTo.ContainedControl).LinkClicked += controlLinkLabelAddCcBcc_LinkClicked;
+        ((RenriVel.UI.Controls.ControlLinkLabel)textTo.ContainedControl).LinkClicked += controlLinkLabelAddCcBcc_LinkClicked;
 
         SetMessageFormat((MessageFormatType)Program.Settings.NewMailFormat);
 

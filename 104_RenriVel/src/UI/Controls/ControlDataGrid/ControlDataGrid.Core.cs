@@ -1465,11 +1465,15 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
         /// <summary>
         /// Text of a date shown in a column: the column's DateTimeFormat, else the grid's general
-        /// date format; DateTime.MinValue shows nothing.
+        /// date format; DateTime.MinValue shows nothing. The grid's own compact formats ("[smart]",
+        /// "[smart2]") show today's dates by their time, others by their short date.
         /// </summary>
         public string GetDateTimeCellText(DataGridColumn column, DateTime dateTime)
         {
-            return dateTime == DateTime.MinValue ? string.Empty : dateTime.ToString(column?.DateTimeFormat ?? "g");
+            string format = column?.DateTimeFormat ?? "g";
+            if (format.StartsWith("[smart", StringComparison.Ordinal))
+                format = dateTime.Date == DateTime.Today ? "t" : "d";
+            return dateTime == DateTime.MinValue ? string.Empty : dateTime.ToString(format);
         }
 
         /// <summary>

@@ -116,7 +116,7 @@ public class MessageResponseComposer
 			stream = new ScatteredMemoryStream();
 			// leaveOpen is true so disposing the writer keeps the stream open for the composer
 			// that follows.
-			using (StreamWriter dwriter = new StreamWriter(stream, null, -1, true))
+			using (StreamWriter dwriter = new StreamWriter(stream, new System.Text.UTF8Encoding(false), 1024, true))
 				dwriter.WriteLine(SEND_DOCTYPE);
 			if (pgpUsed)
 				composer = new HtmlComposer(pgpStream!, stream);
