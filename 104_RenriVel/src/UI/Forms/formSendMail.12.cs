@@ -258,7 +258,7 @@ namespace RenriVel.UI.Forms
                                 if ((storageMail.Flags & RenriVel.Storage.MailFlags.JunkMDN) > 0)
                                     SelectedAccount.GetSpecialFolder(SpecialFolderType.Spam, true).MailItems.Add(storageMail, cancellationToken);
                                 else
-                                    SelectedAccount.GetSpecialFolder(SpecialFolderType.Sent, true).MailItems.Add(storageMail, cancellationToken);
+                                    SelectedAccount.GetSpecialFolder(SpecialFolderType.Outbox, true).MailItems.Add(storageMail, cancellationToken);
                             }
 
                             // This is set before the draft is removed, so a failure during removal
