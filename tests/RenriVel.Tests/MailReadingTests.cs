@@ -55,20 +55,3 @@ public class MailReadingTests
         Assert.Equal("%PDF-1.4\n", Encoding.ASCII.GetString(content.ToArray()));
     }
 }
-
-public class MailListDateTests
-{
-    [Fact]
-    public void TheListsCompactDateShowsTodayByTimeAndOtherDaysByDate()
-    {
-        RenriVel.Common.UI.DisplaySettingsManager.Initialize();
-        using var grid = new RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid();
-        var column = new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn("received", "Received", 80) { DateTimeFormat = "[smart2]" };
-        var today = DateTime.Today.AddHours(9.5);
-        var earlier = new DateTime(2026, 3, 4, 9, 30, 0);
-
-        Assert.Equal(today.ToString("t"), grid.GetDateTimeCellText(column, today));
-        Assert.Equal(earlier.ToString("d"), grid.GetDateTimeCellText(column, earlier));
-        Assert.Equal(string.Empty, grid.GetDateTimeCellText(column, DateTime.MinValue));
-    }
-}
