@@ -33,11 +33,10 @@ HANDLE GetDC(HANDLE hwnd)
     return graphics;
 }
 
-/* The window under a screen point: the deepest X window there (Mono's window handles are X windows, and
- * Control.FromChildHandle finds the control of one); none without a display. */
+/* The deepest mapped X window under the screen point: under Mono a control's handle is its X window. */
 typedef struct { int32_t x, y; } POINT;
 
-HANDLE WindowFromPoint(POINT pt)
+HANDLE WindowFromPoint(POINT p)
 {
     static void *display;
     void *(*open_display)(const char *) = gdi_call("libX11.so.6", "XOpenDisplay");
@@ -53,7 +52,7 @@ HANDLE WindowFromPoint(POINT pt)
     if (!display)
         return 0;
     root = window = default_root(display);
-    while (translate(display, root, window, pt.x, pt.y, &x, &y, &child) && child)
+    while (translate(display, root, window, p.x, p.y, &x, &y, &child) && child)
         window = child;
     return window == root ? 0 : (HANDLE)(uintptr_t)window;
 }

@@ -43,8 +43,8 @@ namespace RenriVel.Protocols.Common
         /// <summary>The name the queue and the protocol log go by.</summary>
         public virtual string ProtocolName => AccountType.ToString();
 
-        /// <summary>A disabled binding account disables this account too.</summary>
-        public virtual bool Enabled => (BindingAccount == null || BindingAccount.Configuration.Enabled) && Configuration.Enabled;
+        /// <summary>A disabled binding account disables this account too (the account manager, which binds the top-level accounts, has no configuration).</summary>
+        public virtual bool Enabled => (BindingAccount is null or AccountManager || BindingAccount.Configuration.Enabled) && Configuration.Enabled;
 
         /// <summary>
         /// The credentials: those of the binding account when the configuration says to use them,
@@ -281,13 +281,20 @@ namespace RenriVel.Protocols.Common
             if (disposed)
                 return;
             disposed = true;
+            ISynchronizationQueue? stoppedQueue;
             lock (onlineLock)
             {
-                queue?.Dispose();
+                stoppedQueue = queue;
                 queue = null;
+                online = false;
+            }
+            // The queue's thread is waited for outside the lock: its command may still ask for the online state
+            // (an account whose GoOnline threw is disposed while online, with its queue running).
+            stoppedQueue?.Dispose();
+            lock (onlineLock)
+            {
                 loggingWriter?.Dispose();
                 loggingWriter = null;
-                online = false;
             }
             GC.SuppressFinalize(this);
         }

@@ -1546,7 +1546,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
             if (boundObject != null && CellNeedForegroundColor != null)
             {
-                DataGridCellNeedColorEventArgs args = new DataGridCellNeedColorEventArgs(-1, null, boundObject, ForeColor);
+                DataGridCellNeedColorEventArgs args = new DataGridCellNeedColorEventArgs(-1, columns.Count > 0 ? columns[0] : null, boundObject, ForeColor);
                 CellNeedForegroundColor(this, args);
                 return args.Color;
             }
@@ -2061,9 +2061,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         {
             DataGridMultiLineContentPosition position1 = column1.MultiLineContentPosition;
             DataGridMultiLineContentPosition position2 = column2.MultiLineContentPosition;
+            // Columns without a place come first: the multiline layout takes the last column of
+            // the list, or one before a higher line, as the last on its line.
             if (position1 == null || position2 == null)
             {
-                return (position1 == null ? 1 : 0) - (position2 == null ? 1 : 0);
+                return (position2 == null ? 1 : 0) - (position1 == null ? 1 : 0);
             }
             int result = position1.RowIndex.CompareTo(position2.RowIndex);
             return result != 0 ? result : column1.DisplayIndex.CompareTo(column2.DisplayIndex);
