@@ -1345,6 +1345,9 @@ namespace RenriVel.UI.Controls
 								if (cancellationToken.IsCancellationRequested)
 									return;
 								try { newItemsView = behaviourHandler.CreateView(newFolder, this, cancellationToken, sortFields.ToArray()); }
+								// A view cancelled while it is made stops with OperationCanceledException; the
+								// continuation below sees the cancellation.
+								catch (OperationCanceledException) when (cancellationToken.IsCancellationRequested) { }
 								catch (Exception ex)
 								{
 									// Extra context is attached to the exception before
