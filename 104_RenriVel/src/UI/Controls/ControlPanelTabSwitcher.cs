@@ -846,8 +846,8 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 									// Text starts 2 pixels after the image. If there is no image,
 									// rect is empty and the text begins 2 pixels from the tab's
 									// left.
-									rect2.Width = value2.Right - rect.Right - 2;
-									rect2.X = rect.Right + 2;
+									rect2.X = (rect.IsEmpty ? value2.Left : rect.Right) + 2;
+									rect2.Width = value2.Right - rect2.X;
 								}
 								else
 								{
