@@ -411,10 +411,12 @@ public partial class formAccounts : BorderlessBaseFormWithToolbar
         dataGridAccounts.Columns.Add(iconColumn);
 
         accountNameColumn = new DataGridColumn("accountName", "Account name", 100);
+        accountNameColumn.UseCustomBinding = true;
         accountNameColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(0, 3, 0, new Padding(0, 6, 3, 0), false, SystemColors.ControlText, TextFormatFlags.Default);
         dataGridAccounts.Columns.Add(accountNameColumn);
 
         accountTypeColumn = new DataGridColumn("accountType", "Account type", 100);
+        accountTypeColumn.UseCustomBinding = true;
         accountTypeColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(1, 1, 0, new Padding(52, 4, 3, 0), false, gray, TextFormatFlags.Default);
         dataGridAccounts.Columns.Add(accountTypeColumn);
 
@@ -638,8 +640,8 @@ public partial class formAccounts : BorderlessBaseFormWithToolbar
         }
 
         // Layout of the details panel is suspended while the option controls are swapped. It is
-        // resumed explicitly below, because the suspender is created with resume: false.
-        using var suspender = new LayoutSuspender(panel_Details, resume: false);
+        // resumed explicitly below; the suspender lays out a new control when it ends.
+        using var suspender = new LayoutSuspender(panel_Details);
 
         if (newAccount != null)
         {

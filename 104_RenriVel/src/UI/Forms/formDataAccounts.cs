@@ -156,10 +156,12 @@ namespace RenriVel.UI.Forms
 			dataGridAccounts.Columns.Add(iconColumn);
 
 			accountNameColumn = new DataGridColumn("accountName", "Account name", 100);
+			accountNameColumn.UseCustomBinding = true;
 			accountNameColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(0, 3, 0, new Padding(0, 6, 3, 0), false, SystemColors.ControlText, TextFormatFlags.Default);
 			dataGridAccounts.Columns.Add(accountNameColumn);
 
 			accountTypeColumn = new DataGridColumn("accountType", "Account type", 100);
+			accountTypeColumn.UseCustomBinding = true;
 			accountTypeColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(1, 1, 0, new Padding(52, 4, 3, 0), false, gray, TextFormatFlags.Default);
 			dataGridAccounts.Columns.Add(accountTypeColumn);
 
