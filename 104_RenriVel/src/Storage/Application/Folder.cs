@@ -1148,6 +1148,12 @@ namespace RenriVel.Storage.Application
 		{
 			var priority = forced ? SynchronizationPriority.ForegroundForced : SynchronizationPriority.Background;
 			var tasks = new List<System.Threading.Tasks.Task>();
+			// The collections of the folder's own item kinds are made first, so a folder nothing has
+			// opened yet (an address book) synchronizes too.
+			if ((Type & FolderType.Contact) != 0) _ = ContactItems;
+			if ((Type & FolderType.Event) != 0) _ = EventItems;
+			if ((Type & FolderType.Task) != 0) _ = TaskItems;
+			if ((Type & FolderType.Note) != 0) _ = NoteItems;
 			foreach (var collection in ActiveCollections())
 			{
 				var tcs = new TaskCompletionSource<bool>();
