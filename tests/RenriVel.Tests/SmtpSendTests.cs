@@ -70,7 +70,7 @@ public class SmtpSendTests
         {
             var server = ServeAsync(listener, refused);
             var configuration = new SmtpAccountConfiguration("Home", new CredentialsConfiguration(SecretType.Password, "anna", Sensitive.From("secret"), true),
-                true, 0, "localhost", ((IPEndPoint)listener.LocalEndpoint).Port, TlsType.NoTls, CredentialsModelTypes.UseAccountDefaults);
+                true, 0, "127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, TlsType.NoTls, CredentialsModelTypes.UseAccountDefaults);
             var controller = new DummyInteractionController();
             var command = new SmtpSendCommand(configuration, controller, new Credentials(configuration, controller), mails, 0);
             var sent = new List<IMail>();
