@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using RenriVel.Accounts;
+using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
 using RenriVel.Protocols;
 using RenriVel.Protocols.Pop3;
 using RenriVel.Storage.Data;
@@ -48,5 +49,27 @@ public class AccountOptionsTests
         {
             Directory.Delete(location, true);
         }
+    }
+
+    // A mail account's page holds one tab a sub-account: the tab chosen later shows its page over the whole tab.
+    [Fact]
+    public void ASubAccountTabShownLaterLaysOutItsPage()
+    {
+        // The controls read the screen's scale, as at the program's start.
+        _ = Screen.PrimaryScreen;
+        RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+        RenriVel.UI.DisplaySettingsManager.Initialize();
+        using var form = new Form { ClientSize = new System.Drawing.Size(500, 400) };
+        var switcher = new ControlPanelTabSwitcher { Dock = DockStyle.Fill };
+        form.Controls.Add(switcher);
+        var panels = new[] { "IMAP", "SMTP" }.Select(name => new SwitchPanel { Text = name }).ToArray();
+        foreach (var panel in panels)
+        {
+            panel.Controls.Add(new Panel { Dock = DockStyle.Fill });
+            switcher.AddPanel(panel);
+        }
+        form.Show();
+        switcher.ActivatePanel(panels[1]);
+        Assert.Equal(panels[1].ClientSize, panels[1].Controls[0].Size);
     }
 }

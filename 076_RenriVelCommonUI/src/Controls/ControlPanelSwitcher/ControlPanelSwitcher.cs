@@ -120,6 +120,8 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
                         p.Bounds = DisplayRectangle;
                     p.Visible = p == panel;
                 }
+                // Its controls were left out of its layouts while it was hidden: it lays them out now it shows.
+                panel?.PerformLayout();
             }
             finally
             {
