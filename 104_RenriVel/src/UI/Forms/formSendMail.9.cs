@@ -330,6 +330,8 @@ namespace RenriVel.UI.Forms {
                             {
                                 mailItem.Flags |= RenriVel.Storage.MailFlags.RequestDsn;
                             }
+                            // The stored copy is what goes out: it carries the envelope's fields.
+                            RenriVel.Mail.MimePartExtensions.WriteToHeaders(envelope, mailItem.Headers);
                             mailItem.Headers["To"] = envelope.To.ToEncodedString();
                             if ((envelope.CC.Count > 0))
                             {
@@ -399,7 +401,7 @@ namespace RenriVel.UI.Forms {
                             mailItem.Flags |= RenriVel.Storage.MailFlags.Agent;
                             if ((draft == false))
                             {
-                                mailItem.Flags |= RenriVel.Storage.MailFlags.Sent;
+                                mailItem.Flags |= RenriVel.Storage.MailFlags.Sent | RenriVel.Storage.MailFlags.SendAfter;
                             }
                             if (((draft == false) 
                                         && (SelectedAccount.MailConfiguration.SaveToSent == false)))
