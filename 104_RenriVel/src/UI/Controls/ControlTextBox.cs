@@ -2238,6 +2238,17 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         }
         
         /// <summary>
+        /// A box that starts hidden has its window made early, when its text is first measured, before its parent has
+        /// one; Mono leaves such a window outside the parent, so it is made again in the parent when first shown.
+        /// </summary>
+        protected override void SetVisibleCore(bool value)
+        {
+            if (value && !Created && IsHandleCreated && Parent != null && Parent.IsHandleCreated)
+                RecreateHandle();
+            base.SetVisibleCore(value);
+        }
+
+        /// <summary>
         /// Raises the Layout event.
         /// </summary>
         /// <param name="levent">Event arguments.</param>

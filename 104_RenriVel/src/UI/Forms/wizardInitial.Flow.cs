@@ -50,6 +50,7 @@ public partial class wizardInitial
     private CancellationTokenSource autodiscoverCancellation;
     private bool accountAdded;
     private bool includeInEmSync;
+    private readonly LimitedSyncOptionsUIHelper limitedSyncHelper;
     private Certificate pgpCertificate;
     private readonly HashSet<string> ignoredGraphMigrations = new HashSet<string>();
     private readonly HashSet<string> migratedGraphAccounts = new HashSet<string>();
@@ -70,6 +71,8 @@ public partial class wizardInitial
         this.accountPagesOnly = accountPagesOnly;
         InitializeComponent();
         FillAccountOptions();
+        // How far back mail is kept is offered as the folder properties offer it.
+        limitedSyncHelper = new LimitedSyncOptionsUIHelper(null, comboBoxLimitedTimeSync);
 
         pagesByKey = new Dictionary<WizardInitialPageKey, WizardPage>
         {
@@ -275,7 +278,7 @@ public partial class wizardInitial
             if (accountConfiguration is MailAccountConfiguration pop3Mail && pop3Mail.AccountConfigurations.OfType<Pop3AccountConfiguration>().Any())
                 pop3Mail.UseSeparateFolderTree = radioButton_Finish_Pop3SeparateTree.Checked;
             foreach (var imap in SubConfigurations<ImapAccountConfiguration>())
-                imap.LimitedSyncEnabled = comboBoxLimitedTimeSync.SelectedIndex > 0;
+                limitedSyncHelper.UpdateLimitedTimeSyncConfiguration(imap, null);
             Program.AccountManager.Add(accountConfiguration);
             accountAdded = true;
             // What is kept offline is a setting of the IMAP account's folders, from its root down.
@@ -970,6 +973,7 @@ public partial class wizardInitial
         radioButton_Finish_Pop3LocalFolders.Visible = pop3;
         radioButton_Finish_Pop3SeparateTree.Visible = pop3;
         label_Finish_AccountFoldersLocation.Visible = pop3;
+        comboBoxLimitedTimeSync.Enabled = checkSynchronize.Checked;
     }
 
     private void finishWizardPage_CloseFromBack(object sender, PageEventArgs e)
