@@ -54,4 +54,20 @@ public class MailReadingTests
         attachment.Part.ContentStream.CopyTo(content);
         Assert.Equal("%PDF-1.4\n", Encoding.ASCII.GetString(content.ToArray()));
     }
+
+    [Fact]
+    public void RowSelectedInTheListIsAnnouncedToTheReadingPane()
+    {
+        // The list refreshes the reading pane from the grid's SelectedIndicesChanged, which a
+        // click raises through the grid's selected rows. The grid reads the screen's scale.
+        _ = System.Windows.Forms.Screen.PrimaryScreen;
+        RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+        using var grid = new RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid();
+        int changes = 0;
+        grid.SelectedIndicesChanged += (sender, e) => changes++;
+
+        grid.SelectedRows.Add(0);
+
+        Assert.Equal(1, changes);
+    }
 }

@@ -194,6 +194,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             columns = new DataGridColumnCollection(this);
             groups = new DataGridGroupCollection(this);
             selectedRows = new DataGridSelectedRowsCollection(this);
+            selectedRows.CollectionChanged += (sender, e) => SelectedIndicesChanged?.Invoke(this, e);
             InitializeComponent();
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint | ControlStyles.ResizeRedraw | ControlStyles.Selectable, true);
             toolTipHelper = new ToolTipHelper(toolTip, this);
