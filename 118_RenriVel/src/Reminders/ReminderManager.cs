@@ -238,6 +238,7 @@ public abstract partial class ReminderManager : IDisposable
                 allItems.MailItems.NewItems += mailReminder_NewItems;
                 allItems.MailItems.RemoveItems += mailReminder_RemoveChangeItems;
                 allItems.MailItems.RefreshItems += mailReminder_RemoveChangeItems;
+                allItems.MailItems.Activate();
 
                 account.ItemRepositories.MailRepository.ReplyNotificationConversationUpdated += ReplyNotificationConversationUpdated;
                 account.ItemRepositories.MailRepository.SnoozedConversationUpdated += snoozedConversationUpdated;
