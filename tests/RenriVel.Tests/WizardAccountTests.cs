@@ -1,6 +1,7 @@
 using System.Reflection;
 using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
+using RenriVel.Protocols.Exchange;
 using RenriVel.Protocols.Pop3;
 using RenriVel.Protocols.Smtp;
 using RenriVel.UI.Forms;
@@ -14,14 +15,19 @@ public class WizardAccountTests
     static void Type(wizardInitial wizard, string field, string text) =>
         ((System.Windows.Forms.Control)typeof(wizardInitial).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(wizard)!).Text = text;
 
-    [Fact]
-    public void ServerPagesMakeAMailAccountWithItsPop3AndSmtpServers()
+    static wizardInitial NewWizard()
     {
         // The controls read the screen's scale, as at the program's start (once Windows Forms has its display).
         _ = System.Windows.Forms.Screen.PrimaryScreen;
         RenriVel.Common.UI.DisplaySettingsManager.Initialize();
         RenriVel.UI.DisplaySettingsManager.Initialize();
-        using var wizard = new wizardInitial(wizardInitial.WizardType.NewAccount);
+        return new wizardInitial(wizardInitial.WizardType.NewAccount);
+    }
+
+    [Fact]
+    public void ServerPagesMakeAMailAccountWithItsPop3AndSmtpServers()
+    {
+        using var wizard = NewWizard();
         Type(wizard, "text_Identity_Email", "bob@renrivel.test");
         Type(wizard, "text_AccountDetails_UserName", "Bob");
         Type(wizard, "text_Incoming_Server", "pop.renrivel.test:110");
@@ -43,5 +49,26 @@ public class WizardAccountTests
         Assert.Equal(("smtp.renrivel.test", 25, TlsType.UseTlsIfAvailable), (smtp.Host, smtp.Port, smtp.SSL));
         Assert.Equal(("bob", "secret"), (smtp.Credentials.Username, smtp.Credentials.RevealPassword()));
         Assert.All(new IBindableAccountConfiguration[] { pop3, smtp }, c => Assert.Equal(mail.ConfigurationUID, c.BindingConfigurationUID));
+    }
+
+    // Job W2: the Exchange page binds its server in a mail account, whose identity the Exchange account sends as
+    // (a bare Exchange account failed its first folder list on the missing binding account).
+    [Fact]
+    public void ExchangePageBindsItsServerInAMailAccount()
+    {
+        const string Server = "https://exchange.renrivel.test/EWS/Exchange.asmx";
+        using var wizard = NewWizard();
+        Type(wizard, "text_Exchange_Email", "alice@renrivel.test");
+        Type(wizard, "text_Exchange_Username", "alice");
+        Type(wizard, "text_Exchange_Password", "secret");
+        Type(wizard, "text_Exchange_Server", Server);
+        var next = new RenriVel.UI.Wizard.PageEventArgs(null);
+        typeof(wizardInitial).GetMethod("exchangeWizardPage_CloseFromNext", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(wizard, new object[] { wizard, next });
+
+        Assert.False(next.Cancel);
+        var mail = Assert.IsType<MailAccountConfiguration>(typeof(wizardInitial).GetField("accountConfiguration", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(wizard));
+        var exchange = Assert.Single(mail.AccountConfigurations.OfType<ExchangeAccountConfiguration>());
+        Assert.Equal(("alice@renrivel.test", Server, mail.ConfigurationUID), (mail.EmailAddress.Address, exchange.Server, exchange.BindingConfigurationUID));
+        Assert.Equal(("alice", "secret"), (exchange.Credentials.Username, exchange.Credentials.RevealPassword()));
     }
 }

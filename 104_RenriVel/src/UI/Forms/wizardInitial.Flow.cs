@@ -1137,9 +1137,12 @@ public partial class wizardInitial
             e.Cancel = true;
             return;
         }
-        ApplyChanges(new ExchangeAccountConfiguration(address,
-            new CredentialsConfiguration(SecretType.Password, text_Exchange_Username.Text.Trim(), Sensitive.From(text_Exchange_Password.Text), text_Exchange_Password.Text.Length > 0),
-            true, server, 0));
+        // As the server search makes it: the Exchange server bound in a mail account, whose identity it sends as.
+        var credentials = new CredentialsConfiguration(SecretType.Password, text_Exchange_Username.Text.Trim(), Sensitive.From(text_Exchange_Password.Text), text_Exchange_Password.Text.Length > 0);
+        var mail = new MailAccountConfiguration(address, text_AccountDetails_UserName.Text.Trim(), address, AuthenticationSource.Stored, credentials, true, true, 0);
+        var exchange = new ExchangeAccountConfiguration(address, credentials, true, server, 0) { BindingConfigurationUID = mail.ConfigurationUID };
+        mail.AccountConfigurations.Add(exchange);
+        ApplyChanges(mail);
     }
 
     private IAccountConfiguration CreateCalDavConfiguration(CalDavCardDavPanel panel, string name)
