@@ -1095,8 +1095,23 @@ namespace RenriVel.Storage.Application
 		public RenriVel.Storage.Views.ICollectionView<IM.IMMessage> CreateChatMessageView(RenriVel.Storage.Views.IUIDispatcher dispatcher, CancellationToken cancellationToken = default, params SortField[] sortFields)
 			=> new IM.ChatMessageCollectionView(ChatMessageItems, dispatcher, cancellationToken, sortFields);
 
+		/// <summary>
+		/// Indexed attachments are stored per account, so a virtual folder over accounts (or a folder
+		/// filtered from one) shows them through the view provider its <see cref="SearchViewProvider"/>
+		/// makes of its folders, filtered by this folder's query.
+		/// </summary>
 		public Views.ICollectionView<IndexedAttachmentItem> CreateIndexedAttachmentView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
-			=> new Views.ItemCollectionView<IndexedAttachmentItem, RenriVel.Storage.IndexedAttachment.Data.IIndexedAttachmentRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+		{
+			var root = this;
+			while (root.searchViewProvider == null && root.FilterParent != null)
+				root = root.FilterParent;
+			if (root.searchViewProvider == null || root.QueryTextAndFolders == null)
+				return new Views.ItemCollectionView<IndexedAttachmentItem, RenriVel.Storage.IndexedAttachment.Data.IIndexedAttachmentRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+			var provider = root.searchViewProvider.CreateViewProvider(root);
+			if (root != this && Query?.Condition != null && provider is Filter.IFilterableViewProvider filterable)
+				provider = filterable.CreateFilteredViewProvider(Query.Condition);
+			return provider.CreateIndexedAttachmentView(dispatcher, cancellationToken, sortFields);
+		}
 
 		/// <summary>
 		/// Events of the folder within the time intervals, recurring ones expanded into their occurrences.
