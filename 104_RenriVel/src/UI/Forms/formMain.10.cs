@@ -265,6 +265,7 @@ namespace RenriVel.UI.Forms
                     // nor Teams, including when no node matched and the account is null.
                     ItemType imType = account is SlackAccount ? ItemType.ChatSlack : account is Protocols.Teams.TeamsAccount ? ItemType.ChatTeams : ItemType.Chat;
                     formMain.controlSearchHeader.SearchedItemType = imType;
+                    formMain.updateButtonsEnabledState();
                 }
             }
 

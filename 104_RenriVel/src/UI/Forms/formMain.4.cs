@@ -357,11 +357,10 @@ namespace RenriVel.UI.Forms
             if (displayItemTypeToItemType.TryGetValue(activatedItemType, out var itemType) &&
                 itemTypeToFolderType.TryGetValue(itemType, out var folderType))
             {
-                // With FolderType.Null the view is shown even without a folder. Otherwise the
-                // folder must share at least one type flag with the view's folder type, or the
-                // NoItems view is shown. && binds tighter than ||, so a null folder only passes in
-                // the FolderType.Null case.
-                if (folder != null && (folder.Type & folderType) != 0 || folderType == FolderType.None)
+                // With FolderType.None, or a handler whose tree selects no folders (chat), the view
+                // is shown even without a folder. Otherwise the folder must share at least one type
+                // flag with the view's folder type, or the NoItems view is shown.
+                if (folder != null && (folder.Type & folderType) != 0 || folderType == FolderType.None || GetFolderSelectHandlerByType(folderType)?.SupportsFolderSelection == false)
                 {
                     var displayItemView = displayItemViewToDisplayItemType.Where(kvp => kvp.Value == activatedItemType).FirstOrDefault().Key;
 
