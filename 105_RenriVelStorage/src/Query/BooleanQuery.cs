@@ -25,14 +25,14 @@ public class BooleanQuery : QueryCondition
     }
 
     /// <summary>
-    /// A query that matches when all of the conditions match.
+    /// A query that matches when all of the conditions match; a null condition (none) is left out.
     /// </summary>
-    public static BooleanQuery MatchAll(params QueryCondition[] conditions) => new BooleanQuery(true, conditions);
+    public static BooleanQuery MatchAll(params QueryCondition[] conditions) => new BooleanQuery(true, conditions.Where(c => c != null).ToArray());
 
     /// <summary>
-    /// A query that matches when any of the conditions matches.
+    /// A query that matches when any of the conditions matches; a null condition (none) is left out.
     /// </summary>
-    public static BooleanQuery MatchAny(params QueryCondition[] conditions) => new BooleanQuery(false, conditions);
+    public static BooleanQuery MatchAny(params QueryCondition[] conditions) => new BooleanQuery(false, conditions.Where(c => c != null).ToArray());
 
     /// <summary>
     /// Every condition of type <typeparamref name="TQuery"/> in this query, nested boolean queries

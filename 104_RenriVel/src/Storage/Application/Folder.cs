@@ -1077,32 +1077,42 @@ namespace RenriVel.Storage.Application
 
 		public void InvokeMailClassificationChanged() => MailClassificationChanged?.Invoke(this, EventArgs.Empty);
 
+		/// <summary>
+		/// The view of a search folder over folders of several accounts (each with its own storage):
+		/// made by the search view provider of the folder or of the folder it filters, narrowed to
+		/// this folder's query for a filtered one; null for other folders, which make their own views.
+		/// </summary>
+		private IViewProvider AggregatedView
+			=> queryTextAndFolders != null && (searchViewProvider ?? FilterParent?.searchViewProvider) is ISearchViewProvider provider
+				? provider.CreateViewProvider(this)
+				: FilterParent?.AggregatedView is RenriVel.Storage.Filter.IFilterableViewProvider filterable && Query != null ? filterable.CreateFilteredViewProvider(Query.Condition) : null;
+
 		public Views.ICollectionView<MailItem> CreateMailView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, ViewModifiers viewModifiers, params SortField[] sortFields)
-			=> new Views.ItemCollectionView<MailItem, RenriVel.Storage.Mail.Data.IMailRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+			=> AggregatedView?.CreateMailView(dispatcher, cancellationToken, viewModifiers, sortFields) ?? new Views.ItemCollectionView<MailItem, RenriVel.Storage.Mail.Data.IMailRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
 
 		public Views.ICollectionView<ContactItem> CreateContactView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
-			=> new Views.ItemCollectionView<ContactItem, RenriVel.Storage.Contact.Data.IContactRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+			=> AggregatedView?.CreateContactView(dispatcher, cancellationToken, sortFields) ?? new Views.ItemCollectionView<ContactItem, RenriVel.Storage.Contact.Data.IContactRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
 
 		public Views.ICollectionView<NoteItem> CreateNoteView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
-			=> new Views.ItemCollectionView<NoteItem, RenriVel.Storage.Note.Data.INoteRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+			=> AggregatedView?.CreateNoteView(dispatcher, cancellationToken, sortFields) ?? new Views.ItemCollectionView<NoteItem, RenriVel.Storage.Note.Data.INoteRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
 
 		/// <summary>
 		/// The folder's conversations; the view modifiers concern the views that join several folders.
 		/// </summary>
 		public RenriVel.Storage.Views.ICollectionView<Conversation.ConversationItem> CreateConversationView(RenriVel.Storage.Views.IUIDispatcher dispatcher, CancellationToken cancellationToken = default, ViewModifiers viewModifiers = null, params SortField[] sortFields)
-			=> new Conversation.ConversationCollectionView(ConversationItems, dispatcher, cancellationToken, sortFields);
+			=> AggregatedView?.CreateConversationView(dispatcher, cancellationToken, viewModifiers, sortFields) ?? new Conversation.ConversationCollectionView(ConversationItems, dispatcher, cancellationToken, sortFields);
 
 		public RenriVel.Storage.Views.ICollectionView<IM.IMMessage> CreateChatMessageView(RenriVel.Storage.Views.IUIDispatcher dispatcher, CancellationToken cancellationToken = default, params SortField[] sortFields)
 			=> new IM.ChatMessageCollectionView(ChatMessageItems, dispatcher, cancellationToken, sortFields);
 
 		public Views.ICollectionView<IndexedAttachmentItem> CreateIndexedAttachmentView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
-			=> new Views.ItemCollectionView<IndexedAttachmentItem, RenriVel.Storage.IndexedAttachment.Data.IIndexedAttachmentRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+			=> AggregatedView?.CreateIndexedAttachmentView(dispatcher, cancellationToken, sortFields) ?? new Views.ItemCollectionView<IndexedAttachmentItem, RenriVel.Storage.IndexedAttachment.Data.IIndexedAttachmentRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
 
 		/// <summary>
 		/// Events of the folder within the time intervals, recurring ones expanded into their occurrences.
 		/// </summary>
 		public Views.ICollectionView<EventItem> CreateEventView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, TimeInterval[] timeInterval, params SortField[] sortFields)
-			=> new Views.ScheduleItemCollectionView<EventItem>(this, EventItems, timeInterval, false, dispatcher, cancellationToken, sortFields);
+			=> AggregatedView?.CreateEventView(dispatcher, cancellationToken, timeInterval, sortFields) ?? new Views.ScheduleItemCollectionView<EventItem>(this, EventItems, timeInterval, false, dispatcher, cancellationToken, sortFields);
 
 		/// <summary>
 		/// Tasks of the folder within the time intervals; with <paramref name="occurrenceCount"/> 1 a
@@ -1112,7 +1122,7 @@ namespace RenriVel.Storage.Application
 			=> new Views.ScheduleItemCollectionView<TaskItem>(this, TaskItems, timeInterval, occurrenceCount == 1, dispatcher, cancellationToken, sortFields);
 
 		public Views.ICollectionView<TaskItem> CreateTaskView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, TimeInterval[] timeInterval, params SortField[] sortFields)
-			=> new Views.ScheduleItemCollectionView<TaskItem>(this, TaskItems, timeInterval, false, dispatcher, cancellationToken, sortFields);
+			=> AggregatedView?.CreateTaskView(dispatcher, cancellationToken, timeInterval, sortFields) ?? new Views.ScheduleItemCollectionView<TaskItem>(this, TaskItems, timeInterval, false, dispatcher, cancellationToken, sortFields);
 
 		#endregion
 
