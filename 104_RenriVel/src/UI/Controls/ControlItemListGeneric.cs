@@ -2379,10 +2379,10 @@ namespace RenriVel.UI.Controls
 			this.SafeBeginInvoke(() =>
 			{
 				// Calls queued from the view run inside one BeginUpdate/EndUpdate, so the grid
-				// refreshes and reports counts once per call.
+				// refreshes and reports counts once per call; a call that throws still ends it.
 				BeginUpdate();
-				methodDelegate.DynamicInvoke(parameters);
-				EndUpdate();
+				try { methodDelegate.DynamicInvoke(parameters); }
+				finally { EndUpdate(); }
 			});
 		}
 
