@@ -1088,7 +1088,15 @@ namespace RenriVel.Storage.Application
 				: FilterParent?.AggregatedView is RenriVel.Storage.Filter.IFilterableViewProvider filterable && Query != null ? filterable.CreateFilteredViewProvider(Query.Condition) : null;
 
 		public Views.ICollectionView<MailItem> CreateMailView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, ViewModifiers viewModifiers, params SortField[] sortFields)
-			=> AggregatedView?.CreateMailView(dispatcher, cancellationToken, viewModifiers, sortFields) ?? new Views.ItemCollectionView<MailItem, RenriVel.Storage.Mail.Data.IMailRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+			=> AggregatedView?.CreateMailView(dispatcher, cancellationToken, viewModifiers, sortFields) ?? new Views.ItemCollectionView<MailItem, RenriVel.Storage.Mail.Data.IMailRepositoryItem>(this, dispatcher, cancellationToken, PinnedFirst(viewModifiers, RenriVel.Storage.Mail.Query.MailSort.Pinned, sortFields));
+
+		/// <summary>
+		/// Where the view modifiers place the pinned items, the folder's view sorts by the pinned flag
+		/// first, as the views that join several folders merge them.
+		/// </summary>
+		private static SortField[] PinnedFirst(ViewModifiers viewModifiers, SortField pinned, SortField[] sortFields)
+			=> viewModifiers == null || viewModifiers.PinnedPosition == PinnedItemsPosition.None ? sortFields
+				: new[] { viewModifiers.PinnedPosition == PinnedItemsPosition.End ? pinned : pinned.ReverseDirection() }.Concat(sortFields).ToArray();
 
 		public Views.ICollectionView<ContactItem> CreateContactView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
 			=> AggregatedView?.CreateContactView(dispatcher, cancellationToken, sortFields) ?? new Views.ItemCollectionView<ContactItem, RenriVel.Storage.Contact.Data.IContactRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
@@ -1097,10 +1105,10 @@ namespace RenriVel.Storage.Application
 			=> AggregatedView?.CreateNoteView(dispatcher, cancellationToken, sortFields) ?? new Views.ItemCollectionView<NoteItem, RenriVel.Storage.Note.Data.INoteRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
 
 		/// <summary>
-		/// The folder's conversations; the view modifiers concern the views that join several folders.
+		/// The folder's conversations, the pinned ones placed as the view modifiers ask.
 		/// </summary>
 		public RenriVel.Storage.Views.ICollectionView<Conversation.ConversationItem> CreateConversationView(RenriVel.Storage.Views.IUIDispatcher dispatcher, CancellationToken cancellationToken = default, ViewModifiers viewModifiers = null, params SortField[] sortFields)
-			=> AggregatedView?.CreateConversationView(dispatcher, cancellationToken, viewModifiers, sortFields) ?? new Conversation.ConversationCollectionView(ConversationItems, dispatcher, cancellationToken, sortFields);
+			=> AggregatedView?.CreateConversationView(dispatcher, cancellationToken, viewModifiers, sortFields) ?? new Conversation.ConversationCollectionView(ConversationItems, dispatcher, cancellationToken, PinnedFirst(viewModifiers, RenriVel.Storage.Mail.Query.ConversationSort.HasPinnedMessages, sortFields));
 
 		public RenriVel.Storage.Views.ICollectionView<IM.IMMessage> CreateChatMessageView(RenriVel.Storage.Views.IUIDispatcher dispatcher, CancellationToken cancellationToken = default, params SortField[] sortFields)
 			=> new IM.ChatMessageCollectionView(ChatMessageItems, dispatcher, cancellationToken, sortFields);

@@ -520,8 +520,8 @@ namespace RenriVel.Storage.Application
         {
             RecreateRelativeFolders();
             List<SortField> sortFieldList = sortFields.ToList();
-            // The pinned sort is added only to the merging comparer; each folder view still gets
-            // the original sort fields.
+            // The pinned sort is added to the merging comparer; each folder view gets the original
+            // sort fields and adds the same pinned sort from the view modifiers.
             if (viewModifiers.PinnedPosition != PinnedItemsPosition.None)
                 sortFieldList.Insert(0, viewModifiers.PinnedPosition == PinnedItemsPosition.End ? MailSort.Pinned : MailSort.Pinned.ReverseDirection());
             SortKeyComparer sortComparer = new SortKeyComparer(sortFieldList.ToArray());

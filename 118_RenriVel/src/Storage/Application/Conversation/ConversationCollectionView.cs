@@ -88,7 +88,7 @@ namespace RenriVel.Storage.Application.Conversation
 				case "hasAttachments": return dataObject.HasAttachments;
 				case "hasSignedMessages": return dataObject.HasSignedMessages;
 				case "hasEncryptedMessages": return dataObject.HasEncryptedMessages;
-				case "hasPinnedMessages": return dataObject.HasPinnedMessages;
+				case "isPinned": return dataObject.HasPinnedMessages;
 				case "isUnread": return dataObject.IsUnread;
 				case "isFlagged": return dataObject.IsFlagged;
 				case "date": return dataObject.Date;
