@@ -190,10 +190,10 @@ namespace RenriVel.Accounts
 		/// </summary>
 		public FolderCreatedResult CreateFolder(Folder parent, Folder newFolder, object senderContext)
 		{
+			IFolder data = newFolder.dataObject;
 			lock (cacheLock)
 			{
 				parent ??= AccountFolder;
-				IFolder data = newFolder.dataObject;
 				string parentPath = parent == AccountFolder ? string.Empty : parent.dataObject.Path ?? string.Empty;
 				data.Path = parentPath + data.Delimiter + data.Name;
 				data.ParentFolderId = parent.dataObject.Oid;
@@ -203,10 +203,12 @@ namespace RenriVel.Accounts
 					return new FolderCreatedResult(existing, true);
 
 				newFolder.Account = account;
-				// The stored copy carries the new Oid (the argument keeps 0); AddedItems cached its folder.
-				data = folderRepository.Add(senderContext, new[] { data }).Single();
-				return new FolderCreatedResult(Add(data, newFolder), false);
 			}
+			// Stored outside the lock: AddedItems hands the folder to the search folders, whose views may
+			// meanwhile wait on this cache for the account folder. The stored copy carries the new Oid
+			// (the argument keeps 0); AddedItems cached its folder.
+			data = folderRepository.Add(senderContext, new[] { data }).Single();
+			return new FolderCreatedResult(Add(data, newFolder), false);
 		}
 
 		/// <summary>
