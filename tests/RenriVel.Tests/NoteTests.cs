@@ -76,4 +76,34 @@ public class NoteTests
         var attachment = Assert.Single(note.Attachments);
         Assert.Equal("Attachment 1", attachment.Filename);
     }
+
+    // Job N2: on a profile without a mail account (none, or only a CalDAV one) the notes tree shows the Local
+    // Folders, whose Notes folder keeps the notes a user writes.
+    [Fact]
+    public void NotesTreeShowsLocalFoldersWithoutAMailAccount()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-notes-" + Guid.NewGuid().ToString("N"));
+        var programAccountManager = typeof(Program).GetProperty(nameof(Program.AccountManager))!;
+        try
+        {
+            using var dataStore = new RenriVel.Storage.Data.DataStore(location, RenriVel.Storage.Data.DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            using var manager = new RenriVel.Accounts.DesktopAccountManager(dataStore, dataStore, false, new RenriVel.Protocols.DummyInteractionController(),
+                new RenriVel.Security.MasterPasswordManager(settings), settings, new RenriVel.UI.Mail.SnippetList(dataStore), _ => { }, null!);
+            programAccountManager.SetValue(null, manager);
+            using var form = new System.Windows.Forms.Form();
+            _ = form.Handle;
+            RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+            using var tree = new RenriVel.UI.Controls.Folders.controlNoteFolders();
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            foreach (var method in new[] { "ShouldDisplayFolder", "ShouldShowAsParent" })
+                Assert.True((bool)typeof(RenriVel.UI.Controls.Folders.controlNoteFolders).GetMethod(method, flags)!.Invoke(tree, new object[] { manager.LocalFolders })!);
+            Assert.NotNull(manager.FallbackMailAccount.GetSpecialFolder(RenriVel.Storage.Application.SpecialFolderType.DefaultNotes, false));
+        }
+        finally
+        {
+            programAccountManager.SetValue(null, null);
+            Directory.Delete(location, true);
+        }
+    }
 }

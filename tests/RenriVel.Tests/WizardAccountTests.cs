@@ -49,6 +49,13 @@ public class WizardAccountTests
         Assert.Equal(("smtp.renrivel.test", 25, TlsType.UseTlsIfAvailable), (smtp.Host, smtp.Port, smtp.SSL));
         Assert.Equal(("bob", "secret"), (smtp.Credentials.Username, smtp.Credentials.RevealPassword()));
         Assert.All(new IBindableAccountConfiguration[] { pop3, smtp }, c => Assert.Equal(mail.ConfigurationUID, c.BindingConfigurationUID));
+
+        // The finish page names the account's services.
+        typeof(wizardInitial).GetField("accountConfiguration", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(wizard, mail);
+        typeof(wizardInitial).GetMethod("finishWizardPage_ShowFromNext", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(wizard, new object[] { wizard, EventArgs.Empty });
+        var services = (System.Windows.Forms.Control)typeof(wizardInitial).GetField("flowLayoutPanel_Services", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(wizard)!;
+        Assert.Equal(new[] { "Services of this account:", pop3.ProtocolName + " (Mail)", smtp.ProtocolName + " (Mail)" },
+            services.Controls.Cast<System.Windows.Forms.Control>().Select(c => c.Text));
     }
 
     // Job W2: the Exchange page binds its server in a mail account, whose identity the Exchange account sends as

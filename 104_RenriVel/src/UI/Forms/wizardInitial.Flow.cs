@@ -974,6 +974,14 @@ public partial class wizardInitial
         radioButton_Finish_Pop3SeparateTree.Visible = pop3;
         label_Finish_AccountFoldersLocation.Visible = pop3;
         comboBoxLimitedTimeSync.Enabled = checkSynchronize.Checked;
+
+        // "Services of this account:" lists the account's servers (or the account itself), each with what it serves.
+        foreach (var old in flowLayoutPanel_Services.Controls.OfType<Control>().Where(c => c != label_Finish_Sync).ToList())
+            old.Dispose();
+        var services = accountConfiguration is IBindingAccountConfiguration binding ? binding.AccountConfigurations.Cast<IAccountConfiguration>()
+            : accountConfiguration != null ? new[] { accountConfiguration } : Enumerable.Empty<IAccountConfiguration>();
+        foreach (var service in services)
+            flowLayoutPanel_Services.Controls.Add(new global::RenriVel.Common.UI.Controls.LabelEx { AutoSize = true, Text = service.ProtocolName + " (" + DesktopAccountUtils.AccountTypeToString(service.AccountType) + ")" });
     }
 
     private void finishWizardPage_CloseFromBack(object sender, PageEventArgs e)

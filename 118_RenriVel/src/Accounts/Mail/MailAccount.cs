@@ -127,7 +127,7 @@ namespace RenriVel.Accounts.Mail
 				{
 					case "Local Folders":
 					case "Search Folders":
-						return AccountType.Mail | AccountType.Contact | AccountType.Calendar | AccountType.Note;
+						return AccountType.Mail | AccountType.Contact | AccountType.Calendar | AccountType.Note | (config.ConfigurationUID == "Local Folders" ? AccountType.Local : 0);
 					case "Archive":
 						return AccountType.Mail;
 					default:

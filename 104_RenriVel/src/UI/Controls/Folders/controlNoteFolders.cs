@@ -87,19 +87,19 @@ namespace RenriVel.UI.Controls.Folders
         protected override bool ShouldShowAsParent(Folder folder)
         {
             // Both the root and "/Local Folders" are hidden as parents when no account carries the
-            // Mail flag (a mail account keeps its notes in Local Folders, as the task tree has it).
+            // Local flag (the Local Folders account, which keeps the local notes, is among the accounts with folders).
             if (folder.Path == "")
-                if (!Program.AccountManager.Accounts.Any(acc => (acc.AccountType & AccountType.Mail) > 0)) return false;
+                if (!Program.AccountManager.AccountsWithFolders.Any(acc => (acc.AccountType & AccountType.Local) > 0)) return false;
 
             if (folder.Path == "/Local Folders")
-                if (!Program.AccountManager.Accounts.Any(acc => (acc.AccountType & AccountType.Mail) > 0)) return false;
+                if (!Program.AccountManager.AccountsWithFolders.Any(acc => (acc.AccountType & AccountType.Local) > 0)) return false;
 
             return base.ShouldShowAsParent(folder);
         }
         protected override bool ShouldDisplayFolder(Folder folder)
         {
             if (folder.Path == "/Local Folders")
-                if (!Program.AccountManager.Accounts.Any(acc => (acc.AccountType & AccountType.Mail) > 0)) return false;
+                if (!Program.AccountManager.AccountsWithFolders.Any(acc => (acc.AccountType & AccountType.Local) > 0)) return false;
 
             return base.ShouldDisplayFolder(folder);
         }
