@@ -25,7 +25,7 @@ namespace RenriVel.Storage.Application
 	/// physical data object, a query over other folders (see <see cref="SearchFolder"/>). Owns the item
 	/// collections of the folder and the task queue on which folder and item events are delivered.
 	/// </summary>
-	public partial class Folder : INotifyPropertyChanged, IViewProvider
+	public partial class Folder : INotifyPropertyChanged, IViewProvider, RenriVel.Storage.Filter.IFilterableViewProvider
 	{
 		#region Last active items
 
@@ -943,6 +943,11 @@ namespace RenriVel.Storage.Application
 			filtered.FilterParent = this;
 			return filtered;
 		}
+
+		/// <summary>
+		/// The views' filters (a classification tab, the filter, the search) show the folder's items that match the condition.
+		/// </summary>
+		public IViewProvider CreateFilteredViewProvider(QueryCondition query) => CreateFilteredFolder(new QueryDefinition(query));
 
 		/// <summary>
 		/// The folder this folder was filtered from by <see cref="CreateFilteredFolder(QueryDefinition)"/>; null otherwise.
