@@ -84,7 +84,12 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                     {
                         DataGridGroup group;
                         int itemIndex;
-                        findGraphicalObjectForGrouping(selectedRow, out group, out itemIndex);
+                        // A selected row outside the groups (kept while they are rebuilt) counts nothing.
+                        if (!findGraphicalObjectForGrouping(selectedRow, out group, out itemIndex))
+                        {
+                            continue;
+                        }
+
                         // An itemIndex of -1 means the row is a group header rather than an item
                         // inside the group.
                         if (itemIndex == -1)

@@ -223,7 +223,8 @@ public abstract class ControlToolStripButtonAccounts<T> : ControlToolStripButton
 
     protected override void Dispose(bool disposing)
     {
-        if (dropDown != null)
+        // The drop-down is a control of the UI thread: only an explicit Dispose may clear it, not the finalizer.
+        if (disposing && dropDown != null)
         {
             CommonUIUtils.ClearAndDispose(dropDown.Items);
             dropDown.Dispose();
