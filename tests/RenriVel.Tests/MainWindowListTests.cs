@@ -24,4 +24,21 @@ public class MainWindowListTests
         Assert.Equal(DateTimeUtils.ToSafeString(old.ToLocalTime(), "d"), grid.GetDateTimeCellText(column, old));
         Assert.Equal(string.Empty, grid.GetDateTimeCellText(column, DateTime.MinValue));
     }
+
+    [Fact]
+    public void ClickedToolbarButtonIsTheSenderItsHandlersTakeItsCommandFrom()
+    {
+        // The main toolbar runs a clicked button's command and the views' tab strips check the clicked tab:
+        // both take the clicked button as the sender (it was the strip, so no command or tab ever ran).
+        RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+        using var strip = new RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStrip();
+        var reply = new RenriVel.UI.Controls.ToolStripButtons.ControlMainToolStripButton { Command = RenriVel.UI.FormMainCommand.Reply, DropDownSplit = true };
+        strip.Items.Add(reply);
+        object? clicked = null;
+        strip.ItemClicked += (sender, e) => clicked = sender;
+
+        reply.PerformClick();
+
+        Assert.Same(reply, clicked);
+    }
 }

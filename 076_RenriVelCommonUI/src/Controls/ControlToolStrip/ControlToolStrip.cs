@@ -39,7 +39,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		public event EventHandler<BeforeContextMenuOpenEventArgs>? BeforeContextMenuOpen;
 
 		/// <summary>
-		/// Raised when one of the items is clicked; sender is the strip, the args name the item.
+		/// Raised when one of the items is clicked; sender is the item, as the args name it.
 		/// </summary>
 		public event EventHandler<ToolStripItemEventArgs>? ItemClicked;
 
@@ -542,7 +542,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 
 		private void Item_Click(object? sender, EventArgs e)
 		{
-			ItemClicked?.Invoke(this, new ToolStripItemEventArgs((ToolStripItem)sender!));
+			ItemClicked?.Invoke(sender, new ToolStripItemEventArgs((ToolStripItem)sender!));
 		}
 
 		/// <summary>
