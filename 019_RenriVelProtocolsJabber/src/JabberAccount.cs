@@ -566,7 +566,7 @@ namespace RenriVel.Protocols.Jabber
 		{
 			get
 			{
-				var capabilities = IMAccountCapabilities.OpenChat | IMAccountCapabilities.SupportsPrivateChannels | IMAccountCapabilities.FileTransfer;
+				var capabilities = IMAccountCapabilities.OpenChat | IMAccountCapabilities.SupportsPrivateChannels | IMAccountCapabilities.FileTransfer | IMAccountCapabilities.ContactListUpdate | IMAccountCapabilities.ManageChatContacts;
 				if (this.JabberConfiguration.ServerType != ServerType.SmarterMail)
 				{
 					capabilities |= IMAccountCapabilities.SupportsChannels;

@@ -21,6 +21,7 @@ public partial class controlChatFolders
 	public controlChatFolders()
 	{
 		InitializeComponent();
+		DefaultFolderType = Storage.Application.FolderType.Chat;
 
 		treeView.MouseLeave += TreeView_MouseLeave;
 		CultureChanger.Instance.CultureChanged += Instance_CultureChanged;

@@ -128,6 +128,24 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 		return false;
 	}
 
+	/// <summary>
+	/// Contact, special-folder and group nodes hold no folder; their selection is raised without
+	/// one, and the chat view takes the node from the tree.
+	/// </summary>
+	protected override void OnFolderSelectChanged(bool selectedByMouse, ref bool focusAfterSelect)
+	{
+		if (treeView.SelectedNode is FolderTreeNode || treeView.SelectedNode is MoreLessTreeNode || treeView.SelectedNode == null)
+		{
+			base.OnFolderSelectChanged(selectedByMouse, ref focusAfterSelect);
+		}
+		else if (!Disposing && !IsDisposed && suppressFolderCheckSelect == 0 && !removingNode)
+		{
+			var args = new FolderChangeEventArgs(null, false, selectedByMouse, focusAfterSelect);
+			OnFolderSelect(args);
+			focusAfterSelect = args.FocusAfterSelect;
+		}
+	}
+
 	protected override void OnFolderSelect(FolderChangeEventArgs e)
 	{
 		// Keyboard selection moves focus into the chat, unless a message editor is active, so the
