@@ -38,7 +38,8 @@ internal abstract partial class BaseSyncOperation
             tags, classification);
         var dataObject = item.DataObject;
         dataObject.FolderId = folder.dataObject.Oid;
-        dataObject.Flags = flags & ~MailFlags.Deleted;
+        // Keeps the HasAttachments the item took from the message's parts beside the server's flags.
+        dataObject.Flags |= flags & ~MailFlags.Deleted;
         if (snoozedUntil is { } until)
         {
             dataObject.Flags |= MailFlags.Snoozed;

@@ -73,8 +73,10 @@ namespace RenriVel.Storage.AttachmentIndexer
         private static Indexer.Contracts.IExternalItemIndexerClient CreateExternalItemIndexerClient(ExternalItemIndexerClientConfig config)
         {
             // The external indexer is used unless the registry value is nonzero. A null client
-            // means that only the built-in indexer runs.
-            if (RegistrySettings.GetValue<int>(DisableExternalIndexerRegistryKey, 0) == 0)
+            // means that only the built-in indexer runs. On Mono a named memory-mapped file is
+            // private to its process, so the server's result cannot reach this one: there the
+            // value defaults to 1.
+            if (RegistrySettings.GetValue<int>(DisableExternalIndexerRegistryKey, Type.GetType("Mono.Runtime") != null ? 1 : 0) == 0)
             {
                 return ExternalItemIndexerClient.CreateExternalItemIndexerClient(config);
             }

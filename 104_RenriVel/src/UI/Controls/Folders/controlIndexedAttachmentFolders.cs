@@ -768,7 +768,7 @@ namespace RenriVel.UI.Controls.Folders
 			treeView.BeginUpdate();
 
 			// 'All items' node
-			IndexedAttachmentTypeTreeNode n1 = new IndexedAttachmentTypeTreeNode(this, ItemType.IndexedAttachment, Controls_base.AllItems);
+			IndexedAttachmentTypeTreeNode n1 = new IndexedAttachmentTypeTreeNode(this, ItemType.All, Controls_base.AllItems);
 			// The "All items" node must be added first, because SelectDefaultFolder selects
 			// allGlobalFolders[0].
 			allGlobalFolders.Add(n1);
