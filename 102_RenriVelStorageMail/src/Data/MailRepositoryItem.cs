@@ -128,7 +128,8 @@ namespace RenriVel.Storage.Mail.Data
 
         public override IRepositoryItem Copy()
         {
-            return new MailRepositoryItem(this.Oid, this.envelope, this.structure, this.Flags, this.size, this.operationsPerformed,
+            // The copy has no oid, so it stores as a new item (as the other stored items' copies do).
+            return new MailRepositoryItem(0, this.envelope, this.structure, this.Flags, this.size, this.operationsPerformed,
                 this.editTime, this.AccountId, this.FolderId, this.UniqueId, this.VersionId, this.SynchronizationFlags, this.OldFolderId,
                 this.receivedDate, this.ReplyDate, this.ForwardDate, this.DownloadState, this.ConversationId, this.SendAfter,
                 this.categoryNames, this.ShowAfterDate, this.Classification)

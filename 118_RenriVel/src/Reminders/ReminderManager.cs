@@ -1484,8 +1484,10 @@ public abstract partial class ReminderManager : IDisposable
                 .CreateFilteredFolder(sendAfterQuery, false)
                 .CreateMailView(DiscardingUIDispatcher.Instance, CancellationToken.None, ViewModifiers.NoServerSearch);
             // Sends once per account that has due mail, with all accounts running in parallel.
-            // Failures are ignored, and the timer is still rearmed after the catch.
-            var accounts = mailView.Select(mi => mi.Account).Distinct();
+            // Failures are ignored, and the timer is still rearmed after the catch. The account is
+            // the one the mail was written with (its AccountId), as the send pass selects by it;
+            // the shared Local Folders outbox belongs to the local account.
+            var accounts = mailView.Select(mi => accountManager.GetAccountById(mi.AccountId) ?? mi.Account).Distinct();
             await Task.WhenAll(accounts.Select(a => accountManager.SendAsync(a)));
         }
         catch

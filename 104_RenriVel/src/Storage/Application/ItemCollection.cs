@@ -883,6 +883,14 @@ namespace RenriVel.Storage.Application
                                 }
                             }
 
+                            // An account with a store of its own takes the items as new ones.
+                            if (destinationFolderItems.ItemRepository != this.ItemRepository)
+                            {
+                                this.CopyRange(items, destinationFolder, cancellationToken, additionalCategoryNamesToRemove);
+                                RemoveRange(items, cancellationToken);
+                                return;
+                            }
+
                             // Across accounts the account id, server unique id and version id must
                             // change, so the wider field list is written below; within one account
                             // only the folder is modified.
