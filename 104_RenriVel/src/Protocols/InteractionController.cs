@@ -543,7 +543,8 @@ namespace RenriVel.Protocols
         }
 
         /// <summary>
-        /// Asks whether the contact may see the user's presence.
+        /// Lists the contact's request to see the user's presence in the authorization requests window,
+        /// where the user grants or denies it.
         /// </summary>
         public void ShowIMContactAuthorization(IAccount account, ContactIM contactIM)
         {
@@ -554,14 +555,7 @@ namespace RenriVel.Protocols
                     return;
                 }
 
-                if (MessageBox.Show(Owner, contactIM.ToString(), BrandingUtils.BrandName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-                {
-                    imAccount.GrantAuthorization(contactIM, false);
-                }
-                else
-                {
-                    imAccount.RemoveAuthorization(contactIM);
-                }
+                global::RenriVel.UI.Forms.FormIMContactSubscription.Instance.AddContactAndShow(contactIM, imAccount);
             });
         }
 

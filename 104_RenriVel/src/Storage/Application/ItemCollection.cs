@@ -170,9 +170,11 @@ namespace RenriVel.Storage.Application
         protected internal virtual Folder GetItemFolder(TStorageItem storageItem)
         {
             // Items stored in this folder return this instance, avoiding a folder lookup by Oid.
+            // Oids are per store: the id is looked up in this folder's account first (a filtered
+            // folder reads the store of the folder it filters).
             if (storageItem.FolderId == folder.dataObject.Oid)
                 return folder;
-            return Application.Folder.GetFolderObjectByOid(storageItem.FolderId);
+            return folder.Account?.FolderCache?.GetFolder(storageItem.FolderId) ?? Application.Folder.GetFolderObjectByOid(storageItem.FolderId);
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace RenriVel.Storage.Application.Contact
 
 		protected internal override ContactItem CreateItemObject(IContactRepositoryItem storageItem)
 		{
-			return new ContactItem(Folder.GetFolderObjectByOid(storageItem.FolderId), storageItem);
+			return new ContactItem(GetItemFolder(storageItem), storageItem);
 		}
 
 		public override void Add(ContactItem item)
