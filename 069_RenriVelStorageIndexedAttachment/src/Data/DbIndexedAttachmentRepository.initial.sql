@@ -4,6 +4,6 @@ CREATE TABLE indexed_attachment_index.IndexedAttachmentItems (id INTEGER PRIMARY
 CREATE INDEX indexed_attachment_index.idx_IndexedAttachmentItemsParent ON IndexedAttachmentItems (parentItemId, parentItemType);
 CREATE TABLE indexed_attachment_index.Thumbnails (id INTEGER PRIMARY KEY, thumbnail BLOB);
 CREATE TABLE indexed_attachment_index.IndexingQueue (itemType INTEGER NOT NULL, itemId INTEGER NOT NULL, action INTEGER NOT NULL, timestamp INTEGER NOT NULL);
-CREATE VIRTUAL TABLE indexed_attachment_fti.IndexedAttachmentIndex USING fts4(content);
-CREATE VIRTUAL TABLE indexed_attachment_fti.FieldIndex USING fts4(displayName, address, subject, filename);
+CREATE VIRTUAL TABLE indexed_attachment_fti.IndexedAttachmentIndex USING fts5(content);
+CREATE VIRTUAL TABLE indexed_attachment_fti.FieldIndex USING fts5(displayName, address, subject, filename);
 PRAGMA indexed_attachment_index.user_version=6;
