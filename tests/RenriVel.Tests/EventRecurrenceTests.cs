@@ -67,3 +67,32 @@ public class EventRecurrenceTests
         Assert.Equal(new DateTime(2026, 1, 5, 10, 0, 0), single.End);
     }
 }
+
+// The event window's recurrence editor makes a new event recurring: the series starts at the event's start (it started
+// at DateTime.MinValue, so every list of occurrences counted each day since the year 1 and the calendar hung).
+public class EventRecurrenceEditorTests
+{
+    [Fact]
+    public void ANewDailySeriesStartsAtTheEventsStart()
+    {
+        static EventComposer Read(string rrule) => new Func<EventComposer>(() =>
+        {
+            var calendar = new Calendar(new StringReader("BEGIN:VCALENDAR\r\nVERSION:2.0\r\nBEGIN:VEVENT\r\nUID:e1@example.org\r\n" +
+                "DTSTART:20260105T090000\r\nDTEND:20260105T100000\r\n" + rrule + "SUMMARY:Standup\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n"));
+            return new EventComposer(calendar, calendar.Components.Find<RenriVel.VObject.CalendarComponents.Event>(), null);
+        })();
+        using var editor = new RenriVel.UI.Controls.ControlRecurrence();
+        editor.LoadData(Read("RRULE:FREQ=DAILY\r\n").Recurrence, null);
+        var single = Read("");
+        editor.Start = new DateTime(2026, 12, 15, 10, 15, 0);
+        editor.End = new DateTime(2026, 12, 15, 10, 45, 0);
+
+        editor.SaveRecurrenceRule(single.Recurrence, null);
+
+        Assert.Equal(RecurringItemType.Recurring, single.Type);
+        var year = new[] { new TimeInterval(DateTime.MinValue, new DateTime(2027, 1, 1)) };
+        var occurrences = single.Recurrence.GenerateOccurrences(year, 1000);
+        Assert.Equal((new DateTime(2026, 12, 15, 10, 15, 0), 17), (occurrences[0], occurrences.Count));
+        Assert.Equal(TimeSpan.FromMinutes(30), single.Recurrence.RecurrenceDuration);
+    }
+}

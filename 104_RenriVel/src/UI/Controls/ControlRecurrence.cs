@@ -80,11 +80,11 @@ namespace RenriVel.UI.Controls
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public bool Changed { get; set; }
 
-		/// <summary>Start of the recurring item (UTC).</summary>
+		/// <summary>Start of the recurring item (wall-clock time of its start time zone).</summary>
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public DateTime Start { get; set; }
 
-		/// <summary>End of the recurring item (UTC).</summary>
+		/// <summary>End of the recurring item (wall-clock time of its end time zone).</summary>
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public DateTime End { get; set; }
 
@@ -208,6 +208,12 @@ namespace RenriVel.UI.Controls
 				rule.BySetpos = loadedRule.BySetpos;
 				rule.ByYearDay = loadedRule.ByYearDay;
 				rule.ByWeekNo = loadedRule.ByWeekNo;
+			}
+			// The series starts with the item: its first occurrence at the item's start, as long as the item.
+			if (frequency != RecurrenceFrequency.NoRecurrence && Start != default)
+			{
+				rule.RecurrenceStart = Start;
+				rule.RecurrenceDuration = End - Start;
 			}
 			rule.Interval = (int)numericInterval.Value;
 			rule.Count = GetCount();

@@ -147,8 +147,10 @@ namespace RenriVel.UI.Controls
 
 			public override ICollectionView<EventItem> CreateView(IViewProvider viewProvider, IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
 			{
-				// The agenda lists every event of the provider, past and future.
-				return viewProvider.CreateEventView(dispatcher, cancellationToken, new TimeInterval[] { new TimeInterval(DateTime.MinValue, DateTime.MaxValue) }, sortFields);
+				// The agenda lists the events of the provider, past ones and those of the coming year: a
+				// recurring event without an end would otherwise bring an occurrence for every day to the
+				// end of time.
+				return viewProvider.CreateEventView(dispatcher, cancellationToken, new TimeInterval[] { new TimeInterval(DateTime.MinValue, DateTime.Today.AddYears(1)) }, sortFields);
 			}
 
 			public override ColumnConfig GetColumnConfig(ColumnConfigKind kind, bool multiline, bool all)

@@ -149,6 +149,10 @@ namespace RenriVel.Storage.Views
             int viewIndex = views.IndexOf(view);
             List<AggregatedItem> entries = viewEntries[viewIndex];
 
+            // Items that stay next to each other in the merged list are raised as one change (the
+            // occurrences of a recurring event would otherwise refresh the lists once each).
+            var run = new List<TItem>();
+            int runStart = -1;
             if (e.Action == NotifyCollectionChangedAction.Add && e.NewItems != null && e.NewStartingIndex >= 0)
             {
                 for (int i = 0; i < e.NewItems.Count && !isDisposed; i++)
@@ -156,9 +160,14 @@ namespace RenriVel.Storage.Views
                     var entry = new AggregatedItem(view, view.SortKeys[e.NewStartingIndex + i], loadItem ? e.NewItems[i] : null);
                     entries.Insert(e.NewStartingIndex + i, entry);
                     int index = FindInsertIndex(entry);
+                    if (run.Count > 0 && index != runStart + run.Count)
+                        RaiseRun(NotifyCollectionChangedAction.Add, ref run, runStart);
+                    if (run.Count == 0)
+                        runStart = index;
                     merged.Insert(index, entry);
-                    CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs<TItem>(NotifyCollectionChangedAction.Add, new List<TItem> { e.NewItems[i] }, index));
+                    run.Add(e.NewItems[i]);
                 }
+                RaiseRun(NotifyCollectionChangedAction.Add, ref run, runStart);
                 return;
             }
 
@@ -169,9 +178,14 @@ namespace RenriVel.Storage.Views
                     AggregatedItem entry = entries[e.OldStartingIndex];
                     entries.RemoveAt(e.OldStartingIndex);
                     int index = merged.IndexOf(entry);
+                    if (run.Count > 0 && index != runStart)
+                        RaiseRun(NotifyCollectionChangedAction.Remove, ref run, runStart);
+                    if (run.Count == 0)
+                        runStart = index;
                     merged.RemoveAt(index);
-                    CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs<TItem>(NotifyCollectionChangedAction.Remove, new List<TItem> { e.OldItems[i] }, index));
+                    run.Add(e.OldItems[i]);
                 }
+                RaiseRun(NotifyCollectionChangedAction.Remove, ref run, runStart);
                 return;
             }
 
@@ -190,6 +204,13 @@ namespace RenriVel.Storage.Views
             viewEntries[viewIndex] = CreateEntries(view);
             Merge();
             CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs<TItem>(NotifyCollectionChangedAction.Reset));
+        }
+
+        private void RaiseRun(NotifyCollectionChangedAction action, ref List<TItem> run, int index)
+        {
+            if (run.Count > 0 && !isDisposed)
+                CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs<TItem>(action, run, index));
+            run = new List<TItem>();
         }
 
         /// <summary>
