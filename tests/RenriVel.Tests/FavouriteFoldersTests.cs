@@ -48,14 +48,11 @@ public class FavouriteFoldersTests
             Directory.Delete(location, true);
         }
     }
-}
 
-// The lists ask their views to keep pinned mail together (at the top or the end); the favourite Inbox's view joins
-// each account's folder views, which then sort by the pinned flag first as the joining comparer does.
-public class FavouriteFoldersPinnedTests
-{
+    // The lists ask their views to keep pinned mail together (at the top or the end); the favourite Inbox's view joins
+    // each account's folder views, which then sort by the pinned flag first as the joining comparer does.
     [Fact]
-    public void FavouriteInboxWithPinnedItemsOnTopListsTheMessagesNewestFirst()
+    public void FavouriteInboxWithPinnedItemsPlacedKeepsTheDateOrder()
     {
         var location = Path.Combine(Path.GetTempPath(), "renrivel-favourites-" + Guid.NewGuid().ToString("N"));
         try
