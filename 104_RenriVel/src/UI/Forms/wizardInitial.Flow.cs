@@ -974,6 +974,9 @@ public partial class wizardInitial
         radioButton_Finish_Pop3SeparateTree.Visible = pop3;
         label_Finish_AccountFoldersLocation.Visible = pop3;
         comboBoxLimitedTimeSync.Enabled = checkSynchronize.Checked;
+        // The download and offline choices are the IMAP servers' (Finish writes them there only).
+        labelLimitedTimeSync.Visible = comboBoxLimitedTimeSync.Visible = checkSynchronize.Visible = tableLayoutPanelEx10.Visible =
+            SubConfigurations<ImapAccountConfiguration>().Any();
 
         // "Services of this account:" lists the account's servers (or the account itself), each with what it serves.
         foreach (var old in flowLayoutPanel_Services.Controls.OfType<Control>().Where(c => c != label_Finish_Sync).ToList())
