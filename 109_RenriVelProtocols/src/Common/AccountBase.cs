@@ -22,6 +22,8 @@ namespace RenriVel.Protocols.Common
         private Credentials? credentials;
         private bool disposed;
         private bool loaded;
+        // Set while the account going offline waits for its queue to stop: no command brings it back online meanwhile.
+        private bool stopping;
 
         protected AccountBase(IBindingAccount bindingAccount, IAccountConfiguration configuration, IInteractionController controller)
         {
@@ -192,7 +194,7 @@ namespace RenriVel.Protocols.Common
 
         private void ChangeOnlineState(bool goOnline, OfflineReason reason)
         {
-            OnlineStatusEventArgs args;
+            ISynchronizationQueue? stoppedQueue;
             lock (onlineLock)
             {
                 if (online == goOnline)
@@ -206,7 +208,7 @@ namespace RenriVel.Protocols.Common
                     return;
                 }
 
-                if (goOnline && !Enabled)
+                if (goOnline && (!Enabled || stopping))
                     return;
 
                 online = goOnline;
@@ -224,19 +226,30 @@ namespace RenriVel.Protocols.Common
                     if (Configuration.EnableLog)
                         EnableLogging();
                     GoOnlineInt();
-                    args = new OnlineStatusEventArgs();
-                }
-                else
-                {
-                    GoOfflineIntEarly(reason);
-                    queue?.Dispose();
-                    GoOfflineInt(reason);
-                    queue = null;
-                    DisableLogging();
-                    args = new OnlineStatusEventArgs(reason);
+                    OnlineChanged?.Invoke(this, new OnlineStatusEventArgs());
+                    return;
                 }
 
-                OnlineChanged?.Invoke(this, args);
+                GoOfflineIntEarly(reason);
+                stoppedQueue = queue;
+                queue = null;
+                stopping = true;
+            }
+            // The queue's thread is waited for outside the lock: its running command may ask for the online state
+            // (an IMAP sync enqueues the folder's next sync through RunIfOnline), which would wait for this lock forever.
+            try
+            {
+                stoppedQueue?.Dispose();
+            }
+            finally
+            {
+                lock (onlineLock)
+                {
+                    stopping = false;
+                    GoOfflineInt(reason);
+                    DisableLogging();
+                    OnlineChanged?.Invoke(this, new OnlineStatusEventArgs(reason));
+                }
             }
         }
 
@@ -248,7 +261,7 @@ namespace RenriVel.Protocols.Common
         {
             lock (onlineLock)
             {
-                if (!online && (offlineReason == OfflineReason.BrokenConnection || offlineReason == OfflineReason.LoginCanceled))
+                if (!online && !stopping && (offlineReason == OfflineReason.BrokenConnection || offlineReason == OfflineReason.LoginCanceled))
                     ChangeOnlineState(true, OfflineReason.User);
 
                 if (online)
