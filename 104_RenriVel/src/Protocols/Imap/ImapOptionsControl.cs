@@ -18,13 +18,13 @@ namespace RenriVel.Protocols.Imap
     {
         private readonly ImapAccount account;
         private readonly ImapAccountConfiguration accountConfiguration;
-        private readonly TextBox text_Host = new TextBox { Name = "text_Host", Dock = DockStyle.Fill };
+        private readonly TextBox text_Host = new TextBox { Name = "text_Host", Anchor = AnchorStyles.Left | AnchorStyles.Right, Width = 250 };
         private readonly TextBox text_Port = new TextBox { Name = "text_Port", AllowOnlyNumericInput = true, Width = 80 };
         private readonly ComboBoxWithDataGrid combo_Security = new ComboBoxWithDataGrid { Name = "combo_Security", Width = 220 };
         private readonly ControlRadioButton radio_UseIdentityCredentials = new ControlRadioButton { Name = "radio_UseIdentityCredentials", Text = "Use the identity's credentials", AutoSize = true };
         private readonly ControlRadioButton radio_UseAccountCredentials = new ControlRadioButton { Name = "radio_UseAccountCredentials", Text = "Use these credentials:", AutoSize = true };
-        private readonly TextBox text_LoginName = new TextBox { Name = "text_LoginName", Dock = DockStyle.Fill };
-        private readonly TextBox text_Password = new TextBox { Name = "text_Password", Dock = DockStyle.Fill, UseSystemPasswordChar = true };
+        private readonly TextBox text_LoginName = new TextBox { Name = "text_LoginName", Anchor = AnchorStyles.Left | AnchorStyles.Right, Width = 250 };
+        private readonly TextBox text_Password = new TextBox { Name = "text_Password", Anchor = AnchorStyles.Left | AnchorStyles.Right, Width = 250, UseSystemPasswordChar = true };
         private bool updatingComboFromCode;
 
         public ImapOptionsControl(ImapAccount account, bool hideCredentials)
