@@ -2,6 +2,7 @@
 // translation service can be had on this machine). It serves, on 127.0.0.1:
 //   GET  .../prompt-catalog            the prompt catalog (prompt-catalog.json): the instructions, limits and answer
 //                                       formats of the AI actions, as the AI service serves it;
+//   GET  .../models                    the OpenAI-compatible model list: the one stand-in model, "stand-in";
 //   POST .../chat/completions          an OpenAI-compatible chat completion (whole or streamed as server-sent
 //                                       events; JSON when a json_schema answer is asked): the answer is made from the
 //                                       request's own input, with no model: the longest text of the user input,
@@ -151,6 +152,8 @@ namespace AIServices
                     return (200, "application/json", new StreamReader(catalog).ReadToEnd());
                 }
 
+                if (path.EndsWith("/models", StringComparison.Ordinal))
+                    return (200, "application/json", new JsonObject { ["object"] = "list", ["data"] = new JsonArray(new JsonObject { ["id"] = "stand-in", ["object"] = "model", ["owned_by"] = "stand-in" }) }.ToJsonString());
                 if (path.EndsWith("/chat/completions", StringComparison.Ordinal))
                     return ChatCompletion(body);
                 if (path.EndsWith("/languages", StringComparison.Ordinal))
