@@ -95,6 +95,19 @@ namespace RenriVel.ThemeEditor.UI.Visualizers.ControlVisualizers
         }
 
         /// <inheritdoc/>
+        public override void ApplyTheme(RenriVel.Common.UI.Themes.SerializableColorTheme theme)
+        {
+            base.ApplyTheme(theme);
+
+            // The theme setter colours a button only inside its tool strip; the previewed button stands
+            // alone, so it takes the colours of its group itself.
+            if (control.ToolStripStyle)
+                control.ApplyColors(theme.ToolStripColors);
+            else
+                control.ApplyColors(control.IsHighlighted ? theme.HighlightedButtonColors : theme.ButtonColors);
+        }
+
+        /// <inheritdoc/>
         protected override ControlToolStripButtonWithState CreateControl()
         {
             return new ControlToolStripButtonWithState();
