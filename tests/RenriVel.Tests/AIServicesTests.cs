@@ -31,6 +31,15 @@ public class AIServicesTests
     }
 
     [Fact]
+    public async Task AISettingsConnectionTestListsTheServiceModels()
+    {
+        using var services = new AIServices.AIServices();
+        var provider = new RenriVel.AI.OpenAICompatibleModelProvider(() => new HttpClient(new HttpClientHandler { UseProxy = false }));
+
+        Assert.Equal(new[] { "stand-in" }, await provider.GetModelIdsAsync(new Uri(services.Root, "v1"), null, CancellationToken.None));
+    }
+
+    [Fact]
     public async Task TranslateGoesToTheTranslatorServiceAndWithoutAServiceGivesNothing()
     {
         using var services = new AIServices.AIServices();
