@@ -16,7 +16,7 @@ using Task = Google.Apis.Tasks.v1.Data.Task;
 
 namespace Google.Apis
 {
-    public sealed class GoogleServer
+    public sealed partial class GoogleServer
     {
         private static readonly Dictionary<string, GoogleServer> Users = new Dictionary<string, GoogleServer>(StringComparer.OrdinalIgnoreCase);
         private DateTime lastStamp = DateTime.MinValue;
@@ -49,8 +49,14 @@ namespace Google.Apis
             string? authorization = request.Headers["Authorization"];
             if (authorization == null || !authorization.StartsWith("Bearer ", StringComparison.Ordinal) || authorization.Length == 7)
                 throw Error(service.Name, HttpStatusCode.Unauthorized, "authError", "Login Required");
+            return ForUser(UserOf(authorization.Substring(7)));
+        }
 
-            string user = UserOf(authorization.Substring(7));
+        /// <summary>The account of the user an access token names (the contacts client's requests).</summary>
+        internal static GoogleServer ForToken(string token) => ForUser(UserOf(token));
+
+        private static GoogleServer ForUser(string user)
+        {
             lock (Users)
             {
                 if (!Users.TryGetValue(user, out var server))

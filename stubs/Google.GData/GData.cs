@@ -1,8 +1,10 @@
 // Stand-in for Google's classic GData .NET client (Google.GData.Client, .Contacts, .Extensions,
 // .Apps.GoogleMailSettings and Google.Contacts), which no package registry serves and whose
-// service Google has shut down. The contact data model (names, e-mails, phones, addresses,
-// extensions) holds its values like the library's; everything that would talk to the service
-// (queries, feeds, requests, the mail settings service) refuses with a GDataRequestException.
+// service cannot be reached here. The contact data model (names, e-mails, phones, addresses,
+// extensions) holds its values in the entry, like the library's; the contacts requests (feeds,
+// retrieve, insert, update, delete, photos) work on the contacts and groups the stand-in keeps
+// for the user the OAuth access token names (Contacts.cs, beside the account of
+// stubs/Google.Apis.Classic). The mail settings service refuses with a GDataRequestException.
 // Only the members the code calls.
 using System;
 using System.Collections.Generic;
@@ -134,6 +136,9 @@ namespace Google.GData.Client
 
         public string Etag { get; set; }
 
+        /// <summary>When the entry last changed on the server.</summary>
+        public DateTime Updated { get; set; }
+
         public List<IExtensionElementFactory> ExtensionElements { get; } = new List<IExtensionElementFactory>();
 
         public void AddExtension(IExtensionElementFactory factory)
@@ -262,9 +267,12 @@ namespace Google.GData.Client
 
         public OAuth2Parameters Parameters { get; }
 
+        /// <summary>A request of the user's contacts account; only reading a contact's photo is served.</summary>
         public IGDataRequest CreateRequest(GDataRequestType type, Uri uriTarget)
         {
-            throw GDataRequestException.ServiceUnavailable();
+            if (type != GDataRequestType.Query)
+                throw GDataRequestException.ServiceUnavailable();
+            return new ContactsServer.PhotoRequest(ContactsServer.For(Parameters?.AccessToken), uriTarget);
         }
     }
 
@@ -284,20 +292,25 @@ namespace Google.GData.Client
 
         public IGDataRequestFactory RequestFactory { get; set; }
 
+        /// <summary>The feed a query names (the user's contacts or groups), from the account its request factory signs in to.</summary>
         public AtomFeed Query(FeedQuery feedQuery)
         {
-            throw GDataRequestException.ServiceUnavailable();
+            return ContactsServer.For(RequestFactory).Query(this, feedQuery);
         }
 
+        /// <summary>Deletes the contact or photo at the address.</summary>
         public void Delete(Uri uriTarget, string eTag)
         {
-            throw GDataRequestException.ServiceUnavailable();
+            ContactsServer.For(RequestFactory).Delete(uriTarget);
         }
 
         protected virtual AtomFeed CreateFeed(Uri uriToUse)
         {
             return new AtomFeed(uriToUse, this);
         }
+
+        /// <summary>The feed of this service's kind for an address (what a query's answer is read into).</summary>
+        internal AtomFeed NewFeed(Uri uriToUse) => CreateFeed(uriToUse);
     }
 
     public class RequestSettings
@@ -552,6 +565,28 @@ namespace Google.GData.Contacts
         public List<Relation> Relations { get; } = new List<Relation>();
 
         public bool Deleted { get; set; }
+
+        public Name Name { get; set; } = new Name();
+
+        public List<EMail> Emails { get; } = new List<EMail>();
+
+        public List<PhoneNumber> Phonenumbers { get; } = new List<PhoneNumber>();
+
+        public List<StructuredPostalAddress> PostalAddresses { get; } = new List<StructuredPostalAddress>();
+
+        public List<IMAddress> IMs { get; } = new List<IMAddress>();
+
+        public List<Organization> Organizations { get; } = new List<Organization>();
+
+        public List<GroupMembership> GroupMembership { get; } = new List<GroupMembership>();
+
+        public string Content { get; set; }
+
+        public string Summary { get; set; }
+
+        public string PhotoEtag { get; set; }
+
+        public Uri PhotoUri { get; set; }
     }
 
     public class GroupEntry : AtomEntry
@@ -611,9 +646,15 @@ namespace Google.GData.Contacts
     {
         public ContactsService(string applicationName) : base("cp", applicationName) { }
 
+        /// <summary>A groups feed for a groups address, a contacts feed otherwise.</summary>
+        protected override AtomFeed CreateFeed(Uri uriToUse)
+        {
+            return uriToUse.AbsolutePath.Contains("/m8/feeds/groups/") ? new GroupsFeed(uriToUse, this) : new ContactsFeed(uriToUse, this);
+        }
+
         public GroupsFeed Query(GroupsQuery feedQuery)
         {
-            throw GDataRequestException.ServiceUnavailable();
+            return (GroupsFeed)ContactsServer.For(RequestFactory).Query(this, feedQuery);
         }
     }
 }
@@ -652,33 +693,33 @@ namespace Google.Contacts
         }
 
         /// <summary>The photo's ETag; null when the contact has no photo.</summary>
-        public string PhotoEtag { get; set; }
+        public string PhotoEtag { get => entry.PhotoEtag; set => entry.PhotoEtag = value; }
 
-        public Uri PhotoUri { get; set; }
+        public Uri PhotoUri { get => entry.PhotoUri; set => entry.PhotoUri = value; }
 
-        public List<GroupMembership> GroupMembership { get; } = new List<GroupMembership>();
+        public List<GroupMembership> GroupMembership => entry.GroupMembership;
 
         public bool Deleted => entry.Deleted;
 
-        public Name Name { get; set; } = new Name();
+        public Name Name { get => entry.Name; set => entry.Name = value; }
 
-        public List<EMail> Emails { get; } = new List<EMail>();
+        public List<EMail> Emails => entry.Emails;
 
-        public List<PhoneNumber> Phonenumbers { get; } = new List<PhoneNumber>();
+        public List<PhoneNumber> Phonenumbers => entry.Phonenumbers;
 
-        public List<StructuredPostalAddress> PostalAddresses { get; } = new List<StructuredPostalAddress>();
+        public List<StructuredPostalAddress> PostalAddresses => entry.PostalAddresses;
 
-        public List<IMAddress> IMs { get; } = new List<IMAddress>();
+        public List<IMAddress> IMs => entry.IMs;
 
-        public List<Organization> Organizations { get; } = new List<Organization>();
+        public List<Organization> Organizations => entry.Organizations;
 
         public List<ExtendedProperty> ExtendedProperties => entry.ExtendedProperties;
 
         /// <summary>The entry's content (the contact's notes).</summary>
-        public string Content { get; set; }
+        public string Content { get => entry.Content; set => entry.Content = value; }
 
         /// <summary>The entry's summary.</summary>
-        public string Summary { get; set; }
+        public string Summary { get => entry.Summary; set => entry.Summary = value; }
     }
 
     public class ContactsRequest
@@ -687,6 +728,7 @@ namespace Google.Contacts
         {
             Settings = settings;
             Service = new ContactsService(settings.Application);
+            PrepareService();
         }
 
         public RequestSettings Settings { get; }
@@ -702,34 +744,39 @@ namespace Google.Contacts
             }
         }
 
+        private ContactsServer Server => ContactsServer.For(Settings.OAuth2Parameters?.AccessToken);
+
         public Feed<T> Get<T>(FeedQuery query) where T : Entry, new()
         {
-            throw GDataRequestException.ServiceUnavailable();
+            AtomFeed feed = Server.Query(Service, query);
+            return new Feed<T>(feed) { TotalResults = feed.Entries.Count };
         }
 
         public T Retrieve<T>(Uri uri) where T : Entry, new()
         {
-            throw GDataRequestException.ServiceUnavailable();
+            return new T { AtomEntry = Server.Retrieve(uri) };
         }
 
         public T Retrieve<T>(T entry) where T : Entry, new()
         {
-            throw GDataRequestException.ServiceUnavailable();
+            return Retrieve<T>(new Uri((entry.AtomEntry.EditUri ?? entry.AtomEntry.SelfUri).Content));
         }
 
         public T Insert<T>(Uri address, T entry) where T : Entry, new()
         {
-            throw GDataRequestException.ServiceUnavailable();
+            return new T { AtomEntry = Server.Insert(address, entry.AtomEntry) };
         }
 
         public T Update<T>(T entry) where T : Entry, new()
         {
-            throw GDataRequestException.ServiceUnavailable();
+            return new T { AtomEntry = Server.Update(entry.AtomEntry) };
         }
 
         public void SetPhoto(Contact contact, System.IO.Stream photo)
         {
-            throw GDataRequestException.ServiceUnavailable();
+            var data = new System.IO.MemoryStream();
+            photo.CopyTo(data);
+            Server.SetPhoto(contact.ContactEntry, data.ToArray());
         }
     }
 

@@ -349,7 +349,7 @@ namespace RenriVel.Protocols.Gdata
             foreach (var item in items)
             {
                 // Items flagged as deleted are left to Delete and never uploaded here.
-                if (!item.Flags.HasFlag(ContactObjectFlags.Deleted))
+                if (!item.Flags.HasFlag(ItemFlags.Deleted))
                 {
                     if (cancellationToken.IsCancellationRequested)
                     {
