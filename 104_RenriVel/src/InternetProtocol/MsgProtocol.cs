@@ -94,6 +94,20 @@ namespace InternetProtocol
             }
         }
 
+        /// <summary>
+        /// The HTML document registered under the id, read from its start; null for none.
+        /// </summary>
+        public static Stream GetDocument(string id)
+        {
+            lock (syncLock)
+            {
+                if (id == null || !documents.TryGetValue(id, out var document))
+                    return null;
+                document.Html.Position = 0;
+                return document.Html;
+            }
+        }
+
         public static RenriVel.Mail.IMailInfo GetMessageInfo(string id)
         {
             lock (syncLock)

@@ -285,6 +285,7 @@ namespace RenriVel.UI.Controls
             WebBrowser.LoadStarted += WebBrowser_LoadStarted;
             WebBrowser.CopyNeeded += WebBrowser_CopyNeeded;
             WebBrowser.BeforeResourceLoad += WebBrowser_BeforeResourceLoad;
+            WebBrowser.ResourceHandler += WebBrowser_ResourceHandler;
 
             if (!UIUtils.DesignMode)
             {
@@ -354,6 +355,7 @@ namespace RenriVel.UI.Controls
                 WebBrowser.LoadStarted -= WebBrowser_LoadStarted;
                 WebBrowser.CopyNeeded -= WebBrowser_CopyNeeded;
                 WebBrowser.BeforeResourceLoad -= WebBrowser_BeforeResourceLoad;
+                WebBrowser.ResourceHandler -= WebBrowser_ResourceHandler;
                 components.Dispose();
             }
 
@@ -629,6 +631,57 @@ namespace RenriVel.UI.Controls
                 }
 
                 WebBrowser.ResumeModifyEvents(e.Frame);
+            }
+        }
+
+        /// <summary>
+        /// Serves the editor's page (msg://dummy_compose/ID/viewable-...), as LoadDocument registered it with
+        /// MsgProtocol: the HTML document, or the message's body (its best part, plain when asked).
+        /// </summary>
+        private void WebBrowser_ResourceHandler(object? sender, ResourceHandlerEventArgs e)
+        {
+            var id = GetResourceLoadState().MessageId;
+            if (id is null || !e.Request.Url.StartsWith("msg://dummy_compose/" + id + "/viewable", StringComparison.OrdinalIgnoreCase))
+            {
+                return;
+            }
+
+            if (MsgProtocol.GetDocument(id) is { } html)
+            {
+                e.Handler = new PageHandler(html, "text/html", null);
+            }
+            else if (MsgProtocol.GetMessageInfo(id) is { } info)
+            {
+                var display = BaseCommonOperations.GetBestDisplayInformationWithoutStyles(info.View, e.Request.Url.Contains("viewable-plain"));
+                using var content = display.ContentStream;
+                e.Handler = new PageHandler(content, display.MediaType, display.CharSet);
+            }
+        }
+
+        /// <summary>A page of the editor as the browser reads it: its text in UTF-8, as its media type.</summary>
+        private sealed class PageHandler : RenriVel.BaseProtocol
+        {
+            private readonly string mediaType;
+
+            public PageHandler(Stream content, string mediaType, string? charSet)
+            {
+                this.mediaType = mediaType;
+                var reader = new StreamReader(content, charSet is null ? System.Text.Encoding.UTF8 : CharsetEncoding.GetEncoding(charSet));
+                stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(reader.ReadToEnd()));
+            }
+
+            protected override bool ProcessRequest(CefRequest request, CefCallback callback)
+            {
+                callback.Continue();
+                return true;
+            }
+
+            protected override void GetResponseHeaders(CefResponse response, ref long responseLength, ref string redirectUrl)
+            {
+                responseLength = stream.Length;
+                response.SetMimeType(mediaType);
+                response.SetStatus(200);
+                response.SetStatusText("OK");
             }
         }
 
