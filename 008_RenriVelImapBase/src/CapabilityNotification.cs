@@ -19,6 +19,8 @@ public sealed class CapabilityNotification : Notification, IImapCapabilities
         var names = new List<string>();
         var authenticationSchemes = new List<string>();
         var unknown = new List<string>();
+        // A server that names no APPENDLIMIT sets none: a negative limit (0 means APPEND is refused).
+        AppendLimit = -1;
 
         foreach (var token in line.GetUtf8String().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
         {

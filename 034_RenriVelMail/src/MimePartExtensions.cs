@@ -402,13 +402,13 @@ namespace RenriVel.Mail
         }
 
         /// <summary>
-        /// Writes the envelope fields as MailComposer writes them, replacing any the headers
-        /// already hold.
+        /// Writes the envelope fields and MIME-Version as MailComposer writes them (the header of
+        /// a message), replacing any the headers already hold.
         /// </summary>
         public static void WriteToHeaders(this IMailEnvelope envelope, MailHeaderDictionary headers)
         {
             var composed = new MailComposer(envelope, MailComposer.MimePart.Empty).Headers;
-            foreach (var name in new[] { "Date", "Subject", "From", "Sender", "Reply-To", "To", "Cc", "Bcc", "Message-ID", "In-Reply-To", "References", "Importance", "X-Priority" })
+            foreach (var name in new[] { "Date", "Subject", "From", "Sender", "Reply-To", "To", "Cc", "Bcc", "Message-ID", "In-Reply-To", "References", "Importance", "X-Priority", "MIME-Version" })
             {
                 headers.Remove(name);
                 foreach (var field in composed)

@@ -122,6 +122,25 @@ namespace Xilium.CefGlue.WindowsForms
             browser.Post(() => OnBrowserAfterCreated(browser));
         }
 
+        /// <summary>
+        /// A control kept hidden until its page has loaded still gets its window (and so its
+        /// browser, which loads the page) once its parent has one, as the browser window CEF makes.
+        /// </summary>
+        protected override void OnParentChanged(EventArgs e)
+        {
+            base.OnParentChanged(e);
+            if (Parent != null)
+            {
+                Parent.HandleCreated += (sender, args) =>
+                {
+                    if (!IsHandleCreated && !IsDisposed && !DesignMode && sender == Parent)
+                    {
+                        CreateHandle();
+                    }
+                };
+            }
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && Browser != null)

@@ -285,6 +285,7 @@ namespace RenriVel.UI.Controls
             WebBrowser.LoadStarted += WebBrowser_LoadStarted;
             WebBrowser.CopyNeeded += WebBrowser_CopyNeeded;
             WebBrowser.BeforeResourceLoad += WebBrowser_BeforeResourceLoad;
+            WebBrowser.ResourceHandler += WebBrowser_ResourceHandler;
 
             if (!UIUtils.DesignMode)
             {
@@ -629,6 +630,43 @@ namespace RenriVel.UI.Controls
                 }
 
                 WebBrowser.ResumeModifyEvents(e.Frame);
+            }
+        }
+
+        /// <summary>
+        /// Serves the page the editor loads (msg://dummy_compose/ID/...): the document or message
+        /// registered under ID with MsgProtocol.
+        /// </summary>
+        private void WebBrowser_ResourceHandler(object? sender, ResourceHandlerEventArgs e)
+        {
+            string url = e.Request.Url;
+            if (e.Handler != null || !url.StartsWith(RenriVel.UI.MailDetail.CommonMsgProtocol.DummyCompose, StringComparison.OrdinalIgnoreCase))
+                return;
+            string id = url.Substring(RenriVel.UI.MailDetail.CommonMsgProtocol.DummyCompose.Length).Split('/', '?', '#')[0];
+            if (MsgProtocol.GetDocument(id) is string html)
+                e.Handler = new ComposeDocumentHandler(html);
+        }
+
+        /// <summary>A compose document as the browser reads it: its HTML in UTF-8.</summary>
+        private sealed class ComposeDocumentHandler : RenriVel.BaseProtocol
+        {
+            public ComposeDocumentHandler(string html)
+            {
+                stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(html));
+            }
+
+            protected override bool ProcessRequest(CefRequest request, CefCallback callback)
+            {
+                callback.Continue();
+                return true;
+            }
+
+            protected override void GetResponseHeaders(CefResponse response, ref long responseLength, ref string redirectUrl)
+            {
+                responseLength = stream.Length;
+                response.SetMimeType("text/html");
+                response.SetStatus(200);
+                response.SetStatusText("OK");
             }
         }
 
