@@ -115,35 +115,6 @@ namespace InternetProtocol
         }
 
         /// <summary>
-        /// The page of a registered document or message as the browser reads it: the HTML given,
-        /// or the message's shown body (its HTML, else its text); null for an id not registered.
-        /// </summary>
-        public static string GetDocument(string id)
-        {
-            (Stream Html, bool Sandbox) document = default;
-            MailInfo info = null;
-            lock (syncLock)
-            {
-                if (id == null || (!documents.TryGetValue(id, out document) && !messages.TryGetValue(id, out info)))
-                    return null;
-            }
-            if (document.Html != null)
-            {
-                lock (document.Html)
-                {
-                    document.Html.Position = 0;
-                    return new StreamReader(document.Html, System.Text.Encoding.UTF8, true, 1024, true).ReadToEnd();
-                }
-            }
-            var part = info.View.GetDisplayParts(new[] { "text/html", "text/plain" }).FirstOrDefault();
-            if (part == null)
-                return string.Empty;
-            string text = new StreamReader(part.ContentStream, CharsetEncoding.GetEncoding(part.ContentType.CharSet)).ReadToEnd();
-            return part.ContentType.MediaType.Equals("text/html", StringComparison.OrdinalIgnoreCase)
-                ? text : "<html><body><pre>" + System.Net.WebUtility.HtmlEncode(text) + "</pre></body></html>";
-        }
-
-        /// <summary>
         /// Serves the attachments by their content ids (cid:...) until the result is disposed.
         /// </summary>
         public static IDisposable AddContent(IEnumerable<IAttachment> attachments)
