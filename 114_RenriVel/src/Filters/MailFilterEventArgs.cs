@@ -65,10 +65,11 @@ namespace RenriVel.Filters
 			Account = account;
             Folder = folder;
 			TargetMail = targetMail;
-            // Defaults before any handler runs: no mail action, notify the user, leave the folder
+            // Defaults before any handler runs: the mail is only saved (a received one is then
+            // announced, a sent copy dropped where none is kept), notify the user, leave the folder
             // collapsed. A handler that changes nothing therefore still triggers a success
             // notification unless it sets Notify to false.
-            Action = Accs.MailAction.Keep;
+            Action = Accs.MailAction.SaveOnly;
             Notify = true;
             ExpandFolder = false;
 		}

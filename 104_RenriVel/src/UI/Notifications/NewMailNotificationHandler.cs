@@ -31,10 +31,13 @@ namespace RenriVel.UI.Notifications
 
 		private void ReceivedMessages(object sender, ItemWithAccountEventArgs<MailItemWithNotificationData> e)
 		{
-			var actions = Notifier.Instance.MailNotificationHandler.LoadActions(e.Account);
+			// The messages come from the receiving sub-account (IMAP, POP3); they are announced under the
+			// mail account that binds it, whose notification settings and actions apply (the mail handlers take mail accounts).
+			var account = e.Account.GetBindingAccount<RenriVel.Accounts.Mail.MailAccount>() ?? e.Account;
+			var actions = Notifier.Instance.MailNotificationHandler.LoadActions(account);
 			foreach (var item in e.Items)
 			{
-				Notifier.Instance.AddNotification(new MailNotification(item.MailItem, e.Account, item.SoundFileName, actions));
+				Notifier.Instance.AddNotification(new MailNotification(item.MailItem, account, item.SoundFileName, actions));
 			}
 		}
 	}
