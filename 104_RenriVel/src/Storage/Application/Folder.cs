@@ -945,9 +945,10 @@ namespace RenriVel.Storage.Application
 		}
 
 		/// <summary>
-		/// The views' filters (a classification tab, the filter, the search) show the folder's items that match the condition.
+		/// The views' filters (a classification tab, the filter, the search) show the folder's items that match the condition;
+		/// a folder over several accounts' folders (whose views its aggregated view makes) stays as it is.
 		/// </summary>
-		public IViewProvider CreateFilteredViewProvider(QueryCondition query) => CreateFilteredFolder(new QueryDefinition(query));
+		public IViewProvider CreateFilteredViewProvider(QueryCondition query) => AggregatedView == null ? CreateFilteredFolder(new QueryDefinition(query)) : this;
 
 		/// <summary>
 		/// The folder this folder was filtered from by <see cref="CreateFilteredFolder(QueryDefinition)"/>; null otherwise.
