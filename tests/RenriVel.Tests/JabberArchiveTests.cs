@@ -46,6 +46,17 @@ public class JabberArchiveTests
             for (int i = 0; i < 100 && contact == null; i++, Thread.Sleep(100))
                 contact = account.ContactsFolder.ContactItems.FindItemsByUin("bob@renrivel.test").FirstOrDefault();
             Assert.NotNull(contact);
+            // The chat tree lists the contacts through a filtered folder of the chat home folder: a folder of another
+            // store with the same id (a second account's) leaves the contact in its own account.
+            using var otherStore = new DataStore(location + "-b", DataStoreOptions.None);
+            using var other = new JabberAccount(otherStore, null!, null!, new JabberAccountConfiguration("bob@renrivel.test",
+                new CredentialsConfiguration(SecretType.Password, "bob", Sensitive.From("secret"), true),
+                true, "127.0.0.1", port, "renrivel.test", false, default, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection(), 0)
+                { ConfigurationUID = "xmpp-bob" }, new DummyInteractionController());
+            Assert.NotNull(other.ContactsFolder);
+            var listed = account.GetHomeSet(RenriVel.Storage.Application.FolderType.Chat).First()
+                .CreateFilteredFolder(new RenriVel.Storage.Query.TrueQuery()).ContactItems.FindItemsByUin("bob@renrivel.test").Single();
+            Assert.Same(account, listed.Folder.Account);
             var bob = contact!.PrimaryIM!;
             IMChatArchiveLoadedEventArgs? loaded = null;
             account.ArchiveMessagesLoaded += (s, e) => loaded = e;
@@ -64,6 +75,8 @@ public class JabberArchiveTests
         {
             listener.Stop();
             Directory.Delete(location, true);
+            if (Directory.Exists(location + "-b"))
+                Directory.Delete(location + "-b", true);
         }
     }
 
