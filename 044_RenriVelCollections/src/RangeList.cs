@@ -165,12 +165,15 @@ namespace RenriVel.Collections
 
         /// <summary>
         /// Moves every number at or above <paramref name="start"/> by <paramref name="shift"/>, as
-        /// when rows are inserted (positive) or removed (negative) at <paramref name="start"/>.
+        /// when rows are inserted (positive) or removed (negative) just before <paramref name="start"/>;
+        /// the numbers of removed rows, those the shift moves over, are dropped.
         /// </summary>
         public void ShiftValues(int start, int shift)
         {
             if (shift == 0 || ranges.Count == 0)
                 return;
+            if (shift < 0)
+                Remove(new Range(start + shift, -shift));
 
             var kept = new List<Range>();
             var moved = new List<Range>();

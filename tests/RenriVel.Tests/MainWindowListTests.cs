@@ -24,4 +24,34 @@ public class MainWindowListTests
         Assert.Equal(DateTimeUtils.ToSafeString(old.ToLocalTime(), "d"), grid.GetDateTimeCellText(column, old));
         Assert.Equal(string.Empty, grid.GetDateTimeCellText(column, DateTime.MinValue));
     }
+
+    public class DatedRow { public DateTime Date { get; set; } }
+
+    // A grouped list (the message list by date): a selected message that goes away, with its group, leaves the
+    // selection (it stayed selected as a row past the end, and the list's selection count then failed).
+    [Fact]
+    public void RemovedRowOfAGroupedListLeavesTheSelection()
+    {
+        DateTimeUtils.Implementation ??= new RenriVel.Utils.DateTimeUtilsPlatformSpecificImplementation();
+        using var form = new System.Windows.Forms.Form();
+        _ = form.Handle;
+        RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+        using var grid = new ControlDataGrid();
+        var column = new DataGridColumn("Date", "Date", 100)
+        {
+            Binding = "Date", UseGroups = true, GroupTextType = DataGridGroupTextType.Intervals,
+            GroupIntervals = DataGridGroup.GetGroupIntervalsForLocalDate(),
+        };
+        grid.Columns.Add(column);
+        grid.UseGroups = true;
+        grid.SetSort(column, System.Windows.Forms.SortOrder.Ascending);
+        var rows = new RenriVel.Collections.BindableList<DatedRow> { new() { Date = DateTime.Now.AddYears(-2) }, new() { Date = DateTime.Now } };
+        grid.SetDataSource(rows);
+        Assert.Equal(4, grid.RowCount); // two groups, each a header and a row
+
+        grid.SelectedRows.Add(3);
+        rows.RemoveAt(1);
+
+        Assert.Equal((2, 0), (grid.RowCount, grid.SelectedItemsCount));
+    }
 }
