@@ -52,6 +52,23 @@ public class MainWindowListTests
         grid.SelectedRows.Add(3);
         rows.RemoveAt(1);
 
-        Assert.Equal((2, 0), (grid.RowCount, grid.SelectedItemsCount));
+        Assert.Equal((2, 0, 0), (grid.RowCount, grid.SelectedRows.Count, grid.SelectedItemsCount));
+    }
+
+    [Fact]
+    public void ClickedToolbarButtonIsTheSenderItsHandlersTakeItsCommandFrom()
+    {
+        // The main toolbar runs a clicked button's command and the views' tab strips check the clicked tab:
+        // both take the clicked button as the sender (it was the strip, so no command or tab ever ran).
+        RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+        using var strip = new RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStrip();
+        var reply = new RenriVel.UI.Controls.ToolStripButtons.ControlMainToolStripButton { Command = RenriVel.UI.FormMainCommand.Reply, DropDownSplit = true };
+        strip.Items.Add(reply);
+        object? clicked = null;
+        strip.ItemClicked += (sender, e) => clicked = sender;
+
+        reply.PerformClick();
+
+        Assert.Same(reply, clicked);
     }
 }
