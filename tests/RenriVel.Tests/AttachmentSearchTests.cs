@@ -68,4 +68,30 @@ public class AttachmentSearchTests
             Directory.Delete(location, true);
         }
     }
+
+    // A contacts-only account (Google contacts) has no event or task store: the indexer's start-up scan reads the
+    // events and tasks of every folder the global Events and Tasks folders take in (this once ended the program).
+    [Fact]
+    public void TheStartUpScanGetsThroughAContactsOnlyAccount()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-attachscan-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            using var dataStore = new DataStore(location, DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            using var manager = new DesktopAccountManager(dataStore, dataStore, false, new DummyInteractionController(),
+                new MasterPasswordManager(settings), settings, new SnippetList(dataStore), _ => { }, null!);
+            manager.Add(new RenriVel.Protocols.Gdata.GdataContactsAccountConfiguration("Google contacts",
+                CredentialsConfiguration.FromUsername("anna@gmail.test"), true, 0) { ConfigurationUID = "gcontacts-scan" });
+            var query = new QueryDefinition(new ItemFlagsQuery(RenriVel.Storage.ItemFlags.HasAttachments));
+            foreach (var folder in manager.GlobalFolders![ItemType.Event].QueryTextAndFolders!.Folders)
+                Assert.Empty(folder.CreateFilteredFolder(query).EventItems);
+            foreach (var folder in manager.GlobalFolders![ItemType.Task].QueryTextAndFolders!.Folders)
+                Assert.Empty(folder.CreateFilteredFolder(query).TaskItems);
+        }
+        finally
+        {
+            Directory.Delete(location, true);
+        }
+    }
 }

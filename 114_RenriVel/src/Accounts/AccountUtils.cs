@@ -558,8 +558,11 @@ namespace RenriVel.Accounts
             if ((itemType & ItemType.Mail) != 0 && (account.AccountType & (AccountType.Mail | AccountType.Archive)) != 0)
                 return true;
 
-            // Contacts, events and tasks all depend on calendar access.
-            if ((itemType & (ItemType.Contact | ItemType.Event | ItemType.Task)) != 0 && (account.AccountType & (AccountType.Calendar | AccountType.Contact)) != 0)
+            // Contacts depend on contact or calendar access, events and tasks on calendar access (the stores the account has).
+            if ((itemType & ItemType.Contact) != 0 && (account.AccountType & (AccountType.Calendar | AccountType.Contact)) != 0)
+                return true;
+
+            if ((itemType & (ItemType.Event | ItemType.Task)) != 0 && (account.AccountType & AccountType.Calendar) != 0)
                 return true;
 
             return false;
