@@ -11,7 +11,7 @@ CREATE TABLE event_index.EventReminders ("id" INTEGER PRIMARY KEY, "parentId" IN
 CREATE INDEX event_index.idx_EventRemindersParentId ON EventReminders ("parentId");
 CREATE TABLE event_index.EventCategoryNames ("id" INTEGER NOT NULL, "categoryName" TEXT NOT NULL);
 CREATE INDEX event_index.idx_EventCategoryNamesId ON EventCategoryNames ("id");
-CREATE VIRTUAL TABLE event_index.EventIndex USING fts4(summary, plainTextDescription);
+CREATE VIRTUAL TABLE event_index.EventIndex USING fts5(summary, plainTextDescription);
 -- Items never uploaded (no unique id) and marked as deleted (ItemFlags.Deleted, 0x10000).
 CREATE VIEW event_index.NonUploadedAndMarkedForDeleteEventItems AS SELECT "id" FROM EventItems WHERE "uniqueId" IS NULL AND ("flags" & 65536) <> 0;
 PRAGMA event_index.user_version=14;

@@ -11,7 +11,7 @@ CREATE TABLE task_index.TaskReminders ("id" INTEGER PRIMARY KEY, "parentId" INTE
 CREATE INDEX task_index.idx_TaskRemindersParentId ON TaskReminders ("parentId");
 CREATE TABLE task_index.TaskCategoryNames ("id" INTEGER NOT NULL, "categoryName" TEXT NOT NULL);
 CREATE INDEX task_index.idx_TaskCategoryNamesId ON TaskCategoryNames ("id");
-CREATE VIRTUAL TABLE task_index.TaskIndex USING fts4(summary, plainTextDescription);
+CREATE VIRTUAL TABLE task_index.TaskIndex USING fts5(summary, plainTextDescription);
 -- Items never uploaded (no unique id) and marked as deleted (ItemFlags.Deleted, 0x10000).
 CREATE VIEW task_index.NonUploadedAndMarkedForDeleteTaskItems AS SELECT "id" FROM TaskItems WHERE "uniqueId" IS NULL AND ("flags" & 65536) <> 0;
 -- Tasks that have been completed (a completion date is set): the "done" flag query reads this view.

@@ -4,7 +4,7 @@ CREATE TABLE note_index.NoteItems ("id" INTEGER PRIMARY KEY, "uniqueId", "versio
 CREATE INDEX note_index.idx_NoteItemsFolder ON NoteItems ("folder");
 CREATE TABLE note_index.NoteCategoryNames ("id" INTEGER NOT NULL, "categoryName" TEXT NOT NULL);
 CREATE INDEX note_index.idx_NoteCategoryNamesId ON NoteCategoryNames ("id");
-CREATE VIRTUAL TABLE note_index.NoteIndex USING fts4(title, body);
+CREATE VIRTUAL TABLE note_index.NoteIndex USING fts5(title, body);
 -- Notes never uploaded (no unique id) and marked as deleted (ItemFlags.Deleted, 0x10000).
 CREATE VIEW note_index.NonUploadedAndMarkedForDeleteItems AS SELECT "id" FROM NoteItems WHERE "uniqueId" IS NULL AND ("flags" & 65536) <> 0;
 CREATE TABLE note_data.NoteBody ("id" INTEGER PRIMARY KEY, "body" TEXT);

@@ -19,11 +19,11 @@ CREATE TABLE contact_index.ContactLanguages ("id" INTEGER PRIMARY KEY, "parentId
 CREATE INDEX contact_index.idx_ContactLanguagesParentId ON ContactLanguages ("parentId");
 CREATE TABLE contact_index.ContactKeys ("id" INTEGER PRIMARY KEY, "parentId" INTEGER NOT NULL, "purpose" TEXT, "preference" INTEGER NOT NULL DEFAULT 0, "mediaType" TEXT, "address" TEXT, "content" BLOB);
 CREATE INDEX contact_index.idx_ContactKeysParentId ON ContactKeys ("parentId");
-CREATE VIRTUAL TABLE contact_index.NameIndex USING fts4(firstName, middleName, lastName, displayName, nickName, prefix, fileAs, organization, title);
-CREATE VIRTUAL TABLE contact_index.CommentIndex USING fts4(plainTextComment);
-CREATE VIRTUAL TABLE contact_index.ContactEmailIndex USING fts4(email, displayName);
-CREATE VIRTUAL TABLE contact_index.ContactAddressIndex USING fts4(mailingName, street, city, county, country, zip);
-CREATE VIRTUAL TABLE contact_index.ContactIMIndex USING fts4(displayName, uin, specificUin);
+CREATE VIRTUAL TABLE contact_index.NameIndex USING fts5(firstName, middleName, lastName, displayName, nickName, prefix, fileAs, organization, title);
+CREATE VIRTUAL TABLE contact_index.CommentIndex USING fts5(plainTextComment);
+CREATE VIRTUAL TABLE contact_index.ContactEmailIndex USING fts5(email, displayName);
+CREATE VIRTUAL TABLE contact_index.ContactAddressIndex USING fts5(mailingName, street, city, county, country, zip);
+CREATE VIRTUAL TABLE contact_index.ContactIMIndex USING fts5(displayName, uin, specificUin);
 CREATE TRIGGER contact_index.trg_ContactEmailsInsert AFTER INSERT ON ContactEmails BEGIN INSERT INTO ContactEmailIndex (rowid, email, displayName) VALUES (new.id, new.email, new.displayName); END;
 CREATE TRIGGER contact_index.trg_ContactEmailsDelete AFTER DELETE ON ContactEmails BEGIN DELETE FROM ContactEmailIndex WHERE rowid = old.id; END;
 CREATE TRIGGER contact_index.trg_ContactAddressesInsert AFTER INSERT ON ContactAddresses BEGIN INSERT INTO ContactAddressIndex (rowid, mailingName, street, city, county, country, zip) VALUES (new.id, new.mailingName, new.street, new.city, new.county, new.country, new.zip); END;
