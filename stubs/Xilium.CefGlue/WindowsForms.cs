@@ -2,7 +2,8 @@
 // Embedded Framework, which no package registry serves and which cannot run here. The control
 // creates a stand-in browser (CefGlue.cs) when its window is created, raises the browser events
 // from its frames' loads, and paints the text of the document it holds; while the document is in
-// design mode, typed keys go into it. Only the members the code calls are declared.
+// design mode, typed keys go into it and are reported to the page's textModified callback. Only the
+// members the code calls are declared.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -201,6 +202,8 @@ namespace Xilium.CefGlue.WindowsForms
             }
 
             document.Type(e.KeyChar == '\t' ? ' ' : e.KeyChar);
+            // The page's editing script reports the edit through the callback the code registers.
+            Browser.MainFrame.ExecuteJavaScript("if (typeof textModified === 'function') textModified();", null, 0);
             e.Handled = true;
             Invalidate();
         }

@@ -490,6 +490,8 @@ namespace HtmlEditorControl
 		protected override void OnBrowserAfterCreated(CefBrowser browser)
 		{
 			base.OnBrowserAfterCreated(browser);
+			// The callbacks are kept and registered again in each page the browser loads.
+			assignJSCallbacks();
 			refreshContentEditable();
 		}
 

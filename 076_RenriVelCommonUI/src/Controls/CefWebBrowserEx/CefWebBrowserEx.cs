@@ -324,12 +324,13 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
 
     public void AddMessageReceiveDelegate(string name, Action<CefProcessMessage, CefFrame> handler)
     {
-        messageDelegates[name] = handler;
+        // Each layer (the editor, its AI part, the chat) adds its own handler for a name; all of them get the message.
+        messageDelegates[name] = messageDelegates.TryGetValue(name, out var added) ? added + handler : handler;
     }
 
     public void AddMessageReceiveDelegate(string name, Action<CefProcessMessage> handler)
     {
-        messageDelegates[name] = (message, frame) => handler(message);
+        AddMessageReceiveDelegate(name, (message, frame) => handler(message));
     }
 
     public void RemoveMessageReceiveDelegate(string name)
