@@ -634,6 +634,8 @@ namespace RenriVel.Storage.Mail.Data
                     // The stored content of the message's attachment parts (the mail store has no "attachmentContent" column).
                     return ConvertText(new FieldQuery<string>("content", contentQuery.Value, contentQuery.Match)) is RewrittenCondition attachmentContent
                         ? $"\"id\" IN (SELECT \"messageId\" FROM MimeParts WHERE \"contentDisposition\" LIKE 'attachment%' AND {attachmentContent.Where})" : base.FindCallback(query, context);
+                case NonUploadedAndMarkedForDeleteQuery:
+                    return $"(\"uniqueId\" IS NULL AND (\"flags\" & {(long)MailFlags.Deleted}) <> 0)";
                 case ConversationExistsCondition existsQuery:
                     return $"\"conversationId\" IN (SELECT \"conversationId\" FROM Mails {ConvertQueryToString(existsQuery.Condition, FindCallback!, context)})";
                 case FieldQuery<string> textQuery when textQuery.Match is QueryMatchType.MatchExact or QueryMatchType.MatchStartsWith or QueryMatchType.MatchContains or QueryMatchType.MatchNotContains:
