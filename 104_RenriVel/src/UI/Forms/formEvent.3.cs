@@ -445,7 +445,8 @@ namespace RenriVel.UI.Forms
             if (formMode == FormMode.Compact)
             {
                 // Calculate the desired height of the form.
-                int height = panel_Content.Top + panel_Content.Padding.Vertical + Math.Max(linkLabel_AdvancedOptions.Bottom + linkLabel_AdvancedOptions.Margin.Bottom, tableLayout_Main.Height) + ScaleUtils.Scale(this, 1);
+                // The system caption and border, where the form keeps them, lie outside the client area.
+                int height = Height - ClientSize.Height + panel_Content.Top + panel_Content.Padding.Vertical + Math.Max(linkLabel_AdvancedOptions.Bottom + linkLabel_AdvancedOptions.Margin.Bottom, tableLayout_Main.Height) + ScaleUtils.Scale(this, 1);
 
                 int minHeight = height;
                 // Reminder rows beyond the fifth do not count toward the minimum height, e.g. with

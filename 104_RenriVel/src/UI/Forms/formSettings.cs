@@ -107,6 +107,7 @@ public class formSettings : BorderlessBaseForm
 		buttonCancel = new Button { Text = Resources.UI.Forms.Cancel, DialogResult = DialogResult.Cancel, AutoSize = true };
 		buttonApply = new Button { Text = "Apply", AutoSize = true };
 		buttonOk.Click += buttonOk_Click;
+		buttonCancel.Click += (s, e) => Close();
 		buttonApply.Click += buttonApply_Click;
 
 		var buttons = new OkSaveCancelFlowLayoutPanel { Dock = DockStyle.Bottom, Padding = new Padding(8) };

@@ -500,7 +500,8 @@ namespace RenriVel.UI.Forms
 				// Calculate the form's optimial height - work out the size we need to fit all the content in the primary section
 
 				// Set the minimum height of the form so all this content will be visible, unless we are in advanced mode - then nothing will be cut off and no minimum size required.
-				int minHeight = panel_Content.Top + panel_Content.Padding.Vertical +
+				// The system caption and border, where the form keeps them, lie outside the client area.
+				int minHeight = Height - ClientSize.Height + panel_Content.Top + panel_Content.Padding.Vertical +
 					Math.Max(this.linkLabel_AdvancedOptions.Bottom + this.linkLabel_AdvancedOptions.Margin.Bottom, // If the link is visible, its bottom should be taken into account. If hidden, its bottom is less than the tableLayoutPanel_Main's and tableLayoutPanel_Main's bottom taken in to acount here instead
 					   this.tableLayoutPanel_Main.Height) + ScaleUtils.Scale(this, 1); // Border
 
