@@ -23,7 +23,7 @@ public class FolderSynchronizeTests
             SynchronizationQueueSource.Factory ??= new DefaultSynchronizationQueueFactory();
             var configuration = new GdataCalendarAccountConfiguration("Google",
                 new CredentialsConfiguration(SecretType.Password, "ben@example.org", Sensitive.From("token-" + Guid.NewGuid().ToString("N")), true), true, 0) { ConfigurationUID = "google-foldersync" };
-            using var account = new GdataCalendarAccount(dataStore, null!, configuration, new RenriVel.Protocols.DummyInteractionController());
+            using var account = new GdataCalendarAccount(dataStore, null!, configuration, new ReportingInteractionController());
             account.GoOnline();
             var service = new CalendarService(new OAuth2Authenticator(account.Credentials));
             service.Events.Insert(new Google.Apis.Calendar.v3.Data.Event { Summary = "Review", ICalUID = "f1@example.org",

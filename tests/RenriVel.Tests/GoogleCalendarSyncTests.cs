@@ -27,7 +27,7 @@ public class GoogleCalendarSyncTests
             // The access token the sign-in gave, kept as the account's secret.
             var configuration = new GdataCalendarAccountConfiguration("Google",
                 new CredentialsConfiguration(SecretType.Password, "anna@example.org", Sensitive.From("token-" + Guid.NewGuid().ToString("N")), true), true, 0) { ConfigurationUID = "google-calendar" };
-            using var account = new GdataCalendarAccount(dataStore, null!, configuration, new RenriVel.Protocols.DummyInteractionController());
+            using var account = new GdataCalendarAccount(dataStore, null!, configuration, new ReportingInteractionController());
             account.GoOnline();
             Folder calendars = account.GetHomeSet(RenriVel.Storage.Application.FolderType.Event).Single();
             var done = new ManualResetEventSlim();
