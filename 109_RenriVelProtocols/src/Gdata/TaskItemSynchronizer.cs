@@ -214,7 +214,8 @@ namespace RenriVel.Protocols.Gdata
                         e => (e.Deleted == true) || IsEmptyTask(e), TasksToItems, UpdateTask);
 
                     // The newest Updated time of this page's items, in ticks, becomes the
-                    // UpdatedMin of the next incremental pass.
+                    // UpdatedMin of the next incremental pass; an empty page leaves it as it is.
+                    if (response.Items.Count > 0)
                     synchronizeContext.ContentVersionId = response.Items.Select(i => 
                         DateTime.Parse(i.Updated, (IFormatProvider) CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal)
                         ).Max().Ticks;
