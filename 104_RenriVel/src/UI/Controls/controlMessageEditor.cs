@@ -648,40 +648,13 @@ namespace RenriVel.UI.Controls
 
             if (MsgProtocol.GetDocument(id) is { } html)
             {
-                e.Handler = new PageHandler(html, "text/html", null);
+                e.Handler = new ControlMessageDetail.ControlMessageDetail.MessageBodyHandler(html, "text/html", null);
             }
             else if (MsgProtocol.GetMessageInfo(id) is { } info)
             {
                 var display = BaseCommonOperations.GetBestDisplayInformationWithoutStyles(info.View, e.Request.Url.Contains("viewable-plain"));
                 using var content = display.ContentStream;
-                e.Handler = new PageHandler(content, display.MediaType, display.CharSet);
-            }
-        }
-
-        /// <summary>A page of the editor as the browser reads it: its text in UTF-8, as its media type.</summary>
-        private sealed class PageHandler : RenriVel.BaseProtocol
-        {
-            private readonly string mediaType;
-
-            public PageHandler(Stream content, string mediaType, string? charSet)
-            {
-                this.mediaType = mediaType;
-                var reader = new StreamReader(content, charSet is null ? System.Text.Encoding.UTF8 : CharsetEncoding.GetEncoding(charSet));
-                stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(reader.ReadToEnd()));
-            }
-
-            protected override bool ProcessRequest(CefRequest request, CefCallback callback)
-            {
-                callback.Continue();
-                return true;
-            }
-
-            protected override void GetResponseHeaders(CefResponse response, ref long responseLength, ref string redirectUrl)
-            {
-                responseLength = stream.Length;
-                response.SetMimeType(mediaType);
-                response.SetStatus(200);
-                response.SetStatusText("OK");
+                e.Handler = new ControlMessageDetail.ControlMessageDetail.MessageBodyHandler(content, display.MediaType, display.CharSet);
             }
         }
 

@@ -79,19 +79,21 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             string? messageId = CommonMailDetailUtils.GetMessageIdFromUrl(e.Request.Url);
             if (tryGetMail(messageId, out MailDisplayInfo? info) && ((InternetProtocol.IDisplayInformationSource)info!).TryGetDisplayInformation(out IDisplayInformation display))
             {
-                e.Handler = new MessageBodyHandler(display);
+                using var content = display.ContentStream;
+                e.Handler = new MessageBodyHandler(content, display.MediaType, display.CharSet);
             }
         }
 
-        /// <summary>A message body as the browser reads it: its text in UTF-8, as its media type.</summary>
-        private sealed class MessageBodyHandler : BaseProtocol
+        /// <summary>A message body or page as the browser reads it: its text in UTF-8, as its media type (the message
+        /// detail's bodies, the editor's page).</summary>
+        internal sealed class MessageBodyHandler : BaseProtocol
         {
             private readonly string mediaType;
 
-            public MessageBodyHandler(IDisplayInformation display)
+            public MessageBodyHandler(Stream content, string mediaType, string? charSet)
             {
-                mediaType = display.MediaType;
-                using var reader = new StreamReader(display.ContentStream, RenriVel.Mail.CharsetEncoding.GetEncoding(display.CharSet));
+                this.mediaType = mediaType;
+                var reader = new StreamReader(content, charSet is null ? Encoding.UTF8 : RenriVel.Mail.CharsetEncoding.GetEncoding(charSet));
                 stream = new MemoryStream(Encoding.UTF8.GetBytes(reader.ReadToEnd()));
             }
 
