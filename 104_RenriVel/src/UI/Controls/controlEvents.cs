@@ -183,7 +183,6 @@ namespace RenriVel.UI.Controls
 						{
 							EditMode = EditModeType.Editable,
 							UseGroups = false,
-							UseCustomBinding = true,
 						};
 						column.SetBinding<EventItem>(item => item.Summary, (item, value) => { item.Summary = (string)value ?? string.Empty; });
 						break;

@@ -617,10 +617,10 @@ namespace RenriVel.UI.Forms
                     string transparencyItem;
                     switch (transparency)
                     {
-                        case ScheduleTransparency.Transparent: transparencyItem = "combo_General_ShowAs.Items"; break;
-                        case ScheduleTransparency.Opaque: transparencyItem = "combo_General_ShowAs.Items1"; break;
-                        case ScheduleTransparency.OutOfOffice: transparencyItem = "combo_General_ShowAs.Items3"; break;
-                        default: transparencyItem = "combo_General_ShowAs.Items2"; break;
+                        case ScheduleTransparency.Opaque: transparencyItem = "combo_General_ShowAs.Items"; break;
+                        case ScheduleTransparency.OutOfOffice: transparencyItem = "combo_General_ShowAs.Items1"; break;
+                        case ScheduleTransparency.Transparent: transparencyItem = "combo_General_ShowAs.Items2"; break;
+                        default: transparencyItem = "combo_General_ShowAs.Items3"; break;
                     }
                     combo_General_ShowAs.Items.Add(resources.GetString(transparencyItem));
                     index++;

@@ -595,8 +595,8 @@ namespace RenriVel.UI.Controls.Calendar
                 return;
             }
 
-            // Recurring instances are skipped here.
-            if (calendarevent != null && calendarevent.Type != RenriVel.Schedule.Recurrence.RecurringItemType.Occurrence)
+            // A series master is skipped here; its occurrences are drawn.
+            if (calendarevent != null && calendarevent.Type != RenriVel.Schedule.Recurrence.RecurringItemType.Recurring)
             {
                 ParentControl.GetStartAndEndDateInPrimaryTimeZone(calendarevent, out var calendareventstart, out var calendareventend);
                 int column = GetColumn(calendareventstart);

@@ -1,0 +1,54 @@
+using RenriVel.Schedule.Event;
+using RenriVel.Schedule.Recurrence;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Event;
+using RenriVel.VObject;
+using Xunit;
+
+namespace RenriVel.Tests;
+
+// Job C2: the agenda lists a daily series by its title, and deleting one occurrence there takes only that day out of
+// the series (its Title column showed nothing: the column asked a custom text the list never gives).
+public class CalendarViewTests
+{
+    [Fact]
+    public void AgendaShowsTheTitleAndDeletesOneOccurrence()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-cal-" + Guid.NewGuid().ToString("N"));
+        var programAccountManager = typeof(Program).GetProperty(nameof(Program.AccountManager))!;
+        try
+        {
+            using var dataStore = new RenriVel.Storage.Data.DataStore(location, RenriVel.Storage.Data.DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            using var manager = new RenriVel.Accounts.DesktopAccountManager(dataStore, dataStore, false, new RenriVel.Protocols.DummyInteractionController(),
+                new RenriVel.Security.MasterPasswordManager(settings), settings, new RenriVel.UI.Mail.SnippetList(dataStore), _ => { }, null!);
+            programAccountManager.SetValue(null, manager);
+            var folder = manager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
+            var ics = new Calendar(new StringReader("BEGIN:VCALENDAR\r\nVERSION:2.0\r\nBEGIN:VEVENT\r\nUID:d1@example.org\r\nSUMMARY:Daily sync\r\n" +
+                "DTSTART:20261216T121500\r\nDTEND:20261216T124500\r\nRRULE:FREQ=DAILY\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n"));
+            folder.EventItems.Add(new EventItem(new EventComposer(ics, ics.Components.Find<RenriVel.VObject.CalendarComponents.Event>(), null)));
+            var week = new[] { new TimeInterval(new DateTime(2026, 12, 14), new DateTime(2026, 12, 21)) };
+            using var view = folder.CreateEventView(null!, CancellationToken.None, week, RenriVel.Storage.Schedule.Query.ScheduleSort.Start);
+            Assert.Equal(5, view.Count);
+
+            using var form = new System.Windows.Forms.Form();
+            _ = form.Handle;
+            RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+            using var agenda = new RenriVel.UI.Controls.controlEvents();
+            agenda.FolderColumns = folder;
+            agenda.Folder = folder;
+            agenda.RefreshColumns();
+            var title = agenda.DataGrid.Columns.Cast<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn>().Single(c => c.Name == "Summary");
+            Assert.Equal("Daily sync", agenda.DataGrid.GetCellText(title, view[1]));
+
+            RenriVel.UI.UIUtils.DeleteItemsWithUndo(null!, new[] { view[1] }, false, true);
+            using var after = folder.CreateEventView(null!, CancellationToken.None, week, RenriVel.Storage.Schedule.Query.ScheduleSort.Start);
+            Assert.Equal(new[] { 16, 18, 19, 20 }, after.Select(e => e.Start.Day));
+        }
+        finally
+        {
+            programAccountManager.SetValue(null, null);
+            Directory.Delete(location, true);
+        }
+    }
+}
