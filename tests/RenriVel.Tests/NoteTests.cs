@@ -107,3 +107,34 @@ public class NoteTests
         }
     }
 }
+
+// Job N3: a click on the "Add new note" row of the (multi-line) notes list opens a text box over the row, and the typed
+// title goes into the new note (the click found no column above the content, and a multi-line list had no bounds for
+// that row: the program ended in an error report).
+public class NoteAddRowTests
+{
+    [Fact]
+    public void TypingIntoTheAddNoteRowAddsANote()
+    {
+        using var form = new System.Windows.Forms.Form { Size = new System.Drawing.Size(600, 400) };
+        _ = form.Handle;
+        RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+        var notes = new List<NoteItem>();
+        var grid = new RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid { Dock = System.Windows.Forms.DockStyle.Fill, MultiLine = true, ShowAddItemRow = true, UseMultilineStyleAddItemRowInSingleLine = true };
+        grid.Columns.Add(new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn("Title", "Title", 300) { EditMode = RenriVel.Common.UI.Controls.ControlDataGrid.EditModeType.Editable });
+        grid.SetAddItemRowSaveBindingInMultilineModeSetter<NoteItem>((item, value) => item.Title = value?.ToString() ?? string.Empty);
+        grid.NeedItemToAdd += (_, e) => e.Item = new NoteItem();
+        grid.AddingNewItem += (_, e) => { notes.Add((NoteItem)e.ItemToAdd); e.AddedItem = e.ItemToAdd; };
+        form.Controls.Add(grid);
+        form.Show();
+
+        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        typeof(System.Windows.Forms.Control).GetMethod("OnMouseDown", flags)!.Invoke(grid,
+            new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 60, grid.ShownColumnHeaderHeight + 5, 0) });
+        grid.GetType().GetMethod("timerDoubleClick_Tick", flags)!.Invoke(grid, new object[] { null!, EventArgs.Empty });
+        grid.Controls.OfType<System.Windows.Forms.TextBox>().Single().Text = "Shopping";
+        grid.SaveChangesAndEndEditing();
+
+        Assert.Equal("Shopping", Assert.Single(notes).Title);
+    }
+}

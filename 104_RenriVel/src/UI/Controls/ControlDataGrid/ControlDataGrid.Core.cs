@@ -1247,6 +1247,12 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         public Rectangle GetCellBounds(DataGridColumn column, int rowIndex, bool padded)
         {
             Rectangle rowBounds = getRowBounds(rowIndex);
+            // The add-item row of a multi-line list is one text across the row; its text goes to the
+            // multi-line setter (getMultilineCellBounds takes shown rows only).
+            if (rowIndex == -1 && (multiLine || UseMultilineStyleAddItemRowInSingleLine))
+            {
+                return rowBounds;
+            }
             if (multiLine)
             {
                 return getMultilineCellBounds(column, rowIndex, rowBounds);
@@ -2475,6 +2481,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
             if (showAddItemRow && e.Y >= ShownColumnHeaderHeight && e.Y < ContentVerticalStart)
             {
+                // The add-item row lies above the content, where the content's hit test finds no column.
+                columnIndex = getColumnIndex(e.Location, true);
                 if (!isAddItemRowFocused)
                 {
                     isAddItemRowFocused = true;
