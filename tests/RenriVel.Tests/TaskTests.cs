@@ -63,3 +63,39 @@ public class TaskTests
         Assert.Equal(new DateTime(2026, 3, 5, 17, 0, 0), fromDue.Start);
     }
 }
+
+// Job T2: a task saved from the task window joins the tasks list, which keeps its to-do order (the list's sort keys of
+// a new task threw NotImplementedException, so the window's Save ended in an error and stayed open).
+public class TaskListTests
+{
+    [Fact]
+    public void ANewTaskJoinsTheSortedTaskList()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-tasklist-" + Guid.NewGuid().ToString("N"));
+        var programAccountManager = typeof(Program).GetProperty(nameof(Program.AccountManager))!;
+        try
+        {
+            using var dataStore = new RenriVel.Storage.Data.DataStore(location, RenriVel.Storage.Data.DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            using var manager = new RenriVel.Accounts.DesktopAccountManager(dataStore, dataStore, false, new RenriVel.Protocols.DummyInteractionController(),
+                new RenriVel.Security.MasterPasswordManager(settings), settings, new RenriVel.UI.Mail.SnippetList(dataStore), _ => { }, null!);
+            programAccountManager.SetValue(null, manager);
+            var folder = manager.FallbackMailAccount.GetSpecialFolder(RenriVel.Storage.Application.SpecialFolderType.DefaultTasks, false);
+            using var view = folder.CreateTaskView(null!, CancellationToken.None, new[] { new RenriVel.Schedule.Recurrence.TimeInterval(DateTime.MinValue, DateTime.MaxValue) },
+                RenriVel.Storage.Task.Query.TaskSort.TodoSort, RenriVel.Storage.Task.Query.TaskSort.PercentComplete);
+            foreach (var (uid, due) in new[] { ("a", "DUE:20270310T090000Z\r\n"), ("b", ""), ("c", "DUE:20270301T090000Z\r\n") })
+            {
+                var calendar = new Calendar(new StringReader("BEGIN:VCALENDAR\r\nVERSION:2.0\r\nBEGIN:VTODO\r\nUID:" + uid + "@example.org\r\nSUMMARY:" + uid + "\r\n" + due +
+                                                             "END:VTODO\r\nEND:VCALENDAR\r\n"));
+                folder.TaskItems.Add(new TaskItem(new TaskComposer(calendar, calendar.Components.Find<Todo>(), null, ScheduleConvertOptions.None)));
+            }
+
+            Assert.Equal(new[] { "c", "a", "b" }, view.Select(t => t.Summary));
+        }
+        finally
+        {
+            programAccountManager.SetValue(null, null);
+            Directory.Delete(location, true);
+        }
+    }
+}

@@ -183,6 +183,7 @@ namespace RenriVel.UI.Controls
 						{
 							EditMode = EditModeType.Editable,
 							UseGroups = false,
+							UseCustomBinding = true,
 						};
 						column.SetBinding<EventItem>(item => item.Summary, (item, value) => { item.Summary = (string)value ?? string.Empty; });
 						break;

@@ -1388,6 +1388,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 DataGridCellNeedValueEventArgs args = new DataGridCellNeedValueEventArgs(-1, column, boundObject, false);
                 CellNeedText(this, args);
+                // A custom binding made with SetBinding gives the value where the list has no text of its own.
+                if (string.IsNullOrEmpty(args.Value as string) && column.BindingValueGetter != null)
+                {
+                    return getColumnBindingValue(column, boundObject);
+                }
                 return args.Value;
             }
             return getColumnBindingValue(column, boundObject);

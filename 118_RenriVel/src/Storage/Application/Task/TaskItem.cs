@@ -71,6 +71,23 @@ namespace RenriVel.Storage.Application.Task
 
 		public static TaskItem CreatePlaceholder() => new TaskItem();
 
+		/// <summary>
+		/// The sort keys of the task lists' own columns (completion, progress, status, the to-do order of the due
+		/// date with an unset date last); the other fields are the schedule item's.
+		/// </summary>
+		public override IComparable? GetKeyFromObject(RenriVel.Storage.Query.SortField? field)
+		{
+			if (field?.Expression == RenriVel.Storage.Task.Query.TaskSort.Completed.Expression)
+				return Completed;
+			if (field?.Expression == RenriVel.Storage.Task.Query.TaskSort.PercentComplete.Expression)
+				return (long)PercentComplete;
+			if (field?.Expression == RenriVel.Storage.Task.Query.TaskSort.Status.Expression)
+				return (long)Status;
+			if (field?.Expression == RenriVel.Storage.Task.Query.TaskSort.TodoSort.Expression)
+				return End == DateTime.MinValue ? DateTime.MaxValue : End;
+			return base.GetKeyFromObject(field);
+		}
+
 		public override TaskItem CreateOccurrenceItem(DateTime recurrenceId)
 			=> new TaskItem(this, recurrenceId, StartTimeZone);
 
