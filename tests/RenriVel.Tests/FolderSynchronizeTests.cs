@@ -24,10 +24,11 @@ public class FolderSynchronizeTests
             var configuration = new GdataCalendarAccountConfiguration("Google",
                 new CredentialsConfiguration(SecretType.Password, "ben@example.org", Sensitive.From("token-" + Guid.NewGuid().ToString("N")), true), true, 0) { ConfigurationUID = "google-foldersync" };
             using var account = new GdataCalendarAccount(dataStore, null!, configuration, new ReportingInteractionController());
-            account.GoOnline();
+            // On the server before the account goes online, so the sync going online starts cannot miss it.
             var service = new CalendarService(new OAuth2Authenticator(account.Credentials));
             service.Events.Insert(new Google.Apis.Calendar.v3.Data.Event { Summary = "Review", ICalUID = "f1@example.org",
                 Start = new() { DateTime = "2027-03-10T09:00:00Z" }, End = new() { DateTime = "2027-03-10T10:00:00Z" } }, "primary").Fetch();
+            account.GoOnline();
             Folder calendars = account.GetHomeSet(RenriVel.Storage.Application.FolderType.Event).Single();
             var done = new ManualResetEventSlim();
             account.GetFolderSynchronizer(calendars).SynchronizeSubfolders(calendars, SynchronizationPriority.ForegroundForced, _ => done.Set());
