@@ -44,7 +44,19 @@ namespace RenriVel.Protocols.Imap
 		private async Task SynchronizeAsync(IItemSynchronizeContext<MailItem> synchronizeContext, Folder folder, CancellationToken cancellationToken)
 		{
 			var info = GetFolderInfo(folder);
-			var context = await info.CreateConnectionContextAsync().ConfigureAwait(false);
+			// The folder's SELECT belongs to this synchronization: the EXISTS it brings must not
+			// queue another one, which would interrupt this (see NewItemExists).
+			info.SynchronizationProperties.SynchronizationInProgress = true;
+			ConnectionContext context;
+			try
+			{
+				context = await info.CreateConnectionContextAsync().ConfigureAwait(false);
+			}
+			catch
+			{
+				info.SynchronizationProperties.SynchronizationInProgress = false;
+				throw;
+			}
 			await using (context.ConfigureAwait(false))
 				await (info.SynchronizedContent
 					? (SyncOperations.BaseSyncOperation)new SyncOperations.FastSyncOperation(synchronizeContext, info, context, Cache)
