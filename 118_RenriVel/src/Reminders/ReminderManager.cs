@@ -1389,6 +1389,7 @@ public abstract partial class ReminderManager : IDisposable
 
     private void mailReminder_RemoveChangeItems(object? sender, ItemEventArgs<MailItem> e)
     {
+        if (disposing) return;
         if (e.Items.Any(mi => mi.NotifyWhenNotReplied.HasValue || mi.Flags.HasFlag(MailFlags.SendAfter)))
         {
             LoadMailReminders(e.Items.First().Folder.Account);
