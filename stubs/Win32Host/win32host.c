@@ -63,6 +63,12 @@ int GetLastInputInfo(void *plii)
     return 0;
 }
 
+/* No key state is kept here: every key reads as up (the editor's Ctrl+Shift direction keys then do nothing). */
+short GetKeyState(int virt_key)
+{
+    return 0;
+}
+
 /* gdi32 */
 enum { HORZRES = 8, VERTRES = 10, BITSPIXEL = 12, LOGPIXELSX = 88, LOGPIXELSY = 90,
        DESKTOPVERTRES = 117, DESKTOPHORZRES = 118 };

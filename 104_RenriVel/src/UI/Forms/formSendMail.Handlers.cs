@@ -30,6 +30,21 @@ namespace RenriVel.UI.Forms
 
 		public void SetSendLaterOption(SendLaterOption option) => sendLaterSelectedOption = option;
 
+		/// <summary>
+		/// A key that is the shortcut of an item of the window's menu clicks that item (Ctrl+S
+		/// saves the draft), as the event and task windows do.
+		/// </summary>
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			foreach (var item in toolStripButton_Menu.DropDownItems.OfType<ToolStripMenuItem>())
+			{
+				if (RenriVel.UI.Shortcuts.ShortcutManager.FindAndClickOnMenuItemWithShortcut(item, keyData))
+					return true;
+			}
+
+			return base.ProcessCmdKey(ref msg, keyData);
+		}
+
 		private void stripButton_Send_Click(object sender, EventArgs e)
 		{
 			sendAsMassMail = false;
