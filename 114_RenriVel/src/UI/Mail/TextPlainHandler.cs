@@ -40,7 +40,7 @@ namespace RenriVel.UI.Mail
 
             public string MediaType => "text/html";
 
-            public bool IsPlain => true;
+            public bool IsPlain => MediaType.Equals("text/plain", StringComparison.OrdinalIgnoreCase);
 
             public string CharSet => "utf-8";
 
