@@ -1090,14 +1090,16 @@ public partial class formMain
 	}
 
 	/// <summary>
-	/// Another folder chosen while the view is filtered is searched with the same text.
+	/// Another folder chosen while the view is filtered is searched with the same text; so is the
+	/// chosen folder when the view shows it again unfiltered (the tree's selection sets the view's
+	/// folder after the search ran for it).
 	/// </summary>
 	private void UpdateSearchOnFolderChange(IViewProvider provider)
 	{
 		if (refreshingFilter || provider == null || searchedViewControl == null || searchedViewControl != activeViewControl)
 			return;
 
-		if (ReferenceEquals(provider, activeFilterFolder) || ReferenceEquals(provider, lastFilteredFolder))
+		if (ReferenceEquals(provider, activeFilterFolder))
 			return;
 
 		lastFilteredFolder = provider;
