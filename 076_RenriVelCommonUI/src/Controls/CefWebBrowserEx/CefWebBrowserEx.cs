@@ -81,6 +81,11 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
                 ExecuteJavaScript(editableScript(), e.Frame);
             }
             RaiseDocumentChange(DocumentChangeType.LoadEnd, e.Frame);
+            // The main frame's new document is there (the chat composer adds its scripts to it).
+            if (e.Frame != null && e.Frame.IsMain)
+            {
+                RaiseDocumentChange(DocumentChangeType.MainFrame, e.Frame);
+            }
         };
         LoadStarted += (s, e) => RaiseDocumentChange(DocumentChangeType.LoadStart, e.Frame);
     }

@@ -50,6 +50,8 @@ namespace RenriVel.UI.Controls
         public ControlHtmlEditor()
         {
             InitializeComponent();
+            // Keys typed in the page reach the editor's own KeyDown handlers (the chat composer's Enter).
+            htmlEditorBrowser.KeyDown += (s, e) => OnKeyDown(e);
 
             documentSpellChecker.EditorControl = this;
             contextMenuStrip.Opening += ContextMenuStrip_Opening;

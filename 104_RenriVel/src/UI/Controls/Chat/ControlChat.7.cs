@@ -188,13 +188,15 @@ namespace RenriVel.UI.Controls.Chat
                 }
 
                 // The handler waits for the browser's answer; the script result "false" suppresses
-                // the key press.
+                // the key press, "true" sends the typed message.
                 TaskCompletionSource tcs = new TaskCompletionSource();
                 void cb(Xilium.CefGlue.CefProcessMessage message)
                 {
                     // Now disable normal sending of \n (enter) to textbox where it automatically adds new line
                     if (!message.Arguments.GetBool(0))
                         e.SuppressKeyPress = true;
+                    else
+                        SendTextMessage(Channel, TextMessageText, Thread);
                     tcs.SetResult();
                 }
                 ((CefWebBrowserEx)textMessage.WebBrowser).EvaluateJavaScript("canSendOnEnterPress()", cb);
