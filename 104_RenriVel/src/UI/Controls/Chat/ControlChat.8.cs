@@ -299,8 +299,9 @@ namespace RenriVel.UI.Controls.Chat
 
 		private async void webBrowser_BeforeBrowse(object sender, BrowseEventArgs e)
 		{
-			// Only main-frame navigations away from the chat page are intercepted.
-			if (e.Frame?.IsMain != true || e.Request?.Url == "about:blank")
+			// Only main-frame navigations away from the chat page are intercepted; the pages the
+			// control writes itself (SetDocumentHtml loads them as data: URLs) load.
+			if (e.Frame?.IsMain != true || e.Request?.Url == "about:blank" || e.Request?.Url?.StartsWith("data:", StringComparison.Ordinal) == true)
 			{
 				return;
 			}

@@ -497,9 +497,13 @@ namespace RenriVel.UI.Controls.Chat
 			// first load the chat browser starts.
 			this.webBrowser.LoadStarted -= this.webBrowser_LoadStarted;
 
-			// Replaces whatever the browser began loading with the empty-state page; the overlay
-			// is hidden only after that page is set.
-			this.SetEmptyState();
+			// Without a selected chat, replaces whatever the browser began loading with the
+			// empty-state page (a chat selected before the browser was made keeps its page); the
+			// overlay is hidden only after that page is set.
+			if (this.chatProperties == null)
+			{
+				this.SetEmptyState();
+			}
 			this.panelOverlay.Visible = false;
 
 			// No chat was selected.
