@@ -195,12 +195,12 @@ namespace RenriVel.Protocols.Gdata
             GdataCalendarAccountConfiguration configuration = (GdataCalendarAccountConfiguration)Configuration;
 
             // Assumes folder.ParentFolder is not null.
-            if (folder.ParentFolder.Equals(calendarsHomeFolder))
+            if (Equals(folder.ParentFolder, calendarsHomeFolder))
             {
                 if (folder.Name == configuration.DefaultCalendarId) return SpecialFolderType.DefaultCalendar;
             }
 
-            if (folder.ParentFolder.Equals(tasksHomeFolder))
+            if (Equals(folder.ParentFolder, tasksHomeFolder))
             {
                 if (folder.Name == configuration.DefaultTasksId) return SpecialFolderType.DefaultTasks;
             }

@@ -224,7 +224,7 @@ namespace RenriVel.Protocols.Gdata
 
 			// A folder counts as the default when it sits directly under the contacts home folder
 			// and its name equals the stored id.
-			if (folder.ParentFolder.Equals(contactsHomeFolder) && folder.Name == configuration.DefaultContactsId)
+			if (Equals(folder.ParentFolder, contactsHomeFolder) && folder.Name == configuration.DefaultContactsId)
 			{
 				return SpecialFolderType.DefaultContacts;
 			}
