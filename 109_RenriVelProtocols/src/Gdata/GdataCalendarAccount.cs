@@ -194,7 +194,6 @@ namespace RenriVel.Protocols.Gdata
         {
             GdataCalendarAccountConfiguration configuration = (GdataCalendarAccountConfiguration)Configuration;
 
-            // Assumes folder.ParentFolder is not null.
             if (Equals(folder.ParentFolder, calendarsHomeFolder))
             {
                 if (folder.Name == configuration.DefaultCalendarId) return SpecialFolderType.DefaultCalendar;
