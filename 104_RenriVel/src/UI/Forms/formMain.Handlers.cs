@@ -995,10 +995,15 @@ public partial class formMain
 
 		updateButtonsEnabledState();
 
-		if (Program.Settings.SearchUseServerSearch && controlSearchHeader.SearchedItemType == ItemType.Mail && source is Folder folder
-			&& folder.MailItems.ItemSynchronizer is RenriVel.Storage.Synchronization.IMailSearchSynchronizer serverSearch)
+		if (Program.Settings.SearchUseServerSearch && controlSearchHeader.SearchedItemType == ItemType.Mail && source is Folder folder)
 		{
-			_ = SearchOnServerAsync(serverSearch, folder, condition, text);
+			// A copy of the folder filtered by the view's tabs or filter is searched on the server
+			// as the folder it filters (the server knows only that one).
+			while (folder.FilterParent != null)
+				folder = folder.FilterParent;
+
+			if (folder.MailItems.ItemSynchronizer is RenriVel.Storage.Synchronization.IMailSearchSynchronizer serverSearch)
+				_ = SearchOnServerAsync(serverSearch, folder, condition, text);
 		}
 	}
 
