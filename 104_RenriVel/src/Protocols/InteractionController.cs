@@ -574,9 +574,9 @@ namespace RenriVel.Protocols
         public IMFileTransfer AddIMFileTransfer(IIMAccount account, string name, string fileName, long size, global::RenriVel.Accounts.IM.FileTransferDirection direction,
             string transferId, string description, string to, string thread)
         {
-            var transfer = new IMFileTransfer(name, fileName, (int)size, direction, transferId);
-            Marshalling.SafeBeginInvoke(InvokeControl, () => FormIMFileTransfers.ShowFileTransfersForm(Owner, direction));
-            return transfer;
+            // The manager lists the transfer (the transfers window and the chat show it) and opens
+            // the chat with the contact, or the transfers window.
+            return global::RenriVel.IM.IMManager.Instance.FileTransferManager.AddTransfer(account, name, fileName, size, direction, transferId, description, to, thread);
         }
 
         public void PlaySoundFile(string soundFile)
