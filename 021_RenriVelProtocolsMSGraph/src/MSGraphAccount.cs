@@ -226,7 +226,7 @@ namespace RenriVel.Protocols.MSGraph
 
         public override SpecialFolderType GetSpecialFolderType(Folder folder)
         {
-            string uniqueId = folder.dataObject.UniqueId.ToString();
+            string uniqueId = folder.dataObject.UniqueId?.ToString();
             foreach (var pair in MSGraphConfiguration.SpecialFolderIds)
             {
                 if (pair.Value == uniqueId && Enum.TryParse(pair.Key, out SpecialFolderType type))

@@ -169,7 +169,7 @@ namespace RenriVel.Protocols.RalroVan
 
         public override SpecialFolderType GetSpecialFolderType(Storage.Application.Folder folder)
         {
-            string uniqueId = folder.dataObject.UniqueId.ToString();
+            string uniqueId = folder.dataObject.UniqueId?.ToString();
             foreach (var pair in RalroVanAccountConfiguration.SpecialFolderIds)
             {
                 if (pair.Value == uniqueId && Enum.TryParse(pair.Key, out SpecialFolderType type))
