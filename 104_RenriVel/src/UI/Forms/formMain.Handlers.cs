@@ -995,10 +995,15 @@ public partial class formMain
 
 		updateButtonsEnabledState();
 
-		if (Program.Settings.SearchUseServerSearch && controlSearchHeader.SearchedItemType == ItemType.Mail && source is Folder folder
-			&& folder.MailItems.ItemSynchronizer is RenriVel.Storage.Synchronization.IMailSearchSynchronizer serverSearch)
+		if (Program.Settings.SearchUseServerSearch && controlSearchHeader.SearchedItemType == ItemType.Mail && source is Folder folder)
 		{
-			_ = SearchOnServerAsync(serverSearch, folder, condition, text);
+			// A copy of the folder filtered by the view's tabs or filter is searched on the server
+			// as the folder it filters (the server knows only that one).
+			while (folder.FilterParent != null)
+				folder = folder.FilterParent;
+
+			if (folder.MailItems.ItemSynchronizer is RenriVel.Storage.Synchronization.IMailSearchSynchronizer serverSearch)
+				_ = SearchOnServerAsync(serverSearch, folder, condition, text);
 		}
 	}
 
@@ -1090,14 +1095,16 @@ public partial class formMain
 	}
 
 	/// <summary>
-	/// Another folder chosen while the view is filtered is searched with the same text.
+	/// Another folder chosen while the view is filtered is searched with the same text; so is the
+	/// chosen folder when the view shows it again unfiltered (the tree's selection sets the view's
+	/// folder after the search ran for it).
 	/// </summary>
 	private void UpdateSearchOnFolderChange(IViewProvider provider)
 	{
 		if (refreshingFilter || provider == null || searchedViewControl == null || searchedViewControl != activeViewControl)
 			return;
 
-		if (ReferenceEquals(provider, activeFilterFolder) || ReferenceEquals(provider, lastFilteredFolder))
+		if (ReferenceEquals(provider, activeFilterFolder))
 			return;
 
 		lastFilteredFolder = provider;
