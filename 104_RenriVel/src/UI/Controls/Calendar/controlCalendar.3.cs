@@ -299,8 +299,14 @@ namespace RenriVel.UI.Controls.Calendar
         /// </summary>
         public void SetSelectedDate(DateTime start, DateTime end)
         {
+            DateTime visibleStart = VisiblePartStart, visibleEnd = VisiblePartEnd;
             SetSelectedDateInternal(start, end);
             activeView?.SelectedDateChanged(start, end);
+            // The listeners (the navigation's range text) read the visible days too, which the view moves only now.
+            if (visibleStart != VisiblePartStart || visibleEnd != VisiblePartEnd)
+            {
+                SelectedDateChanged?.Invoke(this, EventArgs.Empty);
+            }
         }
 
         /// <summary>
