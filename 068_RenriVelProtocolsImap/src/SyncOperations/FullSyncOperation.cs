@@ -96,6 +96,9 @@ namespace RenriVel.Protocols.Imap.SyncOperations
             // As in the quick operation, UIDNEXT is never stored below maxUid + 1.
             info.CommandProperties.CachedUidNext = Math.Max(info.CommandProperties.UidNext, maxUid + 1);
             info.CommandProperties.CachedMessageCount = info.GetMessageCount();
+            // The UIDVALIDITY the stored UIDs belong to, which later syncs check (CheckUidValidity).
+            if (info.CommandProperties.UidValidity is uint uidValidity && uidValidity != info.CommandProperties.CachedUidValidity)
+                info.CommandProperties.CachedUidValidity = uidValidity;
             sync.SynchronizedContent = true;
         }
 

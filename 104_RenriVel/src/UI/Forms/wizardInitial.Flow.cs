@@ -285,9 +285,14 @@ public partial class wizardInitial
             foreach (var imap in SubConfigurations<ImapAccountConfiguration>())
             {
                 if (Program.AccountManager.GetAccountById(imap.ConfigurationUID) is IAccountWithFolder { FolderCache.AccountFolder: { } root })
+                {
                     root.OfflineSynchronizationMode = checkSynchronize.Checked
                         ? (RenriVel.Storage.Application.OfflineSynchronizationMode)(comboBoxOfflineSync.SelectedIndex + 1)
                         : RenriVel.Storage.Application.OfflineSynchronizationMode.None;
+                    if (checkSynchronize.Checked)
+                        root.OfflineSynchronizationScope = RenriVel.Storage.Application.OfflineSynchronizationScope.FolderAndSubfolders;
+                    root.ItemRepositories.FolderRepository.ModifyItem(root.dataObject, "properties");
+                }
             }
             if (includeInEmSync && EmSyncOptionsControl.CanIncludeInEmSync(accountConfiguration))
                 EmSyncOptionsControl.ApplyChanges(accountConfiguration, Program.AccountManager.EmSyncSynchronizer, false, true, false, () => true);
