@@ -71,7 +71,7 @@ namespace RenriVel.Storage.IM.Data
                 reader["userUin"] is DBNull ? null : (string)reader["userUin"],
                 (IMFlags)(long)reader["flags"],
                 (MessageType)(long)reader["type"],
-                DateTime.SpecifyKind(reader.GetDateTime(reader.GetOrdinal("time")), DateTimeKind.Utc),
+                new DateTime((long)reader["time"], DateTimeKind.Utc), // stored as its ticks (AddParameter)
                 reader["thread"] is DBNull ? null : (string)reader["thread"],
                 reader["subject"] is DBNull ? null : (string)reader["subject"],
                 (string)reader["message"],

@@ -15,7 +15,7 @@ namespace RenriVel.Tests;
 
 // Chat job: a Jabber account signs in to a loopback XMPP server (SASL PLAIN, resource binding, no TLS offered) and
 // reads its chat with the contact its roster brings in from the server's message archive (XEP-0313): the archived message comes back as an
-// incoming message of that contact.
+// incoming message of that contact; a message kept in the chat history reads back with its time.
 public class JabberArchiveTests
 {
     [Fact]
@@ -58,6 +58,12 @@ public class JabberArchiveTests
                 .CreateFilteredFolder(new RenriVel.Storage.Query.TrueQuery()).ContactItems.FindItemsByUin("bob@renrivel.test").Single();
             Assert.Same(account, listed.Folder.Account);
             var bob = contact!.PrimaryIM!;
+            // The chat history keeps a message with its time (the conversation reads it back when the chat opens).
+            var history = new RenriVel.Storage.Application.IM.IMHistory(account);
+            var sent = new DateTime(2026, 12, 2, 9, 30, 15, 123, DateTimeKind.Utc);
+            history.AddIMMessage(new RenriVel.IM.IMMessageComposer(bob.ContactOid, contact, contact, bob.IMType, bob.SpecificUin, RenriVel.IM.IMFlags.Outgoing,
+                sent, string.Empty, string.Empty, "Kept in the history", RenriVel.IM.MessageType.Standard, null, null, null, null));
+            Assert.Equal(sent, history.FindIMMessages(bob.IMType, bob.ContactOid, CancellationToken.None).Single(m => m.Message == "Kept in the history").Time.ToUniversalTime());
             IMChatArchiveLoadedEventArgs? loaded = null;
             account.ArchiveMessagesLoaded += (s, e) => loaded = e;
             account.GetArchivedMessages(bob, "r1", CancellationToken.None).Wait(TimeSpan.FromSeconds(20));

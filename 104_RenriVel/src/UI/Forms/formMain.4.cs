@@ -297,8 +297,8 @@ namespace RenriVel.UI.Forms
 
                             if (!accountId.IsNullOrEmpty() && !contactUid.IsNullOrEmpty() && Program.AccountManager.GetAccountById(accountId) is IIMAccount imAccount)
                             {
-                                // First() throws if the account has no calendar home set.
-                                var contact = imAccount.GetHomeSet(FolderType.Event).First().ContactItems.FindItemByComponentUid(contactUid);
+                                // The last chat's contact is looked up in the account's chat home set.
+                                var contact = imAccount.GetHomeSet(FolderType.Chat).First().ContactItems.FindItemByComponentUid(contactUid);
 
                                 if (contact != null)
                                 {
