@@ -90,6 +90,15 @@ namespace RenriVel.Protocols.Gdata
                 {
                     throw new ConnectionException(account, e.Message, e);
                 }
+                catch (global::Google.GoogleApiRequestException e) when (e.HttpStatusCode == System.Net.HttpStatusCode.Unauthorized)
+                {
+                    // The classic Google client (calendars and task lists) refuses a request without a sign-in so.
+                    if (!account.Controller.ReacquireCredentials(account.Credentials, e.Message, CancellationToken))
+                    {
+                        throw new AbortedException("Authentication aborted");
+                    }
+                    continue;
+                }
                 catch (GoogleApiException e)
                 {
                     if (e.ResponseStatusCode == 401)
