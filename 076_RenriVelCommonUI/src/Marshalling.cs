@@ -101,6 +101,15 @@ namespace RenriVel.Common.UI
             SafeInvoke(control, (Delegate)method);
         }
 
+        /// <summary>Runs the method on the control's thread, unless the token was cancelled before.</summary>
+        public static void SafeInvoke(this Control control, Action method, System.Threading.CancellationToken cancellationToken)
+        {
+            if (!cancellationToken.IsCancellationRequested)
+            {
+                SafeInvoke(control, method);
+            }
+        }
+
         public static T SafeInvoke<T>(this Control control, Func<T> method)
         {
             object result = SafeInvoke(control, (Delegate)method);

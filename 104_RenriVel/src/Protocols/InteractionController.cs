@@ -45,9 +45,9 @@ namespace RenriVel.Protocols
         private static readonly TimeSpan HttpCallTimeout = TimeSpan.FromSeconds(100);
 
         /// <summary>
-        /// Certificates the user accepted in this session, by host and thumbprint.
+        /// Decides on the certificates the system does not trust.
         /// </summary>
-        private readonly ConcurrentDictionary<string, bool> acceptedCertificates = new ConcurrentDictionary<string, bool>(StringComparer.OrdinalIgnoreCase);
+        private RenriVel.UI.DesktopCertificatePolicyManager certificatePolicy;
 
         private CultureInfo currentCulture = CultureInfo.CurrentUICulture;
 
@@ -426,54 +426,14 @@ namespace RenriVel.Protocols
         }
 
         /// <summary>
-        /// A certificate the system trusts is accepted; any other is accepted only when the user
-        /// accepts it (once per session for the host and certificate).
+        /// A certificate the system trusts is accepted; any other as the certificate policy decides (a choice the user
+        /// asked to keep is in the settings, else the user is asked once per session for the host and certificate).
         /// </summary>
         public bool ValidateCertificate(string host, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors,
             CancellationToken cancellationToken, IReadOnlyList<X509Certificate> trustedRoots = null)
         {
-            if (sslPolicyErrors == SslPolicyErrors.None)
-            {
-                return true;
-            }
-
-            if (certificate == null)
-            {
-                return false;
-            }
-
-            if (trustedRoots != null && chain != null && sslPolicyErrors == SslPolicyErrors.RemoteCertificateChainErrors
-                && chain.ChainElements.Cast<X509ChainElement>().Any(e => trustedRoots.Any(r => r.GetCertHashString() == e.Certificate.GetCertHashString())))
-            {
-                return true;
-            }
-
-            string key = host + "|" + certificate.GetCertHashString();
-            if (this.acceptedCertificates.TryGetValue(key, out bool accepted))
-            {
-                return accepted;
-            }
-
-            accepted = Marshalling.SafeInvoke(InvokeControl, () =>
-            {
-                if (cancellationToken.IsCancellationRequested)
-                {
-                    return false;
-                }
-
-                var dialog = new TaskDialog
-                {
-                    WindowTitle = BrandingUtils.BrandName,
-                    MainInstruction = host,
-                    Content = certificate.Subject + Environment.NewLine + certificate.Issuer + Environment.NewLine + sslPolicyErrors,
-                    MainIcon = MessageBoxIcon.Warning,
-                    CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No,
-                    DefaultButton = (int)DialogResult.No,
-                };
-                return (DialogResult)dialog.Show(Owner) == DialogResult.Yes;
-            });
-            this.acceptedCertificates[key] = accepted;
-            return accepted;
+            this.certificatePolicy ??= new RenriVel.UI.DesktopCertificatePolicyManager(Program.Settings, RenriVel.Security.ValidationChain.IgnoreUnknownRevocationStatus);
+            return this.certificatePolicy.ValidateServerCertificate(host, certificate, chain, sslPolicyErrors, trustedRoots, cancellationToken);
         }
 
         public void DisposeOnMainThread(Action action)
