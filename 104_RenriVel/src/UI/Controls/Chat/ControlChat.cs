@@ -118,8 +118,8 @@ namespace RenriVel.UI.Controls.Chat
 			get
 			{
 				// Attachments are disallowed while a message is being edited, as well as for
-				// accounts without file streaming.
-				return Account != null && Account.Capabilities.HasFlag(IMAccountCapabilities.FileStreaming) && editingMessageId == null;
+				// accounts that transfer no files.
+				return Account != null && Account.Capabilities.HasFlag(IMAccountCapabilities.FileTransfer) && editingMessageId == null;
 			}
 		}
 		public bool CanSendMessage
