@@ -951,6 +951,13 @@ namespace RenriVel.Storage.Application
 		public IViewProvider CreateFilteredViewProvider(QueryCondition query) => AggregatedView == null ? CreateFilteredFolder(new QueryDefinition(query)) : this;
 
 		/// <summary>
+		/// The number of the folder's mail items that match the condition (all with null); a folder over several
+		/// accounts' folders counts in the accounts' folders its aggregated view shows, as its own collection has none.
+		/// </summary>
+		public int GetMailCount(QueryCondition condition)
+			=> AggregatedView is AggregatedViewProvider aggregated ? aggregated.FolderSet.Sum(f => f.MailItems.GetCount(condition)) : MailItems.GetCount(condition);
+
+		/// <summary>
 		/// The folder this folder was filtered from by <see cref="CreateFilteredFolder(QueryDefinition)"/>; null otherwise.
 		/// </summary>
 		public Folder FilterParent { get; protected set; }

@@ -487,7 +487,7 @@ namespace RenriVel.Storage.Application
             Add(folder, versionChange: true);
         }
 
-        private IEnumerable<Folder> FolderSet
+        internal IEnumerable<Folder> FolderSet
         {
             get
             {

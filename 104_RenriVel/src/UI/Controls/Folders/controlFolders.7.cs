@@ -43,9 +43,9 @@ namespace RenriVel.UI.Controls.Folders
                 var allCount = FolderCount.None;
                 await Task.Run(() =>
                 {
-                    allCount = FolderCount.All(folder.MailItems.GetCount(null));
+                    allCount = FolderCount.All(folder.GetMailCount(null));
                     if (folder.SpecialType is not (SpecialFolderType.Draft or SpecialFolderType.Sent))
-                        unread = FolderCount.Unread(folder.MailItems.CountUnseen);
+                        unread = FolderCount.Unread(folder.GetMailCount(RenriVel.Storage.Mail.Query.UnreadAndNotSnoozedQuery.Query));
                 }).ConfigureAwait(false);
                 return new FolderCountInfo(allCount, unread);
             }

@@ -105,8 +105,8 @@ namespace RenriVel.UI.Controls.Folders
 			if (node is SpecialFolderTreeNode special && !special.ShowUnreadCounts)
 				return FolderCount.None;
 			if (node.CountAll)
-				return FolderCount.All(folder.MailItems.GetCount(null));
-			int unread = folder.MailItems.CountUnseen;
+				return FolderCount.All(folder.GetMailCount(null));
+			int unread = folder.GetMailCount(RenriVel.Storage.Mail.Query.UnreadAndNotSnoozedQuery.Query);
 			return showRecent && node.CountHighlight && unread > 0 && folder.MailItems.CountRecent > 0
 				? new FolderCount(unread, FolderCountKind.UnreadRecent)
 				: FolderCount.Unread(unread);
