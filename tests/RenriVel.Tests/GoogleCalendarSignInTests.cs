@@ -10,7 +10,7 @@ using Folder = RenriVel.Storage.Application.Folder;
 namespace RenriVel.Tests;
 
 // A Google calendar account that has not signed in yet (as after the wizard): the classic Google client's first
-// request is refused, the account asks for its sign-in and repeats the request, so the calendars come in.
+// request is refused, the account asks for its sign-in and repeats the request, so the calendars and task lists come in.
 public class GoogleCalendarSignInTests
 {
     // Answers the account's sign-in with an access token, as the sign-in form would.
@@ -44,6 +44,13 @@ public class GoogleCalendarSignInTests
             Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
             Assert.Single(calendars.Subfolders);
             Assert.True(controller.SignIns > 0);
+
+            // The task list is shown by its title, which the synchronizer keeps among the folder's properties.
+            Folder tasks = account.GetHomeSet(RenriVel.Storage.Application.FolderType.Task).Single();
+            done.Reset();
+            account.GetFolderSynchronizer(tasks).SynchronizeSubfolders(tasks, SynchronizationPriority.ForegroundForced, _ => done.Set());
+            Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal("My Tasks", Assert.Single(tasks.Subfolders).DisplayName);
         }
         finally
         {

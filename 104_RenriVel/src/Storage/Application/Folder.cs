@@ -380,13 +380,14 @@ namespace RenriVel.Storage.Application
 		public FolderType Type => (FolderType)GetProperty<long>("type", (long)FolderType.Mail);
 
 		/// <summary>
-		/// The name shown: the one given, else for an account's root folder, which is named by the account's
-		/// configuration UID, the account's name, for a folder over several folders its special role (Inbox,
-		/// Unread ...) or the folder it filters, else the stored name.
+		/// The name shown: the one given (or the one its synchronizer keeps among its properties), else for an
+		/// account's root folder, which is named by the account's configuration UID, the account's name, for a folder
+		/// over several folders its special role (Inbox, Unread ...) or the folder it filters, else the stored name.
 		/// </summary>
 		public string DisplayName
 		{
 			get => dataObject.DisplayName
+				?? (dataObject.Properties.TryGetValue("displayName", out object? stored) ? stored as string : null)
 				?? (Account?.Configuration is { } configuration && Name == configuration.ConfigurationUID ? configuration.GetLocalizedAccountName() : null)
 				?? (!HasPhysicalDataObject && specialType is SpecialFolderType type ? type.ToString() : null)
 				?? (!HasPhysicalDataObject ? FilterParent?.DisplayName : null)
