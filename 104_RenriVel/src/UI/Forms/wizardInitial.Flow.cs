@@ -824,6 +824,7 @@ public partial class wizardInitial
         bool authenticate = !check_Outgoing_WithoutAuthentification.Checked;
         text_Outgoing_OutgoingUserName.Enabled = authenticate;
         text_Outgoing_Password.Enabled = authenticate;
+        outgoingServer_PropertyChanged(sender, e);
     }
 
     private void outgoingServerWizardPage_CloseFromNext(object sender, PageEventArgs e)
