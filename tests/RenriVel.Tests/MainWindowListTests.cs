@@ -71,4 +71,32 @@ public class MainWindowListTests
 
         Assert.Same(reply, clicked);
     }
+
+    public class CheckRow { public bool Done { get; set; } }
+
+    private sealed class PressableGrid : ControlDataGrid
+    {
+        public void Press(System.Drawing.Point p) => OnMouseDown(new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, p.X, p.Y, 0));
+    }
+
+    // The tasks list's completion column: a click on a row's bound check box ticks the item through the
+    // column's setter (the grid drew the box but a click changed nothing).
+    [Fact]
+    public void ClickOnABoundCheckBoxTicksItsItem()
+    {
+        using var form = new System.Windows.Forms.Form();
+        _ = form.Handle;
+        RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+        using var grid = new PressableGrid { Size = new System.Drawing.Size(300, 200) };
+        var column = new DataGridColumn("Done", "Done", 24) { EditMode = EditModeType.Editable };
+        column.SetBindingCheckBox<CheckRow>(r => r.Done, null, (r, value) => r.Done = Equals(value, true));
+        grid.Columns.Add(column);
+        var rows = new RenriVel.Collections.BindableList<CheckRow> { new() };
+        grid.SetDataSource(rows);
+
+        var cell = grid.GetCellBounds(column, 0, false);
+        grid.Press(new System.Drawing.Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2));
+
+        Assert.True(rows[0].Done);
+    }
 }

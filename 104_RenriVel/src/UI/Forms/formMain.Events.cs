@@ -119,6 +119,24 @@ namespace RenriVel.UI.Forms
 					return true;
 				}
 			}
+
+			// The lists leave their keys to the window (HandleShortcuts is off): a key of an item of
+			// the window's menu clicks that item, as the message window does; a plain key typed into
+			// an editable child stays with it. Shift with the Delete item's key deletes permanently.
+			var ctrl = System.Windows.Forms.Control.FromChildHandle(msg.HWnd);
+			if (!(keyData.IsPlain() && ctrl != null && ctrl.IsEditableEx()))
+			{
+				foreach (var item in toolStripButton_Menu.DropDownItems.OfType<System.Windows.Forms.ToolStripMenuItem>())
+				{
+					if (ShortcutManager.FindAndClickOnMenuItemWithShortcut(item, keyData))
+						return true;
+				}
+				if (menuItem_Actions_Delete.Enabled && ShortcutManager.IsValidMenuShortcut(typeof(formMain), menuItem_Actions_Delete, keyData & ~System.Windows.Forms.Keys.Shift))
+				{
+					menuItem_Actions_Delete.PerformClick();
+					return true;
+				}
+			}
 			return base.ProcessCmdKey(ref msg, keyData);
 		}
 	}

@@ -2594,6 +2594,22 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                 OnFocusedIndexChanged(new DataGridFocusedIndexChangedEventArgs(FocusedIndexChangedOrigin.Mouse));
             }
 
+            // A left click on a bound check box that is enabled for the item flips it through the
+            // column's setter, as the header check box does for every row.
+            if (!rightButton && columnIndex >= 0 && columns[columnIndex].UseBindingCheckBox && columns[columnIndex].BindingValueSetter != null)
+            {
+                DataGridColumn column = columns[columnIndex];
+                object item = getBoundObject(rowIndex);
+                if (item != null && Equals(getColumnCheckBoxEnabledBindingValue(column, item), true))
+                {
+                    object oldValue = getColumnBindingValue(column, item);
+                    ValueChanging?.Invoke(this, new DataGridValueChangingEventArgs(rowIndex, column, item, oldValue));
+                    column.BindingValueSetter(item, !Equals(oldValue, true));
+                    ValueChanged?.Invoke(this, new DataGridValueChangedEventArgs(rowIndex, column, item, !Equals(oldValue, true), ValueChangeType.Modify));
+                    InvalidateWithCheck();
+                }
+            }
+
             if (CellClicked != null && columnIndex >= 0)
             {
                 Rectangle cellBounds = GetCellBounds(columns[columnIndex], rowIndex, false);
