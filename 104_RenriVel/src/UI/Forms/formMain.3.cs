@@ -289,6 +289,8 @@ namespace RenriVel.UI.Forms
 				UndoManager.UndoManager.Instance.UndoRedoStateChanged += UndoManager_UndoRedoStateChanged;
 				CultureChanger.Instance.CultureChanged += application_CultureChanged;
 				ShortcutManager.ShortcutsChanged += ShortcutManager_ShortcutsChanged;
+				ShortcutManager.ChangeShortcutsForForm(this);
+				applyFollowUpShortcut();
 				CommonTouchManager.TouchInputEnabledChanged += CommonTouchManager_TouchInputEnabledChanged;
 				UISettingsManager.SettingsChanged += SettingsManager_SettingsChanged;
 

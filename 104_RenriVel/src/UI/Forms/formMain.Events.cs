@@ -94,6 +94,17 @@ namespace RenriVel.UI.Forms
 		private void ShortcutManager_ShortcutsChanged(object sender, ShortcutsChangedEventArgs e)
 		{
 			ShortcutManager.ApplyShortcuts(this, e.ShortcutsChanged);
+			applyFollowUpShortcut();
+		}
+
+		/// <summary>
+		/// The Follow up item takes the window's FollowUp shortcut (-1: none), as the message
+		/// window's Flag item does.
+		/// </summary>
+		private void applyFollowUpShortcut()
+		{
+			var keys = ShortcutManager.GetCustomShortcut(GetType(), "FollowUp");
+			menuItem_Actions_FollowUp.ShortcutKeys = (int)keys == -1 ? System.Windows.Forms.Keys.None : keys;
 		}
 
 		/// <summary>The module shortcuts of <see cref="CustomShortcutList"/> and the module each opens.</summary>
@@ -119,6 +130,12 @@ namespace RenriVel.UI.Forms
 					return true;
 				}
 			}
+
+			// The new-item shortcuts of the window (new mail, event, task, contact, note).
+			var keyEventArgs = new System.Windows.Forms.KeyEventArgs(keyData);
+			UIUtils.HandleGlobalShortcuts(keyEventArgs);
+			if (keyEventArgs.Handled)
+				return true;
 
 			// The lists leave their keys to the window (HandleShortcuts is off): a key of an item of
 			// the window's menu clicks that item, as the message window does; a plain key typed into
