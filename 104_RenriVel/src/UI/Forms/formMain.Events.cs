@@ -131,6 +131,18 @@ namespace RenriVel.UI.Forms
 				}
 			}
 
+			// Send and receive all (F5) and the search box (Ctrl+E), as bound by the user.
+			if (keyData == ShortcutManager.GetCustomShortcut(GetType(), "SendReceiveAll"))
+			{
+				sendReceiveAll();
+				return true;
+			}
+			if (keyData == ShortcutManager.GetCustomShortcut(GetType(), "SearchHeader") && CanFocusSearchHeader)
+			{
+				FocusSearchHeader();
+				return true;
+			}
+
 			// The new-item shortcuts of the window (new mail, event, task, contact, note).
 			var keyEventArgs = new System.Windows.Forms.KeyEventArgs(keyData);
 			UIUtils.HandleGlobalShortcuts(keyEventArgs);
