@@ -94,6 +94,17 @@ namespace RenriVel.UI.Forms
 		private void ShortcutManager_ShortcutsChanged(object sender, ShortcutsChangedEventArgs e)
 		{
 			ShortcutManager.ApplyShortcuts(this, e.ShortcutsChanged);
+			applyFollowUpShortcut();
+		}
+
+		/// <summary>
+		/// The Follow up item takes the window's FollowUp shortcut (-1: none), as the message
+		/// window's Flag item does.
+		/// </summary>
+		private void applyFollowUpShortcut()
+		{
+			var keys = ShortcutManager.GetCustomShortcut(GetType(), "FollowUp");
+			menuItem_Actions_FollowUp.ShortcutKeys = (int)keys == -1 ? System.Windows.Forms.Keys.None : keys;
 		}
 
 		/// <summary>The module shortcuts of <see cref="CustomShortcutList"/> and the module each opens.</summary>
@@ -116,6 +127,42 @@ namespace RenriVel.UI.Forms
 					displayTypeToSidebarInfo.TryGetValue(type, out var info) && info.IsVisible)
 				{
 					leftSpine1_BoxActivated(info, EventArgs.Empty);
+					return true;
+				}
+			}
+
+			// Send and receive all (F5) and the search box (Ctrl+E), as bound by the user.
+			if (keyData == ShortcutManager.GetCustomShortcut(GetType(), "SendReceiveAll"))
+			{
+				sendReceiveAll();
+				return true;
+			}
+			if (keyData == ShortcutManager.GetCustomShortcut(GetType(), "SearchHeader") && CanFocusSearchHeader)
+			{
+				FocusSearchHeader();
+				return true;
+			}
+
+			// The new-item shortcuts of the window (new mail, event, task, contact, note).
+			var keyEventArgs = new System.Windows.Forms.KeyEventArgs(keyData);
+			UIUtils.HandleGlobalShortcuts(keyEventArgs);
+			if (keyEventArgs.Handled)
+				return true;
+
+			// The lists leave their keys to the window (HandleShortcuts is off): a key of an item of
+			// the window's menu clicks that item, as the message window does; a plain key typed into
+			// an editable child stays with it. Shift with the Delete item's key deletes permanently.
+			var ctrl = System.Windows.Forms.Control.FromChildHandle(msg.HWnd);
+			if (!(keyData.IsPlain() && ctrl != null && ctrl.IsEditableEx()))
+			{
+				foreach (var item in toolStripButton_Menu.DropDownItems.OfType<System.Windows.Forms.ToolStripMenuItem>())
+				{
+					if (ShortcutManager.FindAndClickOnMenuItemWithShortcut(item, keyData))
+						return true;
+				}
+				if (menuItem_Actions_Delete.Enabled && ShortcutManager.IsValidMenuShortcut(typeof(formMain), menuItem_Actions_Delete, keyData & ~System.Windows.Forms.Keys.Shift))
+				{
+					menuItem_Actions_Delete.PerformClick();
 					return true;
 				}
 			}
