@@ -23,7 +23,7 @@ public static partial class BrandingUtils
     /// process lifetime, e.g. "?os=Android".
     /// </summary>
     public static string ReleaseHistoryUrl { get; } = $"https://www.acmemail.example/release-history?os={Environment.OSVersion.Platform}";
-    public static ApplicationFeatures Features => ApplicationFeatures.TranslationsSupport | ApplicationFeatures.KeybookSupport | ApplicationFeatures.Classification | ApplicationFeatures.Chat | ApplicationFeatures.QuickActions;
+    public static ApplicationFeatures Features => ApplicationFeatures.TranslationsSupport | ApplicationFeatures.KeybookSupport | ApplicationFeatures.Classification | ApplicationFeatures.Chat | ApplicationFeatures.QuickActions | ApplicationFeatures.AI;
     public static string ExternalContentInfoUrl => "https://www.acmemail.example/application/settings/external-content";
     public static string EmailTrackingInfoUrl => "https://www.acmemail.example/application/settings/email-tracking";
     public static string SetupEncryptionInfoUrl => "https://www.acmemail.example/application/wizard/setup-encryption";

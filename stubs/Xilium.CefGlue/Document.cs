@@ -59,7 +59,8 @@ namespace Xilium.CefGlue
         /// </summary>
         public static HeldDocument Load(Stream content, string url, Action<string> console)
         {
-            var config = Configuration.Default.WithJs().WithConsoleLogger(c => new ConsoleLogger(console));
+            var commands = new EditingCommands();
+            var config = Configuration.Default.WithJs().WithConsoleLogger(c => new ConsoleLogger(console)).With<AngleSharp.Browser.ICommandProvider>(_ => commands);
             var context = BrowsingContext.New(config);
             IDocument document = System.Threading.Tasks.Task.Run(() => context.OpenAsync(response =>
             {
@@ -69,7 +70,7 @@ namespace Xilium.CefGlue
                     response.Address(url);
                 }
             })).GetAwaiter().GetResult();
-            return new HeldDocument(context, document);
+            return commands.Held = new HeldDocument(context, document);
         }
 
         public bool DesignMode => string.Equals(Document.DesignMode, "on", StringComparison.OrdinalIgnoreCase)
@@ -242,6 +243,81 @@ namespace Xilium.CefGlue
             }
 
             Caret.Data += c;
+        }
+
+        /// <summary>
+        /// Puts <paramref name="html"/> in at the caret (as <see cref="Type"/> puts a character), the
+        /// caret then standing after it.
+        /// </summary>
+        public void Insert(string html)
+        {
+            if (Document.Body == null)
+            {
+                return;
+            }
+
+            if (Caret == null || Caret.Parent == null)
+            {
+                Caret = Document.CreateTextNode(string.Empty);
+                Document.Body.InsertBefore(Caret, Document.Body.FirstChild);
+            }
+
+            IElement fragment = Document.CreateElement("div");
+            fragment.InnerHtml = html;
+            INode after = Caret.NextSibling;
+            foreach (INode node in fragment.ChildNodes.ToList())
+            {
+                Caret.Parent.InsertBefore(node, after);
+            }
+
+            IText next = Document.CreateTextNode(string.Empty);
+            Caret.Parent.InsertBefore(next, after);
+            Caret = next;
+        }
+
+        /// <summary>
+        /// The editing commands of document.execCommand the code runs in a page: insertHTML and
+        /// insertText, at the caret while the document can be edited.
+        /// </summary>
+        private sealed class EditingCommands : AngleSharp.Browser.ICommandProvider, AngleSharp.Browser.ICommand
+        {
+            private string commandId;
+
+            public HeldDocument Held { get; set; }
+
+            public string CommandId => commandId;
+
+            public AngleSharp.Browser.ICommand GetCommand(string commandId)
+            {
+                if (!string.Equals(commandId, "insertHTML", StringComparison.OrdinalIgnoreCase) && !string.Equals(commandId, "insertText", StringComparison.OrdinalIgnoreCase))
+                {
+                    return null;
+                }
+
+                this.commandId = commandId;
+                return this;
+            }
+
+            public bool Execute(IDocument document, bool showUserInterface, string value)
+            {
+                if (Held == null || !Held.DesignMode)
+                {
+                    return false;
+                }
+
+                Held.Insert(string.Equals(commandId, "insertText", StringComparison.OrdinalIgnoreCase) ? System.Net.WebUtility.HtmlEncode(value ?? string.Empty).Replace("\n", "<br>") : value ?? string.Empty);
+                return true;
+            }
+
+            public bool IsEnabled(IDocument document) => Held != null && Held.DesignMode;
+
+            public bool IsIndeterminate(IDocument document) => false;
+
+            public bool IsExecuted(IDocument document) => false;
+
+            public bool IsSupported(IDocument document) => true;
+
+            public string GetValue(IDocument document) => string.Empty;
         }
 
         private sealed class ConsoleLogger : IConsoleLogger

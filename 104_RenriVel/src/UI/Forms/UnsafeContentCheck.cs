@@ -49,7 +49,7 @@ internal sealed class UnsafeContentCheck
             "document.querySelectorAll('" + UnsafeSelector + "').length.toString();",
             message =>
             {
-                int.TryParse(message.Arguments?.GetString(1), out int count);
+                int.TryParse(message.Arguments?.GetString(0), out int count);
                 editor.BeginInvoke((Action)(() => Check(count)));
             });
     }

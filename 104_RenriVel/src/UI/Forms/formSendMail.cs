@@ -390,7 +390,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 				// detectEncodingFromByteOrderMarks is true with a 64 KiB buffer; the
 				// CancelableStream wrapper lets a cancel of the long operation stop the read as
 				// well.
-				using var sr = new StreamReader(cs, null, true, 65536);
+				using var sr = new StreamReader(cs, System.Text.Encoding.UTF8, true, 65536);
 
 				string src;
 				if (displayInformation.ContentType.Contains("html", System.StringComparison.OrdinalIgnoreCase)) {
