@@ -10,6 +10,8 @@ namespace RenriVel.Storage.Data
     /// A transaction begun while another is pending (a repository's Update inside DbRepository.Modify) is a
     /// savepoint of it: its Commit releases the savepoint and its Rollback undoes only its own work, and the
     /// outer transaction is the pending one again after it.
+    /// Readers share a repository's connection under its read lock; the provider's list of a connection's
+    /// commands is not thread-safe, so commands join and leave it one at a time.
     /// </summary>
     internal sealed class DataStoreConnection : SqliteConnection
     {
@@ -19,6 +21,8 @@ namespace RenriVel.Storage.Data
 
         // The transactions that the open savepoints stand in, innermost first.
         private readonly Stack<SqliteTransaction> outerTransactions = new Stack<SqliteTransaction>();
+
+        private readonly object commandsLock = new object();
 
         public override SqliteCommand CreateCommand() => new DataStoreCommand(this) { CommandTimeout = DefaultTimeout };
 
@@ -75,6 +79,17 @@ namespace RenriVel.Storage.Data
             {
                 this.connection = connection;
                 Connection = connection;
+            }
+
+            public override SqliteConnection? Connection
+            {
+                get => base.Connection;
+                set { lock (connection.commandsLock) base.Connection = value; }
+            }
+
+            protected override void Dispose(bool disposing)
+            {
+                lock (connection.commandsLock) base.Dispose(disposing);
             }
 
             public override SqliteTransaction? Transaction
