@@ -946,9 +946,11 @@ namespace RenriVel.Storage.Application
 
 		/// <summary>
 		/// The views' filters (a classification tab, the filter, the search) show the folder's items that match the condition;
-		/// a folder over several accounts' folders (whose views its aggregated view makes) stays as it is.
+		/// a folder over several accounts' folders is filtered by its aggregated view, which joins the condition to the
+		/// queries of the accounts' folders (a filtered copy would take the query of the folder it was filtered from).
 		/// </summary>
-		public IViewProvider CreateFilteredViewProvider(QueryCondition query) => AggregatedView == null ? CreateFilteredFolder(new QueryDefinition(query)) : this;
+		public IViewProvider CreateFilteredViewProvider(QueryCondition query)
+			=> AggregatedView is RenriVel.Storage.Filter.IFilterableViewProvider filterable ? filterable.CreateFilteredViewProvider(query) : CreateFilteredFolder(new QueryDefinition(query));
 
 		/// <summary>
 		/// The number of the folder's mail items that match the condition (all with null); a folder over several
