@@ -259,16 +259,20 @@ namespace RenriVel.Protocols.Common
         /// </summary>
         protected internal void RunIfOnline(Action actionIfOnline, Action? actionIfOffline)
         {
+            bool isOnline;
             lock (onlineLock)
             {
                 if (!online && !stopping && (offlineReason == OfflineReason.BrokenConnection || offlineReason == OfflineReason.LoginCanceled))
                     ChangeOnlineState(true, OfflineReason.User);
-
-                if (online)
-                    actionIfOnline();
-                else
-                    actionIfOffline?.Invoke();
+                isOnline = online;
             }
+
+            // The action runs outside the lock: on the queue's thread it may run a whole command in place (a sync
+            // enqueued by a sync), and going offline must meanwhile get the lock to cancel that command.
+            if (isOnline)
+                actionIfOnline();
+            else
+                actionIfOffline?.Invoke();
         }
 
         /// <summary>
