@@ -259,6 +259,15 @@ namespace RenriVel.Protocols.Common
         /// </summary>
         protected internal void RunIfOnline(Action actionIfOnline, Action? actionIfOffline)
         {
+            // On the account's own queue thread the queue is connected: the action runs without the
+            // online lock, so a command it runs in place can wait for a connection that needs the lock.
+            var current = queue;
+            if (current != null && SynchronizationQueueSource.IsThisQueueThread(current))
+            {
+                actionIfOnline();
+                return;
+            }
+
             lock (onlineLock)
             {
                 if (!online && !stopping && (offlineReason == OfflineReason.BrokenConnection || offlineReason == OfflineReason.LoginCanceled))

@@ -1297,6 +1297,9 @@ namespace RenriVel.Storage.Application
                 ItemRepository.ModifyingItems += new EventHandler<ItemPropertyChangedEventArgs<TStorageItem>>(repository_ModifyingItems);
                 ItemRepository.ModifiedItems += new EventHandler<ItemPropertyChangedEventArgs<TStorageItem>>(repository_ModifiedItems);
 
+                if (theFolder.IsPhysical)
+                    theFolder.Activate();
+
                 ActivateInternal();
             }
         }
@@ -1319,6 +1322,9 @@ namespace RenriVel.Storage.Application
                 if (count == 0)
                 {
                     DeactivateInternal();
+
+                    if (theFolder.IsPhysical)
+                        theFolder.Deactivate();
 
                     ItemRepository.AddedItems -= new EventHandler<ItemEventArgs<TStorageItem>>(repository_AddedItems);
                     ItemRepository.RemovedItems -= new EventHandler<ItemEventArgs<TStorageItem>>(repository_RemovedItems);
