@@ -32,6 +32,14 @@ namespace RenriVel.Protocols.Imap
 		bool global::RenriVel.Storage.Synchronization.IItemRepairSynchronizer.SupportsRepair => true;
 
 		/// <summary>
+		/// A background request for a folder whose synchronization runs (the item count the running
+		/// sync reads asks for one) is served by that sync, so it does not start another in place.
+		/// </summary>
+		protected override bool ShouldSynchronize(Folder folder, RenriVel.Storage.Synchronization.SynchronizationPriority priority, bool fast)
+			=> !(priority == RenriVel.Storage.Synchronization.SynchronizationPriority.Background && GetFolderInfo(folder).SynchronizationProperties.SynchronizationInProgress)
+				&& base.ShouldSynchronize(folder, priority, fast);
+
+		/// <summary>
 		/// Runs the quick synchronization operation (see FastSyncOperation) on a connection to the
 		/// folder, or the full one (FullSyncOperation) while its content was never synchronized.
 		/// </summary>

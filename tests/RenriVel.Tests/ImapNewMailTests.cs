@@ -12,9 +12,11 @@ using Xunit;
 namespace RenriVel.Tests;
 
 // Job (issues 28/29): mail that arrives while the program runs comes in. A folder a view shows is activated, so the
-// account keeps a connection on it that idles, and the server tells of new mail there at once.
+// account keeps a connection on it that idles; the server tells of new mail there and the client fetches it.
 public class ImapNewMailTests
 {
+    static volatile bool arrived;
+
     // A scripted IMAP server on the loopback: INBOX holds one message.
     static async Task ServeAsync(TcpListener listener, ConcurrentQueue<string> received)
     {
@@ -50,7 +52,13 @@ public class ImapNewMailTests
                     if (verb == "IDLE")
                     {
                         await writer.WriteLineAsync("+ idling");
-                        received.Enqueue(await reader.ReadLineAsync() ?? "");
+                        // Once told, the idling server announces a second message.
+                        var done = reader.ReadLineAsync();
+                        while (!arrived && !done.IsCompleted)
+                            await Task.Delay(50);
+                        if (!done.IsCompleted)
+                            await writer.WriteLineAsync("* 2 EXISTS");
+                        received.Enqueue(await done ?? "");
                     }
                     if (verb == "LOGOUT")
                         await writer.WriteLineAsync("* BYE");
@@ -63,7 +71,7 @@ public class ImapNewMailTests
     }
 
     [Fact]
-    public void TheShownInboxIsWatchedForNewMail()
+    public void NewMailToTheShownInboxIsFetchedAtOnce()
     {
         var location = Path.Combine(Path.GetTempPath(), "renrivel-imapidle-" + Guid.NewGuid().ToString("N"));
         var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -94,6 +102,15 @@ public class ImapNewMailTests
             var afterSelect = received.SkipWhile(l => !l.Contains("SELECT")).ToList();
             Assert.Contains(afterSelect, l => l.EndsWith(" IDLE"));
             Assert.DoesNotContain(afterSelect, l => l.EndsWith(" LOGOUT"));
+
+            // A message arrives: the idle ends and the new message is fetched (the sync's own item count read
+            // started the same sync again in place, over and over).
+            var before = received.Count;
+            arrived = true;
+            deadline = DateTime.UtcNow.AddSeconds(20);
+            while (DateTime.UtcNow < deadline && !received.Skip(before).Any(l => l.Contains("UID FETCH")))
+                Thread.Sleep(100);
+            Assert.Contains(received.Skip(before), l => l.Contains("UID FETCH"));
         }
         finally
         {
