@@ -32,11 +32,13 @@ namespace RenriVel.Protocols.Imap
 		bool global::RenriVel.Storage.Synchronization.IItemRepairSynchronizer.SupportsRepair => true;
 
 		/// <summary>
-		/// A background request for a folder whose synchronization runs (the item count the running
-		/// sync reads asks for one) is served by that sync, so it does not start another in place.
+		/// A background request for a folder whose synchronization runs, or made on the account's own
+		/// queue (the item count a sync or its prefetch reads asks for one), is served by the sync that
+		/// runs, so it does not start another in place.
 		/// </summary>
 		protected override bool ShouldSynchronize(Folder folder, RenriVel.Storage.Synchronization.SynchronizationPriority priority, bool fast)
-			=> !(priority == RenriVel.Storage.Synchronization.SynchronizationPriority.Background && GetFolderInfo(folder).SynchronizationProperties.SynchronizationInProgress)
+			=> !(priority == RenriVel.Storage.Synchronization.SynchronizationPriority.Background
+					&& (GetFolderInfo(folder).SynchronizationProperties.SynchronizationInProgress || RenriVel.Commands.SynchronizationQueueSource.IsThisQueueThread(ImapAccount.Queue)))
 				&& base.ShouldSynchronize(folder, priority, fast);
 
 		/// <summary>
