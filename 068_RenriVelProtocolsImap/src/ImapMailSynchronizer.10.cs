@@ -32,6 +32,16 @@ namespace RenriVel.Protocols.Imap
 		bool global::RenriVel.Storage.Synchronization.IItemRepairSynchronizer.SupportsRepair => true;
 
 		/// <summary>
+		/// A background request for a folder whose synchronization runs, or made on the account's own
+		/// queue (the item count a sync or its prefetch reads asks for one), is served by the sync that
+		/// runs, so it does not start another in place.
+		/// </summary>
+		protected override bool ShouldSynchronize(Folder folder, RenriVel.Storage.Synchronization.SynchronizationPriority priority, bool fast)
+			=> !(priority == RenriVel.Storage.Synchronization.SynchronizationPriority.Background
+					&& (GetFolderInfo(folder).SynchronizationProperties.SynchronizationInProgress || RenriVel.Commands.SynchronizationQueueSource.IsThisQueueThread(ImapAccount.Queue)))
+				&& base.ShouldSynchronize(folder, priority, fast);
+
+		/// <summary>
 		/// Runs the quick synchronization operation (see FastSyncOperation) on a connection to the
 		/// folder, or the full one (FullSyncOperation) while its content was never synchronized.
 		/// </summary>
