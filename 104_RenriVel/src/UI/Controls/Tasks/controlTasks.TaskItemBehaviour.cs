@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using RenriVel.Abstractions.UI.Schedule;
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
+using RenriVel.Schedule;
 using RenriVel.Schedule.Recurrence;
+using RenriVel.Schedule.Task;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Task;
 using RenriVel.UI.DataObjects;
@@ -26,13 +29,18 @@ namespace RenriVel.UI.Controls.Tasks
 
 			public override object OnNeedItemToAdd()
 			{
-				// With autofill on, a new task starts today and is due at the end of today.
-				var task = new TaskItem { Summary = string.Empty };
-				if (Program.Settings.GetValue("TasksAutofillStart", false))
-					task.StartLocal = DateTime.Now.Date;
-				if (Program.Settings.GetValue("TasksAutofillSend", false))
-					task.EndLocal = DateTime.Now.Date.AddDays(1).AddSeconds(-1);
-				return task;
+				// With autofill on, a new task starts today and is due at the end of today. It is
+				// composed as New > Task composes one (a recurrence rule, no status, the folder's
+				// default reminder), so the store has every value it writes.
+				DateTime start = Program.Settings.GetValue("TasksAutofillStart", false) ? DateTime.Now.Date : DateTime.MinValue;
+				DateTime send = Program.Settings.GetValue("TasksAutofillSend", false) ? DateTime.Now.Date.AddDays(1).AddSeconds(-1) : DateTime.MinValue;
+				var reminderAdvance = CommonOperations.CalculateReminderAdvance(parentControl.FolderNew?.DefaultTaskReminderAdvance);
+				return new TaskItem(new TaskComposer(null, null, DateTime.UtcNow, DateTime.SpecifyKind(start, DateTimeKind.Unspecified), start.ToUniversalTime(), TimeZoneInfo.Local,
+					DateTime.SpecifyKind(send, DateTimeKind.Unspecified), send.ToUniversalTime(), TimeZoneInfo.Local, DateTime.MaxValue,
+					0, ScheduleStatus.NoStatus, string.Empty, string.Empty, string.Empty, null, new string[] { }, null,
+					string.Empty, null, ScheduleClass.None, ScheduleTransparency.None, new TimeSpan(-1),
+					reminderAdvance?.ToUniversalTime() ?? DateTime.MaxValue, DateTime.MinValue, DateTime.MinValue, TimeZoneInfo.Local,
+					new RenriVel.Attachments.IAttachment[0], DateTime.MinValue));
 			}
 
 			public override object OnAddingNewItem(object itemToAdd)
