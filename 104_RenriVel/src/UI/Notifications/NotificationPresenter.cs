@@ -35,6 +35,9 @@ namespace RenriVel.UI.Notifications
                             form.FormClosed += (sender, e) => forms.RemoveAll(entry => entry.Form == form);
                         }
                         form.ShowNotification(notification);
+                        // ShowNotification only reshows a window already on screen; a hidden one is shown here.
+                        if (!form.Visible)
+                            form.Show();
                     }
                 }
 
