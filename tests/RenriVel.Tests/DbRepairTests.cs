@@ -5,6 +5,8 @@ using Xunit;
 
 namespace RenriVel.Tests;
 
+// Runs alone: the repair window's message loop is one of Mono's Windows Forms threads (see OAuthSignInTests).
+[Collection(nameof(OAuthSignInTests))]
 public class DbRepairTests
 {
     static string NewProfile(bool addMessageId)
