@@ -46,6 +46,9 @@ public abstract class FormGenericNotification : LayeredBaseForm
         SetStyle(ControlStyles.UserPaint, true);
         SetStyle(ControlStyles.AllPaintingInWmPaint, true);
         SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
+        // The pop-up paints its own header and border (updateBackgroundBitmap), not the borderless form's caption band.
+        requestedHeaderHeight = 0;
+        DrawBorder = false;
         InitializeComponent();
 
         ForeColor = Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(this).NotificationWindowForeground;
