@@ -5,8 +5,6 @@ using Xunit;
 
 namespace RenriVel.Tests;
 
-// Runs alone: the repair window's message loop is one of Mono's Windows Forms threads (see OAuthSignInTests).
-[Collection(nameof(OAuthSignInTests))]
 public class DbRepairTests
 {
     static string NewProfile(bool addMessageId)
@@ -29,7 +27,12 @@ public class DbRepairTests
             var dataFiles = Directory.GetFiles(profile, "*.dat", SearchOption.AllDirectories);
             Assert.NotEmpty(dataFiles);
 
-            Assert.Equal(0, global::DbRepair.Program.Main(new[] { "/dbrepair", "-databasedir", profile, "-rebuildall", "-silence" }));
+            // As the program starts it: RenriVel.exe /dbrepair, a process of its own (its window's message loop is
+            // not one of this process's other Windows Forms threads).
+            using var repair = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono",
+                $"\"{typeof(Program).Assembly.Location}\" /dbrepair -databasedir \"{profile}\" -rebuildall -silence") { UseShellExecute = false })!;
+            Assert.True(repair.WaitForExit(120000));
+            Assert.Equal(0, repair.ExitCode);
 
             Assert.All(dataFiles, f => Assert.True(File.Exists(f + "-bak"), f));
             using (var dataStore = new DataStore(profile, DataStoreOptions.None))
