@@ -1,9 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using RenriVel.Mail;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Protocols.Common;
+using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
+using RenriVel.Storage.Synchronization;
 using RenriVel.Streams;
 
 namespace RenriVel.Protocols.Imap;
@@ -100,6 +105,40 @@ internal partial class ImapMailSynchronizer
             return part.EncodedStream;
 
         return part.ContentStream;
+    }
+
+    protected override bool SupportsPrefetch => true;
+
+    /// <summary>
+    /// Downloads the messages' parts not held yet (each read through <see cref="GetItemContent"/>, which fetches and
+    /// stores it), then records how far each message is downloaded.
+    /// </summary>
+    protected override void PrefetchItems(IPrefetchProgress progress, Folder folder, IEnumerable<IMailRepositoryItem> items, PrefetchType prefetchType, bool required, CancellationToken cancellationToken)
+    {
+        foreach (var item in items)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            PrefetchPart(folder, item, item.Structure, "TEXT");
+            item.DownloadState = item.Structure.GetDownloadState();
+            MailRepository?.Modify(null, new[] { item }, new[] { "downloadState" });
+            progress.Report();
+        }
+    }
+
+    private void PrefetchPart(Folder folder, IMailRepositoryItem item, IMimePart part, string partName)
+    {
+        if (part.ContentType.Type.Equals("multipart", StringComparison.OrdinalIgnoreCase))
+        {
+            var prefix = partName.Equals("TEXT") ? "" : partName + ".";
+            int i = 0;
+            foreach (IMimePart subpart in part.Subparts)
+                PrefetchPart(folder, item, subpart, prefix + ++i);
+        }
+        else if (part is IStoredMimePart { IsContentDownloaded: false } stored)
+        {
+            using var stream = GetItemContent(folder, item, stored, partName, true);
+            stream.CopyTo(Stream.Null);
+        }
     }
 
     /// <summary>Stores a parsed part with its header and, for a multipart, each subpart under its part number.</summary>

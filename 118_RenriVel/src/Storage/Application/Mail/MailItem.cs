@@ -41,7 +41,7 @@ namespace RenriVel.Storage.Application.Mail
 		}
 
 		/// <summary>
-		/// A new message not stored yet, from a composed or parsed mail: fully downloaded, shown from
+		/// A new message not stored yet, from a composed or parsed mail (downloaded as far as its parts hold their content), shown from
 		/// its received date, flagged HasAttachments when its parts hold attachments (as the list and
 		/// the attachment indexer read it); adding it to a folder's items stores it.
 		/// </summary>
@@ -50,7 +50,7 @@ namespace RenriVel.Storage.Application.Mail
 		{
 			dataObject = new MailRepositoryItem(0, mail.Envelope, mail.MimeStructure,
 				mail.MimeStructure != null && new MailView(mail).Attachments.Count > 0 ? MailFlags.HasAttachments : MailFlags.None, mail.Size, operationsPerformed, editTime,
-				accountId, 0, uniqueId, versionId, 0, 0, receivedDate, DateTime.MinValue, DateTime.MinValue, MailDownloadState.FullyDownloaded,
+				accountId, 0, uniqueId, versionId, 0, 0, receivedDate, DateTime.MinValue, DateTime.MinValue, mail.MimeStructure?.GetDownloadState() ?? MailDownloadState.FullyDownloaded,
 				null, sendAfter, categoryNames ?? Enumerable.Empty<string>(), receivedDate, classification);
 		}
 
