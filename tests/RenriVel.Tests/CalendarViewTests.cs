@@ -51,4 +51,55 @@ public class CalendarViewTests
             Directory.Delete(location, true);
         }
     }
+
+    // Job C3: the agenda's context menu is the calendar's events menu, acting on the agenda's focused event (a
+    // right-click on the agenda did nothing: the list had no menu).
+    [Fact]
+    public void AgendaContextMenuActsOnTheFocusedEvent()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-cal-" + Guid.NewGuid().ToString("N"));
+        var programAccountManager = typeof(Program).GetProperty(nameof(Program.AccountManager))!;
+        var programSettings = typeof(Program).GetProperty(nameof(Program.Settings))!;
+        try
+        {
+            using var dataStore = new RenriVel.Storage.Data.DataStore(location, RenriVel.Storage.Data.DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            using var manager = new RenriVel.Accounts.DesktopAccountManager(dataStore, dataStore, false, new RenriVel.Protocols.DummyInteractionController(),
+                new RenriVel.Security.MasterPasswordManager(settings), settings, new RenriVel.UI.Mail.SnippetList(dataStore), _ => { }, null!);
+            programAccountManager.SetValue(null, manager);
+            programSettings.SetValue(null, settings);
+            var folder = manager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
+            var ics = new Calendar(new StringReader("BEGIN:VCALENDAR\r\nVERSION:2.0\r\nBEGIN:VEVENT\r\nUID:m1@example.org\r\nSUMMARY:Review\r\n" +
+                "DTSTART:20261216T121500\r\nDTEND:20261216T124500\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n"));
+            folder.EventItems.Add(new EventItem(new EventComposer(ics, ics.Components.Find<RenriVel.VObject.CalendarComponents.Event>(), null)));
+
+            RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+            DateTimeUtils.Implementation ??= new RenriVel.Utils.DateTimeUtilsPlatformSpecificImplementation();
+            using var form = new System.Windows.Forms.Form();
+            using var calendar = new RenriVel.UI.Controls.Calendar.controlCalendar();
+            var agenda = new RenriVel.UI.Controls.controlEvents { Dock = System.Windows.Forms.DockStyle.Fill };
+            form.Controls.Add(agenda);
+            agenda.Calendar = calendar;
+            form.Show();
+            agenda.FolderColumns = folder;
+            agenda.Folder = folder;
+            for (var until = DateTime.Now.AddSeconds(20); agenda.DataGrid.DataSource == null && DateTime.Now < until;)
+                System.Windows.Forms.Application.DoEvents();
+            agenda.CurrentItem = agenda.Items.Single();
+
+            var menu = agenda.ContextMenuStrip;
+            menu.Show(agenda, System.Drawing.Point.Empty);
+            menu.Items.Find("menuItem_Context_Private", false).Single().PerformClick();
+            menu.Close();
+
+            using var view = folder.CreateEventView(null!, CancellationToken.None, new[] { new TimeInterval(DateTime.MinValue, DateTime.MaxValue) });
+            Assert.Equal(RenriVel.Schedule.StandardScheduleClass.Private, view.Single().Class.Class);
+        }
+        finally
+        {
+            programAccountManager.SetValue(null, null);
+            programSettings.SetValue(null, null);
+            Directory.Delete(location, true);
+        }
+    }
 }

@@ -65,7 +65,8 @@ public class TaskTests
 }
 
 // Job T2: a task saved from the task window joins the tasks list, which keeps its to-do order (the list's sort keys of
-// a new task threw NotImplementedException, so the window's Save ended in an error and stayed open).
+// a new task threw NotImplementedException, so the window's Save ended in an error and stayed open); completing it
+// sets its status (the Status column kept its old status after the box was ticked).
 public class TaskListTests
 {
     [Fact]
@@ -91,6 +92,15 @@ public class TaskListTests
             }
 
             Assert.Equal(new[] { "c", "a", "b" }, view.Select(t => t.Summary));
+
+            // Ticking a task's completion box (the list's Status column) makes its status Completed, unticking it
+            // leaves it without one; the status menu's Completed ticks the box.
+            view[0].IsCompleted = true;
+            Assert.Equal(ScheduleStatus.Completed, view.Single(t => t.Summary == "c").UserStatus);
+            view.Single(t => t.Summary == "c").IsCompleted = false;
+            Assert.Equal(ScheduleStatus.NoStatus, view.Single(t => t.Summary == "c").UserStatus);
+            view.Single(t => t.Summary == "a").UserStatus = ScheduleStatus.Completed;
+            Assert.True(view.Single(t => t.Summary == "a").IsCompleted);
         }
         finally
         {

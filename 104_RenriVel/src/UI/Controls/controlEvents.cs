@@ -44,10 +44,23 @@ namespace RenriVel.UI.Controls
 
 		public override ItemType ItemType => ItemType.Event;
 
-		/// <summary>The calendar the events are printed with.</summary>
+		/// <summary>
+		/// The calendar the events are printed with; its events context menu is the list's, acting
+		/// on the selected events or the focused one.
+		/// </summary>
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		public controlCalendar Calendar { get; set; }
+		public controlCalendar Calendar
+		{
+			get => calendar;
+			set
+			{
+				calendar = value;
+				ContextMenuStrip = value?.GetContextMenuForList(this, () => GetActionableEvents(true));
+			}
+		}
+
+		private controlCalendar calendar;
 
 		public bool CanPrintAll => DataGrid.DataSource != null && DataGrid.DataSource.Count > 0;
 

@@ -117,7 +117,8 @@ namespace RenriVel.Storage.Application.Task
 		}
 
 		/// <summary>
-		/// The task is done (the IsCompleted flag, which TaskSort reads); completing it records when.
+		/// The task is done (the IsCompleted flag, which TaskSort reads); completing it records when
+		/// and makes its status Completed, reopening a completed one leaves it without a status.
 		/// </summary>
 		public bool IsCompleted
 		{
@@ -129,16 +130,29 @@ namespace RenriVel.Storage.Application.Task
 					BeginUpdate();
 					SetFlags(value ? Flags | RenriVel.Storage.Schedule.ScheduleObjectFlags.IsCompleted : Flags & ~RenriVel.Storage.Schedule.ScheduleObjectFlags.IsCompleted);
 					Completed = value ? DateTime.UtcNow : DateTime.MinValue;
+					if (value)
+						Status = ScheduleStatus.Completed;
+					else if (Status == ScheduleStatus.Completed)
+						Status = ScheduleStatus.NoStatus;
 					EndUpdate();
 				}
 			}
 		}
 
-		/// <summary>The status the user gives the task: its <see cref="ScheduleItem{T}.Status"/>.</summary>
+		/// <summary>
+		/// The status the user gives the task: its <see cref="ScheduleItem{T}.Status"/>; the task is
+		/// completed exactly while it is Completed.
+		/// </summary>
 		public ScheduleStatus UserStatus
 		{
 			get => Status;
-			set => Status = value;
+			set
+			{
+				BeginUpdate();
+				Status = value;
+				IsCompleted = value == ScheduleStatus.Completed;
+				EndUpdate();
+			}
 		}
 
 		/// <summary>How much of the task is done, 0 to 100.</summary>
