@@ -53,7 +53,7 @@ public class CalendarViewTests
     }
 
     // Job C3: the agenda's context menu is the calendar's events menu, acting on the agenda's focused event (a
-    // right-click on the agenda did nothing: the list had no menu).
+    // right-click on the agenda did nothing: the list had no menu); its Show as iCalendar shows the event.
     [Fact]
     public void AgendaContextMenuActsOnTheFocusedEvent()
     {
@@ -94,6 +94,8 @@ public class CalendarViewTests
 
             using var view = folder.CreateEventView(null!, CancellationToken.None, new[] { new TimeInterval(DateTime.MinValue, DateTime.MaxValue) });
             Assert.Equal(RenriVel.Schedule.StandardScheduleClass.Private, view.Single().Class.Class);
+            // Show as iCalendar composes the event's calendar through IScheduleObject (the Instance scope gave none).
+            Assert.Contains("CLASS:PRIVATE", ((RenriVel.Schedule.IScheduleObject)view.Single()).GetCalendar().Compose());
         }
         finally
         {

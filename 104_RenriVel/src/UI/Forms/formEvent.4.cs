@@ -154,8 +154,8 @@ namespace RenriVel.UI.Forms
 							return;
 						}
 
-						// A single occurrence of a series keeps its own times.
-						if (evnt.Type != RecurringItemType.Occurrence)
+						// A series takes its times from its recurrence rule, saved above.
+						if (evnt.Type != RecurringItemType.Recurring)
 						{
 							evnt.Start = start;
 							evnt.End = end;
@@ -466,7 +466,7 @@ namespace RenriVel.UI.Forms
 					{
 						evnt.BeginUpdate();
 
-						if (evnt.Type != RecurringItemType.Occurrence)
+						if (evnt.Type != RecurringItemType.Recurring)
 						{
 							start = DateTime.SpecifyKind(Start, DateTimeKind.Unspecified);
 							start = start == DateTimePicker.MinimumDateTime ? default : start;

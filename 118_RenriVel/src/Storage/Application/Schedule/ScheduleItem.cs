@@ -1100,6 +1100,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 
 		switch (scope)
 		{
+			case CalendarScope.Instance:
 			case CalendarScope.Component:
 				var applicationSynchronizer = Items?.ItemSynchronizer as IScheduleItemSynchronizer;
 				if (applicationSynchronizer != null)
@@ -1125,6 +1126,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 				}
 
 				break;
+			case CalendarScope.Maximum:
 			case CalendarScope.Graph:
 				calendar = GetCalendar();
 				if (Type == RecurringItemType.Recurring
