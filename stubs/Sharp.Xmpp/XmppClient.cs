@@ -797,7 +797,7 @@ namespace Sharp.Xmpp.Client
             "<iq type='error' id='" + Esc(iq.GetAttribute("id")) + "' to='" + Esc(iq.GetAttribute("from")) + "'><error type='" + type + "'><" + condition + " xmlns='" + NsStanzas + "'/>" +
             (text != null ? "<text xmlns='" + NsStanzas + "'>" + Esc(text) + "</text>" : "") + "</error></iq>";
 
-        /// <summary>Accepts an offer: the file is written to <paramref name="path"/> as its bytestream comes in.</summary>
+        /// <summary>Accepts an offer: the file is written to <paramref name="path"/> (its folder made when missing) as its bytestream comes in.</summary>
         public void AcceptFileTransfer(string path, SITransferRequest transfer, CancellationToken cancellationToken = default)
         {
             var details = transfer.TransferDetails;
@@ -806,6 +806,7 @@ namespace Sharp.Xmpp.Client
                 FileTransferAborted?.Invoke(this, new FileTransferAbortedEventArgs(details));
                 return;
             }
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
             transfers[details.SessionId] = (details, File.Create(path), null);
             cancellationToken.Register(() => CancelFileTransfer(details));
             Write(IqXml("result", iq.GetAttribute("from"), iq.GetAttribute("id"), "<si xmlns='" + NsSi + "'><feature xmlns='" + NsFeatureNeg + "'>" +

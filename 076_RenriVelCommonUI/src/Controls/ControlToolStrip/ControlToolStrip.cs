@@ -295,6 +295,9 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 				width += size.Width + margin.Horizontal;
 				height = Math.Max(height, size.Height + margin.Vertical);
 			}
+			// A strip that always shows its "More" button needs room for it beside the items.
+			if (moreButtonKind == MoreButtonVisibility.AlwaysShow)
+				width += GetMoreButton().GetPreferredSize(Size.Empty).Width + itemsMargin.Horizontal;
 
 			return new Size(width, height + Padding.Vertical);
 		}

@@ -150,7 +150,9 @@ namespace RenriVel.UI.Controls.Folders
 
 			Dictionary<TreeNodeEx, List<ContactItem>> itemsToAdd = new();
 
-			if (e.Action == NotifyCollectionChangedAction.Add && e.NewItems != null)
+			// The view tells of a changed contact as Replace: its node is updated in place (removed and added
+			// again, the group losing its only node collapsed).
+			if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace) && e.NewItems != null)
 			{
 				treeView.BeginUpdate();
 				ContactItem? selectedContact = null;
