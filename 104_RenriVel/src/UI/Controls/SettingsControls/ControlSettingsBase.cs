@@ -42,7 +42,8 @@ public class ControlSettingsBase : AutomationViewUserControl, ISettingsControl
         var size = base.GetPreferredSize(proposedSize);
 
         // A zero or negative width means no width constraint, so there is nothing to wrap against.
-        if (proposedSize.Width <= 0)
+        // Under Mono the base size already lays out the docked children at the proposed width.
+        if (proposedSize.Width <= 0 || Type.GetType("Mono.Runtime") != null)
         {
             return size;
         }
