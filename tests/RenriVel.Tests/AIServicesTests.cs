@@ -50,6 +50,8 @@ public class AIServicesTests
 
         using var translated = await helper.TranslateAsync(() => new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<p>Guten Tag</p>")), "de", "en", CancellationToken.None);
         Assert.Equal("[en] <p>Guten Tag</p>", new StreamReader(translated).ReadToEnd());
+        // The message detail keeps the translation in its cache as a ScatteredMemoryStream.
+        Assert.IsType<RenriVel.Streams.ScatteredMemoryStream>(translated);
         Assert.Equal("German", (await helper.GetLanguageNamesAsync("en"))["de"]);
 
         url = null;

@@ -72,7 +72,8 @@ namespace RenriVel.UI
         }
 
         /// <summary>
-        /// Translates the HTML content; the translation comes back as a UTF-8 stream.
+        /// Translates the HTML content; the translation comes back as a UTF-8 stream (a
+        /// ScatteredMemoryStream, which the message detail keeps in the translations cache).
         /// </summary>
         public async Task<Stream> TranslateAsync(Func<Stream> content, string fromLanguage, string toLanguage, CancellationToken cancellationToken)
         {
@@ -84,7 +85,7 @@ namespace RenriVel.UI
 
             var translated = await this.translator.TranslateAsync(fromLanguage, toLanguage, new[] { html }, TranslationTextType.HTML, cancellationToken).ConfigureAwait(false);
             string result = translated?.FirstOrDefault() ?? throw new InvalidOperationException("The translator service gave no translation.");
-            return new MemoryStream(Encoding.UTF8.GetBytes(result));
+            return new RenriVel.Streams.ScatteredMemoryStream(Encoding.UTF8.GetBytes(result));
         }
     }
 }

@@ -1393,6 +1393,47 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 					if (CurrentMailInfo != null)
 						webBrowser.Visible = true;
 				});
+			else if (e.HttpStatusCode == 200)
+				offerTranslation(MailDetail.CommonMailDetailUtils.GetMessageIdFromUrl(e.Frame.Url));
+		}
+
+		/// <summary>
+		/// A message's frame has loaded: the message counts as loaded, and when its language is not the one
+		/// translations go to (the language's default action's target, else the program's language) and the
+		/// language is not set to be never translated, the message offers its translation (TranslateDisplayed).
+		/// </summary>
+		private void offerTranslation(string? messageId)
+		{
+			if (!tryGetMail(messageId, out MailDisplayInfo? info))
+				return;
+
+			info!.IsLoaded = true;
+			if (info.IsTranslated || !Program.Settings.EnableMessageTranslating || !Program.LicensingManager.CanOfferTranslate()
+				|| !((InternetProtocol.IDisplayInformationSource)info).TryGetDisplayInformation(out IDisplayInformation display))
+				return;
+
+			_ = Task.Run(() =>
+			{
+				string text;
+				using (var reader = new StreamReader(display.ContentStream))
+					text = reader.ReadToEnd();
+				if (!display.IsPlain)
+					text = RenriVel.HtmlConversion.HtmlConversion.MakePlainText(text);
+
+				string? language = Program.TranslateHelper.DetectLanguage(text.Substring(0, Math.Min(text.Length, 4096)));
+				if (string.IsNullOrEmpty(language))
+					return;
+
+				var action = TranslateDefaultActions.GetTranslateActions().FirstOrDefault(a => a.LanguageCode == language);
+				string target = string.IsNullOrEmpty(action?.TargetLanguageCode) ? TranslateHelper.GetUICulture().TwoLetterISOLanguageName : action!.TargetLanguageCode;
+				if (action?.Action == TranslateDefaultActions.TranslateActionType.Never || string.Equals(language, target, StringComparison.OrdinalIgnoreCase))
+					return;
+
+				info.DetectedLanguage = language!;
+				info.TranslationTargetLanguage = target;
+				string encodedMessageId = JsUtils.JavaScriptStringEncodeNoXmlEmbed(messageId!, false);
+				this.SafeBeginInvoke(() => ExecuteJavaScriptWithTest($"showAdditionalInfo('{encodedMessageId}', 'info_translate');"));
+			});
 		}
 
 		private void Settings_ValueStored(object? sender, RenriVel.Storage.Data.KeyValueStore.ValueStoredEventArgs e)

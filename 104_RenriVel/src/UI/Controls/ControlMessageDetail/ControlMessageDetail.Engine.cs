@@ -58,6 +58,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
                 }
             };
             webBrowser.ResourceHandler += webBrowser_ResourceHandler;
+            webBrowser.BeforeBrowse += webBrowser_BeforeBrowse;
             Controls.Add(webBrowser);
             // The header row above the page (derived views put their header controls in it) and the
             // progress bar shown over the page while a message loads.
@@ -225,9 +226,11 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             sb.Append("document.body.innerHTML = \"<div id='messages'></div>\"; var isLoaded = true; ");
             InsertMessagesInternal(allMessages.Skip(first).Take(shownCount), first, false, scrollToTop, sb);
             sb.AppendLine(ChangeDynamicMessageLoadingCount(0, 0));
-            // The page is loaded anew (the view shows the browser once its main frame has loaded), then filled.
+            // The page is loaded anew as a blank page (the view shows the browser once its main frame has loaded; its
+            // links and actions go through webBrowser_BeforeBrowse, which lets only msg: and top-level about: pages
+            // load), then filled.
             string script = sb.ToString();
-            webBrowser.SetDocumentHtml("<html><head></head><body><div id='messages'></div></body></html>");
+            webBrowser.Load("about:blank");
             ExecuteJavaScriptAfterLoad(() => webBrowser.ExecuteJavaScript(script));
         }
 
