@@ -68,6 +68,7 @@ namespace RenriVel.Protocols.AirSync
 		{
 			var request = new ActiveSyncCommandRequest(command)
 				              {
+					              HttpClient = ((AirSyncAccount)account).httpClient,
 					              Credentials = new System.Net.NetworkCredential(account.Credentials.UserName,
 					                                                             account.Credentials.Password),
 					              DeviceId = account.Controller.ApplicationName.Replace(" ", ""),

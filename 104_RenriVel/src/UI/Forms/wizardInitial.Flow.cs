@@ -650,6 +650,9 @@ public partial class wizardInitial
         if (result.Status == AutoDiscoverStatus.OK && result.Identity != null)
         {
             expandablePanelAutodiscover.Status = string.Empty;
+            // A known service's settings come back without the password typed beside the address.
+            if (result.Identity.Credentials is { Type: SecretType.Password } found && Sensitive.IsClear(found.Secret) && !string.IsNullOrEmpty(expandablePanelAutodiscover.Password))
+                result.Identity.Credentials = found.SetPassword(expandablePanelAutodiscover.Password);
             ApplyChanges(result.Identity);
             if (string.IsNullOrWhiteSpace(text_AccountDetails_UserName.Text))
                 text_AccountDetails_UserName.Text = address.Substring(0, address.IndexOf('@'));
