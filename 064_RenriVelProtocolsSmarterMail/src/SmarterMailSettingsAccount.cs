@@ -55,11 +55,12 @@ public class SmarterMailSettingsAccount : SynchronizableAccount, IAutomaticRepli
 	protected override void GoOnlineInt()
 	{
 		CreateHttpClient();
-		// The addresses the user may send as come in once the account is online.
+		// The addresses the user may send as and the server's signatures come in once the account is online.
 		requests.Run((status, token) =>
 		{
 			var aliases = Post(PluginApi + "get-aliases", new BaseRequest(), SmarterMailJsonSourceGenerationContext.Default.BaseRequest, SmarterMailJsonSourceGenerationContext.Default.GetAliasesResponse, token);
 			identities = aliases?.Options.Select(a => MailAddress.TryCreate(a.Value, out var address) ? address : null).OfType<MailAddress>().ToArray() ?? Array.Empty<MailAddress>();
+			DownloadSignatures(token);
 		}, CancellationToken.None, null);
 	}
 
@@ -169,12 +170,17 @@ public class SmarterMailSettingsAccount : SynchronizableAccount, IAutomaticRepli
 	{
 		return requests.RunAsync((status, token) =>
 		{
-			var signatures = Post(PluginApi + "get-signatures", new BaseRequest(), SmarterMailJsonSourceGenerationContext.Default.BaseRequest, SmarterMailJsonSourceGenerationContext.Default.GetSignaturesResponse, token)!;
-			var userName = Credentials!.UserName;
-			SignaturesDownloaded?.Invoke(this, signatures.UserSignatures.Select(s => new Snippet(SnippetType.Signature, s.Name, 0, true, s.Text, string.Empty, Configuration.ConfigurationUID, userName, s.Name, s.Id.ToString()))
-				.Concat(signatures.DomainSignatures.Select(s => new Snippet(SnippetType.Signature, s.Name, 0, false, s.Text, string.Empty, Configuration.ConfigurationUID, userName, s.Name, s.Id.ToString()))).ToList());
+			DownloadSignatures(token);
 			return Task.CompletedTask;
 		}, cancellationToken);
+	}
+
+	private void DownloadSignatures(CancellationToken cancellationToken)
+	{
+		var signatures = Post(PluginApi + "get-signatures", new BaseRequest(), SmarterMailJsonSourceGenerationContext.Default.BaseRequest, SmarterMailJsonSourceGenerationContext.Default.GetSignaturesResponse, cancellationToken)!;
+		var userName = Credentials!.UserName;
+		SignaturesDownloaded?.Invoke(this, signatures.UserSignatures.Select(s => new Snippet(SnippetType.Signature, s.Name, 0, true, s.Text, string.Empty, Configuration.ConfigurationUID, userName, s.Name, s.Id.ToString()))
+			.Concat(signatures.DomainSignatures.Select(s => new Snippet(SnippetType.Signature, s.Name, 0, false, s.Text, string.Empty, Configuration.ConfigurationUID, userName, s.Name, s.Id.ToString()))).ToList());
 	}
 
 	public async Task<bool> SaveSignatureAsync(Snippet signature, string name, string content, CancellationToken cancellationToken)
