@@ -776,14 +776,15 @@ namespace RenriVel.Protocols.Jabber
 			var sendMethod = new System.Action(() =>
 			{
 				var messageText = FormatMessageText(msg.Message);
-				this.JabberClient.SendMessage(new Sharp.Xmpp.Im.Message(msg.UserUIN, messageText, null, null, Sharp.Xmpp.Im.MessageType.Chat));
+				var stanza = new Sharp.Xmpp.Im.Message(msg.UserUIN, messageText, null, null, Sharp.Xmpp.Im.MessageType.Chat);
+				this.JabberClient.SendMessage(stanza);
 				if (msg.Sender is ContactItem contact)
 				{
 					contact.LastSend = DateTime.UtcNow;
 				}
 				if (msg.Channel is not null)
 				{
-					var newMessage = new IMMessageComposer(msg.Channel.PrimaryIM.ContactOid, msg.Channel, msg.Channel, msg.IMType, msg.UserUIN, msg.Flags, msg.Time, msg.Thread, msg.Subject, messageText, msg.MessageType | MessageType.Archive, msg.UniqueId, msg.ThreadInfo, msg.Attachments, msg.Reactions);
+					var newMessage = new IMMessageComposer(msg.Channel.PrimaryIM.ContactOid, msg.Channel, msg.Channel, msg.IMType, msg.UserUIN, msg.Flags, msg.Time, msg.Thread, msg.Subject, messageText, msg.MessageType | MessageType.Archive, msg.UniqueId ?? stanza.Id, msg.ThreadInfo, msg.Attachments, msg.Reactions);
 					IIMMessage message = new IMHistory(this).AddIMMessage(newMessage);
 					this.MessageReceived?.Invoke(this, new ItemWithAccountEventArgs<IIMMessage>(this, message));
 				}

@@ -514,7 +514,7 @@ namespace Sharp.Xmpp.Client
 
         public void SendMessage(Im.Message message)
         {
-            message.Id ??= NewId();
+            message.Id ??= Guid.NewGuid().ToString("N"); // unique beyond this session: the archive and the chats know a message by it
             Write("<message to='" + Esc(message.To) + "' type='" + message.Type.ToString().ToLowerInvariant() + "' id='" + Esc(message.Id) + "'>" +
                 (message.Subject != null ? "<subject>" + Esc(message.Subject) + "</subject>" : "") +
                 "<body>" + Esc(message.Body) + "</body>" +

@@ -161,7 +161,8 @@ public partial class ControlChat : UserControl, IUIDispatcher
     /// </summary>
     private bool IsMessageNotShown(IIMMessage m)
     {
-        return !messages.Contains(m);
+        // A message read again (from the server's archive for another chat window) is a new object with the same id.
+        return !messages.Contains(m) && (string.IsNullOrEmpty(m.UniqueId) || !messages.Any(x => x.UniqueId == m.UniqueId));
     }
 
     /// <summary>
