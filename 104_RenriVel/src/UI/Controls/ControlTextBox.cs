@@ -212,6 +212,8 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             
             set
             {
+                // A null text is an empty one (Mono's window creation refuses a null caption).
+                value ??= string.Empty;
                 // Assigning the same string does nothing, so undo history and the caret survive
                 // redundant sets.
                 if(value != text)
