@@ -105,7 +105,8 @@ namespace RenriVel.Protocols.MSGraph
 
         /// <summary>
         /// The Graph client of the account, made on first use: the program's HTTP client (certificate checks, proxy
-        /// of the configuration) with the account's access token, answering errors as <see cref="Microsoft.Graph.Models.ODataErrors.ODataError"/>.
+        /// of the configuration) with the account's access token, answering errors as <see cref="Microsoft.Graph.Models.ODataErrors.ODataError"/>;
+        /// the registry value MSGraphServiceUri, when set, names the service's address in place of Graph's own.
         /// </summary>
         public GraphServiceClient GraphServiceClient
         {
@@ -119,7 +120,7 @@ namespace RenriVel.Protocols.MSGraph
                         HttpClient httpClient = Controller.CreateHttpClient(null, LoggingWriter, false, true, false, proxy, true);
                         var authenticationProvider = new BaseBearerTokenAuthenticationProvider(new AccessTokenProvider(this));
                         var adapter = new HttpClientRequestAdapter(authenticationProvider, httpClient: httpClient);
-                        graphServiceClient = new GraphServiceClient(new MSGraphErrorMappingRequestAdapter(adapter));
+                        graphServiceClient = new GraphServiceClient(new MSGraphErrorMappingRequestAdapter(adapter), Utils.RegistrySettings.GetValue<string>("MSGraphServiceUri", null));
                     }
                     return graphServiceClient;
                 }

@@ -247,7 +247,7 @@ namespace RenriVel.Accounts.AutoDiscover
                         break;
 
                     case "MSGraph":
-                        graphConfiguration = new RenriVel.Protocols.MSGraph.MSGraphAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.OAuthRefreshToken, loginName, Sensitive.None, false), true, 0, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection());
+                        graphConfiguration = new RenriVel.Protocols.MSGraph.MSGraphAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.OAuthRefreshToken, loginName, Sensitive.None, false), true, 0, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection());
                         break;
 
                     case "EXCH":

@@ -1,0 +1,101 @@
+using System.Net.Http;
+using System.Text;
+using RenriVel.Accounts;
+using RenriVel.Accounts.Mail;
+using RenriVel.Commands;
+using RenriVel.Mail;
+using RenriVel.Protocols;
+using RenriVel.Protocols.MSGraph;
+using RenriVel.Storage;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Data;
+using RenriVel.Storage.Synchronization;
+using RenriVel.Utils;
+using Xunit;
+using Folder = RenriVel.Storage.Application.Folder;
+
+namespace RenriVel.Tests;
+
+// Job M1: a Graph account (signed in with its mail account's refresh token) against the Graph server's replacement:
+// the folders come in, a message another user sends comes into the Inbox, and a draft made in the program goes up and
+// a change made to it on the server comes back on the next sync.
+[Collection(nameof(OAuthSignInTests))]
+public class GraphAccountSyncTests
+{
+    [Fact]
+    public void FoldersAndMailComeInAndADraftGoesUpAndItsServerChangeComesBack()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-graph-" + Guid.NewGuid().ToString("N"));
+        var programSettings = typeof(Program).GetProperty(nameof(Program.Settings))!;
+        var settingsBefore = programSettings.GetValue(null);
+        var programClassifier = typeof(Program).GetProperty(nameof(Program.MailClassifier))!;
+        var classifierBefore = programClassifier.GetValue(null);
+        using var signIn = new SignInService.SignInService();
+        using var server = new GraphServer.GraphServer(new[] { ("Anna Gray", "anna@example.org"), ("Rene Novak", "rene@example.org") });
+        RegistrySettings.SetValue("OAuthServiceUri", signIn.Root.AbsoluteUri);
+        RegistrySettings.SetValue("MSGraphServiceUri", server.ServiceUri.AbsoluteUri);
+        try
+        {
+            using var dataStore = new DataStore(location, DataStoreOptions.None);
+            SynchronizationQueueSource.Factory ??= new DefaultSynchronizationQueueFactory();
+            // New mail is marked recent as the program's settings say, and classified by the program's classifier.
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            programSettings.SetValue(null, settings);
+            programClassifier.SetValue(null, new RenriVel.Mail.Classification.DummyMailClassifier());
+            using var controller = new InteractionController();
+            typeof(Credentials).GetField("authLog", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!
+                .SetValue(null, TextWriter.Synchronized(new StringWriter()));
+            var mail = new MailAccountConfiguration("Work", "Anna Gray", "anna@example.org", AuthenticationSource.Stored,
+                new CredentialsConfiguration(SecretType.OAuthRefreshToken, "anna@example.org", Sensitive.From(GoogleContactsSyncTests.SignIn(signIn, "anna@example.org")), true), true, true, 0)
+                { ProviderName = "MSGraph", ConfigurationUID = "mail-" + Guid.NewGuid().ToString("N") };
+            var configuration = new MSGraphAccountConfiguration("anna@example.org", CredentialsConfiguration.FromUsername("anna@example.org"), true, 0,
+                CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection()) { BindingConfigurationUID = mail.ConfigurationUID };
+            using var account = new MSGraphAccount(dataStore, null!, null!, configuration, controller);
+            // The Graph account signs in with its mail account's credentials (those of the binding account).
+            typeof(RenriVel.Protocols.Common.AccountBase).GetField("credentials", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+                .SetValue(account, new Credentials(mail, controller));
+
+            // Another user of the server sends Anna a message.
+            using var rene = new HttpClient();
+            rene.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer",
+                "eyJhbGciOiJub25lIn0." + Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"preferred_username\":\"rene@example.org\"}")).TrimEnd('=') + ".");
+            var sent = rene.PostAsync(new Uri(server.ServiceUri + "/me/sendMail"), new StringContent(Convert.ToBase64String(Encoding.ASCII.GetBytes(
+                "From: Rene Novak <rene@example.org>\r\nTo: Anna Gray <anna@example.org>\r\nSubject: Quarterly report\r\nMessage-ID: <q1@example.org>\r\n\r\nThe report is ready.\r\n")), Encoding.ASCII, "text/plain")).Result;
+            Assert.True(sent.IsSuccessStatusCode);
+
+            account.GoOnline();
+            Folder? inbox = null, drafts = null;
+            for (int i = 0; i < 300 && (inbox == null || drafts == null); i++, Thread.Sleep(100))
+                (inbox, drafts) = (account.GetSpecialFolder(SpecialFolderType.Inbox, false), account.GetSpecialFolder(SpecialFolderType.Draft, false));
+            Assert.Superset(new HashSet<string> { "Inbox", "Drafts", "Sent Items", "Calendar", "Tasks" }, new HashSet<string>(account.GetHomeSet(FolderType.Mail).Single().Subfolders.Select(f => f.DisplayName)));
+
+            for (int i = 0; i < 30 && inbox!.MailItems.Count == 0; i++, Thread.Sleep(500))
+                Assert.True(inbox.SynchronizeAsync(true, false).Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal("Quarterly report", Assert.Single(inbox!.MailItems).Envelope.Subject);
+
+            drafts!.MailItems.Add(new MailItem(new MailParser(Encoding.ASCII.GetBytes(
+                "From: Anna Gray <anna@example.org>\r\nTo: Rene Novak <rene@example.org>\r\nSubject: Re: Quarterly report\r\nMessage-ID: <d1@example.org>\r\n\r\nThanks.\r\n"))));
+            string? id = null;
+            for (int i = 0; i < 300 && id == null; i++, Thread.Sleep(100))
+                id = drafts.MailItems.SingleOrDefault()?.DataObject.UniqueId?.ToString();
+            Assert.NotNull(id);
+
+            // Anna's other client changes the draft on the server.
+            rene.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", account.Credentials.Password);
+            var patched = rene.SendAsync(new HttpRequestMessage(new HttpMethod("PATCH"), new Uri(server.ServiceUri + "/me/messages/" + id))
+                { Content = new StringContent("{\"subject\":\"Re: Quarterly report (final)\"}", Encoding.UTF8, "application/json") }).Result;
+            Assert.True(patched.IsSuccessStatusCode);
+            Assert.True(drafts.SynchronizeAsync(true, false).Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal("Re: Quarterly report (final)", Assert.Single(drafts.MailItems).Envelope.Subject);
+        }
+        finally
+        {
+            RegistrySettings.SetValue<string>("OAuthServiceUri", null);
+            RegistrySettings.SetValue<string>("MSGraphServiceUri", null);
+            programSettings.SetValue(null, settingsBefore);
+            programClassifier.SetValue(null, classifierBefore);
+            Directory.Delete(location, true);
+        }
+    }
+}
