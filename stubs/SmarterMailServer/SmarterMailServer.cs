@@ -185,7 +185,7 @@ namespace SmarterMailServer
         /// <summary>SmarterMailServer.exe [port] ["login:password[:address]" ...]: serves until it is ended.</summary>
         public static void Main(string[] args)
         {
-            int port = args.Length > 0 && int.TryParse(args[0], out int p) ? p : 8793;
+            int port = args.Length > 0 && int.TryParse(args[0], out int p) ? p : 8795;
             var users = args.Skip(1).Select(a => a.Split(new[] { ':' }, 3)).Select(a => (a[0], a.Length > 1 ? a[1] : string.Empty, a.Length > 2 ? a[2] : a[0]));
             using (var server = new SmarterMailServer(users, port))
             {
