@@ -60,6 +60,7 @@ namespace RenriVel.Protocols.MSGraph
         private readonly MSGraphEventItemSynchronizer eventSynchronizer;
         private readonly MSGraphTaskItemSynchronizer taskSynchronizer;
         private readonly MSGraphNoteItemSynchronizer noteSynchronizer;
+        private readonly MSGraphDistributionListSynchronizer distributionListSynchronizer;
         private readonly object clientLock = new();
         private GraphServiceClient? graphServiceClient;
         private string? accessToken;
@@ -74,6 +75,7 @@ namespace RenriVel.Protocols.MSGraph
             eventSynchronizer = new MSGraphEventItemSynchronizer(this, controller.CreateWorkerStatus(this));
             taskSynchronizer = new MSGraphTaskItemSynchronizer(this);
             noteSynchronizer = new MSGraphNoteItemSynchronizer(this);
+            distributionListSynchronizer = new MSGraphDistributionListSynchronizer(this);
         }
 
         public MSGraphAccountConfiguration MSGraphConfiguration { get; }
@@ -250,6 +252,8 @@ namespace RenriVel.Protocols.MSGraph
                 FolderType.Event => eventSynchronizer as IItemSynchronizer<T>,
                 FolderType.Task => taskSynchronizer as IItemSynchronizer<T>,
                 FolderType.Note => noteSynchronizer as IItemSynchronizer<T>,
+                // The personal distribution lists stand in a folder of their own; other contacts have no synchronizer.
+                FolderType.Contact when MSGraphFolderSynchronizer.IsDistributionListFolder(folder) => distributionListSynchronizer as IItemSynchronizer<T>,
                 _ => null
             };
 
@@ -286,6 +290,7 @@ namespace RenriVel.Protocols.MSGraph
             eventSynchronizer.GoOnline();
             taskSynchronizer.GoOnline();
             noteSynchronizer.GoOnline();
+            distributionListSynchronizer.GoOnline();
             folderSynchronizer.GoOnlinePost();
         }
 
@@ -295,6 +300,7 @@ namespace RenriVel.Protocols.MSGraph
             eventSynchronizer.GoOffline();
             taskSynchronizer.GoOffline();
             noteSynchronizer.GoOffline();
+            distributionListSynchronizer.GoOffline();
             folderSynchronizer.GoOffline();
 
             lock (clientLock)

@@ -3,7 +3,8 @@
 //   the user record; mailFolders (well-known names inbox, drafts, sentitems, deleteditems, junkemail, archive,
 //   msgfolderroot), their childFolders, messages and messageRules; messages (JSON, or base64 MIME as text/plain), their
 //   attachments, move, copy, send and $value; sendMail (JSON or base64 MIME); calendarGroups, calendars and their
-//   events; todo/lists and their tasks; contactFolders and contacts; on every collection GET (with $count=true and a
+//   events; todo/lists and their tasks; contactFolders and contacts; the personal distributionLists with their
+//   addMembers and deleteMembers; on every collection GET (with $count=true and a
 //   simple "$filter=name eq 'value'"), POST, delta (every item, or the changes since the link's $deltatoken) and
 //   $count; on every item GET, PATCH (If-Match checks the change key), DELETE; and $batch of these.
 // Each bearer token is the sign-in stand-in's unsigned token naming its user (preferred_username); each user has one
@@ -51,6 +52,7 @@ namespace GraphServer
             ["mailFolders"] = "mailFolder", ["messages"] = "message", ["messageRules"] = "messageRule", ["calendarGroups"] = "calendarGroup",
             ["calendars"] = "calendar", ["events"] = "event", ["lists"] = "todoTaskList", ["tasks"] = "todoTask", ["contactFolders"] = "contactFolder",
             ["contacts"] = "contact", ["attachments"] = "attachment", ["calendarPermissions"] = "calendarPermission",
+            ["distributionLists"] = "distributionList",
         };
 
         private readonly HttpListener listener = new HttpListener();
@@ -250,7 +252,7 @@ namespace GraphServer
                         nested = item != null;
                         container = nested ? (string)item["id"] :
                             kind == "mailFolder" ? Find(mailbox, "mailFolder", "msgfolderroot")["id"] as string :
-                            kind == "calendarGroup" || kind == "todoTaskList" || kind == "contactFolder" ? string.Empty : null;
+                            kind == "calendarGroup" || kind == "todoTaskList" || kind == "contactFolder" || kind == "distributionList" ? string.Empty : null;
                         item = null;
                         if (last)
                             return Collection(mailbox, method, kind, container, parameters, contentType, body);
@@ -276,6 +278,8 @@ namespace GraphServer
                             Send(mailbox, item);
                             return new Reply { Status = 202 };
                         }
+                        if (last && method == "POST" && (segment == "addMembers" || segment == "deleteMembers") && (string)item["_kind"] == "distributionList")
+                            return ChangeMembers(mailbox, item, segment == "addMembers", body);
                         if (last && method == "GET" && segment == "$value" && (string)item["_kind"] == "message")
                             return mailbox.Mime.TryGetValue((string)item["id"], out var mime) ? new Reply { Status = 200, Bytes = mime } : NotFound();
                         kind = null;
@@ -455,6 +459,8 @@ namespace GraphServer
                 kind == "contact" ? Find(mailbox, "contactFolder", "contacts")["id"] : string.Empty);
             var attachments = values.TryGetValue("attachments", out var a) ? (a as ArrayList)?.OfType<Dictionary<string, object>>().ToList() : null;
             values.Remove("attachments");
+            if (kind == "distributionList")
+                values["members"] = new ArrayList();
             string id = Add(mailbox, kind, container, values);
             if (kind == "message" && values.TryGetValue("_mime", out var mime))
             {
@@ -518,6 +524,29 @@ namespace GraphServer
             }
             string link = new Uri(Root, path.StartsWith(version + "/", StringComparison.Ordinal) ? path : version + "/" + path).AbsoluteUri + "?$deltatoken=" + seq;
             return new Reply { Status = 200, Json = new Dictionary<string, object> { ["value"] = changes, ["@odata.deltaLink"] = link } };
+        }
+
+        /// <summary>Adds or removes a personal distribution list's members (by their address, the member's key) and answers the list.</summary>
+        private Reply ChangeMembers(Mailbox mailbox, Dictionary<string, object> list, bool add, byte[] body)
+        {
+            var changes = (json.Deserialize<Dictionary<string, object>>(Encoding.UTF8.GetString(body))?["members"] as ArrayList)?.OfType<Dictionary<string, object>>() ?? Enumerable.Empty<Dictionary<string, object>>();
+            var members = list.TryGetValue("members", out var m) && m is ArrayList kept ? kept : (ArrayList)(list["members"] = new ArrayList());
+            foreach (var change in changes)
+            {
+                string key = change.TryGetValue("key", out var k) ? k as string : null;
+                foreach (var member in members.OfType<Dictionary<string, object>>().Where(e => string.Equals(e["id"] as string, key, StringComparison.OrdinalIgnoreCase)).ToList())
+                    members.Remove(member);
+                if (add && !string.IsNullOrEmpty(key))
+                {
+                    members.Add(new Dictionary<string, object>
+                    {
+                        ["id"] = key, ["displayName"] = change.TryGetValue("displayName", out var n) ? n : null,
+                        ["memberId"] = change.TryGetValue("memberId", out var i) ? i : null, ["type"] = change.TryGetValue("type", out var t) ? t : "user",
+                    });
+                }
+            }
+            Touch(list);
+            return new Reply { Status = 200, Json = Show(mailbox, list, new System.Collections.Specialized.NameValueCollection()) };
         }
 
         private Reply MoveOrCopy(Mailbox mailbox, Dictionary<string, object> item, bool copy, byte[] body)

@@ -3,11 +3,13 @@ using System.Text;
 using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
 using RenriVel.Commands;
+using RenriVel.Contact;
 using RenriVel.Mail;
 using RenriVel.Protocols;
 using RenriVel.Protocols.MSGraph;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Synchronization;
@@ -18,8 +20,8 @@ using Folder = RenriVel.Storage.Application.Folder;
 namespace RenriVel.Tests;
 
 // Job M1: a Graph account (signed in with its mail account's refresh token) against the Graph server's replacement:
-// the folders come in, a message another user sends comes into the Inbox, and a draft made in the program goes up and
-// a change made to it on the server comes back on the next sync.
+// the folders come in, a message another user sends comes into the Inbox, a draft made in the program goes up and a
+// change made to it on the server comes back on the next sync, and a personal distribution list goes up.
 [Collection(nameof(OAuthSignInTests))]
 public class GraphAccountSyncTests
 {
@@ -88,6 +90,16 @@ public class GraphAccountSyncTests
             Assert.True(patched.IsSuccessStatusCode);
             Assert.True(drafts.SynchronizeAsync(true, false).Wait(TimeSpan.FromSeconds(30)));
             Assert.Equal("Re: Quarterly report (final)", Assert.Single(drafts.MailItems).Envelope.Subject);
+
+            // A personal distribution list made in the program goes up with its member.
+            var lists = account.GetHomeSet(FolderType.Mail).Single().Subfolders.Single(MSGraphFolderSynchronizer.IsDistributionListFolder);
+            var team = new ContactComposer(ContactType.DistributionList) { Name = new ContactName("", "", "", "", "", "Project team", "", "", ""), FileAs = "Project team" };
+            team.Members.Add(new ContactMember(new Uri("mailto:rene@example.org"), "rene@example.org", "Rene Novak"));
+            lists.ContactItems.Add(new ContactItem(team));
+            string? members = null;
+            for (int i = 0; i < 300 && members?.Contains("rene@example.org") != true; i++, Thread.Sleep(100))
+                members = rene.GetStringAsync(new Uri(server.ServiceUri + "/me/distributionLists")).Result;
+            Assert.Contains("\"displayName\":\"Project team\"", members);
         }
         finally
         {
