@@ -709,7 +709,7 @@ namespace GraphServer
         /// <summary>GraphServer.exe [port] ["Name &lt;address&gt;" ...]: serves until it is ended, writing each request.</summary>
         public static void Main(string[] args)
         {
-            int port = args.Length > 0 && int.TryParse(args[0], out int p) ? p : 8793;
+            int port = args.Length > 0 && int.TryParse(args[0], out int p) ? p : 8794;
             var users = args.Skip(1).Select(a =>
             {
                 int open = a.IndexOf('<');
