@@ -104,4 +104,58 @@ public class CalendarViewTests
             Directory.Delete(location, true);
         }
     }
+
+    // Job C4: a due event's reminder goes to the reminder handler whichever account its calendar is in (no handler
+    // took it, so no reminder window opened), and the reminder window lists it by its title and the time to its
+    // start (its rows were blank: the columns without a binding never asked the window for their text).
+    [Fact]
+    public void AnEventsReminderIsShownInTheReminderWindow()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-cal-" + Guid.NewGuid().ToString("N"));
+        var programAccountManager = typeof(Program).GetProperty(nameof(Program.AccountManager))!;
+        var programSettings = typeof(Program).GetProperty(nameof(Program.Settings))!;
+        try
+        {
+            using var dataStore = new RenriVel.Storage.Data.DataStore(location, RenriVel.Storage.Data.DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            using var manager = new RenriVel.Accounts.DesktopAccountManager(dataStore, dataStore, false, new RenriVel.Protocols.DummyInteractionController(),
+                new RenriVel.Security.MasterPasswordManager(settings), settings, new RenriVel.UI.Mail.SnippetList(dataStore), _ => { }, null!);
+            programAccountManager.SetValue(null, manager);
+            programSettings.SetValue(null, settings);
+            var folder = manager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
+            var start = DateTime.UtcNow.AddMinutes(10).AddSeconds(20);
+            var ics = new Calendar(new StringReader("BEGIN:VCALENDAR\r\nVERSION:2.0\r\nBEGIN:VEVENT\r\nUID:r1@example.org\r\nSUMMARY:Standup\r\n" +
+                "DTSTART:" + start.ToString("yyyyMMdd'T'HHmmss'Z'") + "\r\nDTEND:" + start.AddMinutes(30).ToString("yyyyMMdd'T'HHmmss'Z'") + "\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n"));
+            folder.EventItems.Add(new EventItem(new EventComposer(ics, ics.Components.Find<RenriVel.VObject.CalendarComponents.Event>(), null)));
+            using var view = folder.CreateEventView(null!, CancellationToken.None, new[] { new TimeInterval(DateTime.MinValue, DateTime.MaxValue) });
+            var reminder = RenriVel.Reminders.ReminderItem.CreateFromScheduleObject(view.Single(), d => d.ToString(), d => d.ToString());
+
+            var handler = new RenriVel.UI.Notifications.ScheduleObjectReminderNotificationHandler();
+            RenriVel.UI.Notifications.Notifier.Instance.AddHandler(handler);
+            try
+            {
+                Assert.Same(handler, RenriVel.UI.Notifications.Notifier.Instance.GetHandler(new RenriVel.UI.Notifications.Notification(reminder, folder.Account)));
+            }
+            finally
+            {
+                RenriVel.UI.Notifications.Notifier.Instance.Uninitialize();
+            }
+
+            RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+            DateTimeUtils.Implementation ??= new RenriVel.Utils.DateTimeUtilsPlatformSpecificImplementation();
+            using var window = new RenriVel.UI.Forms.formReminder();
+            window.AddItem(view.Single());
+            var grid = (RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid)typeof(RenriVel.UI.Forms.formReminder)
+                .GetField("dataGridItems", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.GetValue(window);
+            string Text(string column) => grid.GetCellText(grid.Columns.Cast<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn>().Single(c => c.Name == column), view.Single());
+            Assert.Equal("Standup", Text("subject"));
+            Assert.Equal("In 10 " + RenriVel.Resources.UI.Controls_base.Minutes5, Text("due"));
+        }
+        finally
+        {
+            programAccountManager.SetValue(null, null);
+            programSettings.SetValue(null, null);
+            Directory.Delete(location, true);
+        }
+    }
 }

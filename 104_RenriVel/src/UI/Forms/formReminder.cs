@@ -245,6 +245,9 @@ namespace RenriVel.UI.Forms
 			dataGridItems.Columns.Add(iconColumn);
 
 			dataGridItems.EndUpdate();
+			// The designer turned the two-line layout on before these columns existed: they get
+			// their places in it now.
+			dataGridItems.ForceMultilineContentPositionRefresh();
 
 			// Defaults used when no saved configuration exists: sort by due, descending. The
 			// single dummy column item only gives the config a non-empty column list.

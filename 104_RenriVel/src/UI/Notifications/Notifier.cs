@@ -52,13 +52,16 @@ namespace RenriVel.UI.Notifications
             return notificationHandlers.OfType<T>().FirstOrDefault();
         }
 
-        /// <summary>The handler that takes the notification; null when none does.</summary>
+        /// <summary>
+        /// The handler that takes the notification; null when none does. A handler of notifications
+        /// tied to no account (reminders) takes them whichever account their item is in.
+        /// </summary>
         public INotificationHandler GetHandler(Notification notification)
         {
             if (notification == null)
                 return null;
 
-            return notificationHandlers.Where(handler => handler.IsCompatibleObject(notification) && handler.IsCompatibleAccount(notification.Account))
+            return notificationHandlers.Where(handler => handler.IsCompatibleObject(notification) && (handler.IsCompatibleAccount(notification.Account) || handler.IsCompatibleAccount(null)))
                                        .OrderByDescending(handler => handler.Priority)
                                        .FirstOrDefault();
         }

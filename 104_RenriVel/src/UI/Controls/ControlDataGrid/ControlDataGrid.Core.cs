@@ -1384,7 +1384,9 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
         private object getCellValue(DataGridColumn column, object boundObject)
         {
-            if (column.UseCustomBinding && CellNeedText != null)
+            // A column bound to nothing takes its text from the list's handler as a custom bound one.
+            bool unbound = column.BindingValueGetter == null && string.IsNullOrEmpty(column.Binding);
+            if ((column.UseCustomBinding || unbound) && CellNeedText != null)
             {
                 DataGridCellNeedValueEventArgs args = new DataGridCellNeedValueEventArgs(-1, column, boundObject, false);
                 CellNeedText(this, args);
@@ -2079,7 +2081,9 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 return (position2 == null ? 1 : 0) - (position1 == null ? 1 : 0);
             }
+            // On its line a column stands at its position's XPosition.
             int result = position1.RowIndex.CompareTo(position2.RowIndex);
+            result = result != 0 ? result : position1.XPosition.CompareTo(position2.XPosition);
             return result != 0 ? result : column1.DisplayIndex.CompareTo(column2.DisplayIndex);
         }
 
