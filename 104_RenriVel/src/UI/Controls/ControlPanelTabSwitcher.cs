@@ -35,6 +35,7 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 		private ContextMenuStripEx contextMenuTabSelect;
 
 		private ToolTip toolTip;
+		private Point toolTipLocation;
 
 		/// <summary>
 		/// Each panel's tab rectangle in client coordinates, filled by OnLayout. Entries are
@@ -493,8 +494,12 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 						// The tooltip is reshown only when its text changes, so moving within one
 						// tab does not restart it.
 						string toolTip = this.toolTip.GetToolTip(this);
-						if (string.IsNullOrEmpty(toolTip) || toolTip != ((Control)current.Key).Text)
+						// Under Mono a shown tooltip is followed by a leave and an enter that clear its
+						// text, and the move after them at the same place showed it again, over and over
+						// (the window never painted): a move at the place of the last show shows none.
+						if ((string.IsNullOrEmpty(toolTip) || toolTip != ((Control)current.Key).Text) && e.Location != this.toolTipLocation)
 						{
+							this.toolTipLocation = e.Location;
 							this.toolTip.Show(((Control)current.Key).Text, this);
 						}
 						break;
