@@ -765,6 +765,13 @@ namespace RenriVel.Common.UI
             removeMouseWheelMessageFilter();
             closedCalled = true;
             HideShadowWindow();
+            // Under Mono a drop-down closed by Close keeps the keyboard (its ToolStrip.KeyboardActive, which
+            // Application.KeyboardCapture follows, is cleared only when it is dismissed): the keys typed after it
+            // closed went to the hidden popup, and once it was disposed they ended the program.
+            if (System.Type.GetType("Mono.Runtime") != null)
+            {
+                typeof(ToolStrip).GetProperty("KeyboardActive", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.SetValue(this, false);
+            }
             base.OnClosed(e);
 
             // On macOS, focus goes back to the focused control inside the outermost parent popup.

@@ -90,6 +90,12 @@ public abstract partial class CloudStorageManagerBase
                 {
                     configurations.Remove(item);
                 }
+                else if (DefaultConfiguration == null)
+                {
+                    // The first provider added becomes the default one, which the composer offers
+                    // for large attachments.
+                    DefaultConfiguration = item;
+                }
             }
         }
         else if (e.Action == RenriVel.Collections.NotifyCollectionChangedAction.Remove)

@@ -164,8 +164,16 @@ namespace RenriVel.Common.UI.Controls
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            bindItems();
+        }
 
-            if(items.Count > 0)
+        /// <summary>
+        /// Shows the items in the list; items a form adds in its own Load (after the box loaded) are
+        /// bound when the list first opens.
+        /// </summary>
+        private void bindItems()
+        {
+            if(items.Count > 0 && DataGrid.DataSource == null)
             {
                 DataGridColumn col = new DataGridColumn("text", int.MaxValue);
                 col.UseCustomBinding = true;
@@ -232,6 +240,7 @@ namespace RenriVel.Common.UI.Controls
 
         protected override void OnBeforeDropDown()
         {
+            bindItems();
             base.OnBeforeDropDown();
 
             // settingFocusedItem keeps the programmatic focus changes below from counting as a

@@ -101,7 +101,7 @@ namespace RenriVel.UI.Controls
 				{
 					RenriVel.Attachments.CloudAttachment.SharedLink link;
 					using (Stream stream = attachment.ContentStream)
-						link = await provider.UploadAsync(attachment.FileName, stream, null, cancellationToken).ConfigureAwait(false);
+						link = await provider.UploadAsync(attachment.FileName, stream, new RenriVel.Protocols.CloudStorage.Progress.CloudStorageActionProgress(), cancellationToken).ConfigureAwait(false);
 
 					lock (sync)
 					{

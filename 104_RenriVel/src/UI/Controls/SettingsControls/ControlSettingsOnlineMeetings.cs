@@ -232,6 +232,8 @@ public class ControlSettingsOnlineMeetings : ControlSettingsBase
 			};
 			controlButton_Add.DropDownItems.Add(toolStripMenuItemEx2);
 		}
+		// The designer's Custom entry (a provider on a server of one's own) stays last in the rebuilt menu.
+		controlButton_Add.DropDownItems.Add(menuItem_Add_Custom);
 		controlButton_Add.PerformLayout();
 		controlButton_Add.Invalidate();
 	}
