@@ -57,6 +57,8 @@ public class ActiveSyncMailTests
                 writer.WriteElementString("Type", "AirSyncBase:", "4");
                 writer.WriteElementString("Data", "AirSyncBase:", "From: rene@example.org\r\nTo: anna@example.org\r\nSubject: Quarterly plan\r\n\r\nSee you.\r\n");
                 writer.WriteEndElement();
+                // Opaque on the wire; the reader hands it on as text.
+                writer.WriteElementString("ConversationId", "Email2:", "<plan@example.org>");
                 writer.WriteEndElement();
                 writer.Flush();
             }

@@ -116,6 +116,10 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
     {
         synchronizer = null;
 
+        // Each server collection holds one kind of item: a mail folder's calendar or task view is not synchronized.
+        if ((folder.Type & resourceType) == 0)
+            return false;
+
         // The "as" cast yields null when T does not match the synchronizer's item type. In that
         // case the method returns false instead of throwing.
         if (resourceType == FolderType.Contact)
@@ -353,6 +357,8 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
                 Folder? calendarFolder = GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
                 Folder? contactsFolder = GetSpecialFolder(SpecialFolderType.DefaultContacts, false);
                 Folder? tasksFolder = GetSpecialFolder(SpecialFolderType.DefaultTasks, false);
+                // Mail comes in with the account's sync (its folders skip the background syncs).
+                Folder? inboxFolder = GetSpecialFolder(SpecialFolderType.Inbox, false);
 
                 if (calendarFolder != null)
                     tasks.Add(calendarFolder.SynchronizeAsync(true, false));
@@ -360,6 +366,8 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
                     tasks.Add(contactsFolder.SynchronizeAsync(true, false));
                 if (tasksFolder != null)
                     tasks.Add(tasksFolder.SynchronizeAsync(true, false));
+                if (inboxFolder != null)
+                    tasks.Add(inboxFolder.SynchronizeAsync(true, false));
 
                 ResolveTCS(Task.WhenAll(tasks), tcs);
             }

@@ -24,10 +24,11 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
         public EmailFlag Flag;
         [XmlElement(ElementName="ContentClass", Namespace="Email:")]
         public string ContentClass;
+        // Opaque in WBXML: the WBXML reader hands opaque data on as text.
         [XmlElement(ElementName="ConversationId", Namespace="Email2:")]
-        public byte[] ConversationId;
+        public string ConversationId;
         [XmlElement(ElementName="ConversationIndex", Namespace="Email2:")]
-        public byte[] ConversationIndex;
+        public string ConversationIndex;
         [XmlElement(ElementName="DateReceived", Namespace="Email:")]
         public DateTime DateReceived;
         [XmlElement(ElementName="DisplayTo", Namespace="Email:")]
