@@ -246,7 +246,8 @@ namespace RenriVel.Protocols.MSGraph
 
         public override bool TryGetItemSynchronizer<T>(Folder folder, FolderType resourceType, [NotNullWhen(true)] out IItemSynchronizer<T>? synchronizer)
         {
-            synchronizer = resourceType switch
+            // Each server folder holds one kind of item: a folder's views of other kinds are not synchronized.
+            synchronizer = (folder.Type & resourceType) == 0 ? null : resourceType switch
             {
                 FolderType.Mail => mailSynchronizer as IItemSynchronizer<T>,
                 FolderType.Event => eventSynchronizer as IItemSynchronizer<T>,

@@ -21,7 +21,8 @@ namespace RenriVel.Tests;
 
 // Job M1: a Graph account (signed in with its mail account's refresh token) against the Graph server's replacement:
 // the folders come in, a message another user sends comes into the Inbox, a draft made in the program goes up and a
-// change made to it on the server comes back on the next sync, and a personal distribution list goes up.
+// change made to it on the server comes back on the next sync, and a personal distribution list goes up; each folder is
+// synchronized by the synchronizer of its own kind.
 [Collection(nameof(OAuthSignInTests))]
 public class GraphAccountSyncTests
 {
@@ -71,6 +72,8 @@ public class GraphAccountSyncTests
             for (int i = 0; i < 300 && (inbox == null || drafts == null); i++, Thread.Sleep(100))
                 (inbox, drafts) = (account.GetSpecialFolder(SpecialFolderType.Inbox, false), account.GetSpecialFolder(SpecialFolderType.Draft, false));
             Assert.Superset(new HashSet<string> { "Inbox", "Drafts", "Sent Items", "Calendar", "Tasks" }, new HashSet<string>(account.GetHomeSet(FolderType.Mail).Single().Subfolders.Select(f => f.DisplayName)));
+            // A task list is synchronized as a task list only (its calendar view asked the server for the list's events).
+            Assert.False(account.TryGetItemSynchronizer<RenriVel.Storage.Schedule.Data.IScheduleRepositoryItem>(account.GetSpecialFolder(SpecialFolderType.DefaultTasks, false)!, FolderType.Event, out _));
 
             for (int i = 0; i < 30 && inbox!.MailItems.Count == 0; i++, Thread.Sleep(500))
                 Assert.True(inbox.SynchronizeAsync(true, false).Wait(TimeSpan.FromSeconds(30)));
