@@ -94,6 +94,13 @@ public class GraphAccountSyncTests
             Assert.True(drafts.SynchronizeAsync(true, false).Wait(TimeSpan.FromSeconds(30)));
             Assert.Equal("Re: Quarterly report (final)", Assert.Single(drafts.MailItems).Envelope.Subject);
 
+            // A task made on the server comes in and is not sent back (each downloaded item went up again as a change).
+            var tasks = account.GetSpecialFolder(SpecialFolderType.DefaultTasks, false)!;
+            var task = rene.PostAsync(new Uri(server.ServiceUri + "/me/todo/lists/" + tasks.dataObject.UniqueId + "/tasks"),
+                new StringContent("{\"title\":\"Call the bank\"}", Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+            Assert.True(tasks.SynchronizeAsync(true, false).Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal("Call the bank", Assert.Single(tasks.TaskItems).DataObject.Summary);
+
             // A personal distribution list made in the program goes up with its member.
             var lists = account.GetHomeSet(FolderType.Mail).Single().Subfolders.Single(MSGraphFolderSynchronizer.IsDistributionListFolder);
             var team = new ContactComposer(ContactType.DistributionList) { Name = new ContactName("", "", "", "", "", "Project team", "", "", ""), FileAs = "Project team" };
@@ -103,6 +110,9 @@ public class GraphAccountSyncTests
             for (int i = 0; i < 300 && members?.Contains("rene@example.org") != true; i++, Thread.Sleep(100))
                 members = rene.GetStringAsync(new Uri(server.ServiceUri + "/me/distributionLists")).Result;
             Assert.Contains("\"displayName\":\"Project team\"", members);
+            // The list went up after the task's download, in the account's queue: the task is as the server made it.
+            var changeKey = new System.Text.RegularExpressions.Regex("\"changeKey\":\"[^\"]*\"");
+            Assert.Equal(changeKey.Match(task).Value, changeKey.Match(rene.GetStringAsync(new Uri(server.ServiceUri + "/me/todo/lists/" + tasks.dataObject.UniqueId + "/tasks")).Result).Value);
         }
         finally
         {

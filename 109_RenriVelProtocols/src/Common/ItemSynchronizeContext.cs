@@ -88,11 +88,13 @@ public class ItemSynchronizeContext<TItem, TStorageItem>(WorkerStatus workerStat
     }
 
     /// <summary>
-    /// Oids are read only after AddRange, because the oid is assigned when the item is stored.
+    /// Oids are read only after AddRange, because the oid is assigned when the item is stored. The items come from the
+    /// server: they are stored without going back to the synchronizer, which would upload them again.
     /// </summary>
     private static void StoreBatch(IItemCollection<TItem> items, List<TItem> itemList, Dictionary<UniqueId, ulong> uniqueIdToOid)
     {
-        items.AddRange(itemList);
+        using (new ThreadSynchronizerContext())
+            items.AddRange(itemList);
         foreach (TItem i in itemList)
         {
             if (i.DataObject.UniqueId is not null)
