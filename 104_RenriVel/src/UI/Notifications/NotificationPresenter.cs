@@ -29,8 +29,10 @@ namespace RenriVel.UI.Notifications
                     var form = handler.ChooseForm(open, notification);
                     if (form != null)
                     {
-                        if (!open.Contains(form))
+                        var isNew = !open.Contains(form);
+                        if (isNew)
                         {
+                            form.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
                             forms.Add((handler, form));
                             form.FormClosed += (sender, e) => forms.RemoveAll(entry => entry.Form == form);
                         }
@@ -38,6 +40,14 @@ namespace RenriVel.UI.Notifications
                         // ShowNotification only reshows a window already on screen; a hidden one is shown here.
                         if (!form.Visible)
                             form.Show();
+                        if (isNew)
+                        {
+                            // A new pop-up stands, at its shown size, in the bottom right corner of the screen above the
+                            // others shown (it grows upward).
+                            var area = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea;
+                            form.Location = new System.Drawing.Point(area.Right - form.Width, area.Bottom - form.Height
+                                - forms.Where(entry => entry.Form != form && !entry.Form.IsDisposed && entry.Form.Visible).Sum(entry => entry.Form.Height));
+                        }
                     }
                 }
 
