@@ -5,6 +5,8 @@ using System.Text.RegularExpressions;
 using RenriVel.Accounts;
 using RenriVel.Commands;
 using RenriVel.Contact;
+using RenriVel.Accounts.IM;
+using RenriVel.IM;
 using RenriVel.Protocols;
 using RenriVel.Protocols.Jabber;
 using RenriVel.Storage.Data;
@@ -86,9 +88,63 @@ public class JabberArchiveTests
         }
     }
 
-    // Answers the client's stanzas one at a time: the stream and sign-in, the archive query with one archived message,
-    // the server's name, and an empty result for any other request.
-    static void Serve(TcpListener listener, List<string> requests)
+    // Chat job: a file bob offers is accepted into the account's downloads folder, made when it does not exist yet, and
+    // the account stays signed in.
+    [Fact]
+    public void AFileAContactSendsIsWrittenIntoAMissingDownloadsFolder()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var requests = new List<string>();
+        var server = Task.Run(() => Serve(listener, requests, offerFile: true));
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-xmppfile-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            using var dataStore = new DataStore(location, DataStoreOptions.None);
+            SynchronizationQueueSource.Factory ??= new DefaultSynchronizationQueueFactory();
+            var configuration = new JabberAccountConfiguration("alice@renrivel.test",
+                new CredentialsConfiguration(SecretType.Password, "alice", Sensitive.From("secret"), true),
+                true, "127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, "renrivel.test", false, default, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection(), 0)
+                { ConfigurationUID = "xmpp-alice" };
+            var downloads = Path.Combine(location, "Downloads");
+            using var account = new JabberAccount(dataStore, null!, null!, configuration, new DownloadsController(downloads));
+            var online = new ManualResetEventSlim();
+            account.InitialSyncCompleted += (s, e) => online.Set();
+            account.GoOnline();
+            Assert.True(online.Wait(TimeSpan.FromSeconds(20)));
+            RenriVel.Storage.Application.Contact.ContactItem? contact = null;
+            for (int i = 0; i < 100 && contact == null; i++, Thread.Sleep(100))
+                contact = account.ContactsFolder.ContactItems.FindItemsByUin("bob@renrivel.test").FirstOrDefault();
+            account.GetArchivedMessages(contact!.PrimaryIM!, "r1", CancellationToken.None).Wait(TimeSpan.FromSeconds(20));
+
+            var file = Path.Combine(downloads, "note.txt");
+            for (int i = 0; i < 100 && !(File.Exists(file) && new FileInfo(file).Length == 10); i++)
+                Thread.Sleep(100);
+            Thread.Sleep(200);
+            Assert.Equal("Hello file", File.ReadAllText(file));
+            Assert.True(account.IsConnected());
+        }
+        finally
+        {
+            listener.Stop();
+            Directory.Delete(location, true);
+        }
+    }
+
+    // The program's controller accepts incoming files into a folder of its choosing and lists their transfers.
+    class DownloadsController : DummyInteractionController, RenriVel.Accounts.IInteractionController
+    {
+        readonly string path;
+        public DownloadsController(string path) => this.path = path;
+        public new string AutoAcceptIncomingFilesPath => path;
+        public new IMFileTransfer AddIMFileTransfer(IIMAccount account, string name, string fileName, long size, FileTransferDirection direction, string transferId, string? description, string to, string thread) =>
+            new IMFileTransfer(account, name, fileName, size, direction, transferId, description, to, thread);
+    }
+
+    // Answers the client's stanzas one at a time: the stream and sign-in, the archive query with one archived message
+    // (then, with offerFile, bob's offer of a file, sent over in-band bytestreams once the client accepts it), the
+    // server's name, and an empty result for any other request.
+    static void Serve(TcpListener listener, List<string> requests, bool offerFile = false)
     {
         using var client = listener.AcceptTcpClient();
         var stream = client.GetStream();
@@ -118,6 +174,13 @@ public class JabberArchiveTests
                     bound = true;
                     Send("<success xmlns='urn:ietf:params:xml:ns:xmpp-sasl'/>");
                 }
+                else if (offerFile && s.StartsWith("<iq") && s.Contains("id='o1'"))
+                {
+                    string ibb = "<iq type='set' from='bob@renrivel.test/home' to='alice@renrivel.test/desk' id='";
+                    Send(ibb + "i1'><open xmlns='http://jabber.org/protocol/ibb' block-size='4096' sid='f1' stanza='iq'/></iq>");
+                    Send(ibb + "i2'><data xmlns='http://jabber.org/protocol/ibb' seq='0' sid='f1'>" + Convert.ToBase64String(Encoding.UTF8.GetBytes("Hello file")) + "</data></iq>");
+                    Send(ibb + "i3'><close xmlns='http://jabber.org/protocol/ibb' sid='f1'/></iq>");
+                }
                 else if (!s.StartsWith("<iq") || s.Contains("type='result'") || s.Contains("type=\"result\""))
                     continue;
                 else if (s.Contains("urn:ietf:params:xml:ns:xmpp-bind"))
@@ -129,6 +192,10 @@ public class JabberArchiveTests
                         "<delay xmlns='urn:xmpp:delay' stamp='2026-12-01T10:00:00Z'/><message xmlns='jabber:client' from='bob@renrivel.test/home' to='alice@renrivel.test' type='chat' id='m1'>" +
                         "<body>Hello from the archive</body></message></forwarded></result></message>");
                     Send($"<iq type='result' id='{id}'><fin xmlns='urn:xmpp:mam:2' complete='true'><set xmlns='http://jabber.org/protocol/rsm'><first>a1</first><last>a1</last><count>1</count></set></fin></iq>");
+                    if (offerFile)
+                        Send("<iq type='set' id='o1' from='bob@renrivel.test/home' to='alice@renrivel.test/desk'><si xmlns='http://jabber.org/protocol/si' id='f1' profile='http://jabber.org/protocol/si/profile/file-transfer'>" +
+                            "<file xmlns='http://jabber.org/protocol/si/profile/file-transfer' name='note.txt' size='10'/><feature xmlns='http://jabber.org/protocol/feature-neg'><x xmlns='jabber:x:data' type='form'>" +
+                            "<field var='stream-method' type='list-single'><option><value>http://jabber.org/protocol/ibb</value></option></field></x></feature></si></iq>");
                 }
                 else if (s.Contains("jabber:iq:version"))
                     Send($"<iq type='result' id='{id}'><query xmlns='jabber:iq:version'><name>Prosody</name><version>0.12</version></query></iq>");
