@@ -95,7 +95,12 @@ public class AccountPersistenceTests
                 Assert.Equal(("imap.example.org", 993, "pw"), (imap.Host, imap.Port, imap.Credentials.RevealPassword()));
                 // The sub-account keeps its UID, which names its data folder.
                 Assert.Equal(imapUid, imap.ConfigurationUID);
+                // A sub-account edited later (its properties page) is saved with its binding account.
+                imap.Host = "mail.example.org";
             }
+
+            using (var accounts = Open())
+                Assert.Equal("mail.example.org", ((RenriVel.Protocols.Imap.ImapAccountConfiguration)((MailAccountConfiguration)Assert.Single(accounts)).AccountConfigurations.Single()).Host);
         }
         finally
         {
