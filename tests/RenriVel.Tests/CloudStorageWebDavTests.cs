@@ -1,6 +1,8 @@
 using System.Text;
 using RenriVel.Accounts;
 using RenriVel.Protocols;
+using RenriVel.Protocols.CloudStorage.CloudStorageManager;
+using RenriVel.Protocols.CloudStorage.NextCloud;
 using RenriVel.Protocols.CloudStorage.OwnCloud;
 using RenriVel.Protocols.CloudStorage.Progress;
 using Xunit;
@@ -75,5 +77,29 @@ public class CloudStorageWebDavTests
         using (var server = new LoopbackHttp(Ok("207 Multi-Status"), Ok("404 Not Found"), Ok("507 Insufficient Storage")))
         using (var provider = Provider(server))
             Assert.Null(await provider.UploadAsync("b.txt", new MemoryStream(new byte[] { 1 }), new CloudStorageActionProgress(), CancellationToken.None));
+    }
+
+    // The provider dialog adds its provider to the manager; the first one added is the default the composer offers
+    // for a large attachment, and a later one does not take its place.
+    [Fact]
+    public void TheFirstProviderAddedIsTheDefaultOne()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-cloud-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            using var dataStore = new RenriVel.Storage.Data.DataStore(location, RenriVel.Storage.Data.DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            using var manager = new DesktopCloudStorageManager(new DummyInteractionController(), dataStore, new RenriVel.Security.MasterPasswordManager(settings), settings);
+            Assert.Null(manager.DefaultProvider);
+
+            manager.CloudStorageProvidersConfigurations.Add(new OwnCloudAccountConfiguration { ServerHost = "http://127.0.0.1:8082", ConfigurationUID = "oc-1" });
+            manager.CloudStorageProvidersConfigurations.Add(new NextCloudAccountConfiguration { ServerHost = "http://127.0.0.1:8083", ConfigurationUID = "nc-1" });
+
+            Assert.Same(manager.GetCloudStorageProviderForConfigurationUid("oc-1"), manager.DefaultProvider);
+        }
+        finally
+        {
+            Directory.Delete(location, true);
+        }
     }
 }
