@@ -60,6 +60,7 @@ namespace RenriVel.Protocols.MSGraph
         private readonly MSGraphEventItemSynchronizer eventSynchronizer;
         private readonly MSGraphTaskItemSynchronizer taskSynchronizer;
         private readonly MSGraphNoteItemSynchronizer noteSynchronizer;
+        private readonly MSGraphDistributionListSynchronizer distributionListSynchronizer;
         private readonly object clientLock = new();
         private GraphServiceClient? graphServiceClient;
         private string? accessToken;
@@ -74,6 +75,7 @@ namespace RenriVel.Protocols.MSGraph
             eventSynchronizer = new MSGraphEventItemSynchronizer(this, controller.CreateWorkerStatus(this));
             taskSynchronizer = new MSGraphTaskItemSynchronizer(this);
             noteSynchronizer = new MSGraphNoteItemSynchronizer(this);
+            distributionListSynchronizer = new MSGraphDistributionListSynchronizer(this);
         }
 
         public MSGraphAccountConfiguration MSGraphConfiguration { get; }
@@ -105,7 +107,8 @@ namespace RenriVel.Protocols.MSGraph
 
         /// <summary>
         /// The Graph client of the account, made on first use: the program's HTTP client (certificate checks, proxy
-        /// of the configuration) with the account's access token, answering errors as <see cref="Microsoft.Graph.Models.ODataErrors.ODataError"/>.
+        /// of the configuration) with the account's access token, answering errors as <see cref="Microsoft.Graph.Models.ODataErrors.ODataError"/>;
+        /// the registry value MSGraphServiceUri, when set, names the service's address in place of Graph's own.
         /// </summary>
         public GraphServiceClient GraphServiceClient
         {
@@ -119,7 +122,7 @@ namespace RenriVel.Protocols.MSGraph
                         HttpClient httpClient = Controller.CreateHttpClient(null, LoggingWriter, false, true, false, proxy, true);
                         var authenticationProvider = new BaseBearerTokenAuthenticationProvider(new AccessTokenProvider(this));
                         var adapter = new HttpClientRequestAdapter(authenticationProvider, httpClient: httpClient);
-                        graphServiceClient = new GraphServiceClient(new MSGraphErrorMappingRequestAdapter(adapter));
+                        graphServiceClient = new GraphServiceClient(new MSGraphErrorMappingRequestAdapter(adapter), Utils.RegistrySettings.GetValue<string>("MSGraphServiceUri", null));
                     }
                     return graphServiceClient;
                 }
@@ -249,6 +252,8 @@ namespace RenriVel.Protocols.MSGraph
                 FolderType.Event => eventSynchronizer as IItemSynchronizer<T>,
                 FolderType.Task => taskSynchronizer as IItemSynchronizer<T>,
                 FolderType.Note => noteSynchronizer as IItemSynchronizer<T>,
+                // The personal distribution lists stand in a folder of their own; other contacts have no synchronizer.
+                FolderType.Contact when MSGraphFolderSynchronizer.IsDistributionListFolder(folder) => distributionListSynchronizer as IItemSynchronizer<T>,
                 _ => null
             };
 
@@ -285,6 +290,7 @@ namespace RenriVel.Protocols.MSGraph
             eventSynchronizer.GoOnline();
             taskSynchronizer.GoOnline();
             noteSynchronizer.GoOnline();
+            distributionListSynchronizer.GoOnline();
             folderSynchronizer.GoOnlinePost();
         }
 
@@ -294,6 +300,7 @@ namespace RenriVel.Protocols.MSGraph
             eventSynchronizer.GoOffline();
             taskSynchronizer.GoOffline();
             noteSynchronizer.GoOffline();
+            distributionListSynchronizer.GoOffline();
             folderSynchronizer.GoOffline();
 
             lock (clientLock)
