@@ -232,7 +232,12 @@ namespace RenriVel.Protocols.AirSync
 				if (response.Status == (int)SyncStatus.Success)
 				{
 					if (response.ClientId != null)
+					{
 						item.DataObject.UniqueId = response.ServerId;
+						// Items have no versions here: the server's copies carry an empty one, and the stores
+						// refuse an item with a server id and none.
+						item.DataObject.VersionId = (VersionId)"";
+					}
 					uploadContext.Commit(item);
 				}
 				else
