@@ -54,9 +54,9 @@ namespace RenriVel.Resources {
         internal static string NeverSend => "Never send";
         internal static string Preview => "Preview";
         internal static string Replied => "Replied";
-        internal static string SettingsOnlineMeetingsMeetnRoomNameDescription => "Settings online meetings meetn room name description";
-        internal static string SettingsOnlineMeetingsNextcloudTalkServerDescription => "Settings online meetings nextcloud talk server description";
-        internal static string SettingsOnlineMeetingsSmarterMailServerDescription => "Settings online meetings smarter mail server description";
+        internal static string SettingsOnlineMeetingsMeetnRoomNameDescription => "Name of your Meetn room:";
+        internal static string SettingsOnlineMeetingsNextcloudTalkServerDescription => "Address of your Nextcloud server:";
+        internal static string SettingsOnlineMeetingsSmarterMailServerDescription => "Address of your SmarterMail server:";
         
         private static global::System.Resources.ResourceManager resourceMan;
         

@@ -3,11 +3,11 @@ namespace RenriVel.Resources.UI {
         internal static string SoundFilesDescription => "Sound files";
         internal static string UndoSendHasBeenDisabled => "Undo send has been disabled";
         internal static string UntilApplicationExit => "Until application exit";
-        internal static string SettingsOnlineMeetingsMeetnRoomNameTitle => "Settings online meetings meetn room name title";
-        internal static string SettingsOnlineMeetingsNextcloudTalkServerTitle => "Settings online meetings nextcloud talk server title";
-        internal static string SettingsOnlineMeetingsProviderName => "Settings online meetings provider name";
-        internal static string SettingsOnlineMeetingsProviderUsername => "Settings online meetings provider username";
-        internal static string SettingsOnlineMeetingsSmarterMailServerTitle => "Settings online meetings smarter mail server title";
+        internal static string SettingsOnlineMeetingsMeetnRoomNameTitle => "Meetn room";
+        internal static string SettingsOnlineMeetingsNextcloudTalkServerTitle => "Nextcloud Talk server";
+        internal static string SettingsOnlineMeetingsProviderName => "Provider";
+        internal static string SettingsOnlineMeetingsProviderUsername => "User name";
+        internal static string SettingsOnlineMeetingsSmarterMailServerTitle => "SmarterMail server";
         internal static string SomethingWasntSynchronized => "Something wasnt synchronized";
         internal static string SpecificFolder => "Specific folder";
         internal static string SpecificFolderFavorites => "Specific folder favorites";
