@@ -95,6 +95,10 @@ namespace RenriVel.Common.UI.Controls
                 // The requested value is kept even without a data source so OnLoad can apply it
                 // later; the getter returns it until rows exist.
                 selectedIndex = value;
+                // Items given after the box loaded (a settings page fills them as it loads its
+                // settings) are bound when one is chosen, so that the box shows it.
+                if (IsHandleCreated)
+                    bindItems();
                 if (DataGrid.DataSource != null && DataGrid.DataSource.Count > 0)
                 {
                     // Clamped to a valid row, e.g. -3 becomes 0 and 10 with 4 items becomes 3.
