@@ -3,6 +3,7 @@ using RenriVel.Accounts;
 using RenriVel.Protocols;
 using RenriVel.Protocols.AirSync;
 using RenriVel.Protocols.AirSync.Protocol;
+using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Data;
 using WbXml;
@@ -69,6 +70,28 @@ public class ActiveSyncMailTests
             var mail = synchronizer.Read(reader, "5:12");
             Assert.Equal(("Quarterly plan", true), (mail.Subject, mail.IsUnread));
             Assert.Equal("5:12", mail.DataObject.UniqueId.ToString());
+        }
+        finally
+        {
+            Directory.Delete(location, true);
+        }
+    }
+
+    // A server collection holds one kind of item: a mail folder gets the mail synchronizer only, so the calendar and
+    // task synchronizers never sync it (they shared its sync key and asked for plain-text bodies).
+    [Fact]
+    public void AMailFolderIsSynchronizedOnlyAsMail()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-eas-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            using var dataStore = new DataStore(location, DataStoreOptions.None);
+            var configuration = new AirSyncAccountConfiguration("Work", new CredentialsConfiguration(SecretType.Password, "anna", Sensitive.From("secret"), true), true, "eas.example.org");
+            using var account = new AirSyncAccount(dataStore, null!, null, configuration, new DummyInteractionController());
+            var inbox = new Folder(FolderType.Mail, "INBOX");
+
+            Assert.True(account.TryGetItemSynchronizer<RenriVel.Storage.Mail.Data.IMailRepositoryItem>(inbox, FolderType.Mail, out _));
+            Assert.False(account.TryGetItemSynchronizer<RenriVel.Storage.Schedule.Data.IScheduleRepositoryItem>(inbox, FolderType.Event, out _));
         }
         finally
         {
