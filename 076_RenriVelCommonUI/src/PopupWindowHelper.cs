@@ -216,8 +216,21 @@ namespace RenriVel.Common.UI
             if (processDialogKeyMethod != null && !invoking)
             {
                 invoking = true;
-                var res = processDialogKeyMethod.Invoke(getContainedControl(), prms);
-                invoking = false;
+                object? res;
+                try
+                {
+                    res = processDialogKeyMethod.Invoke(getContainedControl(), prms);
+                }
+                catch (System.Reflection.TargetInvocationException e) when (e.InnerException is InvalidCastException && System.Type.GetType("Mono.Runtime") != null)
+                {
+                    // Under Mono a menu item's shortcut check casts the top-level control of the key's window to a
+                    // Form, which a popup is not: the key the hosted control passed on stays unhandled.
+                    res = false;
+                }
+                finally
+                {
+                    invoking = false;
+                }
                 // Only a boxed true counts as handled. Void methods such as OnKeyDown therefore
                 // always give false.
                 if (res is bool && (bool) res)
