@@ -95,6 +95,10 @@ namespace RenriVel.Common.UI.Controls
                 // The requested value is kept even without a data source so OnLoad can apply it
                 // later; the getter returns it until rows exist.
                 selectedIndex = value;
+                // Items given after the box loaded (a settings page fills them as it loads its
+                // settings) are bound when one is chosen, so that the box shows it.
+                if (IsHandleCreated)
+                    bindItems();
                 if (DataGrid.DataSource != null && DataGrid.DataSource.Count > 0)
                 {
                     // Clamped to a valid row, e.g. -3 becomes 0 and 10 with 4 items becomes 3.
@@ -164,8 +168,16 @@ namespace RenriVel.Common.UI.Controls
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            bindItems();
+        }
 
-            if(items.Count > 0)
+        /// <summary>
+        /// Shows the items in the list; items a form adds in its own Load (after the box loaded) are
+        /// bound when the list first opens.
+        /// </summary>
+        private void bindItems()
+        {
+            if(items.Count > 0 && DataGrid.DataSource == null)
             {
                 DataGridColumn col = new DataGridColumn("text", int.MaxValue);
                 col.UseCustomBinding = true;
@@ -232,6 +244,7 @@ namespace RenriVel.Common.UI.Controls
 
         protected override void OnBeforeDropDown()
         {
+            bindItems();
             base.OnBeforeDropDown();
 
             // settingFocusedItem keeps the programmatic focus changes below from counting as a
