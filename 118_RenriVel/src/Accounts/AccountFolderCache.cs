@@ -272,13 +272,16 @@ namespace RenriVel.Accounts
 			folderRepository.RemovedItems -= folderRepository_RemovedItems;
 			List<Folder> folders;
 			lock (cacheLock)
-			{
 				folders = foldersByOid.Values.ToList();
+			// Unregistered while still cached: the search folders then find their items' folders
+			// in this store (Oids are per store; the global lookup gives another store's folder).
+			foreach (var folder in folders)
+				Folder.Unregister(folder);
+			lock (cacheLock)
+			{
 				foldersByOid.Clear();
 				accountFolder = null;
 			}
-			foreach (var folder in folders)
-				Folder.Unregister(folder);
 		}
 
 		private void folderRepository_AddedItems(object sender, ItemEventArgs<IFolder> e)
