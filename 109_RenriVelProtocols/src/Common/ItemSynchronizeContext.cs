@@ -89,10 +89,12 @@ public class ItemSynchronizeContext<TItem, TStorageItem>(WorkerStatus workerStat
 
     /// <summary>
     /// Oids are read only after AddRange, because the oid is assigned when the item is stored.
+    /// The items come from the server, so the synchronizers skip them (no upload is queued).
     /// </summary>
     private static void StoreBatch(IItemCollection<TItem> items, List<TItem> itemList, Dictionary<UniqueId, ulong> uniqueIdToOid)
     {
-        items.AddRange(itemList);
+        using (new ThreadSynchronizerContext())
+            items.AddRange(itemList);
         foreach (TItem i in itemList)
         {
             if (i.DataObject.UniqueId is not null)
