@@ -58,7 +58,8 @@ namespace RenriVel.Protocols.CalDav.ProtocolCommands
             // The stream is wrapped and sent as it is, so its position must already be where the
             // upload should start; charset is always set to utf-8.
             request.Content = new StreamContent (this.content);
-            request.Content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue (this.contentType) { CharSet = "utf-8" };
+            request.Content.Headers.ContentType = System.Net.Http.Headers.MediaTypeHeaderValue.Parse (this.contentType);
+            request.Content.Headers.ContentType.CharSet = "utf-8";
         }
 
         public IResponse CreateResponse(HttpResponseMessage response, CancellationToken cancellationToken)
