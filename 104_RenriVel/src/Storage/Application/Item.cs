@@ -751,10 +751,11 @@ namespace RenriVel.Storage.Application
         protected virtual void VerifyFolderValue()
         {
             // The folder is resynced only when both the folder and the data object exist and their
-            // ids disagree. An unknown FolderId falls back to AllEnabledItems.
+            // ids disagree. Oids are per store: the folder's account is asked first. An unknown
+            // FolderId falls back to AllEnabledItems.
             if (folder != null && dataObject != null && folder.dataObject.Oid != this.dataObject.FolderId)
             {
-                Folder = Folder.GetFolderObjectByOid(this.dataObject.FolderId) ?? Folder.AllEnabledItems;
+                Folder = folder.Account?.FolderCache?.GetFolder(this.dataObject.FolderId) ?? Folder.GetFolderObjectByOid(this.dataObject.FolderId) ?? Folder.AllEnabledItems;
             }
         }
 
