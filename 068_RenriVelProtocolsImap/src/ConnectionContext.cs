@@ -60,19 +60,20 @@ namespace RenriVel.Protocols.Imap
         public Task<BasicResponse> RunCommandAsync(Command command) => Connection.RunCommandAsync(command);
 
         /// <summary>
-        /// UID EXPUNGE (RFC 4315) of the given uids; true when the server confirms it, and then the
-        /// set is emptied, as every uid in it is gone. Otherwise the set keeps the uids.
+        /// \Deleted on the given uids, then UID EXPUNGE (RFC 4315) of them; true when the server
+        /// confirms both, and then the set is emptied, as every uid in it is gone. Otherwise the set keeps the uids.
         /// </summary>
         public async Task<bool> RunUidExpungeCommand(SequenceSet uids)
         {
-            bool expunged = await RunCommandAsync(new Command("UID EXPUNGE", uids)).ConfigureAwait(false);
+            bool expunged = await RunUidStorePlusDeletedCommand(uids).ConfigureAwait(false)
+                && await RunCommandAsync(new Command("UID EXPUNGE", uids)).ConfigureAwait(false);
             if (expunged)
                 uids.Clear();
             return expunged;
         }
 
-        /// <summary>EXPUNGE of every message flagged \Deleted in the selected folder; nothing is sent for an empty set.</summary>
-        public async Task<bool> RunExpungeCommand(SequenceSet expungeSet) => expungeSet.IsEmpty || await RunCommandAsync(new Command("EXPUNGE")).ConfigureAwait(false);
+        /// <summary>\Deleted on the set, then EXPUNGE of every message flagged \Deleted in the selected folder; nothing is sent for an empty set.</summary>
+        public async Task<bool> RunExpungeCommand(SequenceSet expungeSet) => expungeSet.IsEmpty || (await RunUidStorePlusDeletedCommand(expungeSet).ConfigureAwait(false) && await RunCommandAsync(new Command("EXPUNGE")).ConfigureAwait(false));
 
         /// <summary>Sets \Deleted on the given uids.</summary>
         public async Task<bool> RunUidStorePlusDeletedCommand(SequenceSet uids) => await RunCommandAsync(Command.UidStore(uids, PlusFlagsSilent, new[] { "\\Deleted" })).ConfigureAwait(false);

@@ -135,7 +135,7 @@ internal partial class ImapMailSynchronizer
                 if (!TryValidateAppendLimit(context))
                     return false;
 
-                return await RunAppendLoopAsync(context).ConfigureAwait(false);
+                return await RunAppendLoopAsync(context).ConfigureAwait(false) && CompleteAppend();
             }
         }
 
