@@ -607,10 +607,13 @@ namespace RenriVel.UI.Forms
 				(menuItem_Actions_MarkAsRead, FormMainCommand.MarkAsRead),
 				(menuItem_Actions_MarkAsUnread, FormMainCommand.MarkAsUnread));
 
-			// Quick action lists the quick actions as the toolbar's drop-down does; its items are taken over from there.
+			// Quick action lists the quick actions as the toolbar's drop-down does; its items are taken over from there
+			// (out of that list first: Mono's Add leaves an item in the list it came from, where it is laid out and not shown here).
 			stripButton_QuickActions_DropDownOpening(stripButton_QuickActions, EventArgs.Empty);
 			menuItem_Actions_QuickAction.DropDownItems.Clear();
-			menuItem_Actions_QuickAction.DropDownItems.AddRange(stripButton_QuickActions.DropDown.Items.Cast<System.Windows.Forms.ToolStripItem>().ToArray());
+			var quickActionItems = stripButton_QuickActions.DropDown.Items.Cast<System.Windows.Forms.ToolStripItem>().ToArray();
+			stripButton_QuickActions.DropDown.Items.Clear();
+			menuItem_Actions_QuickAction.DropDownItems.AddRange(quickActionItems);
 		}
 
 		#endregion
