@@ -32,7 +32,7 @@ namespace RenriVel.Storage.Mail.Data
         private ulong allItemsFolderId;
 
         public DbMailRepository(DataStore dataStore, IMailClassifier mailClassifier, string dbLocation, SingleFileDatabaseContext singleFileDatabaseContext)
-            : base(dataStore, dbLocation, "MailCategoryNames", "Mails", singleFileDatabaseContext, ["mail"], [])
+            : base(dataStore, dbLocation, "MailCategoryNames", "Mails", singleFileDatabaseContext, ["mail"], ["folders"])
         {
             this.mailClassifier = mailClassifier;
         }
