@@ -324,8 +324,8 @@ namespace RenriVel.UI
             tableLayoutPanel.Controls.Add(lblForwardAllEmail, 0, 1);
             tableLayoutPanel.Controls.Add(controlEmailAddress, 1, 1);
             tableLayoutPanel.Controls.Add(checkDoNotForwardSpam, 1, 2);
-            tableLayoutPanel.Controls.Add(checkRetainLocalCopy, 1, 2);
-            tableLayoutPanel.Controls.Add(flowLayoutPanelButtons, 0, 3);
+            tableLayoutPanel.Controls.Add(checkRetainLocalCopy, 1, 3);
+            tableLayoutPanel.Controls.Add(flowLayoutPanelButtons, 0, 4);
             tableLayoutPanel.Name = "tableLayoutPanel";
             // 
             // labelAccount
