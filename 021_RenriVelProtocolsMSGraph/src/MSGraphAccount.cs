@@ -61,6 +61,7 @@ namespace RenriVel.Protocols.MSGraph
         private readonly MSGraphTaskItemSynchronizer taskSynchronizer;
         private readonly MSGraphNoteItemSynchronizer noteSynchronizer;
         private readonly MSGraphDistributionListSynchronizer distributionListSynchronizer;
+        private readonly MSGraphContactItemSynchronizer contactSynchronizer;
         private readonly object clientLock = new();
         private GraphServiceClient? graphServiceClient;
         private string? accessToken;
@@ -76,6 +77,7 @@ namespace RenriVel.Protocols.MSGraph
             taskSynchronizer = new MSGraphTaskItemSynchronizer(this);
             noteSynchronizer = new MSGraphNoteItemSynchronizer(this);
             distributionListSynchronizer = new MSGraphDistributionListSynchronizer(this);
+            contactSynchronizer = new MSGraphContactItemSynchronizer(this);
         }
 
         public MSGraphAccountConfiguration MSGraphConfiguration { get; }
@@ -253,8 +255,9 @@ namespace RenriVel.Protocols.MSGraph
                 FolderType.Event => eventSynchronizer as IItemSynchronizer<T>,
                 FolderType.Task => taskSynchronizer as IItemSynchronizer<T>,
                 FolderType.Note => noteSynchronizer as IItemSynchronizer<T>,
-                // The personal distribution lists stand in a folder of their own; other contacts have no synchronizer.
+                // The personal distribution lists stand in a folder of their own.
                 FolderType.Contact when MSGraphFolderSynchronizer.IsDistributionListFolder(folder) => distributionListSynchronizer as IItemSynchronizer<T>,
+                FolderType.Contact => contactSynchronizer as IItemSynchronizer<T>,
                 _ => null
             };
 
@@ -292,6 +295,7 @@ namespace RenriVel.Protocols.MSGraph
             taskSynchronizer.GoOnline();
             noteSynchronizer.GoOnline();
             distributionListSynchronizer.GoOnline();
+            contactSynchronizer.GoOnline();
             folderSynchronizer.GoOnlinePost();
         }
 
@@ -302,6 +306,7 @@ namespace RenriVel.Protocols.MSGraph
             taskSynchronizer.GoOffline();
             noteSynchronizer.GoOffline();
             distributionListSynchronizer.GoOffline();
+            contactSynchronizer.GoOffline();
             folderSynchronizer.GoOffline();
 
             lock (clientLock)
