@@ -113,6 +113,18 @@ public class GraphAccountSyncTests
             // The list went up after the task's download, in the account's queue: the task is as the server made it.
             var changeKey = new System.Text.RegularExpressions.Regex("\"changeKey\":\"[^\"]*\"");
             Assert.Equal(changeKey.Match(task).Value, changeKey.Match(rene.GetStringAsync(new Uri(server.ServiceUri + "/me/todo/lists/" + tasks.dataObject.UniqueId + "/tasks")).Result).Value);
+
+            // A contact made on the server comes into the Contacts folder, and one made in the program goes up.
+            var contacts = account.GetHomeSet(FolderType.Mail).Single().Subfolders.Single(f => f.DisplayName == "Contacts");
+            Assert.True(rene.PostAsync(new Uri(server.ServiceUri + "/me/contacts"), new StringContent(
+                "{\"givenName\":\"Carl\",\"surname\":\"Berg\",\"emails\":[{\"address\":\"carl@example.org\",\"type\":\"work\"}]}", Encoding.UTF8, "application/json")).Result.IsSuccessStatusCode);
+            Assert.True(contacts.SynchronizeAsync(true, false).Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal("carl@example.org", Assert.Single(contacts.ContactItems).Emails.Single().Email.Address);
+            contacts.ContactItems.Add(new ContactItem(new ContactComposer(ContactType.Contact) { Name = new ContactName("", "Dora", "", "Lind", "", "Dora Lind", "", "", "") }));
+            string? all = null;
+            for (int i = 0; i < 300 && all?.Contains("\"surname\":\"Lind\"") != true; i++, Thread.Sleep(100))
+                all = rene.GetStringAsync(new Uri(server.ServiceUri + "/me/contacts")).Result;
+            Assert.Contains("\"surname\":\"Lind\"", all);
         }
         finally
         {
