@@ -113,7 +113,14 @@ namespace Google.Apis.Requests
             GoogleServer server = GoogleServer.For(Service);
             lock (server)
             {
-                return GoogleServer.Copy(Execute(server));
+                try
+                {
+                    return GoogleServer.Copy(Execute(server));
+                }
+                finally
+                {
+                    server.Save();
+                }
             }
         }
 

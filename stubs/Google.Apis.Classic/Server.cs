@@ -3,6 +3,8 @@
 // their tasks, each change stamped with the server's time, so that what a client saves comes back on its next
 // listing (and to another client of the same user). The user is the one the request's bearer token names (the
 // preferred_username of the sign-in service's token, else the token itself); a request without one is refused.
+// When the program runs with a data folder (its /dblocation), each user's account is kept in a file there
+// (GoogleServer/<user>.json) after each request and read at the first request, so it outlives a restart as Google's does.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,7 +41,7 @@ namespace Google.Apis
 
         internal Dictionary<string, ServerTaskList> TaskLists { get; } = new Dictionary<string, ServerTaskList>();
 
-        internal string DefaultTaskListId { get; }
+        internal string DefaultTaskListId { get; private set; }
 
         /// <summary>The account of the user the service's authenticator names; under its lock the request runs.</summary>
         internal static GoogleServer For(ClientService service)
@@ -60,7 +62,10 @@ namespace Google.Apis
             lock (Users)
             {
                 if (!Users.TryGetValue(user, out var server))
+                {
                     Users.Add(user, server = new GoogleServer(user));
+                    server.Load();
+                }
                 return server;
             }
         }
@@ -121,6 +126,41 @@ namespace Google.Apis
         {
             list.Updated = NextStamp();
             list.ETag = "\"" + Parse(list.Updated).Ticks + "\"";
+        }
+
+        private string? StoreFile => string.IsNullOrEmpty(RenriVel.Program.DbLocation) ? null
+            : System.IO.Path.Combine(RenriVel.Program.DbLocation, "GoogleServer", Uri.EscapeDataString(User) + ".json");
+
+        private sealed class SavedAccount
+        {
+            public Dictionary<string, ServerCalendar> Calendars { get; set; } = new Dictionary<string, ServerCalendar>();
+            public Dictionary<string, ServerTaskList> TaskLists { get; set; } = new Dictionary<string, ServerTaskList>();
+            public string DefaultTaskListId { get; set; } = string.Empty;
+            public DateTime LastStamp { get; set; }
+        }
+
+        /// <summary>Keeps the account in its file (when the program has a data folder).</summary>
+        internal void Save()
+        {
+            if (StoreFile is not string file)
+                return;
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file)!);
+            System.IO.File.WriteAllText(file, Newtonsoft.Json.JsonConvert.SerializeObject(new SavedAccount { Calendars = Calendars, TaskLists = TaskLists, DefaultTaskListId = DefaultTaskListId, LastStamp = lastStamp }));
+        }
+
+        private void Load()
+        {
+            if (StoreFile is not string file || !System.IO.File.Exists(file))
+                return;
+            var store = Newtonsoft.Json.JsonConvert.DeserializeObject<SavedAccount>(System.IO.File.ReadAllText(file))!;
+            Calendars.Clear();
+            foreach (var calendar in store.Calendars)
+                Calendars.Add(calendar.Key, calendar.Value);
+            TaskLists.Clear();
+            foreach (var list in store.TaskLists)
+                TaskLists.Add(list.Key, list.Value);
+            DefaultTaskListId = store.DefaultTaskListId;
+            lastStamp = store.LastStamp;
         }
 
         internal static T Copy<T>(T value) => Newtonsoft.Json.JsonConvert.DeserializeObject<T>(Newtonsoft.Json.JsonConvert.SerializeObject(value))!;
