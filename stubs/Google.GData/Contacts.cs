@@ -25,7 +25,8 @@ namespace Google.GData.Client
         {
             this.user = user;
             var myContacts = new GroupEntry { Title = new AtomTextConstruct { Text = "System Group: My Contacts" }, SystemGroup = "Contacts" };
-            Add(myContacts, "groups", GroupsQuery.CreateGroupsUri(user));
+            // The system group's id is Google's own ("6" for My Contacts), the same at each start: a client keeps its folder.
+            Add(myContacts, "groups", GroupsQuery.CreateGroupsUri(user), "6");
         }
 
         internal static ContactsServer For(IGDataRequestFactory factory) => For((factory as GOAuth2RequestFactory)?.Parameters?.AccessToken);
@@ -54,9 +55,9 @@ namespace Google.GData.Client
 
         private static string IdOf(Uri address) => address.AbsolutePath.Substring(address.AbsolutePath.LastIndexOf('/') + 1);
 
-        private void Add(AtomEntry entry, string kind, string feed)
+        private void Add(AtomEntry entry, string kind, string feed, string? id = null)
         {
-            string id = Guid.NewGuid().ToString("N").Substring(0, 16);
+            id ??= Guid.NewGuid().ToString("N").Substring(0, 16);
             string baseFeed = feed.Substring(0, feed.LastIndexOf('/'));
             entry.Id = new AtomId(baseFeed + "/base/" + id);
             entry.EditUri = new AtomUri(baseFeed + "/full/" + id);
