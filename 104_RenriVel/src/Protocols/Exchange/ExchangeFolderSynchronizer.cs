@@ -63,6 +63,32 @@ namespace RenriVel.Protocols.Exchange
 			return "IPF.Note";
 		}
 
+		/// <summary>
+		/// The mailbox's well-known folders become the account's special folders, so new mail, events, contacts and
+		/// tasks go there. They sit right under the mailbox root, so their name is their path in the account.
+		/// </summary>
+		private void ChangeSpecialFolders(ExchangeService service)
+		{
+			var wellKnown = new Dictionary<WellKnownFolderName, SpecialFolderType>
+			{
+				{ WellKnownFolderName.Inbox, SpecialFolderType.Inbox }, { WellKnownFolderName.SentItems, SpecialFolderType.Sent },
+				{ WellKnownFolderName.Drafts, SpecialFolderType.Draft }, { WellKnownFolderName.DeletedItems, SpecialFolderType.Trash },
+				{ WellKnownFolderName.JunkEmail, SpecialFolderType.Spam }, { WellKnownFolderName.Contacts, SpecialFolderType.DefaultContacts },
+				{ WellKnownFolderName.Calendar, SpecialFolderType.DefaultCalendar }, { WellKnownFolderName.Tasks, SpecialFolderType.DefaultTasks },
+			};
+			foreach (var pair in wellKnown)
+			{
+				try
+				{
+					exchangeAccount.ChangeSpecialFolder(pair.Value, EwsFolder.Bind(service, new FolderId(pair.Key, GetMailbox())).DisplayName);
+				}
+				catch (ServiceResponseException)
+				{
+					// The mailbox has no such folder: the special folder keeps its path.
+				}
+			}
+		}
+
 		protected override Folder[] GetFolderList(Folder homeFolder, CancellationToken cancellationToken)
 		{
 			ExchangeService service = exchangeAccount.ExchangeService;
@@ -80,6 +106,7 @@ namespace RenriVel.Protocols.Exchange
 			{
 				FolderView view = new FolderView(int.MaxValue) { Traversal = FolderTraversal.Deep };
 				serverFolders.AddRange(service.FindFolders(new FolderId(WellKnownFolderName.MsgFolderRoot, GetMailbox()), view));
+				ChangeSpecialFolders(service);
 			}
 
 			List<Folder> folders = new List<Folder>();

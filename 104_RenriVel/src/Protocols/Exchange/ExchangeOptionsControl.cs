@@ -33,6 +33,16 @@ namespace RenriVel.Protocols.Exchange
             }
         }
 
+        public override bool Modified => false;
+
+        public override void Apply()
+        {
+        }
+
+        public override void Close(DialogResult result)
+        {
+        }
+
         private static void AddRow(TableLayoutPanelEx table, int row, string labelText, string buttonText, EventHandler click)
         {
             var button = new ControlButton { Text = buttonText, AutoSize = true };
