@@ -133,6 +133,18 @@ namespace RenriVel.Protocols.AirSync
 					// parameters follow from {1}.
 					throw new OperationException(String.Format(errorString, new object[] { ex.Message }.Concat(errorParams).ToArray()), ex);
 				}
+				catch (Protocol.ActiveSyncRequestException ex) when (ex.StatusCode == HttpStatusCode.Unauthorized)
+				{
+					// The account's HTTP client answers a refused login so: asked again as for a 401 above, and the
+					// client made anew, as it holds the credentials it was made with.
+					if (account.Controller.ReacquireCredentials(account.Credentials, null, CancellationToken))
+					{
+						account.CreateHttpClient();
+						continue;
+					}
+
+					throw new AbortedException("Authentication aborted");
+				}
 				catch (FormatException ex)
 				{
 					if (account.LoggingStream != null)

@@ -300,10 +300,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
     protected override void GoOnlineInt()
     {
         this.server = this.AirSyncConfiguration.Server;
-        // The credentials are looked up against an https URI built from the configured server
-        // name.
-        this.httpClient = Controller.CreateHttpClient(Credentials?.GetCredentials(new Uri("https://" + this.server), false),
-            null, false, false, false, null, true);
+        CreateHttpClient();
         // The folder synchronizer brackets the item synchronizers: its pre step runs before them
         // and its post step after. Going offline tears them down in the reverse order, and the
         // HTTP client is disposed last.
@@ -314,8 +311,18 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         this.mailSynchronizer.GoOnline();
         this.folderSynchronizer.GoOnlinePost();
 
+        // Forced, so the folder list is fetched before the special folders are looked up: a background request
+        // completes at once, and a new account has no folders yet.
         if (Controller.AutoSynchronize)
-            Synchronize(SynchronizationPriority.Background);
+            Synchronize(SynchronizationPriority.BackgroundForced);
+    }
+
+    internal void CreateHttpClient()
+    {
+        // The credentials are looked up against an https URI built from the configured server
+        // name.
+        this.httpClient = Controller.CreateHttpClient(Credentials?.GetCredentials(new Uri("https://" + this.server), false),
+            null, false, false, false, null, true);
     }
 
     protected override void GoOfflineInt(OfflineReason reason)
@@ -357,7 +364,8 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
                 Folder? calendarFolder = GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
                 Folder? contactsFolder = GetSpecialFolder(SpecialFolderType.DefaultContacts, false);
                 Folder? tasksFolder = GetSpecialFolder(SpecialFolderType.DefaultTasks, false);
-                // Mail comes in with the account's sync (its folders skip the background syncs).
+                // Mail comes in with the account's sync (its folders skip the background syncs); the Inbox's mail
+                // collection is made first, as the folder makes its other kinds' ones, so the first sync fills it too.
                 Folder? inboxFolder = GetSpecialFolder(SpecialFolderType.Inbox, false);
 
                 if (calendarFolder != null)
@@ -366,7 +374,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
                     tasks.Add(contactsFolder.SynchronizeAsync(true, false));
                 if (tasksFolder != null)
                     tasks.Add(tasksFolder.SynchronizeAsync(true, false));
-                if (inboxFolder != null)
+                if (inboxFolder?.MailItems != null)
                     tasks.Add(inboxFolder.SynchronizeAsync(true, false));
 
                 ResolveTCS(Task.WhenAll(tasks), tcs);

@@ -85,10 +85,16 @@ namespace RenriVel.Protocols.AirSync.Protocol
 			if (!response.IsSuccessStatusCode)
 			{
 				response.Dispose();
-				throw new HttpRequestException($"ActiveSync command {Command} failed: {(int)response.StatusCode} {response.ReasonPhrase}");
+				throw new ActiveSyncRequestException(response.StatusCode, $"ActiveSync command {Command} failed: {(int)response.StatusCode} {response.ReasonPhrase}");
 			}
 
 			return new ActiveSyncCommandResponse(response);
 		}
+	}
+
+	/// <summary>A command the server answered with an error status; net48's HttpRequestException carries no status code.</summary>
+	internal sealed class ActiveSyncRequestException(HttpStatusCode statusCode, string message) : HttpRequestException(message)
+	{
+		public HttpStatusCode StatusCode { get; } = statusCode;
 	}
 }
