@@ -1,5 +1,7 @@
+using System.Net.Http;
 using System.Xml;
 using RenriVel.Accounts;
+using RenriVel.Commands;
 using RenriVel.Protocols;
 using RenriVel.Protocols.AirSync;
 using RenriVel.Protocols.AirSync.Protocol;
@@ -92,6 +94,58 @@ public class ActiveSyncMailTests
 
             Assert.True(account.TryGetItemSynchronizer<RenriVel.Storage.Mail.Data.IMailRepositoryItem>(inbox, FolderType.Mail, out _));
             Assert.False(account.TryGetItemSynchronizer<RenriVel.Storage.Schedule.Data.IScheduleRepositoryItem>(inbox, FolderType.Event, out _));
+        }
+        finally
+        {
+            Directory.Delete(location, true);
+        }
+    }
+
+    // Asks the password again, as the login form would, and takes the right one; its HTTP clients reach a server
+    // that refuses the first request's login.
+    sealed class LoginController : DummyInteractionController, IInteractionController
+    {
+        public int Asked, Requests;
+        public new bool ReacquireCredentials(Credentials credentials, string serverMessage, CancellationToken cancellationToken, bool forceLogin = false)
+        {
+            Asked++;
+            credentials.UpdateStoredPassword(System.Buffers.Secret.Create("secret"), true);
+            return true;
+        }
+        public new HttpClient CreateHttpClient(System.Net.ICredentials credentials, TextWriter loggingWriter, bool authLog = false, bool allowAutoRedirect = true,
+            bool preferSystemHandler = false, System.Net.WebProxy proxy = null!, bool automaticBackoff = true) => new(new Server(this));
+        sealed class Server(LoginController controller) : HttpMessageHandler
+        {
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+                => Task.FromResult(new HttpResponseMessage(++controller.Requests == 1 ? System.Net.HttpStatusCode.Unauthorized : System.Net.HttpStatusCode.OK));
+        }
+    }
+
+    // A wrong password: the server's 401 comes through the HTTP client, and the command asks the password again and
+    // repeats the request with a new client (it gave a "failed: 401" error before).
+    [Fact]
+    public void ARefusedLoginAsksThePasswordAgainAndRepeatsTheRequest()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-eas-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            using var dataStore = new DataStore(location, DataStoreOptions.None);
+            var configuration = new AirSyncAccountConfiguration("Work", new CredentialsConfiguration(SecretType.Password, "anna", Sensitive.From("wrong"), true), true, "eas.example.org");
+            var controller = new LoginController();
+            using var account = new AirSyncAccount(dataStore, null!, null, configuration, controller) { server = "eas.example.org" };
+            account.CreateHttpClient();
+            var firstClient = account.httpClient;
+
+            new AirSyncGenericCommand(account, (status, token) =>
+            {
+                var request = new ActiveSyncCommandRequest("FolderSync") { HttpClient = account.httpClient, Server = account.server };
+                request.GetXmlWriter(token).Dispose();
+                request.GetResponse(token).Dispose();
+            }, CancellationToken.None, "{0}").Execute(new TestWorkerStatus(configuration));
+
+            Assert.Equal((1, 2), (controller.Asked, controller.Requests));
+            Assert.Equal("secret", account.Credentials!.Password);
+            Assert.NotSame(firstClient, account.httpClient);
         }
         finally
         {
