@@ -23,15 +23,17 @@ namespace RenriVel.Protocols.RalroVan
     /// A RalroVan groupware account: REST requests on <see cref="HttpClient"/> (relative to the configured server
     /// address, with the access token of the account's credentials), server-sent events followed by the
     /// <see cref="RalroVanServerSideEventsWatcher"/>, address lookup by the <see cref="RalroVanAddressResolver"/>.
-    /// Stand-in: the RalroVan folder and item synchronizers are not part of this build, so the account
-    /// has no folder synchronizer and no server rules, and server events only log what they announce. The folder
-    /// synchronization the watcher starts after each event then has nothing to fetch.
+    /// Its calendars come in through the <see cref="RalroVanFolderSynchronizer"/> and their events through the
+    /// <see cref="RalroVanCalendarItemSynchronizer"/>; a server event is logged and the watcher synchronizes the folder
+    /// it names. The server rules are not part of this build (no rule requests), so the account has none.
     /// </summary>
     public sealed class RalroVanAccount : SynchronizableMailAccount, IServerRulesAccount, IAddressLookupAccount
     {
         private readonly object clientLock = new object();
         private readonly RalroVanAddressResolver addressResolver;
         private readonly RalroVanServerSideEventsWatcher serverSideEventsWatcher;
+        private readonly RalroVanFolderSynchronizer folderSynchronizer;
+        private readonly RalroVanCalendarItemSynchronizer calendarItemSynchronizer;
         private HttpClient? httpClient;
         private HttpClient? serverSentEventsHttpClient;
 
@@ -41,6 +43,8 @@ namespace RenriVel.Protocols.RalroVan
             RalroVanAccountConfiguration = configuration;
             addressResolver = new RalroVanAddressResolver(this);
             serverSideEventsWatcher = new RalroVanServerSideEventsWatcher(this);
+            folderSynchronizer = new RalroVanFolderSynchronizer(this);
+            calendarItemSynchronizer = new RalroVanCalendarItemSynchronizer(this);
         }
 
         public RalroVanAccountConfiguration RalroVanAccountConfiguration { get; }
@@ -133,12 +137,17 @@ namespace RenriVel.Protocols.RalroVan
         protected override void GoOnlineInt()
         {
             base.GoOnlineInt();
+            folderSynchronizer.GoOnlinePre();
+            calendarItemSynchronizer.GoOnline();
+            folderSynchronizer.GoOnlinePost();
             serverSideEventsWatcher.GoOnline(LoggingWriter);
         }
 
         protected override void GoOfflineInt(OfflineReason reason)
         {
             serverSideEventsWatcher.GoOffline();
+            calendarItemSynchronizer.GoOffline();
+            folderSynchronizer.GoOffline();
             lock (clientLock)
             {
                 httpClient?.Dispose();
@@ -181,7 +190,28 @@ namespace RenriVel.Protocols.RalroVan
 
         public override IFolderSynchronizer GetFolderSynchronizer(Storage.Application.Folder folder)
         {
-            throw new NotSupportedException("The RalroVan folder synchronizer is not part of this build.");
+            return folderSynchronizer;
+        }
+
+        public override bool TryGetItemSynchronizer<T>(Storage.Application.Folder folder, FolderType resourceType, out IItemSynchronizer<T> synchronizer)
+        {
+            synchronizer = resourceType == FolderType.Event && (folder.Type & FolderType.Event) != 0 ? calendarItemSynchronizer as IItemSynchronizer<T> : null;
+            return synchronizer != null;
+        }
+
+        /// <summary>Lists the calendars, then brings each of them up to date.</summary>
+        protected override async Task SynchronizeIntAsync(bool forced)
+        {
+            if (AccountFolder == null)
+                return;
+
+            await folderSynchronizer.SynchronizeSubfoldersAsync(AccountFolder, SynchronizationPriority.ForegroundForced).ConfigureAwait(false);
+            foreach (var folder in AccountFolder.Subfolders.Where(f => (f.Type & FolderType.Event) != 0).ToList())
+            {
+                if (IsDisposed || GoingOfflineToken.IsCancellationRequested)
+                    return;
+                await folder.SynchronizeAsync(forced, false).ConfigureAwait(false);
+            }
         }
 
         public event EventHandler<RuleEventArgs>? RuleAdded;

@@ -6,8 +6,18 @@
 //   POST   calendars/request-access {"owner_emails":[...]}          asks the owners (directory users) for access to their
 //          calendars; each owner becomes one of the user's suggestions
 //   GET    events                                                    the server-sent events feed (ServerSentEventsUrl):
-//          a CONNECTION event, then the stream stays open
-// The directory is the users given at start ("Name <address>" each); every bearer token is a user's session.
+//          a CONNECTION event, then the stream stays open; each change of the user's appointments is sent on it
+//   GET    profile                                                   the user's address (client_id) and name
+//   GET    folders                                                   the user's folder tree: the calendars (sub_calendars)
+//   POST   calendars/update {"calendar_id","calendar_name"}          renames a calendar
+//   GET    calendars/appointments/diff?folder_id=ID                  the calendar's appointments, each as an ADD change
+//   POST   calendars/appointments/bulk-detail {"data":[{"id"}]}      the details of the appointments named ("item-invitation")
+//   POST   calendars/appointments  (form)                            a new appointment from the form's fields, its
+//          invitation id, revision and sequence answered; POST calendars/appointments/ID changes one
+//   POST   calendars/appointments/delete {"invite_id"}               removes an appointment
+// The directory is the users given at start ("Name <address>" each); a bearer token is a user's session, named by
+// the user's address or its local part (another token is refused). Each user starts with one calendar, "Calendar";
+// what is saved is kept while the server runs.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -16,6 +26,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web.Script.Serialization;
 
 namespace RalroVanServer
@@ -25,13 +36,33 @@ namespace RalroVanServer
         private readonly HttpListener listener = new HttpListener();
         private readonly (string Name, string Email)[] directory;
         private readonly ConcurrentDictionary<string, ConcurrentDictionary<string, string>> suggestions = new ConcurrentDictionary<string, ConcurrentDictionary<string, string>>();
-        private readonly ConcurrentBag<HttpListenerResponse> streams = new ConcurrentBag<HttpListenerResponse>();
+        private readonly ConcurrentDictionary<string, ConcurrentBag<HttpListenerResponse>> streams = new ConcurrentDictionary<string, ConcurrentBag<HttpListenerResponse>>(StringComparer.OrdinalIgnoreCase);
         private readonly JavaScriptSerializer json = new JavaScriptSerializer();
+        private readonly object dataLock = new object();
+        private readonly Dictionary<string, List<CalendarData>> calendars = new Dictionary<string, List<CalendarData>>(StringComparer.OrdinalIgnoreCase);
+        private int lastId;
+
+        private sealed class CalendarData
+        {
+            public int Id;
+            public string Name;
+            public readonly Dictionary<int, Appointment> Appointments = new Dictionary<int, Appointment>();
+        }
+
+        private sealed class Appointment
+        {
+            public int ItemId, InvitationId, Revision, Sequence;
+            public long Created;
+            public Dictionary<string, string> Fields;
+            public string InviteId => ItemId + "-" + InvitationId;
+        }
 
         /// <summary>Starts on 127.0.0.1 at the port (0: a free one) with the directory's users.</summary>
         public RalroVanServer(IEnumerable<(string Name, string Email)> directory, int port = 0)
         {
             this.directory = directory.ToArray();
+            foreach (var user in this.directory)
+                calendars[user.Email] = new List<CalendarData> { new CalendarData { Id = ++lastId, Name = "Calendar" } };
             if (port == 0)
             {
                 var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -76,13 +107,14 @@ namespace RalroVanServer
             var response = context.Response;
             string authorization = request.Headers["Authorization"] ?? string.Empty;
             string token = authorization.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? authorization.Substring(7).Trim() : string.Empty;
-            if (token.Length == 0)
+            var user = directory.FirstOrDefault(d => token.Length > 0 && (string.Equals(d.Email, token, StringComparison.OrdinalIgnoreCase) || d.Email.StartsWith(token + "@", StringComparison.OrdinalIgnoreCase)));
+            if (user.Email == null)
             {
                 Answer(response, 401, null);
                 return;
             }
 
-            var own = suggestions.GetOrAdd(token, _ => new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase));
+            var own = suggestions.GetOrAdd(user.Email, _ => new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase));
             string path = request.Url.AbsolutePath.Substring(Root.AbsolutePath.Length);
             if (request.HttpMethod == "GET" && path == "emails/messages/autocomplete")
             {
@@ -126,12 +158,217 @@ namespace RalroVanServer
                 byte[] connected = Encoding.UTF8.GetBytes("data: {\"eventType\":\"CONNECTION\"}\n\n");
                 response.OutputStream.Write(connected, 0, connected.Length);
                 response.OutputStream.Flush();
-                streams.Add(response);
+                streams.GetOrAdd(user.Email, _ => new ConcurrentBag<HttpListenerResponse>()).Add(response);
+            }
+            else if (request.HttpMethod == "GET" && path == "profile")
+            {
+                Answer(response, 200, new Dictionary<string, object> { ["client_id"] = user.Email, ["name"] = user.Name, ["aliases"] = new string[0] });
+            }
+            else if (request.HttpMethod == "GET" && path == "folders")
+            {
+                lock (dataLock)
+                {
+                    var subCalendars = calendars[user.Email].Select(c => new Dictionary<string, object> { ["id"] = c.Id.ToString(), ["name"] = c.Name, ["sub_folders"] = new object[0], ["sub_calendars"] = new object[0] }).ToList();
+                    Answer(response, 200, new Dictionary<string, object> { ["id"] = "0", ["name"] = user.Email, ["sub_folders"] = new object[0], ["sub_calendars"] = subCalendars });
+                }
+            }
+            else if (request.HttpMethod == "POST" && path == "calendars/update")
+            {
+                var body = ReadJson(request);
+                lock (dataLock)
+                {
+                    var calendar = calendars[user.Email].FirstOrDefault(c => c.Id.ToString() == body["calendar_id"] as string);
+                    if (calendar != null)
+                        calendar.Name = body["calendar_name"] as string ?? calendar.Name;
+                    Answer(response, calendar == null ? 404 : 200, null);
+                }
+            }
+            else if (request.HttpMethod == "GET" && path == "calendars/appointments/diff")
+            {
+                lock (dataLock)
+                {
+                    var calendar = calendars[user.Email].FirstOrDefault(c => c.Id.ToString() == request.QueryString["folder_id"]);
+                    if (calendar == null)
+                        Answer(response, 404, null);
+                    else
+                        Answer(response, 200, calendar.Appointments.Values.Select(a => new Dictionary<string, object> { ["itemId"] = a.ItemId, ["invitationId"] = a.InvitationId, ["eventType"] = "ADD", ["isRecurDeleted"] = false }).ToList());
+                }
+            }
+            else if (request.HttpMethod == "POST" && path == "calendars/appointments/bulk-detail")
+            {
+                var ids = ((ReadJson(request)["data"] as System.Collections.ArrayList) ?? new System.Collections.ArrayList()).OfType<Dictionary<string, object>>().Select(d => d["id"] as string).ToList();
+                lock (dataLock)
+                {
+                    Answer(response, 200, calendars[user.Email].SelectMany(c => c.Appointments.Values.Select(a => (Calendar: c, Appointment: a)))
+                        .Where(p => ids.Contains(p.Appointment.InviteId)).Select(p => Detail(p.Calendar, p.Appointment, user)).ToList());
+                }
+            }
+            else if (request.HttpMethod == "POST" && path == "calendars/appointments/delete")
+            {
+                string inviteId = ReadJson(request)["invite_id"] as string;
+                Appointment removed = null;
+                CalendarData calendar;
+                lock (dataLock)
+                {
+                    calendar = calendars[user.Email].FirstOrDefault(c => c.Appointments.Values.Any(a => a.InviteId == inviteId));
+                    if (calendar != null)
+                    {
+                        removed = calendar.Appointments.Values.First(a => a.InviteId == inviteId);
+                        calendar.Appointments.Remove(removed.ItemId);
+                    }
+                }
+                Answer(response, removed == null ? 404 : 200, null);
+                if (removed != null)
+                    Notify(user.Email, "DELETE", calendar, removed);
+            }
+            else if (request.HttpMethod == "POST" && path.StartsWith("calendars/appointments", StringComparison.Ordinal))
+            {
+                var fields = ReadForm(request);
+                string inviteId = path.Length > "calendars/appointments/".Length ? Uri.UnescapeDataString(path.Substring("calendars/appointments/".Length)) : null;
+                Appointment appointment;
+                CalendarData calendar;
+                lock (dataLock)
+                {
+                    fields.TryGetValue("folder_id", out string folderId);
+                    calendar = inviteId == null
+                        ? calendars[user.Email].FirstOrDefault(c => c.Id.ToString() == folderId)
+                        : calendars[user.Email].FirstOrDefault(c => c.Appointments.Values.Any(a => a.InviteId == inviteId));
+                    if (calendar == null)
+                    {
+                        Answer(response, 404, null);
+                        return;
+                    }
+                    if (inviteId == null)
+                    {
+                        appointment = new Appointment { ItemId = ++lastId, InvitationId = 1, Revision = 1, Created = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
+                        calendar.Appointments.Add(appointment.ItemId, appointment);
+                    }
+                    else
+                    {
+                        appointment = calendar.Appointments.Values.First(a => a.InviteId == inviteId);
+                        appointment.Revision++;
+                        appointment.Sequence++;
+                    }
+                    appointment.Fields = fields;
+                    Answer(response, 200, new Dictionary<string, object> { ["invite_idd"] = appointment.InviteId, ["rev"] = appointment.Revision, ["sequence"] = appointment.Sequence });
+                }
+                Notify(user.Email, inviteId == null ? "ADD" : "MODIFY", calendar, appointment);
             }
             else
             {
                 Answer(response, 404, null);
             }
+        }
+
+        /// <summary>The appointment as the account reads it: times in milliseconds, the recurrence from the form's fields.</summary>
+        private static Dictionary<string, object> Detail(CalendarData calendar, Appointment a, (string Name, string Email) owner)
+        {
+            string Field(string name) => a.Fields.TryGetValue(name, out string value) ? value : string.Empty;
+            long Time(string name) => long.TryParse(Field(name), out long value) ? value : 0;
+            List<string> Indexed(string name) => a.Fields.Where(f => f.Key.StartsWith(name + "[", StringComparison.Ordinal)).OrderBy(f => f.Key, StringComparer.Ordinal).Select(f => f.Value).ToList();
+            List<int> Numbers(string name) { var values = Indexed(name); return values.Count == 0 ? null : values.Select(int.Parse).ToList(); }
+
+            Dictionary<string, object> recur = null;
+            if (Field("recurrence_freq").Length > 0)
+            {
+                recur = new Dictionary<string, object>
+                {
+                    ["recurrence_freq"] = Field("recurrence_freq"),
+                    ["recurrence_interval"] = int.TryParse(Field("recurrence_interval"), out int interval) ? interval : 1,
+                    ["recurrence_until_date"] = Field("recurrence_until_date").Length >= 8 ? Field("recurrence_until_date").Substring(0, 8) : null,
+                    ["recurrence_count"] = int.TryParse(Field("recurrence_count"), out int count) ? (object)count : null,
+                    ["custom"] = new Dictionary<string, object>
+                    {
+                        ["recurrence_days"] = Indexed("recurrence_days"),
+                        ["recurrence_by_month_day"] = Numbers("recurrence_by_month_day"),
+                        ["recurrence_pos_list"] = Numbers("recurrence_pos_list"),
+                        ["recurrence_by_month"] = Numbers("recurrence_by_month"),
+                    },
+                };
+            }
+
+            string startDay = Field("start_time_all_day"), endDay = Field("end_time_all_day");
+            return new Dictionary<string, object>
+            {
+                ["id"] = a.ItemId,
+                ["comp_num"] = 0,
+                ["invite_id"] = a.InviteId,
+                ["rev_id"] = a.Revision.ToString(),
+                ["time"] = a.Created,
+                ["all_day"] = Field("all_day") == "1" ? 1 : 0,
+                ["recur_start_time"] = recur == null ? null : (object)Time("start_time"),
+                ["recur"] = recur,
+                ["start_datetime"] = new Dictionary<string, object> { ["date"] = startDay, ["time"] = Time("start_time"), ["timezone"] = Field("timezone") },
+                ["end_datetime"] = new Dictionary<string, object> { ["date"] = endDay, ["time"] = Time("end_time"), ["timezone"] = Field("timezone") },
+                ["folder_id"] = calendar.Id,
+                ["all_day_info"] = new Dictionary<string, object> { ["start"] = startDay, ["end"] = endDay },
+                ["subject"] = Field("subject"),
+                ["content"] = Field("content"),
+                ["location"] = Field("location"),
+                ["class"] = Field("class").Length > 0 ? Field("class") : "PUB",
+                ["availability_status"] = Field("availability_status"),
+                ["organizer_name"] = owner.Name,
+                ["organizer_email"] = owner.Email,
+                ["attendees"] = new object[0],
+                ["parts"] = new object[0],
+                ["uid"] = Field("uid"),
+                ["sequence"] = a.Sequence,
+                ["status"] = "CONF",
+            };
+        }
+
+        /// <summary>Sends the change of an appointment on the user's event streams.</summary>
+        private void Notify(string email, string eventType, CalendarData calendar, Appointment appointment)
+        {
+            if (!streams.TryGetValue(email, out var open))
+                return;
+            byte[] data = Encoding.UTF8.GetBytes("data: " + json.Serialize(new Dictionary<string, object>
+            {
+                ["eventType"] = eventType, ["itemType"] = "CALENDAR", ["folderId"] = calendar.Id, ["itemId"] = appointment.ItemId,
+                ["invitationId"] = appointment.InvitationId, ["accountMail"] = email,
+            }) + "\n\n");
+            foreach (var stream in open)
+            {
+                try
+                {
+                    lock (stream)
+                    {
+                        stream.OutputStream.Write(data, 0, data.Length);
+                        stream.OutputStream.Flush();
+                    }
+                }
+                catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+                {
+                }
+            }
+        }
+
+        private Dictionary<string, object> ReadJson(HttpListenerRequest request)
+        {
+            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                return json.Deserialize<Dictionary<string, object>>(reader.ReadToEnd()) ?? new Dictionary<string, object>();
+        }
+
+        /// <summary>The fields of a multipart/form-data body, by name.</summary>
+        private static Dictionary<string, string> ReadForm(HttpListenerRequest request)
+        {
+            var fields = new Dictionary<string, string>(StringComparer.Ordinal);
+            var boundary = Regex.Match(request.ContentType ?? string.Empty, "boundary=\"?([^\";]+)\"?");
+            string body;
+            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                body = reader.ReadToEnd();
+            if (!boundary.Success)
+                return fields;
+            foreach (string part in body.Split(new[] { "--" + boundary.Groups[1].Value }, StringSplitOptions.None))
+            {
+                int headerEnd = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
+                var name = headerEnd < 0 ? Match.Empty : Regex.Match(part.Substring(0, headerEnd), "name=\"?([^\";\r\n]+)\"?");
+                if (!name.Success)
+                    continue;
+                string value = part.Substring(headerEnd + 4);
+                fields[name.Groups[1].Value] = value.EndsWith("\r\n", StringComparison.Ordinal) ? value.Substring(0, value.Length - 2) : value;
+            }
+            return fields;
         }
 
         private void Answer(HttpListenerResponse response, int status, object body)
@@ -149,7 +386,7 @@ namespace RalroVanServer
 
         public void Dispose()
         {
-            foreach (var stream in streams)
+            foreach (var stream in streams.Values.SelectMany(s => s))
             {
                 try { stream.Abort(); } catch (ObjectDisposedException) { }
             }

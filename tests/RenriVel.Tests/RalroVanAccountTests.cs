@@ -2,8 +2,12 @@ using RenriVel.Accounts;
 using RenriVel.Commands;
 using RenriVel.Protocols;
 using RenriVel.Protocols.RalroVan;
+using RenriVel.Schedule.Event;
+using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Data;
+using RenriVel.VObject;
 using Xunit;
+using Folder = RenriVel.Storage.Application.Folder;
 
 namespace RenriVel.Tests;
 
@@ -20,7 +24,7 @@ public class RalroVanAccountTests
         {
             using var dataStore = new DataStore(location, DataStoreOptions.None);
             SynchronizationQueueSource.Factory ??= new DefaultSynchronizationQueueFactory();
-            var configuration = new RalroVanAccountConfiguration("Office", new CredentialsConfiguration(SecretType.Password, "anna", Sensitive.From("session-anna"), true), true, 0)
+            var configuration = new RalroVanAccountConfiguration("Office", new CredentialsConfiguration(SecretType.Password, "anna", Sensitive.From("anna"), true), true, 0)
             {
                 ServerUrl = server.Root.AbsoluteUri,
                 ServerSentEventsUrl = new Uri(server.Root, "events").AbsoluteUri,
@@ -46,6 +50,54 @@ public class RalroVanAccountTests
         finally
         {
             Directory.Delete(location, true);
+        }
+    }
+
+    // The user's calendar comes in; an event made in it goes up, and another copy of the account (a new profile) gets
+    // it back from the server.
+    [Fact]
+    public void ACalendarComesInAndAnEventMadeInItComesBackFromTheServer()
+    {
+        using var server = new RalroVanServer.RalroVanServer(new[] { ("Anna Gray", "anna@example.org") });
+        var stores = new List<(string Location, DataStore Store)>();
+        Folder SyncedCalendar(out RalroVanAccount account)
+        {
+            var location = Path.Combine(Path.GetTempPath(), "renrivel-rv-" + Guid.NewGuid().ToString("N"));
+            stores.Add((location, new DataStore(location, DataStoreOptions.None)));
+            SynchronizationQueueSource.Factory ??= new DefaultSynchronizationQueueFactory();
+            var configuration = new RalroVanAccountConfiguration("Office", new CredentialsConfiguration(SecretType.Password, "anna", Sensitive.From("anna"), true), true, 0)
+            {
+                ServerUrl = server.Root.AbsoluteUri,
+                ServerSentEventsUrl = new Uri(server.Root, "events").AbsoluteUri,
+            };
+            account = new RalroVanAccount(stores.Last().Store, null!, null!, configuration, new ReportingInteractionController());
+            account.GoOnline();
+            Assert.True(account.SynchronizeAsync(true).Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal("anna@example.org", account.RalroVanAccountConfiguration.UserAddressSet.Single());
+            return Assert.Single(account.GetHomeSet(RenriVel.Storage.Application.FolderType.Event).Single().Subfolders, f => f.DisplayName == "Calendar");
+        }
+
+        try
+        {
+            Folder calendar = SyncedCalendar(out var first);
+            var ics = new Calendar(new StringReader("BEGIN:VCALENDAR\r\nVERSION:2.0\r\nBEGIN:VEVENT\r\nUID:rv1@example.org\r\nSUMMARY:Planning\r\n" +
+                                                    "DTSTART:20270310T090000Z\r\nDTEND:20270310T100000Z\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n"));
+            calendar.EventItems.Add(new EventItem(new EventComposer(ics, ics.Components.Find<RenriVel.VObject.CalendarComponents.Event>(), null)));
+            for (int i = 0; i < 300 && calendar.EventItems.Single().DataObject.UniqueId == null; i++)
+                Thread.Sleep(100);
+            first.Dispose();
+
+            var again = Assert.Single(SyncedCalendar(out var second).EventItems);
+            using (second)
+                Assert.Equal(("Planning", "rv1@example.org", new DateTime(2027, 3, 10, 9, 0, 0), new DateTime(2027, 3, 10, 10, 0, 0)), (again.Summary, again.ComponentUid, again.StartUtc, again.EndUtc));
+        }
+        finally
+        {
+            foreach (var (location, store) in stores)
+            {
+                store.Dispose();
+                Directory.Delete(location, true);
+            }
         }
     }
 }
