@@ -24,8 +24,8 @@ namespace RenriVel.Protocols.RalroVan
     /// address, with the access token of the account's credentials), server-sent events followed by the
     /// <see cref="RalroVanServerSideEventsWatcher"/>, address lookup by the <see cref="RalroVanAddressResolver"/>.
     /// Its calendars come in through the <see cref="RalroVanFolderSynchronizer"/> and their events through the
-    /// <see cref="RalroVanCalendarItemSynchronizer"/>; a server event is logged and the watcher synchronizes the folder
-    /// it names. The server rules are not part of this build (no rule requests), so the account has none.
+    /// <see cref="RalroVanCalendarItemSynchronizer"/>; a server event synchronizes the folder it names. The server
+    /// rules are not part of this build (no rule requests), so the account has none.
     /// </summary>
     public sealed class RalroVanAccount : SynchronizableMailAccount, IServerRulesAccount, IAddressLookupAccount
     {
@@ -115,17 +115,22 @@ namespace RenriVel.Protocols.RalroVan
         }
 
         internal void ProcessMailServerEvent(Storage.Application.Folder folder, string remoteId, EventType eventType, CancellationToken cancellationToken)
-            => LogServerEvent("mail", folder, remoteId, eventType);
+            => SynchronizeOnServerEvent("mail", folder, remoteId, eventType);
 
         internal void ProcessCalendarServerEvent(Storage.Application.Folder folder, string remoteId, EventType eventType, bool isRecurrenceDeleted, CancellationToken cancellationToken)
-            => LogServerEvent(isRecurrenceDeleted ? "calendar (recurrence deleted)" : "calendar", folder, remoteId, eventType);
+            => SynchronizeOnServerEvent(isRecurrenceDeleted ? "calendar (recurrence deleted)" : "calendar", folder, remoteId, eventType);
 
         internal void ProcessContactServerEvent(Storage.Application.Folder folder, string remoteId, EventType eventType, CancellationToken cancellationToken)
-            => LogServerEvent("contact", folder, remoteId, eventType);
+            => SynchronizeOnServerEvent("contact", folder, remoteId, eventType);
 
-        private void LogServerEvent(string kind, Storage.Application.Folder folder, string remoteId, EventType eventType)
+        /// <summary>
+        /// The server changed an item of the folder: the folder is synchronized at once (the watcher's own background
+        /// synchronization afterwards skips a folder synchronized a moment ago).
+        /// </summary>
+        private void SynchronizeOnServerEvent(string kind, Storage.Application.Folder folder, string remoteId, EventType eventType)
         {
             LoggingWriter?.WriteLine($"[RalroVan] {kind} event {eventType} for item {remoteId} in folder {folder.Path}");
+            folder.Synchronize(true, false);
         }
 
         public void LookupAddressesAsync(AddressType addressType, string searchText, CancellationToken cancellationToken, Action<CompletionEventArgs, AddressLookup[]> completed)

@@ -15,8 +15,8 @@
 //   POST   calendars/appointments  (form)                            a new appointment from the form's fields, its
 //          invitation id, revision and sequence answered; POST calendars/appointments/ID changes one
 //   POST   calendars/appointments/delete {"invite_id"}               removes an appointment
-// The directory is the users given at start ("Name <address>" each); a bearer token is a user's session, named by
-// the user's address or its local part (another token is refused). Each user starts with one calendar, "Calendar";
+// The directory is the users given at start ("Name <address> [token]" each); a bearer token is a user's session, named
+// by the user's address, its local part or the token given for the user (another token is refused). Each user starts with one calendar, "Calendar";
 // what is saved is kept while the server runs.
 using System;
 using System.Collections.Concurrent;
@@ -35,6 +35,7 @@ namespace RalroVanServer
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly (string Name, string Email)[] directory;
+        private readonly Dictionary<string, string> sessions;
         private readonly ConcurrentDictionary<string, ConcurrentDictionary<string, string>> suggestions = new ConcurrentDictionary<string, ConcurrentDictionary<string, string>>();
         private readonly ConcurrentDictionary<string, ConcurrentBag<HttpListenerResponse>> streams = new ConcurrentDictionary<string, ConcurrentBag<HttpListenerResponse>>(StringComparer.OrdinalIgnoreCase);
         private readonly JavaScriptSerializer json = new JavaScriptSerializer();
@@ -57,10 +58,11 @@ namespace RalroVanServer
             public string InviteId => ItemId + "-" + InvitationId;
         }
 
-        /// <summary>Starts on 127.0.0.1 at the port (0: a free one) with the directory's users.</summary>
-        public RalroVanServer(IEnumerable<(string Name, string Email)> directory, int port = 0)
+        /// <summary>Starts on 127.0.0.1 at the port (0: a free one) with the directory's users and further session tokens (token, address).</summary>
+        public RalroVanServer(IEnumerable<(string Name, string Email)> directory, int port = 0, IEnumerable<(string Token, string Email)> sessions = null)
         {
             this.directory = directory.ToArray();
+            this.sessions = (sessions ?? Enumerable.Empty<(string, string)>()).ToDictionary(t => t.Item1, t => t.Item2);
             foreach (var user in this.directory)
                 calendars[user.Email] = new List<CalendarData> { new CalendarData { Id = ++lastId, Name = "Calendar" } };
             if (port == 0)
@@ -78,6 +80,11 @@ namespace RalroVanServer
         }
 
         public Uri Root { get; }
+
+        /// <summary>Where each request and each saved or removed appointment is written (the program's console), or null.</summary>
+        public TextWriter Log { get; set; }
+
+        private static string Field(Dictionary<string, string> fields, string name) => fields.TryGetValue(name, out string value) ? value : string.Empty;
 
         private void OnRequest(IAsyncResult result)
         {
@@ -107,7 +114,10 @@ namespace RalroVanServer
             var response = context.Response;
             string authorization = request.Headers["Authorization"] ?? string.Empty;
             string token = authorization.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? authorization.Substring(7).Trim() : string.Empty;
-            var user = directory.FirstOrDefault(d => token.Length > 0 && (string.Equals(d.Email, token, StringComparison.OrdinalIgnoreCase) || d.Email.StartsWith(token + "@", StringComparison.OrdinalIgnoreCase)));
+            sessions.TryGetValue(token, out string sessionEmail);
+            var user = directory.FirstOrDefault(d => token.Length > 0 && (string.Equals(d.Email, token, StringComparison.OrdinalIgnoreCase) || d.Email.StartsWith(token + "@", StringComparison.OrdinalIgnoreCase) || string.Equals(d.Email, sessionEmail, StringComparison.OrdinalIgnoreCase)));
+            string path = request.Url.AbsolutePath.Substring(Root.AbsolutePath.Length);
+            Log?.WriteLine($"{request.HttpMethod} {path} ({user.Email ?? "refused"})");
             if (user.Email == null)
             {
                 Answer(response, 401, null);
@@ -115,7 +125,6 @@ namespace RalroVanServer
             }
 
             var own = suggestions.GetOrAdd(user.Email, _ => new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase));
-            string path = request.Url.AbsolutePath.Substring(Root.AbsolutePath.Length);
             if (request.HttpMethod == "GET" && path == "emails/messages/autocomplete")
             {
                 string search = request.QueryString["search"] ?? string.Empty;
@@ -215,6 +224,7 @@ namespace RalroVanServer
                     {
                         removed = calendar.Appointments.Values.First(a => a.InviteId == inviteId);
                         calendar.Appointments.Remove(removed.ItemId);
+                        Log?.WriteLine($"  appointment {removed.InviteId} removed from calendar {calendar.Id} ({calendar.Name})");
                     }
                 }
                 Answer(response, removed == null ? 404 : 200, null);
@@ -250,6 +260,7 @@ namespace RalroVanServer
                         appointment.Sequence++;
                     }
                     appointment.Fields = fields;
+                    Log?.WriteLine($"  appointment {appointment.InviteId} revision {appointment.Revision} in calendar {calendar.Id} ({calendar.Name}): {Field(fields, "subject")}, from {Field(fields, "start_time")}");
                     Answer(response, 200, new Dictionary<string, object> { ["invite_idd"] = appointment.InviteId, ["rev"] = appointment.Revision, ["sequence"] = appointment.Sequence });
                 }
                 Notify(user.Email, inviteId == null ? "ADD" : "MODIFY", calendar, appointment);
@@ -393,18 +404,20 @@ namespace RalroVanServer
             listener.Close();
         }
 
-        /// <summary>RalroVanServer.exe [port] ["Name &lt;address&gt;" ...]: serves until it is ended.</summary>
+        /// <summary>RalroVanServer.exe [port] ["Name &lt;address&gt; [token]" ...]: serves until it is ended.</summary>
         public static void Main(string[] args)
         {
             int port = args.Length > 0 && int.TryParse(args[0], out int p) ? p : 8792;
             var users = args.Skip(1).Select(a =>
             {
-                int open = a.IndexOf('<');
-                return open < 0 ? (a, a) : (a.Substring(0, open).Trim(), a.Substring(open + 1).TrimEnd('>', ' '));
-            });
-            using (var server = new RalroVanServer(users, port))
+                int open = a.IndexOf('<'), close = a.IndexOf('>');
+                return open < 0 || close < open ? (Name: a, Email: a, Token: string.Empty)
+                    : (Name: a.Substring(0, open).Trim(), Email: a.Substring(open + 1, close - open - 1).Trim(), Token: a.Substring(close + 1).Trim());
+            }).ToList();
+            using (var server = new RalroVanServer(users.Select(u => (u.Name, u.Email)), port, users.Where(u => u.Token.Length > 0).Select(u => (u.Token, u.Email))))
             {
                 Console.WriteLine(server.Root);
+                server.Log = TextWriter.Synchronized(Console.Out);
                 System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
             }
         }
