@@ -42,13 +42,13 @@ namespace RenriVel.Protocols.RalroVan
 
         protected override void Synchronize(IItemSynchronizeContext<EventItem> synchronizeContext, StorageFolder folder, CancellationToken cancellationToken)
         {
-            var diffs = RalroVanAccount.HttpClient.GetFromJsonAsync<List<AppointmentDiff>>($"calendars/appointments/diff?folder_id={Uri.EscapeDataString((string)folder.dataObject.UniqueId)}", cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult() ?? new List<AppointmentDiff>();
+            var diffs = RalroVanAccount.HttpClient.GetFromJsonAsync<List<AppointmentDiff>>($"calendars/appointment/diff?folder_id={Uri.EscapeDataString((string)folder.dataObject.UniqueId)}", cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult() ?? new List<AppointmentDiff>();
             var request = new BulkDetailRequest();
             request.Data.AddRange(diffs.Where(d => d.EventType != Objects.EventType.DELETE).Select(d => new BulkDetailItem { Id = d.Id + "-" + d.InviteId, OwnerEmail = OwnerEmail }).Distinct());
             var details = new List<AppointmentDetail>();
             if (request.Data.Count > 0)
             {
-                using var response = RalroVanAccount.HttpClient.PostAsJsonAsync("calendars/appointments/bulk-detail", request, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+                using var response = RalroVanAccount.HttpClient.PostAsJsonAsync("calendars/appointment/bulk/details", request, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
                 response.EnsureSuccessStatusCode();
                 details = response.Content.ReadFromJsonAsync<List<AppointmentDetail>>(cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult() ?? details;
             }
@@ -133,7 +133,7 @@ namespace RenriVel.Protocols.RalroVan
                 form.Add(new StringContent(OwnerEmail), "owner_email");
 
                 string? inviteId = (string?)item.DataObject.UniqueId;
-                using var response = RalroVanAccount.HttpClient.PostAsync(inviteId == null ? "calendars/appointments" : "calendars/appointments/" + Uri.EscapeDataString(inviteId), form, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+                using var response = RalroVanAccount.HttpClient.PostAsync(inviteId == null ? "calendars/appointment" : "calendars/appointment/" + Uri.EscapeDataString(inviteId), form, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
                 if (inviteId != null && response.StatusCode == System.Net.HttpStatusCode.NotFound)
                 {
                     // Removed on the server meanwhile: the local copy goes too.
@@ -163,7 +163,7 @@ namespace RenriVel.Protocols.RalroVan
                         Subject = item.Summary ?? string.Empty,
                         OwnerEmail = OwnerEmail,
                     };
-                    using var response = RalroVanAccount.HttpClient.PostAsJsonAsync("calendars/appointments/delete", request, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+                    using var response = RalroVanAccount.HttpClient.PostAsJsonAsync("calendars/appointment/delete", request, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
                     if (response.StatusCode != System.Net.HttpStatusCode.NotFound)
                         response.EnsureSuccessStatusCode();
                 }

@@ -10,11 +10,11 @@
 //   GET    profile                                                   the user's address (client_id) and name
 //   GET    folders                                                   the user's folder tree: the calendars (sub_calendars)
 //   POST   calendars/update {"calendar_id","calendar_name"}          renames a calendar
-//   GET    calendars/appointments/diff?folder_id=ID                  the calendar's appointments, each as an ADD change
-//   POST   calendars/appointments/bulk-detail {"data":[{"id"}]}      the details of the appointments named ("item-invitation")
-//   POST   calendars/appointments  (form)                            a new appointment from the form's fields, its
-//          invitation id, revision and sequence answered; POST calendars/appointments/ID changes one
-//   POST   calendars/appointments/delete {"invite_id"}               removes an appointment
+//   GET    calendars/appointment/diff?folder_id=ID                   the calendar's appointments, each as an ADD change
+//   POST   calendars/appointment/bulk/details {"data":[{"id"}]}      the details of the appointments named ("item-invitation")
+//   POST   calendars/appointment  (form)                             a new appointment from the form's fields, its
+//          invitation id, revision and sequence answered; POST calendars/appointment/ID changes one
+//   POST   calendars/appointment/delete {"invite_id"}                removes an appointment
 // The directory is the users given at start ("Name <address> [token]" each); a bearer token is a user's session, named
 // by the user's address, its local part or the token given for the user (another token is refused). Each user starts with one calendar, "Calendar";
 // what is saved is kept while the server runs.
@@ -192,7 +192,7 @@ namespace RalroVanServer
                     Answer(response, calendar == null ? 404 : 200, null);
                 }
             }
-            else if (request.HttpMethod == "GET" && path == "calendars/appointments/diff")
+            else if (request.HttpMethod == "GET" && path == "calendars/appointment/diff")
             {
                 lock (dataLock)
                 {
@@ -203,7 +203,7 @@ namespace RalroVanServer
                         Answer(response, 200, calendar.Appointments.Values.Select(a => new Dictionary<string, object> { ["itemId"] = a.ItemId, ["invitationId"] = a.InvitationId, ["eventType"] = "ADD", ["isRecurDeleted"] = false }).ToList());
                 }
             }
-            else if (request.HttpMethod == "POST" && path == "calendars/appointments/bulk-detail")
+            else if (request.HttpMethod == "POST" && path == "calendars/appointment/bulk/details")
             {
                 var ids = ((ReadJson(request)["data"] as System.Collections.ArrayList) ?? new System.Collections.ArrayList()).OfType<Dictionary<string, object>>().Select(d => d["id"] as string).ToList();
                 lock (dataLock)
@@ -212,7 +212,7 @@ namespace RalroVanServer
                         .Where(p => ids.Contains(p.Appointment.InviteId)).Select(p => Detail(p.Calendar, p.Appointment, user)).ToList());
                 }
             }
-            else if (request.HttpMethod == "POST" && path == "calendars/appointments/delete")
+            else if (request.HttpMethod == "POST" && path == "calendars/appointment/delete")
             {
                 string inviteId = ReadJson(request)["invite_id"] as string;
                 Appointment removed = null;
@@ -231,10 +231,10 @@ namespace RalroVanServer
                 if (removed != null)
                     Notify(user.Email, "DELETE", calendar, removed);
             }
-            else if (request.HttpMethod == "POST" && path.StartsWith("calendars/appointments", StringComparison.Ordinal))
+            else if (request.HttpMethod == "POST" && (path == "calendars/appointment" || path.StartsWith("calendars/appointment/", StringComparison.Ordinal)))
             {
                 var fields = ReadForm(request);
-                string inviteId = path.Length > "calendars/appointments/".Length ? Uri.UnescapeDataString(path.Substring("calendars/appointments/".Length)) : null;
+                string inviteId = path.Length > "calendars/appointment/".Length ? Uri.UnescapeDataString(path.Substring("calendars/appointment/".Length)) : null;
                 Appointment appointment;
                 CalendarData calendar;
                 lock (dataLock)
