@@ -32,15 +32,9 @@ public class ExchangeSyncTests
     public void FoldersComeInAndAContactGoesUpAndItsServerChangeComesBack()
     {
         var location = Path.Combine(Path.GetTempPath(), "renrivel-ews-" + Guid.NewGuid().ToString("N"));
-        var programAccountManager = typeof(Program).GetProperty(nameof(Program.AccountManager))!;
         try
         {
             using var dataStore = new DataStore(location, DataStoreOptions.None);
-            // The account's receive pass looks its Inbox up through the program's account manager.
-            using var settings = new RenriVel.Settings.Settings(dataStore);
-            using var manager = new DesktopAccountManager(dataStore, dataStore, false, new DummyInteractionController(),
-                new RenriVel.Security.MasterPasswordManager(settings), settings, new RenriVel.UI.Mail.SnippetList(dataStore), _ => { }, null!);
-            programAccountManager.SetValue(null, manager);
             SynchronizationQueueSource.Factory ??= new DefaultSynchronizationQueueFactory();
             var configuration = new ExchangeAccountConfiguration("Work", new CredentialsConfiguration(SecretType.Password, "anna@example.org", Sensitive.From("secret"), true), true, Server, 0)
                 { ConfigurationUID = "ews-work", MailboxId = "anna@example.org" };
@@ -52,8 +46,8 @@ public class ExchangeSyncTests
             Assert.Superset(new HashSet<string> { "Inbox", "Calendar", "Contacts", "Tasks" }, new HashSet<string>(root.Subfolders.Select(f => f.Name)));
             Folder contacts = root.Subfolders.Single(f => f.Name == "Contacts");
             // The mailbox's Contacts and Calendar are the account's special folders, where new items go.
-            Assert.Equal(RenriVel.Storage.Application.SpecialFolderType.DefaultContacts, account.GetSpecialFolderType(contacts));
-            Assert.Equal(RenriVel.Storage.Application.SpecialFolderType.DefaultCalendar, account.GetSpecialFolderType(root.Subfolders.Single(f => f.Name == "Calendar")));
+            Assert.Equal(contacts.Path, account.GetSpecialFolder(RenriVel.Storage.Application.SpecialFolderType.DefaultContacts, false)?.Path);
+            Assert.Equal("Calendar", account.GetSpecialFolder(RenriVel.Storage.Application.SpecialFolderType.DefaultCalendar, false)?.Name);
 
             var composer = new ContactComposer(ContactType.Contact, Gender.Unknown, DateTime.MinValue,
                 new ContactName("", "Rene", "", "Novak", "", "Rene Novak", "", "", ""), "Novak, Rene", "", "", "",
@@ -77,7 +71,6 @@ public class ExchangeSyncTests
         }
         finally
         {
-            programAccountManager.SetValue(null, null);
             Directory.Delete(location, true);
         }
     }

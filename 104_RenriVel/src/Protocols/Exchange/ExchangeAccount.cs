@@ -170,7 +170,9 @@ namespace RenriVel.Protocols.Exchange
 				return null;
 			}
 
-			Folder specFolder = Folder.GetFolder(specPath);
+			// Looked up in the account's own folders: the accounts are asked for their special folders while the
+			// account manager is still being made.
+			Folder specFolder = FolderCache.GetFolder(GetSpecialFolderAccountPath(type));
 			switch (type)
 			{
 				case SpecialFolderType.Inbox:
