@@ -45,6 +45,9 @@ public class ExchangeSyncTests
             Wait(done => ((IFolderSynchronizer)account.GetFolderSynchronizer(root)).SynchronizeSubfolders(root, SynchronizationPriority.ForegroundForced, done));
             Assert.Superset(new HashSet<string> { "Inbox", "Calendar", "Contacts", "Tasks" }, new HashSet<string>(root.Subfolders.Select(f => f.Name)));
             Folder contacts = root.Subfolders.Single(f => f.Name == "Contacts");
+            // The mailbox's Contacts and Calendar are the account's special folders, where new items go.
+            Assert.Equal(contacts.Path, account.GetSpecialFolder(RenriVel.Storage.Application.SpecialFolderType.DefaultContacts, false)?.Path);
+            Assert.Equal("Calendar", account.GetSpecialFolder(RenriVel.Storage.Application.SpecialFolderType.DefaultCalendar, false)?.Name);
 
             var composer = new ContactComposer(ContactType.Contact, Gender.Unknown, DateTime.MinValue,
                 new ContactName("", "Rene", "", "Novak", "", "Rene Novak", "", "", ""), "Novak, Rene", "", "", "",
