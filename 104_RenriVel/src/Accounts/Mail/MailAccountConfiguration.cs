@@ -20,7 +20,7 @@ namespace RenriVel.Accounts.Mail;
 /// detected and saved.
 /// </summary>
 [Serializable]
-public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAccountWithArchivingConfiguration, IOAuthConfiguration, IAccountConfigurationWithOAuth, IAccountConfigurationWithAdvancedParameters
+public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAccountWithArchivingConfiguration, IAccountConfigurationWithArchivingScope, IOAuthConfiguration, IAccountConfigurationWithOAuth, IAccountConfigurationWithAdvancedParameters
 {
     // A mail account whose provider signs in with OAuth (ProviderName): the tokens are refreshed at the provider's
     // token address (Credentials), so the configuration refreshes none itself and keeps no login address of its own.

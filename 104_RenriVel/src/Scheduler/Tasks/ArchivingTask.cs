@@ -338,7 +338,7 @@ namespace RenriVel.Scheduler.Tasks
                 // Nothing is moved for an empty folder, so no empty move reaches the server.
                 if (mailItems.Count > 0)
                 {
-                    folder.MailItems.MoveRange(mailItems, Program.AccountManager.GetArchivingFolder(folder, true));
+                    folder.MailItems.MoveRange(mailItems, Program.AccountManager.GetArchivingFolder(folder.FilterParent ?? folder, true));
                 }
                 progress.MoveDone++;
                 completed(new CompletionEventArgs(CompletionStatus.RanToCompletion));
