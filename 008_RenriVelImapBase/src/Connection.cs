@@ -64,6 +64,8 @@ public partial class Connection : ILiteralCompletion, IDisposable
     private bool idleContinued;
     private bool idleDoneRequested;
     private bool idleDoneSent;
+    // Commands waiting for the connection: an IDLE that takes it before them ends at its go-ahead.
+    private int commandsWaiting;
 
     public Connection(int id, TimeSpan timeout, ILogger? logger, bool binaryLogger = false, bool closeEventsLogger = false, bool enableAuthLog = false)
     {
@@ -286,9 +288,18 @@ public partial class Connection : ILiteralCompletion, IDisposable
     /// <summary>As above, the handler also told the command's tag (to match ESEARCH answers).</summary>
     public async Task<BasicResponse> RunCommandAsync(Command command, Func<Notification, string, CancellationToken, Task<bool>>? notificationHandler, CancellationToken cancellationToken = default)
     {
-        await TerminateIdleAsync().ConfigureAwait(false);
-
-        await commandLock.WaitAsync(cancellationToken).ConfigureAwait(false);
+        lock (idleSync)
+            commandsWaiting++;
+        try
+        {
+            await TerminateIdleAsync().ConfigureAwait(false);
+            await commandLock.WaitAsync(cancellationToken).ConfigureAwait(false);
+        }
+        finally
+        {
+            lock (idleSync)
+                commandsWaiting--;
+        }
         try
         {
             if (Closing || writer is null)
@@ -566,7 +577,8 @@ public partial class Connection : ILiteralCompletion, IDisposable
             lock (idleSync)
             {
                 idleCompletion = done;
-                idleContinued = idleDoneRequested = idleDoneSent = false;
+                idleContinued = idleDoneSent = false;
+                idleDoneRequested = commandsWaiting > 0;
             }
 
             var tagText = TagText(++lastTag);
