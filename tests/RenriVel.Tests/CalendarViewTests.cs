@@ -158,4 +158,42 @@ public class CalendarViewTests
             Directory.Delete(location, true);
         }
     }
+
+    // Issues 30/33: an event opened from the calendar is bound to its own calendar, not to another store's folder of
+    // the same id (folder ids are per store; the global lookup gave the folder registered last, so Save and Delete
+    // went to that folder's account and never reached the event's server).
+    [Fact]
+    public void AnEventFromTheCalendarViewIsInItsOwnStoresFolder()
+    {
+        var locations = new[] { "a", "b" }.Select(_ => Path.Combine(Path.GetTempPath(), "renrivel-cal-" + Guid.NewGuid().ToString("N"))).ToArray();
+        var programAccountManager = typeof(Program).GetProperty(nameof(Program.AccountManager))!;
+        try
+        {
+            using var dataStore = new RenriVel.Storage.Data.DataStore(locations[0], RenriVel.Storage.Data.DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            using var manager = new RenriVel.Accounts.DesktopAccountManager(dataStore, dataStore, false, new RenriVel.Protocols.DummyInteractionController(),
+                new RenriVel.Security.MasterPasswordManager(settings), settings, new RenriVel.UI.Mail.SnippetList(dataStore), _ => { }, null!);
+            programAccountManager.SetValue(null, manager);
+            var folder = manager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
+            var ics = new Calendar(new StringReader("BEGIN:VCALENDAR\r\nVERSION:2.0\r\nBEGIN:VEVENT\r\nUID:o1@example.org\r\nSUMMARY:Own\r\n" +
+                "DTSTART:20261216T121500\r\nDTEND:20261216T124500\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n"));
+            folder.EventItems.Add(new EventItem(new EventComposer(ics, ics.Components.Find<RenriVel.VObject.CalendarComponents.Event>(), null)));
+
+            // Another store whose calendar has the same folder id registers after it.
+            using var otherStore = new RenriVel.Storage.Data.DataStore(locations[1], RenriVel.Storage.Data.DataStoreOptions.None);
+            using var otherSettings = new RenriVel.Settings.Settings(otherStore);
+            using var other = new RenriVel.Accounts.DesktopAccountManager(otherStore, otherStore, false, new RenriVel.Protocols.DummyInteractionController(),
+                new RenriVel.Security.MasterPasswordManager(otherSettings), otherSettings, new RenriVel.UI.Mail.SnippetList(otherStore), _ => { }, null!);
+            Assert.NotSame(folder, Folder.GetFolderObjectByOid(folder.Oid));
+
+            using var view = folder.CreateEventView(null!, CancellationToken.None, new[] { new TimeInterval(new DateTime(2026, 12, 14), new DateTime(2026, 12, 21)) });
+            Assert.Same(folder, view.Single().Folder);
+        }
+        finally
+        {
+            programAccountManager.SetValue(null, null);
+            foreach (var location in locations.Where(Directory.Exists))
+                Directory.Delete(location, true);
+        }
+    }
 }

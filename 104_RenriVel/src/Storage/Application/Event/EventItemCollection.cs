@@ -18,7 +18,7 @@ namespace RenriVel.Storage.Application.Event
 
 		protected internal  override EventItem CreateItemObject(IScheduleRepositoryItem storageItem)
 		{
-			return new EventItem(Folder.GetFolderObjectByOid(storageItem.FolderId), storageItem);
+			return new EventItem(GetItemFolder(storageItem), storageItem);
 		}
 
 		protected internal EventItem CreateVirtualObject(EventItem parentItem, DateTime recurrenceId)

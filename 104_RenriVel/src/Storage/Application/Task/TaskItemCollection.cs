@@ -21,7 +21,7 @@ namespace RenriVel.Storage.Application.Task
 
 		protected internal override TaskItem CreateItemObject(IScheduleRepositoryItem storageItem)
 		{
-			return new TaskItem(Folder.GetFolderObjectByOid(storageItem.FolderId), storageItem);
+			return new TaskItem(GetItemFolder(storageItem), storageItem);
 		}
 
 		protected internal override TaskItem CreateVirtualObject(TaskItem parentItem, DateTime recurrenceId)
