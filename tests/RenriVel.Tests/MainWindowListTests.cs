@@ -55,6 +55,35 @@ public class MainWindowListTests
         Assert.Equal((2, 0, 0), (grid.RowCount, grid.SelectedRows.Count, grid.SelectedItemsCount));
     }
 
+    // The message list while the first sync of a big inbox fills it: older mail comes in above the newest message,
+    // which stays in view (the list stayed at its top, with the newest messages out of sight).
+    [Fact]
+    public void FocusedRowStaysInViewWhenOlderRowsComeInAbove()
+    {
+        DateTimeUtils.Implementation ??= new RenriVel.Utils.DateTimeUtilsPlatformSpecificImplementation();
+        using var form = new System.Windows.Forms.Form();
+        _ = form.Handle;
+        RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+        using var grid = new ControlDataGrid { Size = new System.Drawing.Size(300, 200) };
+        var column = new DataGridColumn("Date", "Date", 100)
+        {
+            Binding = "Date", UseGroups = true, GroupTextType = DataGridGroupTextType.Intervals,
+            GroupIntervals = DataGridGroup.GetGroupIntervalsForLocalDate(),
+        };
+        grid.Columns.Add(column);
+        grid.UseGroups = true;
+        grid.SetSort(column, System.Windows.Forms.SortOrder.Ascending);
+        var rows = new RenriVel.Collections.BindableList<DatedRow> { new() { Date = DateTime.Now } };
+        grid.SetDataSource(rows);
+        grid.SelectLast();
+
+        for (int i = 1; i <= 40; i++)
+            rows.Insert(0, new DatedRow { Date = DateTime.Now.AddMinutes(-i) });
+
+        Assert.Equal(grid.LastRow, grid.FocusedRow);
+        Assert.True(grid.IsRowVisible(grid.FocusedRow));
+    }
+
     [Fact]
     public void ClickedToolbarButtonIsTheSenderItsHandlersTakeItsCommandFrom()
     {

@@ -1446,6 +1446,10 @@ namespace RenriVel.UI.Controls
 		{
 			if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Remove)
 				UpdateItemCount();
+			// A view made while its folder was still empty (the first sync) gets its default item
+			// with its first items, as a folder switch gives it.
+			if (e.Action == NotifyCollectionChangedAction.Add && CurrentItem == null && itemsView.Count == e.NewItems.Count)
+				SelectDefaultItem();
 			if (CollectionChanged != null)
 				CollectionChanged(this, e);
 		}

@@ -1032,6 +1032,11 @@ public partial class ControlDataGrid:UserControl
             {
                 this.vScrollBarCachedValue = Math.Min(this.vScrollBarCachedValue + e.NewItems.Count, this.vScrollBarCachedMaximum);
             }
+            else if (followsActiveRowIndex)
+            {
+                // A focused row that was in view stays in view when rows come in above it.
+                this.EnsureVisible();
+            }
         }
         else
         {
