@@ -21,6 +21,11 @@ namespace RenriVel.Common.UI.Controls.ControlScrollbar
             this.inner = inner;
             // The views lay it over their own painting with a transparent background.
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+            // A scroll bar takes no focus: the focus stays with the view it scrolls, which gets the
+            // keys and the wheel (Mono's container focus went on to the bar, so the lists' keys and
+            // wheel did nothing).
+            SetStyle(ControlStyles.Selectable, false);
+            TabStop = inner.TabStop = false;
             inner.Dock = DockStyle.Fill;
             inner.Scroll += (s, e) => OnScroll(e);
             inner.ValueChanged += (s, e) => OnValueChanged(e);
