@@ -128,4 +128,28 @@ public class MainWindowListTests
 
         Assert.True(rows[0].Done);
     }
+
+    private sealed class KeyGrid : ControlDataGrid
+    {
+        public void Press(System.Windows.Forms.Keys key) => OnKeyDown(new System.Windows.Forms.KeyEventArgs(key));
+    }
+
+    // The message list's keys: Down selects the next message, End the last (the grid took them as input keys but moved
+    // nothing, so no other message could be reached from the keyboard).
+    [Fact]
+    public void DownAndEndKeysSelectTheNextAndLastRow()
+    {
+        using var form = new System.Windows.Forms.Form();
+        _ = form.Handle;
+        RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+        using var grid = new KeyGrid { Size = new System.Drawing.Size(300, 200) };
+        grid.Columns.Add(new DataGridColumn("Done", "Done", 24));
+        grid.SetDataSource(new RenriVel.Collections.BindableList<CheckRow> { new(), new(), new() });
+        grid.SelectFirst();
+
+        grid.Press(System.Windows.Forms.Keys.Down);
+        Assert.Equal((1, 1), (grid.FocusedRow, grid.SelectedRows.Count));
+        grid.Press(System.Windows.Forms.Keys.End);
+        Assert.Equal(2, grid.FocusedRow);
+    }
 }

@@ -2692,6 +2692,30 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             InvalidateWithCheck();
         }
 
+        /// <summary>
+        /// The input keys move the focused and selected row: a row, a page, or to the first or last row.
+        /// </summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.Handled || e.Modifiers != Keys.None)
+            {
+                return;
+            }
+            int page = Math.Max(1, VisibleRowsCount - 1);
+            switch (e.KeyCode)
+            {
+                case Keys.Down: SelectNext(); break;
+                case Keys.Up: SelectPrevious(); break;
+                case Keys.Home: SelectFirst(); break;
+                case Keys.End: SelectLast(); break;
+                case Keys.PageDown: selectRow(firstSelectableRow(Math.Min(LastRow, focusedRow + page), -1)); break;
+                case Keys.PageUp: selectRow(firstSelectableRow(Math.Max(0, focusedRow - page), 1)); break;
+                default: return;
+            }
+            e.Handled = true;
+        }
+
         protected override bool IsInputKey(Keys keyData)
         {
             switch (keyData & Keys.KeyCode)
