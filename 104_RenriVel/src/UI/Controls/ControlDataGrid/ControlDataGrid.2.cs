@@ -530,6 +530,8 @@ public partial class ControlDataGrid:UserControl
         DataGridGroup oldFocusedRowGroup = null;
         #endregion
         #region focused row preservation
+        // Also a focused row cut by the bottom edge counts as one in view.
+        bool focusedRowInView = this.focusedRow >= this.vScrollBarCachedValue && this.focusedRow <= this.lastVisibleRow;
         if (this.focusedRow >= 0 && this.IsRowVisible(this.focusedRow))
         {
             followsActiveRowIndex = true;
@@ -1032,7 +1034,7 @@ public partial class ControlDataGrid:UserControl
             {
                 this.vScrollBarCachedValue = Math.Min(this.vScrollBarCachedValue + e.NewItems.Count, this.vScrollBarCachedMaximum);
             }
-            else if (followsActiveRowIndex)
+            else if (focusedRowInView)
             {
                 // A focused row that was in view stays in view when rows come in above it.
                 this.EnsureVisible();
