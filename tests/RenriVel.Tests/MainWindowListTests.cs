@@ -55,6 +55,35 @@ public class MainWindowListTests
         Assert.Equal((2, 0, 0), (grid.RowCount, grid.SelectedRows.Count, grid.SelectedItemsCount));
     }
 
+    // The message list while the first sync of a big inbox fills it: older mail comes in above the newest message,
+    // which stays in view (the list stayed at its top, with the newest messages out of sight).
+    [Fact]
+    public void FocusedRowStaysInViewWhenOlderRowsComeInAbove()
+    {
+        DateTimeUtils.Implementation ??= new RenriVel.Utils.DateTimeUtilsPlatformSpecificImplementation();
+        using var form = new System.Windows.Forms.Form();
+        _ = form.Handle;
+        RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+        using var grid = new ControlDataGrid { Size = new System.Drawing.Size(300, 200) };
+        var column = new DataGridColumn("Date", "Date", 100)
+        {
+            Binding = "Date", UseGroups = true, GroupTextType = DataGridGroupTextType.Intervals,
+            GroupIntervals = DataGridGroup.GetGroupIntervalsForLocalDate(),
+        };
+        grid.Columns.Add(column);
+        grid.UseGroups = true;
+        grid.SetSort(column, System.Windows.Forms.SortOrder.Ascending);
+        var rows = new RenriVel.Collections.BindableList<DatedRow> { new() { Date = DateTime.Now } };
+        grid.SetDataSource(rows);
+        grid.SelectLast();
+
+        for (int i = 1; i <= 40; i++)
+            rows.Insert(0, new DatedRow { Date = DateTime.Now.AddMinutes(-i) });
+
+        Assert.Equal(grid.LastRow, grid.FocusedRow);
+        Assert.True(grid.IsRowVisible(grid.FocusedRow));
+    }
+
     [Fact]
     public void ClickedToolbarButtonIsTheSenderItsHandlersTakeItsCommandFrom()
     {
@@ -98,5 +127,29 @@ public class MainWindowListTests
         grid.Press(new System.Drawing.Point(cell.X + cell.Width / 2, cell.Y + cell.Height / 2));
 
         Assert.True(rows[0].Done);
+    }
+
+    private sealed class KeyGrid : ControlDataGrid
+    {
+        public void Press(System.Windows.Forms.Keys key) => OnKeyDown(new System.Windows.Forms.KeyEventArgs(key));
+    }
+
+    // The message list's keys: Down selects the next message, End the last (the grid took them as input keys but moved
+    // nothing, so no other message could be reached from the keyboard).
+    [Fact]
+    public void DownAndEndKeysSelectTheNextAndLastRow()
+    {
+        using var form = new System.Windows.Forms.Form();
+        _ = form.Handle;
+        RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+        using var grid = new KeyGrid { Size = new System.Drawing.Size(300, 200) };
+        grid.Columns.Add(new DataGridColumn("Done", "Done", 24));
+        grid.SetDataSource(new RenriVel.Collections.BindableList<CheckRow> { new(), new(), new() });
+        grid.SelectFirst();
+
+        grid.Press(System.Windows.Forms.Keys.Down);
+        Assert.Equal((1, 1), (grid.FocusedRow, grid.SelectedRows.Count));
+        grid.Press(System.Windows.Forms.Keys.End);
+        Assert.Equal(2, grid.FocusedRow);
     }
 }

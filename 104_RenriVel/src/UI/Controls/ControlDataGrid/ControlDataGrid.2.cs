@@ -530,6 +530,8 @@ public partial class ControlDataGrid:UserControl
         DataGridGroup oldFocusedRowGroup = null;
         #endregion
         #region focused row preservation
+        // Also a focused row cut by the bottom edge counts as one in view.
+        bool focusedRowInView = this.focusedRow >= this.vScrollBarCachedValue && this.focusedRow <= this.lastVisibleRow;
         if (this.focusedRow >= 0 && this.IsRowVisible(this.focusedRow))
         {
             followsActiveRowIndex = true;
@@ -1031,6 +1033,11 @@ public partial class ControlDataGrid:UserControl
             else if (this.vScrollBarCachedValue > e.NewStartingIndex + e.NewItems.Count - 1)
             {
                 this.vScrollBarCachedValue = Math.Min(this.vScrollBarCachedValue + e.NewItems.Count, this.vScrollBarCachedMaximum);
+            }
+            else if (focusedRowInView)
+            {
+                // A focused row that was in view stays in view when rows come in above it.
+                this.EnsureVisible();
             }
         }
         else
