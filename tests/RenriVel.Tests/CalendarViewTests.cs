@@ -196,4 +196,37 @@ public class CalendarViewTests
                 Directory.Delete(location, true);
         }
     }
+    // Issue 30: an event deleted from the week view (moved to the Trash) leaves the open view, and the saved event's
+    // notice no longer brings in the account's other events (the collection asked its repository for the changed ids
+    // in a query the repository cannot read, so it matched every event, the Trash's too).
+    [Fact]
+    public void ADeletedEventLeavesTheWeekView()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-cal-" + Guid.NewGuid().ToString("N"));
+        var programAccountManager = typeof(Program).GetProperty(nameof(Program.AccountManager))!;
+        try
+        {
+            using var dataStore = new RenriVel.Storage.Data.DataStore(location, RenriVel.Storage.Data.DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            using var manager = new RenriVel.Accounts.DesktopAccountManager(dataStore, dataStore, false, new RenriVel.Protocols.DummyInteractionController(),
+                new RenriVel.Security.MasterPasswordManager(settings), settings, new RenriVel.UI.Mail.SnippetList(dataStore), _ => { }, null!);
+            programAccountManager.SetValue(null, manager);
+            var folder = manager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
+            var ics = new Calendar(new StringReader("BEGIN:VCALENDAR\r\nVERSION:2.0\r\nBEGIN:VEVENT\r\nUID:t1@example.org\r\nSUMMARY:Team meeting\r\n" +
+                "DTSTART:20261216T121500\r\nDTEND:20261216T124500\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n"));
+            folder.EventItems.Add(new EventItem(new EventComposer(ics, ics.Components.Find<RenriVel.VObject.CalendarComponents.Event>(), null)));
+            var week = new[] { new TimeInterval(new DateTime(2026, 12, 14), new DateTime(2026, 12, 21)) };
+            using var helper = new AggregatedFolderHelper(manager);
+            helper.Select(folder, false, Enumerable.Empty<Folder>());
+            using var view = helper.CreateEventView(null!, CancellationToken.None, week, RenriVel.Storage.Schedule.Query.ScheduleSort.Start);
+
+            folder.EventItems.MoveRange(view.ToList(), manager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Trash, false));
+            Assert.Empty(view);
+        }
+        finally
+        {
+            programAccountManager.SetValue(null, null);
+            Directory.Delete(location, true);
+        }
+    }
 }

@@ -1391,7 +1391,7 @@ namespace RenriVel.Storage.Application
             }
             else
             {
-                foreach (var item in ItemRepository.Find(QueryDefinition.Merge(this.folder.Query, new QueryDefinition(new IntegerListQuery("id", selectedItems)))))
+                foreach (var item in ItemRepository.Find(QueryDefinition.Merge(this.folder.Query, new QueryDefinition(new OidQuery(selectedItems)))))
                 {
                     array.Add(CreateItemObject(item));
                 }
