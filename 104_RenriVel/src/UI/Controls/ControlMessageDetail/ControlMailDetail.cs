@@ -1394,7 +1394,10 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 						webBrowser.Visible = true;
 				});
 			else if (e.HttpStatusCode == 200)
+			{
 				offerTranslation(MailDetail.CommonMailDetailUtils.GetMessageIdFromUrl(e.Frame.Url));
+				loadAttachments(MailDetail.CommonMailDetailUtils.GetMessageIdFromUrl(e.Frame.Url));
+			}
 		}
 
 		/// <summary>

@@ -509,6 +509,55 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 
             return null;
         }
+
+        /// <summary>
+        /// Once the frame of the message shown under <paramref name="messageId"/> has loaded, loads the
+        /// message's attachments for the view it is shown in and lists them in the message's block.
+        /// </summary>
+        internal void loadAttachments(string? messageId)
+        {
+            if (!this.tryGetMail(messageId, out MailDisplayInfo? info))
+                return;
+
+            System.Threading.CancellationToken ct = this.GetMessageCancellationToken(messageId!);
+            _ = System.Threading.Tasks.Task.Run(async () =>
+            {
+                try
+                {
+                    var attachments = await RenriVel.UI.Attachments.MailAttachmentExtensions.LoadAttachmentsAsync(info!.Mail, info.View);
+                    if (!ct.IsCancellationRequested && attachments.Count > 0)
+                        this.SafeBeginInvoke(() => this.addAttachments(messageId!, attachments));
+                }
+                catch (Exception) { }
+            }, ct);
+        }
+
+        /// <summary>
+        /// Registers the attachments under the ids "0", "1", ... (the page knows them as "messageId/id")
+        /// and shows their names and sizes in the message's attachment strip, between header and body.
+        /// </summary>
+        private void addAttachments(string messageId, IEnumerable<Attachment> attachments)
+        {
+            if (!this.tryGetMail(messageId, out MailDisplayInfo? info))
+                return;
+
+            info!.AttachmentIDs.Clear();
+            var html = new StringBuilder("<div class='attachments_container'>");
+            foreach (Attachment att in attachments)
+            {
+                string id = info.AttachmentIDs.Count.ToString(CultureInfo.InvariantCulture);
+                info.AttachmentIDs[id] = att;
+                html.Append("<div class='attachment' id='").Append(System.Net.WebUtility.HtmlEncode(messageId + "/" + id)).Append("'>")
+                    .Append(System.Net.WebUtility.HtmlEncode(att.DisplayName ?? Controls_base.UnnamedAttachment))
+                    .Append(att.Size != -1 ? " (" + BaseTextHelpers.SizeToString(att.Size) + ")" : string.Empty).Append("</div>");
+            }
+            html.Append("</div>");
+
+            this.ExecuteJavaScriptWithTest("(function(){var d=document.getElementById('" + JsUtils.JavaScriptStringEncode(messageId)
+                + "');if(!d)return;var o=d.querySelector('.attachments');if(o)o.parentNode.removeChild(o);var a=document.createElement('div');"
+                + "a.className='additional_info attachments';a.innerHTML='" + JsUtils.JavaScriptStringEncode(html.ToString())
+                + "';d.insertBefore(a,d.querySelector('iframe'));})();");
+        }
         
         ///////////////////////////////
         //
