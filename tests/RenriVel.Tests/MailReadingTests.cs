@@ -70,4 +70,52 @@ public class MailReadingTests
 
         Assert.Equal(1, changes);
     }
+
+    [Fact]
+    public void MessageDetailListsTheAttachmentsOfAShownMessage()
+    {
+        // The detail view shows a message in a frame of its page; once the frame has loaded, the
+        // message's attachments are listed in its block and kept for the Save/Open attachment menus.
+        Xilium.CefGlue.CefRuntime.Initialize(new Xilium.CefGlue.CefMainArgs(new string[0]), new Xilium.CefGlue.CefSettings(), new RenriVel.Common.UI.Controls.CefWebBrowserEx.CefAppEx(), IntPtr.Zero);
+        _ = System.Windows.Forms.Screen.PrimaryScreen;
+        RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+        RenriVel.UI.DisplaySettingsManager.Initialize();
+        RenriVel.DateTimeUtils.Implementation ??= new RenriVel.Utils.DateTimeUtilsPlatformSpecificImplementation();
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-maildetail-" + Guid.NewGuid().ToString("N"));
+        var program = typeof(RenriVel.Program);
+        string[] set = { "Settings", "AccountManager", "SecurityManager", "PassphraseSource", "LicensingManager" };
+        try
+        {
+            using var dataStore = new RenriVel.Storage.Data.DataStore(location, RenriVel.Storage.Data.DataStoreOptions.None);
+            var settings = new RenriVel.Settings.Settings(dataStore);
+            var passwords = new RenriVel.Security.MasterPasswordManager(settings);
+            var security = new RenriVel.Security.SecurityManager(dataStore, null!, passwords, allowSystemStore: false);
+            program.GetProperty("Settings")!.SetValue(null, settings);
+            program.GetProperty("AccountManager")!.SetValue(null, new RenriVel.Accounts.DesktopAccountManager(dataStore, dataStore, false, new RenriVel.Protocols.DummyInteractionController(),
+                passwords, settings, new RenriVel.UI.Mail.SnippetList(dataStore), _ => { }, null!));
+            program.GetProperty("SecurityManager")!.SetValue(null, security);
+            program.GetProperty("LicensingManager")!.SetValue(null, new RenriVel.Licensing.LicensingManager());
+            program.GetProperty("PassphraseSource")!.SetValue(null, new RenriVel.UI.Security.PassphraseSource(settings, security, new RenriVel.Security.CertificatePasswordManager()));
+            var mailCss = new RenriVel.UI.Mail.MailCssHandler();
+            RenriVel.UI.Mail.MailCss.Handler = mailCss;
+            RenriVel.UI.Mail.MailCss.Provider = mailCss;
+            using var form = new System.Windows.Forms.Form();
+            var detail = new RenriVel.UI.Controls.ControlMessageDetail.ControlMailDetail { Dock = System.Windows.Forms.DockStyle.Fill };
+            form.Controls.Add(detail);
+            form.Show();
+
+            detail.Refresh(new MailParser(Encoding.ASCII.GetBytes(Message)));
+            string Page() => detail.WebBrowser.Browser?.GetMainFrame().Document?.Document.Body?.TextContent ?? string.Empty;
+            HtmlViewTests.Pump(() => Page().Contains("report.pdf"));
+
+            Assert.Contains("report.pdf", Page());
+            Assert.Equal("report.pdf", Assert.Single(((RenriVel.UI.Controls.ControlMessageDetail.MailDisplayInfo)detail.GetFocusedMessage()!).AttachmentIDs.Values).DisplayName);
+        }
+        finally
+        {
+            foreach (string name in set)
+                program.GetProperty(name)!.SetValue(null, null);
+            Directory.Delete(location, true);
+        }
+    }
 }
