@@ -9,9 +9,9 @@ namespace RenriVel.Protocols.RalroVan
     /// <summary>
     /// The configuration of a RalroVan groupware account (REST API and server-sent events): the server's
     /// addresses, the user's mail addresses (the primary one first) and, for a delegate account, the mailbox and
-    /// calendar of the owner it opens.
+    /// calendar of the owner it opens. Made by autodiscovery, it is bound to its mail account and signs in with its login.
     /// </summary>
-    public sealed class RalroVanAccountConfiguration : AccountConfiguration
+    public sealed class RalroVanAccountConfiguration : AccountConfiguration, IBindableAccountConfiguration
     {
         public RalroVanAccountConfiguration()
         { }
@@ -34,6 +34,12 @@ namespace RenriVel.Protocols.RalroVan
 
         /// <summary>The calendar owner opened by a delegate account, or null for the user's own account.</summary>
         public string? DelegateCalendarAccount { get; set; }
+
+        /// <summary>The mail account this one is bound to, or null for an account of its own.</summary>
+        public string BindingConfigurationUID { get; set; }
+
+        /// <summary>Whether the account signs in with its own credentials or its mail account's.</summary>
+        public CredentialsModelTypes AccountCredentialsModel { get; set; }
 
         /// <summary>The server ids of the special folders, keyed by the name of the special folder type.</summary>
         public Dictionary<string, string> SpecialFolderIds { get; set; } = new Dictionary<string, string>();

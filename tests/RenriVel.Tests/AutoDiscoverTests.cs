@@ -167,4 +167,19 @@ public class AutoDiscoverTests
         var graph = Assert.IsType<RenriVel.Protocols.MSGraph.MSGraphAccountConfiguration>(Assert.Single(account.AccountConfigurations));
         Assert.Equal(("anna@example.org", account.ConfigurationUID), (graph.Credentials.Username, graph.BindingConfigurationUID));
     }
+
+    [Fact]
+    public async Task RalroVanEntryBecomesABoundRalroVanAccountWithTheServersEventsFeed()
+    {
+        using var server = new LoopbackHttp(Xml(
+            "<Action>settings</Action>" +
+            "<Protocol><Type>IMAP</Type><Server>imap.example.org</Server><Port>143</Port></Protocol>" +
+            "<Protocol><Type>RalroVan</Type><Server>https://rv.example.org/api/</Server></Protocol>"));
+
+        var account = Assert.IsType<MailAccountConfiguration>((await Discover(server)).Identity);
+
+        var ralroVan = Assert.IsType<RenriVel.Protocols.RalroVan.RalroVanAccountConfiguration>(account.AccountConfigurations[1]);
+        Assert.Equal(("https://rv.example.org/api/", "https://rv.example.org/api/events"), (ralroVan.ServerUrl, ralroVan.ServerSentEventsUrl));
+        Assert.Equal((account.ConfigurationUID, CredentialsModelTypes.UseBindingAccount), (ralroVan.BindingConfigurationUID, ralroVan.AccountCredentialsModel));
+    }
 }

@@ -250,6 +250,16 @@ namespace RenriVel.Accounts.AutoDiscover
                         graphConfiguration = new RenriVel.Protocols.MSGraph.MSGraphAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.OAuthRefreshToken, loginName, Sensitive.None, false), true, 0, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection());
                         break;
 
+                    case "RalroVan":
+                        if (string.IsNullOrWhiteSpace(protocol.Server))
+                        {
+                            continue;
+                        }
+
+                        // The server's REST API is at the entry's server; its events feed is the API's "events".
+                        configuration = new RenriVel.Protocols.RalroVan.RalroVanAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, false), true, 0) { ServerUrl = protocol.Server, ServerSentEventsUrl = new Uri(new Uri(protocol.Server), "events").AbsoluteUri };
+                        break;
+
                     case "EXCH":
                         // Exchange configurations always log in with the full e-mail address,
                         // whatever LoginName says.
