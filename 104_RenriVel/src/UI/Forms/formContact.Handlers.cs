@@ -59,7 +59,7 @@ namespace RenriVel.UI.Forms
 			: this()
 		{
 			this.contact = contact;
-			this.folder = folder ?? contact?.Folder;
+			this.folder = folder != null && (folder.Type & FolderType.Contact) == 0 ? folder.Account?.GetSpecialFolder(SpecialFolderType.DefaultContacts, false) ?? folder : folder ?? contact?.Folder;
 			stripButtonContactFolders_Folder.SelectedFolder = this.folder;
 			LoadContact(contact ?? new ContactItem());
 			UpdateCaption();

@@ -375,8 +375,8 @@ namespace RenriVel.UI.Forms
 
         formEvent(Folder folder, IEnumerable<IContact> attendees) : this()
         {
-            if (folder != null)
-                folder = AccountUtils.GetSubstituteFolder(folder, FolderType.Event);
+            if (folder != null && (folder.Type & FolderType.Event) == 0)
+                folder = folder.Account?.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false) ?? AccountUtils.GetSubstituteFolder(folder, FolderType.Event);
             this.folder = folder;
             comboRecurrence.Account = folder?.Account;
             InitializeTimeZoneSelectors();
@@ -532,8 +532,8 @@ namespace RenriVel.UI.Forms
 
         void initForm(Folder folder, DateTime start, DateTime end, bool allday)
         {
-            if (folder != null)
-                folder = AccountUtils.GetSubstituteFolder(folder, FolderType.Event);
+            if (folder != null && (folder.Type & FolderType.Event) == 0)
+                folder = folder.Account?.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false) ?? AccountUtils.GetSubstituteFolder(folder, FolderType.Event);
             this.folder = folder;
             comboRecurrence.Account = folder?.Account;
             InitializeTimeZoneSelectors();

@@ -339,11 +339,11 @@ namespace RenriVel.UI.Forms
         /// If the substitute folder is not found, the reminder date will not be set.</param>
         private formTask(Folder folder) : this()
         {
-            if (folder != null)
+            if (folder != null && (folder.Type & FolderType.Task) == 0)
             {
                 // The folder parameter is replaced by a folder that holds tasks. Everything below
                 // uses the substitute, and a null folder leaves the reminder unset.
-                folder = AccountUtils.GetSubstituteFolder(folder, FolderType.Task);
+                folder = folder.Account?.GetSpecialFolder(SpecialFolderType.DefaultTasks, false) ?? AccountUtils.GetSubstituteFolder(folder, FolderType.Task);
             }
 
             // This marks a form built for a new task rather than for an existing TaskItem.
