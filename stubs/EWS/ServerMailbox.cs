@@ -2,11 +2,17 @@
 // the mailbox the stand-in serves in place of the Exchange server, one per server address and user, kept in memory
 // while the program runs. It holds the mailbox's folders (the mailbox root with Inbox, Drafts, Sent Items, Deleted
 // Items, Calendar, Contacts and Tasks to start with), their items and a change log, so that what the program saves
-// comes back on the next SyncFolderItems, and the user configurations saved in it.
+// comes back on the next SyncFolderItems, and the user configurations saved in it. When the program runs with a
+// data folder (its /dblocation), the mailbox is also kept in a file there (ExchangeServer/<address|user>.json) after
+// each change and read when it is first asked for, so it outlives a restart as the server's does.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace Microsoft.Exchange.WebServices.Data
 {
@@ -14,7 +20,8 @@ namespace Microsoft.Exchange.WebServices.Data
     {
         private static readonly Dictionary<string, ServerMailbox> mailboxes = new Dictionary<string, ServerMailbox>(StringComparer.OrdinalIgnoreCase);
 
-        private readonly object sync = new object();
+        [NonSerialized] private readonly object sync = new object();
+        [NonSerialized] private readonly string file;
         private readonly Dictionary<string, FolderRecord> folders = new Dictionary<string, FolderRecord>();
         private readonly Dictionary<WellKnownFolderName, string> wellKnownFolders = new Dictionary<WellKnownFolderName, string>();
         private readonly Dictionary<string, ItemRecord> items = new Dictionary<string, ItemRecord>();
@@ -35,7 +42,7 @@ namespace Microsoft.Exchange.WebServices.Data
             public Item Item;
         }
 
-        private ServerMailbox()
+        private ServerMailbox(string file)
         {
             string root = AddFolder(null, "Root", null, WellKnownFolderName.Root);
             string top = AddFolder(root, "Top of Information Store", null, WellKnownFolderName.MsgFolderRoot);
@@ -47,6 +54,63 @@ namespace Microsoft.Exchange.WebServices.Data
             AddFolder(top, "Contacts", "IPF.Contact", WellKnownFolderName.Contacts);
             AddFolder(top, "Tasks", "IPF.Task", WellKnownFolderName.Tasks);
             AddFolder(null, "Public Folders", null, WellKnownFolderName.PublicFoldersRoot);
+            this.file = file;
+            if (file != null && File.Exists(file))
+                JsonConvert.PopulateObject(File.ReadAllText(file), this, StoreSettings);
+            else
+                Save();
+        }
+
+        private static readonly JsonSerializerSettings StoreSettings = new JsonSerializerSettings
+            { ContractResolver = new FieldsResolver(), TypeNameHandling = TypeNameHandling.Auto, ObjectCreationHandling = ObjectCreationHandling.Replace, Converters = { new TimeZoneConverter() } };
+
+        /// <summary>Keeps the mailbox in its file (when the program has a data folder).</summary>
+        private void Save()
+        {
+            if (file == null)
+                return;
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, JsonConvert.SerializeObject(this, StoreSettings));
+        }
+
+        /// <summary>The mailbox's objects are kept as their fields are, each with its type where the field's differs.</summary>
+        private sealed class FieldsResolver : DefaultContractResolver
+        {
+            protected override JsonContract CreateContract(Type objectType)
+            {
+                if (objectType == typeof(Dictionary<PropertyDefinitionBase, object>))
+                    return CreateArrayContract(objectType);
+                if (objectType.Namespace != typeof(ServerMailbox).Namespace || objectType.IsEnum)
+                    return base.CreateContract(objectType);
+                var contract = CreateObjectContract(objectType);
+                contract.DefaultCreator = () => System.Runtime.Serialization.FormatterServices.GetUninitializedObject(objectType);
+                return contract;
+            }
+
+            protected override IList<JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
+            {
+                if (type.Namespace != typeof(ServerMailbox).Namespace)
+                    return base.CreateProperties(type, memberSerialization);
+                var properties = new List<JsonProperty>();
+                for (var t = type; t != typeof(object); t = t.BaseType)
+                    foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsNotSerialized))
+                    {
+                        var property = CreateProperty(field, memberSerialization);
+                        property.PropertyName = t.Name + "." + field.Name;
+                        property.ValueProvider = new ReflectionValueProvider(field);
+                        property.Readable = property.Writable = true;
+                        properties.Add(property);
+                    }
+                return properties;
+            }
+        }
+
+        private sealed class TimeZoneConverter : JsonConverter
+        {
+            public override bool CanConvert(Type objectType) => typeof(TimeZoneInfo).IsAssignableFrom(objectType);
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => writer.WriteValue(((TimeZoneInfo)value).ToSerializedString());
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) =>
+                reader.Value is string zone ? TimeZoneInfo.FromSerializedString(zone) : null;
         }
 
         /// <summary>The mailbox of the service's server address and signed-in user.</summary>
@@ -60,7 +124,8 @@ namespace Microsoft.Exchange.WebServices.Data
             {
                 string key = service.Url.AbsoluteUri + "|" + user;
                 if (!mailboxes.TryGetValue(key, out var mailbox))
-                    mailboxes[key] = mailbox = new ServerMailbox();
+                    mailboxes[key] = mailbox = new ServerMailbox(string.IsNullOrEmpty(RenriVel.Program.DbLocation) ? null
+                        : Path.Combine(RenriVel.Program.DbLocation, "ExchangeServer", Uri.EscapeDataString(key) + ".json"));
                 service.ServerInfo ??= new ExchangeServerInfo { MajorVersion = 15, VersionString = service.RequestedServerVersion.ToString() };
                 return mailbox;
             }
@@ -134,6 +199,7 @@ namespace Microsoft.Exchange.WebServices.Data
                     throw Error(ServiceError.ErrorAccessDenied, "A folder with the specified name already exists.");
                 folder.Id = new FolderId(AddFolder(parent.Id, folder.DisplayName, folder.FolderClass));
                 folder.ParentFolderId = new FolderId(parent.Id);
+                Save();
             }
         }
 
@@ -144,6 +210,7 @@ namespace Microsoft.Exchange.WebServices.Data
                 var record = Resolve(folder.Id);
                 record.DisplayName = folder.DisplayName;
                 record.FolderClass = folder.FolderClass ?? record.FolderClass;
+                Save();
             }
         }
 
@@ -182,6 +249,7 @@ namespace Microsoft.Exchange.WebServices.Data
                 Log(folder.Id, record.Id);
                 item.Id = new ItemId(record.Id) { ChangeKey = record.Version.ToString() };
                 item.ParentFolderId = new FolderId(folder.Id);
+                Save();
             }
         }
 
@@ -205,6 +273,7 @@ namespace Microsoft.Exchange.WebServices.Data
                 record.Item = (Item)item.CloneFor(null);
                 Log(record.FolderId, record.Id);
                 item.Id = new ItemId(record.Id) { ChangeKey = record.Version.ToString() };
+                Save();
             }
         }
 
@@ -238,6 +307,7 @@ namespace Microsoft.Exchange.WebServices.Data
                 }
                 items.Remove(record.Id);
                 Log(record.FolderId, record.Id);
+                Save();
             }
         }
 
@@ -258,6 +328,7 @@ namespace Microsoft.Exchange.WebServices.Data
             var moved = new ItemRecord { Id = NewId(), FolderId = targetFolderId, Created = sequence + 1, Version = record.Version + 1, Item = record.Item };
             items[moved.Id] = moved;
             Log(targetFolderId, moved.Id);
+            Save();
             return moved;
         }
 
@@ -270,6 +341,7 @@ namespace Microsoft.Exchange.WebServices.Data
                 var copy = new ItemRecord { Id = NewId(), FolderId = target.Id, Created = sequence + 1, Version = 1, Item = (Item)record.Item.CloneFor(null) };
                 items[copy.Id] = copy;
                 Log(target.Id, copy.Id);
+                Save();
                 return Copy(copy, service);
             }
         }
@@ -365,13 +437,19 @@ namespace Microsoft.Exchange.WebServices.Data
         public void SaveUserConfiguration(string name, FolderId parentFolderId, byte[] xmlData)
         {
             lock (sync)
+            {
                 userConfigurations[Resolve(parentFolderId).Id + "|" + name] = xmlData ?? Array.Empty<byte>();
+                Save();
+            }
         }
 
         public void DeleteUserConfiguration(string name, FolderId parentFolderId)
         {
             lock (sync)
+            {
                 userConfigurations.Remove(Resolve(parentFolderId).Id + "|" + name);
+                Save();
+            }
         }
     }
 }
