@@ -256,7 +256,9 @@ namespace RenriVel.UI.Forms
 
 			var item = contact ?? new ContactItem();
 			item.BeginUpdate();
-			item.Name = (item.Name ?? new ContactName()).WithDisplayName(text_Overview_FullName.Text);
+			// A name typed anew is split into its parts, as the contact list's name cell does (ActiveSync carries only them).
+			var typedName = (item.Name ?? new ContactName()).WithDisplayName(text_Overview_FullName.Text);
+			item.Name = !ReferenceEquals(typedName, item.Name) && ContactName.TryParse(text_Overview_FullName.Text, out var parsedName) ? parsedName : typedName;
 			item.Organization = text_Overview_Company.Text;
 			item.Title = text_Overview_JobTitle.Text;
 			item.Comment = text_Details_Notes.Text;

@@ -161,12 +161,12 @@ public partial class BaseCommonOperations
 
     /// <summary>
     /// The folders holding the mails of <paramref name="conversation"/> other than
-    /// <paramref name="currentFolder"/>, by display path or by name, comma-separated.
+    /// <paramref name="currentFolder"/>, by display path or by the name shown, comma-separated.
     /// </summary>
     public static string GetFolderTextConversation(ConversationItem conversation, Folder? currentFolder, bool displayPath)
     {
         var folders = conversation.MailItems.Select(m => m.Folder).Where(f => f != null && !f.Equals(currentFolder)).Distinct();
-        return string.Join(", ", folders.Select(f => displayPath ? f.DisplayPath : f.Name));
+        return string.Join(", ", folders.Select(f => displayPath ? f.DisplayPath : f.DisplayName));
     }
 
     public static string TrimToFullWord(string orig, int maxlength)
