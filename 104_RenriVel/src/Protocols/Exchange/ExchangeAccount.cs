@@ -90,6 +90,12 @@ namespace RenriVel.Protocols.Exchange
 
 		public override IItemSynchronizer<T> GetItemSynchronizer<T>(Folder folder, FolderType resourceType)
 		{
+			// Each server folder holds one kind of item under one sync state: a folder's views of other kinds are not synchronized.
+			if ((folder.Type & resourceType) == 0)
+			{
+				return null;
+			}
+
 			if (resourceType == FolderType.Contact)
 			{
 				return contactSynchronizer as IItemSynchronizer<T>;
