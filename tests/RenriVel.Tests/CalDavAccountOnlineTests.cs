@@ -3,6 +3,7 @@ using RenriVel.Commands;
 using RenriVel.Protocols;
 using RenriVel.Protocols.CalDav;
 using RenriVel.Security;
+using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using Xunit;
 
@@ -32,6 +33,47 @@ public class CalDavAccountOnlineTests
         }
         finally
         {
+            Directory.Delete(location, true);
+        }
+    }
+
+    // Discovery keeps a CalDAV account's collections in an internal home-set folder named "0"; the calendar
+    // tree shows them right under the account (it showed the principal collection as a folder named "0").
+    [Fact]
+    public void TheCalendarTreeShowsTheHomeSetsCalendarsUnderTheAccount()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-caldav-" + Guid.NewGuid().ToString("N"));
+        var programAccountManager = typeof(Program).GetProperty(nameof(Program.AccountManager))!;
+        var programSettings = typeof(Program).GetProperty(nameof(Program.Settings))!;
+        try
+        {
+            using var dataStore = new DataStore(location, DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            using var manager = new DesktopAccountManager(dataStore, dataStore, false, new DummyInteractionController(),
+                new MasterPasswordManager(settings), settings, new RenriVel.UI.Mail.SnippetList(dataStore), _ => { }, null!);
+            programAccountManager.SetValue(null, manager);
+            programSettings.SetValue(null, settings);
+            manager.Add(new CalDavAccountConfiguration("Radicale", new CredentialsConfiguration(SecretType.Password, "alice", Sensitive.From("secret"), true),
+                true, "http://127.0.0.1:1/", CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection(), 0)
+                { UseSrvBootstrap = true, FinishedBootstrap = true, HomeSet = new[] { "/alice/" } });
+            var account = manager.Accounts.OfType<CalDavAccount>().Single();
+            var home = new Folder(0, "0");
+            home.dataObject.Flags = RenriVel.Storage.FolderFlags.Internal;
+            home.dataObject.Properties.Add("rootType", (long)(FolderType.Event | FolderType.Task | FolderType.Contact));
+            account.AccountFolder.CreateFolder(home).CreateFolder(new Folder(FolderType.Event | FolderType.Task, "work"));
+
+            using var form = new System.Windows.Forms.Form();
+            _ = form.Handle;
+            RenriVel.Common.UI.DisplaySettingsManager.Initialize();
+            using var tree = new RenriVel.UI.Controls.Folders.controlEventFolders();
+            tree.ForceLoadNodes();
+            var accountNode = tree.RootCollection.OfType<RenriVel.UI.Controls.Folders.FolderTreeNode>().Single(n => n.Folder.Equals(account.AccountFolder));
+            Assert.Equal("work", Assert.Single(accountNode.Nodes.OfType<RenriVel.UI.Controls.Folders.FolderTreeNode>()).Folder.Name);
+        }
+        finally
+        {
+            programAccountManager.SetValue(null, null);
+            programSettings.SetValue(null, null);
             Directory.Delete(location, true);
         }
     }

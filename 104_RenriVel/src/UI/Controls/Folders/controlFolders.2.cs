@@ -211,7 +211,7 @@ public partial class controlFolders : ControlFoldersBase
 
     protected virtual bool ShouldShowAsParent(Folder folder)
     {
-        return !folder.dataObject.Flags.HasFlag(FolderFlags.Hidden);
+        return (folder.dataObject.Flags & (FolderFlags.Hidden | FolderFlags.Internal)) == 0;
     }
 
     /// <summary>
@@ -237,7 +237,7 @@ public partial class controlFolders : ControlFoldersBase
         if (folder.Path == "/Archive/Trash")
             return folder.Subfolders.Any() || folder.MailItems.Any();
 
-        if (folder.dataObject.Flags.HasFlag(FolderFlags.Hidden))
+        if ((folder.dataObject.Flags & (FolderFlags.Hidden | FolderFlags.Internal)) != 0)
             return false;
 
         if (PhysicalFoldersOnly && !folder.IsPhysical)
