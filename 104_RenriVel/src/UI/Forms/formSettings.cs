@@ -98,7 +98,9 @@ public class formSettings : BorderlessBaseForm
 		MinimumSize = new Size(640, 480);
 
 		listPages = new ListBox { Dock = DockStyle.Left, Width = 200, IntegralHeight = false };
-		listPages.Items.AddRange(pageTypes.Select(p => (object)p.Name).ToArray());
+		// The list shows each page's text from this form's resources; a page without one shows its name.
+		var texts = new System.ComponentModel.ComponentResourceManager(typeof(formSettings));
+		listPages.Items.AddRange(pageTypes.Select(p => (object)(texts.GetString(p.Name + ".Text") ?? p.Name)).ToArray());
 		listPages.SelectedIndexChanged += listPages_SelectedIndexChanged;
 
 		panelPage = new Panel { Dock = DockStyle.Fill, AutoScroll = true, Padding = new Padding(8) };
@@ -174,10 +176,10 @@ public class formSettings : BorderlessBaseForm
 
 	private void listPages_SelectedIndexChanged(object sender, EventArgs e)
 	{
-		if (listPages.SelectedItem is not string name)
+		if (listPages.SelectedIndex < 0)
 			return;
 
-		var page = GetPage(name);
+		var page = GetPage(pageTypes[listPages.SelectedIndex].Name);
 		panelPage.SuspendLayout();
 		panelPage.Controls.Clear();
 		panelPage.Controls.Add(page);
