@@ -235,6 +235,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
             // Starting from the default DateTime (year 1) leaves the window open toward the past,
             // so the first sync is not limited to recent events.
             q.StartDateTime = default(DateTime).ToString("O");
+            q.EndDateTime = DateTime.MaxValue.ToString("O");
         });
 
         ParsableFactory<Microsoft.Graph.Users.Item.Calendars.Item.Events.Delta.DeltaGetResponse> parser =

@@ -21,7 +21,8 @@ namespace RenriVel.Tests;
 
 // Job M1: a Graph account (signed in with its mail account's refresh token) against the Graph server's replacement:
 // the folders come in, a message another user sends comes into the Inbox, a draft made in the program goes up and a
-// change made to it on the server comes back on the next sync, and a personal distribution list goes up; each folder is
+// change made to it on the server comes back on the next sync, a personal distribution list and an event go up (the calendar's
+// delta asking for a window with its end); each folder is
 // synchronized by the synchronizer of its own kind.
 [Collection(nameof(OAuthSignInTests))]
 public class GraphAccountSyncTests
@@ -35,7 +36,8 @@ public class GraphAccountSyncTests
         var programClassifier = typeof(Program).GetProperty(nameof(Program.MailClassifier))!;
         var classifierBefore = programClassifier.GetValue(null);
         using var signIn = new SignInService.SignInService();
-        using var server = new GraphServer.GraphServer(new[] { ("Anna Gray", "anna@example.org"), ("Rene Novak", "rene@example.org") });
+        var requests = new StringWriter();
+        using var server = new GraphServer.GraphServer(new[] { ("Anna Gray", "anna@example.org"), ("Rene Novak", "rene@example.org") }) { Log = TextWriter.Synchronized(requests) };
         RegistrySettings.SetValue("OAuthServiceUri", signIn.Root.AbsoluteUri);
         RegistrySettings.SetValue("MSGraphServiceUri", server.ServiceUri.AbsoluteUri);
         try
@@ -126,6 +128,20 @@ public class GraphAccountSyncTests
             for (int i = 0; i < 300 && all?.Contains("\"surname\":\"Lind\"") != true; i++, Thread.Sleep(100))
                 all = rene.GetStringAsync(new Uri(server.ServiceUri + "/me/contacts")).Result;
             Assert.Contains("\"surname\":\"Lind\"", all);
+
+            // An event made in the program goes up with its end.
+            var calendar = account.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false)!;
+            var ics = new RenriVel.VObject.Calendar(new StringReader("BEGIN:VCALENDAR\r\nVERSION:2.0\r\nBEGIN:VEVENT\r\nUID:e1@example.org\r\nSUMMARY:Budget review\r\n" +
+                "DTSTART:20261216T121500Z\r\nDTEND:20261216T124500Z\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n"));
+            calendar.EventItems.Add(new RenriVel.Storage.Application.Event.EventItem(new RenriVel.Schedule.Event.EventComposer(ics, ics.Components.Find<RenriVel.VObject.CalendarComponents.Event>(), null)));
+            string? events = null;
+            for (int i = 0; i < 300 && events?.Contains("Budget review") != true; i++, Thread.Sleep(100))
+                events = rene.GetStringAsync(new Uri(server.ServiceUri + "/me/events")).Result;
+            Assert.Contains("\"end\":{\"dateTime\":\"2026-12-16T12:45:00", events);
+            // The calendar's delta asks for a window with its end (the service refuses an empty endDateTime), and the event keeps its end.
+            Assert.True(calendar.SynchronizeAsync(true, false).Wait(TimeSpan.FromSeconds(30)));
+            Assert.Equal(new DateTime(2026, 12, 16, 12, 45, 0), Assert.Single(calendar.EventItems).EndUtc);
+            Assert.Matches("/events/delta\\(\\)\\?endDateTime=9999-12-31T", requests.ToString());
         }
         finally
         {
