@@ -72,7 +72,7 @@ public class GraphAccountSyncTests
             account.GoOnline();
             Folder? inbox = null, drafts = null;
             // The folders are added one by one, the calendars last.
-            for (int i = 0; i < 300 && (inbox == null || drafts == null || account.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false) == null); i++, Thread.Sleep(100))
+            for (int i = 0; i < 600 && (inbox == null || drafts == null || account.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false) == null || account.GetSpecialFolder(SpecialFolderType.DefaultTasks, false) == null); i++, Thread.Sleep(100))
                 (inbox, drafts) = (account.GetSpecialFolder(SpecialFolderType.Inbox, false), account.GetSpecialFolder(SpecialFolderType.Draft, false));
             Assert.Superset(new HashSet<string> { "Inbox", "Drafts", "Sent Items", "Calendar", "Tasks" }, new HashSet<string>(account.GetHomeSet(FolderType.Mail).Single().Subfolders.Select(f => f.DisplayName)));
             // A task list is synchronized as a task list only (its calendar view asked the server for the list's events).
