@@ -144,7 +144,7 @@ namespace RenriVel.Protocols.Common
 
                         if (duplicateFolders.Count > 0)
                         {
-                            var dups = account.ItemRepositories.FolderRepository.Find(new QueryDefinition(new IntegerListQuery("id", duplicateFolders)));
+                            var dups = account.ItemRepositories.FolderRepository.Find(new QueryDefinition(new OidQuery(duplicateFolders)));
                             account.ItemRepositories.FolderRepository.Remove(dups);
                         }
 
@@ -152,14 +152,14 @@ namespace RenriVel.Protocols.Common
                         foreach (var folder in folders)
                         {
                             SortKey local;
-                            if (!localFolders.TryGetValue(folder.dataObject.UniqueId, out local))
+                            if (!localFolders.TryGetValue(folder.dataObject.UniqueId.Value, out local))
                                 addFolders.Add(folder);
                             else
                             {
                                 // Whatever stays in localFolders after this loop no longer exists
                                 // on the server and is removed.
                                 localFolders.Remove(local.Keys[0]);
-                                Folder dbfolder = Folder.GetFolderObjectByOid(local.Oid);
+                                Folder dbfolder = account.FolderCache.GetFolder(local.Oid);
                                 if (dbfolder != null)
                                 {
                                     try
@@ -169,7 +169,7 @@ namespace RenriVel.Protocols.Common
                                         // compare against the parent the server still knows, not
                                         // the local parent the folder was moved to.
                                         Folder oldParent = dbfolder.dataObject.OldFolderId == 0 ?
-                                            dbfolder.ParentFolder : Folder.GetFolderObjectByOid(dbfolder.dataObject.OldFolderId);
+                                            dbfolder.ParentFolder : account.FolderCache.GetFolder(dbfolder.dataObject.OldFolderId);
                                         // A parent is unchanged when both sides sit directly under
                                         // the home folder, or the remote parent's unique id equals
                                         // the old local parent's; ParentFolderId in the remote
@@ -199,7 +199,7 @@ namespace RenriVel.Protocols.Common
                             if (removedFolders.Count > 0)
                             {
                                 foreach (var folder in account.ItemRepositories.FolderRepository.Find(
-                                    new QueryDefinition(new IntegerListQuery("id", removedFolders))))
+                                    new QueryDefinition(new OidQuery(removedFolders))))
                                 {
                                     RemoveFolderFromDb(folder, AccountUtils.RemoveFolderFlags.None);
                                 }
@@ -409,7 +409,7 @@ namespace RenriVel.Protocols.Common
                     status.Progress = 0;
 
                     using (FolderMoveContext ctx = new FolderMoveContext(folder, targetFolder))
-                        Move(ctx, folder, Folder.GetFolderObjectByOid(folder.dataObject.OldFolderId), cancellationToken);
+                        Move(ctx, folder, account.FolderCache.GetFolder(folder.dataObject.OldFolderId), cancellationToken);
                 },
                 null, Resources.Protocols.Common.UploadFolderError, folder.DisplayPath);
         }
@@ -418,7 +418,7 @@ namespace RenriVel.Protocols.Common
         {
             return new FieldQuery<string>(
                 "path",
-                homeFolder.Path + homeFolder.Delimiter,
+                homeFolder.dataObject.Path + homeFolder.Delimiter,
                 QueryMatchType.StartsWith);
         }
 
@@ -469,7 +469,7 @@ namespace RenriVel.Protocols.Common
                 {
                     foreach (var dataObject in folders)
                     {
-                        Folder folder = Folder.GetFolderObjectByOid(dataObject.Oid);
+                        Folder folder = account.FolderCache.GetFolder(dataObject.Oid);
                         if (folder != null)
                             EnqueueUpload(folder);
                     }
@@ -496,7 +496,7 @@ namespace RenriVel.Protocols.Common
                     {
                         foreach (var dataObject in folders)
                         {
-                            Folder folder = Folder.GetFolderObjectByOid(dataObject.Oid);
+                            Folder folder = account.FolderCache.GetFolder(dataObject.Oid);
                             if (folder != null)
                             {
                                 this.EnqueueMove(folder, folder.ParentFolder);
@@ -529,7 +529,7 @@ namespace RenriVel.Protocols.Common
                     return;
                 foreach (var dataObject in folders)
                 {
-                    Folder folder = Folder.GetFolderObjectByOid(dataObject.Oid);
+                    Folder folder = account.FolderCache.GetFolder(dataObject.Oid);
                     if (folder != null)
                     {
                         EnqueueDelete(folder);
@@ -566,7 +566,7 @@ namespace RenriVel.Protocols.Common
             // Subfolders with no unique id, or with a pending move, are treated as local-only;
             // each gets its ids cleared and is then uploaded again, which keeps it from being lost
             // along with its parent.
-            AccountUtils.RemoveFolderFromDb(folder,
+            AccountUtils.RemoveFolderFromDb(account.ItemRepositories, folder,
                                             subfolder => subfolder.UniqueId == null || subfolder.OldFolderId != 0,
                                             f =>
                                             {
@@ -586,7 +586,7 @@ namespace RenriVel.Protocols.Common
 
             foreach (IFolder subfolder in foldersToUpload)
             {
-                Folder folderToUpload = Folder.GetFolderObjectByOid(subfolder.Oid);
+                Folder folderToUpload = account.FolderCache.GetFolder(subfolder.Oid);
                 // Inside this synchronizer's own queue the upload runs at once; queueing it would
                 // only put it behind the running request.
                 if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
