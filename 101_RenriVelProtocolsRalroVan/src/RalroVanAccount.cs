@@ -25,7 +25,7 @@ namespace RenriVel.Protocols.RalroVan
     /// <see cref="RalroVanServerSideEventsWatcher"/>, address lookup by the <see cref="RalroVanAddressResolver"/>.
     /// Its calendars come in through the <see cref="RalroVanFolderSynchronizer"/> and their events through the
     /// <see cref="RalroVanCalendarItemSynchronizer"/>; a server event synchronizes the folder it names. The server
-    /// rules are not part of this build (no rule requests), so the account has none.
+    /// rules are read and written under emails/rules.
     /// </summary>
     public sealed class RalroVanAccount : SynchronizableMailAccount, IServerRulesAccount, IAddressLookupAccount
     {
@@ -223,21 +223,90 @@ namespace RenriVel.Protocols.RalroVan
         public event EventHandler<RuleEventArgs>? RuleRemoved;
         public event EventHandler<RuleEventArgs>? RuleChanged;
 
-        public bool SupportsServerRules => false;
-        public bool SupportsRuleDisable => false;
-        public bool SupportsRuleMove => false;
+        public bool SupportsServerRules => true;
+        public bool SupportsRuleDisable => true;
+        public bool SupportsRuleMove => true;
         public bool SupportsRuleExecution => false;
         public SieveConversionOptions SieveConversionOptions => SieveConversionOptions.NoNestedTests | SieveConversionOptions.NoWildcardSupport;
 
+        /// <summary>The server's rules in their order (GET emails/rules).</summary>
         public void GetRulesAsync(Action<CompletionEventArgs, IEnumerable<IRule>> completed, CancellationToken cancellationToken)
-            => completed(CompletionEventArgs.Aborted, Array.Empty<IRule>());
+        {
+            var rules = new List<IRule>();
+            RunRulesRequest((status, ct) =>
+            {
+                var serverRules = HttpClient.GetFromJsonAsync("emails/rules", RalroVanJsonSourceGenerationContext.Default.ListRule, ct).ConfigureAwait(false).GetAwaiter().GetResult();
+                rules.AddRange(serverRules.Select(r => new RalroVanRule(r, this)));
+            }, cancellationToken, c => completed(c, rules), Protocols.Resources.Protocols.Common.ServerRulesGetError);
+        }
 
+        /// <summary>Removes the rule by its name on the server (DELETE emails/rules/NAME).</summary>
         public void DeleteRuleAsync(IRule rule, Action<CompletionEventArgs, bool> completed, CancellationToken cancellationToken)
-            => completed(CompletionEventArgs.Aborted, false);
+        {
+            RunRulesRequest((status, ct) =>
+            {
+                using var response = HttpClient.DeleteAsync("emails/rules/" + Uri.EscapeDataString(((RalroVanRule)rule).OriginalName), ct).ConfigureAwait(false).GetAwaiter().GetResult();
+                response.EnsureSuccessStatusCode();
+            }, cancellationToken, c =>
+            {
+                if (c.CompletionStatus == CompletionStatus.RanToCompletion)
+                    RuleRemoved?.Invoke(this, new RuleEventArgs(rule));
+                completed(c, c.CompletionStatus == CompletionStatus.RanToCompletion);
+            }, Protocols.Resources.Protocols.Common.ServerRulesDeleteError);
+        }
 
-        public CompletionEventArgs SetRule(IRule rule, CancellationToken cancellationToken) => CompletionEventArgs.Aborted;
+        /// <summary>
+        /// Upserts the rule by its original name (PUT emails/rules/NAME; a new rule has none and goes by its name): the server
+        /// answers 201 for a rule it did not have. Blocks until the server answered.
+        /// </summary>
+        public CompletionEventArgs SetRule(IRule rule, CancellationToken cancellationToken)
+        {
+            var ralroVanRule = (RalroVanRule)rule;
+            bool addNew;
+            try
+            {
+                string name = string.IsNullOrEmpty(ralroVanRule.OriginalName) ? ralroVanRule.Name : ralroVanRule.OriginalName;
+                using var response = HttpClient.PutAsJsonAsync("emails/rules/" + Uri.EscapeDataString(name), ralroVanRule.ServerRule, RalroVanJsonSourceGenerationContext.Default.Rule, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+                response.EnsureSuccessStatusCode();
+                addNew = response.StatusCode == System.Net.HttpStatusCode.Created;
+                ralroVanRule.OriginalName = ralroVanRule.Name;
+            }
+            catch (OperationCanceledException)
+            {
+                return CompletionEventArgs.Aborted;
+            }
+            catch (Exception e)
+            {
+                return new CompletionEventArgs(e);
+            }
 
+            (addNew ? RuleAdded : RuleChanged)?.Invoke(this, new RuleEventArgs(rule));
+            return CompletionEventArgs.Completed;
+        }
+
+        /// <summary>Moves the rule one place in the server's order: the order is read and sent back changed (POST emails/rules/sort).</summary>
         public void MovePriorityAsync(IRule rule, bool down, Action<CompletionEventArgs, RuleMoveResult> completed, CancellationToken cancellationToken)
-            => completed(CompletionEventArgs.Aborted, default);
+        {
+            var result = RuleMoveResult.Failed;
+            RunRulesRequest((status, ct) =>
+            {
+                var names = HttpClient.GetFromJsonAsync("emails/rules", RalroVanJsonSourceGenerationContext.Default.ListRule, ct).ConfigureAwait(false).GetAwaiter().GetResult().Select(r => r.Name).ToList();
+                int index = names.IndexOf(((RalroVanRule)rule).OriginalName), other = index + (down ? 1 : -1);
+                if (index < 0 || other < 0 || other >= names.Count)
+                    return;
+                (names[index], names[other]) = (names[other], names[index]);
+                using var response = HttpClient.PostAsJsonAsync("emails/rules/sort", new Mail.Objects.RuleSort { Names = names }, RalroVanJsonSourceGenerationContext.Default.RuleSort, ct).ConfigureAwait(false).GetAwaiter().GetResult();
+                response.EnsureSuccessStatusCode();
+                result = RuleMoveResult.OK;
+            }, cancellationToken, c => completed(c, result), "{0}");
+        }
+
+        /// <summary>Queues a rules request as a <see cref="GenericRalroVanCommand"/>, as the account's request issuers do; offline it is aborted.</summary>
+        private void RunRulesRequest(Action<WorkerStatus, CancellationToken> action, CancellationToken cancellationToken, Action<CompletionEventArgs> completed, string errorFormat)
+        {
+            var command = new GenericRalroVanCommand(this, action, cancellationToken, errorFormat);
+            command.Completed += (sender, e) => completed(e);
+            RunIfOnline(() => Queue?.AddCommand(command, OperationPriority.Foreground), () => command.Abort());
+        }
     }
 }

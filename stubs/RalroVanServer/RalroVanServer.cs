@@ -15,8 +15,12 @@
 //   POST   calendars/appointment  (form)                             a new appointment from the form's fields, its
 //          invitation id, revision and sequence answered; POST calendars/appointment/ID changes one
 //   POST   calendars/appointment/delete {"invite_id"}                removes an appointment
+//   GET    emails/rules                                              the user's server rules ({"name","active"}), in order
+//   PUT    emails/rules/NAME {"name","active"}                       saves the rule found by NAME (201: a new one, last)
+//   DELETE emails/rules/NAME                                         removes a rule
+//   POST   emails/rules/sort {"names":[...]}                         puts the rules in the order named
 // The directory is the users given at start ("Name <address> [token]" each); a bearer token is a user's session, named
-// by the user's address, its local part or the token given for the user (another token is refused). Each user starts with one calendar, "Calendar";
+// by the user's address, its local part or the token given for the user (another token is refused). Each user starts with one calendar, "Calendar", and no rules;
 // what is saved is kept while the server runs.
 using System;
 using System.Collections.Concurrent;
@@ -41,6 +45,7 @@ namespace RalroVanServer
         private readonly JavaScriptSerializer json = new JavaScriptSerializer();
         private readonly object dataLock = new object();
         private readonly Dictionary<string, List<CalendarData>> calendars = new Dictionary<string, List<CalendarData>>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, List<Dictionary<string, object>>> rules = new Dictionary<string, List<Dictionary<string, object>>>(StringComparer.OrdinalIgnoreCase);
         private int lastId;
 
         private sealed class CalendarData
@@ -265,9 +270,60 @@ namespace RalroVanServer
                 }
                 Notify(user.Email, inviteId == null ? "ADD" : "MODIFY", calendar, appointment);
             }
+            else if (path == "emails/rules" || path.StartsWith("emails/rules/", StringComparison.Ordinal))
+            {
+                ServeRules(request, response, user.Email, Uri.UnescapeDataString(path.Substring("emails/rules".Length).TrimStart('/')));
+            }
             else
             {
                 Answer(response, 404, null);
+            }
+        }
+
+        /// <summary>
+        /// The user's server rules, in their order: GET lists them, PUT upserts the rule of the name in the path (201 for a new
+        /// one, which goes last), DELETE removes it, POST sort {"names":[...]} puts them in the order named.
+        /// </summary>
+        private void ServeRules(HttpListenerRequest request, HttpListenerResponse response, string email, string name)
+        {
+            lock (dataLock)
+            {
+                if (!rules.TryGetValue(email, out var own))
+                    rules[email] = own = new List<Dictionary<string, object>>();
+                int index = own.FindIndex(r => string.Equals(r.TryGetValue("name", out object n) ? n as string : null, name, StringComparison.Ordinal));
+                if (request.HttpMethod == "GET" && name.Length == 0)
+                {
+                    Answer(response, 200, own);
+                }
+                else if (request.HttpMethod == "PUT" && name.Length > 0)
+                {
+                    var rule = ReadJson(request);
+                    if (index < 0)
+                        own.Add(rule);
+                    else
+                        own[index] = rule;
+                    Log?.WriteLine($"  rule {(index < 0 ? "added" : "saved")} for {email}: {string.Join(", ", rule.Select(f => f.Key + "=" + f.Value))}");
+                    Answer(response, index < 0 ? 201 : 200, null);
+                }
+                else if (request.HttpMethod == "DELETE" && index >= 0)
+                {
+                    own.RemoveAt(index);
+                    Log?.WriteLine($"  rule removed for {email}: {name}");
+                    Answer(response, 200, null);
+                }
+                else if (request.HttpMethod == "POST" && name == "sort")
+                {
+                    var names = (ReadJson(request).TryGetValue("names", out object n) ? n as System.Collections.ArrayList : null)?.Cast<string>().ToList() ?? new List<string>();
+                    var sorted = own.OrderBy(r => { int i = names.IndexOf(r["name"] as string); return i < 0 ? int.MaxValue : i; }).ToList();
+                    own.Clear();
+                    own.AddRange(sorted);
+                    Log?.WriteLine($"  rules of {email} in order: {string.Join(", ", own.Select(r => r["name"]))}");
+                    Answer(response, 200, null);
+                }
+                else
+                {
+                    Answer(response, 404, null);
+                }
             }
         }
 

@@ -100,4 +100,40 @@ public class RalroVanAccountTests
             }
         }
     }
+
+    // A server rule set on the account goes to the server and comes back from its rules; renamed, it is saved over the
+    // same rule (found by its original name).
+    [Fact]
+    public void ARuleSetGoesToTheServerAndComesBack()
+    {
+        using var server = new RalroVanServer.RalroVanServer(new[] { ("Anna Gray", "anna@example.org") });
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-rv-" + Guid.NewGuid().ToString("N"));
+        try
+        {
+            using var dataStore = new DataStore(location, DataStoreOptions.None);
+            SynchronizationQueueSource.Factory ??= new DefaultSynchronizationQueueFactory();
+            var configuration = new RalroVanAccountConfiguration("Office", new CredentialsConfiguration(SecretType.Password, "anna", Sensitive.From("anna"), true), true, 0)
+            {
+                ServerUrl = server.Root.AbsoluteUri,
+                ServerSentEventsUrl = new Uri(server.Root, "events").AbsoluteUri,
+            };
+            using var account = new RalroVanAccount(dataStore, null!, null!, configuration, new DummyInteractionController());
+            account.GoOnline();
+
+            var rule = new RalroVanRule(new Protocols.RalroVan.Mail.Objects.Rule { Name = "Lists", Active = true }, account);
+            Assert.Equal(CompletionStatus.RanToCompletion, account.SetRule(rule, CancellationToken.None).CompletionStatus);
+            rule.Name = "Mailing lists";
+            Assert.Equal(CompletionStatus.RanToCompletion, account.SetRule(rule, CancellationToken.None).CompletionStatus);
+
+            var done = new TaskCompletionSource<IEnumerable<Accounts.Rules.IRule>>();
+            account.GetRulesAsync((e, rules) => done.TrySetResult(rules), CancellationToken.None);
+            Assert.True(done.Task.Wait(20000));
+            var back = Assert.Single(done.Task.Result);
+            Assert.Equal(("Mailing lists", true), (back.Name, back.Active));
+        }
+        finally
+        {
+            Directory.Delete(location, true);
+        }
+    }
 }

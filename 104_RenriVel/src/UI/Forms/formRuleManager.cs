@@ -13,7 +13,8 @@ namespace RenriVel.UI.Forms
 	/// The window of the mail rules: the rules in the order they run, each switched on or off by its
 	/// check box; new rules and changes go through the rule editor. One window is open at a time; a
 	/// second request brings it forward. With a server rules account, new rules are written for
-	/// that account.
+	/// that account, and its server rules follow the local ones (read from the server, and changed,
+	/// moved and deleted there).
 	/// </summary>
 	public class formRuleManager : BorderlessBaseForm
 	{
@@ -27,6 +28,7 @@ namespace RenriVel.UI.Forms
 		private readonly Button buttonUp;
 		private readonly Button buttonDown;
 		private bool filling;
+		private System.Collections.Generic.List<IRule> serverRules = new System.Collections.Generic.List<IRule>();
 
 		private formRuleManager(IServerRulesAccount serverRulesAccount)
 		{
@@ -66,7 +68,15 @@ namespace RenriVel.UI.Forms
 			Program.MailFilterManager.UserRules.RuleRemoved += UserRules_Changed;
 			Program.MailFilterManager.UserRules.RuleChanged += UserRules_Changed;
 
+			if (serverRulesAccount != null)
+			{
+				serverRulesAccount.RuleAdded += ServerRules_Changed;
+				serverRulesAccount.RuleRemoved += ServerRules_Changed;
+				serverRulesAccount.RuleChanged += ServerRules_Changed;
+			}
+
 			FillRules();
+			LoadServerRules();
 		}
 
 		/// <summary>
@@ -94,20 +104,33 @@ namespace RenriVel.UI.Forms
 			}
 		}
 
-		private LocalRule SelectedRule => (listRules.SelectedItem as RuleEntry)?.Rule;
+		private IRule SelectedRule => (listRules.SelectedItem as RuleEntry)?.Rule;
+
+		/// <summary>Reads the account's server rules and shows them after the local ones.</summary>
+		private void LoadServerRules()
+		{
+			if (serverRulesAccount == null || !serverRulesAccount.SupportsServerRules)
+				return;
+
+			serverRulesAccount.GetRulesAsync((args, rules) => this.SafeBeginInvoke(() =>
+			{
+				serverRules = args.CompletionStatus == RenriVel.Commands.CompletionStatus.RanToCompletion ? rules.ToList() : new System.Collections.Generic.List<IRule>();
+				FillRules();
+			}), System.Threading.CancellationToken.None);
+		}
 
 		private void FillRules()
 		{
 			filling = true;
 			try
 			{
-				LocalRule selected = SelectedRule;
+				IRule selected = SelectedRule;
 				listRules.BeginUpdate();
 				listRules.Items.Clear();
-				foreach (LocalRule rule in Program.MailFilterManager.UserRules.GetRules())
+				foreach (IRule rule in Program.MailFilterManager.UserRules.GetRules().Cast<IRule>().Concat(serverRules))
 				{
 					int index = listRules.Items.Add(new RuleEntry(rule), rule.Active);
-					if (ReferenceEquals(rule, selected))
+					if (rule.Equals(selected))
 						listRules.SelectedIndex = index;
 				}
 				listRules.EndUpdate();
@@ -129,11 +152,19 @@ namespace RenriVel.UI.Forms
 			buttonDown.Enabled = any && listRules.SelectedIndex < listRules.Items.Count - 1;
 		}
 
-		private void EditRule(LocalRule rule)
+		private void EditRule(IRule rule)
 		{
-			using (var form = new FormEditRule(rule, rule == null ? serverRulesAccount : null))
+			// The editor refuses a rule it cannot show (a server rule it has no conversion for) with a message for the user.
+			try
 			{
-				form.ShowDialog(this);
+				using (var form = new FormEditRule(rule, rule is LocalRule ? null : serverRulesAccount))
+				{
+					form.ShowDialog(this);
+				}
+			}
+			catch (InvalidOperationException ex)
+			{
+				MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
 
 			FillRules();
@@ -141,12 +172,16 @@ namespace RenriVel.UI.Forms
 
 		private void buttonDelete_Click(object sender, EventArgs e)
 		{
-			LocalRule rule = SelectedRule;
+			IRule rule = SelectedRule;
 			if (rule == null)
 				return;
 
-			if (MessageBox.Show(this, $"Delete the rule \"{rule.Name}\"?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-				Program.MailFilterManager.UserRules.DeleteRule(rule);
+			if (MessageBox.Show(this, $"Delete the rule \"{rule.Name}\"?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+				return;
+			if (rule is LocalRule localRule)
+				Program.MailFilterManager.UserRules.DeleteRule(localRule);
+			else
+				serverRulesAccount.DeleteRuleAsync(rule, (args, deleted) => { }, System.Threading.CancellationToken.None);
 		}
 
 		/// <summary>
@@ -154,14 +189,16 @@ namespace RenriVel.UI.Forms
 		/// </summary>
 		private void MoveRule(bool up)
 		{
-			LocalRule rule = SelectedRule;
+			IRule rule = SelectedRule;
 			if (rule == null)
 				return;
 
-			if (up)
-				Program.MailFilterManager.UserRules.DecreaseRuleOrder(rule);
+			if (!(rule is LocalRule))
+				serverRulesAccount.MovePriorityAsync(rule, !up, (args, result) => this.SafeBeginInvoke(() => LoadServerRules()), System.Threading.CancellationToken.None);
+			else if (up)
+				Program.MailFilterManager.UserRules.DecreaseRuleOrder((LocalRule)rule);
 			else
-				Program.MailFilterManager.UserRules.IncreaseRuleOrder(rule);
+				Program.MailFilterManager.UserRules.IncreaseRuleOrder((LocalRule)rule);
 
 			FillRules();
 		}
@@ -171,8 +208,11 @@ namespace RenriVel.UI.Forms
 			if (filling)
 				return;
 
-			if (listRules.Items[e.Index] is RuleEntry entry)
-				entry.Rule.Active = e.NewValue == CheckState.Checked;
+			if (!(listRules.Items[e.Index] is RuleEntry entry))
+				return;
+			entry.Rule.Active = e.NewValue == CheckState.Checked;
+			if (!(entry.Rule is LocalRule))
+				System.Threading.Tasks.Task.Run(() => serverRulesAccount.SetRule(entry.Rule, System.Threading.CancellationToken.None));
 		}
 
 		private void UserRules_Changed(object sender, RuleEventArgs e)
@@ -180,25 +220,36 @@ namespace RenriVel.UI.Forms
 			this.SafeBeginInvoke(() => FillRules());
 		}
 
+		private void ServerRules_Changed(object sender, RuleEventArgs e)
+		{
+			this.SafeBeginInvoke(() => LoadServerRules());
+		}
+
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
 			Program.MailFilterManager.UserRules.RuleAdded -= UserRules_Changed;
 			Program.MailFilterManager.UserRules.RuleRemoved -= UserRules_Changed;
 			Program.MailFilterManager.UserRules.RuleChanged -= UserRules_Changed;
+			if (serverRulesAccount != null)
+			{
+				serverRulesAccount.RuleAdded -= ServerRules_Changed;
+				serverRulesAccount.RuleRemoved -= ServerRules_Changed;
+				serverRulesAccount.RuleChanged -= ServerRules_Changed;
+			}
 			openedForm = null;
 			base.OnFormClosed(e);
 		}
 
 		private sealed class RuleEntry
 		{
-			public RuleEntry(LocalRule rule)
+			public RuleEntry(IRule rule)
 			{
 				Rule = rule;
 			}
 
-			public LocalRule Rule { get; }
+			public IRule Rule { get; }
 
-			public override string ToString() => Rule.Name;
+			public override string ToString() => Rule is LocalRule ? Rule.Name : Rule.Name + " (server)";
 		}
 	}
 }

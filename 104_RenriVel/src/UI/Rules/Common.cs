@@ -148,6 +148,12 @@ namespace RenriVel.UI.Rules
 				return GetMSGraphRuleFromComposedRule(owner, originalRule, composedRule, account);
 			}
 
+			// A RalroVan rule is its name and whether it is on (the caller sets both); an edited one keeps its original name.
+			if (account is Protocols.RalroVan.RalroVanAccount)
+			{
+				return originalRule as Protocols.RalroVan.RalroVanRule ?? new Protocols.RalroVan.RalroVanRule(new Protocols.RalroVan.Mail.Objects.Rule(), account);
+			}
+
 			// This check comes after the type tests because an `is` test is false for null, so a
 			// null account always reaches here.
 			if (account == null)
