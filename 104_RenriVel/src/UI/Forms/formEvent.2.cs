@@ -261,9 +261,9 @@ namespace RenriVel.UI.Forms
                 setFormMode(Program.Settings.EventDetailShowInAdvancedMode ? FormMode.Advanced : FormMode.Compact);
 
                 combo_General_Reminder.SelectedIndex = 0;
-                // Index 2 of the show-as combo is the initial selection for new events; the order
-                // of its items is fixed by the designer.
-                combo_General_ShowAs.SelectedIndex = 2;
+                // Index 0 of the show-as combo (Busy) is the initial selection for new events; the
+                // order of its items is fixed by FillDefaultTransparency.
+                combo_General_ShowAs.SelectedIndex = 0;
 
                 // Work day bounds use the invariant "H:mm" format; a setting in any other format
                 // throws here and the form cannot be constructed.

@@ -237,14 +237,14 @@ namespace RenriVel.UI.Forms
                 combo_General_Category.SetAccountAsSource(stripButtonEventFolders_Folder.SelectedFolder?.Account, evnt.CategoryNames, ItemType.Event);
                 LoadAttendees();
                 // Any field that is set only in advanced mode switches the form to advanced, so
-                // its value stays visible. ShowAs index 2 is the default.
+                // its value stays visible. ShowAs index 0 (Busy) is the default.
                 if (check_General_Private.Checked
                     || combo_General_Category.SelectedItem != null
                     || controlAttachments.ItemsCount > 0
                     || evnt.Description.NotNullOrEmpty()
                     || combo_General_Category.AllSelectedItems.Count > 0
                     || (stripButtonEventFolders_Folder.SelectedFolder?.Account is GdataCalendarAccount && combo_Google_Visibility.SelectedIndex > 0) // Google calendar visibility not set to 'default'
-                    || combo_General_ShowAs.SelectedIndex != 2) // change form to advanced mode
+                    || combo_General_ShowAs.SelectedIndex != 0) // change form to advanced mode
                 {
                     setFormMode(FormMode.Advanced);
                 }
