@@ -272,7 +272,7 @@ namespace RenriVel.Protocols.MSGraph
             if (AccountFolder == null)
                 return;
 
-            await folderSynchronizer.SynchronizeSubfoldersAsync(AccountFolder, SynchronizationPriority.Foreground).ConfigureAwait(false);
+            await folderSynchronizer.SynchronizeSubfoldersAsync(AccountFolder, SynchronizationPriority.ForegroundForced).ConfigureAwait(false);
 
             foreach (var folderId in MSGraphConfiguration.SpecialFolderIds.Values.Distinct())
             {
@@ -280,7 +280,7 @@ namespace RenriVel.Protocols.MSGraph
                     return;
 
                 if (FolderCache?.GetFolderByUniqueId(folderId) is Folder folder && folder.IsPhysical)
-                    await folder.SynchronizeAsync(forced, false).ConfigureAwait(false);
+                    await folder.SynchronizeAsync(true, false).ConfigureAwait(false);
             }
         }
 

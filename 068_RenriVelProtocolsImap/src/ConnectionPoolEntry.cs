@@ -137,7 +137,7 @@ internal class ConnectionPoolEntry
                 var childFolder = account.FolderSynchronizer.GetParentFolderFromName(ln.Path, ln.Delimiter, out _);
                 if (childFolder is not null && childFolder.IsActivated)
                 {
-                    _ = Task.Run(() => account.FolderSynchronizer.SynchronizeSubfolders(childFolder, SynchronizationPriority.Background, "Unprompted LIST notification received"));
+                    _ = Task.Run(() => account.FolderSynchronizer.SynchronizeSubfolders(childFolder, SynchronizationPriority.BackgroundForced, "Unprompted LIST notification received"));
                 }
 
                 break;
@@ -1436,7 +1436,7 @@ internal class ConnectionPoolEntry
                     // before the exception is thrown.
                     if (folderNoLongerOnServer)
                     {
-                        _ = Task.Run(() => account.FolderSynchronizer.SynchronizeSubfolders(account.AccountFolder!, SynchronizationPriority.Background, $"Folder {selectPath} dissappeared from server"));
+                        _ = Task.Run(() => account.FolderSynchronizer.SynchronizeSubfolders(account.AccountFolder!, SynchronizationPriority.BackgroundForced, $"Folder {selectPath} dissappeared from server"));
                         throw new FolderNoLongerOnServerException(account, folder, response.ToString()).WithQueueIgnore();
                     }
 

@@ -1470,7 +1470,7 @@ namespace RenriVel.Protocols.Imap {
 
             // ChangedFolders, UnchangedFolders, ActivatedFolders and OfflineFolders are read only
             // after this folder list sync.
-            await FolderSynchronizer.SynchronizeSubfoldersAsync(AccountFolder, SynchronizationPriority.Foreground).ConfigureAwait(false);
+            await FolderSynchronizer.SynchronizeSubfoldersAsync(AccountFolder, SynchronizationPriority.ForegroundForced).ConfigureAwait(false);
 
             UpdateMaximumSendingSize();
 

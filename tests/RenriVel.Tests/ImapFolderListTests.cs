@@ -131,4 +131,48 @@ public class ImapFolderListTests
             Directory.Delete(location + "-other", true);
         }
     }
+
+    // Job: send and receive (F5) lists the server's folders again, so a folder made or deleted on the server shows
+    // without a restart (the account's sync asked the folder list at a priority the folder synchronizer passes over).
+    [Fact]
+    public async Task SendAndReceiveListsTheServersFoldersAgain()
+    {
+        var location = Path.Combine(Path.GetTempPath(), "renrivel-imapf5-" + Guid.NewGuid().ToString("N"));
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        using var stop = new CancellationTokenSource();
+        _ = ServeAsync(listener, stop.Token);
+        var programAccountManager = typeof(Program).GetProperty(nameof(Program.AccountManager))!;
+        try
+        {
+            serverFolders = ["INBOX", "Keep"];
+            using var dataStore = new DataStore(location, DataStoreOptions.None);
+            using var settings = new RenriVel.Settings.Settings(dataStore);
+            SynchronizationQueueSource.Factory ??= new DefaultSynchronizationQueueFactory();
+            using var manager = new DesktopAccountManager(dataStore, dataStore, false, new DummyInteractionController(),
+                new MasterPasswordManager(settings), settings, new SnippetList(dataStore), _ => { }, null!);
+            programAccountManager.SetValue(null, manager);
+            var account = (ImapAccount)manager.Add(new ImapAccountConfiguration("anna@example.org",
+                new CredentialsConfiguration(SecretType.Password, "anna", Sensitive.From("secret"), true), true, 0,
+                "localhost", ((IPEndPoint)listener.LocalEndpoint).Port, TlsType.NoTls, CredentialsModelTypes.UseAccountDefaults,
+                new NotificationSettingCollection()) { ConfigurationUID = Guid.NewGuid().ToString() });
+            account.GoOnline();
+            Assert.Equal(serverFolders, ListAfterSync(account).Select(f => f.Path));
+
+            serverFolders = ["F29r", "INBOX", "Keep"];
+            await manager.ReceiveAllAsync().WaitAsync(TimeSpan.FromSeconds(60));
+            Assert.Equal(serverFolders, account.AccountFolder.Subfolders.Select(f => f.Name).OrderBy(n => n, StringComparer.Ordinal));
+
+            serverFolders = ["INBOX", "Keep"];
+            await manager.ReceiveAllAsync().WaitAsync(TimeSpan.FromSeconds(60));
+            Assert.Equal(serverFolders, account.AccountFolder.Subfolders.Select(f => f.Name).OrderBy(n => n, StringComparer.Ordinal));
+        }
+        finally
+        {
+            programAccountManager.SetValue(null, null);
+            stop.Cancel();
+            listener.Stop();
+            Directory.Delete(location, true);
+        }
+    }
 }
