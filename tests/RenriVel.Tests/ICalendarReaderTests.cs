@@ -32,4 +32,23 @@ public class ICalendarReaderTests
         Assert.Throws<FormatException>(() => new Calendar(new StringReader("BEGIN:VCARD\r\nEND:VCARD\r\n")));
         Assert.Throws<FormatException>(() => new Calendar(new StringReader("")));
     }
+
+    // Job I11: a UTC start stays UTC when read, as Radicale hands back an uploaded Etc/UTC event
+    // (TZID with a "Z" value); written out again it is UTC with Z and no TZID (it was read in the machine's
+    // time zone, so it came back as TZID=Etc/UTC without Z, or floating).
+    [Fact]
+    public void UtcStartIsReadAsUtcAndWrittenBackWithoutTzid()
+    {
+        const string text = "BEGIN:VCALENDAR\r\nVERSION:2.0\r\nBEGIN:VTIMEZONE\r\nTZID:Etc/UTC\r\nBEGIN:STANDARD\r\n" +
+                            "DTSTART:00010101T000000\r\nTZOFFSETFROM:+0000\r\nTZOFFSETTO:+0000\r\nEND:STANDARD\r\nEND:VTIMEZONE\r\n" +
+                            "BEGIN:VEVENT\r\nUID:u1@example.org\r\nDTSTART;TZID=Etc/UTC:20261215T100000Z\r\n" +
+                            "DTEND;TZID=Etc/UTC:20261215T110000Z\r\nSUMMARY:Review\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n";
+        var calendar = new Calendar(new StringReader(text));
+        var ev = new RenriVel.Schedule.Event.EventComposer(calendar, calendar.Components.Find<Event>(), null);
+
+        Assert.Equal(new DateTime(2026, 12, 15, 10, 0, 0), ev.StartUtc);
+        var written = new StringWriter();
+        ev.GetCalendar().Write(written);
+        Assert.Contains("\r\nDTSTART:20261215T100000Z\r\nDTEND:20261215T110000Z\r\n", written.ToString());
+    }
 }

@@ -224,7 +224,7 @@ namespace RenriVel.VObject
 							   (utc ? value[..^1] : value).ToString(),
 							   dateTimeFormats,
 							   CultureInfo.InvariantCulture,
-							   utc ? DateTimeStyles.AssumeUniversal : DateTimeStyles.None);
+							   utc ? DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal : DateTimeStyles.None);
 			} catch (FormatException ex) {
 				// This one value is mapped to DateTime.MinValue instead of failing. The check runs
 				// on the trimmed span, with the Z still present.
