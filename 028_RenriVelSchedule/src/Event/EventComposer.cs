@@ -119,7 +119,8 @@ namespace RenriVel.Schedule.Event
             this.recurrenceIdUtc = DateTime.SpecifyKind(recurrenceIdUtc, DateTimeKind.Utc);
             this.recurrenceIdTimeZone = recurrenceIdTimeZone;
 
-            this.lastModified = lastModified.ToUniversalTime();
+            // A default lastModified means none was given; the item is then modified now.
+            this.lastModified = lastModified == default(DateTime) ? DateTime.UtcNow : lastModified.ToUniversalTime();
 
             if (recurrence == null)
             {
