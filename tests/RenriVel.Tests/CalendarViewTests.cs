@@ -229,48 +229,4 @@ public class CalendarViewTests
             Directory.Delete(location, true);
         }
     }
-
-    // A title typed straight into the week view's grid and ended with Enter becomes a new event in the calendar new
-    // events go to (the calendar never handed its typed characters to the view, so no in-place editor opened).
-    [Fact]
-    public void ATitleTypedIntoTheWeekViewBecomesAnEvent()
-    {
-        var location = Path.Combine(Path.GetTempPath(), "renrivel-cal-" + Guid.NewGuid().ToString("N"));
-        var programAccountManager = typeof(Program).GetProperty(nameof(Program.AccountManager))!;
-        var programSettings = typeof(Program).GetProperty(nameof(Program.Settings))!;
-        try
-        {
-            using var dataStore = new RenriVel.Storage.Data.DataStore(location, RenriVel.Storage.Data.DataStoreOptions.None);
-            using var settings = new RenriVel.Settings.Settings(dataStore);
-            using var manager = new RenriVel.Accounts.DesktopAccountManager(dataStore, dataStore, false, new RenriVel.Protocols.DummyInteractionController(),
-                new RenriVel.Security.MasterPasswordManager(settings), settings, new RenriVel.UI.Mail.SnippetList(dataStore), _ => { }, null!);
-            programAccountManager.SetValue(null, manager);
-            programSettings.SetValue(null, settings);
-            var folder = manager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
-
-            RenriVel.Common.UI.DisplaySettingsManager.Initialize();
-            DateTimeUtils.Implementation ??= new RenriVel.Utils.DateTimeUtilsPlatformSpecificImplementation();
-            using var form = new System.Windows.Forms.Form();
-            using var calendar = new RenriVel.UI.Controls.Calendar.controlCalendar { Dock = System.Windows.Forms.DockStyle.Fill };
-            form.Controls.Add(calendar);
-            form.Show();
-            calendar.FolderNew = folder;
-            calendar.ActualViewType = RenriVel.UI.Controls.Calendar.controlCalendar.ViewType.Week;
-            calendar.SelectedDate = new DateTime(2026, 12, 16, 10, 0, 0);
-
-            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            typeof(System.Windows.Forms.Control).GetMethod("OnKeyPress", flags)!.Invoke(calendar, new object[] { new System.Windows.Forms.KeyPressEventArgs('T') });
-            var textBox = typeof(RenriVel.UI.Controls.Calendar.controlCalendar).GetField("textBoxEdit", flags)!.GetValue(calendar);
-            textBox.GetType().GetMethod("OnKeyDown", flags)!.Invoke(textBox, new object[] { new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Enter) });
-
-            using var view = folder.CreateEventView(null!, CancellationToken.None, new[] { new TimeInterval(new DateTime(2026, 12, 14), new DateTime(2026, 12, 21)) });
-            Assert.Equal("T", view.Single().Summary);
-        }
-        finally
-        {
-            programAccountManager.SetValue(null, null);
-            programSettings.SetValue(null, null);
-            Directory.Delete(location, true);
-        }
-    }
 }

@@ -487,7 +487,6 @@ namespace RenriVel.UI.Controls.Calendar
             this.Paint += new System.Windows.Forms.PaintEventHandler(this.controlCalendar_Paint);
             this.Enter += new System.EventHandler(this.controlCalendar_Enter);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.controlCalendar_KeyDown);
-            this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.controlCalendar_KeyPress);
             this.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.controlCalendar_MouseDoubleClick);
             this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.controlCalendar_MouseDown);
             this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.controlCalendar_MouseMove);

@@ -641,11 +641,6 @@ namespace RenriVel.UI.Controls.Calendar
             activeView?.KeyDown(sender, e);
         }
 
-        private void controlCalendar_KeyPress(object sender, KeyPressEventArgs e)
-        {
-            activeView?.KeyPress(sender, e);
-        }
-
         private void scrollBar_Scroll(object sender, ScrollEventArgs e)
         {
             activeView?.Scroll(sender, e);
